@@ -1,0 +1,37 @@
+using System.Security.Cryptography;
+using Obledex.Utilities.Authentication.Authentication;
+using Obledex.Utilities.Helpers;
+using Obledex.Utilities.Helpers.Networking;
+
+namespace Obledex.Utilities.Authentication
+{
+	public class LoginClientData : ClientData
+	{
+		public LoginClientData (System.Net.Sockets.Socket socket, BaseAuthenticationData authenticationData, byte setMaxNumOfMessageTypes)
+			: base(socket, authenticationData, setMaxNumOfMessageTypes)
+		{
+		}
+
+		public override BaseAuthenticationData CreateAuthenticationData (byte authenticationMode)
+		{
+			//First check if we got it among the base authentication cases
+			BaseAuthenticationData data = base.CreateAuthenticationData (authenticationMode);
+
+			if (data == null) {
+				if (authenticationMode == (byte)AuthenticationMode.UserNamePasswordToken)
+					return new EncryptedUsernamePasswordData ();
+				else if (authenticationMode == (byte)AuthenticationMode.UserIdToken)
+					return new EncryptedUserIdTokenData ();
+				else if (authenticationMode == (byte)AuthenticationMode.CreateToken)
+					return new EncryptedTokenData ();
+				else if (authenticationMode == (byte)AuthenticationMode.UpgradeToken)
+					return new EncryptedTokenData ();
+				else if (authenticationMode == (byte)AuthenticationMode.Map)
+					return new EncryptedUserIdTokenData ();
+			}
+
+			return data;
+		}
+
+	}
+}

@@ -1,0 +1,8 @@
+using System.Reflection;
+using System.Runtime.CompilerServices;
+#if __MonoCs__
+[assembly: AssemblyTitle("Soulcraft")]
+[assembly: AssemblyVersion("1.0.0.0")]
+#else
+using System.Reflection;
+#endif

@@ -1,0 +1,14 @@
+namespace Delta.InputSystem.Buttons
+{
+    /// <summary>
+    /// Values are implicit from zero, so MouseLeft is the default value.
+    /// </summary>
+    public enum MouseButton
+    {
+        MouseLeft,
+        MouseMiddle,
+        MouseRight,
+        MouseExtraOne,
+        MouseExtraTwo
+    }
+}

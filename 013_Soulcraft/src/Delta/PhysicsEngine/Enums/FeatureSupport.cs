@@ -1,0 +1,12 @@
+namespace Delta.PhysicsEngine.Enums
+{
+    /// <summary>
+    /// Not flags: Joint is zero, so OR-ing values cannot express sets.
+    /// </summary>
+    public enum FeatureSupport
+    {
+        Joint,
+        Controller,
+        Multithreading
+    }
+}

@@ -1,0 +1,12 @@
+using System.Collections.Generic; 
+
+namespace Soulcraft.Billing.Security { 
+    /// <summary>
+    /// Holds the nonce and the verified order list of a purchase transaction.
+    /// </summary>
+    public class JsonTransaction
+    {
+        public long nonce;
+        public List<JsonVerifiedPurchase> orders;
+    }
+}

@@ -1,0 +1,30 @@
+using Delta.Utilities.Helpers;
+using Delta.Utilities.Helpers.Threading;
+using Soulcraft.Engine.Core;
+using Soulcraft.Engine.GameStates.Online;
+using Soulcraft.Engine.MultiPlayer.Online;
+using Soulcraft.Engine.Online;
+using Soulcraft.UI.Scenes.Popups.Menu;
+using Soulcraft.Engine.Social.Profiles;
+using Soulcraft.Engine.Security;
+using Soulcraft.UI.Scenes;
+using System.Security.Cryptography;
+using Delta.Utilities.Xml;
+using Soulcraft.Billing.Android;
+using Soulcraft.Engine.Sound;
+using Soulcraft.Engine.Kernel;
+
+namespace Soulcraft.Billing.Testing
+{
+    /// <summary>
+    /// Adds nothing to the base class, so every hook only logs.
+    /// </summary>
+    public class PurchaseManagerWindowsTesting : PurchaseManager<RawPurchase>
+    {
+        #region Construction
+        public PurchaseManagerWindowsTesting()
+        {
+        }
+        #endregion Construction
+    }
+}

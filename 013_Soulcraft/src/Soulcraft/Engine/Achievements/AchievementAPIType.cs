@@ -1,0 +1,28 @@
+using BralaVan;
+using BralaVan.Achievements;
+
+namespace Soulcraft.Engine.Achievements
+{
+    /// <summary>
+    /// Specifies the different types of achievement APIs.
+    /// </summary>
+    public enum AchievementAPIType
+    {
+        /// <summary>
+        /// Amazon Whispersync Achievement API.
+        /// </summary>
+        Amazon,
+        /// <summary>
+        /// Google Play Services Achievement API.
+        /// </summary>
+        Google,
+        /// <summary>
+        /// Apple GameCenter Achievement API.
+        /// </summary>
+        Apple,
+        /// <summary>
+        /// Soulcraft own Achievement API.
+        /// </summary>
+        SoulCraft
+    }
+}

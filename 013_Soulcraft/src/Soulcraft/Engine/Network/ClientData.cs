@@ -1,0 +1,137 @@
+namespace Soulcraft.Engine.Network;
+using Delta.Utilities.Helpers;
+using System;
+using System.IO;
+using System.Net.Sockets;
+
+public class ClientData : IDisposable
+{
+    public ClientData(Socket setClientSocket, string setOurClientUsername, byte setMaxNumOfMessageTypes)
+    {
+        this.Socket = setClientSocket;
+        this.Username = setOurClientUsername;
+        this.maxNumOfMessageTypes = setMaxNumOfMessageTypes;
+    }
+
+    public string Username { get; protected set; }
+
+    public Socket Socket { get; internal set; }
+
+    public long ConnectionTime { get; internal set; }
+
+    /// <summary>
+    /// The number of values in BasicMessageTypes.
+    /// </summary>
+    public static readonly byte NumberOfBasicMessageTypes =
+        (byte)EnumHelper.GetCount<BasicMessageTypes>();
+
+    public delegate void ConnectedDelegate(ClientData client);
+
+    public delegate void MessageReceivedDelegate(ClientData client, byte messageType, BinaryReader data);
+
+    public MessageReceivedDelegate MessageReceived;
+    public ConnectedDelegate OnPostConnected;
+
+    internal byte maxNumOfMessageTypes;
+    //to fix network problem
+    internal byte[] rememberLastData;
+
+
+    #region NetworkConnection - commucation
+
+    /// <summary>
+    /// One fixed 11520-byte buffer is handed to every receive call for this connection.
+    /// </summary>
+    internal byte[] clientBufferData = new byte[11520];
+
+    #region connection
+
+    private void DisconnectCallback(IAsyncResult ar)
+    {
+        try
+        {
+            var mySocket = (Socket)ar.AsyncState;
+            mySocket.EndDisconnect(ar);
+            mySocket.Close();
+        }
+        catch (Exception ex)
+        {
+            Log.Warning("Failed to disconnect in callback " + this + ": " + ex, false);
+        }
+    }
+
+    public virtual void StartReceivingMessagesAndSendConnectMessage(string sendOurUsername)
+    {
+        // The receive callback is set up before the connect message is sent, so the reply cannot
+        // arrive unheard.
+        SocketHelper.SetupReceiveCallback(this.Socket, this.clientBufferData, SocketHelper.OnReceivedDataAsyncCallback, this);
+        SocketHelper.SendMessageBytes(this.Socket, (byte)BasicMessageTypes.Connected, StringHelper.StringToBytes(sendOurUsername));
+    }
+
+    public virtual void Dispose()
+    {
+        if (this.Socket != null && this.Socket.Connected)
+        {
+            try
+            {
+                // Sends and receives are shut down before the asynchronous disconnect. The
+                // callback closes the socket, while Socket is cleared here at once either way.
+                this.Socket.Shutdown(SocketShutdown.Both);
+                this.Socket.BeginDisconnect(false, this.DisconnectCallback, this.Socket);
+            }
+            catch (Exception ex)
+            {
+                Log.Warning("Failed to shutdown " + this + ": " + ex, false);
+            }
+        }
+        this.Socket = null;
+    }
+
+    #endregion connection
+
+    #region Events to other code
+
+    public override string ToString()
+    {
+        return "ClientInfo " + this.Username + " (" + SocketHelper.WriteClientInfo(this.Socket) + ")";
+    }
+
+    #region internal events handlers
+
+    protected virtual void OnConnected(BinaryReader data)
+    {
+        // The payload of a Connected message replaces the username.
+        this.Username = data.ReadString();
+        if (this.OnPostConnected != null)
+        {
+            this.OnPostConnected(this);
+        }
+    }
+
+    protected internal virtual void OnMessageReceived(byte messageType, BinaryReader data)
+    {
+        // Connected messages are handled here and never reach MessageReceived.
+        if (messageType == (byte)BasicMessageTypes.Connected)
+        {
+            this.OnConnected(data);
+        }
+        else if (this.MessageReceived != null)
+        {
+            this.MessageReceived(this, messageType, data);
+        }
+        else
+        {
+            // With no handler attached, the message is only logged and then dropped.
+            Log.Warning("No MessageReceived event is attached, cannot handle this message: " + messageType + ", data length=" + data.BaseStream.Length, false);
+        }
+    }
+
+    protected internal virtual void OnPreCheckMessage(byte messageType, float percentageComplete)
+    {
+    }
+
+    #endregion internal events handlers
+
+    #endregion Events to other code
+}
+#endregion

@@ -1,0 +1,44 @@
+using Delta.Rendering.Basics.Drawing;
+using Delta.Rendering.Primitives.Basics;
+using Delta.Utilities.Datatypes;
+using Soulcraft.AI.States.Enemies;
+using Soulcraft.AI.States.Enemies.Mage;
+using Soulcraft.Engine;
+using Soulcraft.Engine.FSM;
+using Soulcraft.Entities.Environment.LifeTimeEntities;
+using Soulcraft.Entities.Items.Offhands.OffhandReloaders;
+using Soulcraft.Equipment;
+using Soulcraft.Level;
+
+namespace Soulcraft.Entities.Units.Enemies
+{
+    /// <summary>
+    /// Base class for offensive mage enemies; it registers the mage states for idle, walk and
+    /// attack, plus the shared spawn state.
+    /// </summary>
+    [Android.Runtime.Preserve(AllMembers = true)]
+    public abstract class Mage : BaseEnemy
+    {
+        public Mage()
+            : this("Mage", Vector.Zero, Vector.Zero)
+        {
+        }
+
+        public Mage(string setName, Vector setPosition)
+            : this(setName, setPosition, Vector.Zero)
+        {
+        }
+
+        public Mage(string setName, Vector setPosition, Vector setOrientation)
+            : base(setName, setPosition, setOrientation)
+        {
+            Type = EnemyType.Offensive;
+
+            fsm = new StateMachine(this);
+            fsm.Add((int)EnemyStates.Spawn, new BaseEnemySpawnState());
+            fsm.Add((int)EnemyStates.Idle, new MageIdleState());
+            fsm.Add((int)EnemyStates.Walk, new MageWalkState());
+            fsm.Add((int)EnemyStates.Attack, new MageAttackState());
+        }
+    }
+}

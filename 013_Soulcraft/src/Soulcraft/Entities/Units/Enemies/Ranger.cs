@@ -1,0 +1,46 @@
+using Delta.Rendering.Basics.Drawing;
+using Delta.Rendering.Primitives.Basics;
+using Delta.Utilities.Datatypes;
+using Soulcraft.AI.States.Enemies;
+using Soulcraft.AI.States.Enemies.Ranger;
+using Soulcraft.Engine;
+using Soulcraft.Engine.FSM;
+using Soulcraft.Entities.Environment.LifeTimeEntities;
+using Soulcraft.Entities.Items.Offhands.OffhandReloaders;
+using Soulcraft.Equipment;
+using Soulcraft.Level;
+
+namespace Soulcraft.Entities.Units.Enemies
+{
+    /// <summary>
+    /// Base class for offensive ranged enemies using ranger states. Subclasses set
+    /// projectileEffectName.
+    /// </summary>
+    [Android.Runtime.Preserve(AllMembers = true)]
+    public abstract class Ranger : BaseEnemy
+    {
+        protected string projectileEffectName;
+
+        public Ranger()
+            : this("Axemaster", Vector.Zero, Vector.Zero)
+        {
+        }
+
+        public Ranger(string setName, Vector setPosition)
+            : this(setName, setPosition, Vector.Zero)
+        {
+        }
+
+        public Ranger(string setName, Vector setPosition, Vector setOrientation)
+            : base(setName, setPosition, setOrientation)
+        {
+            Type = EnemyType.Offensive;
+
+            fsm = new StateMachine(this);
+            fsm.Add((int)EnemyStates.Spawn, new BaseEnemySpawnState());
+            fsm.Add((int)EnemyStates.Idle, new RangerIdleState());
+            fsm.Add((int)EnemyStates.Walk, new RangerWalkState());
+            fsm.Add((int)EnemyStates.Attack, new RangerAttackState());
+        }
+    }
+}

@@ -1,0 +1,44 @@
+using Delta.Rendering.Basics.Drawing;
+using Delta.Rendering.Primitives.Basics;
+using Delta.Utilities.Datatypes;
+using Soulcraft.AI.States.Enemies;
+using Soulcraft.AI.States.Enemies.Roque;
+using Soulcraft.Engine;
+using Soulcraft.Engine.FSM;
+using Soulcraft.Entities.Environment.LifeTimeEntities;
+using Soulcraft.Entities.Items.Offhands.OffhandReloaders;
+using Soulcraft.Equipment;
+using Soulcraft.Level;
+
+namespace Soulcraft.Entities.Units.Enemies
+{
+    /// <summary>
+    /// Base class for offensive melee enemies. The default name and the state namespace are spelled
+    /// "Roque" and must match the assets and classes that use that spelling.
+    /// </summary>
+    [Android.Runtime.Preserve(AllMembers = true)]
+    public abstract class Rogue : BaseEnemy
+    {
+        public Rogue()
+            : this("Roque", Vector.Zero, Vector.Zero)
+        {
+        }
+
+        public Rogue(string setName, Vector setPosition)
+            : this(setName, setPosition, Vector.Zero)
+        {
+        }
+
+        public Rogue(string setName, Vector setPosition, Vector setOrientation)
+            : base(setName, setPosition, setOrientation)
+        {
+            Type = EnemyType.OffensiveMelee;
+
+            fsm = new StateMachine(this);
+            fsm.Add((int)EnemyStates.Spawn, new BaseEnemySpawnState());
+            fsm.Add((int)EnemyStates.Idle, new RoqueIdleState());
+            fsm.Add((int)EnemyStates.Walk, new RoqueWalkState());
+            fsm.Add((int)EnemyStates.Attack, new RoqueAttackState());
+        }
+    }
+}

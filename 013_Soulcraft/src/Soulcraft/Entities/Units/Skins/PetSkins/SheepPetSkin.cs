@@ -1,0 +1,44 @@
+using Delta.Utilities.Datatypes;
+
+using Soulcraft.AttributeModifiers.SkinBuffs;
+using Soulcraft.Entities.Units.Character.Animation;
+using Soulcraft.Entities.Units.Healables.Enemies.Hostile.Elite;
+using Soulcraft.Entities.Units.Healables.Players;
+using Soulcraft.Entities.Units.Hostile.Elite;
+using Soulcraft.Entities.Units.NPCs.Mythic;
+using Soulcraft.Entities.Units.NPCs.Mythic.Dragons;
+using Soulcraft.Entities.Units.Skins.CostomEffect;
+using Soulcraft.Entities.Units.Skins.PetSkins;
+using Soulcraft.Entities.Units.Traps;
+using Soulcraft.Entities.Explosions;
+using Soulcraft.NodeSystem.Elements.Spawners.DynamicNodes;
+using Soulcraft.Particles;
+
+using System;
+
+namespace Soulcraft.Entities.Units.Skins.PetSkins
+{
+    /// <summary>
+    /// Preserve keeps members through Android linking, including the Scale override.
+    /// </summary>
+    [Android.Runtime.PreserveAttribute(AllMembers = true)]
+    public class SheepPetSkin : BasePetSkin
+    {
+        /// <summary>
+        /// With Scale 1.2, the menu factor is 0.8 and the preview scale is 1.2.
+        /// </summary>
+        public override float Scale { get { return 1.2f; } }
+        public SheepPetSkin() : base(Type.Sheep)
+        {
+            // "pet2" is a text key resolved elsewhere.
+            titleText = "pet2";
+            meshName = "Sheep";
+            materialName = "PetSheep";
+            goldPrice = 720;
+
+            // An empty head bone name means no head placement.
+            HeadBoneName = ""; // Empty , no head position
+            AnimationMetaNames = new string[] { "SheepPetSkinAnimationInfo" };
+        }
+    }
+}

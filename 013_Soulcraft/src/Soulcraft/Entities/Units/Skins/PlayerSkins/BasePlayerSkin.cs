@@ -1,0 +1,65 @@
+using System;
+using System.Collections.Generic;
+using Delta.Rendering.Basics.Renderers;
+using Delta.Utilities.Datatypes;
+using Soulcraft.AttributeModifiers;
+using Soulcraft.Cards.SkinCards.Player;
+using Soulcraft.Tools.ObjectCreaters;
+
+namespace Soulcraft.Entities.Units.Skins.PlayerSkins
+{
+	[Android.Runtime.Preserve(AllMembers = true)]
+	public abstract class BasePlayerSkin : BaseSkin
+	{
+		public enum Type
+		{
+			Basic,
+			Bro,
+			Crystal,
+			Gold,
+			Santa,
+			Thief,
+			Viking,
+			Gladiator,
+			Veteran
+		}
+
+		/// <summary>
+		/// Ownership and equipping are decided by the concrete class, so each skin needs its own
+		/// subclass.
+		/// </summary>
+		public override bool IsOwned
+		{
+			get
+			{
+				return Program.RootScene.AccountData.OwnedSkinSet.Contains(GetType());
+			}
+		}
+
+		public override bool IsEquipped
+		{
+			get
+			{
+				return Program.RootScene.Player.EquippedSkin != null && GetType() == Program.RootScene.Player.EquippedSkin.GetType();
+			}
+		}
+
+		public List<BaseBuff> BuffList { get; set; }
+
+		/// <summary>
+		/// Player skins share the angel head bone and animation data, so their meshes must use that
+		/// skeleton.
+		/// </summary>
+		public BasePlayerSkin(Type type) :
+			base((int)type)
+		{
+			HeadBoneName = "AngelHead";
+
+			BuffList = new List<BaseBuff>();
+			
+			BaseType = SkinType.Player;
+
+			AnimationMetaNames = new string[] { "AngelAnimationInfo" };
+		}
+	}
+}

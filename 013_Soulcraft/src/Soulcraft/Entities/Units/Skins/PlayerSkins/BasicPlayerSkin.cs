@@ -1,0 +1,21 @@
+using Delta.Rendering.Basics.Renderers;
+using Delta.Utilities.Datatypes;
+using Soulcraft.AttributeModifiers;
+using Soulcraft.Tools.ObjectCreaters;
+
+namespace Soulcraft.Entities.Units.Skins.PlayerSkins
+{
+	[Android.Runtime.Preserve(AllMembers = true)]
+	public class BasicPlayerSkin : BasePlayerSkin
+	{
+		public BasicPlayerSkin() :
+			base(Type.Basic)
+		{
+			titleText = "skin1";
+			meshName = "AngelMesh";
+			materialName = "HeroBasic";
+            // Free starter skin with no buffs.
+            goldPrice = 0;
+		}
+	}
+}

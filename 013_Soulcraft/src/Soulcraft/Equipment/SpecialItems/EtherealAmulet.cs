@@ -1,0 +1,50 @@
+using Soulcraft.AttributeModifiers.AttributeBuffs;
+using Delta.UserInterface.I18n;
+
+namespace Soulcraft.Equipment.SpecialItems
+{
+    public class EtherealAmulet : EtherealItem
+    {
+        /// <summary>
+        /// Ethereal items use fixed buff values in place of rolled ones and a fixed level and
+        /// price.
+        /// </summary>
+        public EtherealAmulet() : base(EtherealType.EtherealAmulet)
+        {
+            Type = EquipmentType.Amulet;
+
+            // Create all buffs of this artifact
+            MagicDamageBuff b5 = new MagicDamageBuff();
+            b5.BaseRandom = 1.027f;
+            AddBuff(b5);
+
+            ExtraDamageBuff b6 = new ExtraDamageBuff();
+            b6.BaseRandom = 1.280f;
+            AddBuff(b6);
+
+            CooldownReductionBuff b8 = new CooldownReductionBuff();
+            b8.BaseRandom = 2.115f;
+            AddBuff(b8);
+
+            EnergyRegenerationBuff b10 = new EnergyRegenerationBuff();
+            b10.BaseRandom = 0.970f;
+            AddBuff(b10);
+
+            // Setup artifact data
+            Name = Localization.Get("item_ethereal_amulet");
+            MaterialName = "AmuletEpic01";
+            Setup(60);
+        }
+
+        // Creates this artifact
+        public override void Setup(int level, float qualityMultiplier = 1.0f)
+        {
+            // Prices are set after Upgrade so they take the place of any prices Upgrade computed.
+            Upgrade(level);
+
+            goldPrice = 20000L;
+            soulPrice = 20L;
+            BaseUpgradePrice = 666L;
+        }
+    }
+}

@@ -1,0 +1,24 @@
+using System.IO;
+using Soulcraft.Engine.Network;
+
+namespace Soulcraft.Multiplayer.Events
+{
+    public abstract class BaseNetworkEvent : INetworkData
+    {
+        public ClientData Client { get; set; }
+
+        public BaseNetworkEvent()
+        {
+        }
+
+        public abstract void Execute();
+
+        public virtual void WriteToStream(BinaryWriter writer, ReadWriteMode mode)
+        {
+        }
+
+        public virtual void ReadFromStream(BinaryReader reader, ReadWriteMode mode)
+        {
+        }
+    }
+}

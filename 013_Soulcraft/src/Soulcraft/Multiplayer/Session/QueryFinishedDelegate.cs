@@ -1,0 +1,7 @@
+namespace Soulcraft.Multiplayer.Session
+{
+    /// <summary>
+    /// Represents the callback for a finished query.
+    /// </summary>
+    public delegate void QueryFinishedDelegate();
+}

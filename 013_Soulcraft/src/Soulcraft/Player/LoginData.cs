@@ -1,0 +1,148 @@
+using System.IO;
+using Delta.Utilities.Helpers;
+using Delta.Utilities.Xml;
+using SoulcraftBase.Utilities.Localization;
+
+namespace Soulcraft.Player
+{
+    /// <summary>
+    /// Player login details kept in LoginData.xml under the base data directory. The PaidGold*
+    /// values are never written to or read from XML here, so they live only in memory.
+    /// </summary>
+    public class LoginData : IXmlSavable
+    {
+        public bool AutoCreated { get; set; }
+        public bool LinkedWithGoogle { get; set; }
+        public bool LinkedWithFacebook { get; set; }
+        public bool PaidGoldAvailable { get; set; }
+        public string PaidGoldPackageId { get; set; }
+        public string PaidGoldReceipt { get; set; }
+        public string PaidGoldSignature { get; set; }
+        /// <summary>
+        /// True while AuthenticationMode still equals the NONE mode, so a default-constructed
+        /// instance is empty unless AuthenticationMode is set elsewhere.
+        /// </summary>
+        public bool IsEmpty
+        {
+            get { return (AuthenticationMode == (int)ServerAuthentication.AuthenticationMode.NONE); }
+        }
+        public byte AuthenticationMode { get; set; }
+
+        /// <summary>
+        /// Version 2 added the Google and Facebook link flags; LoadFromXml reads them only when the
+        /// file passes CheckVersion(2).
+        /// </summary>
+        public const int XmlVersion = 2;
+        public const string LoginDataFileKeyword = "LoginDataFile";
+        public const string LoginDataKeyword = "LoginData";
+        private const string UsernameProperty = "Username";
+        private const string HashedPasswordProperty = "Hashedpassword";
+        private const string AutoCreatedProperty = "AutoCreated";
+        private const string LinkedWithGoogleProperty = "LinkedWithGoogle";
+        private const string LinkedWithFacebookProperty = "LinkedWithFacebook";
+
+        public string Username;
+        public string HashedPassword;
+
+		public const string DefaultFilePath = "LoginData.xml";
+
+        public LoginData()
+        {
+            this.Username = "";
+            this.HashedPassword = "";
+            // A fresh instance counts as auto-created until a loaded file says otherwise.
+            this.AutoCreated = true;
+            this.LinkedWithFacebook = false;
+            this.LinkedWithGoogle = false;
+            this.PaidGoldAvailable = false;
+            this.PaidGoldPackageId = "";
+            this.PaidGoldReceipt = "";
+            this.PaidGoldSignature = "";
+        }
+
+        /// <summary>
+        /// A missing file, an unparsable file or a file without a LoginData child leaves all fields
+        /// at their current values without reporting it.
+        /// </summary>
+        public void Load()
+        {
+            var filename = Path.Combine(DirectoryHelper.GetBaseDataDirectory(), DefaultFilePath);
+            if (FileHelper.Exists(filename))
+            {
+                XmlNode node = XmlNode.LoadFile(filename);
+                if (node != null)
+                {
+                    XmlInfo info = new XmlInfo(node);
+                    XmlNode playerDataNode = node.GetChild(LoginDataKeyword, false);
+                    if (playerDataNode != null)
+                    {
+                        LoadFromXml(playerDataNode, info);
+                        info.LoadSaveFinished();
+                        return;
+                    }
+                }
+            }
+        }
+
+        public void Save()
+        {
+            var filename = Path.Combine(DirectoryHelper.GetBaseDataDirectory(), DefaultFilePath);
+            Save(filename);
+        }
+
+        public void Save(string filename)
+        {
+            XmlNode rootNode = new XmlNode(LoginDataFileKeyword, true);
+            XmlInfo info = new XmlInfo(rootNode, XmlVersion, LoadSaveMode.InstanceMode);
+            SaveToXml(rootNode, info);
+            info.LoadSaveFinished();
+            // Unlike NewsData, this save passes two extra flags to XmlNode.Save.
+            rootNode.Save(filename, true, false);
+        }
+
+        #region IXmlSavable Members
+
+        public void SetIdentifier(int identifier)
+        {
+        }
+
+        public int GetIdentifier(bool tellIfIdentifierNeeded)
+        {
+            return -1; // not supported
+        }
+
+        /// <summary>
+        /// AuthenticationMode is not written, so IsEmpty after a reload depends only on how
+        /// AuthenticationMode is set elsewhere.
+        /// </summary>
+        public virtual XmlNode SaveToXml(XmlNode parentNode, XmlInfo info)
+        {
+            XmlNode node = info.SaveToXml<LoginData>(parentNode, LoginDataKeyword, this);
+
+            node.AddAttribute(UsernameProperty, Username);
+            node.AddAttribute(HashedPasswordProperty, HashedPassword);
+            node.AddAttribute(AutoCreatedProperty, AutoCreated.ToString());
+            node.AddAttribute(LinkedWithGoogleProperty, LinkedWithGoogle.ToString());
+            node.AddAttribute(LinkedWithFacebookProperty, LinkedWithFacebook.ToString());
+
+            return node;
+        }
+
+        public void LoadFromXml(XmlNode node, XmlInfo info)
+        {
+            Username = node.GetAttribute(UsernameProperty, false);
+            HashedPassword = node.GetAttribute(HashedPasswordProperty, false);
+            // bool.Parse throws if the attribute is null or not "True"/"False"; ToString on save
+            // writes exactly those words.
+            AutoCreated = bool.Parse(node.GetAttribute(AutoCreatedProperty, false));
+            // Older files keep the link flags at their constructor value of false.
+            if (info.CheckVersion(2))
+            {
+                LinkedWithGoogle = bool.Parse(node.GetAttribute(LinkedWithGoogleProperty, false));
+                LinkedWithFacebook = bool.Parse(node.GetAttribute(LinkedWithFacebookProperty, false));
+            }
+        }
+
+        #endregion
+    }
+}

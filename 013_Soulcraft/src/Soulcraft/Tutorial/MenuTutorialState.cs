@@ -1,0 +1,106 @@
+namespace Soulcraft.Tutorial
+{
+    /// <summary>
+    /// Represents the different menu tutorial states.
+    /// </summary>
+    public enum MenuTutorialState
+    {
+        /// <summary>
+        /// Finished is zero, so the default state counts as a completed tutorial.
+        /// </summary>
+        Finished = 0,
+
+        /// <summary>
+        /// Legacy steps one to forty-six run in a continuous sequence.
+        /// </summary>
+        InGameMoveAttack = 1,
+        MenuChest = 2,
+        MenuChest_Open = 3,
+        MenuChest_Continue = 4,
+
+        InGameBlueArrow = 5,
+        MenuUpgrade = 6,
+        MenuUpgrade_SelectWeapon = 7,
+        MenuUpgrade_PressUpgrade = 8,
+        MenuUpgrade_UpgradeWeapon = 9,
+        MenuUpgrade_Back = 10,
+        MenuUpgrade_Continue = 11,
+
+        InGameUsePotion = 12,
+        MenuArmorAmulett = 13,
+        MenuArmorAmulett_SelectShockSkill = 14,
+        MenuArmorAmulett_BuyShockSkill = 15,
+        MenuArmorAmulett_ContinueToAmulet = 16,
+        MenuArmorAmulett_SelectAmulett = 17,
+        MenuArmorAmulett_BuyAmulett = 18,
+        MenuArmorAmulett_Continue = 19,
+
+        InGameArmorSkill = 20,
+        MenuWeaponSkill = 21,
+        MenuWeaponSkill_SelectSmashSkill = 22,
+        MenuWeaponSkill_BuySmashSkill = 23,
+        MenuWeaponSkill_Continue = 24,
+
+        InGameHellgate = 25,
+        MenuMoveSkill = 26,
+        MenuMoveSkill_SelectMoveSkill = 27,
+        MenuMoveSkill_BuyMoveSkill = 28,
+        MenuMoveSkill_ContinueToBoots = 29,
+        MenuMoveSkill_RefreshBootsShop = 30,
+        MenuMoveSkill_SelectBoots = 31,
+        MenuMoveSkill_BuyBoots = 32,
+        MenuMoveSkill_Continue = 33,
+
+        InGameMoveSkill = 34, 
+        MenuPotionMagicSkill = 35,
+        MenuPotionMagicSkill_SelectPotion = 36,
+        MenuPotionMagicSkill_BuyPotion = 37,
+        MenuPotionMagicSkill_ContinueToMagicSkill = 38,
+        MenuPotionMagicSkill_SelectMagicSkill = 39,
+        MenuPotionMagicSkill_BuyMagicSkill = 40,
+        MenuPotionMagicSkill_Continue = 41,
+
+        InGameMagicSkill = 42,
+        MenuSariel = 43,
+        MenuSariel_ContinueToGoldShop = 44,
+        MenuSariel_ClaimFreeGold = 45,
+        MenuCharacterName = 46,
+
+        /// <summary>
+        /// Each later stage starts on a round hundred, with menu steps counted on from there.
+        /// </summary>
+        InGame1 = 100,
+        Menu1_SwitchToCharacterPage = 101,
+        Menu1_RenameCharacter = 102,
+        Menu1_SwitchToWeaponPage = 103,
+        Menu1_PressRefresh = 104,
+        Menu1_Refreshing = 105,
+        Menu1_BuyWeapon = 106,
+
+        /// <summary>
+        /// Stage two steps run from 200 to 207.
+        /// </summary>
+        InGame2 = 200,
+        Menu2_SwitchToWeaponPage = 201,
+        Menu2_OpenUpgradePopup = 202,
+        Menu2_PressUpgrade = 203,
+        Menu2_OpenEssencePopup = 204,
+        Menu2_PressCraft = 205,
+        Menu2_OpenCraftPopup = 206,
+        Menu2_PressAcceptCraft = 207,
+
+        /// <summary>
+        /// Stage three steps run from 300 to 304.
+        /// </summary>
+        InGame3 = 300,
+        Menu3_SwitchToPotionPage = 301,
+        Menu3_BuyPotion = 302,
+        Menu3_SwitchToMagicPage = 303,
+        Menu3_BuyMagicSkill = 304,
+
+        /// <summary>
+        /// Last stage, with no menu steps after it.
+        /// </summary>
+        InGame4 = 400
+    }
+}

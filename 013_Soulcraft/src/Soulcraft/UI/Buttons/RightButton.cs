@@ -1,0 +1,32 @@
+using Delta.Rendering.Basics.Materials;
+using Delta.Scenes.UserInterfaces.Designs;
+using Delta.Utilities.Datatypes;
+
+namespace Soulcraft.UI.Buttons
+{
+    public class RightButton : Button
+    {
+        #region Constructor
+
+        /// <summary>
+        /// Page-forward arrow; its inactive material is shown when it is disabled, such as on the
+        /// last page.
+        /// </summary>
+        public RightButton()
+        {
+            Identifier = "RightButton";
+            LocalArea = new Rectangle(0f, 0f, 0.048828125f, 0.07128906f);
+            // The cast assumes the base button design is a TextControlDesign; any other design
+            // makes it null.
+            var design = Design as TextControlDesign;
+            
+            design.Background = new Material2DColored("RightNormal") { DrawLayer = Layer };
+            design.Hover = new Material2DColored("RightMouseover") { DrawLayer = Layer };
+            design.Pressed = new Material2DColored("RightPressed") { DrawLayer = Layer };
+            design.DisabledBackground = new Material2DColored("RightInactive") { DrawLayer = Layer };
+            this.ClickSoundName = "menu_item_drag";
+        }
+
+        #endregion
+    }
+}

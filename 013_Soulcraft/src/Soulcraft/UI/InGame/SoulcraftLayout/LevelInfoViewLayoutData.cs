@@ -1,0 +1,35 @@
+using Delta.UserInterface.Base;
+using Delta.UserInterface.LayoutProperties;
+using Delta.UserInterface.UserAreas;
+using Delta.Utilities.ProductivityUnits;
+using Soulcraft.Core;
+using Soulcraft.Entities.Units.Player;
+using Soulcraft.Scenes;
+using Soulcraft.Social.Missions.Instance.Mission;
+using Soulcraft.UI.InGame.GameUIUnits;
+using SoulcraftHelpers.DataStorage.LocalSettings;
+
+namespace Soulcraft.UI.InGame.SoulcraftLayout
+{
+    public class LevelInfoViewLayoutData : LayoutData
+    {
+        public LevelInfoViewLayoutData()
+        {
+        }
+
+        /// <summary>
+        /// The base layout is applied before the custom elements are set up; elements that are not
+        /// LevelInfoView get only the base layout.
+        /// </summary>
+        public override void Apply(BaseElement element)
+        {
+            base.Apply(element);
+
+            LevelInfoView myInfo = element as LevelInfoView;
+            if (myInfo != null)
+            {
+                myInfo.InitializeCustomElements();
+            }
+        }
+    }
+}

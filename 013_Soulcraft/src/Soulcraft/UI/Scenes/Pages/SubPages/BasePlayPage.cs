@@ -1,0 +1,108 @@
+using Delta.UserInterface.Controls;
+using Delta.UserInterface.Base;
+using Delta.UserInterface.Scenes;
+using Delta.Utilities.Helpers;
+using BralaVan;
+using Soulcraft.Engine;
+using Soulcraft.Entities.Map;
+using Soulcraft.Entities.Player;
+using Soulcraft.Entities.Player.Skins;
+using Soulcraft.Entities.Units.Player;
+using Soulcraft.Equipment;
+using Soulcraft.Helpers;
+using Soulcraft.Shared.Energy;
+using Soulcraft.Skills;
+using Soulcraft.UI.Buttons;
+using Soulcraft.UI.Scenes.Pages.MainPages;
+using Soulcraft.UI.Scenes.Popups.Menu;
+using Soulcraft.UI.Scenes.Tiles;
+using Soulcraft.UI.Tiles;
+using Soulcraft.UI.Tiles.Labels;
+using Delta.UserInterface.Content.Data;
+using System;
+
+namespace Soulcraft.UI.Scenes.Pages.SubPages
+{
+	/// <summary>
+	/// Play sub-page base: makes the low-potion button wobble and gates the daily server sync.
+	/// </summary>
+	public class BasePlayPage : BaseSubPage
+	{
+		private const float PotionWobbleSpeed = 0.25f;
+		private const float PotionWobbleRange = 0.00075f;
+
+		/// <summary>
+		/// At or below this many potions the button at lowPotionsButtonIndex wobbles.
+		/// </summary>
+		protected const int LowPotionsWarning = 2;
+
+		protected int lowPotionsButtonIndex;
+
+		protected DateTime lastSyncTime;
+
+		public BasePlayPage() : this(false)
+		{
+		}
+
+		public BasePlayPage(bool constructFromContent) : base(constructFromContent)
+		{
+			// -1 means no button wobbles until a subclass sets an index.
+			lowPotionsButtonIndex = -1;
+		}
+
+		protected override void UpdateControl()
+		{
+			base.UpdateControl();
+
+			if (Visible && lowPotionsButtonIndex >= 0 && buttonBar[lowPotionsButtonIndex] != null && buttonBar[lowPotionsButtonIndex].Visible && rootScene.Player != null && rootScene.Player.Potions <= LowPotionsWarning)
+			{
+				// Adds a sine offset of at most ±0.00075 each frame; the wobble comes from the
+				// sign changing over time.
+				buttonBar[lowPotionsButtonIndex].Scale += PotionWobbleRange * MathHelper.Sin(Time.Milliseconds * PotionWobbleSpeed * 2.0f);
+			}
+		}
+
+		public virtual void ResetActiveTile()
+		{
+			if (activeTile != null)
+			{
+				ActiveTileChanged(activeTile, null, false);
+			}
+		}
+
+		protected bool CheckForSync()
+		{
+			// Sync only after the daily reset, at most once per 60 seconds, and only when online.
+			if (DateTime.UtcNow > rootScene.GetNextResetTime())
+			{
+				if ((DateTime.UtcNow - lastSyncTime).TotalSeconds > 60)
+				{
+					return NetworkHelper.IsOnline();
+				}
+			}
+
+			return false;
+		}
+
+		protected void StartSync()
+		{
+			// Set first so that CheckForSync blocks repeat starts while the popup is open.
+			lastSyncTime = DateTime.UtcNow;
+
+			SyncPopup syncPopup = rootScene.GetUIInstance<SyncPopup>() as SyncPopup;
+
+			// The popup is a shared instance, so callbacks left by earlier users are cleared.
+			syncPopup.FailedSyncDelegate = null;
+			syncPopup.SuccessSyncDelegate = null;
+			syncPopup.CloseDelegate = delegate(Popups.Base.BasePopupScene a)
+			{
+				// Unhooks itself so that a later use of the shared popup does not switch tabs
+				// again.
+				syncPopup.CloseDelegate = null;
+				rootScene.SwitchTab(typeof(PlayPage), GetType());
+			};
+
+			rootScene.OpenPopupScene(syncPopup);
+		}
+	}
+}

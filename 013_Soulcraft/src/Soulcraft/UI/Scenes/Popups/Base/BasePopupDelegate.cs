@@ -1,0 +1,15 @@
+using Soulcraft.UI.Scenes.Popups.Menu;
+using Delta.Pooling.Simple;
+using Delta.Rendering;
+using Soulcraft.Entities.Units;
+using Delta.Timing;
+using Delta.Pooling;
+using Torterex.Shared;
+
+namespace Soulcraft.UI.Scenes.Popups.Base
+{
+    /// <summary>
+    /// Represents the delegate method for opening a popup. Can be used for callbacks.
+    /// </summary>
+    public delegate void BasePopupDelegate(BasePopupScene sender);
+}

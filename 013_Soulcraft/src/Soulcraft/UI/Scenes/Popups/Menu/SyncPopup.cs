@@ -1,0 +1,432 @@
+using System.IO;
+
+using Delta.Platforms.MonoDroid;
+using Delta.UserInterface;
+using Delta.UserInterface.Base;
+using Delta.UserInterface.Controls;
+using Delta.UserInterface.Scenes;
+using Delta.Utilities.Helpers;
+using Delta.Utilities.Helpers.Networking;
+using Delta.Utilities.Helpers.Preloading;
+
+using Soulcraft.Database;
+using Soulcraft.Engine;
+using Soulcraft.Entities.Units;
+using Soulcraft.Sources;
+using Soulcraft.UI;
+using Soulcraft.UI.Buttons;
+using Soulcraft.UI.Hooks;
+using Soulcraft.UI.Scenes.Base;
+using Soulcraft.UI.Scenes.Popups.Base;
+using Soulcraft.UI.Scenes.Tiles;
+using Soulcraft.UI.Tiles;
+using Soulcraft.UI.Tutorial;
+
+namespace Soulcraft.UI.Scenes.Popups.Menu
+{
+	/// <summary>
+	/// Popup that runs a savegame sync and shows progress, success or failure through card
+	/// animations.
+	/// </summary>
+	[UICache(CacheInstance = false)]
+	public class SyncPopup : BasePopupScene
+	{
+		public SyncDelegate SuccessSyncDelegate;
+
+		public SyncDelegate FailedSyncDelegate;
+
+		ScrollablePanel cardPanel;
+		Label popupHeader;
+		ProgressIndicatorTile progressTile;
+		Label popupDescription;
+		bool allowExit;
+
+		bool cardAnimationInProgress;
+		SyncSavegameState syncState;
+
+		FillCardsDelegate fillCardsDelegate;
+		FillCardsDelegate animationFinishedDelegate;
+
+		public bool ForceLocalAccountData
+		{
+			get;
+			set;
+		}
+
+		public bool OverrideAllowExit
+		{
+			get;
+			set;
+		}
+		
+		bool forceClose;
+		bool removeSyncDelegatesAfterClose;
+
+		public SyncPopup() : this(false)
+		{
+		}
+
+		public SyncPopup(bool constructFromContent) : base(constructFromContent, ButtonFlags.Right | ButtonFlags.Report)
+		{
+			CloseOnDoubleClick = false;
+			contentName = "InGamePaused";
+			OverrideAllowExit = true;
+			// Hooks register once per instance, here and not in Open.
+			BaseElement.HookManager.RegisterElement(UIElementIdentifier.SyncPopup, this);
+		}
+
+		public override void Open()
+		{
+			base.Open();
+
+			// The home button routes through OnBack, so it obeys the same exit rules as the back
+			// button.
+			MonoDroidActivity.OnHomeButtonPressed = OnHomeButtonPressed;
+
+			forceClose = false;
+			// Defaults to clearing the caller's delegates on close; the account switch case turns
+			// this off.
+			removeSyncDelegatesAfterClose = true;
+
+			SetupButtonHandlers(true);
+
+			syncState = SyncSavegameState.SyncWanted;
+			cardAnimationInProgress = false;
+
+			SetupStartSyncPage();
+		}
+
+		protected override void Tick()
+		{
+			base.Tick();
+
+			if (forceClose)
+			{
+				OnBack(null);
+			}
+
+			// The sync state machine waits while cards animate, so a page switch is never cut
+			// short.
+			if (cardAnimationInProgress)
+			{
+				return;
+			}
+
+			if (syncState == SyncSavegameState.SyncWanted)
+			{
+				syncState = SyncSavegameState.SyncInProgress;
+				popupDescription.Text = I18n.Localization.Get("popuptext_savegamesync_inprogress");
+				// The state moves on before the call, so a sync is never started twice across
+				// ticks.
+				Program.RootScene.SyncAccountData(false, ForceLocalAccountData);
+			}
+			else if ((syncState == SyncSavegameState.SyncInProgress))
+			{
+				if (!Program.RootScene.AccountDataSyncInProgress)
+				{
+					if (!Program.RootScene.LastSyncSuccessful)
+					{
+						// A mismatch of accounts closes this popup and asks for a new sync popup;
+						// the delegates stay for that next one.
+						if (Program.RootScene.DifferentAccountsAfterSync)
+						{
+							// refresh other account
+							forceClose = true;
+							rootScene.ForceSyncPopup = true;
+							removeSyncDelegatesAfterClose = false;
+						}
+						else
+						{
+							syncState = SyncSavegameState.SyncFailed;
+							SetupSyncFailedPage();
+
+							if (FailedSyncDelegate != null)
+							{
+								FailedSyncDelegate();
+							}
+							// Saving is requested on failure as well as success.
+							rootScene.SaveAccountData = true;
+						}
+					}
+					else
+					{
+						syncState = SyncSavegameState.Idle;
+						SetupSyncSuccessfulPage();
+
+						if (SuccessSyncDelegate != null)
+						{
+							SuccessSyncDelegate();
+						}
+						rootScene.SaveAccountData = true;
+					}
+				}
+			}
+		}
+
+		/// <summary>
+		/// MoveOut ending swaps the content and starts MoveIn; MoveIn ending runs the finish
+		/// callback and clears the busy flag.
+		/// </summary>
+		void HandleCardAnimationFinished(CardAnimationState oldState)
+		{
+			// check if we switch content here
+			if (oldState == CardAnimationState.MoveOut)
+			{
+				if (fillCardsDelegate != null)
+				{
+					fillCardsDelegate();
+				}
+
+				// start move in
+				cardPanel.StartCardAnimation(CardAnimationState.MoveIn);
+			}
+			else if (oldState == CardAnimationState.MoveIn)
+			{
+				// animation finished
+				if (animationFinishedDelegate != null)
+				{
+					animationFinishedDelegate();
+				}
+				cardAnimationInProgress = false;
+			}
+		}
+
+		void SwitchTiles(FillCardsDelegate newCardsDelegate)
+		{
+			SwitchTiles(newCardsDelegate, null);
+		}
+
+		void SwitchTiles(FillCardsDelegate newCardsDelegate, FillCardsDelegate animationFinishedDelegate)
+		{
+			// start animation and announce the tile switch in OnCardAnimationFinished
+			this.fillCardsDelegate = newCardsDelegate;
+			this.animationFinishedDelegate = animationFinishedDelegate;
+			cardAnimationInProgress = true;
+			cardPanel.StartCardAnimation(CardAnimationState.MoveOut);
+		}
+		
+		void SetupButtonHandlers(bool reRegister)
+		{
+			// remove all handlers
+			buttonBar[3].Released -= OnBack;
+			// Handlers are always removed before being added, so repeated openings never attach
+			// twice.
+			cardPanel.OnCardAnimationFinished -= HandleCardAnimationFinished;
+			buttonBar[0].Released -= OnButtonLeftReleased;
+			buttonBar[2].Released -= OnSendReport;
+			buttonBar[3].Released -= OnButtonRightReleased;
+
+			if (reRegister)
+			{
+				cardPanel.OnCardAnimationFinished += HandleCardAnimationFinished;
+				buttonBar[0].Released += OnButtonLeftReleased;
+				buttonBar[2].Released += OnSendReport;
+				buttonBar[3].Released += OnButtonRightReleased;
+			}
+
+			if (buttonBar[2] != null)
+			{
+				buttonBar[2].Visible = false;
+			}
+		}
+
+		void SetupStartSyncPage()
+		{
+			popupHeader.Text = I18n.Localization.Get("popuphead_sync_page", "");
+			popupDescription.Text = "";
+
+			HideAllButtons();
+			// The exit rule is read again on every page, so a caller's override applies during the
+			// whole sync.
+			allowExit = OverrideAllowExit;
+			
+			// animate tiles
+			SwitchTiles(() =>
+				{
+					// Existing tiles move into the cache so the same tile instances are reused and
+					// not rebuilt.
+					TileCache<BaseTile> tileCache = new TileCache<BaseTile>();
+
+					tileCache.MoveFromScrollablePanel(cardPanel);
+
+					SarielTile sarielTile = tileCache.Get<SarielTile>();
+					sarielTile.Title = I18n.Localization.Get("tilehead_sariel_hint");
+					sarielTile.State = SarielTileState.Normal;
+					cardPanel.AddContent(sarielTile);
+
+					progressTile = tileCache.Get<ProgressIndicatorTile>();
+					progressTile.Refresh();
+					progressTile.State = ProgressTileState.Running;
+					cardPanel.AddContent(progressTile);
+				});
+		}
+
+		void SetupSyncSuccessfulPage()
+		{
+			popupDescription.Text = I18n.Localization.Get("popuptext_savegamesync_success");
+			
+			HideAllButtons();
+			allowExit = OverrideAllowExit;
+
+			// animate tiles
+			SwitchTiles(() =>
+				{
+					// end progress indicator
+					TileCache<BaseTile> tileCache = new TileCache<BaseTile>();
+
+					tileCache.MoveFromScrollablePanel(cardPanel);
+				
+					SarielTile sarielTile = tileCache.Get<SarielTile>();
+					sarielTile.Title = I18n.Localization.Get("tilehead_sariel_hint");
+					sarielTile.State = SarielTileState.Happy;
+					cardPanel.AddContent(sarielTile);
+					
+					progressTile = tileCache.Get<ProgressIndicatorTile>();
+					progressTile.State = ProgressTileState.Success;
+					cardPanel.AddContent(progressTile);
+				},
+				()=>
+				{
+					// finish animation
+					forceClose = true;
+				});
+		}
+
+		void SetupSyncFailedPage()
+		{
+			popupDescription.Text = I18n.Localization.Get("popuptext_savegamesync_failed");
+			
+			HideAllButtons();
+			allowExit = OverrideAllowExit;
+
+			// animate tiles
+			SwitchTiles( () =>
+				{
+					// end progress indicator
+					TileCache<BaseTile> tileCache = new TileCache<BaseTile>();
+
+					tileCache.MoveFromScrollablePanel(cardPanel);
+				
+					SarielTile sarielTile = tileCache.Get<SarielTile>();
+					sarielTile.Title = I18n.Localization.Get("tilehead_sariel_hint");
+					sarielTile.State = SarielTileState.Sad;
+					cardPanel.AddContent(sarielTile);
+					
+					progressTile = tileCache.Get<ProgressIndicatorTile>();
+					progressTile.State = ProgressTileState.Failed;
+					cardPanel.AddContent(progressTile);
+				},
+				() =>
+				{
+					// finish animation
+					Program.RootScene.SetupButton(buttonBar[2], ActionButtonState.Report, 0L, false);
+					Program.RootScene.SetupButton(buttonBar[3], ActionButtonState.Retry, 0L, false);
+					if( allowExit ) {
+						Program.RootScene.SetupButton(buttonBar[0], ActionButtonState.Back, 0L, false);
+					}
+					Program.RootScene.GamepadInputHandler.UpdateGamepadButtonContext();
+				});
+		}
+		
+		void HideAllButtons()
+		{
+			buttonBar[0].Visible = false;
+			buttonBar[1].Visible = false;
+			buttonBar[2].Visible = false;
+			buttonBar[3].Visible = false;
+		}
+
+		public override void AssignReferences()
+		{
+			base.AssignReferences();
+
+			cardPanel = GetChild<ScrollablePanel>("ScrollablePanel0", true);
+			cardPanel.UseOverscrolling = false;
+			cardPanel.LockScrolling = true;
+
+			popupHeader = GetChild<Label>("Headline", true);
+			popupDescription = GetChild<Label>("Label0", true);
+
+			Panel characterImage = GetChild<Panel>("CharacterPanel");
+			if (characterImage != null)
+			{
+				characterImage.Visible = false;
+			}
+		}		
+
+		public override void OnBack(BaseControl sender)
+		{
+			// Closing is blocked unless exit is allowed or a close was forced; otherwise back and
+			// home presses do nothing.
+			if( allowExit || forceClose)
+			{
+				base.OnBack(sender);
+
+				MonoDroidActivity.OnHomeButtonPressed = null;
+
+				if (removeSyncDelegatesAfterClose)
+				{
+					SuccessSyncDelegate = null;
+					FailedSyncDelegate = null;
+					// Resetting to true means a caller must set the override again for each
+					// opening.
+					OverrideAllowExit = true;
+				}
+
+				forceClose = false;
+				// Local data forcing applies to one opening only.
+				ForceLocalAccountData = false;
+			}
+		}
+
+		void OnButtonLeftReleased(BaseControl sender)
+		{
+			if (buttonBar[0].ActionState == ActionButtonState.Back)
+			{
+				OnBack(sender);
+			}
+		}
+
+		void OnButtonRightReleased(BaseControl sender)
+		{
+			if (buttonBar[3].ActionState == ActionButtonState.Back)
+			{
+				OnBack(sender);
+			}
+			else
+			{
+				HideAllButtons();
+				// Retry resets to SyncWanted, and the next tick starts a new sync.
+				if (syncState == SyncSavegameState.SyncFailed)
+				{
+					progressTile.State = ProgressTileState.Running;
+					syncState = SyncSavegameState.SyncWanted;
+				}
+			}
+		}
+
+		void OnSendReport(BaseControl sender)
+		{
+			if (buttonBar[2].ActionState == ActionButtonState.Report)
+			{
+				MonoDroidActivity activity = MonoDroidActivity.Current;
+
+				if (activity != null)
+				{
+					// Both savegame files are attached to the report.
+					string loginDataFilename = Path.Combine(DirectoryHelper.GetBaseDataDirectory(), "LoginData.xml");
+					string accountDataFilename = Path.Combine(DirectoryHelper.GetBaseDataDirectory(), "AccountData.xml");
+
+					NetworkErrorData networkErrorData = new NetworkErrorData();
+
+					activity.SendReport(rootScene.Authenticator.ErrorText, networkErrorData, new string[] { loginDataFilename, accountDataFilename });
+				}
+			}
+		}
+
+		private void OnHomeButtonPressed()
+		{
+			OnBack(null);
+		}
+	}
+}

@@ -1,0 +1,16 @@
+using Delta;
+using Delta.Network.Base;
+
+namespace Soulcraft.UI.Scenes
+{
+    /// <summary>
+    /// Specifies the different menu message types.
+    /// </summary>
+    public enum UIMessage
+    {
+        /// <summary>
+        /// Message to send gold price.
+        /// </summary>
+        GoldPriceResponse
+    }
+}
