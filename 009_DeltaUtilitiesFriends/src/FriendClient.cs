@@ -46,7 +46,7 @@ namespace Delta.Utilities.Friends
         /// The message count comes from the FriendMessages enum, so adding a message type changes
         /// it automatically.
         /// </summary>
-        public FriendClient(Authentication.Authentication.EncryptedUserIdTokenData authenticationData, int timeoutMs) :
+        public FriendClient(Obledex.Utilities.Authentication.Authentication.EncryptedUserIdTokenData authenticationData, int timeoutMs) :
             base(FriendServerAddress, FriendServerPort, FriendProtocolVersion, (byte)3,
                 authenticationData, (byte)EnumHelper.GetCount<FriendMessages>(), timeoutMs)
         {

@@ -3,6 +3,7 @@ using System.IO;
 using System.Security.Cryptography;
 using System.Threading;
 using Delta.Utilities.Authentication;
+using Obledex.Utilities.Authentication;
 using Delta.Utilities.Helpers;
 using Delta.Utilities.Helpers.Networking;
 
@@ -61,7 +62,7 @@ namespace Delta.Utilities.PushMessaging
         /// The message count passed to the base is the number of PushMessages members, so message
         /// type bytes stay below it; 15000 is handed to the base connection as is.
         /// </summary>
-        public PushClient(Authentication.Authentication.EncryptedUserIdTokenData authenticationData)
+        public PushClient(Obledex.Utilities.Authentication.Authentication.EncryptedUserIdTokenData authenticationData)
             : base(PushServerAdress, PushServerPort, PushProtocolVersion, (byte)EncryptionType.Aes, authenticationData, (byte)EnumHelper.GetCount<PushMessages>(), 15000)
         {
             ErrorData.ClientType = ClientType.PushList;
@@ -262,7 +263,7 @@ namespace Delta.Utilities.PushMessaging
             {
                 string email = "tester@mail.example";
                 string password = Encryption.Sha512Hash("tester@mail.example", "PASSWORD_PLACEHOLDER", LoginClient.Realm);
-                LoginClient loginClient = new LoginClient((byte)1, new Authentication.Authentication.EncryptedUsernamePasswordData(email, password));
+                LoginClient loginClient = new LoginClient((byte)1, new Obledex.Utilities.Authentication.Authentication.EncryptedUsernamePasswordData(email, password));
 
                 loginClient.BlockUntilAuthenticated(15);
                 // The login client is only needed for its token, which is still read after
@@ -274,7 +275,7 @@ namespace Delta.Utilities.PushMessaging
                     Log.Info("Login to WelvofenServer failed: " + ((Authentication.StatusCode)loginClient.ErrorData.StatusCode).ToString());
                     return;
                 }
-                PushClient pushClient = new PushClient(new Authentication.Authentication.EncryptedUserIdTokenData(loginClient.CurrentTokenData.UserId, loginClient.CurrentTokenData.Token));
+                PushClient pushClient = new PushClient(new Obledex.Utilities.Authentication.Authentication.EncryptedUserIdTokenData(loginClient.CurrentTokenData.UserId, loginClient.CurrentTokenData.Token));
 
                 if (!pushClient.BlockUntilAuthenticated(15))
                 {

@@ -2,14 +2,6 @@ using System;
 
 namespace SoulcraftVersionInfo
 {
-	public interface IAdFree
-	{
-	    bool IsAdFree
-		{
-			get;
-		}		
-	}
-
 	public class SoulcraftVersion
 	{
 		public static IAdFree AdFreeCheckerInstance { get; set; }

@@ -1,6 +1,7 @@
 using Delta.Utilities.Authentication;
 using Delta.Utilities.Friends;
 using Delta.Utilities.PushMessaging;
+using Obledex.Utilities.Authentication;
 using Soulcraft.Network;
 
 namespace Soulcraft.Authentication

@@ -18,7 +18,7 @@ using Soulcraft.Player.Actions.UserInformation;
 using SoulcraftVersionInfo;
 using AdColonyDelta;
 using Delta.InputSystem;
-using IAdColonyAdListener = AdColonyDelta.IAdColonyAdListener;
+using IAdColonyAdListener = Com.Privato.Adcolony.IAdColonyAdListener;
 using AdColonyAd = AdColonyDelta.AdColonyAd;
 
 namespace Soulcraft.Interstitial
