@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using Delta.ContentSystem;
 using BralaVan;
 using BralaVan.Dynamic.Attributes;
-using BralaVan.Managers;
 using Delta.Utilities.Datatypes;
 using Delta.Utilities.Helpers;
 using Delta.Utilities.Testing;

@@ -1,12 +1,10 @@
 using Delta.Utilities.Datatypes;
 using Delta.Utilities.Helpers;
 using Delta.ContentSystem;
-using Delta.ContentSystem.ContentImporting.Types;
 using Delta.Scenes.BaseUI;
 using BralaVan.Dynamic.Attributes;
 using Delta.Rendering;
 using Delta.Rendering.Basics.Materials;
-using Delta.Rendering.Basics.Textures;
 using Delta.Rendering.Basics.Fonts;
 using Delta.Rendering.Enums;
 using Delta.Scenes.Enums;

@@ -5,8 +5,6 @@ using Android.Runtime;
 using Android.Views;
 using Android.Widget;
 using Delta.Utilities.Datatypes;
-using Soulcraft.Client.Database;
-using WelveVio.Graphics;
 using WelveVio.Geometry;
 
 namespace SoulcraftVersionInfo

@@ -1,6 +1,5 @@
 using System;
 using Delta.Utilities.Datatypes;
-using BralaVan.UI;
 
 namespace BralaVan.Dynamic
 {

@@ -3,7 +3,6 @@ using System.Linq;
 using BralaVan;
 using BralaVan.Dynamic;
 using BralaVan.Dynamic.Attributes;
-using BralaVan.Dynamic.Interfaces;
 using Delta.Graphics;
 using Delta.Utilities;
 using Delta.Utilities.Datatypes;

@@ -1,5 +1,4 @@
 using Delta.Utilities.Datatypes;
-using Delta.PhysicsEngine.Forces.FoceFields.Shapes;
 
 namespace Delta.PhysicsEngine
 {

@@ -6,7 +6,6 @@ using Delta.Utilities.Xml;
 using Delta.Utilities.Helpers;
 
 using Soulcraft.AttributeModifiers.AttributeBuffs;
-using Soulcraft.Multimedia;
 using Soulcraft.Engine;
 using Soulcraft.Entities.Units;
 

@@ -1,14 +1,7 @@
 using System;
 using System.Threading;
 using Delta.Utilities.Helpers;
-using Delta.Utilities.Helpers.Generic;
-using Delta.Utilities.Helpers.Kernel;
 using Delta.Utilities.Helpers.Threading;
-using Soulcraft.Engine.Core;
-using Soulcraft.Engine.GameStates.Online;
-using Soulcraft.Engine.MultiPlayer.Online;
-using Soulcraft.Engine.Online;
-using Soulcraft.Engine.Security;
 using Soulcraft.UI.Scenes;
 using Soulcraft.UI.Scenes.Popups.Menu;
 

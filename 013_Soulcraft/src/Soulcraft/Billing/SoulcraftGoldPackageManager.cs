@@ -1,5 +1,4 @@
 using System;
-using Delta.Utilities.Graphic;
 using Delta.Utilities.Helpers;
 using Delta.Utilities.Xml;
 using Soulcraft.Engine.AntiHack;

@@ -6,15 +6,12 @@ using System.Globalization;
 using Delta.Utilities.Datatypes;
 using Delta.Utilities.Xml;
 
-using Gamelogic.Extensions;
 
 using Soulcraft.Engine.AntiHack;
 using Soulcraft.Entities.Units.Player;
 using Soulcraft.Entities.Units.Skins;
 using Soulcraft.Equipment;
-using Soulcraft.Interface.BaseComponents;
 using Soulcraft.Level;
-using Soulcraft.Mechanic.System;
 using Soulcraft.Player;
 using Soulcraft.Progress;
 using Soulcraft.Tracking;

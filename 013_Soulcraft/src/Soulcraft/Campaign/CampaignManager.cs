@@ -10,7 +10,6 @@ using Soulcraft.Progress;
 using Soulcraft.Level;
 using Soulcraft.Equipment;
 using Soulcraft.Entities.Units;
-using Soulcraft.Buildings;
 
 namespace Soulcraft.Campaign
 {

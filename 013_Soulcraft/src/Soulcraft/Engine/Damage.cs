@@ -6,10 +6,8 @@ using Android.Runtime;
 using Soulcraft.Helpers;
 using Soulcraft.Multiplayer;
 using Soulcraft.Multiplayer.Events;
-using Soulcraft.Multiplayer.HostMessages;
 using Soulcraft.Skills;
 using Soulcraft.Entities.Units;
-using Soulcraft.Skills.SpecialSkills;
 
 #endregion
 

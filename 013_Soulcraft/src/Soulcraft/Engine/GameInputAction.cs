@@ -1,5 +1,3 @@
-using Delta.Input;
-using Delta.Concurrent.Locking;
 
 namespace Soulcraft.Engine
 {

@@ -2,7 +2,6 @@ using BralaVan;
 using Delta.Rendering.Enums;
 using Delta.Utilities.Datatypes;
 using Delta.Utilities.Helpers;
-using Delta.Utilities.Interfaces;
 
 namespace Soulcraft.Engine
 {

@@ -6,23 +6,18 @@ using Delta.Rendering;
 using Delta.Rendering.Basics.Fonts;
 using Delta.Rendering.Basics.Materials;
 using Delta.Rendering.Enums;
-using Delta.Rendering.Lighting;
 using Delta.Rendering.Models;
 using Delta.Rendering.Models.Animations;
 using Delta.UserInterface.Base;
-using Delta.UserInterface.Manager;
 using Delta.Utilities.Datatypes;
 using Delta.Utilities.Helpers;
 using Delta.Utilities.Helpers.Preloading;
 
-using Soulcraft.Config;
 using Soulcraft.Effects;
 using Soulcraft.Entities.Trigger;
 using Soulcraft.Entities.Units;
-using Soulcraft.Entities.Units.Characters;
 using Soulcraft.Skills;
 
-using WelveVio.Dynamics;
 
 using Light = Delta.Rendering.Lighting.Light;
 using Spawn = Soulcraft.Entities.Trigger.Spawn;

@@ -1,6 +1,5 @@
 using Android.Runtime;
 using Soulcraft.Effects;
-using Soulcraft.Libraries;
 using Delta.Rendering.Models;
 using Delta.Utilities.Helpers.Preloading;
 using Soulcraft.Level;

@@ -2,7 +2,6 @@ using Soulcraft.Physic;
 using Delta.Utilities.Datatypes;
 using Delta.Rendering.Models;
 using Delta.Rendering;
-using Delta.Screens;
 
 namespace Soulcraft.Environment
 {

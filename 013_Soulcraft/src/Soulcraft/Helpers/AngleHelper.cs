@@ -3,7 +3,6 @@ using System.Linq;
 using Delta.Utilities.Datatypes;
 using Delta.Utilities.Helpers;
 
-using Soulcraft.Gameplay.Game;
 
 namespace Soulcraft.Helpers
 {

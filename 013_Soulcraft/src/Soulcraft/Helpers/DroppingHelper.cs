@@ -2,7 +2,6 @@ using Delta.Utilities.Datatypes;
 using Delta.Utilities.Helpers;
 
 using Soulcraft.Engine.AntiHack;
-using Soulcraft.Gameplay.Game;
 using Soulcraft.Level;
 
 namespace Soulcraft.Helpers

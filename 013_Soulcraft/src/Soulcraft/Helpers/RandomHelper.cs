@@ -1,5 +1,4 @@
 using Delta.Utilities.Datatypes;
-using Soulcraft.Engine.Random;
 using System;
 
 namespace Soulcraft.Helpers

@@ -1,5 +1,3 @@
-using Soulcraft.Rendering.Effects;
-using Delta.Utilities.Graphics.Meta.Values;
 using Delta.Rendering.Basics;
 using Delta.Rendering.Cameras;
 using Delta.UserInterface.I18n;

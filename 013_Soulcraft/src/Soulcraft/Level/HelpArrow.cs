@@ -1,4 +1,3 @@
-using Soulcraft.Resources.Materials;
 
 using Delta;
 using Delta.Rendering.Basics.Materials;

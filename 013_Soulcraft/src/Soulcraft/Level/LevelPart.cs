@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using Delta.PhysicsEngine;
 using Delta.Rendering.Models;
-using Delta.Rendering.Buffers;
 using Delta.Utilities.Datatypes;
 using Delta.Utilities.Datatypes.Collisions;
 using Delta.Utilities.Xml;

@@ -4,8 +4,6 @@ using Soulcraft.Entities.Units.Player;
 using Soulcraft.Progress;
 using Delta.Utilities.Helpers;
 using Delta.Utilities.Datatypes;
-using Soulcraft.Particles;
-using Soulcraft.Entities.Pickups;
 
 namespace Soulcraft.Level
 {

@@ -8,12 +8,9 @@ using Delta.Utilities.Datatypes;
 using Delta.Utilities.Helpers;
 using Soulcraft.Entities;
 using Soulcraft.Engine;
-using Soulcraft.Entities.Locations;
 using Soulcraft.Entities.Units.Enemies;
-using Soulcraft.Entities.Units.Friends;
 using Soulcraft.Entities.Units.Player;
 using Soulcraft.Entities.Units;
-using Soulcraft.Entities.Pickups;
 using WelveVio.Geometry.Primitives;
 
 namespace Soulcraft.Level

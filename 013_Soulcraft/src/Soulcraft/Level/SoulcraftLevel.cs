@@ -31,7 +31,6 @@ using Soulcraft.Entities.Units.Enemies;
 using Soulcraft.Entities.Trigger;
 using Soulcraft.Level.Dialogs;
 using Soulcraft.Helpers;
-using Soulcraft.Multimedia;
 using Soulcraft.Multiplayer;
 using Soulcraft.Multiplayer.Events;
 using Soulcraft.Skills;

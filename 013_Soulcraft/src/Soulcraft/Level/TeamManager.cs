@@ -1,12 +1,7 @@
 using System.Collections.Generic;
 using Soulcraft.Entities;
-using Soulcraft.Entities.Heros;
 using Delta.Utilities.Helpers;
-using Soulcraft.Entities.Traps;
-using Soulcraft.Entities.Traps.Basic;
 using Soulcraft.Multiplayer;
-using Soulcraft.Specifics.Level.Wealth;
-using Soulcraft.Entities.Traps.Special;
 using Soulcraft.Entities.Units;
 
 namespace Soulcraft.Level

@@ -1,5 +1,4 @@
 using Delta.ContentSystem.Xml;
-using Delta.FileFormats;
 using Delta.Utilities.Helpers;
 using Delta.Utilities.Xml;
 using System;

@@ -1,4 +1,3 @@
-using Delta.Utilities.Helpers.Debug;
 
 namespace Soulcraft.Level
 {

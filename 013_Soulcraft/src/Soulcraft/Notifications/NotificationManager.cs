@@ -3,9 +3,6 @@ using Delta.UserInterface.Base;
 using Soulcraft.UI.Notifications.Tutorial;
 using Soulcraft.Helpers;
 using Delta.UserInterface.I18n;
-using Soulcraft.Logic;
-using Soulcraft.UI.Scenes.Popups.Message;
-using Delta.InputSystem.Android;
 
 namespace Soulcraft.Notifications
 {

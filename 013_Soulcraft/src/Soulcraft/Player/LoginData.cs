@@ -1,7 +1,6 @@
 using System.IO;
 using Delta.Utilities.Helpers;
 using Delta.Utilities.Xml;
-using SoulcraftBase.Utilities.Localization;
 
 namespace Soulcraft.Player
 {

@@ -1,7 +1,6 @@
 using System;
 using System.Globalization;
 using Delta.Utilities.Xml;
-using SoulcraftBase.Utilities.Localization;
 
 namespace Soulcraft.Player
 {

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
-using Delta.Utilities.Config;
 using Delta.Utilities.Xml;
 using Delta.Utilities.Helpers;
 using Soulcraft.Quests.Events;

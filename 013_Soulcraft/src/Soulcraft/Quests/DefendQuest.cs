@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using Soulcraft.Quests.Events;
 using Soulcraft.Entities.Units;
 using Delta.Utilities.Xml;
-using Delta.Utilities.Config;
 
 namespace Soulcraft.Quests
 {

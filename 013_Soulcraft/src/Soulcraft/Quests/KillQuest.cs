@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using Soulcraft.Quests.Events;
 using Soulcraft.Equipment;
-using Delta.Utilities.Config;
 using Delta.Utilities.Xml;
 using Delta.Utilities.Helpers;
 using System.Globalization;

@@ -16,7 +16,6 @@ using Soulcraft.Network;
 using Soulcraft.Player;
 using Soulcraft.UI.Buttons;
 using Soulcraft.UI.Labels;
-using Soulcraft.UI.View.Loading;
 using Soulcraft.UI.Widgets;
 using Delta.Rendering.Basics.Materials;
 

@@ -1,21 +1,17 @@
 using Delta;
 using Delta.InputSystem;
-using Delta.PhysicsEngine.Collision.Shapes;
 using Delta.Platforms;
 using Delta.Rendering.Basics;
 using Delta.Rendering.Basics.Materials;
 using Delta.Scenes;
 using Delta.Scenes.BaseUI;
 using Delta.Scenes.Enums;
-using Delta.Scenes.GameWorlds.Enums;
-using Delta.Scenes.ScreenSpaces;
 using Delta.Utilities.Datatypes;
 using Soulcraft.UI.Buttons.KeyboardButtons;
 using Soulcraft.UI.Labels;
 using Soulcraft.UI.Textboxes;
 using Soulcraft.UI.Widgets;
 using Delta.Scenes.UserInterfaces;
-using Soulcraft.UI.Textboxes.Enums;
 
 namespace Soulcraft.Scenes {
 	/// <summary>

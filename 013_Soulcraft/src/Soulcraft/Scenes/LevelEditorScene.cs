@@ -15,8 +15,6 @@ using Soulcraft.UI;
 using Soulcraft.Entities.Units;
 using Soulcraft.Entities.Units.Player;
 using Soulcraft.Level;
-using Soulcraft.Table;
-using Soulcraft.Inventory;
 using Soulcraft.I18n;
 using Soulcraft.Player;
 

@@ -15,7 +15,6 @@ using Soulcraft.Engine.Animation;
 using Soulcraft.Engine.AntiHack;
 using Soulcraft.Entities.Units.Player;
 using Soulcraft.Equipment;
-using Soulcraft.GameSettings;
 using Soulcraft.Helpers;
 using Soulcraft.I18n;
 using Soulcraft.Level;

@@ -1,7 +1,6 @@
 using System;
 using Soulcraft.Engine;
 using Soulcraft.Entities;
-using Soulcraft.Inventory;
 using Soulcraft.I18n;
 using Soulcraft.Level;
 using Soulcraft.Player;

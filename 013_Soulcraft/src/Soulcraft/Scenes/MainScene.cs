@@ -4,7 +4,6 @@ using Soulcraft.Engine;
 using Soulcraft.Engine.Animation;
 using Soulcraft.Entities;
 using Soulcraft.Helpers;
-using Soulcraft.Inventory;
 using Soulcraft.Multiplayer;
 using Soulcraft.Player;
 using Soulcraft.Skills;

@@ -14,22 +14,17 @@ using Delta.Utilities.Helpers;
 using Delta.Utilities.Xml;
 using Soulcraft.Billing;
 using Soulcraft.ContentDownloader;
-using Soulcraft.Entities.Items;
 using Soulcraft.Engine;
 using Soulcraft.Helpers;
 using Soulcraft.Network;
-using Soulcraft.Overlays;
 using Soulcraft.Player;
 using HoneyTracks;
 using Soulcraft.UI.Widgets;
-using Soulcraft.Tips;
 using Delta.Platforms.MonoDroid;
-using Delta.Platforms.MonoDroid.Nfc;
 using Android.Nfc;
 using Soulcraft.Level;
 using Soulcraft.Entities.Units.Player;
 using Soulcraft.Progress;
-using Soulcraft.CmdMsgs.PhaseTwo;
 
 namespace Soulcraft.Scenes
 {

@@ -2,7 +2,6 @@ using System.Globalization;
 
 using Soulcraft.Level;
 using Soulcraft.Entities.Units.Player;
-using Soulcraft.Entities.Items;
 using Soulcraft.Network;
 using Soulcraft.UI.Buttons;
 using Soulcraft.UI.Labels;

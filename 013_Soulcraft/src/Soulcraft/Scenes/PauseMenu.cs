@@ -10,7 +10,6 @@ using BralaVan;
 using Delta.Rendering;
 using Delta.Rendering.Basics.Fonts;
 using Delta.Rendering.Basics.Materials;
-using Delta.Rendering.Basics.Textures;
 using Delta.Rendering.Enums;
 using Delta.Rendering.Models;
 using Delta.Utilities.Datatypes;

@@ -2,7 +2,6 @@ using System;
 
 using Soulcraft.Entities.Units.Player;
 using Soulcraft.Engine;
-using Soulcraft.Helpers.XmlHelpers;
 using Soulcraft.I18n;
 using Soulcraft.Player;
 using Soulcraft.UI.Buttons;

@@ -1,5 +1,4 @@
 using Soulcraft.Effects;
-using Soulcraft.Entities.Sounds;
 using Soulcraft.AttributeModifiers.SpellBuffs;
 using Soulcraft.Entities.Units;
 using Soulcraft.Entities.Units.Player;

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using Delta.Utilities.Datatypes;
 using Delta.Utilities.Helpers.Preloading;
-using Delta.Utilities.Paths;
 using Delta.Utilities.Xml;
 using Soulcraft.AttributeModifiers;
 using Soulcraft.Controller;

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using Delta.Utilities.Datatypes;
 using Delta.Utilities.Helpers.Preloading;
-using Delta.Utilities.Paths;
 using Delta.Utilities.Xml;
 using Soulcraft.AttributeModifiers;
 using Soulcraft.Effects;

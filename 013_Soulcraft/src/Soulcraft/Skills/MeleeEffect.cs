@@ -1,5 +1,4 @@
 using Delta.Utilities.Datatypes;
-using Delta.Utilities.Paths;
 using Delta.Utilities.Xml;
 using Soulcraft.Effects;
 using Soulcraft.Engine;

@@ -2,7 +2,6 @@ using Delta;
 using Delta.UserInterface.Base;
 using Delta.UserInterface.I18n;
 using Delta.Utilities.Datatypes.AntiHack;
-using Delta.Utilities.Threading;
 
 using Soulcraft.UI.Scenes;
 using Soulcraft.UI.Scenes.Popups;

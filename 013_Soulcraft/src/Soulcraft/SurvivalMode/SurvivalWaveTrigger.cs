@@ -17,15 +17,10 @@ using Soulcraft.Entities.Units;
 using Soulcraft.Entities.Units.Enemies;
 using Soulcraft.Helpers;
 using Soulcraft.Level;
-using Soulcraft.Level.MetaLevels;
-using Soulcraft.NetworkManagement;
 using Soulcraft.Skills;
 using Soulcraft.UI;
 using Soulcraft.UI.Scenes;
-using Soulcraft.Visualization;
 using Soulcraft.Effects;
-using Soulcraft.Entities.Spawner;
-using Soulcraft.Entities.Spawner.SpawnerSpline;
 using Soulcraft.Social.ClanSystem;
 
 namespace Soulcraft.SurvivalMode

@@ -11,7 +11,6 @@ using BralaVan;
 using Delta.Rendering.Cameras;
 
 using Soulcraft.Engine;
-using Soulcraft.Multimedia;
 using Delta.Utilities.Xml;
 
 namespace Soulcraft.UI

@@ -1,5 +1,4 @@
 using Soulcraft.Engine;
-using Soulcraft.Resources.Materials;
 
 using Delta.Rendering.Enums;
 using Delta.Utilities.Datatypes;

@@ -8,7 +8,6 @@ using Delta.Rendering.Basics.Materials;
 using Delta.Scenes.UserInterfaces.Designs;
 using Soulcraft.Engine;
 using Soulcraft.Scenes;
-using Delta.Rendering.Basics.Meshes;
 using Delta.Rendering.Basics.Fonts;
 
 namespace Soulcraft.UI

@@ -6,22 +6,16 @@ using System.Runtime.InteropServices;
 using Android.Runtime;
 
 using BralaVan;
-using Delta.Shared;
 using BralaVan.Dynamic;
-using BralaVan.Dynamic.Needs;
 using BralaVan.Dynamic.Attributes;
 
 using OpenTK.Graphics.ES20;
 
 using BralaVan.Settings;
 using Delta.ContentSystem.Graphics.Images;
-using Delta.Graphics.OpenGL;
-using Delta.Graphics.OpenGL.GraphicsResources;
-using Delta.Graphics.OpenGLES20.GraphicsResources;
 
 using Delta.Utilities.Helpers;
 using Delta.Utilities.Datatypes;
-using Delta.Utilities.Extensions;
 using Delta.ContentSystem.Graphics;
 using Delta.Graphics.BaseOpenGL;
 

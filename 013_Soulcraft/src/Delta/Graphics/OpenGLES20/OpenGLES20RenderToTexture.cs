@@ -4,11 +4,8 @@ using BralaVan;
 using BralaVan.Dynamic;
 using Delta.ContentSystem;
 using Delta.Graphics;
-using Delta.Graphics.OpenGL;
 using Delta.Utilities.Datatypes;
-using Delta.Utilities.Extensions;
 using Delta.Graphics.BaseOpenGL;
-using Delta.Graphics.OpenGLES20.GraphicsResources;
 
 using OpenTK.Graphics.ES20;
 using Delta.Utilities.Helpers;

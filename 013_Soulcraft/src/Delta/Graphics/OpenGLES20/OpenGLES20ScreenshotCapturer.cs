@@ -8,12 +8,9 @@ using System.Drawing;
 using Graphic=BralaVan.Graphic;
 using Delta.Utilities.Datatypes;
 using Delta.ContentSystem.Graphics.Images;
-using Delta.Graphics.OpenGL;
 using Color=Delta.Utilities.Datatypes.Color;
-using Delta.Utilities.Extensions;
 using BralaVan.Settings;
 using Delta.Graphics.BaseOpenGL;
-using Delta.Async;
 using Size = Delta.Utilities.Datatypes.Size;
 
 namespace Delta.Graphics.OpenGLES20

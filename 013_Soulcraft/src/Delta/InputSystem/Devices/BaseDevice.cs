@@ -4,7 +4,6 @@ using Delta.Utilities.Helpers;
 using Delta.Utilities.Datatypes;
 using System.Collections.Generic;
 using Delta.Utilities;
-using BralaVan.Dynamic.Interfaces;
 using BralaVan;
 using System.Collections.ObjectModel;
 

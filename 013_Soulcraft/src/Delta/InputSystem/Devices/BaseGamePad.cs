@@ -1,4 +1,3 @@
-using BralaVan.Dynamic.Interfaces;
 using Delta.InputSystem.Buttons;
 using Delta.InputSystem.Data;
 using Delta.Utilities;

@@ -3,7 +3,6 @@ using Delta.InputSystem.Data;
 using Delta.Utilities.Helpers;
 using BralaVan.Dynamic.Attributes;
 using System.Collections.Generic;
-using BralaVan.Dynamic.Interfaces;
 using BralaVan;
 
 namespace Delta.InputSystem.Devices

@@ -1,4 +1,3 @@
-using Delta.Rendering.Materials;
 using Delta.Rendering.Models.Animations;
 
 namespace Delta.Rendering.Models

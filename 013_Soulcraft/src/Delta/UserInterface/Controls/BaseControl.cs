@@ -2,7 +2,6 @@ using System;
 using System.ComponentModel;
 using Delta.UserInterface.Base;
 using System.Collections.Generic;
-using Delta.UserInterface.Styles;
 using Delta.InputSystem.interfaces;
 using Delta.Utilities.Datatypes;
 using Delta.UserInterface.Commands;

@@ -1,4 +1,3 @@
-using Delta.Utilities.Streams;
 using Delta.Utilities.Xml;
 using Delta.UserInterface.LayoutProperties;
 using Delta.UserInterface.Base;

@@ -3,11 +3,9 @@ using System.ComponentModel;
 using Delta.UserInterface.Commands;
 using Delta.UserInterface.LayoutProperties;
 using Delta.UserInterface.Materials;
-using Delta.Utilities.Extensions;
 using Delta.Utilities.Datatypes;
 using Delta.Utilities.Helpers;
 using Delta.Utilities.Xml;
-using Delta.Utilities.Streams;
 
 namespace Delta.UserInterface.Controls
 {

@@ -7,7 +7,6 @@ using System.Collections.Generic;
 using Delta.Utilities.Helpers.Preloading;
 using System.IO;
 using System.ComponentModel;
-using Delta.Utilities.Streams;
 using System.Globalization;
 
 namespace Delta.UserInterface.Controls

@@ -1,4 +1,3 @@
-using Delta.EntitySystem;
 using Delta.Utilities.Helpers;
 using Soulcraft.Entities.Units;
 using Soulcraft.Equipment;

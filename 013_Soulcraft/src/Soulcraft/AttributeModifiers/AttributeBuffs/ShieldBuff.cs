@@ -4,7 +4,6 @@ using Delta.Utilities.Datatypes;
 using Soulcraft.Effects;
 using Soulcraft.Engine;
 using Soulcraft.Entities;
-using Soulcraft.Entities.BaseEntities;
 using Soulcraft.Entities.Units;
 using Soulcraft.Skills;
 

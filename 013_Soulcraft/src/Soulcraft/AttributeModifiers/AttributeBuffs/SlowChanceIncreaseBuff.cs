@@ -1,7 +1,6 @@
 using Delta.UserInterface.I18n;
 using Delta.Utilities.Helpers;
 
-using Soulcraft.Entities.BaseEntities;
 using Soulcraft.Entities.Units;
 using Soulcraft.Skills;
 

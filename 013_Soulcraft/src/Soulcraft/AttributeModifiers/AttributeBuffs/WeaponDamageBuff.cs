@@ -1,4 +1,3 @@
-using Soulcraft.Entities.BaseEntities;
 using Soulcraft.Entities.Units;
 using Soulcraft.Helpers;
 using Soulcraft.Skills;

@@ -6,7 +6,6 @@ using BralaVan;
 using Soulcraft.AttributeModifiers;
 
 using Soulcraft.Entities.Units;
-using Soulcraft.Entities.Multimedia;
 
 namespace Soulcraft.AttributeModifiers.SpellBuffs
 {

@@ -13,7 +13,6 @@ using Soulcraft.UI;
 
 using Soulcraft.Helpers;
 using Soulcraft.Network;
-using Soulcraft.Resources;
 
 namespace Soulcraft.Billing.Metro
 {

@@ -1,15 +1,7 @@
 using System.Security.Cryptography;
 using Delta.Utilities.Helpers;
-using Delta.Utilities.Helpers.Kernel;
 using Delta.Utilities.Xml;
 using Soulcraft.Billing.Android;
-using Soulcraft.Engine.Core;
-using Soulcraft.Engine.GameStates.Online;
-using Soulcraft.Engine.Kernel;
-using Soulcraft.Engine.MultiPlayer.Online;
-using Soulcraft.Engine.Online;
-using Soulcraft.Engine.Security;
-using Soulcraft.Engine.Social.Profiles;
 using Soulcraft.UI.Scenes.Popups.Menu;
 
 namespace Soulcraft.Billing.Testing

@@ -1,18 +1,11 @@
 using Delta.Utilities.Helpers;
 using Delta.Utilities.Helpers.Threading;
-using Soulcraft.Engine.Core;
-using Soulcraft.Engine.GameStates.Online;
-using Soulcraft.Engine.MultiPlayer.Online;
-using Soulcraft.Engine.Online;
 using Soulcraft.UI.Scenes.Popups.Menu;
-using Soulcraft.Engine.Social.Profiles;
-using Soulcraft.Engine.Security;
 using Soulcraft.UI.Scenes;
 using System.Security.Cryptography;
 using Delta.Utilities.Xml;
 using Soulcraft.Billing.Android;
 using Soulcraft.Engine.Sound;
-using Soulcraft.Engine.Kernel;
 
 namespace Soulcraft.Billing.Testing
 {

@@ -7,7 +7,6 @@ namespace Soulcraft.Campaign.Challenges
     using Soulcraft.Entities.Units;
 
     using Soulcraft.Engine.AntiHack;
-    using Soulcraft.Language;
     using System.Globalization;
 
 

@@ -1,8 +1,5 @@
-using BralaVan.Scenes;
 using Delta.Utilities.Xml;
-using Soulcraft.Disposable;
 using Soulcraft.Engine.AntiHack;
-using Soulcraft.Entities.Units.Enums;
 using Soulcraft.Entities.Units.Player;
 using Soulcraft.Equipment;
 using Soulcraft.Player;

@@ -1,5 +1,4 @@
 using BralaVan;
-using BralaVan.Achievements;
 
 namespace Soulcraft.Engine.Achievements
 {

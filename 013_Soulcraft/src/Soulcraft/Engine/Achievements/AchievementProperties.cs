@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 
 using Delta.Utilities.Xml;
-using Soulcraft.Utilities;
 
 namespace Soulcraft.Engine.Achievements
 {

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using Delta.Utilities.Achievements;
 using Soulcraft.Effects;
-using Soulcraft.Engine.Data;
 
 namespace Soulcraft.Engine.Achievements
 {

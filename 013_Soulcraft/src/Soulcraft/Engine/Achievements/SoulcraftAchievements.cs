@@ -1,4 +1,3 @@
-using BralaVan.Achievements;
 
 namespace Soulcraft.Engine.Achievements
 {

@@ -1,4 +1,3 @@
-using Delta.Network.Base;
 
 namespace Soulcraft.Engine.Network
 {

@@ -2,7 +2,6 @@ namespace Soulcraft.Engine.Pathfinding;
 
 using Delta.Utilities.Datatypes;
 using Delta.Utilities.Datatypes.Collisions;
-using Delta.Utilities.Datatypes.Interfaces;
 using Delta.Utilities.Helpers;
 using Delta.Utilities.Xml;
 using Physic;

@@ -3,20 +3,13 @@ using System.Collections.Generic;
 using System.IO;
 using Android.Graphics;
 using Android.Runtime;
-using Delta.Effect;
 using BralaVan;
 using Delta.Rendering;
 using Delta.Rendering.Cameras;
 using Delta.Utilities.Datatypes;
 using Soulcraft.Effects;
 using Soulcraft.Engine;
-using Soulcraft.Debugging;
-using Soulcraft.Gui.Geom;
-using Soulcraft.Menu.Options;
-using Soulcraft.Menu.Selection;
 using Soulcraft.Multiplayer;
-using Soulcraft.Platform.Xml;
-using Soulcraft.Resources;
 using Soulcraft.Skills;
 
 namespace Soulcraft.Entities.Environment

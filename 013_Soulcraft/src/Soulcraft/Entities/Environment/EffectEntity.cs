@@ -2,7 +2,6 @@ using System;
 using System.ComponentModel;
 using System.IO;
 using Android.Runtime;
-using Delta.Effect;
 using BralaVan;
 using Delta.Rendering;
 using Delta.Rendering.Cameras;
@@ -10,11 +9,8 @@ using Delta.Utilities.Datatypes;
 using Delta.Utilities.Helpers;
 using Soulcraft.Effects;
 using Soulcraft.Engine;
-using Soulcraft.Debugging;
 using Delta.Utilities.Xml;
-using Soulcraft.Gui.Geom;
 using Soulcraft.Multiplayer;
-using Soulcraft.Platform.Xml;
 
 namespace Soulcraft.Entities.Environment
 {

@@ -8,12 +8,8 @@ using Delta.Utilities.Datatypes;
 using Soulcraft.Engine;
 using Delta.Utilities.Helpers;
 using Delta.Utilities.Xml;
-using Soulcraft.Gui.Geom;
 using Soulcraft.Physic;
 using WelveVio.Geometry.Primitives;
-using Soulcraft.Debugging;
-using Soulcraft.Platform.Xml;
-using Soulcraft.Resources;
 using Delta.Utilities;
 
 namespace Soulcraft.Entities.Environment

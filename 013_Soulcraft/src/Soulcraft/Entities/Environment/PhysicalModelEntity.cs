@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Globalization;
 using Android.Runtime;
-using Delta.Effect;
 using Delta.Multimedia;
 using Delta.PhysicsEngine;
 using Delta.Rendering;
@@ -11,12 +10,8 @@ using Delta.Rendering.Cameras;
 using Delta.Rendering.Models;
 using Delta.Utilities.Datatypes;
 using Soulcraft.Engine;
-using Soulcraft.Debugging;
 using Delta.Utilities.Helpers;
 using Delta.Utilities.Xml;
-using Soulcraft.Gui.Geom;
-using Soulcraft.Platform.Xml;
-using Soulcraft.Resources;
 
 namespace Soulcraft.Entities.Environment
 {

@@ -1,7 +1,6 @@
 using System;
 using Android.Runtime;
 using Delta;
-using Delta.Effect;
 using Delta.Multimedia;
 using Delta.PhysicsEngine;
 using Delta.Rendering;
@@ -10,9 +9,6 @@ using Delta.Rendering.Models;
 using Delta.Utilities.Datatypes;
 using Delta.Utilities.Helpers;
 using Delta.Utilities.Xml;
-using Soulcraft.Platform.Xml;
-using Soulcraft.Starter;
-using WelveVio.AI.Locomotion;
 
 namespace Soulcraft.Entities.Environment
 {

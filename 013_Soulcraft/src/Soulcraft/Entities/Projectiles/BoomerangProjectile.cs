@@ -6,7 +6,6 @@ using BralaVan;
 using Delta.PhysicsEngine;
 using Soulcraft.AttributeModifiers;
 using Soulcraft.AttributeModifiers.SpellBuffs;
-using Soulcraft.AttributeModifiers.SpellDebuffs;
 using Delta.Rendering.Effects;
 using Delta.Rendering.Models;
 using Delta.Utilities.Datatypes;

@@ -5,7 +5,6 @@ using Delta.Utilities.Datatypes;
 using Soulcraft.Effects;
 using Soulcraft.Entities.Units;
 using Soulcraft.Skills;
-using Soulcraft.Skills.Shapes.Spell;
 using Soulcraft.Engine;
 using Soulcraft.AttributeModifiers.SpellBuffs;
 

@@ -4,7 +4,6 @@ using Delta.Rendering.Effects;
 using Delta.Rendering.Models;
 using Delta.Utilities.Datatypes;
 using Delta.Utilities.Datatypes.AntiHack;
-using Soulcraft.Entities.Buff;
 using Soulcraft.Entities.Units;
 using Soulcraft.Skills;
 using Soulcraft.AttributeModifiers;

@@ -5,8 +5,6 @@ using Soulcraft.Engine;
 using Soulcraft.Entities.Trigger;
 using Soulcraft.Entities.Units;
 using Soulcraft.Level;
-using Soulcraft.Levels;
-using Soulcraft.Maps;
 using Soulcraft.Skills;
 
 namespace Soulcraft.Entities.Projectiles

@@ -2,24 +2,14 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using Delta.Utilities.Datatypes;
-using Microsoft.Xna.Framework.Input.Touch;
 using Delta.Utilities;
 using Soulcraft.Helpers;
 using Soulcraft.Multiplayer;
-using Delta.Multiplayer.Attributes;
 using Delta.Rendering.Basics.Drawing;
-using Soulcraft.Content;
-using Soulcraft.Content.PropPresets;
-using Soulcraft.Content.Projectiles;
 using Soulcraft.Entities.Units;
 using Soulcraft.Engine;
-using Soulcraft.Entities.Triggers;
-using Soulcraft.Engine.EntityComponents;
 using Soulcraft.Level;
 using System.Collections;
-using Soulcraft.Constants.Items;
-using Delta.Plugins;
-using Microsoft.Xna.Framework.Audio;
 using System.IO;
 
 namespace Soulcraft.Entities.Trigger

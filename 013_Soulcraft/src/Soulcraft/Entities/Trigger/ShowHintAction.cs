@@ -5,7 +5,6 @@ using Soulcraft.Level;
 using Soulcraft.Multiplayer;
 using Soulcraft.UI.Scenes;
 using Delta.Utilities.Helpers;
-using Delta.Utilities.Helpers.Extensions;
 using Delta.Utilities.Helpers.Preloading;
 using Delta.Utilities.Tracker;
 using Delta.Utilities.Xml;

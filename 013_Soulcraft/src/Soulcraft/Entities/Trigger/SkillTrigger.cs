@@ -1,6 +1,5 @@
 using System.ComponentModel;
 using Android.Runtime;
-using Soulcraft.Entities.Other.Skills;
 using Soulcraft.Equipment;
 using Soulcraft.Multiplayer;
 using Soulcraft.Skills;

@@ -11,7 +11,6 @@ using Soulcraft.Level;
 using Soulcraft.Multiplayer;
 using Soulcraft.Multiplayer.Events;
 using Delta.Utilities.Datatypes.Collisions;
-using Delta.Utilities.Helpers.Extensions;
 using Delta.Utilities.Helpers.Preloading;
 using Delta.Utilities.Xml;
 using IxbeRio;

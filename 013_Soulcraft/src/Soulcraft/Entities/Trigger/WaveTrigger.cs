@@ -8,7 +8,6 @@ using Delta.UserInterface.I18n;
 using Delta.Utilities.Datatypes;
 using Delta.Utilities.Datatypes.Collisions;
 using Delta.Utilities.Helpers;
-using Delta.Utilities.Serialization;
 using Delta.Utilities.Xml;
 using Soulcraft.Engine;
 using Soulcraft.Engine.Pathfinding;

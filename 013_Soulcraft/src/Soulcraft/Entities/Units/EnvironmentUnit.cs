@@ -1,7 +1,4 @@
 using System;
-using Delta.Networking;
-using Delta.Networking.BaseObjects;
-using Delta.Rendering.Basics.Renderers;
 using Delta.Rendering.Enums;
 using BralaVan;
 using Delta.Utilities.Datatypes;

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Soulcraft.Engine;
-using Delta.Rendering.Basics.Collections;
 using Delta.Rendering.Basics.Fonts;
 using Delta.Rendering.Enums;
 using Delta.Rendering.Cameras;

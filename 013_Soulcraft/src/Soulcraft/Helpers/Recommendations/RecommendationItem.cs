@@ -1,20 +1,13 @@
 using Delta.Multimedia;
 using Delta.Rendering;
 using Delta.Rendering.Models;
-using Delta.Rendering.Models.Animations.MatrixAnimations;
-using Delta.Rendering.Models.Bones;
 using Delta.Utilities.Datatypes;
 using Soulcraft.Effects;
 using Soulcraft.Engine;
-using Soulcraft.Entities.Environment.Destroyables;
-using Soulcraft.Entities.Sounds;
 using Soulcraft.Equipment;
 using Soulcraft.Player;
-using Soulcraft.Scenes.World;
 using Soulcraft.Skills;
-using Soulcraft.Social.NetworkSync;
 using Soulcraft.Helpers;
-using Soulcraft.UI.MultiChoiceElements;
 using Soulcraft.UI;
 
 namespace Soulcraft.Helpers.Recommendations

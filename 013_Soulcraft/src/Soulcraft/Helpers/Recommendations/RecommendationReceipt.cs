@@ -1,4 +1,3 @@
-using Delta.Entities;
 using Delta.Graphics;
 using Delta.Utilities.Datatypes.AntiHack;
 using Soulcraft.Entities.Environment.LifeTimeEntities;

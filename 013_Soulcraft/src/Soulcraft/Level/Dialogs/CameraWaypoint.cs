@@ -1,11 +1,8 @@
 using System.ComponentModel;
 using Delta.ContentSystem;
 using BralaVan;
-using BralaVan.Base;
-using Delta.ModelReading;
 using Delta.Utilities.Datatypes;
 using Delta.Utilities.Xml;
-using Soulcraft.Common;
 
 namespace Soulcraft.Level.Dialogs
 {

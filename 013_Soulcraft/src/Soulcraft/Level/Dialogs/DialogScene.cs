@@ -5,27 +5,17 @@ using System;
 using System.Collections.Generic;
 using Delta;
 using BralaVan;
-using BralaVan.Particles;
 using Delta.InputSystem;
 using Delta.InputSystem.Buttons;
 using Delta.InputSystem.Devices;
-using Delta.InputSystem.Generic;
-using Delta.InputSystem.Roles;
 using Delta.UserInterface.Base;
 using Delta.UserInterface.Controls;
 using Delta.UserInterface.LayoutProperties;
 using Delta.UserInterface.Materials;
 using Delta.UserInterface.Scenes;
-using Delta.UserInterface.Texts;
-using Delta.UserInterface.Textures;
 using Delta.Utilities.Datatypes;
 using Delta.Utilities.Helpers;
-using Soulcraft.Common;
 using Soulcraft.Entities;
-using Soulcraft.Entities.Components;
-using Soulcraft.Entities.Components.Actions;
-using Soulcraft.Entities.Heros;
-using Soulcraft.Entities.Objects;
 using Soulcraft.Entities.Units;
 
 namespace Soulcraft.Level.Dialogs

@@ -8,7 +8,6 @@ using Delta.Rendering.Enums;
 using Delta.UserInterface;
 using Delta.UserInterface.Base;
 using Delta.UserInterface.Controls;
-using Delta.UserInterface.Enums;
 using Delta.UserInterface.I18n;
 using Delta.UserInterface.LayoutProperties;
 using Delta.UserInterface.Materials;

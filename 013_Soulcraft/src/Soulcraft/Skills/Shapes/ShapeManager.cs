@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using Delta.Utilities.Datatypes;
 using Soulcraft.Entities.Units.Skins.PlayerSkins;
-using Soulcraft.Entities.Units.Player.Players;
 using Delta.Utilities.Xml;
 using Delta.Utilities.Helpers;
 using Soulcraft.Progress;

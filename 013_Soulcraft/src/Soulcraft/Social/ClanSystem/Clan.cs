@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Delta.Utilities.Datatypes;
-using Soulcraft.Core.Content;
 using Soulcraft.Social.ClanSystem;
 using System.IO;
 

@@ -8,7 +8,6 @@ using Soulcraft.UI;
 using Soulcraft.Entities.Units.Player;
 using Soulcraft.Equipment;
 using Delta;
-using Soulcraft.UI.MultiChoiceElements;
 using Soulcraft.Skills;
 using Soulcraft.Skills.Shapes;
 using Delta.Utilities.Authentication;

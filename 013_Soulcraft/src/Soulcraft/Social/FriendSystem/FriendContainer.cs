@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Delta.Utilities.Friends;
 using Delta.Utilities.Helpers.Threading;
-using Delta.UserInterface.Popups;
 using Soulcraft.Social.LadderSystem;
 using Soulcraft.UI.Scenes.Popups.Base;
 using Soulcraft.UI.Scenes.Popups.Menu;

@@ -1,7 +1,6 @@
 using System.Text;
 using Delta.Platforms.MonoDroid.SystemInformation;
 using Delta.Utilities.Tracker;
-using Delta.Utilities.Tracker.Simple;
 using Delta.Utilities.Helpers;
 
 namespace Soulcraft.Tracking.Custom

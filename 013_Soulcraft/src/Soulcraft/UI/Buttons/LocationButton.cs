@@ -6,7 +6,6 @@ using Delta.Rendering.Basics.Materials;
 using Delta.Rendering.Enums;
 using Delta.Utilities.Datatypes;
 using Delta.Utilities.Xml;
-using Delta.InputSystem.Enums;
 using Delta.Scenes;
 using Delta.Scenes.BaseUI;
 using Delta.Scenes.Enums;

@@ -1,11 +1,9 @@
 using Delta.Graphics;
-using Soulcraft.Entities.People;
 using Soulcraft.Level;
 using Delta.Utilities.Datatypes;
 using Delta.Rendering.Basics.Fonts;
 using Delta.Rendering.Basics.Materials;
 using Soulcraft.Engine;
-using Soulcraft.UI.Screens;
 
 
 namespace Soulcraft.UI.Buttons

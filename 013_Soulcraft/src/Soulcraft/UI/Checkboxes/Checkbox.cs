@@ -14,7 +14,6 @@ using Delta.Scenes.Enums;
 using Delta.Scenes.UserInterfaces;
 using Delta.Scenes.UserInterfaces.Controls;
 using Delta.Scenes.UserInterfaces.Designs;
-using Delta.InputSystem.Enums;
 using System.Globalization;
 using Delta.Utilities.Testing;
 using Delta.Rendering.Basics.Fonts;

@@ -7,7 +7,6 @@ using Delta.UserInterface.Controls;
 using Delta.Utilities.Datatypes;
 using Soulcraft.Entities.Units.Player;
 using Delta.Utilities.Helpers;
-using Soulcraft.Localization;
 using BralaVan;
 using Soulcraft.Multiplayer;
 using Soulcraft.UI.Controls;

@@ -1,13 +1,10 @@
 using System;
 using System.Collections.Generic;
 using BralaVan;
-using Delta.Logging;
 using Delta.UserInterface.Base;
 using Delta.UserInterface.Controls;
 using Delta.UserInterface.Materials;
 using Delta.UserInterface.Scenes;
-using Delta.UserInterface.Shadows;
-using Delta.Utilities.Constants;
 using Delta.Utilities.Helpers;
 using Soulcraft.Effects;
 using Soulcraft.Engine;
@@ -23,15 +20,11 @@ using Soulcraft.Player;
 using Soulcraft.Skills;
 using Soulcraft.UI.Scenes.Popups;
 using Soulcraft.UI.Scenes.Popups.Game;
-using Soulcraft.UI.Scenes.Popups.Shop;
-using Soulcraft.UI.Skills;
-using Soulcraft.Utilities;
 using Point = Delta.Utilities.Datatypes.Point;
 using Color = Delta.Utilities.Datatypes.Color;
 
 using Soulcraft.Campaign;
 using Delta.UserInterface.I18n;
-using Soulcraft.SoulcraftVersionInfo;
 
 namespace Soulcraft.UI.Scenes
 {

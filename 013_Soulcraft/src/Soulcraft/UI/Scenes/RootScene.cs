@@ -6,14 +6,12 @@ namespace Soulcraft.UI.Scenes
     using Billing;
     using Billing.Android;
     using Delta;
-    using Delta.Audio;
     using BralaVan;
     using Delta.InputSystem;
     using Delta.InputSystem.Devices;
     using Delta.Platforms.MonoDroid;
     using Delta.Rendering.Enums;
     using Delta.Rendering.Models.Animations;
-    using Delta.Scripting.Variables;
     using Delta.UserInterface;
     using Delta.UserInterface.Base;
     using Delta.UserInterface.Commands;

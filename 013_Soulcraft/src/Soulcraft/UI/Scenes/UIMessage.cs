@@ -1,5 +1,4 @@
 using Delta;
-using Delta.Network.Base;
 
 namespace Soulcraft.UI.Scenes
 {

@@ -10,10 +10,8 @@ namespace Soulcraft.UI.Tiles
 
     using Delta.UserInterface.Base;
     using Delta.UserInterface.Controls;
-    using Delta.UserInterface.Exceptions;
     using Delta.UserInterface.I18n;
     using Delta.UserInterface.Materials;
-    using Delta.UserInterface.Sprites;
     using Delta.Utilities.Datatypes;
     using Delta.Utilities.Helpers;
     using Delta.Utilities.Helpers.Preloading;

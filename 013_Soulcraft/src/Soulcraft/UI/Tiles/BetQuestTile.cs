@@ -6,16 +6,13 @@ namespace Soulcraft.UI.Tiles
     using Soulcraft.Level;
     using Soulcraft.UI.Scenes;
     using Soulcraft.UI.Scenes.Popups.Menu;
-    using Soulcraft.UI.Scenes.Popups.MessageBox;
     using Soulcraft.UI.Scenes.Tiles;
 
     using BralaVan;
     using Delta.UserInterface.Base;
     using Delta.UserInterface.Controls;
-    using Delta.UserInterface.Exceptions;
     using Delta.UserInterface.I18n;
     using Delta.UserInterface.Materials;
-    using Delta.UserInterface.Sprites;
     using Delta.Utilities.Datatypes;
     using Delta.Utilities.Helpers;
     using Delta.Utilities.Helpers.Preloading;

@@ -7,7 +7,6 @@ using Delta.Utilities.Helpers.Preloading;
 using Soulcraft.Engine;
 using Soulcraft.Engine.AntiHack;
 using Soulcraft.Equipment;
-using Soulcraft.Equipment.Enums;
 using Soulcraft.Player;
 using Soulcraft.UI.Buttons;
 using Soulcraft.UI.Scenes;
@@ -15,8 +14,6 @@ using Soulcraft.UI.Scenes.Popups.Menu;
 using Soulcraft.UI.Scenes.Tiles;
 using Soulcraft.Entities.Units.Player;
 using Soulcraft.Helpers;
-using Delta.UserInterface.Base.Enums;
-using Delta.Graphics.Drawing;
 using Soulcraft.Entities.Environment.LifeTimeEntities;
 using Delta.Utilities;
 

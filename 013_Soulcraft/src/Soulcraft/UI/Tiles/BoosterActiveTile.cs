@@ -3,7 +3,6 @@ using Delta.UserInterface.Controls;
 using Delta.UserInterface.I18n;
 using Delta.Utilities.Helpers.Preloading;
 using Soulcraft.Booster;
-using Soulcraft.Equipment.Enums;
 using Soulcraft.UI.Scenes;
 using Soulcraft.UI.Scenes.Tiles;
 

@@ -1,16 +1,11 @@
-using Delta.Serialization;
 using Delta.UserInterface.Base;
 using Delta.UserInterface.Scenes;
 using Delta.UserInterface.I18n;
 using Delta.UserInterface.Materials;
 using Delta.UserInterface.Controls;
-using Delta.UserInterface.Animations;
 using Delta.Utilities.Datatypes;
 using Delta.Utilities.Helpers;
-using Delta.Utilities.Helpers.Extensions;
 using Delta.Utilities.Helpers.Preloading;
-using Delta.Utilities.Interfaces;
-using Delta.Utilities.Controllers;
 using Soulcraft.UI.Scenes.Tiles;
 using Soulcraft.Campaign.Challenges;
 

@@ -4,10 +4,8 @@ using Soulcraft.Helpers;
 using Soulcraft.Level;
 using Soulcraft.UI.Scenes.Popups.Menu;
 using Soulcraft.UI.Scenes.Tiles;
-using Soulcraft.UI.Scenes.Tiles.Base;
 using Soulcraft.Campaign.Challenges;
 using Delta.UserInterface.Base;
-using Delta.Utilities.Attributes;
 using Delta.Utilities.Helpers.Preloading;
 using Delta.Utilities.Datatypes;
 

@@ -1,22 +1,16 @@
 using BralaVan;
-using BralaVan.Content;
-using BralaVan.Graphics;
 using Delta.Utilities.Datatypes;
 using Delta.Utilities.Datatypes.AntiHack;
 using Delta.UserInterface.Base;
 using Delta.UserInterface.Controls;
-using Delta.UserInterface.Dialog;
 using Delta.UserInterface.I18n;
 using Delta.UserInterface.Scenes;
 using Delta.Utilities.Authentication;
 
-using Soulcraft.ResourceManager;
 using Soulcraft.Skills;
-using Soulcraft.Skills.Boosts;
 using Soulcraft.UI.Scenes;
 using Soulcraft.UI.Scenes.Tiles;
 using Soulcraft.UI.Buttons;
-using Soulcraft.UI.Message;
 using Soulcraft.Social.LadderSystem;
 using Delta.Utilities.Helpers.Preloading;
 using Soulcraft.Skills.Shapes;

@@ -2,15 +2,12 @@ using Delta.UserInterface.Base;
 using Delta.UserInterface.Controls;
 using Delta.UserInterface.I18n;
 using Delta.UserInterface.Materials;
-using Delta.Utilities.Attributes;
 using Delta.Utilities.Helpers.Preloading;
 using Soulcraft.Entities;
 using Soulcraft.Entities.Units;
 using Soulcraft.Entities.Units.Player;
 using Soulcraft.Helpers;
-using Soulcraft.Manager.Backend;
 using Soulcraft.UI.Scenes.Tiles;
-using Soulcraft.UI.Scenes.Tiles.Base;
 using Soulcraft.UI.Scenes.Pages;
 using Delta.Utilities.Datatypes;
 

@@ -1,7 +1,6 @@
 using Delta.UserInterface.Base;
 using Delta.UserInterface.Controls;
 using Delta.Utilities.Datatypes;
-using Soulcraft.Data.Database;
 using Soulcraft.Social.ClanSystem;
 using Soulcraft.UI.Controls;
 using Soulcraft.UI.Scenes.Popups.Menu;

@@ -1,16 +1,10 @@
 using Delta.Utilities.Datatypes;
 using Delta.UserInterface.Controls;
 using Soulcraft.UI.Controls;
-using Soulcraft.UI.Scenes.Tiles.Base;
 using Delta.UserInterface.Base;
 using Soulcraft.UI.Scenes.Popups.Menu;
-using Soulcraft.Entities.Player;
 using Soulcraft.Social.ClanSystem;
 using Delta.UserInterface.I18n;
-using Soulcraft.Data.Database;
-using Soulcraft.Data.Compression;
-using Soulcraft.Entities.Inventory.Plunder;
-using Soulcraft.Gameplay;
 using Delta.Utilities.Helpers.Preloading;
 using Soulcraft.UI.Scenes.Tiles;
 namespace Soulcraft.UI.Tiles

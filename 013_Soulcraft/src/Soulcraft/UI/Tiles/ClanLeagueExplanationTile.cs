@@ -7,34 +7,15 @@ using Delta.Utilities.Compression;
 using Delta.Utilities.Helpers.Preloading;
 using Delta.Multimedia;
 
-using Soulcraft.Data.Database;
-using Soulcraft.Data.Compression;
-using Soulcraft.Data.Database.PvpSystem;
 using Soulcraft.Social.ClanSystem;
 
 using Soulcraft.UI;
-using Soulcraft.UI.Logging;
-using Soulcraft.UI.Audio;
 using Soulcraft.UI.Controls;
-using Soulcraft.UI.Controls.Base;
-using Soulcraft.UI.Infobar;
-using Soulcraft.UI.Scenes.Base;
 using Soulcraft.UI.Scenes.Tiles;
-using Soulcraft.UI.Scenes.Chat.Conversations;
-using Soulcraft.UI.Scenes.Load;
 using Soulcraft.UI.Scenes.Popups.Base;
 using Soulcraft.UI.Scenes.Popups.Menu;
-using Soulcraft.UI.Scenes.Tiles.Base;
-using Soulcraft.UI.Skills;
 
-using Soulcraft.Entities.Player;
-using Soulcraft.Entities.Inventory.Plunder;
-using Soulcraft.Entities.Inventory;
 
-using Soulcraft.Gameplay.PerkSystem;
-using Soulcraft.Gameplay.Dialogue;
-using Soulcraft.Gameplay;
-using Soulcraft.Modals.Base;
 
 
 

@@ -1,18 +1,11 @@
 using Delta.UserInterface.Base;
-using Delta.UserInterface.Base.Card;
 using Delta.UserInterface.Controls;
 using Delta.UserInterface.I18n;
 using Delta.UserInterface.Materials;
-using Delta.UserInterface.Scene;
-using Delta.UserInterface.Scene.Content;
 using Delta.Utilities.Datatypes;
 using Soulcraft.Entities;
-using Soulcraft.Entities.Items;
-using Soulcraft.UI.Scenes.Elements;
 using Soulcraft.UI.Scenes.Popups.Menu;
 using Soulcraft.UI.Scenes.Tiles;
-using Soulcraft.UI.Scenes.Tiles.Base;
-using Delta.Utilities.Attributes;
 using Delta.Utilities.Helpers.Preloading;
 
 namespace Soulcraft.UI.Tiles;

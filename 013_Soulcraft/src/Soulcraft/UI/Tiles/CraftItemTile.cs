@@ -6,7 +6,6 @@ using Soulcraft.Equipment;
 using Soulcraft.Helpers.Recommendations;
 using Soulcraft.UI.Scenes.Popups;
 using Soulcraft.UI.Scenes.Tiles;
-using Soulcraft.UI.Scenes.Views.Quests;
 using Delta.UserInterface.Base;
 using Delta.UserInterface.Controls;
 using Delta.UserInterface.I18n;

@@ -2,8 +2,6 @@ using Delta.UserInterface.Base;
 using Delta.UserInterface.Controls;
 using Soulcraft.UI.Scenes.Popups.Menu;
 using Soulcraft.UI.Scenes.Tiles;
-using Soulcraft.UI.Scenes.Tiles.Base;
-using Delta.Utilities.Attributes;
 using Delta.Utilities.Helpers.Preloading;
 
 namespace Soulcraft.UI.Tiles;

@@ -1,20 +1,13 @@
 using Delta.UserInterface.Base;
-using Delta.UserInterface.Base.Card;
 using Delta.UserInterface.Commands;
 using Delta.UserInterface.Controls;
 using Delta.UserInterface.I18n;
 using Delta.UserInterface.Materials;
-using Delta.UserInterface.Scene;
-using Delta.UserInterface.Scene.Content;
-using Delta.Utilities.Attributes;
 using Delta.Utilities.Datatypes;
 using Delta.Utilities.Helpers.Preloading;
 using Soulcraft.Entities;
-using Soulcraft.Entities.Items;
-using Soulcraft.UI.Scenes.Elements;
 using Soulcraft.UI.Scenes.Pages.SubPages;
 using Soulcraft.UI.Scenes.Tiles;
-using Soulcraft.UI.Scenes.Tiles.Base;
 
 namespace Soulcraft.UI.Tiles;
 

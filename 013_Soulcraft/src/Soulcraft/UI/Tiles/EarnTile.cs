@@ -13,7 +13,6 @@ namespace Soulcraft.UI.Tiles
     using Delta.Utilities.Helpers.Preloading;
     using Soulcraft.Helpers;
 	using Soulcraft.UI.Scenes;
-	using Soulcraft.Utilities.Storage.XML;
     using Soulcraft.Level;
     using Soulcraft.UI.Scenes.Tiles;
     using Soulcraft.Engine;

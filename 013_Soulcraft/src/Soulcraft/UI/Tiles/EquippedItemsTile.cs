@@ -2,7 +2,6 @@ using Delta.UserInterface;
 using Delta.UserInterface.Base;
 using Delta.UserInterface.Controls;
 using Delta.UserInterface.LayoutProperties;
-using Delta.UserInterface.Utilities;
 using Delta.Utilities.Datatypes;
 using Delta.Utilities.Helpers;
 using Delta.Utilities.Helpers.Preloading;

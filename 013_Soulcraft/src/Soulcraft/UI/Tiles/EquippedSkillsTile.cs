@@ -2,7 +2,6 @@ using Delta.UserInterface;
 using Delta.UserInterface.Base;
 using Delta.UserInterface.Controls;
 using Delta.UserInterface.LayoutProperties;
-using Delta.UserInterface.Utilities;
 using Delta.Utilities.Datatypes;
 using Delta.Utilities.Helpers;
 using Soulcraft.Equipment;
@@ -11,7 +10,6 @@ using Soulcraft.UI.Scenes.Pages.MainPages;
 using Soulcraft.UI.Scenes.Pages.SubPages;
 using Soulcraft.UI.Scenes.Tiles;
 using Delta.Utilities.Helpers.Preloading;
-using BralaVan.AssetFormat.Materials;
 
 namespace Soulcraft.UI.Tiles;
 

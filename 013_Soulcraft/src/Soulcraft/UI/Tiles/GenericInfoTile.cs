@@ -1,13 +1,11 @@
 namespace Soulcraft.UI.Tiles
 {
     using Delta;
-    using Delta.Content;
     using Delta.UserInterface;
     using Delta.UserInterface.Base;
     using Delta.UserInterface.Controls;
     using Delta.Utilities.Helpers.Preloading;
     using Soulcraft.Helpers;
-    using Soulcraft.UI.Scenes.Popups.Generic;
     using Soulcraft.UI.Scenes.Tiles;
     
     /// <summary>

@@ -5,9 +5,7 @@ using Delta.Utilities.Datatypes;
 using Delta.Utilities.Helpers.Preloading;
 using Soulcraft.UI.Notifications.GoldRewards;
 using Soulcraft.UI.Scenes.Popups.Base;
-using Soulcraft.UI.Scenes.Popups.General;
 using Soulcraft.UI.Scenes.Tiles;
-using Soulcraft.Utilities;
 using System.Collections.Generic;
 using System.Linq;
 

@@ -4,7 +4,6 @@ using Delta.UserInterface.Controls;
 using Delta.UserInterface.I18n;
 using Delta.Utilities.Helpers.Preloading;
 using Soulcraft.Engine.Achievements;
-using Soulcraft.UI.Scenes.Pages.SubPages.PlayOptions;
 using Soulcraft.UI.Scenes.Pages;
 using Soulcraft.UI.Scenes.Tiles;
 

@@ -2,12 +2,9 @@ using Soulcraft.UI.Scenes.Tiles;
 using Delta.UserInterface.Controls;
 using Delta.UserInterface.I18n;
 using Delta.Utilities.Helpers.Preloading;
-using Soulcraft.UI.Scenes.Scenes.Menu;
 using Soulcraft.UI.Scenes.Popups.Menu;
 using BralaVan;
 using Delta.Utilities.Datatypes;
-using Soulcraft.Mission;
-using Soulcraft.UI.Notifications.Chat;
 
 namespace Soulcraft.UI.Tiles
 {

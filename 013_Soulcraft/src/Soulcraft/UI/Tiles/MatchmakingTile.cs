@@ -1,8 +1,5 @@
 using Delta.Utilities.Helpers.Preloading;
-using Soulcraft.Mission;
-using Soulcraft.UI.Notifications.Chat;
 using Soulcraft.UI.Scenes.Popups.Menu;
-using Soulcraft.UI.Scenes.Scenes.Menu;
 using Soulcraft.UI.Scenes.Tiles;
 using System.Linq;
 using Delta.UserInterface.Base;

@@ -1,4 +1,3 @@
-using Delta.Entities.Components;
 using Delta.UserInterface.Controls;
 using Delta.Utilities.Datatypes;
 using Delta.Utilities.Helpers.Preloading;

@@ -1,7 +1,6 @@
 using Soulcraft.Engine.AntiHack;
 using Delta.UserInterface.Base;
 using Delta.UserInterface.Controls;
-using Delta.UserInterface.Datatypes;
 using Delta.UserInterface.I18n;
 using Delta.Utilities.Helpers.Preloading;
 using Soulcraft.Equipment;

@@ -1,7 +1,6 @@
 namespace Soulcraft.UI.Tiles
 {
     using Delta;
-    using Delta.Content;
     using Delta.UserInterface;
     using Delta.UserInterface.Base;
     using Delta.UserInterface.Controls;

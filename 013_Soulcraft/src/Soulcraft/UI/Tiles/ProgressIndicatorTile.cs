@@ -1,5 +1,4 @@
 using BralaVan;
-using Delta.Entities.Components;
 using Delta.UserInterface.Base;
 using Delta.UserInterface.Controls;
 using Delta.Utilities.Datatypes;

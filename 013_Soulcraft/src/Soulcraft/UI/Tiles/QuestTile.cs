@@ -8,7 +8,6 @@ using Delta.Utilities.Datatypes;
 using Delta.Utilities.Helpers;
 using Delta.Utilities.Helpers.Preloading;
 
-using Soulcraft.Engine.Scenes;
 using Soulcraft.Entities.Units.Player;
 using Soulcraft.Helpers;
 using Soulcraft.Level;

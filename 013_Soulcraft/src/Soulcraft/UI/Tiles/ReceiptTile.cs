@@ -6,12 +6,10 @@ using Delta.Utilities.Datatypes;
 using Delta.Utilities.Helpers.Preloading;
 using Soulcraft.Helpers.Recommendations;
 using Soulcraft.Interfaces;
-using Soulcraft.Maintenance;
 using Soulcraft.UI.Scenes.Tiles;
 using Soulcraft.UI.Scenes.Popups.Menu;
 using Soulcraft.Entities;
 using Soulcraft.Entities.Environment.LifeTimeEntities;
-using Soulcraft.SagaData.AppSettings.QuestData;
 using Delta.Utilities.Datatypes.AntiHack;
 
 namespace Soulcraft.UI.Tiles

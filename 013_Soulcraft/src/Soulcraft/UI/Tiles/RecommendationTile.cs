@@ -4,7 +4,6 @@ using Delta.UserInterface.I18n;
 using Delta.Utilities.Helpers.Preloading;
 using Soulcraft.Helpers.Recommendations;
 using Soulcraft.Interfaces;
-using Soulcraft.Maintenance;
 using Soulcraft.UI.Scenes.Tiles;
 
 namespace Soulcraft.UI.Tiles

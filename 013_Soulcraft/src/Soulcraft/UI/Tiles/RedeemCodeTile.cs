@@ -5,7 +5,6 @@ using Delta.Utilities.Datatypes;
 using Delta.Utilities.Helpers.Preloading;
 using Delta.Utilities.Helpers.Threading;
 using Soulcraft.Entities.Environment.LifeTimeEntities;
-using Soulcraft.GameState.Instances;
 using Soulcraft.UI.Scenes.Pages.SubPages;
 using Soulcraft.UI.Scenes.Popups.Menu;
 using Soulcraft.UI.Scenes.Tiles;

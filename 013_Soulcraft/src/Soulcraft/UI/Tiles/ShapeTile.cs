@@ -9,12 +9,8 @@ using Delta.UserInterface.I18n;
 using Delta.Utilities.Helpers.Preloading;
 using Soulcraft.UI.Scenes.Popups.Base;
 using Soulcraft.Skills.Shapes;
-using Soulcraft.UI.Notifications.Chat;
-using Soulcraft.Mission;
-using Soulcraft.Utilities;
 using Delta.Utilities.Datatypes;
 using Soulcraft.UI.Notifications.Tutorial;
-using Soulcraft.UI.Scenes.Modal;
 
 namespace Soulcraft.UI.Tiles
 {

@@ -4,22 +4,15 @@ using Delta.UserInterface.Base;
 using Delta.UserInterface.Controls;
 using Soulcraft.UI.Scenes.Tiles;
 using Delta.UserInterface.I18n;
-using Soulcraft.UI.Scenes.Popups.Message;
 using Soulcraft.Helpers;
-using Soulcraft.Level.XMLDataTypes.Meta;
-using Soulcraft.Social.Challenges;
-using Soulcraft.UI.Data;
 using Delta.Utilities.Achievements;
 using Soulcraft.Level;
-using Soulcraft.UI.Data.XmlDataProvider;
 using Delta.Utilities.Helpers.Preloading;
 using Delta.InputSystem;
-using Soulcraft.UI.Scenes.Popups.Menus.Campaign;
 using Soulcraft.UI.Scenes.Pages.SubPages;
 using Soulcraft.SurvivalMode;
 using Soulcraft.Skills.Shapes;
 using Soulcraft.UI.Scenes.Popups.Menu;
-using Soulcraft.Helpers.Tracking;
 using Soulcraft.Entities.Units.Skins.PlayerSkins;
 
 namespace Soulcraft.UI.Tiles

@@ -11,15 +11,12 @@ namespace Soulcraft.UI.Tiles
     using Soulcraft.Helpers;
     using Soulcraft.Player;
     using System;
-    using Soulcraft.Settings;
     using Soulcraft.UI.Scenes.Popups.Base;
     using Soulcraft.UI.Scenes.Popups.Menu;
     using Soulcraft.UI.Scenes.Tiles;
     using Delta.UserInterface.I18n;
     using Delta.Utilities.Tracker;
     using BralaVan.Application;
-    using Soulcraft.Mail;
-    using BralaVan.System;
     using static Soulcraft.UI.Tiles.FreeGoldTile;
     using Soulcraft.Tutorial;
 

@@ -4,25 +4,16 @@ using Delta.UserInterface.Controls;
 using Delta.UserInterface.I18n;
 using Delta.UserInterface.Materials;
 using Delta.Utilities.Helpers.Preloading;
-using Soulcraft.Entities.Players;
-using Soulcraft.Entities.Room.Chest;
 using Soulcraft.Engine.Achievements;
 using Soulcraft.Entities.Projectiles;
-using Soulcraft.Entities.Units.Monsters;
 using Soulcraft.Entities.Units.Pets;
-using Soulcraft.Entities.Units.Pets.Merchants;
 using Soulcraft.Entities.Units.Skins;
 using Soulcraft.Entities.Units.Skins.PetSkins;
 using Soulcraft.Entities.Units.Skins.PlayerSkins;
-using Soulcraft.Entities.Weapons;
-using Soulcraft.Entities.Weapons.Skills;
-using Soulcraft.Entities.Weapons.Skills.Hero.ThiefSkils;
-using Soulcraft.Entities.Weapons.Skills.Pets;
 using Soulcraft.Helpers;
 using Soulcraft.Level;
 using Soulcraft.UI.Scenes.Popups.Menu;
 using Soulcraft.UI.Scenes.Tiles;
-using Soulcraft.Utility;
 namespace Soulcraft.UI.Tiles
 {
     [UICache]

@@ -4,8 +4,6 @@ using Delta.Rendering;
 using Delta.Rendering.Basics.Fonts;
 using Delta.Rendering.Enums;
 using Delta.Scenes;
-using Delta.Scenes.Cameras;
-using Delta.Scenes.LayoutPanel;
 using Delta.Utilities.Datatypes;
 
 namespace Soulcraft.UI.Widgets

@@ -4,7 +4,6 @@ using Delta.Scenes.BaseUI;
 using Delta.Utilities.Datatypes;
 using Soulcraft.Engine;
 using Soulcraft.Interfaces;
-using Soulcraft.UI.ProgressBar;
 
 namespace Soulcraft.UI.Widgets
 {

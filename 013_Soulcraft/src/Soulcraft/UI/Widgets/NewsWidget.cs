@@ -9,7 +9,6 @@ using Delta.Utilities.Datatypes;
 using Soulcraft.Player;
 using Soulcraft.UI.Buttons;
 using Soulcraft.UI.Labels;
-using Soulcraft.Utilities.Enums;
 using Application = BralaVan.Application;
 using Rectangle = Delta.Utilities.Datatypes.Rectangle;
 

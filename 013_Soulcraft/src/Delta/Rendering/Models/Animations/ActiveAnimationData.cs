@@ -1,4 +1,3 @@
-using Delta.Rendering.Models.Skeletal;
 using Delta.Utilities.Datatypes;
 
 namespace Delta.Rendering.Models.Animations

@@ -1,5 +1,4 @@
 using Delta.ContentSystem.Graphics;
-using Delta.Utilities.Exceptions;
 using Delta.Utilities.Helpers;
 using Delta.Utilities.Xml;
 using Delta.Utilities.Xml.Wrapper;

@@ -1,5 +1,4 @@
 using System;
-using Delta.Rendering.Materials;
 
 namespace Delta.Rendering.Models.Animations
 {

@@ -3,10 +3,7 @@ using Soulcraft.Entities.Units;
 using Soulcraft.Entities.Units.Pets;
 using Soulcraft.Entities.Units.Player;
 using Soulcraft.Effects;
-using Soulcraft.States;
 using Soulcraft.Helpers;
-using Delta.Rendering.Elements;
-using Delta.Rendering.Particles;
 using Soulcraft.Engine;
 
 namespace Soulcraft.Entities.Environment.LifeTimeEntities

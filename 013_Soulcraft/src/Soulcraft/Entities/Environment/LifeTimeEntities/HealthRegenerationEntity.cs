@@ -5,25 +5,10 @@ using Soulcraft.Engine;
 using Soulcraft.Entities;
 using Soulcraft.Entities.Environment;
 using Soulcraft.Entities.Environment.LifeTimeEntities;
-using Soulcraft.Entities.Friendly;
 using Soulcraft.Entities.Units;
 using Soulcraft.Entities.Units.Pets;
 using Soulcraft.Entities.Units.Player;
-using Soulcraft.Entities.Units.Player.BaseClasses;
-using Soulcraft.Entities.Units.Player.Classes;
-using Soulcraft.Help;
-using Soulcraft.Items;
-using Soulcraft.Items.UsableItems;
-using Soulcraft.Items.Weapons.CourseWeapons;
-using Soulcraft.Items.Weapons.MeleeWeapons.BladeWeapons;
-using Soulcraft.Items.Weapons.RangeWeapons;
-using Soulcraft.Items.Weapons.RangeWeapons.Arrows;
-using Soulcraft.Items.Weapons.RangeWeapons.Bows;
-using Soulcraft.Levels;
-using Soulcraft.Levels.Gameplay;
-using Soulcraft.Levels.Gameplay.Quests;
 using Soulcraft.Skills;
-using Soulcraft.Skills.ActiveSkillGroups.Brawler;
 using Soulcraft.Helpers;
 
 namespace Soulcraft.Entities.Environment.LifeTimeEntities

@@ -3,7 +3,6 @@ namespace Soulcraft.Entities.Environment.LifeTimeEntities
 using System;
 using BralaVan;
 using BralaVan.Dynamic;
-using Soulcraft.Entities.Buff;
 using Soulcraft.Entities.Units.Player;
 using Delta.Rendering.Effects;
 using Delta.Utilities.Datatypes;

@@ -5,7 +5,6 @@ using BralaVan;
 using BralaVan.Dynamic;
 using Delta.Utilities.Datatypes;
 using Soulcraft.Effects;
-using Soulcraft.Entities.Buff;
 using Soulcraft.Entities.Units;
 using Soulcraft.Entities.Units.Player;
 using Soulcraft.Level;

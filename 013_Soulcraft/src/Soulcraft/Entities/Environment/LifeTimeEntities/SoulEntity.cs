@@ -8,18 +8,10 @@ using Delta.Utilities.Helpers;
 using Soulcraft.Engine;
 using Delta.Rendering.Models;
 using Soulcraft.Entities.Units.Enemies;
-using Soulcraft.Enumerations;
 using Soulcraft.Helpers;
-using Soulcraft.Entities.Environment.ParticleEntities;
-using Soulcraft.Skills.RitualSkills;
 using Soulcraft.Entities.Units;
 using Soulcraft.Entities.Units.Player;
-using Soulcraft.Entities.Items.Usables;
-using Soulcraft.Entities.Items;
 using Soulcraft.AttributeModifiers.AttributeBuffs;
-using Soulcraft.Entities.Items.Armors;
-using Soulcraft.Entities.Items.Weapons;
-using Soulcraft.Levels;
 using Soulcraft.Entities.Units.Pets;
 using Soulcraft.Effects;
 

@@ -3,7 +3,6 @@ using System;
 using System.IO;
 using Android.Runtime;
 using Soulcraft.Engine;
-using Soulcraft.Entities.Environment.AuraEntities;
 using Soulcraft.Entities.Projectiles;
 using Soulcraft.Skills;
 using BralaVan;

@@ -5,7 +5,6 @@ using BralaVan;
 using Delta.Rendering.Basics.Drawing;
 using Delta.Utilities.Datatypes;
 using Delta.Utilities.Xml;
-using Soulcraft.AttributeModifiers.AIModifiers;
 using Soulcraft.Engine;
 using Soulcraft.Entities.Environment.LifeTimeEntities;
 using Soulcraft.Entities.Trigger;

@@ -1,18 +1,12 @@
 using Delta.Rendering.Basics.Drawing;
-using Delta.Rendering.Primitives.Basics;
 using Delta.Utilities.Datatypes;
 using Soulcraft.AI.States.Enemies;
 using Soulcraft.AI.States.Enemies.Maniac;
 using Soulcraft.Engine;
 using Soulcraft.Engine.FSM;
 using Soulcraft.Entities.Environment.LifeTimeEntities;
-using Soulcraft.Entities.Items.Offhands;
-using Soulcraft.Entities.Items.Offhands.OffhandReloaders;
 using Soulcraft.Equipment;
-using Soulcraft.Equipment.UnitDefaultEquipment;
 using Soulcraft.Level;
-using Soulcraft.Skills.ActiveSkills.PlayerSkills.Dreadlord;
-using Soulcraft.Skills.ActiveSkills.PlayerSkills.Inquisitor;
 
 namespace Soulcraft.Entities.Units.Enemies
 {

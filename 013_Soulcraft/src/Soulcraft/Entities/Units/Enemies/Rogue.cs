@@ -1,12 +1,10 @@
 using Delta.Rendering.Basics.Drawing;
-using Delta.Rendering.Primitives.Basics;
 using Delta.Utilities.Datatypes;
 using Soulcraft.AI.States.Enemies;
 using Soulcraft.AI.States.Enemies.Roque;
 using Soulcraft.Engine;
 using Soulcraft.Engine.FSM;
 using Soulcraft.Entities.Environment.LifeTimeEntities;
-using Soulcraft.Entities.Items.Offhands.OffhandReloaders;
 using Soulcraft.Equipment;
 using Soulcraft.Level;
 

@@ -1,5 +1,4 @@
 using Delta.Rendering.Basics.Drawing;
-using Delta.Rendering.Primitives.Basics;
 using Delta.Utilities.Datatypes;
 using Soulcraft.AI.States.Enemies;
 using Soulcraft.AI.States.Enemies.Tank;

@@ -1,9 +1,7 @@
 using Delta.Rendering.Basics.Drawing;
 using Delta.Rendering.Models.Animations;
-using Delta.Rendering.Primitives.Basics;
 using Delta.Utilities.Datatypes;
 using Soulcraft.AI.States.Enemies;
-using Soulcraft.AI.States.Enemies.TrainingDoll;
 using Soulcraft.Engine;
 using Soulcraft.Engine.FSM;
 using Soulcraft.Entities.Environment.LifeTimeEntities;

@@ -1,7 +1,6 @@
 using Delta.Utilities.Datatypes;
 using Soulcraft.AI.States.Pets;
 using Soulcraft.Engine.FSM;
-using Soulcraft.Entities.Items;
 using Soulcraft.Entities.Units.Player;
 using Soulcraft.Skills;
 using Soulcraft.Effects;

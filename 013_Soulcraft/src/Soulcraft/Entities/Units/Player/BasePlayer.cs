@@ -47,9 +47,7 @@ namespace Soulcraft.Entities.Units.Player
 	using Delta.UserInterface.I18n;
 	using Delta.Utilities.Datatypes;
 	using Delta.Utilities.Datatypes.Collisions;
-	using Delta.Utilities.Debug;
 	using Delta.Utilities.Helpers;
-	using Delta.Utilities.Pipeline.Managers;
 	using Delta.Utilities.Xml;
 
 	/// <summary>

@@ -1,6 +1,5 @@
 using Delta.Utilities.Datatypes;
 using Soulcraft.Engine.FSM;
-using Soulcraft.Entities.Items;
 using Soulcraft.Level;
 
 namespace Soulcraft.Entities.Units.Player

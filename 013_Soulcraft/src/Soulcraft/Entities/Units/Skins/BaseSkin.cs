@@ -1,8 +1,6 @@
 using System.IO;
-using Delta.Rendering.Basics.Renderers;
 using Delta.Utilities.Datatypes;
 using Delta.Utilities.Xml;
-using Soulcraft.Tools.ObjectCreaters;
 using Soulcraft.Multiplayer;
 using Soulcraft.Engine;
 using Soulcraft.Engine.AntiHack;

@@ -1,6 +1,4 @@
-using Delta.Rendering.Basics.Renderers;
 using Delta.Utilities.Datatypes;
-using Soulcraft.Tools.ObjectCreaters;
 
 namespace Soulcraft.Entities.Units.Skins
 {

@@ -1,15 +1,11 @@
 using Soulcraft.Entities;
 using Soulcraft.Entities.Units;
-using Soulcraft.Attributes;
 using Soulcraft.Engine;
 using Soulcraft.Equipment;
 using Delta.Rendering.Models;
 using Delta.Utilities.Datatypes;
-using Delta.Input.Controllers;
-using Soulcraft.Weapons.Behaviours.Spells;
 using BralaVan;
 using Soulcraft.Entities.Projectiles;
-using Soulcraft.Audio;
 
 namespace Soulcraft.Skills.ActiveSkills.EnemySkills
 {

@@ -3,7 +3,6 @@ using Soulcraft.Entities.Units;
 using Soulcraft.Entities;
 using Soulcraft.AttributeModifiers.SpellBuffs;
 using Soulcraft.Engine;
-using Delta.PhysicsEngine.Internal;
 using Soulcraft.Level;
 using Soulcraft.AttributeModifiers;
 using Soulcraft.Entities.Projectiles;

@@ -7,7 +7,6 @@ using Soulcraft.Helpers;
 using Soulcraft.Engine;
 using Soulcraft.AttributeModifiers.SpellBuffs;
 using Soulcraft.Effects;
-using Soulcraft.Entities.Units.Logic;
 using Delta.Utilities.Xml;
 using Delta.Utilities.Datatypes;
 using Delta.Rendering.Cameras;

@@ -10,7 +10,6 @@ using Delta.Utilities.Xml;
 using Delta.Utilities.Datatypes;
 using Soulcraft.Entities.Projectiles;
 using Soulcraft.Level;
-using Soulcraft.Audio;
 
 namespace Soulcraft.Skills.Shapes.SwiftWing
 {

@@ -6,7 +6,6 @@ using Soulcraft.Helpers;
 using Soulcraft.Engine;
 using Soulcraft.AttributeModifiers.SpellBuffs;
 using Soulcraft.Effects;
-using Soulcraft.Entities.Units.Logic;
 using BralaVan;
 using Delta.Utilities.Xml;
 using Delta.Utilities.Datatypes;

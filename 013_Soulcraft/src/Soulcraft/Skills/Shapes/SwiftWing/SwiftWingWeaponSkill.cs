@@ -3,11 +3,8 @@ using Soulcraft.Engine;
 using Delta.Utilities.Datatypes;
 using Soulcraft.Helpers;
 using Soulcraft.Entities.Projectiles;
-using Soulcraft.Enums;
 using Delta.Utilities.Xml;
 using Soulcraft.Entities;
-using Soulcraft.Core.Content;
-using Soulcraft.Anticheat;
 
 namespace Soulcraft.Skills.Shapes.SwiftWing
 {

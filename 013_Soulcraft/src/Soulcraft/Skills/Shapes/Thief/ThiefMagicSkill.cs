@@ -7,23 +7,17 @@ using BralaVan;
 using Delta.Rendering;
 using Delta.Rendering.Models;
 using Soulcraft.Entities.Projectiles;
-using Soulcraft.Achievements;
 using Soulcraft.Effects;
 using Soulcraft.Engine;
 using Soulcraft.Entities;
 using Soulcraft.Entities.Units;
 using Soulcraft.Equipment;
-using Soulcraft.Items;
-using Soulcraft.Items.Loot;
 using Soulcraft.Level;
-using Soulcraft.UserInterface;
-using Soulcraft.UserInterface.Controls;
 using Delta.Utilities.Datatypes;
 using Soulcraft.AttributeModifiers.SpellBuffs;
 using Soulcraft.AttributeModifiers.AttributeBuffs;
 using Soulcraft.Entities.Units.Player;
 using Delta.Utilities.Helpers;
-using Soulcraft.Entities.Interactables;
 using Delta.Rendering.Effects;
 
 namespace Soulcraft.Skills.Shapes.Thief

@@ -12,11 +12,8 @@ using Soulcraft.Engine;
 using Soulcraft.Entities.Environment.LifeTimeEntities;
 using Soulcraft.Entities.Units;
 using Soulcraft.Entities.Units.Player;
-using Soulcraft.Entities.Units.Weapons;
 using Soulcraft.Equipment;
 using Soulcraft.Level;
-using Soulcraft.UserInterface.Views.SkillViews.SkillEditor;
-using Soulcraft.UserInterface.Views.SkillViews.SkillInteractions.Drags;
 
 namespace Soulcraft.Skills.Shapes.Veteran
 {

@@ -10,7 +10,6 @@ using Soulcraft.Engine;
 using Soulcraft.Entities.Environment.LifeTimeEntities;
 using Soulcraft.Entities.Units;
 using Soulcraft.Entities.Units.Player;
-using Soulcraft.Entities.Units.Weapons;
 using Soulcraft.Equipment;
 using Soulcraft.Level;
 using BralaVan;

@@ -1,13 +1,10 @@
 using Delta.Rendering.Basics.Fonts;
 using Soulcraft.Engine;
 using Delta.Rendering.Basics.Materials;
-using Soulcraft.Resources;
 using Delta.Scenes.UserInterfaces.Designs;
 using Delta.Utilities.Datatypes;
-using Soulcraft.UI.Buttons.MainMenuButtons;
 using Delta.Rendering.Enums;
 using Soulcraft.I18n;
-using Soulcraft.Staging;
 
 namespace Soulcraft.UI.Buttons.KeyboardButtons
 {

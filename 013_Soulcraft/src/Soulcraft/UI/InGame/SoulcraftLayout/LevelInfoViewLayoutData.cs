@@ -1,13 +1,7 @@
 using Delta.UserInterface.Base;
 using Delta.UserInterface.LayoutProperties;
-using Delta.UserInterface.UserAreas;
-using Delta.Utilities.ProductivityUnits;
-using Soulcraft.Core;
 using Soulcraft.Entities.Units.Player;
 using Soulcraft.Scenes;
-using Soulcraft.Social.Missions.Instance.Mission;
-using Soulcraft.UI.InGame.GameUIUnits;
-using SoulcraftHelpers.DataStorage.LocalSettings;
 
 namespace Soulcraft.UI.InGame.SoulcraftLayout
 {

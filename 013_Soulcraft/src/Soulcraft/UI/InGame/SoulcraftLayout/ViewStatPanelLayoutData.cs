@@ -1,10 +1,5 @@
 using Delta.Utilities.Datatypes;
-using Delta.UserInterface.Text;
-using Delta.UserInterface.Panels;
 using Delta.UserInterface.Base;
-using Delta.UserInterface.Elements;
-using Delta.Game.Elements;
-using Delta.UserInterface.Mesh;
 using Delta.UserInterface.LayoutProperties;
 using Delta.UserInterface.Materials;
 

@@ -10,13 +10,10 @@ using Delta.UserInterface.Hooks;
 using Delta.Utilities.Datatypes;
 using Delta.Utilities.Helpers;
 using Delta.Utilities.Helpers.Preloading;
-using Soulcraft.Engine.Notifications;
 using Soulcraft.Entities.Units.Player;
 using Soulcraft.Entities.Units.Skins;
 using Soulcraft.UI.Buttons;
-using Soulcraft.UI.Commands;
 using Soulcraft.UI.Hooks;
-using Soulcraft.UI.Scenes.Popups.SinglePopups;
 using Soulcraft.UI.Scenes.Tiles;
 
 namespace Soulcraft.UI.Scenes.Pages

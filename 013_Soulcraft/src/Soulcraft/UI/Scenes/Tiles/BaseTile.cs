@@ -3,16 +3,10 @@ using Delta.UserInterface.Controls;
 using Delta.UserInterface.Materials;
 using Delta.Utilities.Datatypes;
 using Delta.Utilities.Helpers;
-using Soulcraft.Databank.Loaders;
-using Soulcraft.Databank.Storage.Tiles;
 using Soulcraft.Entities.Units.Player;
 using Soulcraft.UI.Scenes.Popups.Base;
-using Soulcraft.UI.Scenes.Popups.Misc;
-using Soulcraft.UI.Scenes.Popups.Stats;
-using Soulcraft.UI.Scenes.Popups.Upgrades;
 using Soulcraft.UI.Scenes.Pages.SubPages;
 using Delta.UserInterface.Commands;
-using Soulcraft.UI.Scenes.Controls;
 using Engine = BralaVan;
 
 namespace Soulcraft.UI.Scenes.Tiles

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Delta.Scenes.BaseUI;
 using Delta.Graphics;
-using Delta.Rendering.Basics.Textures;
 using Delta.Rendering.Basics.Materials;
 using Delta.Utilities.Datatypes;
 using Delta.InputSystem;
@@ -12,7 +11,6 @@ using Delta.Utilities.Helpers;
 using BralaVan;
 using Delta.Rendering.Basics.Fonts;
 using Soulcraft.Engine;
-using Soulcraft.Levels;
 using Delta.Platforms.MonoDroid;
 using Delta.Rendering.Enums;
 

@@ -5,17 +5,13 @@ using BralaVan;
 using Delta.Rendering.Basics.Fonts;
 using Delta.Rendering.Basics.Materials;
 using Delta.Rendering.Enums;
-using Delta.Rendering.Factories.RenderTree;
-using Delta.Rendering.SpriteFactory;
 using Delta.Scenes.BaseUI;
 using Delta.Scenes.UserInterfaces.Controls;
 using Delta.Utilities.Datatypes;
 
 using Soulcraft.Entities;
-using Soulcraft.Entities.Statuses;
 using Soulcraft.Entities.Units.Player;
 using Soulcraft.Equipment;
-using Soulcraft.Equipment.Mesh;
 using Soulcraft.I18n;
 using Soulcraft.UI.Buttons;
 

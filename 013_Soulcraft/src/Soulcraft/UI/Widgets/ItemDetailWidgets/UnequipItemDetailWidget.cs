@@ -3,10 +3,8 @@
 using Soulcraft.Engine;
 using Soulcraft.Equipment;
 using Soulcraft.UI.Buttons;
-using Soulcraft.UI.Widgets.ItemDetailWidgets.ItemPages;
 using Soulcraft.Entities.Units.Player;
 using Soulcraft.Scenes;
-using Soulcraft.ShopMenu.Widgets;
 using Delta.InputSystem;
 using Delta.Rendering.Basics;
 using Delta.Rendering.Basics.Materials;

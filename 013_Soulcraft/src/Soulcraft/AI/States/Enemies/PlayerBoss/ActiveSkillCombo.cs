@@ -3,7 +3,6 @@ using Delta.Utilities.Datatypes;
 using BralaVan;
 
 using Soulcraft.Skills;
-using Soulcraft.DamageModifiers;
 
 namespace Soulcraft.AI.States.Enemies.PlayerBoss
 {

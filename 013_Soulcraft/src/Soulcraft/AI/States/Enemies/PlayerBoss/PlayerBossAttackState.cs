@@ -2,23 +2,12 @@ using System;
 using Delta.Utilities;
 using Delta.Utilities.Datatypes;
 
-using Soulcraft.Graphics;
 using Soulcraft.AI.States.Enemies;
-using Soulcraft.Graph.Nodes;
-using Soulcraft.Graph.Visitors;
-using Soulcraft.Graph.Traits;
 using Soulcraft.Level;
 using Soulcraft.Entities.Units;
-using Soulcraft.Entities.Units.Heroes;
-using Soulcraft.Entities.Objects;
-using Soulcraft.Entities.Attackers;
-using Soulcraft.Entities.Props;
 using Soulcraft.Skills;
 using Soulcraft.Helpers;
-using Soulcraft.Level.Environments;
-using Soulcraft.Animations;
 
-using Soulcraft.Weapons;
 using Soulcraft.Effects;
 using Character = Soulcraft.Entities.Units.Character;
 

@@ -2,7 +2,6 @@ using Delta.Utilities.Datatypes;
 using BralaVan;
 using Delta.Utilities.Helpers;
 using Soulcraft.AI.States.Enemies;
-using Soulcraft.Entities.Units.Heroes;
 
 namespace Soulcraft.AI.States.Enemies.PlayerBoss
 {

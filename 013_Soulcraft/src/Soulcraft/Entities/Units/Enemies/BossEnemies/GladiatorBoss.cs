@@ -1,10 +1,8 @@
-using Delta.Multiplayer;
 using Delta.Rendering.Models.Animations;
 using Delta.Utilities.Datatypes;
 using Soulcraft.AttributeModifiers;
 using Soulcraft.AttributeModifiers.AttributeBuffs;
 using Soulcraft.Equipment;
-using Soulcraft.Resources;
 using Soulcraft.Skills;
 using Soulcraft.Skills.ActiveSkills.EnemySkills.Demon;
 

@@ -1,9 +1,6 @@
 using Delta.Rendering.Models;
 using Delta.Utilities.Datatypes;
 using Soulcraft.Engine.Animation;
-using Soulcraft.Engine.Skills.ActiveSkills.EnemySkills.Base;
-using Soulcraft.Entities.Units.Base;
-using Soulcraft.Entities.Units.Enemies.BossEnemy;
 using Soulcraft.Level;
 using Soulcraft.Skills.ActiveSkills;
 using Soulcraft.Skills.ActiveSkills.EnemySkills.Demon;

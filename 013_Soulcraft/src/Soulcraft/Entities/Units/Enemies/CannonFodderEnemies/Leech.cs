@@ -1,5 +1,4 @@
 using Delta.Utilities.Datatypes;
-using Microsoft.Xna.Framework.Input.Touch;
 using Delta.Utilities;
 using Delta.Rendering.Models;
 using Soulcraft.AI.States.Enemies.CannonFodder;
@@ -8,29 +7,15 @@ using Soulcraft.Skills.ActiveSkills.EnemySkills.Demon;
 using Soulcraft.Skills.ActiveSkills;
 using Delta.Rendering.Models.Animations;
 using Delta.Utilities.Helpers;
-using Microsoft.Xna.Framework;
-using Microsoft.Xna.Framework.Graphics;
-using Soulcraft.AI.States.Shared;
 using Soulcraft.AttributeModifiers;
 using Soulcraft.AttributeModifiers.AttributeBuffs;
 using Soulcraft.AttributeModifiers.SpellBuffs;
-using Soulcraft.Checkpoint;
 using Soulcraft.Engine;
-using Soulcraft.Engine.EntityComponents;
 using Soulcraft.Engine.FSM;
-using Soulcraft.Entities.Buildings;
 using Soulcraft.Equipment;
-using Soulcraft.Items;
-using Soulcraft.Items.Chests;
 using Soulcraft.Level;
 using Soulcraft.Multiplayer;
-using Soulcraft.Multiplayer.PlayerBotLogic;
-using Soulcraft.Profile;
-using Soulcraft.Resources;
-using Soulcraft.SaveGame;
 using Soulcraft.Skills.ActiveSkills.EnemySkills;
-using Soulcraft.Skills.ActiveSkills.EnemySkills.Angel;
-using Soulcraft.Utilities;
 
 namespace Soulcraft.Entities.Units.Enemies.CannonFodderEnemies
 {

@@ -1,29 +1,17 @@
 using Delta.Utilities.Datatypes;
-using Microsoft.Xna.Framework.Input.Touch;
 using Delta.Utilities;
 using Soulcraft.Engine;
 using Soulcraft.Engine.FSM;
-using Soulcraft.Resources;
-using Soulcraft.Resources.SoundEffects;
 using Soulcraft.Skills;
 using Soulcraft.Skills.ActiveSkills.EnemySkills.Demon;
 using Delta.Rendering.Models.Animations;
 using Delta.Utilities.Helpers;
-using Microsoft.Xna.Framework;
-using Microsoft.Xna.Framework.Graphics;
 using Soulcraft.AttributeModifiers;
 using Soulcraft.AttributeModifiers.AttributeBuffs;
-using Soulcraft.Checkpoint;
-using Soulcraft.Engine.EntityComponents;
 using Soulcraft.Equipment;
-using Soulcraft.Items;
-using Soulcraft.Items.Chests;
 using Soulcraft.Level;
 using Soulcraft.Multiplayer;
-using Soulcraft.SaveGame;
 using Soulcraft.Skills.ActiveSkills;
-using Soulcraft.Skills.ActiveSkills.EnemySkills.Angel;
-using Soulcraft.Utilities;
 
 
 namespace Soulcraft.Entities.Units.Enemies.HealerEnemies

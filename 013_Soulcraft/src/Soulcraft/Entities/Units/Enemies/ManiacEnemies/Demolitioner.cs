@@ -1,7 +1,6 @@
 using BralaVan;
 using Delta.Utilities;
 using Delta.Utilities.Datatypes;
-using Delta.GraphicsSystem.SceneNodes;
 using Soulcraft.Level;
 using Soulcraft.Engine;
 using Soulcraft.Skills.ActiveSkills.EnemySkills.Demon;

@@ -1,11 +1,9 @@
 using BralaVan;
 using Delta.Utilities;
-using Delta.GraphicsSystem.SceneNodes;
 using Delta.Utilities.Datatypes;
 using Delta.Utilities.Xml;
 using Soulcraft.Effects;
 using Soulcraft.Engine;
-using Soulcraft.Engine.Buffs;
 using Soulcraft.Equipment;
 using Soulcraft.Helpers;
 using Soulcraft.Level;

@@ -1,5 +1,4 @@
 using BralaVan;
-using Delta.GraphicsSystem.SceneNodes;
 using Delta.Utilities;
 using Delta.Utilities.Datatypes;
 using Delta.Utilities.Xml;

@@ -2,7 +2,6 @@ using System;
 using BralaVan;
 using Delta.Utilities;
 using Delta.Utilities.Datatypes;
-using Delta.GraphicsSystem.SceneNodes;
 using Soulcraft.Entities.Projectiles;
 using Soulcraft.Equipment;
 using Soulcraft.Effects;

@@ -1,6 +1,5 @@
 using Delta.Utilities;
 using Delta.Utilities.Datatypes;
-using Delta.GraphicsSystem.SceneNodes;
 using Soulcraft.Level;
 using Soulcraft.Engine;
 using Soulcraft.Skills.ActiveSkills.EnemySkills.Demon;

@@ -1,10 +1,7 @@
 using BralaVan;
 using Delta.Utilities;
 using Delta.Utilities.Datatypes;
-using Delta.Entities.Cameras;
 using Delta.Multimedia;
-using Delta.GraphicsSystem;
-using Delta.GraphicsSystem.SceneNodes;
 using Soulcraft.Level;
 using Soulcraft.Engine;
 using Soulcraft.Equipment;

@@ -1,16 +1,6 @@
-using Delta.Entities.Unit.LifeSpans;
-using Delta.Entities.Unit.Movement;
-using Delta.Entities.Unit.Skins;
-using Delta.Entities.Unit.Weapons;
-using Delta.Entities.Units;
-using Delta.Entities.Units.Body;
 using Delta.Utilities;
 using Delta.Utilities.Datatypes;
 
-using Soulcraft.Entities.Chests;
-using Soulcraft.Entities.Units.Character;
-using Soulcraft.Entities.Units.Healables.Players;
-using Soulcraft.Waves;
 
 namespace Soulcraft.Entities.Units.Skins.ChestSkins
 {

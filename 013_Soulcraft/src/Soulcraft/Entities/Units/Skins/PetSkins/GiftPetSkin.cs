@@ -1,18 +1,7 @@
 using Delta.Utilities.Datatypes;
 
 using Soulcraft.AttributeModifiers.SkinBuffs;
-using Soulcraft.Entities.Units.Character.Animation;
-using Soulcraft.Entities.Units.Healables.Enemies.Hostile.Elite;
-using Soulcraft.Entities.Units.Healables.Players;
-using Soulcraft.Entities.Units.Hostile.Elite;
-using Soulcraft.Entities.Units.NPCs.Mythic;
-using Soulcraft.Entities.Units.NPCs.Mythic.Dragons;
-using Soulcraft.Entities.Units.Skins.CostomEffect;
 using Soulcraft.Entities.Units.Skins.PetSkins;
-using Soulcraft.Entities.Units.Traps;
-using Soulcraft.Entities.Explosions;
-using Soulcraft.NodeSystem.Elements.Spawners.DynamicNodes;
-using Soulcraft.Particles;
 
 using System;
 

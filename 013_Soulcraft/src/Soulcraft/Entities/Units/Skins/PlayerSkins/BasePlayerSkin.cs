@@ -1,10 +1,7 @@
 using System;
 using System.Collections.Generic;
-using Delta.Rendering.Basics.Renderers;
 using Delta.Utilities.Datatypes;
 using Soulcraft.AttributeModifiers;
-using Soulcraft.Cards.SkinCards.Player;
-using Soulcraft.Tools.ObjectCreaters;
 
 namespace Soulcraft.Entities.Units.Skins.PlayerSkins
 {

@@ -1,7 +1,5 @@
-using Delta.Rendering.Basics.Renderers;
 using Delta.Utilities.Datatypes;
 using Soulcraft.AttributeModifiers;
-using Soulcraft.Tools.ObjectCreaters;
 
 namespace Soulcraft.Entities.Units.Skins.PlayerSkins
 {

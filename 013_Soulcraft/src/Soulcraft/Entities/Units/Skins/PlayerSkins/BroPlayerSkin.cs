@@ -1,8 +1,6 @@
-using Delta.Rendering.Basics.Renderers;
 using Delta.Utilities.Datatypes;
 using Soulcraft.AttributeModifiers;
 using Soulcraft.AttributeModifiers.SkinBuffs;
-using Soulcraft.Tools.ObjectCreaters;
 
 namespace Soulcraft.Entities.Units.Skins.PlayerSkins
 {

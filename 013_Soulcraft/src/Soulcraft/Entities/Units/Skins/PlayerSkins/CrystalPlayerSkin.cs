@@ -1,8 +1,6 @@
-using Delta.Rendering.Basics.Renderers;
 using Delta.Utilities.Datatypes;
 using Soulcraft.AttributeModifiers;
 using Soulcraft.AttributeModifiers.AttributeBuffs;
-using Soulcraft.Tools.ObjectCreaters;
 using System;
 
 namespace Soulcraft.Entities.Units.Skins.PlayerSkins

@@ -1,21 +1,5 @@
-using Delta.Utilities.Timing;
 using Soulcraft.AttributeModifiers.SkinBuffs;
-using Soulcraft.Entities.Units.Character.Animation;
-using Soulcraft.Entities.Units.Hostile.Elite;
-using Soulcraft.Entities.Units.Healables.Enemies.Hostile.Elite;
-using Soulcraft.Entities.Units.NPCs.Mythic;
-using Soulcraft.ProjectileSystem;
-using Soulcraft.ProjectileSystem.ProjectileBodies.Arrows;
-using Soulcraft.ProjectileSystem.ProjectileBodies.Misc;
-using Soulcraft.ProjectileSystem.ProjectileBodies.FireballProjectiles;
-using Soulcraft.Entities.Units.Healables.Players;
-using Soulcraft.Entities.Explosions;
-using Soulcraft.NodeSystem.Elements.Spawners.DynamicNodes;
-using Soulcraft.Particles;
-using Soulcraft.Entities.Units.Skins.CostomEffect;
 using Soulcraft.Entities.Units.Skins.PlayerSkins;
-using Soulcraft.Entities.Units.NPCs.Mythic.Dragons;
-using Soulcraft.Entities.Units.Traps;
 using Soulcraft.Entities.Units.Skins.PetSkins;
 
 using System;

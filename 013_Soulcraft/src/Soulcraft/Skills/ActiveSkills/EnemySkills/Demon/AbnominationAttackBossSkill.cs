@@ -1,12 +1,8 @@
 using Soulcraft.Entities;
 using Soulcraft.Entities.Units;
-using Soulcraft.Attributes;
 using Soulcraft.Engine;
 using Soulcraft.Equipment;
-using Delta.Audio;
 using Delta.Rendering.Models;
-using Delta.Input.Controllers;
-using Soulcraft.Weapons.Behaviours.Spells;
 using BralaVan;
 using Delta.Utilities.Xml;
 using Soulcraft.Skills;

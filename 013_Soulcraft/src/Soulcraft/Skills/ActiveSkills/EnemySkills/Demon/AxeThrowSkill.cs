@@ -1,17 +1,12 @@
-using Delta.Audio;
 using BralaVan;
-using Delta.Input.Controllers;
 using Delta.Rendering.Models;
 using Delta.Utilities.Datatypes;
 using Delta.Utilities.Xml;
 using Soulcraft.AttributeModifiers;
 using Soulcraft.AttributeModifiers.SpellBuffs;
-using Soulcraft.Attributes;
 using Soulcraft.Entities.Projectiles;
 using Soulcraft.Entities.Units;
 using Soulcraft.Entities.Units.Enemies.Boss;
-using Soulcraft.Entities.Units.Enemies.Spellcasters;
-using Soulcraft.Entities.Units.Passive;
 using Soulcraft.Engine;
 using Soulcraft.Equipment;
 using Soulcraft.Helpers;

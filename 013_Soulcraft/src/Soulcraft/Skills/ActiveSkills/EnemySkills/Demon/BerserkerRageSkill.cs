@@ -1,30 +1,17 @@
 using Soulcraft.Entities;
 using Soulcraft.Entities.Units;
-using Soulcraft.Attributes;
 using Soulcraft.Engine;
 using Soulcraft.Equipment;
-using Delta.Audio;
 using Delta.Rendering.Models;
 using Delta.Utilities.Datatypes;
-using Delta.Input.Controllers;
-using Soulcraft.Weapons.Behaviours.Spells;
 using BralaVan;
 using Delta.Rendering.Cameras;
-using Soulcraft.User;
-using Soulcraft.User.Characters;
-using Delta.Input.Managers;
-using Soulcraft.Weapons;
-using Delta.Input;
 using Soulcraft.Skills;
 using Delta.Utilities.Xml;
 using Soulcraft.Helpers;
-using Delta.Rendering.Models.Animation.Data;
-using Delta.Rendering.Animation;
 using Delta.Rendering;
-using Delta.Rendering.Materials;
 using Soulcraft.Effects;
 using Soulcraft.Level;
-using Delta.Physics;
 
 namespace Soulcraft.Skills.ActiveSkills.EnemySkills.Demon
 {

@@ -1,4 +1,3 @@
-using Delta.Entities;
 using Delta.Utilities.Datatypes;
 using Soulcraft.AttributeModifiers.SpellBuffs;
 using Soulcraft.Controller;

@@ -6,14 +6,11 @@ using Soulcraft.Entities.Units;
 using Soulcraft.Entities.Units.Player;
 using Soulcraft.Skills;
 using Soulcraft.UI;
-using Soulcraft.UI.MultiChoiceElements;
 using Delta;
 using BralaVan;
 using Delta.InputSystem.Devices;
 using Delta.Rendering;
 using Delta.Rendering.Models;
-using Delta.Rendering.Models.Animations.MatrixAnimations;
-using Delta.Rendering.Models.Bones;
 using Delta.Utilities.Datatypes;
 
 namespace Soulcraft.Skills.ActiveSkills.EnemySkills.Demon

@@ -5,7 +5,6 @@ using Soulcraft.Entities.Units;
 using Soulcraft.Entities.Units.Player;
 using Soulcraft.Skills;
 using Soulcraft.UI;
-using Soulcraft.UI.MultiChoiceElements;
 namespace Soulcraft.Skills.ActiveSkills.EnemySkills.Demon
 {
 	/// <summary>

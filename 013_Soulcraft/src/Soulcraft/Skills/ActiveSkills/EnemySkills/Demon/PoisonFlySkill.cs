@@ -1,5 +1,4 @@
 using BralaVan;
-using Delta.Mathematics.Primitives;
 using Delta.Utilities.Datatypes;
 using Soulcraft.Effects;
 using Soulcraft.Engine;

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using BralaVan;
-using Delta.Mathematics.Primitives;
 using Delta.Utilities.Datatypes;
 using Delta.Utilities.Helpers;
 using Delta.Utilities.Xml;

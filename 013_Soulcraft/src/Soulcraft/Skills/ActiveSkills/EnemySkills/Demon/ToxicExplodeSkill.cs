@@ -4,7 +4,6 @@ using Soulcraft.Entities;
 using Soulcraft.Entities.Units;
 using Soulcraft.Entities.Environment.LifeTimeEntities;
 using Soulcraft.Equipment;
-using Delta.Utilities.Config;
 using Delta.Utilities.Datatypes;
 using Delta.Utilities.Xml;
 using Delta.Utilities.Helpers;

@@ -6,7 +6,6 @@ using Soulcraft.Entities.Units;
 using Soulcraft.Entities;
 using Soulcraft.Entities.Projectiles;
 using Soulcraft.Equipment;
-using Delta.Utilities.Config;
 using Delta.Utilities.Xml;
 
 namespace Soulcraft.Skills.ActiveSkills.EnemySkills.Demon

@@ -8,7 +8,6 @@ using Soulcraft.Entities.Environment.LifeTimeEntities;
 using Soulcraft.Equipment;
 using Delta.Utilities.Datatypes;
 using Delta.Utilities.Xml;
-using Delta.Utilities.Config;
 using Soulcraft.Multiplayer;
 using Soulcraft.Multiplayer.Events;
 

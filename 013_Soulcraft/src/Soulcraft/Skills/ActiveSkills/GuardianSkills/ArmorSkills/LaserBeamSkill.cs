@@ -9,7 +9,6 @@ using Soulcraft.Engine;
 using Soulcraft.Entities;
 using Soulcraft.Entities.Units;
 using Soulcraft.Equipment;
-using Soulcraft.Globals;
 using Soulcraft.Helpers;
 using Soulcraft.Level;
 

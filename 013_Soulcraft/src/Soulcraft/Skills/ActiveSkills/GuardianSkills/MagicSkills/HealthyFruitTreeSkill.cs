@@ -6,7 +6,6 @@ using Soulcraft.Entities;
 using Soulcraft.Entities.Environment.LifeTimeEntities;
 using Soulcraft.Entities.Units;
 using Soulcraft.Equipment;
-using Soulcraft.Globals;
 
 namespace Soulcraft.Skills.ActiveSkills.GuardianSkills.MagicSkills
 {

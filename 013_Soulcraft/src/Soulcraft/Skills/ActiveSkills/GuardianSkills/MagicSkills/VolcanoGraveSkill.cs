@@ -8,7 +8,6 @@ using Soulcraft.Engine;
 using Soulcraft.Entities;
 using Soulcraft.Entities.Units;
 using Soulcraft.Equipment;
-using Soulcraft.Globals;
 
 namespace Soulcraft.Skills.ActiveSkills.GuardianSkills.MagicSkills
 {

@@ -8,7 +8,6 @@ using Soulcraft.Entities;
 using Soulcraft.Entities.Environment.LifeTimeEntities;
 using Soulcraft.Entities.Units;
 using Soulcraft.Equipment;
-using Soulcraft.Globals;
 using Soulcraft.Helpers;
 using Soulcraft.Level;
 

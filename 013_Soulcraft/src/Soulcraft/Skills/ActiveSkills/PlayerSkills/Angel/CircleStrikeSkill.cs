@@ -4,7 +4,6 @@ using Delta.Scenes.BaseUI;
 using Delta.PhysicsEngine;
 using Delta.Utilities.Datatypes;
 using Delta.Utilities.Helpers;
-using Soulcraft.Entities.Items;
 using Delta.Rendering.Basics.Materials;
 using Delta.Rendering.Cameras;
 using Delta.ContentSystem;
@@ -12,11 +11,9 @@ using Soulcraft.I18n;
 using Soulcraft.Level;
 using Soulcraft.Engine;
 using Soulcraft.Entities;
-using Soulcraft.UI.Screens;
 using Soulcraft.Effects;
 using Soulcraft.Entities.Units;
 using Soulcraft.Equipment;
-using Soulcraft.Equipment.Weapons;
 #endregion
 
 namespace Soulcraft.Skills.ActiveSkills.PlayerSkills.Angel

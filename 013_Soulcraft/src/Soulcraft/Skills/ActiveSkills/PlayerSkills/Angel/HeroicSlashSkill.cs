@@ -6,7 +6,6 @@ using Soulcraft.Entities;
 using Soulcraft.Entities.Projectiles;
 using Soulcraft.Entities.Units;
 using Soulcraft.Helpers;
-using Soulcraft.Helpers.Visibility;
 using Soulcraft.Level;
 using Soulcraft.I18n;
 

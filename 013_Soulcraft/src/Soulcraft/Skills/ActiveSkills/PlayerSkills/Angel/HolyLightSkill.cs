@@ -10,15 +10,10 @@ using Soulcraft.AttributeModifiers.AttributeBuffs;
 using Soulcraft.Effects;
 using Soulcraft.Engine;
 using Soulcraft.Entities.Units;
-using Soulcraft.Entities.Units.Players;
 using Soulcraft.Equipment;
 using Soulcraft.I18n;
-using Soulcraft.Items;
-using Soulcraft.Items.Upgrade;
 using Soulcraft.Level;
-using Soulcraft.Monetization;
 using Soulcraft.Network;
-using Soulcraft.UI.Widgets.SkillSlotWidgets;
 
 namespace Soulcraft.Skills.ActiveSkills.PlayerSkills.Angel
 {

@@ -6,7 +6,6 @@ using Delta.Utilities.Datatypes;
 using Delta.Utilities.Helpers;
 using Soulcraft.Effects;
 using Soulcraft.Engine;
-using Soulcraft.Entities.Spawner.UpgradePoint;
 using Soulcraft.Entities.Units;
 using Soulcraft.Entities.Units.Player;
 using Soulcraft.Equipment;

@@ -3,7 +3,6 @@ using Delta.Utilities.Datatypes;
 using Delta.Utilities.Xml;
 using BralaVan;
 using Delta.Rendering;
-using Delta.InputSystem.Enums;
 using Delta.InputSystem;
 using Delta.Utilities.Helpers;
 using Delta.ContentSystem.Graphics;
@@ -13,7 +12,6 @@ using Delta.Rendering.Basics;
 
 using Soulcraft.Engine;
 using Soulcraft.I18n;
-using Soulcraft.States;
 using Soulcraft.Entities.Units;
 using Soulcraft.Level;
 using Soulcraft.Effects;

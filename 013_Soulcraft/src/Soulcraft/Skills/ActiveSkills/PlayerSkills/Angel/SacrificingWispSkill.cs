@@ -1,11 +1,8 @@
 using Soulcraft.Helpers;
 using Soulcraft.Entities;
 using Soulcraft.Entities.Units;
-using Soulcraft.Audio;
 using Soulcraft.Entities.Projectiles;
 using BralaVan;
-using Delta.Rendering.Basics.Drawables;
-using Soulcraft.Entities.Modules;
 using Soulcraft.Level;
 using Delta.Rendering.Models;
 using Delta.Rendering.Effects;

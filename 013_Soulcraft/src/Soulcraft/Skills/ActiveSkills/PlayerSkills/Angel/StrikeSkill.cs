@@ -6,7 +6,6 @@ using Delta.Utilities.Datatypes;
 using Delta.Utilities.Helpers;
 using Soulcraft.Effects;
 using Soulcraft.Engine;
-using Soulcraft.Entities.Spawner.UpgradePoint;
 using Soulcraft.Entities.Units;
 using Soulcraft.Entities.Units.Player;
 using Soulcraft.Equipment;
@@ -14,12 +13,9 @@ using Soulcraft.Helpers;
 using Soulcraft.Level;
 using Soulcraft.I18n;
 using Soulcraft.Controller;
-using Soulcraft.Controller.Player;
 using Soulcraft.Entities;
 
-using Soulcraft.Entities.Units.Enemy;
 
-using Soulcraft.Level.Difficulty;
 
 namespace Soulcraft.Skills.ActiveSkills.PlayerSkills.Angel
 {

@@ -1,5 +1,4 @@
 using Soulcraft.Engine;
-using Soulcraft.Resources;
 using Soulcraft.Effects;
 using Delta.Utilities.Datatypes;
 using Delta.Utilities.Helpers;

@@ -1,6 +1,4 @@
-using Delta.InputSystem.Keys;
 using Delta.Rendering.Models;
-using Delta.Scenes.ScreenUI;
 using Delta.Utilities.Datatypes;
 using Delta.Utilities.Helpers;
 using Soulcraft.Engine;

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Delta.Graphics.Scenes;
 using Delta.UserInterface.Base;
 using Delta.UserInterface.Controls;
 using Delta.UserInterface.Controls.Groups;

@@ -3,19 +3,12 @@ using Delta.UserInterface.Controls;
 using Delta.UserInterface.Base;
 using Delta.UserInterface.I18n;
 using Delta.Utilities.Helpers.Preloading;
-using Soulcraft.Game;
-using Soulcraft.Multiplayer.Networking;
 using Soulcraft.UI.Controls;
 using Soulcraft.UI.Hooks;
-using Soulcraft.UI.Popups.MultiplayerLobby;
-using Soulcraft.UI.Popups.SingleplayerLobby;
 using Soulcraft.UI.Scenes.Pages.SubPages;
 using Soulcraft.UI.Tiles;
 using Delta.UserInterface.Controls.Groups;
-using Delta.System.Threading;
-using Soulcraft.System.Threading.Tasks;
 using Soulcraft.UI.Buttons;
-using Soulcraft.UI.Popups;
 
 namespace Soulcraft.UI.Scenes.Pages.MainPages
 {

@@ -7,28 +7,17 @@ using Delta.UserInterface.Controls;
 using Delta.UserInterface.Controls.Groups;
 using Delta.UserInterface.I18n;
 using Delta.Utilities.Helpers.Preloading;
-using Soulcraft.System.Threading.Tasks;
 using Soulcraft.UI.Buttons;
 using Soulcraft.UI.Controls;
-using Soulcraft.UI.Popups;
-using Soulcraft.UI.Popups.Common;
-using Soulcraft.UI.Popups.Keyboard;
-using Soulcraft.UI.Popups.Lobby;
-using Soulcraft.UI.Popups.MultiplayerLobby;
-using Soulcraft.UI.Popups.SingleplayerLobby;
-using Soulcraft.UI.Popups.Utility;
 using Soulcraft.UI.Scenes.Pages.SubPages;
 using Soulcraft.UI.Tiles;
-using Soulcraft.UI.Tiles.PlayTiles;
 using Vector2 = Delta.Vector2;
 using Soulcraft.Campaign;
-using Soulcraft.Characters;
 using Soulcraft.Level;
 using Soulcraft.UI.Hooks;
 using Color = Delta.Color;
 using Control = Delta.UserInterface.Controls.Control;
 using Soulcraft.Engine.Achievements;
-using Soulcraft.Multiplayer.Quests;
 
 namespace Soulcraft.UI.Scenes.Pages.MainPages
 {

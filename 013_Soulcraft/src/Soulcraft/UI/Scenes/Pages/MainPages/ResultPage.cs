@@ -3,15 +3,10 @@ using Delta.UserInterface.Controls;
 using Delta.UserInterface.Base;
 using Delta.UserInterface.I18n;
 using Delta.Utilities.Helpers.Preloading;
-using Soulcraft.Engine.GameCenter;
-using Soulcraft.System.Threading.Tasks;
 using Soulcraft.UI.Controls;
-using Soulcraft.UI.Popups.Common;
 using Soulcraft.UI.Scenes.Pages.SubPages;
 using Soulcraft.UI.Tiles;
-using Delta.Graphics.Scenes;
 using Delta.Platforms.MonoDroid;
-using Soulcraft.UI.Popups.MultiplayerLobby;
 
 namespace Soulcraft.UI.Scenes.Pages.MainPages
 {

@@ -3,14 +3,10 @@ using Delta.UserInterface.Base;
 using Delta.UserInterface.Controls;
 using Delta.UserInterface.Base;
 using Delta.Utilities.Helpers.Preloading;
-using Soulcraft.System.Threading.Tasks;
 using Soulcraft.UI.Buttons;
 using Soulcraft.UI.Controls;
 using Soulcraft.UI.Hooks;
-using Soulcraft.UI.Popups.Common;
 using Delta.UserInterface.I18n;
-using Soulcraft.Multiplayer.Networking;
-using Soulcraft.Storage.Inventory;
 using Soulcraft.UI.Scenes.Pages.SubPages;
 using Soulcraft.UI.Tiles;
 

@@ -11,10 +11,6 @@ using Color = Delta.Color;
 using RectF = Delta.RectF;
 using Delta.UserInterface.Controls.Groups;
 using Delta.UserInterface.I18n;
-using Soulcraft.Multiplayer.Networking;
-using Soulcraft.System.Threading.Tasks;
-using Soulcraft.UI.Popups.Common;
-using Soulcraft.UI.Scenes.Rooms;
 
 namespace Soulcraft.UI.Scenes.Pages.MainPages
 {

@@ -6,22 +6,14 @@ using Delta.UserInterface.I18n;
 using Delta.Utilities.Datatypes;
 using Soulcraft.Engine;
 using Soulcraft.Engine.AntiHack;
-using Soulcraft.Entities.Map;
-using Soulcraft.Entities.Player;
-using Soulcraft.Entities.Player.Skins;
 using Soulcraft.Equipment;
 using Soulcraft.Helpers;
 using Soulcraft.Skills;
 using Soulcraft.UI.Buttons;
 using Soulcraft.UI.Scenes.Pages.MainPages;
 using Soulcraft.UI.Tiles;
-using Soulcraft.UI.Popups;
 using Soulcraft.UI.Scenes.Popups.Menu;
 using Soulcraft.UI.Scenes.Tiles;
-using Soulcraft.UI.Tiles.Labels;
-using Soulcraft.VersionInfo;
-using Soulcraft.VersionInfo.Models;
-using Delta.UserInterface.Content.Data;
 using Soulcraft.Entities.Units.Player;
 
 namespace Soulcraft.UI.Scenes.Pages.SubPages

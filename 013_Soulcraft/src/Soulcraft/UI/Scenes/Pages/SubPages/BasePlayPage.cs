@@ -4,21 +4,15 @@ using Delta.UserInterface.Scenes;
 using Delta.Utilities.Helpers;
 using BralaVan;
 using Soulcraft.Engine;
-using Soulcraft.Entities.Map;
-using Soulcraft.Entities.Player;
-using Soulcraft.Entities.Player.Skins;
 using Soulcraft.Entities.Units.Player;
 using Soulcraft.Equipment;
 using Soulcraft.Helpers;
-using Soulcraft.Shared.Energy;
 using Soulcraft.Skills;
 using Soulcraft.UI.Buttons;
 using Soulcraft.UI.Scenes.Pages.MainPages;
 using Soulcraft.UI.Scenes.Popups.Menu;
 using Soulcraft.UI.Scenes.Tiles;
 using Soulcraft.UI.Tiles;
-using Soulcraft.UI.Tiles.Labels;
-using Delta.UserInterface.Content.Data;
 using System;
 
 namespace Soulcraft.UI.Scenes.Pages.SubPages

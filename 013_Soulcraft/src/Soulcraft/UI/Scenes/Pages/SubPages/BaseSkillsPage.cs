@@ -3,24 +3,16 @@ using Soulcraft.UI.Tiles;
 using System;
 using System.Linq;
 using Delta.UserInterface.Base;
-using Delta.UserInterface.Content.Data;
 using Delta.UserInterface.Controls;
-using Delta.UserInterface.Graphics.Materials;
 using Delta.UserInterface.Hooks;
 using Delta.UserInterface.Scenes;
 using Delta.Utilities.Datatypes;
-using Soulcraft.Entities.Map;
-using Soulcraft.Entities.Player;
-using Soulcraft.Entities.Player.Elementals;
-using Soulcraft.Entities.Player.Skins;
 using Soulcraft.Engine;
 using Soulcraft.Engine.AntiHack;
 using Soulcraft.Equipment;
 using Soulcraft.UI.Buttons;
-using Soulcraft.UI.Scenes.Battle;
 using Soulcraft.UI.Scenes.Popups.Menu;
 using Soulcraft.UI.Scenes.Tiles;
-using Soulcraft.UI.Tiles.Labels;
 using Soulcraft.Entities.Units.Player;
 
 namespace Soulcraft.UI.Scenes.Pages.SubPages

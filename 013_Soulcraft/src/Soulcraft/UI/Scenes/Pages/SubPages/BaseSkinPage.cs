@@ -4,19 +4,14 @@ using Delta.UserInterface.Hooks;
 using Delta.UserInterface.I18n;
 using Delta.Utilities.Datatypes;
 using Soulcraft.Engine.AntiHack;
-using Soulcraft.Entities.Player.Skins;
-using Soulcraft.Entities.Unit;
 using Soulcraft.Entities.Units.Player;
 using Soulcraft.Entities.Units.Skins;
 using Soulcraft.Entities.Units.Skins.PetSkins;
 using Soulcraft.Entities.Units.Skins.PlayerSkins;
-using Soulcraft.Shared.Energy;
 using Soulcraft.UI.Buttons;
-using Soulcraft.UI.Scenes.Battle;
 using Soulcraft.UI.Scenes.Popups.Menu;
 using Soulcraft.UI.Scenes.Tiles;
 using Soulcraft.UI.Tiles;
-using Soulcraft.UI.Tiles.Labels;
 
 namespace Soulcraft.UI.Scenes.Pages.SubPages
 {

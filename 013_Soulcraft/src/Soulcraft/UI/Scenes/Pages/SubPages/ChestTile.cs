@@ -2,8 +2,6 @@ namespace Soulcraft.UI.Scenes.Pages.SubPages;
 
 using System;
 
-using Soulcraft.Engine.ObjectSerialization;
-using Soulcraft.Game;
 using Soulcraft.UI.Scenes;
 using Soulcraft.UI.Scenes.Tiles;
 
@@ -11,11 +9,6 @@ using Delta.UserInterface.Base;
 using Delta.UserInterface.Controls;
 using Delta.UserInterface.I18n;
 using Delta.Utilities.Helpers.Preloading;
-using Soulcraft.Engine.ObjectSerialization.Player.SubTasks;
-using Soulcraft.Entities.Units.Player.Progress;
-using Soulcraft.UI.Scenes.Popups.Reward;
-using Soulcraft.Engine.Social;
-using Soulcraft.Engine.Analytics;
 using Soulcraft.Engine.AntiHack;
 
 /// <summary>

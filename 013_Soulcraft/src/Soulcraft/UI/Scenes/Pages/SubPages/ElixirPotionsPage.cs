@@ -5,13 +5,10 @@ using Delta.UserInterface.Controls;
 using Delta.UserInterface.Hooks;
 using Delta.UserInterface.I18n;
 using Soulcraft.Engine.AntiHack;
-using Soulcraft.Entities.Enums;
-using Soulcraft.Entities.Levels;
 using Soulcraft.Entities.Units.Player;
 using Soulcraft.Skills;
 using Soulcraft.UI.Buttons;
 using Soulcraft.UI.Hooks;
-using Soulcraft.UI.Scenes.Inventory;
 using Soulcraft.UI.Scenes.Tiles;
 using Soulcraft.UI.Tiles;
 

@@ -1,4 +1,3 @@
-using Delta.Network.Base;
 using Delta;
 
 namespace Soulcraft.UI.Scenes.Pages.SubPages

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using Delta.UserInterface.Base;
 using Delta.UserInterface.Controls;
-using Soulcraft.UI.Assets.GUI.ActionButtons;
 using Soulcraft.UI.Buttons;
 using Soulcraft.UI.Hooks;
 using Soulcraft.UI.Notifications.GoldRewards;

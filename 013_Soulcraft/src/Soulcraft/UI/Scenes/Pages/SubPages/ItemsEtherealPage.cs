@@ -5,10 +5,8 @@ namespace Soulcraft.UI.Scenes.Pages.SubPages
 	using Delta.UserInterface.I18n;
 	using Soulcraft.UI.Buttons;
 	using Soulcraft.UI.Tiles;
-	using Soulcraft.UI.Scenes.Base;
 	using Soulcraft.UI.Scenes.Popups.Menu;
 	using Soulcraft.UI.Scenes.Tiles;
-	using Soulcraft.UI.Content.TileContent;
 	using Soulcraft.Engine.AntiHack;
 
 	/// <summary>

@@ -6,7 +6,6 @@ using BralaVan;
 using Delta.UserInterface;
 using Delta.UserInterface.Base;
 using Delta.UserInterface.Controls;
-using Delta.UserInterface.Layer;
 using Delta.UserInterface.LayoutProperties;
 using Delta.UserInterface.Materials;
 using Delta.Utilities.Datatypes;

@@ -1,10 +1,6 @@
 using System.Collections.Generic;
-using Delta.Rendering.Basics.Textures;
 using Delta.UserInterface.Base;
-using Delta.UserInterface.Configuration.Content;
 using Delta.UserInterface.Controls;
-using Delta.Utilities.Content.Serialization;
-using Delta.Utilities.Helpers.Paths;
 using Delta.Utilities.Helpers.Preloading;
 using Delta;
 using Soulcraft;

@@ -13,7 +13,6 @@ using Soulcraft.UI.Scenes.Popups.Menu;
 using Soulcraft.UI.Scenes.Tiles;
 using Soulcraft.Campaign;
 using Soulcraft.Campaign.Challenges;
-using Soulcraft.Entities.Units.GuardianSpirits;
 using Soulcraft.Entities.Units.Player;
 using Soulcraft.Helpers;
 using Soulcraft.Level;

@@ -7,7 +7,6 @@ using Delta.Utilities.Helpers;
 using Delta.Utilities.Helpers.Preloading;
 using Soulcraft.UI.Buttons;
 using Soulcraft.UI.Controls;
-using Soulcraft.UI.Controls.Text;
 using Soulcraft.UI.Hooks;
 using Soulcraft.UI.Scenes.Pages.MainPages;
 using Soulcraft.UI.Scenes.Popups.Menu;

@@ -4,7 +4,6 @@ using Delta.InputSystem.Data;
 using Delta.InputSystem.Input;
 using Delta.UserInterface;
 using Delta.UserInterface.Base;
-using Delta.UserInterface.Content;
 using Delta.UserInterface.Controls;
 using Delta.UserInterface.I18n;
 using Delta.UserInterface.LayoutProperties;
@@ -21,7 +20,6 @@ using Soulcraft.UI.Scenes.Tiles;
 using Soulcraft.UI.Tiles;
 using E14Analytics.Daybreak;
 using System.Collections.Generic;
-using Soulcraft.Entities.Monsters;
 using Release;
 
 namespace Soulcraft.UI.Scenes.Pages.SubPages

@@ -1,7 +1,4 @@
-using Soulcraft.Camera;
 using Soulcraft.Level;
-using Soulcraft.Overlays;
-using Soulcraft.UI.Assets;
 using Delta.UserInterface.Controls;
 using Soulcraft.UI.Scenes.Tiles;
 using Soulcraft.UI.Tiles;
@@ -10,12 +7,7 @@ using Soulcraft.SurvivalMode;
 using Soulcraft.UI.Buttons;
 using Delta.Utilities.Helpers.Preloading;
 using Delta.UserInterface.Base;
-using Soulcraft.UI.I18n;
-using Soulcraft.UI.Dialogs;
 using Delta.UserInterface.I18n;
-using Soulcraft.UI.Dialogs.Messages.Toast;
-using Delta.UserInterface.Shader;
-using Delta.Rendering.Effects.CompositionMethods;
 using BralaVan;
 
 namespace Soulcraft.UI.Scenes.Pages.SubPages

@@ -10,7 +10,6 @@ namespace Soulcraft.UI.Scenes.Pages.SubPages
     using Soulcraft.UI.Tiles;
     using Soulcraft.Progress;
     using System.Collections.Generic;
-    using Delta.UserInterface.Container;
     using Engine.AntiHack;
     using Entities.Units.Player;
 

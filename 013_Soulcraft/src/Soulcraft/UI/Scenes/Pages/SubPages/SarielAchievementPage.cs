@@ -1,31 +1,16 @@
 using System;
 using Android.Views;
-using Delta.Utilities.Helpers.InternetStorage;
 using Delta.UserInterface.Base;
-using Delta.UserInterface.Boxes;
 using Delta.UserInterface.I18n;
 using Soulcraft.Engine.AntiHack;
-using Delta.UserInterface.Containers;
 using Delta.Utilities.Helpers;
 using Delta.Utilities.Helpers.Preloading;
-using Delta.Utilities.Helpers.Timers;
-using Soulcraft.DialogProvider.Dialogs;
-using Soulcraft.Engine.EventArgs;
-using Soulcraft.Engine.Providers;
 using Soulcraft.UI.Scenes.Tiles;
-using Soulcraft.UI.Scenes.Controls;
-using Soulcraft.UI.Scenes.Containers;
 using Soulcraft.UI.Tiles;
-using Soulcraft.Utilities.DataStorageHelper;
 using OpenTK;
 using Delta.UserInterface.Controls;
 using Soulcraft.UI.Buttons;
-using Soulcraft.UI.Glyphs;
-using Soulcraft.Engine.Events.Achievements;
-using Soulcraft.UI.Enums;
-using Soulcraft.UI.Events;
 using Soulcraft.Engine.Achievements;
-using Delta.UserInterface.Nodes;
 
 namespace Soulcraft.UI.Scenes.Pages.SubPages
 {

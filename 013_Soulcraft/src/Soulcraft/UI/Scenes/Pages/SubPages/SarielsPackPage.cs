@@ -2,30 +2,19 @@ namespace Soulcraft.UI.Scenes.Pages.SubPages;
 
 using System.Collections.Generic;
 
-using Soulcraft.Engine.Base.SourceTracking;
-using Soulcraft.Entities.Units.Abilities;
 using Soulcraft.Equipment;
-using Soulcraft.Game;
 using Soulcraft.UI.Scenes;
 using Soulcraft.UI.Scenes.Tiles;
 using Soulcraft.UI.Tiles;
 
 using Delta.UserInterface.Base;
 using Delta.UserInterface.Controls;
-using Delta.UserInterface.EventHandling.Base;
 using Delta.UserInterface.I18n;
 using Delta.Utilities.Helpers.Preloading;
 using Soulcraft.UI.Buttons;
-using Soulcraft.UI.Scenes.Popups.Sariel;
-using Soulcraft.Equipment.Packages.Relics;
 using Soulcraft.Entities.Units;
-using Soulcraft.Equipment.Background;
-using Soulcraft.Equipment.Background.Relics;
 using Soulcraft.Engine.AntiHack;
-using Soulcraft.UI.Scenes.Popups.Reward;
 using Soulcraft.UI.Scenes.Popups;
-using Soulcraft.UI.Scenes.Popups.Skill;
-using Soulcraft.UI.Scenes.Popups.Equipment;
 using Soulcraft.UI.Hooks;
 
 /// <summary>

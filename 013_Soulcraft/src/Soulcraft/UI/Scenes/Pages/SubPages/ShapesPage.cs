@@ -10,11 +10,9 @@ namespace Soulcraft.UI.Scenes.Pages.SubPages
     using System.Linq;
     
     using Delta;
-    using Delta.Language;
     using Delta.Graphics;
 
     using Delta.Utilities.Datatypes.AntiHack;
-    using Delta.Utilities.Helpers.Reflection;
     using Delta.UserInterface;
     using Delta.UserInterface.Base;
     using Delta.UserInterface.Controls;
@@ -28,7 +26,6 @@ namespace Soulcraft.UI.Scenes.Pages.SubPages
     using Soulcraft.UI.Scenes.Popups.Base;
     using Soulcraft.UI.Scenes.Popups.Menu;
     using Soulcraft.UI.Scenes.Tiles;
-    using Soulcraft.UI.Texts;
     using Soulcraft.UI.Tiles;
     using Soulcraft.UI.Scenes.Pages.MainPages;
     using Soulcraft.UI.Notifications.Tutorial;

@@ -1,26 +1,21 @@
 namespace Soulcraft.UI.Scenes.Pages.SubPages;
 
 
-using Soulcraft.Entities.Units.Abilities;
 using Soulcraft.Equipment;
 using Soulcraft.UI.Tiles;
 
 using Delta.UserInterface.Base;
 using Delta.UserInterface.Controls;
-using Delta.UserInterface.EventHandling.Base;
 using Delta.UserInterface.I18n;
 using Delta.Utilities.Helpers.Preloading;
 using Soulcraft.UI.Buttons;
 using Soulcraft.UI.Scenes;
 using Soulcraft.UI.Scenes.Popups;
-using Soulcraft.UI.Scenes.Popups.Skill;
-using Soulcraft.UI.Scenes.Popups.Reward;
 
 using Soulcraft.UI.Scenes.Tiles;
 
 using Soulcraft.Entities.Units.Player;
 using Soulcraft.Entities.Units;
-using Soulcraft.Game;
 
 /// <summary>
 /// The page for guardians.

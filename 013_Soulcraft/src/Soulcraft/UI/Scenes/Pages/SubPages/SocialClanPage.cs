@@ -13,17 +13,12 @@ using Soulcraft.UI.Tiles;
 using Soulcraft.Helpers;
 using Soulcraft.Social.ClanSystem;
 using Soulcraft.UI.Scenes.Popups.Menu;
-using Soulcraft.UI.Scenes.Rooms;
 using Delta.UserInterface.Base;
 using Delta.UserInterface.I18n;
-using Delta.Utilities.GAWA;
 using Delta.Utilities.Helpers;
 using Delta.Utilities.Helpers.Threading;
 using Delta.Utilities.Tracker;
-using Soulcraft.UI.Scenes.Pages.ExtendedRules;
-using Soulcraft.UI.Sound;
 using Soulcraft.Helpers; 
-using Soulcraft.Helpers.Implementations;
 using Delta.Platforms.MonoDroid;
 
 namespace Soulcraft.UI.Scenes.Pages.SubPages

@@ -1,20 +1,14 @@
 using Delta;
-using Soulcraft.Connect;
 using Soulcraft.UI.Scenes.Popups.Base;
 using Soulcraft.UI.Scenes.Tiles;
-using Soulcraft.Tutorials;
 using Soulcraft.Engine;
 using Soulcraft.Equipment;
 using Soulcraft.Level;
-using Soulcraft.Progression;
 using Soulcraft.UI.Buttons;
 using Soulcraft.UI.Controls;
-using Delta.Audio;
-using Soulcraft.Account;
 using Delta.UserInterface.Controls;
 using Delta.UserInterface.I18n;
 using Delta.UserInterface.Base;
-using Soulcraft.Localization;
 
 namespace Soulcraft.UI.Scenes.Popups.Base
 {

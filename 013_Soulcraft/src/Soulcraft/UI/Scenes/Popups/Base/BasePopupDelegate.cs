@@ -1,9 +1,6 @@
 using Soulcraft.UI.Scenes.Popups.Menu;
-using Delta.Pooling.Simple;
 using Delta.Rendering;
 using Soulcraft.Entities.Units;
-using Delta.Timing;
-using Delta.Pooling;
 using Torterex.Shared;
 
 namespace Soulcraft.UI.Scenes.Popups.Base

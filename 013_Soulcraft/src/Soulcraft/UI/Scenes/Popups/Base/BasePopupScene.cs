@@ -4,7 +4,6 @@ using BralaVan;
 using Delta.UserInterface.Base;
 using Delta.UserInterface.Commands;
 using Delta.UserInterface.Controls;
-using Delta.UserInterface.Graphics;
 using Delta.UserInterface.Hooks;
 using Delta.UserInterface.Scenes;
 using Delta.Utilities.Datatypes;

@@ -4,7 +4,6 @@ using Soulcraft.UI.Controls;
 using Soulcraft.UI.Scenes.Popups.Base;
 using Soulcraft.UI.Scenes.Tiles;
 using Soulcraft.UI.Tiles;
-using Soulcraft.UI.Pages;
 using Soulcraft.Entities.Units.Player;
 using Soulcraft.Engine;
 using Delta.Utilities.Helpers.Preloading;

@@ -1,12 +1,9 @@
-using BralaVan.Rendering;
 using Soulcraft.Entities.Units.Player;
-using Soulcraft.Game2D;
 using Soulcraft.Level;
 using Soulcraft.UI.Controls;
 using Soulcraft.UI.Scenes.Popups.Base;
 using Soulcraft.UI.Scenes.Tiles;
 using Soulcraft.UI.Tiles;
-using Soulcraft.UI.Pages;
 using Delta.Utilities.Datatypes;
 using Delta.Utilities.Helpers.Preloading;
 using BralaVan;
@@ -14,10 +11,8 @@ using Soulcraft.Multiplayer;
 using Soulcraft.Engine;
 using Delta.UserInterface.Controls;
 using Delta.UserInterface.I18n;
-using Soulcraft.UI.Tiles.Story;
 using Delta.UserInterface.Base;
 using Soulcraft.UI.Buttons;
-using Soulcraft.UI.Fonts;
 
 namespace Soulcraft.UI.Scenes.Popups.Game
 {

@@ -5,9 +5,7 @@ using Soulcraft.UI.Controls;
 using Soulcraft.UI.Scenes.Popups.Base;
 using Soulcraft.UI.Scenes.Tiles;
 using Soulcraft.UI.Tiles;
-using Soulcraft.UI.Pages;
 using Delta.Utilities.Helpers.Preloading;
-using Soulcraft.UI.Fonts;
 
 namespace Soulcraft.UI.Scenes.Popups.Game
 {

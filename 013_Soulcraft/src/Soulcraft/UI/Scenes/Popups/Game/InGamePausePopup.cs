@@ -4,7 +4,6 @@ using Delta.UserInterface.I18n;
 using Soulcraft.UI.Scenes.Popups.Base;
 using Soulcraft.UI.Scenes.Tiles;
 using Soulcraft.UI.Tiles;
-using Soulcraft.UI.Pages;
 using Delta.Utilities.Helpers.Preloading;
 
 namespace Soulcraft.UI.Scenes.Popups.Game

@@ -1,11 +1,9 @@
 using Delta.UserInterface.Controls;
 using Delta.UserInterface.I18n;
-using Soulcraft.Progression;
 using Soulcraft.UI.Scenes.Popups.Base;
 using Soulcraft.UI.Controls;
 using Soulcraft.UI.Tiles;
 using Delta.UserInterface.Base;
-using Soulcraft.Account;
 
 namespace Soulcraft.UI.Scenes.Popups.Game
 {

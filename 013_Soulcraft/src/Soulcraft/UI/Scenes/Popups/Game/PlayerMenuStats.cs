@@ -1,45 +1,28 @@
 using System;
 using System.Xml.Serialization;
-using Soulcraft.Events;
 using Soulcraft.Helpers;
-using Soulcraft.Engine.DataContainers;
 using Delta.UserInterface.I18n;
 using Delta.UserInterface.Base;
 using Delta.UserInterface.LayoutProperties;
 
 using Delta.UserInterface.Controls;
-using Delta.UserInterface.Scenes.Popups;
-using Delta.Utilities.Constants;
 using Soulcraft.UI.Controls;
 using Soulcraft.Skills;
 using Soulcraft.Player;
 using Delta.Utilities.Datatypes;
-using Delta.UserInterface.Buttons;
 
-using Soulcraft.UI.Controls.DataContainer;
 
-using Soulcraft.UI.Scenes.Popups.Shop;
 
 using Soulcraft.Engine;
 
-using Soulcraft.UI.Scenes.Popups.Settings;
-using Soulcraft.Engine.MultiplayerCommunication;
-using Soulcraft.UI.Scenes.Popups.Multiplayer;
-using Soulcraft.Campaign.Mission;
 using Delta.UserInterface.Materials;
-using Soulcraft.UI.Controls.Client;
 using BralaVan;
 using Soulcraft.Entities.Units.Player;
 using Soulcraft.Engine.AntiHack;
-using Delta.Animation;
 using Soulcraft.Effects;
 using Soulcraft.UI.Buttons;
 using Soulcraft.Campaign;
-using Soulcraft.Utilities;
 using Delta.Utilities.Helpers;
-using Delta.UserInterface.Dialogs.Buttons;
-using Delta.Logging;
-using Delta.Audio;
 
 namespace Soulcraft.UI.Scenes.Popups.Game
 {

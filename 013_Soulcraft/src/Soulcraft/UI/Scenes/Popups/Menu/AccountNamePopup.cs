@@ -1,7 +1,6 @@
 namespace Soulcraft.UI.Scenes.Popups.Menu
 {
     using System;
-    using Delta.Number;
     using Delta.UserInterface.Base;
     using Delta.UserInterface.Controls;
     using Delta.UserInterface.I18n;

@@ -6,7 +6,6 @@ using Delta.UserInterface.I18n;
 using Settings = Delta.UserInterface.Settings;
 using Delta.Utilities.Helpers.Preloading;
 using Soulcraft.Entities.Units.Player;
-using Soulcraft.Entities.Units.RPGStats.Base;
 using Soulcraft.Player;
 using Soulcraft.UI.Scenes.Pages.MainPages;
 using Soulcraft.UI.Scenes.Popups.Base;

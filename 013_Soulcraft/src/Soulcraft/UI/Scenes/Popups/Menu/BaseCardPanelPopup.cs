@@ -1,19 +1,14 @@
 namespace Soulcraft.UI.Scenes.Popups.Menu
 {
     using System;
-    using Delta.Audio;
     using Delta.InputSystem;
-    using Delta.InputSystem.Core;
     using Delta.UserInterface;
     using Delta.UserInterface.Base;
     using Delta.UserInterface.Controls;
     using Delta.UserInterface.Controls.Groups;
     using Delta.UserInterface.Scenes;
     using Delta.Utilities.Datatypes;
-    using Soulcraft.Controls.Mapping;
-    using Soulcraft.InputSystem;
     using Soulcraft.UI.Buttons;
-    using Soulcraft.UI.Controls.Common;
     using Soulcraft.UI.Scenes.Popups.Base;
     using Soulcraft.UI.Scenes.Tiles;
 

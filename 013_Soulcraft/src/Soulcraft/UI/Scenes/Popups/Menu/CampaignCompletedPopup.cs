@@ -1,6 +1,5 @@
 namespace Soulcraft.UI.Scenes.Popups.Menu
 {
-    using Delta.Number;
     using Delta.UserInterface.Controls;
     using Delta.UserInterface.I18n;
     using Delta.Utilities.Datatypes;

@@ -2,7 +2,6 @@ using System.Xml.Serialization;
 using Soulcraft.Campaign;
 using Soulcraft.Engine.AntiHack;
 using Soulcraft.Player;
-using Soulcraft.Settings;
 using Soulcraft.UI.Buttons;
 using Soulcraft.UI.Scenes.Popups.Base;
 using Soulcraft.UI.Tiles;

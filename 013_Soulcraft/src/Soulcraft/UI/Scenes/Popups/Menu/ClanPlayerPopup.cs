@@ -7,7 +7,6 @@ using Delta.Utilities.Datatypes;
 using Delta.UserInterface.I18n;
 using Soulcraft.UI.Scenes.Popups.Base;
 using Delta.Utilities.Authentication;
-using Soulcraft.UI.Scenes.Popups.Social;
 using Soulcraft.Social.ClanSystem;
 using Soulcraft.UI.Buttons;
 

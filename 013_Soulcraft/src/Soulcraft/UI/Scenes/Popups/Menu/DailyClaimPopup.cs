@@ -1,11 +1,9 @@
 using System;
 using System.Collections.Generic;
-using BralaVan.Interfaces;
 using Delta.UserInterface.Controls;
 using Soulcraft.Engine;
 using Soulcraft.Engine.AntiHack;
 using Soulcraft.UI.Buttons;
-using Soulcraft.UI.Scenes.Pages.Base;
 using Soulcraft.UI.Scenes.Popups.Base;
 using Soulcraft.UI.Scenes.Tiles;
 using Soulcraft.UI.Tiles;

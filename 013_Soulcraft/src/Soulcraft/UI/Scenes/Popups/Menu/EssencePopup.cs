@@ -3,8 +3,6 @@ using System;
 using Delta.UserInterface.Base;
 using Delta.UserInterface.Controls;
 using Delta.UserInterface.Controls.Groups;
-using Delta.UserInterface.Controls.Texts;
-using Delta.UserInterface.GamePad;
 using Delta.Utilities.Datatypes;
 using Delta.Utilities.Helpers.Preloading;
 
@@ -17,8 +15,6 @@ using Soulcraft.UI.Scenes.Popups.Base;
 using Soulcraft.UI.Scenes.Tiles;
 using Soulcraft.UI.Tiles;
 using Soulcraft.Equipment;
-using Soulcraft.Equipment.Base;
-using Soulcraft.Equipment.Buffs.Base;
 using Delta.UserInterface.Commands;
 using Delta.InputSystem.Buttons;
 

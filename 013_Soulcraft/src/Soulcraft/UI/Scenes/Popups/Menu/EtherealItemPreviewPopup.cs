@@ -4,11 +4,9 @@ using Delta.Utilities.Datatypes;
 using Delta.Utilities.Helpers;
 using Delta.Utilities.Helpers.Preloading;
 
-using Soulcraft.Engine.Randomization;
 using Soulcraft.Equipment;
 using Soulcraft.UI.Buttons;
 using Soulcraft.UI.Scenes.Popups.Base;
-using Soulcraft.UserData;
 
 namespace Soulcraft.UI.Scenes.Popups.Menu
 {

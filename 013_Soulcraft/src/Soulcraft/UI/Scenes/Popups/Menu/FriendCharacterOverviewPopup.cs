@@ -1,10 +1,7 @@
 using Delta;
 using Delta.UserInterface;
 using Delta.UserInterface.Base;
-using Delta.UserInterface.Base.Collections;
 using Delta.UserInterface.I18n;
-using Delta.UserInterface.Buttons;
-using Delta.UserInterface.Containers;
 using Delta.UserInterface.Controls;
 using Delta.UserInterface.Scenes;
 

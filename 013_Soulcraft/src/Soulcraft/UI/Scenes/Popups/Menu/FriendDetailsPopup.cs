@@ -3,24 +3,18 @@ using System;
 using Delta;
 using Delta.UserInterface;
 using Delta.UserInterface.Base;
-using Delta.UserInterface.Base.Collections;
 using Delta.UserInterface.I18n;
-using Delta.UserInterface.Containers;
 using Delta.UserInterface.Controls;
 using Delta.UserInterface.Scenes;
-using Delta.UserInterface.Shading;
 
 using Soulcraft.UI.Buttons;
 using Soulcraft.UI.Scenes.Popups.Base;
 using Soulcraft.Social.ClanSystem;
-using Soulcraft.Social.ShopSystem;
 using Soulcraft.Social.LadderSystem;
 
 using Delta.Utilities.Datatypes;
-using Delta.Utilities.Datatypes.Types;
 using Delta.Utilities.Datatypes.AntiHack;
 using Delta.Utilities.Tracker;
-using Delta.Utilities.Tracker.Events;
 using Delta.Utilities.Friends;
 using Delta.Utilities.Helpers.Threading;
 using Delta.Utilities.Helpers.Preloading;

@@ -4,7 +4,6 @@ using Delta.UserInterface.Controls;
 using Delta.Utilities.Helpers.Preloading;
 using Soulcraft.Engine.AntiHack;
 
-using Soulcraft.Engine.MetaData.Purchases.Gold;
 using Soulcraft.UI.Buttons;
 using Soulcraft.UI.Scenes.Pages.MainPages;
 using Soulcraft.UI.Scenes.Pages.SubPages;

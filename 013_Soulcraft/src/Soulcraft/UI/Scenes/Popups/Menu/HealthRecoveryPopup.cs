@@ -22,7 +22,6 @@ namespace Soulcraft.UI.Scenes.Popups.Menu
     using Level;
 
     using Soulcraft.UI.Buttons;
-    using Soulcraft.UI.Cards.Details;
     using Soulcraft.UI.Scenes.Pages.MainPages;
     using Soulcraft.UI.Scenes.Pages.SubPages;
     using Soulcraft.UI.Tiles;

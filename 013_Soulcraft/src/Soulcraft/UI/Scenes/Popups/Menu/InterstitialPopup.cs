@@ -11,7 +11,6 @@ using Soulcraft.UI.Scenes.Pages.MainPages;
 using Soulcraft.UI.Scenes.Pages.SubPages;
 using Soulcraft.UI.Scenes.Popups.Base;
 using Soulcraft.UI.Tiles;
-using Soulcraft.Utilities.Helpers;
 using Delta.Utilities.Helpers.Preloading;
 using Delta.UserInterface.Controls;
 using Delta.UserInterface.Base;

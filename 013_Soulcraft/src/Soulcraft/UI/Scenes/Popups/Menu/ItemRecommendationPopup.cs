@@ -1,12 +1,10 @@
 using System;
 using System.Collections.Generic;
 
-using Delta.Extensions;
 using Delta.UserInterface.Base;
 using Delta.UserInterface.Controls;
 using Delta.UserInterface.Controls.Groups;
 using Delta.UserInterface.I18n;
-using Delta.UserInterface.Visuals;
 using Delta.Utilities.Helpers.Preloading;
 
 using OpenTK;

@@ -2,7 +2,6 @@ using Delta.UserInterface.Base;
 using Delta.UserInterface.Controls;
 using Delta.UserInterface.I18n;
 using Delta.Utilities.Helpers.Preloading;
-using Soulcraft.Backend.Shop;
 using Soulcraft.Entities.Environment.LifeTimeEntities;
 using Soulcraft.Helpers;
 using Soulcraft.UI.Scenes.Pages.MainPages;

@@ -1,7 +1,5 @@
 using BralaVan;
-using BralaVan.Content;
 using Delta.UserInterface.Base;
-using Delta.UserInterface.Content;
 using Delta.UserInterface.Controls;
 using Delta.UserInterface.I18n;
 using Delta.Utilities.Helpers;

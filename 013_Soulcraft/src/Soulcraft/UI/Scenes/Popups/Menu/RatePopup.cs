@@ -1,4 +1,3 @@
-using BralaVan.Content;
 using Delta.UserInterface.Controls;
 using Delta.UserInterface.I18n;
 using Delta.Utilities.Helpers.Preloading;

@@ -1,7 +1,5 @@
-using BralaVan.ContentManagement;
 using Delta.UserInterface.Base;
 using Delta.UserInterface.Commands;
-using Delta.UserInterface.Content;
 using Delta.UserInterface.Controls;
 using Delta.UserInterface.I18n;
 using Delta.Utilities.Datatypes;

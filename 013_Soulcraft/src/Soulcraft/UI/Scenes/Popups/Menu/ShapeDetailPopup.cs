@@ -9,23 +9,17 @@ namespace Soulcraft.UI.Scenes.Popups.Menu
     using Delta.Rendering.Models.Animations;
     using Delta.Rendering.Models;
     using Delta.Rendering.Effects;
-    using Delta.UserInterface.BoundElement;
     using Delta.UserInterface.Controls;
-    using Delta.UserInterface.Controls.Plotting;
-    using Delta.UserInterface.Controls.Tweaking;
     using Delta.UserInterface.Scenes;
-    using Delta.UserInterface.Shapes;
     using Delta.UserInterface.I18n;
     using Delta.Utilities.Datatypes;
     using Delta.Utilities.Helpers;
     using Delta.Utilities.Helpers.Preloading;
     using Delta.Utilities.Xml;
     using Delta.Utilities.Tracker;
-    using Delta.Tracking;
     using Delta.InputSystem;
 
     using Soulcraft.UI.Buttons;
-    using Soulcraft.UI.Features.Shop.Offers;
     using Soulcraft.UI.Scenes.Pages.MainPages;
     using Soulcraft.UI.Scenes.Pages.SubPages;
     using Soulcraft.UI.Scenes.Popups.Base;
@@ -35,7 +29,6 @@ namespace Soulcraft.UI.Scenes.Popups.Menu
 
     using Soulcraft.Player;
     using Soulcraft.Skills;
-    using Soulcraft.Skills.Components;
     using Soulcraft.Entities.Units.Skins.PlayerSkins;
     using Soulcraft.Skills.Shapes;
     using Soulcraft.Tracking.Custom;

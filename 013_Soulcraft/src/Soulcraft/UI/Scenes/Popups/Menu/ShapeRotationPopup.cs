@@ -1,40 +1,26 @@
 using BralaVan;
-using BralaVan.Content;
-using BralaVan.Graphics;
-using Delta.Rendering.ParticleSystem;
-using Delta.Rendering.ParticleSystem.Emitter;
-using Delta.Rendering.ParticleSystem.Modules;
-using Delta.Rendering.ParticleSystem.Modules.Entity;
-using Delta.Rendering.ParticleSystem.Shapes;
 using Delta.Utilities.Datatypes;
 using Delta.Utilities.Datatypes.AntiHack;
 using Delta.Utilities.Helpers.Preloading;
 using Delta.UserInterface;
 using Delta.UserInterface.Base;
 using Delta.UserInterface.Controls;
-using Delta.UserInterface.Dialog;
 using Delta.UserInterface.I18n;
 using Delta.UserInterface.Scenes;
 using Delta.Utilities.Authentication;
 
 using Soulcraft.Engine;
-using Soulcraft.ResourceManager;
 using Soulcraft.Skills;
 using Soulcraft.Skills.Shapes;
 using Soulcraft.UI.Tiles;
 using Soulcraft.UI.Scenes;
 using Soulcraft.UI.Buttons;
-using Soulcraft.UI.Message;
-using Soulcraft.Skills.Hexes;
 using Soulcraft.Social.LadderSystem;
-using Soulcraft.Skills.Boosts;
-using Soulcraft.UI.Packages;
 using Soulcraft.UI.Notifications;
 using Soulcraft.Tutorial;
 using Soulcraft.UI.Scenes.Popups.Base;
 using Soulcraft.UI.Notifications.GoldRewards;
 using Soulcraft.UI.Scenes.Pages.SubPages;
-using Soulcraft.Styles;
 using Soulcraft.UI.Scenes.Tiles;
 
 namespace Soulcraft.UI.Scenes.Popups.Menu {

@@ -9,18 +9,14 @@ using Delta.Utilities.Helpers;
 using Delta.Utilities.Helpers.Networking;
 using Delta.Utilities.Helpers.Preloading;
 
-using Soulcraft.Database;
 using Soulcraft.Engine;
 using Soulcraft.Entities.Units;
-using Soulcraft.Sources;
 using Soulcraft.UI;
 using Soulcraft.UI.Buttons;
 using Soulcraft.UI.Hooks;
-using Soulcraft.UI.Scenes.Base;
 using Soulcraft.UI.Scenes.Popups.Base;
 using Soulcraft.UI.Scenes.Tiles;
 using Soulcraft.UI.Tiles;
-using Soulcraft.UI.Tutorial;
 
 namespace Soulcraft.UI.Scenes.Popups.Menu
 {

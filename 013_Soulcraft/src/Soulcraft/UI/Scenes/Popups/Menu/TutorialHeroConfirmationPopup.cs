@@ -7,10 +7,7 @@ namespace Soulcraft.UI.Scenes.Popups.Menu
     using Delta.Rendering.Models.Animations;
     using Delta.Rendering.Models;
     using Delta.Rendering.Effects;
-    using Delta.UserInterface.BoundElement;
     using Delta.UserInterface.Controls;
-    using Delta.UserInterface.Controls.Plotting;
-    using Delta.UserInterface.Controls.Tweaking;
     using Delta.UserInterface.Scenes;
     using Delta.UserInterface.I18n;
     using Delta.Utilities.Datatypes;
@@ -28,7 +25,6 @@ namespace Soulcraft.UI.Scenes.Popups.Menu
 
     using Soulcraft.Player;
     using Soulcraft.Skills;
-    using Soulcraft.Skills.Components;
     using Soulcraft.Entities.Units.Skins.PlayerSkins;
     using Soulcraft.Skills.Shapes;
     #endregion

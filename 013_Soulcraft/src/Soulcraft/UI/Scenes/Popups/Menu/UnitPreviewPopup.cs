@@ -15,15 +15,10 @@ using Delta.Utilities.Helpers;
 using Delta.Utilities.Helpers.Preloading;
 using Delta.Rendering;
 
-using Soulcraft.UI.Infobar;
 using Soulcraft.UI.Buttons;
-using Soulcraft.UI.Scenes.Base;
-using Soulcraft.UI.Scenes.Menu;
 using Soulcraft.UI.Scenes.Popups.Base;
-using Soulcraft.UI.Controls.Base;
 using Soulcraft.UI.Scenes.Tiles;
 using Soulcraft.UI.Controls;
-using Soulcraft.UI.Skills;
 
 using Soulcraft.Effects;
 

@@ -10,7 +10,6 @@ namespace Soulcraft.UI.Scenes.Popups.Menu
     using Delta.UserInterface.Controls;
     using Delta.UserInterface.I18n;
     using Delta.UserInterface.Materials;
-    using Delta.UserInterface.Shapes;
     using Delta.Utilities.Datatypes;
     using Delta.Utilities.Helpers;
     using Delta.Utilities.Helpers.Preloading;

@@ -5,7 +5,6 @@ namespace Soulcraft.UI.Scenes.Popups.Menu
 
     using Delta.UserInterface.Controls;
     using Delta.UserInterface.I18n;
-    using Delta.UserInterface.Tracking;
     using Delta.Utilities.Datatypes;
     using Delta.Utilities.Helpers.Preloading;
     using Delta.Utilities.Tracker;
@@ -16,7 +15,6 @@ namespace Soulcraft.UI.Scenes.Popups.Menu
     using Soulcraft.UI.Scenes.Popups.Base;
     using Soulcraft.Tracking.Custom;
     using Delta.UserInterface.Materials;
-    using Delta.Social;
 
     #endregion Using Statements
 

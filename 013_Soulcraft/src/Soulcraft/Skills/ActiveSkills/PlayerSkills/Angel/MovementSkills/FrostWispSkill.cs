@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using BralaVan;
 using Delta.PhysicsEngine;
-using Delta.Resources;
 using Delta.UserInterface.I18n;
 using Delta.Utilities;
 using Delta.Utilities.Datatypes;
@@ -15,7 +14,6 @@ using Soulcraft.Entities;
 using Soulcraft.Entities.Units;
 using Soulcraft.Entities.Units.Player;
 using Soulcraft.Equipment;
-using Soulcraft.Items;
 using Soulcraft.Level;
 
 namespace Soulcraft.Skills.ActiveSkills.PlayerSkills.Angel.MovementSkills

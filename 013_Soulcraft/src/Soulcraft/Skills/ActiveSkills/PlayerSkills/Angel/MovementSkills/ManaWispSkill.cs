@@ -1,6 +1,5 @@
 using BralaVan;
 using Delta.PhysicsEngine;
-using Delta.Resources;
 using Delta.UserInterface.I18n;
 using Delta.Utilities;
 using Delta.Utilities.Datatypes;
@@ -12,7 +11,6 @@ using Soulcraft.Entities;
 using Soulcraft.Entities.Units;
 using Soulcraft.Entities.Units.Player;
 using Soulcraft.Equipment;
-using Soulcraft.Items;
 using Soulcraft.Level;
 
 namespace Soulcraft.Skills.ActiveSkills.PlayerSkills.Angel.MovementSkills

@@ -1,17 +1,14 @@
 using BralaVan;
 using Delta.PhysicsEngine;
-using Delta.Resources;
 using Delta.UserInterface.I18n;
 using Delta.Utilities.Datatypes;
 using Delta.Utilities.Helpers;
 using Soulcraft.Effects;
 using Soulcraft.Engine;
 using Soulcraft.Entities;
-using Soulcraft.Entities.Obstacles.Decorations;
 using Soulcraft.Entities.Units;
 using Soulcraft.Entities.Units.Player;
 using Soulcraft.Equipment;
-using Soulcraft.Items;
 using Soulcraft.Level;
 
 namespace Soulcraft.Skills.ActiveSkills.PlayerSkills.Angel.WeaponSkills
