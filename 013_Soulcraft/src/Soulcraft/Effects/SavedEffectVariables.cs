@@ -8,6 +8,7 @@ using Delta.Rendering.Basics.Materials;
 using Delta.Rendering.Effects.Emitters;
 using Delta.Rendering.Effects.Modifiers;
 using System.Globalization;
+using Range = Delta.Utilities.Datatypes.Range;
 using Delta.Rendering.Models;
 
 namespace Soulcraft.Effects

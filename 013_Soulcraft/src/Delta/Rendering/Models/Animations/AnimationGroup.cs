@@ -196,7 +196,7 @@ namespace Delta.Rendering.Models.Animations
                 case AnimationPlayType.Random:
                     // Random needs randomFactors, which only the full constructor or LoadFromXml
                     // fills. A sum above 100 gives no warning.
-                    currentAnimationId = RandomHelper.GetProbabilityIndex(randomFactors);
+                    currentAnimationId = Soulcraft.Helpers.RandomHelper.GetProbabilityIndex(randomFactors);
                     returnIndex = currentAnimationId;
                     break;
                 // Returns the current clip, then advances and wraps. With 3 clips the calls return

@@ -275,7 +275,7 @@ namespace Soulcraft.UI.Scenes.Pages.SubPages
         {
             // The index is 0 to 4 with weights 10, 30, 35, 15 and 10 percent, so the chest gives 1
             // to 5 potions, 3 being the most likely.
-            int potionAmount = RandomHelper.GetProbabilityIndex(PotionAmountChances) + 1;
+            int potionAmount = Soulcraft.Helpers.RandomHelper.GetProbabilityIndex(PotionAmountChances) + 1;
 
             // The amount is clamped so the potion count never goes past the maximum; with 8 of a
             // maximum of 10 and a roll of 4, only 2 are given.

@@ -179,7 +179,7 @@ namespace Soulcraft.UI.Scenes.Popups.Menu
 			Matrix mat = Matrix.CreateScaleAndTranslation(this.PreviewUnit.Scale * innerScale, Vector.UnitZ * 0.18f);
 			// Scale and lift are applied first and the Z rotation second, so the 0.18 lift happens
 			// before rotating. It is along Z, so the rotation does not move it sideways.
-			Matrix.Multiply(ref mat, ref rot, out this.previewMatrix);
+			Matrix.Multiply(ref mat, ref rot, ref this.previewMatrix);
 
 			// A new Model is made on every call. The previous one is simply replaced and is never
 			// drawn again.

@@ -54,7 +54,7 @@ namespace Soulcraft.Skills.ActiveSkills.PlayerSkills.Angel.MagicSkills
                 Vector direction = Caster.Direction;
                 // The side knives are the caster direction turned 22 in each direction around Z,
                 // then renormalized.
-                Vector.Transform(ref direction, ref Left22Degree, out direction);
+                Vector.Transform(ref direction, ref Left22Degree, ref direction);
                 direction.Normalize();
 
                 ModelProjectile knife = new ModelProjectile(Caster, Caster.Position + Vector.UnitZ,
@@ -79,7 +79,7 @@ namespace Soulcraft.Skills.ActiveSkills.PlayerSkills.Angel.MagicSkills
                 // The direction is reset from the caster before the second rotation, so the right
                 // knife is not turned from the left one.
                 direction = Caster.Direction;
-                Vector.Transform(ref direction, ref Right22Degree, out direction);
+                Vector.Transform(ref direction, ref Right22Degree, ref direction);
                 direction.Normalize();
 
                 knife = new ModelProjectile(Caster, Caster.Position + Vector.UnitZ,
