@@ -1,6 +1,6 @@
 #region
 
-using Soulcraft.Engine.AntiHack;
+using Delta.Utilities.Datatypes.AntiHack;
 
 #endregion
 

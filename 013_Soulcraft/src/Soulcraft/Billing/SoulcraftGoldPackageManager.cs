@@ -1,7 +1,7 @@
 using System;
 using Delta.Utilities.Helpers;
 using Delta.Utilities.Xml;
-using Soulcraft.Engine.AntiHack;
+using Delta.Utilities.Datatypes.AntiHack;
 
 namespace Soulcraft.Billing
 {

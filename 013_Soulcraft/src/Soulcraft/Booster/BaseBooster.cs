@@ -3,7 +3,7 @@ namespace Soulcraft.Booster
   using System;
   using Delta.Utilities.Xml;
   using Soulcraft.Effects;
-  using Soulcraft.Engine.AntiHack;
+  using Delta.Utilities.Datatypes.AntiHack;
   using Soulcraft.Interfaces;
   using System.Globalization;
   using System.Xml.Serialization;

@@ -7,7 +7,7 @@ using Delta.Utilities.Datatypes;
 using Delta.Utilities.Xml;
 
 
-using Soulcraft.Engine.AntiHack;
+using Delta.Utilities.Datatypes.AntiHack;
 using Soulcraft.Entities.Units.Player;
 using Soulcraft.Entities.Units.Skins;
 using Soulcraft.Equipment;

@@ -8,7 +8,7 @@ using Soulcraft.Equipment;
 using Soulcraft.Engine;
 using System.Globalization;
 using Soulcraft.Entities.Units.Skins;
-using Soulcraft.Engine.AntiHack;
+using Delta.Utilities.Datatypes.AntiHack;
 using XmlNode = Delta.Utilities.Xml.XmlNode;
 
 namespace Soulcraft.Campaign

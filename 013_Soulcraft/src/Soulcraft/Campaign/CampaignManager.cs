@@ -5,7 +5,7 @@ using Delta.Utilities.Xml;
 using Delta.ContentSystem.Xml;
 using Delta.Utilities.Helpers;
 
-using Soulcraft.Engine.AntiHack;
+using Delta.Utilities.Datatypes.AntiHack;
 using Soulcraft.Progress;
 using Soulcraft.Level;
 using Soulcraft.Equipment;

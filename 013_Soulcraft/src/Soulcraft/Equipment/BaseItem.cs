@@ -6,7 +6,7 @@ using Delta.Rendering.Enums;
 using Delta.UserInterface.I18n;
 using Delta.Utilities.Helpers;
 using Delta.Utilities.Xml;
-using Soulcraft.Engine.AntiHack;
+using Delta.Utilities.Datatypes.AntiHack;
 using Soulcraft.Helpers;
 using Soulcraft.Interfaces;
 using Soulcraft.Multiplayer;

@@ -1,7 +1,7 @@
 using Soulcraft.UI;
 using System.Collections.Generic;
 using Soulcraft.Entities.Units.Player;
-using Soulcraft.Engine.AntiHack;
+using Delta.Utilities.Datatypes.AntiHack;
 using Delta.Utilities.Helpers;
 
 namespace Soulcraft.Equipment

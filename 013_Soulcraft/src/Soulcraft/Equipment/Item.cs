@@ -3,7 +3,7 @@ namespace Soulcraft.Equipment
     using Delta.Utilities.Xml;
     using Soulcraft.AttributeModifiers;
     using Soulcraft.AttributeModifiers.AttributeBuffs;
-    using Soulcraft.Engine.AntiHack;
+    using Delta.Utilities.Datatypes.AntiHack;
     using Soulcraft.Entities.Environment.LifeTimeEntities;
     using Soulcraft.Entities.Units;
     using Soulcraft.Helpers;

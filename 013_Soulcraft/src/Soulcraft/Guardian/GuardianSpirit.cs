@@ -17,7 +17,7 @@ using Soulcraft.Skills.ActiveSkills;
 using Soulcraft.Effects;
 using Soulcraft.Engine;
 using Soulcraft.Level;
-using Soulcraft.Engine.AntiHack;
+using Delta.Utilities.Datatypes.AntiHack;
 using Soulcraft.Multiplayer;
 using Soulcraft.Multiplayer.Events;
 using Soulcraft.Helpers;

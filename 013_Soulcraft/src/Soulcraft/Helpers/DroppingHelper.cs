@@ -1,7 +1,7 @@
 using Delta.Utilities.Datatypes;
 using Delta.Utilities.Helpers;
 
-using Soulcraft.Engine.AntiHack;
+using Delta.Utilities.Datatypes.AntiHack;
 using Soulcraft.Level;
 
 namespace Soulcraft.Helpers

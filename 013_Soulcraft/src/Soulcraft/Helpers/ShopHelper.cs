@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Delta.UserInterface.I18n;
 using Delta.Utilities.Helpers;
-using Soulcraft.Engine.AntiHack;
+using Delta.Utilities.Datatypes.AntiHack;
 using Soulcraft.Entities.Environment.LifeTimeEntities;
 using Soulcraft.Entities.Units;
 using Soulcraft.Entities.Units.Player;

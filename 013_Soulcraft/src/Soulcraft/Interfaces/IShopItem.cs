@@ -1,6 +1,6 @@
 using System;
 using Delta.Utilities.Xml;
-using Soulcraft.Engine.AntiHack;
+using Delta.Utilities.Datatypes.AntiHack;
 
 namespace Soulcraft.Interfaces
 {

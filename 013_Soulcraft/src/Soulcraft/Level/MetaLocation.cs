@@ -7,7 +7,7 @@ using Delta.Utilities.Datatypes;
 using Soulcraft.Entities.Units.Player;
 using Soulcraft.Equipment;
 
-using Soulcraft.Engine.AntiHack;
+using Delta.Utilities.Datatypes.AntiHack;
 
 namespace Soulcraft.Level
 {

@@ -9,7 +9,7 @@ using Delta.Scenes.Enums;
 using Delta.Utilities.Datatypes;
 using HoneyTracks;
 using Soulcraft.Engine;
-using Soulcraft.Engine.AntiHack;
+using Delta.Utilities.Datatypes.AntiHack;
 using Soulcraft.Helpers;
 using Soulcraft.I18n;
 using Soulcraft.Network;

@@ -4,7 +4,7 @@ using Delta.Rendering.Enums;
 using Delta.Scenes.BaseUI;
 using Delta.Utilities.Datatypes;
 using Soulcraft.Engine;
-using Soulcraft.Engine.AntiHack;
+using Delta.Utilities.Datatypes.AntiHack;
 using Soulcraft.Equipment;
 using Soulcraft.UI.Buttons;
 using Soulcraft.UI.Widgets;

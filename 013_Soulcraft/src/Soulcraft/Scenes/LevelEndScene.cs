@@ -12,7 +12,7 @@ using Delta.Scenes.Enums;
 using Delta.Utilities.Datatypes;
 using Soulcraft.Booster;
 using Soulcraft.Engine.Animation;
-using Soulcraft.Engine.AntiHack;
+using Delta.Utilities.Datatypes.AntiHack;
 using Soulcraft.Entities.Units.Player;
 using Soulcraft.Equipment;
 using Soulcraft.Helpers;

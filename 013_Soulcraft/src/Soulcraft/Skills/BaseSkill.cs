@@ -19,7 +19,7 @@ using Delta.Utilities.Helpers;
 using Delta.Utilities.Helpers.Preloading;
 using Soulcraft.Helpers;
 using Delta.Utilities.Datatypes;
-using Soulcraft.Engine.AntiHack;
+using Delta.Utilities.Datatypes.AntiHack;
 using Delta.Rendering.Enums;
 
 namespace Soulcraft.Skills

@@ -1,5 +1,5 @@
 using Delta.Utilities.Helpers;
-using Soulcraft.Engine.AntiHack;
+using Delta.Utilities.Datatypes.AntiHack;
 
 namespace Soulcraft.Billing.ValdeFen
 {

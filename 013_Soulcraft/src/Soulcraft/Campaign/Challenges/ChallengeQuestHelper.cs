@@ -9,7 +9,7 @@ namespace Soulcraft.Campaign.Challenges
     using Soulcraft.Entities.Units;
     using Soulcraft.AttributeModifiers;
     using Soulcraft.AttributeModifiers.AttributeBuffs;
-    using Soulcraft.Engine.AntiHack;
+    using Delta.Utilities.Datatypes.AntiHack;
 
 
   /// <summary>

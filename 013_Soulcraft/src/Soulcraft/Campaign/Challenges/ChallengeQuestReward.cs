@@ -6,7 +6,7 @@ namespace Soulcraft.Campaign.Challenges
     using Soulcraft.Equipment;
     using Soulcraft.Entities.Units;
 
-    using Soulcraft.Engine.AntiHack;
+    using Delta.Utilities.Datatypes.AntiHack;
     using System.Globalization;
 
 

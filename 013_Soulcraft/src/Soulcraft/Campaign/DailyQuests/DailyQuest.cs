@@ -1,5 +1,5 @@
 using Delta.Utilities.Xml;
-using Soulcraft.Engine.AntiHack;
+using Delta.Utilities.Datatypes.AntiHack;
 using Soulcraft.Entities.Units.Player;
 using Soulcraft.Equipment;
 using Soulcraft.Player;

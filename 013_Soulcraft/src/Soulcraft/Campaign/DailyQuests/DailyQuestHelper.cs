@@ -2,7 +2,7 @@ using System.Collections.Generic;
 
 using Delta.Utilities.Helpers;
 
-using Soulcraft.Engine.AntiHack;
+using Delta.Utilities.Datatypes.AntiHack;
 
 using Soulcraft.Entities.Units.Player;
 

@@ -37,8 +37,8 @@ using Soulcraft.Entities.Environment;
 using Soulcraft.Multiplayer;
 using Soulcraft.Multiplayer.Events;
 using Soulcraft.Quests.Events;
-using SecInt = Soulcraft.Engine.AntiHack.SecureInt;
-using SecLong = Soulcraft.Engine.AntiHack.SecureLong;
+using SecInt = Delta.Utilities.Datatypes.AntiHack.SecureInt;
+using SecLong = Delta.Utilities.Datatypes.AntiHack.SecureLong;
 
 namespace Soulcraft.Entities.Units
 {

@@ -7,7 +7,7 @@ using Delta.Utilities.Datatypes;
 using Delta.Utilities.Helpers;
 using Delta.Utilities.Xml;
 using Soulcraft.Engine;
-using Soulcraft.Engine.AntiHack;
+using Delta.Utilities.Datatypes.AntiHack;
 using Soulcraft.Entities.Environment.LifeTimeEntities;
 using Soulcraft.Multiplayer;
 using Soulcraft.Multiplayer.Events;

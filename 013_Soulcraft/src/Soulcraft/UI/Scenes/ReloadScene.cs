@@ -4,7 +4,7 @@ using Delta.UserInterface.I18n;
 using Delta.UserInterface.Scenes;
 using Delta.Utilities.Helpers;
 using Soulcraft.Engine;
-using Soulcraft.Engine.AntiHack;
+using Delta.Utilities.Datatypes.AntiHack;
 using Soulcraft.Entities.Environment;
 using Soulcraft.Entities.Environment.LifeTimeEntities;
 using Soulcraft.Entities.Units;

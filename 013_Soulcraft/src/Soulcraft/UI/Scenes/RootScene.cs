@@ -29,7 +29,7 @@ namespace Soulcraft.UI.Scenes
 
     using Soulcraft.Campaign;
     using Soulcraft.Engine;
-    using Soulcraft.Engine.AntiHack;
+    using Delta.Utilities.Datatypes.AntiHack;
     using Soulcraft.Entities.Environment.LifeTimeEntities;
     using Soulcraft.Entities.Units.Player;
     using Soulcraft.Helpers;

@@ -1,7 +1,7 @@
 using Delta.UserInterface.Base;
 using Delta.UserInterface.Controls;
 using Delta.Utilities.Helpers.Preloading;
-using Soulcraft.Engine.AntiHack;
+using Delta.Utilities.Datatypes.AntiHack;
 using Soulcraft.UI.Scenes.Tiles;
 
 namespace Soulcraft.UI.Tiles

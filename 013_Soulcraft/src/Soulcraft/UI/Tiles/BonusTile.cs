@@ -5,7 +5,7 @@ using Delta.UserInterface.I18n;
 using Delta.Utilities.Helpers;
 using Delta.Utilities.Helpers.Preloading;
 using Soulcraft.Engine;
-using Soulcraft.Engine.AntiHack;
+using Delta.Utilities.Datatypes.AntiHack;
 using Soulcraft.Equipment;
 using Soulcraft.Player;
 using Soulcraft.UI.Buttons;

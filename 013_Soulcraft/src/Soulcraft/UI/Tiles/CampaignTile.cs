@@ -16,7 +16,7 @@ using Soulcraft.Helpers;
 using Soulcraft.Entities.Units;
 using Soulcraft.Entities.Units.Skins;
 using Soulcraft.Entities.Units.Skins.PlayerSkins;
-using Soulcraft.Engine.AntiHack;
+using Delta.Utilities.Datatypes.AntiHack;
 using Soulcraft.UI.Scenes.Tiles;
 using Soulcraft.UI.Scenes.Popups;
 using Soulcraft.UI.Scenes.Popups.Base;

@@ -12,7 +12,7 @@ namespace Soulcraft.UI.Tiles
     using Delta.Utilities.Helpers;
     using Delta.Utilities.Helpers.Preloading;
 	using Soulcraft.Campaign.DailyQuests;
-    using Soulcraft.Engine.AntiHack;
+    using Delta.Utilities.Datatypes.AntiHack;
     using Soulcraft.Equipment;
     using Soulcraft.Helpers;
 	using Soulcraft.Level;

@@ -2,7 +2,7 @@ using Delta.UserInterface.Base;
 using Delta.UserInterface.I18n;
 using Delta.Utilities.Datatypes;
 using Delta.Utilities.Helpers.Preloading;
-using Soulcraft.Engine.AntiHack;
+using Delta.Utilities.Datatypes.AntiHack;
 using Soulcraft.UI.Scenes.Tiles;
 using Delta.UserInterface.Controls;
 

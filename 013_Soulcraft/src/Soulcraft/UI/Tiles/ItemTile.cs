@@ -1,5 +1,5 @@
 using System;
-using Soulcraft.Engine.AntiHack;
+using Delta.Utilities.Datatypes.AntiHack;
 using Soulcraft.Equipment;
 using Soulcraft.Equipment.SpecialItems;
 using Soulcraft.UI.Scenes;

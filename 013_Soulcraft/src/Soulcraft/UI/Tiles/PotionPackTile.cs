@@ -1,4 +1,4 @@
-using Soulcraft.Engine.AntiHack;
+using Delta.Utilities.Datatypes.AntiHack;
 using Delta.UserInterface.Base;
 using Delta.UserInterface.Controls;
 using Delta.UserInterface.I18n;

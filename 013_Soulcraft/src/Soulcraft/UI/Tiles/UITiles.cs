@@ -6,7 +6,7 @@ namespace Soulcraft.UI.Tiles
     using Delta.Utilities.Helpers.Preloading;
     using Soulcraft.Billing;
     using Soulcraft.Booster;
-    using Soulcraft.Engine.AntiHack;
+    using Delta.Utilities.Datatypes.AntiHack;
     using Soulcraft.Entities.Environment.LifeTimeEntities;
     using Soulcraft.Helpers;
     using Soulcraft.Player;

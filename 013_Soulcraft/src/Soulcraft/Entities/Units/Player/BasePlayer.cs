@@ -18,7 +18,7 @@ namespace Soulcraft.Entities.Units.Player
 	using Soulcraft.Effects;
 	using Soulcraft.Engine;
 	using Soulcraft.Engine.Achievements;
-	using Soulcraft.Engine.AntiHack;
+	using Delta.Utilities.Datatypes.AntiHack;
 	using Soulcraft.Engine.FSM;
 	using Soulcraft.Entities.Environment.LifeTimeEntities;
 	using Soulcraft.Entities.Units.Enemies;

@@ -3,7 +3,7 @@ using Delta.Utilities.Datatypes;
 using Delta.Utilities.Xml;
 using Soulcraft.Multiplayer;
 using Soulcraft.Engine;
-using Soulcraft.Engine.AntiHack;
+using Delta.Utilities.Datatypes.AntiHack;
 
 namespace Soulcraft.Entities.Units.Skins
 {

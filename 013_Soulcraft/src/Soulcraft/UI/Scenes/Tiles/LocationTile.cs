@@ -6,7 +6,7 @@ using Delta.UserInterface.Controls;
 using Delta.UserInterface.I18n;
 using Delta.Utilities.Datatypes;
 using Delta.Utilities.Helpers.Preloading;
-using Soulcraft.Engine.AntiHack;
+using Delta.Utilities.Datatypes.AntiHack;
 using Soulcraft.Entities.Units.Player;
 using Soulcraft.Helpers;
 using Soulcraft.Level;

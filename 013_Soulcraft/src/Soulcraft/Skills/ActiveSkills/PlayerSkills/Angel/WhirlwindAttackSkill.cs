@@ -17,7 +17,7 @@ using Soulcraft.Engine;
 using Soulcraft.AttributeModifiers;
 using Soulcraft.Scenes;
 using Soulcraft.UI;
-using Soulcraft.Engine.AntiHack;
+using Delta.Utilities.Datatypes.AntiHack;
 using BralaVan;
 using System.ComponentModel;
 using System.Globalization;

@@ -15,7 +15,7 @@ using Soulcraft.UI.Tiles;
 using Soulcraft.UI.Scenes.Pages;
 using Delta.Utilities.Helpers;
 using Soulcraft.Entities.Units.Player;
-using Soulcraft.Engine.AntiHack;
+using Delta.Utilities.Datatypes.AntiHack;
 using Soulcraft.Tutorial;
 using Soulcraft.UI.Scenes.Popups.Menu;
 

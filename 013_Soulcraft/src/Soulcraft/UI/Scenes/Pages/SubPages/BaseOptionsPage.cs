@@ -5,7 +5,7 @@ using Delta.UserInterface.Hooks;
 using Delta.UserInterface.I18n;
 using Delta.Utilities.Datatypes;
 using Soulcraft.Engine;
-using Soulcraft.Engine.AntiHack;
+using Delta.Utilities.Datatypes.AntiHack;
 using Soulcraft.Equipment;
 using Soulcraft.Helpers;
 using Soulcraft.Skills;

@@ -8,7 +8,7 @@ using Delta.UserInterface.Hooks;
 using Delta.UserInterface.Scenes;
 using Delta.Utilities.Datatypes;
 using Soulcraft.Engine;
-using Soulcraft.Engine.AntiHack;
+using Delta.Utilities.Datatypes.AntiHack;
 using Soulcraft.Equipment;
 using Soulcraft.UI.Buttons;
 using Soulcraft.UI.Scenes.Popups.Menu;

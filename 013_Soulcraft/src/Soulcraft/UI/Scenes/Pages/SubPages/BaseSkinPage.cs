@@ -3,7 +3,7 @@ using Delta.UserInterface.Controls;
 using Delta.UserInterface.Hooks;
 using Delta.UserInterface.I18n;
 using Delta.Utilities.Datatypes;
-using Soulcraft.Engine.AntiHack;
+using Delta.Utilities.Datatypes.AntiHack;
 using Soulcraft.Entities.Units.Player;
 using Soulcraft.Entities.Units.Skins;
 using Soulcraft.Entities.Units.Skins.PetSkins;

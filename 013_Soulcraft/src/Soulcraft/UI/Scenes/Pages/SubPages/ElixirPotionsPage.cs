@@ -4,7 +4,7 @@ using Delta.UserInterface.Base;
 using Delta.UserInterface.Controls;
 using Delta.UserInterface.Hooks;
 using Delta.UserInterface.I18n;
-using Soulcraft.Engine.AntiHack;
+using Delta.Utilities.Datatypes.AntiHack;
 using Soulcraft.Entities.Units.Player;
 using Soulcraft.Skills;
 using Soulcraft.UI.Buttons;

@@ -6,7 +6,7 @@ using Delta.UserInterface.Base;
 using Delta.UserInterface.Controls;
 using Delta.UserInterface.Hooks;
 using Delta.UserInterface.I18n;
-using Soulcraft.Engine.AntiHack;
+using Delta.Utilities.Datatypes.AntiHack;
 using Soulcraft.UI.Buttons;
 using Soulcraft.UI.Hooks;
 using Soulcraft.UI.Scenes.Tiles;

@@ -7,7 +7,7 @@ namespace Soulcraft.UI.Scenes.Pages.SubPages
 	using Soulcraft.UI.Tiles;
 	using Soulcraft.UI.Scenes.Popups.Menu;
 	using Soulcraft.UI.Scenes.Tiles;
-	using Soulcraft.Engine.AntiHack;
+	using Delta.Utilities.Datatypes.AntiHack;
 
 	/// <summary>
 	/// Page of premium ethereal gear with a fixed tile list: the equipped-items tile, a hint card,

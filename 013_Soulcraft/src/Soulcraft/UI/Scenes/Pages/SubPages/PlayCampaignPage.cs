@@ -5,7 +5,7 @@ using Delta.UserInterface.I18n;
 using Delta.UserInterface.Scenes;
 using Delta.Utilities.Helpers;
 using Delta.Utilities.Helpers.Preloading;
-using Soulcraft.Engine.AntiHack;
+using Delta.Utilities.Datatypes.AntiHack;
 using Soulcraft.UI.Buttons;
 using Soulcraft.UI.Scenes.Pages.MainPages;
 using Soulcraft.UI.Scenes.Popups.Base;

@@ -14,7 +14,7 @@ using Soulcraft.UI.Scenes.Tiles;
 using Soulcraft.UI.Tiles;
 using Soulcraft.Helpers;
 using Soulcraft.Level;
-using Soulcraft.Engine.AntiHack;
+using Delta.Utilities.Datatypes.AntiHack;
 using Soulcraft.Entities.Units.Player;
 
 namespace Soulcraft.UI.Scenes.Pages.SubPages;

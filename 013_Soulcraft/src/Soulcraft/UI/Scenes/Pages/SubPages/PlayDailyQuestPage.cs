@@ -13,7 +13,7 @@ using Delta.Utilities.Helpers.Preloading;
 using Soulcraft.Campaign.DailyQuests;
 using Soulcraft.Analytics;
 using Soulcraft.Engine;
-using Soulcraft.Engine.AntiHack;
+using Delta.Utilities.Datatypes.AntiHack;
 using Soulcraft.Entities.Units.Player;
 using Soulcraft.Helpers;
 using Soulcraft.Level;

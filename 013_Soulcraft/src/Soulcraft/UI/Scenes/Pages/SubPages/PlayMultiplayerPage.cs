@@ -10,7 +10,7 @@ namespace Soulcraft.UI.Scenes.Pages.SubPages
     using Delta.Utilities.Helpers.Preloading;
 
     using Soulcraft.Engine;
-    using Soulcraft.Engine.AntiHack;
+    using Delta.Utilities.Datatypes.AntiHack;
     using Soulcraft.Multiplayer;
     using Soulcraft.Multiplayer.Session;
     using Soulcraft.UI.Buttons;

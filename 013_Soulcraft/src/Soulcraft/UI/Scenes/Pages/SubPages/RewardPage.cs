@@ -12,7 +12,7 @@ using Soulcraft.Campaign.DailyQuests;
 using Soulcraft.Effects;
 using Soulcraft.Engine;
 using Soulcraft.Engine.Achievements;
-using Soulcraft.Engine.AntiHack;
+using Delta.Utilities.Datatypes.AntiHack;
 using Soulcraft.Entities.Environment.LifeTimeEntities;
 using Soulcraft.Entities.Units.Skins;
 using Soulcraft.Entities.Units.Skins.PetSkins;

@@ -2,7 +2,7 @@ using System;
 using Android.Views;
 using Delta.UserInterface.Base;
 using Delta.UserInterface.I18n;
-using Soulcraft.Engine.AntiHack;
+using Delta.Utilities.Datatypes.AntiHack;
 using Delta.Utilities.Helpers;
 using Delta.Utilities.Helpers.Preloading;
 using Soulcraft.UI.Scenes.Tiles;

@@ -13,7 +13,7 @@ using Delta.UserInterface.I18n;
 using Delta.Utilities.Helpers.Preloading;
 using Soulcraft.UI.Buttons;
 using Soulcraft.Entities.Units;
-using Soulcraft.Engine.AntiHack;
+using Delta.Utilities.Datatypes.AntiHack;
 using Soulcraft.UI.Scenes.Popups;
 using Soulcraft.UI.Hooks;
 

@@ -25,7 +25,7 @@ namespace Soulcraft.UI.Scenes.Popups.Game
         private Delta.UserInterface.Controls.Label instructionLabel;
         private Delta.UserInterface.Controls.Label characterGoldLabel;
     
-        public Soulcraft.Engine.AntiHack.SecureLong GoldCost { get; set; }
+        public Delta.Utilities.Datatypes.AntiHack.SecureLong GoldCost { get; set; }
 
         public InGameDeathPopup() : this(false) { }
         public InGameDeathPopup(bool construcFromContent) : base(construcFromContent, ButtonFlags.GlobalAction)

@@ -18,7 +18,7 @@ using Soulcraft.Engine;
 using Delta.UserInterface.Materials;
 using BralaVan;
 using Soulcraft.Entities.Units.Player;
-using Soulcraft.Engine.AntiHack;
+using Delta.Utilities.Datatypes.AntiHack;
 using Soulcraft.Effects;
 using Soulcraft.UI.Buttons;
 using Soulcraft.Campaign;

@@ -13,7 +13,7 @@ namespace Soulcraft.UI.Scenes.Popups.Menu
 
     using Soulcraft.Authentication;
     using Soulcraft.Billing;
-    using Soulcraft.Engine.AntiHack;
+    using Delta.Utilities.Datatypes.AntiHack;
     using Soulcraft.UI.Buttons;
     using Soulcraft.UI.Scenes.Popups.Base;
     using Soulcraft.UI.Scenes.Tiles;

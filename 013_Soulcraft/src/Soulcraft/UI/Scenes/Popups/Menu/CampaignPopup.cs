@@ -1,6 +1,6 @@
 using System.Xml.Serialization;
 using Soulcraft.Campaign;
-using Soulcraft.Engine.AntiHack;
+using Delta.Utilities.Datatypes.AntiHack;
 using Soulcraft.Player;
 using Soulcraft.UI.Buttons;
 using Soulcraft.UI.Scenes.Popups.Base;

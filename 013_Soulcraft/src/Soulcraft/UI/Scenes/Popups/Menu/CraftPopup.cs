@@ -13,7 +13,7 @@ using Soulcraft.Entities.Environment.LifeTimeEntities;
 using Soulcraft.Equipment;
 using Soulcraft.Helpers;
 using Soulcraft.Engine.Achievements;
-using Soulcraft.Engine.AntiHack;
+using Delta.Utilities.Datatypes.AntiHack;
 using Soulcraft.Tutorial;
 using Soulcraft.UI.Buttons;
 using Soulcraft.UI.Hooks;

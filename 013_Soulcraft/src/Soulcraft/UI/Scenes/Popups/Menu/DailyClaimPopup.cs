@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using Delta.UserInterface.Controls;
 using Soulcraft.Engine;
-using Soulcraft.Engine.AntiHack;
+using Delta.Utilities.Datatypes.AntiHack;
 using Soulcraft.UI.Buttons;
 using Soulcraft.UI.Scenes.Popups.Base;
 using Soulcraft.UI.Scenes.Tiles;

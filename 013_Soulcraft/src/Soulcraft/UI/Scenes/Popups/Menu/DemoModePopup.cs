@@ -1,7 +1,7 @@
 using Delta.UserInterface.Controls;
 using Delta.Utilities.Helpers.Preloading;
 
-using Soulcraft.Engine.AntiHack;
+using Delta.Utilities.Datatypes.AntiHack;
 using Soulcraft.Level;
 using Soulcraft.UI.Buttons;
 using Soulcraft.UI.Scenes.Popups.Base;

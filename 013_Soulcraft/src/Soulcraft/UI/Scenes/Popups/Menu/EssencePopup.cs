@@ -7,7 +7,7 @@ using Delta.Utilities.Datatypes;
 using Delta.Utilities.Helpers.Preloading;
 
 using Soulcraft.Entities.Environment.LifeTimeEntities;
-using Soulcraft.Engine.AntiHack;
+using Delta.Utilities.Datatypes.AntiHack;
 using Soulcraft.Engine.Sound;
 using Soulcraft.UI.Buttons;
 using Soulcraft.UI.Hooks;

@@ -2,7 +2,7 @@ using System.ComponentModel;
 
 using Delta.UserInterface.Controls;
 using Delta.Utilities.Helpers.Preloading;
-using Soulcraft.Engine.AntiHack;
+using Delta.Utilities.Datatypes.AntiHack;
 
 using Soulcraft.UI.Buttons;
 using Soulcraft.UI.Scenes.Pages.MainPages;

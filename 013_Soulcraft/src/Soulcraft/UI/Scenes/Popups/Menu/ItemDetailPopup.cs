@@ -4,7 +4,7 @@ using Delta.UserInterface.Controls;
 using Delta.UserInterface.I18n;
 using Soulcraft.AttributeModifiers;
 using Soulcraft.Engine;
-using Soulcraft.Engine.AntiHack;
+using Delta.Utilities.Datatypes.AntiHack;
 using Soulcraft.UI.Buttons;
 using Soulcraft.UI.Scenes;
 using Soulcraft.UI.Scenes.Pages.SubPages;

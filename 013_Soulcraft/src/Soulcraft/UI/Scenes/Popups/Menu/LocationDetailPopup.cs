@@ -7,7 +7,7 @@ using Delta.UserInterface.I18n;
 using Delta.UserInterface.Scenes;
 using Soulcraft.Campaign;
 using Soulcraft.Campaign.Challenges;
-using Soulcraft.Engine.AntiHack;
+using Delta.Utilities.Datatypes.AntiHack;
 using Soulcraft.Level;
 using Soulcraft.UI.Buttons;
 using Soulcraft.UI.Scenes.Pages.MainPages;

@@ -2,7 +2,7 @@ using Delta.UserInterface.Base;
 using Delta.UserInterface.Commands;
 using Delta.UserInterface.Controls;
 using Delta.UserInterface.I18n;
-using Soulcraft.Engine.AntiHack;
+using Delta.Utilities.Datatypes.AntiHack;
 using Soulcraft.Network;
 using Soulcraft.Player;
 using Delta.Utilities.Datatypes;

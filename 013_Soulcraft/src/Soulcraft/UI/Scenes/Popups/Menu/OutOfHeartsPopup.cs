@@ -2,7 +2,7 @@ using Delta.UserInterface.Controls;
 using Delta.UserInterface.I18n;
 using Delta.Utilities.Tracker;
 using Soulcraft.Campaign;
-using Soulcraft.Engine.AntiHack;
+using Delta.Utilities.Datatypes.AntiHack;
 using Soulcraft.Level;
 using Soulcraft.UI.Buttons;
 using Soulcraft.UI.Scenes.Pages.MainPages;

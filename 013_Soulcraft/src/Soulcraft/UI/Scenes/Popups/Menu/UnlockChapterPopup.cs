@@ -3,7 +3,7 @@ using Delta.UserInterface.Controls;
 using Delta.Utilities.Helpers.Preloading;
 using Soulcraft.Campaign;
 using Soulcraft.Entities.Units.Player;
-using Soulcraft.Engine.AntiHack;
+using Delta.Utilities.Datatypes.AntiHack;
 using Soulcraft.UI.Buttons;
 using Soulcraft.UI.Scenes.Popups.Base;
 using System.Collections.Generic;
