@@ -203,7 +203,7 @@ namespace AdColonyDelta
 		static IntPtr id_withListener_Lcom_privato_adcolony_AdColonyAdListener_;
 		// Metadata.xml XPath method reference: path="/api/package[@name='com.privato.adcolony']/class[@name='AdColonyV4VCAd']/method[@name='withListener' and count(parameter)=1 and parameter[1][@type='com.privato.adcolony.AdColonyAdListener']]"
 		[global::Android.Runtime.Register ("withListener", "(Lcom/privato/adcolony/AdColonyAdListener;)Lcom/privato/adcolony/AdColonyV4VCAd;", "")]
-		public global::AdColonyDelta.AdColonyV4VCAd WithListener (global::AdColonyDelta.IAdColonyAdListener p0)
+		public global::AdColonyDelta.AdColonyV4VCAd WithListener (global::Com.Privato.Adcolony.IAdColonyAdListener p0)
 		{
 			if (id_withListener_Lcom_privato_adcolony_AdColonyAdListener_ == IntPtr.Zero)
 				id_withListener_Lcom_privato_adcolony_AdColonyAdListener_ = JNIEnv.GetMethodID (class_ref, "withListener", "(Lcom/privato/adcolony/AdColonyAdListener;)Lcom/privato/adcolony/AdColonyV4VCAd;");

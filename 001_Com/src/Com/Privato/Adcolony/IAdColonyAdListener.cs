@@ -14,9 +14,9 @@ namespace Com.Privato.Adcolony
 		/// implementation.
 		/// </summary>
 		[global::Android.Runtime.Register ("onAdColonyAdAttemptFinished", "(Lcom/privato/adcolony/AdColonyAd;)V", "GetOnAdColonyAdAttemptFinished_Lcom_privato_adcolony_AdColonyAd_Handler:Com.Privato.Adcolony.IAdColonyAdListenerInvoker, AdColonyBinding")]
-		void OnAdColonyAdAttemptFinished (global::Com.Privato.Adcolony.AdColonyAd p0);
+		void OnAdColonyAdAttemptFinished (global::AdColonyDelta.AdColonyAd p0);
 
 		[global::Android.Runtime.Register ("onAdColonyAdStarted", "(Lcom/privato/adcolony/AdColonyAd;)V", "GetOnAdColonyAdStarted_Lcom_privato_adcolony_AdColonyAd_Handler:Com.Privato.Adcolony.IAdColonyAdListenerInvoker, AdColonyBinding")]
-		void OnAdColonyAdStarted (global::Com.Privato.Adcolony.AdColonyAd p0);
+		void OnAdColonyAdStarted (global::AdColonyDelta.AdColonyAd p0);
 	}
 }

@@ -1,0 +1,26 @@
+using System;
+using Android.Runtime;
+
+namespace Com.Privato.Adcolony {
+	[global::Android.Runtime.Register ("com/privato/adcolony/AdColonyV4VCReward", DoNotGenerateAcw=true)]
+	public class AdColonyV4VCReward : global::Java.Lang.Object {
+		internal static IntPtr java_class_handle;
+		internal static IntPtr class_ref {
+			get {
+				return JNIEnv.FindClass ("com/privato/adcolony/AdColonyV4VCReward", ref java_class_handle);
+			}
+		}
+
+		protected override IntPtr ThresholdClass {
+			get { return class_ref; }
+		}
+
+		protected override global::System.Type ThresholdType {
+			get { return typeof (AdColonyV4VCReward); }
+		}
+
+		protected AdColonyV4VCReward (IntPtr javaReference, JniHandleOwnership transfer) : base (javaReference, transfer)
+		{
+		}
+	}
+}

@@ -1,0 +1,7 @@
+// Stands in for the Android host: the AndroidX activity base class.
+namespace AndroidX.Activity
+{
+	public class ComponentActivity : Android.App.Activity
+	{
+	}
+}
