@@ -28,6 +28,14 @@ namespace Android.Graphics
 		{
 			return argb;
 		}
+
+		public static int GetAlphaComponent(int color) { return (color >> 24) & 255; }
+
+		public static int GetRedComponent(int color) { return (color >> 16) & 255; }
+
+		public static int GetGreenComponent(int color) { return (color >> 8) & 255; }
+
+		public static int GetBlueComponent(int color) { return color & 255; }
 	}
 
 	public class Point : Java.Lang.Object

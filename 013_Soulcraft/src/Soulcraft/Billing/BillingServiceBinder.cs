@@ -1,11 +1,8 @@
 using Android.App;
 using Android.Content;
-using Android.Database;
 using Android.OS;
-using Android.Telephony;
 using Android.Widget;
 using System.Security.Cryptography;
-using Android.Preferences;
 
 namespace Soulcraft.Billing
 {

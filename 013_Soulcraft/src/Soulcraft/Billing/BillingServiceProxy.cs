@@ -9,14 +9,14 @@ namespace Soulcraft.Billing
 	/// service exactly.
 	/// </summary>
 	public class BillingServiceProxy : Java.Lang.Object, IMarketBillingService {
-		private Android.OS.IBinder remote;
+		private global::Android.OS.IBinder remote;
 
-		public BillingServiceProxy (Android.OS.IBinder remote)
+		public BillingServiceProxy (global::Android.OS.IBinder remote)
 		{
 			this.remote = remote;
 		}
 
-		public Android.OS.IBinder AsBinder ()
+		public global::Android.OS.IBinder AsBinder ()
 		{
 			return remote;
 		}

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Com.Adcolony;
 using Delta;
 using BralaVan;
 using Delta.InputSystem.Devices;

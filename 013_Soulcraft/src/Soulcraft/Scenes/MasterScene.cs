@@ -21,7 +21,6 @@ using Soulcraft.Player;
 using HoneyTracks;
 using Soulcraft.UI.Widgets;
 using Delta.Platforms.MonoDroid;
-using Android.Nfc;
 using Soulcraft.Level;
 using Soulcraft.Entities.Units.Player;
 using Soulcraft.Progress;

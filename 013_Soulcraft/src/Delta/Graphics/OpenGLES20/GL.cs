@@ -1,4 +1,3 @@
-using Android.Opengl;
 using Android.Graphics;
 using Android.Views;
 using Android.Util;

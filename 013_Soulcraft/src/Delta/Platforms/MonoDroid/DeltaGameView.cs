@@ -1,6 +1,5 @@
 using System;
 using Android.Content;
-using Android.Opengl;
 using Android.Views;
 using Android.Util;
 using OpenTK.Graphics;

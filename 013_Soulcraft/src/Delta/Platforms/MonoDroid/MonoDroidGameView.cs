@@ -2,7 +2,6 @@ using System;
 using System.Text;
 using System.Security;
 
-using Android.Opengl;
 using Android.Views;
 
 using BralaVan;

@@ -144,7 +144,7 @@ public class BillingSupport : Java.Lang.Object, IPurchasesUpdatedListener, IBill
                 return;
             }
 
-            if (purchases[0].PurchaseState != PurchaseState.Purchased)
+            if (purchases[0].PurchaseState != global::Android.BillingClient.Api.PurchaseState.Purchased)
             {
                 Log.Info("ProcessPurchases: purchase is not completed yet, state=" + purchases[0].PurchaseState);
                 return;
@@ -207,7 +207,7 @@ public class BillingSupport : Java.Lang.Object, IPurchasesUpdatedListener, IBill
             return;
         }
 
-        if (purchases != null && purchases.Count > 0 && purchases[0].PurchaseState == PurchaseState.Purchased)
+        if (purchases != null && purchases.Count > 0 && purchases[0].PurchaseState == global::Android.BillingClient.Api.PurchaseState.Purchased)
         {
             var signature = purchases[0].Signature;
             var original = purchases[0].OriginalJson;

@@ -1,6 +1,6 @@
 namespace Soulcraft.Billing.BillingRequests
 {
-    using Android.OS;
+    using global::Android.OS;
     using Delta.Utilities.Helpers;
 
     public abstract class BillingRequest

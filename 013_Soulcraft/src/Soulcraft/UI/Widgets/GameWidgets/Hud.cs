@@ -14,7 +14,6 @@ using Soulcraft.Entities.Units.Player;
 using Soulcraft.Equipment;
 using Soulcraft.I18n;
 using Soulcraft.Level;
-using OpenTK.Input;
 using Soulcraft.Controller;
 
 namespace Soulcraft.UI.Widgets.GameWidgets
