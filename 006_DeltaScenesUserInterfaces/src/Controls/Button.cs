@@ -91,11 +91,11 @@ namespace Delta.Scenes.UserInterfaces.Controls
 					}
 					// Selection through the keyboard keeps the current state, because its position
 					// says nothing about the pointer.
-					if (State != ControlState.None && inputEvent.EventName != "SelectionExecute")
+					if (State != ControlState.Invisible && inputEvent.EventName != "SelectionExecute")
 					{
-						// After a click the state becomes Hover while the pointer is still over
-						// the button, otherwise Active.
-						State = IsInControl(inputEvent.Position) ? ControlState.Hover : ControlState.Active;
+						// After a click the state becomes Hovered while the pointer is still over
+						// the button, otherwise Enabled.
+						State = IsInControl(inputEvent.Position) ? ControlState.Hovered : ControlState.Enabled;
 					}
 
 					// Nothing else sets IsHandled here, so this warns unless OnClicked or a

@@ -289,7 +289,7 @@ namespace Delta.Scenes.UserInterfaces.Controls
 		/// <summary>
 		/// Updates this instance.
 		/// </summary>
-		protected override void Update()
+		protected internal override void Update()
 		{
 			base.Update();
 

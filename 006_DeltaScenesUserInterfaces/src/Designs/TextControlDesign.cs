@@ -130,7 +130,7 @@ namespace Delta.Scenes.UserInterfaces.Designs
 		/// Draws the specified control.
 		/// </summary>
 		/// <param name="control">The control which provides the informations to draw.</param>
-		protected override void DrawControl(BaseUIElement control)
+		protected internal override void DrawControl(BaseUIElement control)
 		{
 			switch (control.State)
 			{
@@ -146,7 +146,7 @@ namespace Delta.Scenes.UserInterfaces.Designs
 					}
 					break;
 
-				case ControlState.Hover:
+				case ControlState.Hovered:
 					// Hover material is used only for active controls; otherwise the plain
 					// background is drawn, and nothing at all if that is null.
 					if (Hover != null && control.IsActive)

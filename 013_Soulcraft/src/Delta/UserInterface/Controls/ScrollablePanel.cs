@@ -11,6 +11,7 @@ using Delta.Utilities.Datatypes;
 using Delta.Utilities.Helpers;
 
 using Delta.Utilities.Xml;
+using InputCommand = Delta.UserInterface.Commands.InputCommand;
 
 namespace Delta.UserInterface.Controls
 {

@@ -6,6 +6,7 @@ using Delta.ContentSystem.Graphics.Vertices;
 using Delta.Rendering;
 using Delta.Rendering.Basics.Materials;
 using Delta.UserInterface.Base;
+using Delta.UserInterface.Materials;
 using Delta.Rendering.Enums;
 using Delta.Utilities.Datatypes;
 
