@@ -150,7 +150,7 @@ namespace Delta.Rendering.Cameras
 			Projection = CreatePerspective(FOV, aspectRatio, NearPlane, FarPlane);
 			if (Current == this)
 			{
-				Screen.View = View;
+				Screen.ViewInverse = View.Inverse;
 				Screen.ViewProjection3D = View * Projection;
 			}
 		}
@@ -183,7 +183,7 @@ namespace Delta.Rendering.Cameras
 		}
 
 		/// <summary>
-		/// Creates a perspective projection; depth runs from -1 at the near plane to 1 at the far
+		/// Creates a perspective projection; depth runs from 0 at the near plane to 1 at the far
 		/// plane.
 		/// </summary>
 		internal static Matrix CreatePerspective(float fieldOfView, float aspectRatio, float nearPlane,
@@ -195,12 +195,13 @@ namespace Delta.Rendering.Cameras
 			return new Matrix(
 				xScale, 0, 0, 0,
 				0, yScale, 0, 0,
-				0, 0, (farPlane + nearPlane) / depth, -1,
-				0, 0, 2 * farPlane * nearPlane / depth, 0);
+				0, 0, farPlane / depth, -1,
+				0, 0, nearPlane * farPlane / depth, 0);
 		}
 
 		/// <summary>
-		/// Creates an orthographic projection of a box of the given width and height.
+		/// Creates an orthographic projection of a box of the given width and height; depth runs
+		/// from 0 at the near plane to 1 at the far plane.
 		/// </summary>
 		internal static Matrix CreateOrthographic(float width, float height, float nearPlane, float farPlane)
 		{
@@ -208,8 +209,8 @@ namespace Delta.Rendering.Cameras
 			return new Matrix(
 				2.0f / width, 0, 0, 0,
 				0, 2.0f / height, 0, 0,
-				0, 0, 2.0f / depth, 0,
-				0, 0, (farPlane + nearPlane) / depth, 1);
+				0, 0, 1.0f / depth, 0,
+				0, 0, nearPlane / depth, 1);
 		}
 
 		public override string ToString()

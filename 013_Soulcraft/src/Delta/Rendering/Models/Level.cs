@@ -89,7 +89,8 @@ namespace Delta.Rendering.Models
 		}
 
 		/// <summary>
-		/// A box is out of view when all its corners lie beyond the same side of the view volume.
+		/// A box is out of view when all its corners lie beyond the same side of the view volume
+		/// (depth from 0 at the near to 1 at the far plane).
 		/// </summary>
 		internal static bool IsInView(BoundingBox box, Matrix worldViewProjection)
 		{
@@ -110,7 +111,7 @@ namespace Delta.Rendering.Models
 				if (x > w) outside[1]++;
 				if (y < -w) outside[2]++;
 				if (y > w) outside[3]++;
-				if (z < -w) outside[4]++;
+				if (z < 0) outside[4]++;
 				if (z > w) outside[5]++;
 			}
 			foreach (int count in outside)

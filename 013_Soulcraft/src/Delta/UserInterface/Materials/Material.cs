@@ -133,6 +133,11 @@ namespace Delta.UserInterface.Materials
 				return area;
 			}
 
+			bool xFlipped = area.XFlipped;
+			bool yFlipped = area.YFlipped;
+			area.XFlipped = false;
+			area.YFlipped = false;
+
 			float aspectRatio = pixelSize.Width / pixelSize.Height;
 			Size size;
 			switch (KeepAspectRatio)
@@ -154,8 +159,8 @@ namespace Delta.UserInterface.Materials
 			}
 
 			var aspectArea = Rectangle.FromCenter(area.Center, size);
-			aspectArea.XFlipped = area.XFlipped;
-			aspectArea.YFlipped = area.YFlipped;
+			aspectArea.XFlipped = xFlipped;
+			aspectArea.YFlipped = yFlipped;
 			return aspectArea;
 		}
 

@@ -94,16 +94,24 @@ namespace Delta.Rendering.Basics.Fonts
 		}
 
 		/// <summary>
-		/// Gets the screen space width of one viewport pixel.
+		/// Gets the number of viewport pixels along the longer side of the screen, which spans
+		/// one unit of screen space; the design width while the viewport size is not known.
 		/// </summary>
-		private static float ScreenUnitsPerPixel
+		private static float PixelsPerScreenUnit
 		{
 			get
 			{
-				float viewportWidth = Application.Window != null ? Application.Window.ViewportPixelWidth : 0;
-				float screenWidth = Screen.Area.Width > 0 ? Screen.Area.Width : 1.0f;
-				return screenWidth / (viewportWidth > 0 ? viewportWidth : DesignPixelWidth);
+				float pixelsPerUnit = 1.0f / Screen.ToQuadraticSpace(Size.One).Width;
+				return pixelsPerUnit > 1.0f ? pixelsPerUnit : DesignPixelWidth;
 			}
+		}
+
+		/// <summary>
+		/// Gets the screen space size of one viewport pixel.
+		/// </summary>
+		private static float ScreenUnitsPerPixel
+		{
+			get { return 1.0f / PixelsPerScreenUnit; }
 		}
 
 		/// <summary>
@@ -164,12 +172,7 @@ namespace Delta.Rendering.Basics.Fonts
 		/// </summary>
 		public static int GetScaledFontSize(int designFontSize)
 		{
-			float viewportWidth = Application.Window != null ? Application.Window.ViewportPixelWidth : 0;
-			if (viewportWidth <= 0)
-			{
-				return designFontSize;
-			}
-			return (int)Math.Round(designFontSize * viewportWidth / DesignPixelWidth);
+			return (int)Math.Round(designFontSize * PixelsPerScreenUnit / DesignPixelWidth);
 		}
 
 		/// <summary>

@@ -206,14 +206,18 @@ namespace Delta.Rendering.Basics.Materials
 		/// </summary>
 		protected void DrawInScreenSpace(Rectangle area, Rectangle clipArea, float rotation)
 		{
+			// A flipped area (negative width or height) is drawn unflipped with mirrored texture
+			// coordinates.
 			Rectangle uv = GetFrameUV();
 			if (area.XFlipped)
 			{
-				uv = new Rectangle(uv.Right, uv.Top, -uv.Width, uv.Height);
+				area.XFlipped = false;
+				uv.XFlipped = !uv.XFlipped;
 			}
 			if (area.YFlipped)
 			{
-				uv = new Rectangle(uv.Left, uv.Bottom, uv.Width, -uv.Height);
+				area.YFlipped = false;
+				uv.YFlipped = !uv.YFlipped;
 			}
 
 			if (rotation == 0.0f && !Clip(ref area, ref uv, clipArea))
