@@ -35,7 +35,7 @@ namespace Delta.ContentSystem
 
 		internal Dictionary<string, NativeData> alreadyLoadedNativeData = new Dictionary<string, NativeData>();
 		protected Dictionary<string, List<ContentData>> contentDataDictionary = new Dictionary<string, List<ContentData>>(StringComparer.InvariantCultureIgnoreCase);
-		protected List<Content> usedContentClasses = new List<Content>();
+		protected internal List<Content> usedContentClasses = new List<Content>();
 		internal Dictionary<ContentType, object> cachedFallbackData = new Dictionary<ContentType, object>();
 		protected string projectName;
 		#endregion

@@ -3,6 +3,7 @@ using System.Linq;
 using BralaVan;
 using BralaVan.Dynamic;
 using BralaVan.Dynamic.Attributes;
+using Engine = BralaVan;
 using Delta.Graphics;
 using Delta.Utilities;
 using Delta.Utilities.Datatypes;

@@ -9,6 +9,7 @@ using Delta.InputSystem.Interfaces;
 using Delta.InputSystem.interfaces;
 using Delta.Utilities.Datatypes;
 using Delta.Utilities.Helpers;
+using Engine = BralaVan;
 
 namespace Delta.InputSystem
 {

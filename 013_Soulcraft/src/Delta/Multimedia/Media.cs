@@ -1,6 +1,7 @@
 using System;
 using System.Threading;
 using BralaVan.Dynamic;
+using Engine = BralaVan;
 
 namespace Delta.Multimedia
 {

@@ -5,11 +5,9 @@ using Android.Runtime;
 using BralaVan;
 using Delta.Utilities.Helpers;
 using System.Drawing;
-using Graphic=BralaVan.Graphic;
 using Delta.Utilities.Datatypes;
 using Delta.ContentSystem.Graphics.Images;
 using Color=Delta.Utilities.Datatypes.Color;
-using BralaVan.Settings;
 using Delta.Graphics.BaseOpenGL;
 using Size = Delta.Utilities.Datatypes.Size;
 

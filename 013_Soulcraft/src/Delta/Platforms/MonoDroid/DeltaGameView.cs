@@ -12,6 +12,7 @@ using Thread = System.Threading.Thread;
 using OpenTK.Platform.Android;
 using OpenTK.Platform;
 using Delta.Utilities.Helpers;
+using Engine = BralaVan;
 
 namespace Delta.Platforms.MonoDroid
 {

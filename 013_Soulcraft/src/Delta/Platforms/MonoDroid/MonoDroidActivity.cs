@@ -23,6 +23,7 @@ using Delta.Utilities.Helpers;
 using Delta.Utilities.Helpers.Networking;
 using Delta.Utilities.Datatypes;
 using Screen = BralaVan.Screen;
+using Engine = BralaVan;
 using Environment = Android.OS.Environment;
 using FileHelper = Delta.Utilities.Helpers.FileHelper;
 using EnumHelper = Delta.Utilities.Helpers.EnumHelper;

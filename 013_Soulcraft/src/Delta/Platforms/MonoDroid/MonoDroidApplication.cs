@@ -1,5 +1,6 @@
 using Android.Runtime;
 using BralaVan;
+using Engine = BralaVan;
 
 namespace Delta.Platforms.MonoDroid
 {
