@@ -177,7 +177,7 @@ namespace Delta.Utilities.Helpers
 		/// Splits on commas and skips entries that do not parse, so "1,x,3" gives {1,3}. Null or
 		/// empty input gives null, not an empty array.
 		/// </summary>
-		public static int[] ConvertStringToIntArray(string s)
+		public static int[] ConvertStringToIntArray(this string s)
 		{
 			if (s == null || s.Length == 0)
 			{
