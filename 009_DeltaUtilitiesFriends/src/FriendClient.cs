@@ -50,7 +50,7 @@ namespace Delta.Utilities.Friends
             base(FriendServerAddress, FriendServerPort, FriendProtocolVersion, (byte)3,
                 authenticationData, (byte)EnumHelper.GetCount<FriendMessages>(), timeoutMs)
         {
-            ErrorData.ClientType = ClientType.FriendClient;
+            ErrorData.ClientType = ClientType.Friend;
             // Replies are routed to MessageReceivedDelegate, which sets the result flags the
             // BlockUntil methods poll.
             Connection.MessageReceived = MessageReceivedDelegate;
@@ -70,7 +70,7 @@ namespace Delta.Utilities.Friends
             if (AuthenticationResultAvailable == false)
             {
                 ErrorData.IsError = true;
-                ErrorData.StatusCode = (byte)ConnectingStatusCode.ConnectionTimeOutWaitingForResult;
+                ErrorData.StatusCode = (byte)StatusCode.OperationTimeout;
             }
 
             return AuthenticationResultAvailable;
@@ -84,7 +84,7 @@ namespace Delta.Utilities.Friends
             if (FriendAddedResultAvailable == false)
             {
                 ErrorData.IsError = true;
-                ErrorData.StatusCode = (byte)ConnectingStatusCode.ConnectionTimeOutWaitingForResult;
+                ErrorData.StatusCode = (byte)StatusCode.OperationTimeout;
             }
 
             return FriendAddedResultAvailable;
@@ -98,7 +98,7 @@ namespace Delta.Utilities.Friends
             if (FriendRemovedResultAvailable == false)
             {
                 ErrorData.IsError = true;
-                ErrorData.StatusCode = (byte)ConnectingStatusCode.ConnectionTimeOutWaitingForResult;
+                ErrorData.StatusCode = (byte)StatusCode.OperationTimeout;
             }
 
             return FriendRemovedResultAvailable;
@@ -112,7 +112,7 @@ namespace Delta.Utilities.Friends
             if (GetFriendsResultAvailable == false)
             {
                 ErrorData.IsError = true;
-                ErrorData.StatusCode = (byte)ConnectingStatusCode.ConnectionTimeOutWaitingForResult;
+                ErrorData.StatusCode = (byte)StatusCode.OperationTimeout;
             }
 
             return GetFriendsResultAvailable;
@@ -126,7 +126,7 @@ namespace Delta.Utilities.Friends
             if (MessageWrittenResultAvailable == false)
             {
                 ErrorData.IsError = true;
-                ErrorData.StatusCode = (byte)ConnectingStatusCode.ConnectionTimeOutWaitingForResult;
+                ErrorData.StatusCode = (byte)StatusCode.OperationTimeout;
             }
 
             return MessageWrittenResultAvailable;
@@ -140,7 +140,7 @@ namespace Delta.Utilities.Friends
             if (GetMessagesResultAvailable == false)
             {
                 ErrorData.IsError = true;
-                ErrorData.StatusCode = (byte)ConnectingStatusCode.ConnectionTimeOutWaitingForResult;
+                ErrorData.StatusCode = (byte)StatusCode.OperationTimeout;
             }
 
             return GetMessagesResultAvailable;
@@ -154,7 +154,7 @@ namespace Delta.Utilities.Friends
             if (UserInfoUpdatedResultAvailable == false)
             {
                 ErrorData.IsError = true;
-                ErrorData.StatusCode = (byte)ConnectingStatusCode.ConnectionTimeOutWaitingForResult;
+                ErrorData.StatusCode = (byte)StatusCode.OperationTimeout;
             }
 
             return UserInfoUpdatedResultAvailable;
@@ -209,19 +209,19 @@ namespace Delta.Utilities.Friends
                     ErrorData.IsError = !friendAddSuccess;
                     // The server sends only a success flag, so any failure is reported as
                     // InvalidClientCommand.
-                    ErrorData.StatusCode = (byte)(friendAddSuccess ? (byte)ConnectingStatusCode.Successful : (byte)ConnectingStatusCode.InvalidClientCommand);
+                    ErrorData.StatusCode = (byte)(friendAddSuccess ? (byte)StatusCode.Ok : (byte)StatusCode.InvalidClientCommand);
                     FriendAddedResultAvailable = true;
                     break;
                 case FriendMessages.ServerRemoveFriendResult:
                     friendRemoveSuccess = (bool)data.ReadBoolean();
                     ErrorData.IsError = !friendRemoveSuccess;
-                    ErrorData.StatusCode = (byte)(friendRemoveSuccess ? (byte)ConnectingStatusCode.Successful : (byte)ConnectingStatusCode.InvalidClientCommand);
+                    ErrorData.StatusCode = (byte)(friendRemoveSuccess ? (byte)StatusCode.Ok : (byte)StatusCode.InvalidClientCommand);
                     FriendRemovedResultAvailable = true;
                     break;
                 case FriendMessages.ServerGetFriendsResult:
                     getFriendsSuccess = (bool)data.ReadBoolean();
                     ErrorData.IsError = !getFriendsSuccess;
-                    ErrorData.StatusCode = (byte)(getFriendsSuccess ? (byte)ConnectingStatusCode.Successful : (byte)ConnectingStatusCode.InvalidClientCommand);
+                    ErrorData.StatusCode = (byte)(getFriendsSuccess ? (byte)StatusCode.Ok : (byte)StatusCode.InvalidClientCommand);
                     // Cleared first so that a failed reply leaves friends null rather than keeping
                     // an older list.
                     friends = null;
@@ -243,13 +243,13 @@ namespace Delta.Utilities.Friends
                 case FriendMessages.ServerWriteMessageResult:
                     writeMessageSuccess = (bool)data.ReadBoolean();
                     ErrorData.IsError = !writeMessageSuccess;
-                    ErrorData.StatusCode = (writeMessageSuccess ? (byte)ConnectingStatusCode.Successful : (byte)ConnectingStatusCode.InvalidClientCommand);
+                    ErrorData.StatusCode = (writeMessageSuccess ? (byte)StatusCode.Ok : (byte)StatusCode.InvalidClientCommand);
                     MessageWrittenResultAvailable = true;
                     break;
                 case FriendMessages.ServerGetMessagesResult:
                     getMessagesSuccess = (bool)data.ReadBoolean();
                     ErrorData.IsError = !getMessagesSuccess;
-                    ErrorData.StatusCode = (getMessagesSuccess ? (byte)ConnectingStatusCode.Successful : (byte)ConnectingStatusCode.InvalidClientCommand);
+                    ErrorData.StatusCode = (getMessagesSuccess ? (byte)StatusCode.Ok : (byte)StatusCode.InvalidClientCommand);
                     // Cleared first so that a failed reply yields null rather than an older
                     // message list.
                     messages = null;

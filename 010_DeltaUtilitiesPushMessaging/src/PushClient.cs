@@ -63,9 +63,9 @@ namespace Delta.Utilities.PushMessaging
         /// type bytes stay below it; 15000 is handed to the base connection as is.
         /// </summary>
         public PushClient(Obledex.Utilities.Authentication.Authentication.EncryptedUserIdTokenData authenticationData)
-            : base(PushServerAdress, PushServerPort, PushProtocolVersion, (byte)EncryptionType.Aes, authenticationData, (byte)EnumHelper.GetCount<PushMessages>(), 15000)
+            : base(PushServerAdress, PushServerPort, PushProtocolVersion, (byte)Authentication.Authentication.AuthenticationMode.WelvofenToken, authenticationData, (byte)EnumHelper.GetCount<PushMessages>(), 15000)
         {
-            ErrorData.ClientType = ClientType.PushList;
+            ErrorData.ClientType = ClientType.Push;
 
             // Set results to false
             AuthenticationResultAvailable = false;
@@ -101,7 +101,7 @@ namespace Delta.Utilities.PushMessaging
             if (!AuthenticationResultAvailable)
             {
                 ErrorData.IsError = true;
-                ErrorData.StatusCode = (byte)Helpers.Networking.StatusCode.ConnectionResponseTimedOut;
+                ErrorData.StatusCode = (byte)Authentication.StatusCode.OperationTimeout;
             }
             return AuthenticationResultAvailable;
         }
@@ -118,7 +118,7 @@ namespace Delta.Utilities.PushMessaging
             if (!RegisterResultAvailable)
             {
                 ErrorData.IsError = true;
-                ErrorData.StatusCode = (byte)Helpers.Networking.StatusCode.ConnectionResponseTimedOut;
+                ErrorData.StatusCode = (byte)Authentication.StatusCode.OperationTimeout;
             }
             return RegisterResultAvailable;
         }
@@ -135,7 +135,7 @@ namespace Delta.Utilities.PushMessaging
             if (!UnRegisterResultAvailable)
             {
                 ErrorData.IsError = true;
-                ErrorData.StatusCode = (byte)Helpers.Networking.StatusCode.ConnectionResponseTimedOut;
+                ErrorData.StatusCode = (byte)Authentication.StatusCode.OperationTimeout;
             }
             return UnRegisterResultAvailable;
         }
@@ -262,8 +262,8 @@ namespace Delta.Utilities.PushMessaging
             public static void TestConnect()
             {
                 string email = "tester@mail.example";
-                string password = Encryption.Sha512Hash("tester@mail.example", "PASSWORD_PLACEHOLDER", LoginClient.Realm);
-                LoginClient loginClient = new LoginClient((byte)1, new Obledex.Utilities.Authentication.Authentication.EncryptedUsernamePasswordData(email, password));
+                byte[] password = Encryption.Sha512Hash("tester@mail.example", "PASSWORD_PLACEHOLDER", LoginClient.Realm);
+                LoginClient loginClient = new LoginClient((byte)1, new Obledex.Utilities.Authentication.Authentication.EncryptedUsernamePasswordData(email, password), 15000);
 
                 loginClient.BlockUntilAuthenticated(15);
                 // The login client is only needed for its token, which is still read after

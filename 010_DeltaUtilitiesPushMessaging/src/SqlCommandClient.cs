@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Data.SqlClient;
+using Delta.Utilities.Database;
 using Delta.Utilities.Helpers;
 using Delta.Utilities.PushMessaging.Command;
 

@@ -12,6 +12,7 @@ namespace Delta.Utilities.Authentication
         OperationTimeout = 1,
         ProtocolVersionMismatch = 2,
         InternalFailure = 3,
+        InvalidClientCommand = 8,
 
         //AuthenticationError
         UsernamePasswordWrong = 4,

@@ -2,7 +2,7 @@ using System;
 using System.IO;
 using System.Security.Cryptography;
 using System.Text;
-using Obledex.Utilities.Helpers;
+using Delta.Utilities.Helpers;
 
 namespace Obledex.Utilities.Authentication
 {
@@ -70,7 +70,7 @@ namespace Obledex.Utilities.Authentication
 					throw new Exception("Nonexisting key: " + keyIndex);
 				
 				if(rsaPrivate[keyIndex] == null) {
-					rsaPrivate[keyIndex] = new RSACryptoServiceProvider(0);
+					rsaPrivate[keyIndex] = new RSACryptoServiceProvider();
 					rsaPrivate[keyIndex].PersistKeyInCsp = false;
 					rsaPrivate[keyIndex].FromXmlString(FileHelper.GetText(privateKeyNames[keyIndex]));
 				}

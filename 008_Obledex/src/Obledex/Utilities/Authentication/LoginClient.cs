@@ -1,8 +1,10 @@
 using System;
-using Obledex.Utilities.Helpers.Networking;
+using Delta.Utilities.Helpers.Networking;
 using System.IO;
-using Obledex.Utilities.Helpers;
+using Delta.Utilities.Helpers;
 using Obledex.Utilities.Authentication.Authentication;
+using Delta.Utilities.Authentication;
+using Delta.Utilities.Authentication.Authentication;
 using System.Threading;
 using System.Collections.Generic;
 
@@ -25,7 +27,7 @@ namespace Obledex.Utilities.Authentication
 				(byte)(EnumHelper.GetCount<LoginMessages> ()),
 				timeoutMs)
 		{
-			ErrorData.ClientType = ClientType.AuthenticationClient;
+			ErrorData.ClientType = ClientType.Login;
 
 			Connection.MessageReceived = new ClientData.MessageReceivedDelegate (OnMessageReceived);
 
@@ -40,7 +42,7 @@ namespace Obledex.Utilities.Authentication
 			
 			if (!AuthenticationResultAvailable) {
 				ErrorData.IsError = true;
-				ErrorData.StatusCode = (byte)StatusCode.LoginTimeout;
+				ErrorData.StatusCode = (byte)StatusCode.OperationTimeout;
 			}
 
 			return AuthenticationResultAvailable;
@@ -54,7 +56,7 @@ namespace Obledex.Utilities.Authentication
 			
 			if (!RegisterResultAvailable) {
 				ErrorData.IsError = true;
-				ErrorData.StatusCode = (byte)StatusCode.LoginTimeout;
+				ErrorData.StatusCode = (byte)StatusCode.OperationTimeout;
 			}
 
 			return RegisterResultAvailable;
@@ -82,13 +84,13 @@ namespace Obledex.Utilities.Authentication
 
 				//We receive the Authentication data since we need the key/IV to decrypt.
 				if (authenticationSuccess && (
-						authenticationMode == (byte)AuthenticationMode.UserNamePasswordToken ||
+						authenticationMode == (byte)AuthenticationMode.Welvofen ||
 						authenticationMode == (byte)AuthenticationMode.CreateToken ||
 						authenticationMode == (byte)AuthenticationMode.UpgradeToken)) {
 					byte[] key = null;
 					byte[] iv = null;
 
-					if (authenticationMode == (byte)AuthenticationMode.UserNamePasswordToken) {
+					if (authenticationMode == (byte)AuthenticationMode.Welvofen) {
 						EncryptedUsernamePasswordData usernamePasswordData = client.AuthenticationData as EncryptedUsernamePasswordData;
 						key = usernamePasswordData.Key;
 						iv = usernamePasswordData.InitializationVector;
@@ -161,7 +163,7 @@ namespace Obledex.Utilities.Authentication
 					15000);
 
 				client.SendRegister(
-					(byte)AuthenticationMode.UserNamePasswordToken,
+					(byte)AuthenticationMode.Welvofen,
 					new EncryptedUsernamePasswordData ("user2@mail.example", Encryption.Sha512Hash ("user2@mail.example", "abc123", LoginClient.Realm)));
 				client.BlockUntilRegistered(15);
 				client.Dispose ();
@@ -174,7 +176,7 @@ namespace Obledex.Utilities.Authentication
 			public static void TestLogin()
 			{
 				LoginClient client = new LoginClient (
-					(byte)AuthenticationMode.UserNamePasswordToken,
+					(byte)AuthenticationMode.Welvofen,
 					new EncryptedUsernamePasswordData ("user@mail.example", Encryption.Sha512Hash ("user@mail.example", "abc123", LoginClient.Realm)),
 					15000);
 
@@ -187,7 +189,7 @@ namespace Obledex.Utilities.Authentication
 				timeList.Add (DateTime.UtcNow);
 
 				LoginClient client1 = new LoginClient (
-					(byte)AuthenticationMode.UserNamePasswordToken,
+					(byte)AuthenticationMode.Welvofen,
 					new EncryptedUsernamePasswordData ("user@mail.example", Encryption.Sha512Hash ("user@mail.example", "abc", LoginClient.Realm)),
 					15000);
 				timeList.Add (DateTime.UtcNow);
@@ -196,7 +198,7 @@ namespace Obledex.Utilities.Authentication
 				client1.Dispose ();
 				timeList.Add (DateTime.UtcNow);
 				LoginClient client2 = new LoginClient (
-					(byte)AuthenticationMode.UserIdToken,
+					(byte)AuthenticationMode.WelvofenToken,
 					new EncryptedUserIdTokenData (client1.CurrentTokenData.UserId, client1.CurrentTokenData.Token),
 					15000);
 				timeList.Add (DateTime.UtcNow);

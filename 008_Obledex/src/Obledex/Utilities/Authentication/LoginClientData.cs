@@ -1,7 +1,8 @@
 using System.Security.Cryptography;
 using Obledex.Utilities.Authentication.Authentication;
-using Obledex.Utilities.Helpers;
-using Obledex.Utilities.Helpers.Networking;
+using Delta.Utilities.Authentication.Authentication;
+using Delta.Utilities.Helpers;
+using Delta.Utilities.Helpers.Networking;
 
 namespace Obledex.Utilities.Authentication
 {
@@ -18,9 +19,9 @@ namespace Obledex.Utilities.Authentication
 			BaseAuthenticationData data = base.CreateAuthenticationData (authenticationMode);
 
 			if (data == null) {
-				if (authenticationMode == (byte)AuthenticationMode.UserNamePasswordToken)
+				if (authenticationMode == (byte)AuthenticationMode.Welvofen)
 					return new EncryptedUsernamePasswordData ();
-				else if (authenticationMode == (byte)AuthenticationMode.UserIdToken)
+				else if (authenticationMode == (byte)AuthenticationMode.WelvofenToken)
 					return new EncryptedUserIdTokenData ();
 				else if (authenticationMode == (byte)AuthenticationMode.CreateToken)
 					return new EncryptedTokenData ();

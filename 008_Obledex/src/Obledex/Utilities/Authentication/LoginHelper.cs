@@ -1,6 +1,6 @@
 using System.Net.Sockets;
-using Obledex.Utilities.Helpers;
-using Obledex.Utilities.Helpers.Networking;
+using Delta.Utilities.Helpers;
+using Delta.Utilities.Helpers.Networking;
 
 namespace Obledex.Utilities.Authentication
 {

@@ -2,7 +2,7 @@ using System;
 using Obledex.Utilities.Authentication.Authentication;
 using System.IO;
 using System.Security.Cryptography;
-using Obledex.Utilities.Helpers;
+using Delta.Utilities.Helpers;
 
 namespace Obledex.Utilities.Authentication
 {

@@ -1,5 +1,5 @@
 using System.IO;
-using Soulcraft.Engine.Network;
+using Delta.Utilities.Helpers.Networking;
 
 namespace Soulcraft.Multiplayer.Events
 {

@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using System.IO;
 using Delta.Utilities.Helpers;
-using Soulcraft.Engine.Network;
+using Delta.Utilities.Helpers.Networking;
 using Soulcraft.Entities;
 using Soulcraft.Entities.Trigger;
 using Soulcraft.Entities.Units.Player;

@@ -1,7 +1,7 @@
 using System;
 using System.IO;
-using Obledex.Utilities.Helpers;
-using Obledex.Utilities.Helpers.Networking;
+using Delta.Utilities.Helpers;
+using Delta.Utilities.Helpers.Networking;
 
 namespace Obledex.Utilities.Authentication.Authentication
 {

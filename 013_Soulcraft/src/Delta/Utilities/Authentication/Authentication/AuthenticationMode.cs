@@ -12,6 +12,9 @@ namespace Delta.Utilities.Authentication.Authentication
         WelvofenToken = 3,
         GoogleToken = 4,
         FacebookToken = 5,
-        ServerToServerSecret = 6
+        ServerToServerSecret = 6,
+        CreateToken = 7,
+        UpgradeToken = 8,
+        Map = 9
     }
 }

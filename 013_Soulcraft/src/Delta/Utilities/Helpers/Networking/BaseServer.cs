@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 
-namespace Soulcraft.Engine.Network;
+namespace Delta.Utilities.Helpers.Networking;
 
 using System.IO;
 using System.Net.Sockets;
@@ -80,17 +80,10 @@ public abstract class BaseServer
 
         this.clients.Clear();
 
-        if (this.clientDisconnectThread != null)
-        {
-            this.clientDisconnectThread.Abort();
-            this.clientDisconnectThread = null;
-        }
-
-        if (this.tcpServerThread != null)
-        {
-            this.tcpServerThread.Abort();
-            this.tcpServerThread = null;
-        }
+        // Both threads end by themselves: the stopped listener ends the accept loop and the sweep
+        // ends after its current wait.
+        this.clientDisconnectThread = null;
+        this.tcpServerThread = null;
     }
 
     protected virtual ClientData CreateClientData(Socket clientSocket)

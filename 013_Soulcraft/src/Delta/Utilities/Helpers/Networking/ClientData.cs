@@ -1,4 +1,4 @@
-namespace Soulcraft.Engine.Network;
+namespace Delta.Utilities.Helpers.Networking;
 using Delta.Utilities.Helpers;
 using System;
 using System.IO;
@@ -12,6 +12,21 @@ public class ClientData : IDisposable
         this.Username = setOurClientUsername;
         this.maxNumOfMessageTypes = setMaxNumOfMessageTypes;
     }
+
+    /// <summary>
+    /// The username is the data's ToString, which each kind of authentication data overrides.
+    /// </summary>
+    public ClientData(Socket setClientSocket, BaseAuthenticationData setAuthenticationData, byte setMaxNumOfMessageTypes)
+        : this(setClientSocket, setAuthenticationData != null ? setAuthenticationData.ToString() : "", setMaxNumOfMessageTypes)
+    {
+        this.AuthenticationData = setAuthenticationData;
+    }
+
+    /// <summary>
+    /// On a client the data it authenticates with; on a server the data read from the client's
+    /// connect message.
+    /// </summary>
+    public BaseAuthenticationData AuthenticationData { get; protected set; }
 
     public string Username { get; protected set; }
 
@@ -33,6 +48,8 @@ public class ClientData : IDisposable
     public ConnectedDelegate OnPostConnected;
 
     internal byte maxNumOfMessageTypes;
+    internal int protocolVersion;
+    internal byte authenticationMode;
     //to fix network problem
     internal byte[] rememberLastData;
 
@@ -65,7 +82,40 @@ public class ClientData : IDisposable
         // The receive callback is set up before the connect message is sent, so the reply cannot
         // arrive unheard.
         SocketHelper.SetupReceiveCallback(this.Socket, this.clientBufferData, SocketHelper.OnReceivedDataAsyncCallback, this);
-        SocketHelper.SendMessageBytes(this.Socket, (byte)BasicMessageTypes.Connected, StringHelper.StringToBytes(sendOurUsername));
+        // With authentication data the username is followed by the protocol version, the
+        // authentication mode and the data itself.
+        using (MemoryStream stream = new MemoryStream())
+        {
+            BinaryWriter writer = new BinaryWriter(stream);
+            writer.Write(sendOurUsername);
+            if (this.AuthenticationData != null)
+            {
+                writer.Write(this.protocolVersion);
+                writer.Write(this.authenticationMode);
+                if (this.AuthenticationData.NeedNonce)
+                {
+                    this.AuthenticationData.Nonce = RandomHelper.RandomLong();
+                }
+                this.AuthenticationData.Save(writer);
+            }
+            writer.Flush();
+            SocketHelper.SendMessageBytes(this.Socket, (byte)BasicMessageTypes.Connect, stream.ToArray());
+        }
+    }
+
+    /// <summary>
+    /// Creates the data for an authentication mode read from a connect message. Anonymous and
+    /// UsernameOnly carry nothing beyond the username; other modes give null here and are
+    /// created by subclasses.
+    /// </summary>
+    public virtual BaseAuthenticationData CreateAuthenticationData(byte authenticationMode)
+    {
+        if (authenticationMode == (byte)BaseAuthenticationMode.Anonymous ||
+            authenticationMode == (byte)BaseAuthenticationMode.UsernameOnly)
+        {
+            return new BaseAuthenticationData();
+        }
+        return null;
     }
 
     public virtual void Dispose()
@@ -102,6 +152,16 @@ public class ClientData : IDisposable
     {
         // The payload of a Connected message replaces the username.
         this.Username = data.ReadString();
+        if (data.BaseStream.Position < data.BaseStream.Length)
+        {
+            this.protocolVersion = data.ReadInt32();
+            this.authenticationMode = data.ReadByte();
+            this.AuthenticationData = this.CreateAuthenticationData(this.authenticationMode);
+            if (this.AuthenticationData != null)
+            {
+                this.AuthenticationData.Load(data);
+            }
+        }
         if (this.OnPostConnected != null)
         {
             this.OnPostConnected(this);
@@ -111,7 +171,7 @@ public class ClientData : IDisposable
     protected internal virtual void OnMessageReceived(byte messageType, BinaryReader data)
     {
         // Connected messages are handled here and never reach MessageReceived.
-        if (messageType == (byte)BasicMessageTypes.Connected)
+        if (messageType == (byte)BasicMessageTypes.Connect)
         {
             this.OnConnected(data);
         }
