@@ -1,3 +1,4 @@
+using System.Linq;
 using Android.App;
 using Android.Content;
 using Android.Content.PM;
@@ -21,11 +22,12 @@ namespace Soulcraft
     {
         /// <summary>
         /// The build server depends on this class name and namespace, so neither may change;
-        /// startup runs through the game's own Main with no arguments.
+        /// startup runs through the game's own Main with the arguments the process was started
+        /// with.
         /// </summary>
         public override void StartMainMethod()
         {
-            Program.Main(new string[0]);
+            Program.Main(System.Environment.GetCommandLineArgs().Skip(1).ToArray());
         }
     }
 }

@@ -1,0 +1,245 @@
+// Stands in for the Android host: the part of Android that starts the app's launcher activity, runs its lifecycle, gives it a screen and input, and shows its log.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using System.Threading;
+using Android.App;
+using Android.Graphics;
+using Android.OS;
+using Android.Util;
+using Android.Views;
+
+namespace AndroidHost
+{
+	/// <summary>
+	/// Plays Android's part for the game on a console. It starts the activity that the Soulcraft
+	/// assembly declares as main launcher, runs OnCreate, OnStart and OnResume, gives its game view
+	/// a surface, turns typed lines into touch and key events, and ends with OnPause, the surface
+	/// going away and OnDestroy. The whole command line reaches the program, as on any system.
+	/// Lines it reads:
+	///   tap X Y      a finger down and up at pixel X, Y
+	///   key NAME     a key down and up, NAME being an Android key code such as Back or Enter
+	///   text STRING  the keys that type STRING into the open text field
+	///   quit         ends the app
+	/// Option: --size WIDTHxHEIGHT, the screen in pixels (1280x720 if not given).
+	/// </summary>
+	internal static class Program
+	{
+		private const string Tag = "AndroidHost";
+		private static readonly TimeSpan PressTime = TimeSpan.FromMilliseconds(100);
+		private static volatile bool quitRequested;
+
+		private static int Main(string[] args)
+		{
+			if (!TryReadSize(args, out int width, out int height))
+			{
+				Console.Error.WriteLine("usage: AndroidHost [--size WIDTHxHEIGHT] [program arguments]");
+				return 2;
+			}
+			Display.ScreenWidth = width;
+			Display.ScreenHeight = height;
+
+			Type launcher = FindLauncherActivity(Assembly.Load("Soulcraft"));
+			if (launcher == null)
+			{
+				Console.Out.WriteLine("No launcher activity found: no class in the Soulcraft assembly is an Activity with [Activity(MainLauncher = true)].");
+				return 1;
+			}
+
+			Log.Info("ActivityManager", "Start proc for activity " + launcher.FullName + ", screen " + width + "x" + height);
+			Activity activity = null;
+			SurfaceHolder holder = null;
+			Run(() =>
+			{
+				activity = (Activity)Activator.CreateInstance(launcher);
+				activity.PerformCreate(null);
+				activity.PerformStart();
+				activity.PerformResume();
+				activity.PerformWindowFocusChanged(true);
+				SurfaceView view = FindSurfaceView(activity.ContentView);
+				if (view == null)
+				{
+					Log.Warn(Tag, "The activity shows no surface view; it gets no surface.");
+					return;
+				}
+				holder = (SurfaceHolder)view.Holder;
+				holder.Create(width, height);
+				holder.Change(Format.Rgba8888, width, height);
+			});
+
+			Console.CancelKeyPress += (sender, e) =>
+			{
+				e.Cancel = true;
+				quitRequested = true;
+			};
+			var input = new Thread(() => ReadCommands(activity)) { IsBackground = true, Name = "Input" };
+			input.Start();
+			Looper.MainLooper.Loop(() => quitRequested || activity.IsFinishing);
+
+			Run(() =>
+			{
+				activity.PerformWindowFocusChanged(false);
+				activity.PerformPause();
+				holder?.Destroy();
+				activity.PerformStop();
+				activity.PerformDestroy();
+			});
+			Log.Info("ActivityManager", "Process " + launcher.FullName + " has died");
+			System.Environment.Exit(0);
+			return 0;
+		}
+
+		private static bool TryReadSize(string[] args, out int width, out int height)
+		{
+			width = 1280;
+			height = 720;
+			int index = Array.FindIndex(args, arg => arg == "--size" || arg.StartsWith("--size="));
+			if (index < 0)
+				return true;
+			string value = args[index].Length > "--size".Length ? args[index].Substring("--size=".Length) :
+				index + 1 < args.Length ? args[index + 1] : "";
+			string[] parts = value.Split('x');
+			return parts.Length == 2 && int.TryParse(parts[0], out width) && int.TryParse(parts[1], out height) && width > 0 && height > 0;
+		}
+
+		/// <summary>
+		/// Finds the activity that Android would start from the launcher: an activity class marked
+		/// [Activity(MainLauncher = true)]. A class with that mark that is no activity never reaches
+		/// a manifest, so it is passed over.
+		/// </summary>
+		private static Type FindLauncherActivity(Assembly assembly)
+		{
+			Type[] types;
+			try
+			{
+				types = assembly.GetTypes();
+			}
+			catch (ReflectionTypeLoadException e)
+			{
+				types = e.Types.Where(type => type != null).ToArray();
+			}
+			return types.Where(type => typeof(Activity).IsAssignableFrom(type) && !type.IsAbstract &&
+				type.GetCustomAttribute<ActivityAttribute>()?.MainLauncher == true).OrderBy(type => type.FullName).FirstOrDefault();
+		}
+
+		private static SurfaceView FindSurfaceView(View view)
+		{
+			if (view == null || view is SurfaceView)
+				return (SurfaceView)view;
+			return view.Children.Select(FindSurfaceView).FirstOrDefault(found => found != null);
+		}
+
+		/// <summary>
+		/// Runs one step of the app on the main thread. An exception ends the app, as an uncaught
+		/// exception on Android's main thread does.
+		/// </summary>
+		private static void Run(Action step)
+		{
+			try
+			{
+				step();
+			}
+			catch (Exception e)
+			{
+				Log.Error("AndroidRuntime", "FATAL EXCEPTION: main\n" + e);
+				System.Environment.Exit(1);
+			}
+		}
+
+		private static void Post(Action step)
+		{
+			Looper.MainLooper.Post(() => Run(step));
+		}
+
+		private static void ReadCommands(Activity activity)
+		{
+			string line;
+			while (!quitRequested && (line = Console.In.ReadLine()) != null)
+			{
+				string[] words = line.Trim().Split(' ', 2, StringSplitOptions.RemoveEmptyEntries);
+				if (words.Length == 0)
+					continue;
+				string rest = words.Length > 1 ? words[1] : "";
+				switch (words[0])
+				{
+					case "tap":
+						string[] position = rest.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+						if (position.Length == 2 && float.TryParse(position[0], out float x) && float.TryParse(position[1], out float y))
+							Tap(activity, x, y);
+						else
+							Log.Warn(Tag, "tap takes X and Y in pixels");
+						break;
+					case "key":
+						if (Enum.TryParse(rest, true, out Keycode code) && (Enum.IsDefined(code) || int.TryParse(rest, out _)))
+							Press(activity, code);
+						else
+							Log.Warn(Tag, "no key code named " + rest);
+						break;
+					case "text":
+						foreach (char c in rest)
+							Type(activity, c);
+						break;
+					case "quit":
+						quitRequested = true;
+						break;
+					default:
+						Log.Warn(Tag, "commands: tap X Y, key NAME, text STRING, quit");
+						break;
+				}
+			}
+		}
+
+		private static void Tap(Activity activity, float x, float y)
+		{
+			Post(() => activity.DispatchTouchEvent(new MotionEvent(InputDevice.Touchscreen, MotionEventActions.Down, 0, new[] { 0 }, new[] { x }, new[] { y })));
+			Thread.Sleep(PressTime);
+			Post(() => activity.DispatchTouchEvent(new MotionEvent(InputDevice.Touchscreen, MotionEventActions.Up, 0, new[] { 0 }, new[] { x }, new[] { y })));
+			Thread.Sleep(PressTime);
+		}
+
+		private static void Press(Activity activity, Keycode code)
+		{
+			Post(() => activity.DispatchKeyEvent(new KeyEvent(KeyEventActions.Down, code)));
+			Thread.Sleep(PressTime);
+			Post(() => activity.DispatchKeyEvent(new KeyEvent(KeyEventActions.Up, code)));
+			Thread.Sleep(PressTime);
+		}
+
+		private static readonly Dictionary<char, Keycode> symbolKeys = new Dictionary<char, Keycode>
+		{
+			{ ' ', Keycode.Space }, { '.', Keycode.Period }, { ',', Keycode.Comma }, { '-', Keycode.Minus }, { '+', Keycode.Plus },
+			{ '/', Keycode.Slash }, { '\\', Keycode.Backslash }, { ';', Keycode.Semicolon }, { '[', Keycode.LeftBracket },
+			{ ']', Keycode.RightBracket }, { '\t', Keycode.Tab },
+		};
+
+		/// <summary>
+		/// Types one character with the keys of a hardware keyboard: a capital letter is its key
+		/// pressed while shift is held.
+		/// </summary>
+		private static void Type(Activity activity, char c)
+		{
+			Keycode code;
+			bool shift = false;
+			if (c >= 'a' && c <= 'z')
+				code = Keycode.A + (c - 'a');
+			else if (c >= 'A' && c <= 'Z')
+			{
+				code = Keycode.A + (c - 'A');
+				shift = true;
+			}
+			else if (c >= '0' && c <= '9')
+				code = Keycode.Num0 + (c - '0');
+			else if (!symbolKeys.TryGetValue(c, out code))
+			{
+				Log.Warn(Tag, "no key types '" + c + "'");
+				return;
+			}
+			if (shift)
+				Post(() => activity.DispatchKeyEvent(new KeyEvent(KeyEventActions.Down, Keycode.ShiftLeft)));
+			Press(activity, code);
+			if (shift)
+				Post(() => activity.DispatchKeyEvent(new KeyEvent(KeyEventActions.Up, Keycode.ShiftLeft)));
+		}
+	}
+}
