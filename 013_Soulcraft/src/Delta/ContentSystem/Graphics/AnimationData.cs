@@ -1,5 +1,6 @@
 using System.IO;
 using Android.Runtime;
+using Delta.Utilities.Xml.Wrapper;
 
 namespace Delta.ContentSystem.Graphics
 {
@@ -23,7 +24,7 @@ namespace Delta.ContentSystem.Graphics
 			{
 				FrameData[frame] = new AnimationBoneData[numberOfBones];
 				for (int bone = 0; bone < numberOfBones; bone++)
-					FrameData[frame][bone] = new AnimationBoneData(reader);
+					FrameData[frame][bone].Load(reader);
 			}
 		}
 	}

@@ -6,6 +6,7 @@ using Delta.Rendering.Basics.Materials;
 using Delta.Rendering.Enums;
 using Delta.Utilities.Datatypes;
 using Delta.Utilities.Helpers;
+using CacheHelper = Delta.Utilities.Helpers.CacheHelper;
 
 namespace Delta.Rendering.Models
 {

@@ -1,6 +1,7 @@
 using Delta.ContentSystem.Graphics;
 using Delta.ContentSystem.Graphics.Animation;
 using Delta.Utilities.Helpers;
+using CacheHelper = Delta.Utilities.Helpers.CacheHelper;
 
 namespace Delta.Rendering.Models.Animations
 {

@@ -1,6 +1,7 @@
 using Delta.ContentSystem.Xml;
 using Delta.Utilities.Helpers;
 using Delta.Utilities.Xml;
+using CacheHelper = Delta.Utilities.Helpers.CacheHelper;
 using System;
 using System.Collections.Generic;
 using System.Globalization;
