@@ -62,7 +62,7 @@ namespace Delta.ContentSystem
 		/// </summary>
 		public static T LoadObject<T>(BinaryReader reader) where T : class
 		{
-			Type type = Type.GetType(reader.ReadString(), true);
+			Type type = System.Type.GetType(reader.ReadString(), true);
 			byte[] savedData = reader.ReadBytes(reader.ReadInt32());
 			var loadedObject = (ISaveByteData)Factory.CreateInstance(type);
 			loadedObject.Load(savedData);

@@ -290,9 +290,9 @@ namespace Delta.InputSystem
                                 // as an activation button.
                                 if (gamePads[i].ActivationButtons.Count > 0)
                                 {
-                                    if ((gamePads[i].GetTriggerValue(GamePadTrigger.LeftTrigger) > 0f) && (gamePads[i].ActivationButtons.Contains((int)GamePadButton.LeftTrigger)))
+                                    if ((gamePads[i].GetTriggerValue(GamePadTrigger.LeftTrigger) > 0f) && (gamePads[i].ActivationButtons.Contains((int)GamePadButton.GamePadLeftTrigger)))
                                         activeDevice = DeviceType.GamePad;
-                                    if ((gamePads[i].GetTriggerValue(GamePadTrigger.RightTrigger) > 0f) && (gamePads[i].ActivationButtons.Contains((int)GamePadButton.RightTrigger)))
+                                    if ((gamePads[i].GetTriggerValue(GamePadTrigger.RightTrigger) > 0f) && (gamePads[i].ActivationButtons.Contains((int)GamePadButton.GamePadRightTrigger)))
                                         activeDevice = DeviceType.GamePad;
                                 }
 

@@ -61,7 +61,7 @@ namespace Delta.Multimedia
                         // (0.5^5), and 0.1 becomes about 0.002.
                         value = MathHelper.Pow(0.5f, (1.0f - value) * 10.0f);
 
-                        volume = MathHelper.Clamp(value);
+                        volume = MathHelper.Clamp(value, 0, 1);
                     }
                     else
                         volume = value;

@@ -90,7 +90,7 @@ namespace Delta.Multimedia
                     {
                         value = MathHelper.Pow(0.5f, (1.0f - value) * 10.0f);
 
-                        volume = MathHelper.Clamp(value);
+                        volume = MathHelper.Clamp(value, 0, 1);
                     }
                     else
                         volume = value;

@@ -17,9 +17,9 @@ namespace Delta.ContentSystem.Graphics.Images
         /// <summary>
         /// Masks for the three fields of a packed 16-bit 565 color: bits 0-4, 5-10 and 11-15.
         /// </summary>
-        private const uint Bit0to4 = 0x1F;
-        private const uint Bit5to10 = 0x7E0;
-        private const uint Bit11to15 = 0xF800;
+        private const int Bit0to4 = 0x1F;
+        private const int Bit5to10 = 0x7E0;
+        private const int Bit11to15 = 0xF800;
 
         /// <summary>
         /// Every file opens with these four ASCII bytes, checked in ReadHeader before anything else

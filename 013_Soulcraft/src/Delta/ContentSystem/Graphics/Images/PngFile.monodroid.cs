@@ -18,7 +18,7 @@ namespace Delta.ContentSystem.Graphics.Images
         {
             var path = absolutePath ? relativeContentPath : relativeContentPath.GetSdCardPath();
 
-            Bitmap image = BitmapFactory.DecodeStream(path.Open(FileMode.Open, !absolutePath));
+            Bitmap image = BitmapFactory.DecodeStream(FileHelper.OpenFileAsStream(path, !absolutePath));
 
             // Scales to exactly 128x128 regardless of aspect ratio.
             if (resize)

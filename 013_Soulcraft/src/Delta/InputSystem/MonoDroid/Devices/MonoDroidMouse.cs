@@ -70,7 +70,7 @@ namespace Delta.InputSystem.MonoDroid.Devices
             // The right button counts as pressed when either the secondary or the back flag is set
             if ((!checkStylus && buttonState.HasFlag(hasFlag)) || checkStylus)
             {
-                if (GetState(button) == InputState.None || GetState(button) == InputState.Released)
+                if (GetState(button) == InputState.NotPressed || GetState(button) == InputState.Released)
                 {
                     nativeInputs.Add(new MouseData(button, InputState.Pressed));
                 }
