@@ -87,15 +87,15 @@ namespace BralaVan
 		#region Methods
 		/// <summary>
 		/// Starts the application with the delegate that runs once per frame. A second call while
-		/// running only replaces the delegate.
+		/// running only replaces the delegate; after Quit the application starts again.
 		/// </summary>
 		public static void Start(RunDelegate setRunDelegate)
 		{
 			runDelegate = setRunDelegate;
+			if (IsRunning)
+				return;
 			if (Current == null)
 				Current = Factory.Create<Application>();
-			if (Current.hasStartedYet)
-				return;
 			quit = false;
 			Factory.Create<Time>();
 			if (graphic == null)

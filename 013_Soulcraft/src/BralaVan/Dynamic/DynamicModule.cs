@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace BralaVan.Dynamic
 {
@@ -12,7 +13,7 @@ namespace BralaVan.Dynamic
 	{
 		#region Fields
 		/// <summary>
-		/// Registered modules, ordered so every module comes after the one it depends on.
+		/// Registered modules, in the order they were made.
 		/// </summary>
 		private static readonly List<DynamicModule> modules = new List<DynamicModule>();
 
@@ -51,16 +52,9 @@ namespace BralaVan.Dynamic
 		{
 			Name = setName;
 			Dependency = setDependency;
-			if (Dependency == null)
-				return;
-			lock (modules)
-			{
-				int depth = Depth;
-				int index = modules.Count;
-				while (index > 0 && modules[index - 1].Depth > depth)
-					index--;
-				modules.Insert(index, this);
-			}
+			if (Dependency != null)
+				lock (modules)
+					modules.Add(this);
 		}
 		#endregion
 
@@ -68,13 +62,13 @@ namespace BralaVan.Dynamic
 		public abstract void Run();
 
 		/// <summary>
-		/// Runs every registered module once, in dependency order.
+		/// Runs every registered module once, each after the module it depends on.
 		/// </summary>
 		internal static void RunModules()
 		{
 			DynamicModule[] currentModules;
 			lock (modules)
-				currentModules = modules.ToArray();
+				currentModules = modules.OrderBy(module => module.Depth).ToArray();
 			foreach (DynamicModule module in currentModules)
 				module.Run();
 		}

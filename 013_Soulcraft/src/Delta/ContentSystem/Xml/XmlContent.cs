@@ -26,7 +26,7 @@ namespace Delta.ContentSystem.Xml
 
 		protected override object LoadData(string filename)
 		{
-			return XmlNode.LoadFile(filename);
+			return XmlNode.LoadFile(filename, false, true);
 		}
 
 		protected override object LoadFallbackData()

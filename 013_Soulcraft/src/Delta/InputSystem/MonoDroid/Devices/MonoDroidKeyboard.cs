@@ -60,10 +60,10 @@ namespace Delta.InputSystem.MonoDroid.Devices
             }
 
             // Only codes known to the keyboard button set are queued.
-            if (ContainsKeyboardButton((int)keyCode))
+            var keyboardButton = GetKeyboardButton(keyCode);
+            if (ContainsKeyboardButton((int)keyboardButton))
             {
                 hasData = true;
-                var keyboardButton = GetKeyboardButton(keyCode);
                 nativeEvents.Add(new KeyboardData(keyboardButton, InputState.Pressed));
             }
 
@@ -88,10 +88,10 @@ namespace Delta.InputSystem.MonoDroid.Devices
                 return true;
             }
 
-            if (ContainsKeyboardButton((int)keyCode))
+            var keyboardButton = GetKeyboardButton(keyCode);
+            if (ContainsKeyboardButton((int)keyboardButton))
             {
                 hasData = true;
-                var keyboardButton = GetKeyboardButton(keyCode);
                 nativeEvents.Add(new KeyboardData(keyboardButton, InputState.Released));
             }
 

@@ -1,0 +1,87 @@
+using System;
+using System.IO;
+using System.Threading;
+using Android.Graphics;
+using Android.Views;
+using BralaVan.Dynamic;
+using Delta.Platforms.MonoDroid;
+using Xunit;
+
+namespace Soulcraft.Tests.Engine
+{
+	/// <summary>
+	/// The engine tests share the engine's static state, so they run one after another, with the
+	/// base directory of this machine in a folder of their own.
+	/// </summary>
+	[CollectionDefinition("Engine")]
+	public class EngineCollection : ICollectionFixture<EngineFolder>
+	{
+	}
+
+	public class EngineFolder
+	{
+		public EngineFolder()
+		{
+			string folder = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "EngineTests" + Guid.NewGuid());
+			Directory.CreateDirectory(System.IO.Path.Combine(folder, "Documents"));
+			Environment.SetEnvironmentVariable("HOME", folder);
+		}
+	}
+
+	/// <summary>
+	/// Plays the game's part in the start: Program.Main hands the frame delegate to the engine.
+	/// </summary>
+	public class TestMainStarter : MonoDroidMainStarter
+	{
+		public static RunDelegate Frame;
+
+		public override void StartMainMethod()
+		{
+			BralaVan.Application.Start(Frame);
+		}
+	}
+
+	/// <summary>
+	/// The steps the host program takes for Android: the activity is created, started and
+	/// resumed, its game view gets a surface, and in the end all of it goes away again.
+	/// </summary>
+	public class HostSteps
+	{
+		public const int Width = 1280;
+		public const int Height = 720;
+
+		public readonly MonoDroidActivity Activity = new MonoDroidActivity();
+		private SurfaceHolder holder;
+
+		public HostSteps()
+		{
+			Activity.PerformCreate(null);
+			Activity.PerformStart();
+			Activity.PerformResume();
+		}
+
+		public void CreateSurface(RunDelegate frame)
+		{
+			TestMainStarter.Frame = frame;
+			holder = (SurfaceHolder)MonoDroidActivity.OurGameView.Holder;
+			holder.Create(Width, Height);
+			holder.Change(Format.Rgba8888, Width, Height);
+		}
+
+		public void Stop()
+		{
+			Activity.PerformPause();
+			holder.Destroy();
+			Activity.PerformStop();
+			Activity.PerformDestroy();
+		}
+
+		public static void WaitFor(Func<bool> condition)
+		{
+			DateTime end = DateTime.UtcNow.AddSeconds(10);
+			while (!condition() && DateTime.UtcNow < end)
+				Thread.Sleep(5);
+			Assert.True(condition());
+		}
+	}
+}
