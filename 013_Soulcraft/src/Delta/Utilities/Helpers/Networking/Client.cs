@@ -9,8 +9,8 @@ using System.Net.Sockets;
 using System.Threading;
 
 /// <summary>
-/// Connects on a background thread, retrying until it succeeds. Messages sent before then are
-/// queued and sent afterwards.
+/// Connects on a background thread, retrying until it succeeds or its timeout has passed.
+/// Messages sent before then are queued and sent afterwards.
 /// </summary>
 public class Client
             : IDisposable
