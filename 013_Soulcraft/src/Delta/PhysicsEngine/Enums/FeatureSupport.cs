@@ -7,6 +7,7 @@ namespace Delta.PhysicsEngine.Enums
     {
         Joint,
         Controller,
-        Multithreading
+        Multithreading,
+        Body3D
     }
 }

@@ -12,6 +12,12 @@ namespace Delta.PhysicsEngine.Enums
         PointPointDistance,
         SingleBodyPointOnLine,
         Hinge,
-        Prismatic
+        Prismatic,
+        Angular,
+        Ball,
+        Fixed,
+        Linear,
+        Slider,
+        Weld
     }
 }
