@@ -125,7 +125,7 @@ namespace Delta.PhysicsEngine.Jitter
 
         protected override void UpdateSimulation()
         {
-            float delta = Engine.Time.Delta;
+            float delta = BralaVan.Time.Delta;
 
             // A zero or negative frame delta skips the step entirely.
             if (delta <= 0.0f)
