@@ -98,22 +98,6 @@ namespace Android.Content
 		}
 
 		/// <summary>
-		/// Stops every service that StartService started, running OnDestroy, as Android does when
-		/// the app's process ends.
-		/// </summary>
-		internal static void StopServices()
-		{
-			List<Service> services;
-			lock (runningServices)
-			{
-				services = new List<Service>(runningServices.Values);
-				runningServices.Clear();
-			}
-			foreach (Service service in services)
-				service.OnDestroy();
-		}
-
-		/// <summary>
 		/// Binds to a service of another app. No other app is installed here, so there is nothing
 		/// to bind to.
 		/// </summary>

@@ -1,6 +1,5 @@
 // Stands in for the Android host: the Java interop of Android.Runtime, with no Java virtual machine behind it.
 using System;
-using Java.Interop;
 
 namespace Android.Runtime
 {

@@ -1,7 +1,6 @@
 // Stands in for the Android host: java.lang as the bindings see it, with managed objects only.
 using System;
 using Android.Runtime;
-using Java.Interop;
 
 namespace Java.Lang
 {
@@ -9,7 +8,7 @@ namespace Java.Lang
 	/// Base of every Java peer. With no Java behind it a peer keeps the handle it is given, which is
 	/// IntPtr.Zero unless a caller hands it another.
 	/// </summary>
-	public class Object : IJavaObject, IJavaPeerable
+	public class Object : IJavaObject
 	{
 		private IntPtr handle;
 
@@ -27,8 +26,6 @@ namespace Java.Lang
 		protected virtual IntPtr ThresholdClass { get { return IntPtr.Zero; } }
 
 		protected virtual Type ThresholdType { get { return GetType(); } }
-
-		public virtual JniPeerMembers JniPeerMembers { get { return null; } }
 
 		protected void SetHandle(IntPtr value, JniHandleOwnership transfer)
 		{
