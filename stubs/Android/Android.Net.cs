@@ -68,16 +68,12 @@ namespace Android.Net.Wifi
 
 		public class WifiLock : Java.Lang.Object
 		{
-			public bool IsHeld { get; private set; }
-
 			public void Acquire()
 			{
-				IsHeld = true;
 			}
 
 			public void Release()
 			{
-				IsHeld = false;
 			}
 		}
 	}

@@ -116,16 +116,12 @@ namespace Android.OS
 
 		public class WakeLock : Java.Lang.Object
 		{
-			public bool IsHeld { get; private set; }
-
 			public void Acquire()
 			{
-				IsHeld = true;
 			}
 
 			public void Release()
 			{
-				IsHeld = false;
 			}
 		}
 	}

@@ -295,7 +295,10 @@ namespace Android.Views
 		{
 		}
 
-		public event EventHandler Click;
+		/// <summary>
+		/// There is no screen here to click a view on, so this never fires.
+		/// </summary>
+		public event EventHandler Click { add { } remove { } }
 
 		public ViewStates Visibility { get; set; }
 
@@ -335,11 +338,6 @@ namespace Android.Views
 		}
 
 		internal virtual IEnumerable<View> Children { get { yield break; } }
-
-		internal void PerformClick()
-		{
-			Click?.Invoke(this, EventArgs.Empty);
-		}
 
 		public interface IOnSystemUiVisibilityChangeListener : IJavaObject
 		{
