@@ -16,8 +16,6 @@ namespace Delta.Utilities.Datatypes
 	public struct Point : ISaveBinary, IEquatable<Point>
 	{
 		#region Constants
-		public const int DataSize = 2 * 4;
-
 		public static readonly Point Zero = new Point(0, 0);
 		public static readonly Point One = new Point(1, 1);
 		public static readonly Point Half = new Point(0.5f, 0.5f);
@@ -165,6 +163,11 @@ namespace Delta.Utilities.Datatypes
 			return new Point(-value.X, -value.Y);
 		}
 
+		public static Point operator *(Point value1, Point value2)
+		{
+			return new Point(value1.X * value2.X, value1.Y * value2.Y);
+		}
+
 		public static Point operator *(Point value, float scaleFactor)
 		{
 			return new Point(value.X * scaleFactor, value.Y * scaleFactor);
@@ -183,21 +186,6 @@ namespace Delta.Utilities.Datatypes
 		public static Point operator /(Point value, float divisor)
 		{
 			return new Point(value.X / divisor, value.Y / divisor);
-		}
-
-		public static Point operator /(Point value1, Point value2)
-		{
-			return new Point(value1.X / value2.X, value1.Y / value2.Y);
-		}
-
-		public static Point operator +(Point value, Size size)
-		{
-			return new Point(value.X + size.Width, value.Y + size.Height);
-		}
-
-		public static Point operator -(Point value, Size size)
-		{
-			return new Point(value.X - size.Width, value.Y - size.Height);
 		}
 
 		/// <summary>

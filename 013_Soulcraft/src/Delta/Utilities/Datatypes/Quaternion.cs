@@ -15,10 +15,6 @@ namespace Delta.Utilities.Datatypes
 	[DebuggerDisplay("Quaternion(X={X}, Y={Y}, Z={Z}, W={W})")]
 	public struct Quaternion : ISaveBinary, IEquatable<Quaternion>
 	{
-		#region Constants
-		public static readonly Quaternion Identity = new Quaternion(0, 0, 0, 1);
-		#endregion
-
 		#region Public
 		public float X;
 		public float Y;
@@ -63,12 +59,6 @@ namespace Delta.Utilities.Datatypes
 		#endregion
 
 		#region Operators
-		public static Quaternion operator +(Quaternion value1, Quaternion value2)
-		{
-			return new Quaternion(value1.X + value2.X, value1.Y + value2.Y, value1.Z + value2.Z,
-				value1.W + value2.W);
-		}
-
 		public static Quaternion operator -(Quaternion value1, Quaternion value2)
 		{
 			return new Quaternion(value1.X - value2.X, value1.Y - value2.Y, value1.Z - value2.Z,

@@ -17,8 +17,6 @@ namespace Delta.Utilities.Datatypes
 	public struct Rectangle : ISaveBinary, IEquatable<Rectangle>
 	{
 		#region Constants
-		public const int DataSize = 4 * 4;
-
 		public static readonly Rectangle Zero = new Rectangle(0, 0, 0, 0);
 		public static readonly Rectangle One = new Rectangle(0, 0, 1, 1);
 		#endregion
@@ -180,11 +178,6 @@ namespace Delta.Utilities.Datatypes
 			}
 			return new Rectangle(values[0], values[1], values[2], values[3]);
 		}
-
-		public static Rectangle FromString(string rectangleString)
-		{
-			return FromCommaString(rectangleString);
-		}
 		#endregion
 
 		#region Methods
@@ -208,15 +201,6 @@ namespace Delta.Utilities.Datatypes
 			float bottom = Math.Max(Y, Bottom) + offset;
 			return position.X >= left && position.X <= right &&
 				position.Y >= top && position.Y <= bottom;
-		}
-
-		/// <summary>
-		/// True when both rectangles share some area (touching borders count).
-		/// </summary>
-		public bool Intersects(Rectangle other)
-		{
-			return other.Left <= Right && other.Right >= Left &&
-				other.Top <= Bottom && other.Bottom >= Top;
 		}
 
 		/// <summary>

@@ -16,11 +16,8 @@ namespace Delta.Utilities.Datatypes
 	public struct Size : ISaveBinary, IEquatable<Size>
 	{
 		#region Constants
-		public const int DataSize = 2 * 4;
-
 		public static readonly Size Zero = new Size(0, 0);
 		public static readonly Size One = new Size(1, 1);
-		public static readonly Size Half = new Size(0.5f, 0.5f);
 		#endregion
 
 		#region Public
@@ -110,11 +107,6 @@ namespace Delta.Utilities.Datatypes
 		#endregion
 
 		#region Operators
-		public static Size operator +(Size value1, Size value2)
-		{
-			return new Size(value1.Width + value2.Width, value1.Height + value2.Height);
-		}
-
 		public static Size operator -(Size value1, Size value2)
 		{
 			return new Size(value1.Width - value2.Width, value1.Height - value2.Height);
@@ -138,11 +130,6 @@ namespace Delta.Utilities.Datatypes
 		public static Size operator /(Size value, float divisor)
 		{
 			return new Size(value.Width / divisor, value.Height / divisor);
-		}
-
-		public static Size operator /(Size value1, Size value2)
-		{
-			return new Size(value1.Width / value2.Width, value1.Height / value2.Height);
 		}
 
 		public static bool operator ==(Size value1, Size value2)

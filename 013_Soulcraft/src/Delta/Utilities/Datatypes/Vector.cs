@@ -15,8 +15,6 @@ namespace Delta.Utilities.Datatypes
 	public struct Vector : ISaveBinary, IEquatable<Vector>
 	{
 		#region Constants
-		public const int DataSize = 3 * 4;
-
 		public static readonly Vector Zero = new Vector(0, 0, 0);
 		public static readonly Vector One = new Vector(1, 1, 1);
 		public static readonly Vector Half = new Vector(0.5f, 0.5f, 0.5f);
@@ -159,17 +157,6 @@ namespace Delta.Utilities.Datatypes
 		}
 
 		/// <summary>
-		/// Transforms a direction by the matrix: rotation and scale only, no translation.
-		/// </summary>
-		public static Vector TransformNormal(Vector direction, Matrix matrix)
-		{
-			return new Vector(
-				direction.X * matrix.M11 + direction.Y * matrix.M21 + direction.Z * matrix.M31,
-				direction.X * matrix.M12 + direction.Y * matrix.M22 + direction.Z * matrix.M32,
-				direction.X * matrix.M13 + direction.Y * matrix.M23 + direction.Z * matrix.M33);
-		}
-
-		/// <summary>
 		/// Random X and Y in -size to size, Z is 0.
 		/// </summary>
 		public static Vector GetRandomSquareVector(float size)
@@ -287,11 +274,6 @@ namespace Delta.Utilities.Datatypes
 		public static Vector operator /(Vector value, float divisor)
 		{
 			return value * (1.0f / divisor);
-		}
-
-		public static Vector operator /(Vector value1, Vector value2)
-		{
-			return new Vector(value1.X / value2.X, value1.Y / value2.Y, value1.Z / value2.Z);
 		}
 
 		public static bool operator ==(Vector value1, Vector value2)
