@@ -4,13 +4,17 @@ using System.Diagnostics;
 namespace Delta.Utilities.Helpers
 {
 	/// <summary>
-	/// Writes info, warning and error lines to the console (the Android log on the device).
+	/// Writes info, warning and error lines to the Android log.
 	/// </summary>
 	public static class Log
 	{
+		#region Constants
+		private const string DefaultTag = "Delta";
+		#endregion
+
 		#region Public
 		/// <summary>
-		/// Hardware details that graphics modules collect while starting, shown with the log.
+		/// Hardware details that graphics modules collect while starting.
 		/// </summary>
 		public static string ExtraHardwareInfo = "";
 		#endregion
@@ -18,12 +22,12 @@ namespace Delta.Utilities.Helpers
 		#region Methods
 		public static void Info(string message)
 		{
-			Write("Info", message);
+			Android.Util.Log.Info(DefaultTag, message);
 		}
 
 		public static void Message(string message)
 		{
-			Write("Info", message);
+			Android.Util.Log.Info(DefaultTag, message);
 		}
 
 		public static void Warning(string message)
@@ -36,12 +40,13 @@ namespace Delta.Utilities.Helpers
 		/// </summary>
 		public static void Warning(string message, bool showStackTrace)
 		{
-			Write("Warning", showStackTrace ? message + Environment.NewLine + new StackTrace(1, true) : message);
+			Android.Util.Log.Warn(DefaultTag,
+				showStackTrace ? message + Environment.NewLine + new StackTrace(1, true) : message);
 		}
 
 		public static void Error(string tag, string message)
 		{
-			Write("Error", tag + ": " + message);
+			Android.Util.Log.Error(tag, message);
 		}
 
 		/// <summary>
@@ -51,11 +56,6 @@ namespace Delta.Utilities.Helpers
 		{
 			Warning("Invalid version " + version + " for " + className + ", supported version is " +
 				supportedVersion + ". Data may not load correctly.", false);
-		}
-
-		private static void Write(string level, string message)
-		{
-			Console.WriteLine(level + ": " + message);
 		}
 		#endregion
 	}
