@@ -5,7 +5,7 @@ namespace Soulcraft.Engine
     using System.Linq;
 
     using Delta.Multimedia;
-    using BralaVan.Settings;
+    using static BralaVan.Settings;
     using Delta.Utilities.Datatypes;
     using Delta.Utilities.Helpers;
 

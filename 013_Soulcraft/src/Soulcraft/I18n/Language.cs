@@ -4,7 +4,7 @@ using Delta.ContentSystem.Xml;
 using Delta.UserInterface.I18n;
 using Delta.Utilities.Helpers;
 using Delta.Utilities.Xml;
-using Soulcraft.Setup;
+using static Soulcraft.Setup;
 
 namespace Soulcraft.I18n
 {

@@ -11,7 +11,7 @@ using BralaVan.Dynamic.Attributes;
 
 using OpenTK.Graphics.ES20;
 
-using BralaVan.Settings;
+using static BralaVan.Settings;
 using Delta.ContentSystem.Graphics.Images;
 
 using Delta.Utilities.Helpers;

@@ -9,7 +9,7 @@ using Graphic=BralaVan.Graphic;
 using Delta.Utilities.Datatypes;
 using Delta.ContentSystem.Graphics.Images;
 using Color=Delta.Utilities.Datatypes.Color;
-using BralaVan.Settings;
+using static BralaVan.Settings;
 using Delta.Graphics.BaseOpenGL;
 using Size = Delta.Utilities.Datatypes.Size;
 

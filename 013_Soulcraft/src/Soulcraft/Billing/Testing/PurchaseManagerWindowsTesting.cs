@@ -5,7 +5,7 @@ using Soulcraft.UI.Scenes;
 using System.Security.Cryptography;
 using Delta.Utilities.Xml;
 using Soulcraft.Billing.Android;
-using Soulcraft.Engine.Sound;
+using static Soulcraft.Engine.Sound;
 
 namespace Soulcraft.Billing.Testing
 {

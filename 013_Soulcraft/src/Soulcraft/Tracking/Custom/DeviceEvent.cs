@@ -1,5 +1,5 @@
 using System.Text;
-using Delta.Platforms.MonoDroid.SystemInformation;
+using static Delta.Platforms.MonoDroid.SystemInformation;
 using Delta.Utilities.Tracker;
 using Delta.Utilities.Helpers;
 

@@ -16,7 +16,7 @@ namespace Soulcraft.UI.Tiles
     using Soulcraft.UI.Scenes.Tiles;
     using Delta.UserInterface.I18n;
     using Delta.Utilities.Tracker;
-    using BralaVan.Application;
+    using static BralaVan.Application;
     using static Soulcraft.UI.Tiles.FreeGoldTile;
     using Soulcraft.Tutorial;
 

@@ -6,7 +6,7 @@ using Soulcraft.AttributeModifiers;
 using Soulcraft.AttributeModifiers.SpellBuffs;
 using Soulcraft.Entities.Projectiles;
 using Soulcraft.Entities.Units;
-using Soulcraft.Entities.Units.Enemies.Boss;
+using static Soulcraft.Entities.Units.Enemies.Boss;
 using Soulcraft.Engine;
 using Soulcraft.Equipment;
 using Soulcraft.Helpers;

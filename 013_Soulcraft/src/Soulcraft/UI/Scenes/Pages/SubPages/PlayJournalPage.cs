@@ -1,7 +1,7 @@
 using BralaVan;
 using Delta.InputSystem;
 using Delta.InputSystem.Data;
-using Delta.InputSystem.Input;
+using static Delta.InputSystem.Input;
 using Delta.UserInterface;
 using Delta.UserInterface.Base;
 using Delta.UserInterface.Controls;

@@ -8,7 +8,7 @@ using Delta.Utilities.Helpers.Preloading;
 
 using Soulcraft.Entities.Environment.LifeTimeEntities;
 using Soulcraft.Engine.AntiHack;
-using Soulcraft.Engine.Sound;
+using static Soulcraft.Engine.Sound;
 using Soulcraft.UI.Buttons;
 using Soulcraft.UI.Hooks;
 using Soulcraft.UI.Scenes.Popups.Base;

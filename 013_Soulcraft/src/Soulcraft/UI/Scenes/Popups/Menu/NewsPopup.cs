@@ -1,6 +1,6 @@
 using Delta.UserInterface.Base;
 using Delta.UserInterface.Controls;
-using BralaVan.Application;
+using static BralaVan.Application;
 using Delta.Utilities.Helpers.Preloading;
 using Soulcraft.UI.Buttons;
 using Soulcraft.UI.Scenes.Popups.Base;
