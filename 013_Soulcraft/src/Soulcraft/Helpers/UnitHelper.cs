@@ -600,15 +600,14 @@ namespace Soulcraft.Helpers
             int i = 0;
 
             // Relies on XPNeededForLevel being ascending, since the scan stops at the first entry
-            // not below experience.
-            for (; i < XPNeededForLevel.Length && XPNeededForLevel[i] < experience; i++)
+            // above experience.
+            for (; i < XPNeededForLevel.Length && XPNeededForLevel[i] <= experience; i++)
             {
             }
 
-            // i counts the thresholds lying strictly below experience, so reaching a threshold
-            // exactly does not promote. 77 xp gives level 1 and 78 gives level 2. Zero or negative
-            // experience gives -1, and anything above the last entry gives 100. Feeding
-            // GetExperienceFromLevel(2) back in therefore returns 1, not 2.
+            // i counts the thresholds reached, so reaching a threshold exactly promotes, as
+            // BasePlayer does: 76 xp gives level 1 and 77 gives level 2, and anything from the last
+            // entry on gives 100.
             return i - 1;
         }
 

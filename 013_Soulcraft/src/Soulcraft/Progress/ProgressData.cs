@@ -35,6 +35,14 @@ namespace Soulcraft.Progress
     public DataType Type { get; set; }
     public bool Show { get; set; }
 
+    /// <summary>
+    /// The class this entry stands for, for example the enemy type that an Enemy entry unlocks.
+    /// </summary>
+    public Type ClassType
+    {
+      get { return ProgressManager.Instance.ToClassType(Identifier); }
+    }
+
     private int xmlIdentifier;
 
     public const string ProgressDataFileKeyword = "ProgressDataFile";
