@@ -1,10 +1,40 @@
 using Delta.Utilities.Datatypes;
 using System;
+using System.Collections.Generic;
 
 namespace Soulcraft.Helpers
 {
   public static class RandomHelper
   {
+    /// <summary>
+    /// 0 up to but not including max, as the engine's RandomHelper gives it.
+    /// </summary>
+    public static int RandomInt(int max)
+    {
+      return Delta.Utilities.Helpers.RandomHelper.RandomInt(max);
+    }
+
+    /// <summary>
+    /// min up to but not including max, as the engine's RandomHelper gives it.
+    /// </summary>
+    public static int RandomInt(int min, int max)
+    {
+      return Delta.Utilities.Helpers.RandomHelper.RandomInt(min, max);
+    }
+
+    public static float RandomFloat(float min, float max)
+    {
+      return Delta.Utilities.Helpers.RandomHelper.RandomFloat(min, max);
+    }
+
+    /// <summary>
+    /// Index of the list picked with a chance in proportion to its factor.
+    /// </summary>
+    public static int GetRandomValueWithFactors(List<int> factors)
+    {
+      return Delta.Utilities.Helpers.RandomHelper.GetRandomValueWithFactors(factors);
+    }
+
     /// <summary>
     /// Returns a random position within the x/y plane (z = 0)
     /// Pass in the translation vector you'd like your offsetVEctor to start at
