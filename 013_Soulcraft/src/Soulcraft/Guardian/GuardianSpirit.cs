@@ -455,7 +455,7 @@ namespace Soulcraft.Guardian
                     (entity) =>
                     {
                         BaseUnit unit = entity as BaseUnit;
-                        if (unit != null && !unit.IsDead && unit.Team != this.Team && unit.Team != UnitTeam.None)
+                        if (unit != null && !unit.IsDead && unit.Team != this.Team && unit.Team != UnitTeam.Neutral)
                             resultList.Add(unit);
                         return true;
                     }, Position, InitialCooldown);
@@ -515,7 +515,7 @@ namespace Soulcraft.Guardian
             if (ParentLevel.RayCast(r, out pickable, ignoreList))
             {
                 BaseUnit unit = pickable as BaseUnit;
-                if (unit != null && !unit.IsDead && unit.Team != this.Team && unit.Team != UnitTeam.None && !unit.BuffProperties.Invisible)
+                if (unit != null && !unit.IsDead && unit.Team != this.Team && unit.Team != UnitTeam.Neutral && !unit.BuffProperties.Invisible)
                 {
                     SelectNewTargetUnit(unit, false);
                     return true;

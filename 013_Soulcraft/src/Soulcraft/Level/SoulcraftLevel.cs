@@ -2353,7 +2353,7 @@ namespace Soulcraft.Level
                 // On a client, synchronized entities are unloaded and skipped because the host
                 // sends them. On the host they are registered with the object manager before being
                 // queued.
-                if (entity.Sync != SynchronizationMode.None)
+                if (entity.Sync != SyncMode.NotSynced)
                 {
                     if (MultiplayerSystem.Instance.Mode == MultiplayerMode.Client)
                     {
@@ -2573,7 +2573,7 @@ namespace Soulcraft.Level
             {
                 BaseEnemy enemy = entity as BaseEnemy;
                 // Enemies on the player or special team are spared.
-                if (enemy != null && enemy.Team != UnitTeam.Player && enemy.Team != UnitTeam.Special)
+                if (enemy != null && enemy.Team != UnitTeam.Player && enemy.Team != UnitTeam.Neutral)
                 {
                     // The damage is MaxHealth / 0.375 + 1, about 2.67 times max health. Example:
                     // 300 max health gives 801 damage.

@@ -18,12 +18,12 @@ namespace Soulcraft.Player
         public string PaidGoldReceipt { get; set; }
         public string PaidGoldSignature { get; set; }
         /// <summary>
-        /// True while AuthenticationMode still equals the NONE mode, so a default-constructed
+        /// True while AuthenticationMode holds no login type (LoginOnly), so a default-constructed
         /// instance is empty unless AuthenticationMode is set elsewhere.
         /// </summary>
         public bool IsEmpty
         {
-            get { return (AuthenticationMode == (int)ServerAuthentication.AuthenticationMode.NONE); }
+            get { return (AuthenticationMode == (int)Network.AuthenticationMode.LoginOnly); }
         }
         public byte AuthenticationMode { get; set; }
 

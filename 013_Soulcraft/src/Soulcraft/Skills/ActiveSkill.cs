@@ -683,7 +683,7 @@ namespace Soulcraft.Skills
 
             // Tuning values are only written in StaticData mode. Other save modes store just what
             // the base class saves.
-            if (info.Mode == XmlSaveMode.StaticData)
+            if (info.Mode == LoadSaveMode.StaticMode)
             {
                 node.AddAttribute(ChargeTimeProperty, ChargeTime.ToString(CultureInfo.InvariantCulture.NumberFormat));
                 node.AddAttribute(ChargeAngleProperty, ChargeAngle.ToString(CultureInfo.InvariantCulture.NumberFormat));
@@ -731,7 +731,7 @@ namespace Soulcraft.Skills
 		{
             base.LoadFromXml(node, info);
 
-            if (info.Mode == XmlSaveMode.StaticData)
+            if (info.Mode == LoadSaveMode.StaticMode)
             {
                 BaseDamage = float.Parse(node.GetAttribute(BaseDamageProperty),
                     CultureInfo.InvariantCulture.NumberFormat);

@@ -330,7 +330,7 @@ namespace Soulcraft.Skills
                             {
                                 // A unit on another team is excluded only if it is on the player
                                 // team and does not receive friendly fire.
-                                if (unit.RecieveFriendlyFire || unit.Team != EntityTeam.Player)
+                                if (unit.RecieveFriendlyFire || unit.Team != UnitTeam.Player)
                                 {
 
                                     float distanceSquared = (unit.Position - Caster.Position).LengthSquared;

@@ -155,7 +155,7 @@ namespace Soulcraft.Skills
                                 {
                                     // Orc units count only if they receive friendly fire; every
                                     // other enemy team always counts.
-                                    if (otherUnit.RecieveFriendlyFire || otherUnit.Team != UnitTeam.Orcs)
+                                    if (otherUnit.RecieveFriendlyFire || otherUnit.Team != UnitTeam.Neutral)
                                     {
                                         float distanceSquared = (otherUnit.Position - meeleSkill.Caster.Position).LengthSquared;
                                         float angle = Vector.AngleBetweenVectors(otherUnit.Position, meeleSkill.Caster.Direction);

@@ -146,7 +146,7 @@ namespace Soulcraft.Skills
                                 {
                                     if (unit.Team != meeleSkill.Caster.Team)
                                     {
-                                        if (unit.RecieveFriendlyFire || unit.Team != UnitTeam.Orcs)
+                                        if (unit.RecieveFriendlyFire || unit.Team != UnitTeam.Neutral)
                                         {
                                             if (CollisionHelper.InsideUnlimitedSlice(damageCenter, damageDirection, Angle, unit.Position))
                                             {

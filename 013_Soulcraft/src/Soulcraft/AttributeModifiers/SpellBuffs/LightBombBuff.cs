@@ -81,7 +81,7 @@ namespace Soulcraft.AttributeModifiers.SpellBuffs
                         if (enemy != null && enemy != Caster && enemy.Health > 0 && enemy != Target && enemy.Team != Caster.Team)
                         {
                             // Allied units are hit only if they take friendly fire.
-                            if (enemy.RecieveFriendlyFire || enemy.Team != Team.Allied)
+                            if (enemy.RecieveFriendlyFire || enemy.Team != UnitTeam.Neutral)
                             {
                                 enemy.TakeDamage(Caster, Damage, true);
 

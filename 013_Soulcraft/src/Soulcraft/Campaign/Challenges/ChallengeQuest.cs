@@ -160,7 +160,7 @@ namespace Soulcraft.Campaign.Challenges
                 int upgradeLevels = baseLevel - prevBaseLevel;
 
                 // A None reward is never promoted, so an earlier earned reward is kept.
-                if (NextReward.RewardType != ChallengeQuestRewardType.None)
+                if (NextReward.RewardType != ChallengeRewardType.Undefined)
                 {
                     CurrentReward = NextReward;
                 }
@@ -183,7 +183,7 @@ namespace Soulcraft.Campaign.Challenges
             }
             else
             {
-                if (NextReward.RewardType != ChallengeQuestRewardType.None)
+                if (NextReward.RewardType != ChallengeRewardType.Undefined)
                 {
                     CurrentReward = NextReward;
                 }

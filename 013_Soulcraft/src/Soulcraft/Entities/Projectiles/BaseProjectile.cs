@@ -137,7 +137,7 @@ namespace Soulcraft.Entities.Projectiles
         {
             if (hitUnit != null)
             {
-                if (hitUnit.Team == Damage.Skill.Caster.Team || hitUnit.Team == Team.Neutral)
+                if (hitUnit.Team == Damage.Skill.Caster.Team || hitUnit.Team == UnitTeam.Neutral)
                 {
                     if (hitUnit.RecieveFriendlyFire == false)
                     {

@@ -218,7 +218,7 @@ public class BoomerangProjectile : ModelProjectile
 	{
 		if (hitUnit != null)
 		{
-			if (hitUnit == this.Caster || (hitUnit.Team == this.Damage.Skill.Caster.Team && !hitUnit.RecieveFriendlyFire) || (hitUnit.Team == Teams.Neutral && !(hitUnit is Chest)))
+			if (hitUnit == this.Caster || (hitUnit.Team == this.Damage.Skill.Caster.Team && !hitUnit.RecieveFriendlyFire) || (hitUnit.Team == UnitTeam.Neutral && !(hitUnit is Chest)))
 			{
 				// Returning false lets the collision search continue to the next unit.
 				return false;

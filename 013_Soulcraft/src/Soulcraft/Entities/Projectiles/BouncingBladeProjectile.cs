@@ -80,7 +80,7 @@ namespace Soulcraft.Entities.Projectiles
             {
                 BaseUnit unitEntity = entity as BaseUnit;
                 if (unitEntity != null && unitEntity != Caster && unitEntity.IsDead == false && unitEntity.IsSolid 
-                && unitEntity.Team != Caster.Team && (unitEntity.RecieveFriendlyFire || unitEntity.Team != Team.Neutral) && targetList.Contains(unitEntity) == false)
+                && unitEntity.Team != Caster.Team && (unitEntity.RecieveFriendlyFire || unitEntity.Team != UnitTeam.Neutral) && targetList.Contains(unitEntity) == false)
                 {
                     // Distance is measured in the ground plane only, so height differences do not
                     // matter.

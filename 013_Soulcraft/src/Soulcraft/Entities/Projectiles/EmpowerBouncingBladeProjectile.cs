@@ -105,7 +105,7 @@ namespace Soulcraft.Entities.Projectiles
 				//This take care of friend jump	
 				if(unit != null && unit != Caster && !unit.IsDead && unit.IsSolid && unit.Team != Caster.Team )				
 				{
-						if(unit.RecieveFriendlyFire == true || unit.Team != Team.None)
+						if(unit.RecieveFriendlyFire == true || unit.Team != UnitTeam.Neutral)
 						{
 							// Distance is measured on the ground plane only; height differences do
 							// not affect range.

@@ -42,7 +42,7 @@ public class MarkingModelProjectile : ModelProjectile
 		if (hitUnit != null)
 		{
 			// Same-team or neutral units are skipped unless they accept friendly fire.
-			if (hitUnit.Team == this.Damage.Skill.Caster.Team || hitUnit.Team == Teams.Neutral)
+			if (hitUnit.Team == this.Damage.Skill.Caster.Team || hitUnit.Team == UnitTeam.Neutral)
 			{
 				if (!hitUnit.RecieveFriendlyFire)
 				{

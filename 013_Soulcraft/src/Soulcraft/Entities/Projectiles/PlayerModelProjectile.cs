@@ -55,7 +55,7 @@ public class PlayerModelProjectile : ModelProjectile
 		{
 			// Neutral units are hit only if they are chests struck by a player, and teammates only
 			// if they accept friendly fire.
-			if (hitUnit.Team == this.Damage.Skill.Caster.Team && !hitUnit.RecieveFriendlyFire || hitUnit.Team == Teams.Neutral && (!(hitUnit is Chest) || !(this.Caster is BasePlayer)))
+			if (hitUnit.Team == this.Damage.Skill.Caster.Team && !hitUnit.RecieveFriendlyFire || hitUnit.Team == UnitTeam.Neutral && (!(hitUnit is Chest) || !(this.Caster is BasePlayer)))
 			{
 				return false;
 			}
@@ -94,7 +94,7 @@ public class PlayerModelProjectile : ModelProjectile
 
 						if (unitCollided != null && unitCollided != this.Caster && !unitCollided.IsDead && unitCollided != hitUnit)
 						{
-							if (unitCollided.Team != this.Caster.Team && unitCollided.Team != Teams.Neutral || unitCollided.RecieveFriendlyFire)
+							if (unitCollided.Team != this.Caster.Team && unitCollided.Team != UnitTeam.Neutral || unitCollided.RecieveFriendlyFire)
 							{
 								if (!this.IsSingleTarget)
 								{

@@ -56,7 +56,7 @@ namespace Soulcraft.Entities.Projectiles
                 BaseUnit unitEntity = entity as BaseUnit;
                 // hitTargets keeps one unit from being damaged again on later ticks as the
                 // rectangle sweeps over it.
-                if (unitEntity != null && unitEntity != Caster && hitTargets.Contains(unitEntity) == false && unitEntity.IsDead == false && unitEntity.Team != Caster.Team && (unitEntity.RecieveFriendlyFire || unitEntity.Team != Team.Neutral))
+                if (unitEntity != null && unitEntity != Caster && hitTargets.Contains(unitEntity) == false && unitEntity.IsDead == false && unitEntity.Team != Caster.Team && (unitEntity.RecieveFriendlyFire || unitEntity.Team != UnitTeam.Neutral))
                 {
                     // Unit hit radius is scaled by its stat multiplier so larger units are easier
                     // to touch.

@@ -6,6 +6,13 @@ using Delta.Utilities.Helpers;
 using Delta.Utilities.Xml;
 using Soulcraft.Entities.Units;
 using Soulcraft.Entities.Units.Enemies;
+using CannonFodderEnemies = Soulcraft.Entities.Units.Enemies.CannonFodderEnemies;
+using HealerEnemies = Soulcraft.Entities.Units.Enemies.HealerEnemies;
+using MageEnemies = Soulcraft.Entities.Units.Enemies.MageEnemies;
+using ManiacEnemies = Soulcraft.Entities.Units.Enemies.ManiacEnemies;
+using RangerEnemies = Soulcraft.Entities.Units.Enemies.RangerEnemies;
+using RogueEnemies = Soulcraft.Entities.Units.Enemies.RogueEnemies;
+using TankEnemies = Soulcraft.Entities.Units.Enemies.TankEnemies;
 
 namespace Soulcraft.Entities.Trigger
 {

@@ -33,10 +33,10 @@ namespace Soulcraft.Entities.Units.Enemies
             Type = EnemyType.Offensive;
 
             fsm = new StateMachine(this);
-            fsm.Add((int)EnemyStates.Spawn, new BaseEnemySpawnState());
-            fsm.Add((int)EnemyStates.Idle, new MageIdleState());
-            fsm.Add((int)EnemyStates.Walk, new MageWalkState());
-            fsm.Add((int)EnemyStates.Attack, new MageAttackState());
+            fsm.Add((int)UnitAIStates.Spawn, new BaseEnemySpawnState());
+            fsm.Add((int)UnitAIStates.Idle, new MageIdleState());
+            fsm.Add((int)UnitAIStates.Walk, new MageWalkState());
+            fsm.Add((int)UnitAIStates.Attack, new MageAttackState());
         }
     }
 }

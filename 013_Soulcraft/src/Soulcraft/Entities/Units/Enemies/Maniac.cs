@@ -33,10 +33,10 @@ namespace Soulcraft.Entities.Units.Enemies
             Type = EnemyType.Suicidal;
 
             fsm = new StateMachine(this);
-            fsm.Add((int)EnemyStates.Spawn, new BaseEnemySpawnState());
-            fsm.Add((int)EnemyStates.Idle, new ManiacIdleState());
-            fsm.Add((int)EnemyStates.Walk, new ManiacWalkState());
-            fsm.Add((int)EnemyStates.Attack, new ManiacAttackState());
+            fsm.Add((int)UnitAIStates.Spawn, new BaseEnemySpawnState());
+            fsm.Add((int)UnitAIStates.Idle, new ManiacIdleState());
+            fsm.Add((int)UnitAIStates.Walk, new ManiacWalkState());
+            fsm.Add((int)UnitAIStates.Attack, new ManiacAttackState());
         }
     }
 }

@@ -48,10 +48,10 @@ namespace Soulcraft.Entities.Units.Enemies
             Type = EnemyType.Massive;
 
             fsm = new StateMachine(this);
-            fsm.Add((int)EnemyStates.Spawn, new BaseEnemySpawnState());
-            fsm.Add((int)EnemyStates.Idle, new TankIdleState());
-            fsm.Add((int)EnemyStates.Walk, new TankWalkState());
-            fsm.Add((int)EnemyStates.Attack, new TankAttackState());
+            fsm.Add((int)UnitAIStates.Spawn, new BaseEnemySpawnState());
+            fsm.Add((int)UnitAIStates.Idle, new TankIdleState());
+            fsm.Add((int)UnitAIStates.Walk, new TankWalkState());
+            fsm.Add((int)UnitAIStates.Attack, new TankAttackState());
             if (player != null)
             {
                 SetPlayer(player);

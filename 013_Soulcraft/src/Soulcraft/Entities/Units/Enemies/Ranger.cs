@@ -35,10 +35,10 @@ namespace Soulcraft.Entities.Units.Enemies
             Type = EnemyType.Offensive;
 
             fsm = new StateMachine(this);
-            fsm.Add((int)EnemyStates.Spawn, new BaseEnemySpawnState());
-            fsm.Add((int)EnemyStates.Idle, new RangerIdleState());
-            fsm.Add((int)EnemyStates.Walk, new RangerWalkState());
-            fsm.Add((int)EnemyStates.Attack, new RangerAttackState());
+            fsm.Add((int)UnitAIStates.Spawn, new BaseEnemySpawnState());
+            fsm.Add((int)UnitAIStates.Idle, new RangerIdleState());
+            fsm.Add((int)UnitAIStates.Walk, new RangerWalkState());
+            fsm.Add((int)UnitAIStates.Attack, new RangerAttackState());
         }
     }
 }

@@ -33,10 +33,10 @@ namespace Soulcraft.Entities.Units.Enemies
             Type = EnemyType.OffensiveMelee;
 
             fsm = new StateMachine(this);
-            fsm.Add((int)EnemyStates.Spawn, new BaseEnemySpawnState());
-            fsm.Add((int)EnemyStates.Idle, new RoqueIdleState());
-            fsm.Add((int)EnemyStates.Walk, new RoqueWalkState());
-            fsm.Add((int)EnemyStates.Attack, new RoqueAttackState());
+            fsm.Add((int)UnitAIStates.Spawn, new BaseEnemySpawnState());
+            fsm.Add((int)UnitAIStates.Idle, new RoqueIdleState());
+            fsm.Add((int)UnitAIStates.Walk, new RoqueWalkState());
+            fsm.Add((int)UnitAIStates.Attack, new RoqueAttackState());
         }
     }
 }

@@ -764,7 +764,7 @@ namespace Soulcraft.Entities.Units.Player
 				// Leaving AI control sends the state machine back to idle.
 				if (!aiControlled && fsm != null)
 				{
-					fsm.State = (int)PlayerState.Idle;
+					fsm.State = (int)UnitAIStates.Idle;
 				}
 			}
 		}
@@ -786,7 +786,7 @@ namespace Soulcraft.Entities.Units.Player
 				// actually changes.
 				if (overrideAI != value && fsm != null)
 				{
-					fsm.State = (int)PlayerState.Idle;
+					fsm.State = (int)UnitAIStates.Idle;
 				}
 
 				overrideAI = value;
@@ -1752,9 +1752,9 @@ namespace Soulcraft.Entities.Units.Player
 
 			// Finite State Machine
 			fsm = new StateMachine (this);
-			fsm.Add ((int)PlayerState.Idle, new PlayerIdleState (this));
-			fsm.Add ((int)PlayerState.Walk, new PlayerWalkState (this));
-			fsm.Add ((int)PlayerState.Attack, new PlayerAttackState (this));
+			fsm.Add ((int)UnitAIStates.Idle, new PlayerIdleState (this));
+			fsm.Add ((int)UnitAIStates.Walk, new PlayerWalkState (this));
+			fsm.Add ((int)UnitAIStates.Attack, new PlayerAttackState (this));
 
 			// Inventory
 			Inventory = new Inventory (this);
@@ -2142,7 +2142,7 @@ namespace Soulcraft.Entities.Units.Player
 					{
 						return true;
 					}
-					else if (otherUnit.Team == Team || otherUnit.Team == UnitTeam.None)
+					else if (otherUnit.Team == Team || otherUnit.Team == UnitTeam.Neutral)
 					{
 						return true;
 					}
@@ -2812,7 +2812,7 @@ namespace Soulcraft.Entities.Units.Player
 			// Reset AI
 			if (fsm != null)
 			{
-				fsm.State = (int)PlayerState.Idle;
+				fsm.State = (int)UnitAIStates.Idle;
 			}
 			
 			// Numbers

@@ -58,7 +58,7 @@ namespace Soulcraft.Skills.ActiveSkills.EnemySkills
                         if (unit != null && unit != Caster && unit.Team != Caster.Team)
                         {
                             // Allied units are skipped unless they accept friendly fire.
-                            if (unit.RecieveFriendlyFire || unit.Team != TeamType.Allies)
+                            if (unit.RecieveFriendlyFire || unit.Team != UnitTeam.Neutral)
                             {
                                 unit.TakeDamage(Caster, dmg, true);
                             }

@@ -82,7 +82,7 @@ namespace Soulcraft.Skills.Shapes.Crystal
                         if (otherUnit.Team == this.Caster.Team) return true;// continue;
 
                         // Neutral units are skipped unless they accept friendly fire.
-                        if (otherUnit.RecieveFriendlyFire || otherUnit.Team != TeamType.Neutral) {
+                        if (otherUnit.RecieveFriendlyFire || otherUnit.Team != UnitTeam.Neutral) {
                             if (!this.targetList.Contains(otherUnit)) {
                                 // 4 s slow lasting beyond the dash itself, applied only on first
                                 // contact.

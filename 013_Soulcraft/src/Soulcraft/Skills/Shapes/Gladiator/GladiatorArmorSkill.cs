@@ -111,7 +111,7 @@ namespace Soulcraft.Skills.Shapes.Gladiator
                         if (!otherUnit.Stunable) return true;// continue;
                         if (otherUnit.Team == this.Caster.Team) return true;// continue;
 
-                        if (otherUnit.RecieveFriendlyFire || otherUnit.Team != TeamType.Neutral) {
+                        if (otherUnit.RecieveFriendlyFire || otherUnit.Team != UnitTeam.Neutral) {
                             // Tenacity shortens the stun proportionally: StunDuration 2 with
                             // Tenacity 0.5 gives a 1 s stun; Tenacity 1 or more gives none or a
                             // negative duration.

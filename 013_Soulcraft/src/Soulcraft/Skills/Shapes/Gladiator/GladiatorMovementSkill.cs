@@ -78,7 +78,7 @@ namespace Soulcraft.Skills.Shapes.Gladiator
                         if (otherUnit == this.Caster) return true;// continue;
                         if (otherUnit.Team == this.Caster.Team) return true;// continue;
 
-                        if (otherUnit.RecieveFriendlyFire || otherUnit.Team != TeamType.Neutral) {
+                        if (otherUnit.RecieveFriendlyFire || otherUnit.Team != UnitTeam.Neutral) {
                             otherUnit.TakeDamage(this.Caster, dmg, true);
                             SkillHelper.ApplySmallKnockback(this.Caster, otherUnit, true, true, this.Caster.Position, false);
                             playHitSound = true;

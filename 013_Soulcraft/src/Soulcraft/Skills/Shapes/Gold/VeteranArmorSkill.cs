@@ -123,7 +123,7 @@ namespace Soulcraft.Skills.Shapes.Gold
                         if (unit != this.Caster)
                             if (!unit.IsDead)
                                 if (unit.Team != this.Caster.Team)
-                                    if (unit.RecieveFriendlyFire || unit.Team != Team.NoTeam)
+                                    if (unit.RecieveFriendlyFire || unit.Team != UnitTeam.Neutral)
                                         targetList.Add(unit);
                     // Targets are gathered once at activation; units that die before their turn
                     // are still hit.

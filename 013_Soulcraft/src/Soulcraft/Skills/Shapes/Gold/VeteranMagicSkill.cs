@@ -128,7 +128,7 @@ namespace Soulcraft.Skills.Shapes.Gold
 						
 						if (unit != null && unit != Caster && unit.IsDead == false && unit.Team != Caster.Team)
 						{
-							if (unit.RecieveFriendlyFire || unit.Team != Teams.Neutral)
+							if (unit.RecieveFriendlyFire || unit.Team != UnitTeam.Neutral)
 							{
 								float radius = unit.HitRadius * unit.StatMultiplier;
 

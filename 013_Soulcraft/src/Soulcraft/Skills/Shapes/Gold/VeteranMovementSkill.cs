@@ -82,7 +82,7 @@ namespace Soulcraft.Skills.Shapes.Gold
 
 						if (unit != null && unit != Caster && unit.Team != Caster.Team)
 						{
-							if (unit.RecieveFriendlyFire || unit.Team != Teams.Neutral)
+							if (unit.RecieveFriendlyFire || unit.Team != UnitTeam.Neutral)
 							{
 								playHitSound = true;
 							}
@@ -144,7 +144,7 @@ namespace Soulcraft.Skills.Shapes.Gold
 
 				if (unit != null && unit != Caster && unit.Team != Caster.Team)
 				{
-					if (unit.RecieveFriendlyFire || unit.Team != Teams.Neutral)
+					if (unit.RecieveFriendlyFire || unit.Team != UnitTeam.Neutral)
 					{
 						MarkBuff mark = new MarkBuff();
 						mark.Setup();

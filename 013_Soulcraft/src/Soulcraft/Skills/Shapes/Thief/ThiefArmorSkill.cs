@@ -112,7 +112,7 @@ namespace Soulcraft.Skills.Shapes.Thief
                     if (unit != this.Caster)
                         if (!unit.IsDead)
                             if (unit.Team != this.Caster.Team)
-                                if (unit.RecieveFriendlyFire || unit.Team != global::Soulcraft.Engine.Team.NoTeam)
+                                if (unit.RecieveFriendlyFire || unit.Team != UnitTeam.Neutral)
                                     listOfUnits.Add(unit);
                 return true;
             }, this.Caster.Position, this.AoERange);
@@ -156,7 +156,7 @@ namespace Soulcraft.Skills.Shapes.Thief
                     if (unit != this.Caster)
                         if (!unit.IsDead)
                             if (unit.Team != this.Caster.Team)
-                                if (unit.RecieveFriendlyFire || unit.Team != global::Soulcraft.Engine.Team.NoTeam)
+                                if (unit.RecieveFriendlyFire || unit.Team != UnitTeam.Neutral)
                                 {
                                     bool hasMarkBuff = unit.ActiveBuffs.Any(modifier => modifier is MarkBuff);
                                     if (hasMarkBuff)

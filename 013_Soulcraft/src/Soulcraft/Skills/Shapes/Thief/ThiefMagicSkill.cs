@@ -140,7 +140,7 @@ namespace Soulcraft.Skills.Shapes.Thief
                                 if (unit != this.currentMarkedUnit)
                                     if (!unit.IsDead)
                                         if (unit.Team != this.Caster.Team)
-                                            if (unit.RecieveFriendlyFire || unit.Team != Team.NoTeam)
+                                            if (unit.RecieveFriendlyFire || unit.Team != UnitTeam.Neutral)
                                             {
                                                 SkillHelper.ApplySmallKnockback(this.Caster, unit, true, false, this.Caster.Position);
                                                 new InteruptionBuff(this.Caster, 1f, "", true).Activate(unit);
@@ -294,7 +294,7 @@ namespace Soulcraft.Skills.Shapes.Thief
                     if (unit != this.Caster)
                         if (!unit.IsDead)
                             if (unit.Team != this.Caster.Team)
-                                if (unit.RecieveFriendlyFire || unit.Team != Team.NoTeam)
+                                if (unit.RecieveFriendlyFire || unit.Team != UnitTeam.Neutral)
                                 {
                                     if (unit.BuffProperties.Invisible == false)
                                     {

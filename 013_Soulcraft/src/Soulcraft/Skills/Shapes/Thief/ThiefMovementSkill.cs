@@ -75,7 +75,7 @@ namespace Soulcraft.Skills.Shapes.Thief
                 if (unit != null)
                 if (unit != this.Caster)
                 if (unit.Team != this.Caster.Team)
-                if (unit.RecieveFriendlyFire || unit.Team != Team.NoTeam)
+                if (unit.RecieveFriendlyFire || unit.Team != UnitTeam.Neutral)
                 {
                     // Applies a slow move speed effect
                     MoveSpeedReductionBuff slowGrenadeEffect = new MoveSpeedReductionBuff(Caster, Duration, this.MoveSpeedReductionPercentage, SlowEffectName);

@@ -48,7 +48,7 @@ namespace Soulcraft.Skills.Shapes.Thief
                             if (unit != this.currentMarkedUnit)
                                 if (!unit.IsDead)
                                     if (unit.Team != this.Caster.Team)
-                                        if (unit.RecieveFriendlyFire || unit.Team != global::Soulcraft.Engine.Team.NoTeam)
+                                        if (unit.RecieveFriendlyFire || unit.Team != UnitTeam.Neutral)
                                         {
                                             bool hasMarkBuff = unit.ActiveBuffs.Any(modifier => modifier is MarkBuff);
                                             if (hasMarkBuff)

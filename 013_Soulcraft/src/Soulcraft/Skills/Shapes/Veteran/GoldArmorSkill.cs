@@ -64,7 +64,7 @@ namespace Soulcraft.Skills.Shapes.Veteran
         {
         }
 
-        private SkinBuffs.EmberEffectBuff emberEffectBuff = new SkinBuffs.EmberEffectBuff();
+        private AttributeModifiers.SkinBuffs.EmberEffectBuff emberEffectBuff = new AttributeModifiers.SkinBuffs.EmberEffectBuff();
 
         /// <summary>
         /// Constructor

@@ -168,7 +168,7 @@ namespace Soulcraft.Skills.Shapes.Veteran
                 BaseUnit unit = entity as BaseUnit;
                 if (unit != null && unit != Caster && unit.Team != Caster.Team)
                 {
-                    if (unit.RecieveFriendlyFire || unit.Team != UnitTeam.Heroic)
+                    if (unit.RecieveFriendlyFire || unit.Team != UnitTeam.Neutral)
                     {
                         SkillHelper.ApplySmallKnockup(Caster, unit);
 

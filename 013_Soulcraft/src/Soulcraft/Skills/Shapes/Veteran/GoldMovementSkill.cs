@@ -205,7 +205,7 @@ namespace Soulcraft.Skills.Shapes.Veteran
 						BaseUnit unit = entity as BaseUnit;
 						if (unit != null && unit != Caster && unit.Team != Caster.Team)
 						{
-                            if (unit.RecieveFriendlyFire || unit.Team != UnitTeam.Heroic)
+                            if (unit.RecieveFriendlyFire || unit.Team != UnitTeam.Neutral)
 							{
                                 unit.TakeDamage(Caster, dmg, true);
 								playHitSound = true;

@@ -102,7 +102,7 @@ namespace Soulcraft.Skills.Shapes.Viking
 					BaseUnit unit = entity as BaseUnit;
 					if (unit != null && unit != Caster && unit.Team != Caster.Team)
 					{
-						if (unit.RecieveFriendlyFire || unit.Team != Teams.Neutral)
+						if (unit.RecieveFriendlyFire || unit.Team != UnitTeam.Neutral)
 						{
 							// The burst deals half of Damage to each enemy in AoERange.
 							unit.TakeDamage(Caster, new Damage(Caster.Level, Damage * 0.5f, this, ArmorModifiers, DamageType.Magical), true);

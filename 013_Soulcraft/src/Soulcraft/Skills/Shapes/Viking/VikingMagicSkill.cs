@@ -96,7 +96,7 @@ namespace Soulcraft.Skills.Shapes.Viking
 						BaseUnit unit = entity as BaseUnit;
 						if (unit != null && unit != Caster && unit.IsDead == false && unit.Team != Caster.Team)
 						{
-							if (unit.RecieveFriendlyFire || unit.Team != Teams.Neutral)
+							if (unit.RecieveFriendlyFire || unit.Team != UnitTeam.Neutral)
 							{
 								unit.TakeDamage(Caster, new Damage(Caster.Level, Damage * Duration * LightShake, this, ArmorModifiers, DamageType.Magical), true);
 

@@ -48,7 +48,7 @@ namespace Soulcraft.Skills.Shapes.Viking
 					BaseUnit unit = entity as BaseUnit;
 					if (unit != null && unit != Caster && unit.Team != Caster.Team)
 					{
-						if (unit.RecieveFriendlyFire || unit.Team != Teams.Neutral)
+						if (unit.RecieveFriendlyFire || unit.Team != UnitTeam.Neutral)
 						{
 							SkillHelper.ApplySmallKnockback(Caster, unit, true, true, Caster.Position, false);
 						}
@@ -85,7 +85,7 @@ namespace Soulcraft.Skills.Shapes.Viking
 						BaseUnit unit = entity as BaseUnit;
 						if (unit != null && unit != Caster && unit.Team != Caster.Team)
 						{
-							if (unit.RecieveFriendlyFire || unit.Team != Teams.Neutral)
+							if (unit.RecieveFriendlyFire || unit.Team != UnitTeam.Neutral)
 							{
 								unit.TakeDamage(Caster, new Damage(Caster.Level, Damage, this, ArmorModifiers, DamageType.Physical), true);
 

@@ -323,7 +323,7 @@ namespace Soulcraft.UI.Widgets.GameWidgets
         protected override void DrawControl()
         {
             // Don't draw the status bar when no widget holder is set or no health is left.
-            if(holder == null || (holder != null && (holder.Health <= 0 || holder.AIState == Entities.AI.AIState.NoAI)))
+            if(holder == null || (holder != null && (holder.Health <= 0 || holder.AIState == Entities.Units.UnitAIStates.None)))
             { 
                 return;
             }

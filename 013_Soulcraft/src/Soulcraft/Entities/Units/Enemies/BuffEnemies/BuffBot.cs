@@ -49,9 +49,9 @@ namespace Soulcraft.Entities.Units.Enemies.BuffEnemies
             // the unit first updates.
             fsm = new StateMachine(this);
 
-            fsm.Add((int)FSMStates.Spawn, new BaseEnemySpawnState());
-            fsm.Add((int)FSMStates.Idle, new HealerIdleState());
-            fsm.Add((int)FSMStates.Heal, new HealerHealState());
+            fsm.Add((int)UnitAIStates.Spawn, new BaseEnemySpawnState());
+            fsm.Add((int)UnitAIStates.Idle, new HealerIdleState());
+            fsm.Add((int)UnitAIStates.Heal, new HealerHealState());
 
             // The skill gets the constructor's range flag and the buff field, which has not been
             // assigned at this point.

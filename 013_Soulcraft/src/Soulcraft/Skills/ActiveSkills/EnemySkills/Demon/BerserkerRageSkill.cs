@@ -80,7 +80,7 @@ namespace Soulcraft.Skills.ActiveSkills.EnemySkills.Demon
                         {
                             if (Caster.Team != unit.Team)
                             {
-                                if (unit.RecieveFriendlyFire || unit.Team != TeamType.Allies)
+                                if (unit.RecieveFriendlyFire || unit.Team != UnitTeam.Neutral)
                                 {
                                     // Of the units within AoERange, only those inside the
                                     // ChargeAngle slice in front of the caster are hit.

@@ -64,7 +64,7 @@ namespace Soulcraft.Skills.ActiveSkills.EnemySkills.Demon
                     {
                         if (unit.Team != Caster.Team)
                         {
-                            if (unit.RecieveFriendlyFire || unit.Team != TeamType.Allies)
+                            if (unit.RecieveFriendlyFire || unit.Team != UnitTeam.Neutral)
                             {
                                 unit.TakeDamage(Caster, new Damage(Caster.Level, Damage, this, ArmorModifiers, DamageType.Magical), true);
                                 SkillHelper.ApplyBigKnockback(Caster, unit, false, true, Vector.Zero, false);

@@ -96,7 +96,7 @@ namespace Soulcraft.Skills.ActiveSkills.EnemySkills.Demon
                         {
                             if (unit.Team != Caster.Team)
                             {
-                                if (unit.RecieveFriendlyFire || unit.Team != TeamType.Allies)
+                                if (unit.RecieveFriendlyFire || unit.Team != UnitTeam.Neutral)
                                 {
                                     unit.TakeDamage(Caster, dmg, true);
                                     // Knocks each hit unit away from the caster's current

@@ -63,7 +63,7 @@ namespace Soulcraft.Skills.ActiveSkills.EnemySkills.Demon
                         {
                             // Player-team units are hit only if they accept friendly fire; all
                             // other teams are always hit.
-                            if (unit.RecieveFriendlyFire || unit.Team != Team.Player)
+                            if (unit.RecieveFriendlyFire || unit.Team != UnitTeam.Player)
                             {
                                 unit.TakeDamage(Caster, new Damage(Caster.Level, Damage, this, ArmorModifiers, DamageType.Magical), true);
                             }

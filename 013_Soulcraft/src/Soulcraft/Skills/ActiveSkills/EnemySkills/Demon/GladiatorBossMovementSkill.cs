@@ -70,7 +70,7 @@ namespace Soulcraft.Skills.ActiveSkills.EnemySkills.Demon
 						BaseUnit unit = entity as BaseUnit;
 						// Hits only other teams; player-team units are hit only if they take
 						// friendly fire.
-						if (unit != null && unit != Caster && unit.Team != Caster.Team && (unit.RecieveFriendlyFire || unit.Team != TeamType.Player)) { 
+						if (unit != null && unit != Caster && unit.Team != Caster.Team && (unit.RecieveFriendlyFire || unit.Team != UnitTeam.Player)) { 
 							unit.TakeDamage(Caster, dmg, true);
 							SkillHelper.ApplySmallKnockback (Caster, unit, true, true, Caster.Position, false);
 							playHitSound = true;

@@ -59,7 +59,7 @@ namespace Soulcraft.Skills.ActiveSkills.EnemySkills.Demon
                                 {
                                     // Heroes count only when they accept friendly fire; other
                                     // opposing teams always count.
-                                    if ((enemy.RecieveFriendlyFire) || (enemy.Team != Team.Hero))
+                                    if ((enemy.RecieveFriendlyFire) || (enemy.Team != UnitTeam.Player))
                                     {
                                         // Squared lengths are enough to rank which unit is closer.
                                         var currentDistance = (enemy.Position - position).LengthSquared;

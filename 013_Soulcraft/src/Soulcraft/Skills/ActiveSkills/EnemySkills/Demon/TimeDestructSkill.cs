@@ -74,7 +74,7 @@ namespace Soulcraft.Skills.ActiveSkills.EnemySkills.Demon
 							{
 								// Units on the Player1 team are hit only when they accept friendly
 								// fire. All other teams are always hit.
-								if((unit.RecieveFriendlyFire || unit.Team != TeamConstants.Player1))
+								if((unit.RecieveFriendlyFire || unit.Team != UnitTeam.Player))
 								{
 									unit.TakeDamage(
 										Caster,

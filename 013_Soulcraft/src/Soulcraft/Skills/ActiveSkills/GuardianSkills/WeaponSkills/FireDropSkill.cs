@@ -58,7 +58,7 @@ namespace Soulcraft.Skills.ActiveSkills.GuardianSkills.WeaponSkills
                             // Deal damage
                             if (unit.Team != Caster.Team)
                             {
-                                if (unit.RecieveFriendlyFire || unit.Team != BaseUnit.TeamType.Ally)
+                                if (unit.RecieveFriendlyFire || unit.Team != UnitTeam.Neutral)
                                 {
                                     // Distance is still measured from the caster, not from the
                                     // search centre; squared length avoids a square root.

@@ -53,7 +53,7 @@ namespace Soulcraft.Skills.ActiveSkills.GuardianSkills.WeaponSkills
                             // Deal damage
                             if (unit.Team != Caster.Team)
                             {
-                                if (unit.RecieveFriendlyFire || unit.Team != BaseUnit.TeamType.Ally)
+                                if (unit.RecieveFriendlyFire || unit.Team != UnitTeam.Neutral)
                                 {
                                     // Distance is measured from the caster while the search centre
                                     // may be the target unit; the nearest unit to the caster wins.

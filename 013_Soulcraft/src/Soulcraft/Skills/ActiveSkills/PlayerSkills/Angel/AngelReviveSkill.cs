@@ -97,7 +97,7 @@ namespace Soulcraft.Skills.ActiveSkills.PlayerSkills.Angel
                             // Dead units are not skipped here, unlike melee auto-aim.
                             if (unit != null && unit != Caster && unit.Team != Caster.Team)
                             {
-                                if (unit.RecieveFriendlyFire || unit.Team != EntityTeam.Player)
+                                if (unit.RecieveFriendlyFire || unit.Team != UnitTeam.Player)
                                 {
                                     var stunningBuff = new StunningBuff(Caster, Duration, "Stun");
 

@@ -326,7 +326,7 @@ namespace Soulcraft.UI.Scenes.Pages.SubPages
                         reward1.CraftingCost = 0;
                         // The secure reward value is cast to int, so amounts above int.MaxValue do
                         // not fit the tile.
-                        reward1.RewardAmount = (int)reward.GetReward<Engine.AntiHack.SecureLong>();
+                        reward1.RewardAmount = (int)reward.GetReward<Delta.Utilities.Datatypes.AntiHack.SecureLong>();
                         reward1.ShowDetailsButton = false;
                         reward1.Refresh();
                         return reward1;
@@ -394,7 +394,7 @@ namespace Soulcraft.UI.Scenes.Pages.SubPages
                 }
                 else
                 {
-                    Engine.AntiHack.SecureLong challengeCost = GetBetCost();
+                    Delta.Utilities.Datatypes.AntiHack.SecureLong challengeCost = GetBetCost();
                     rootScene.SetupButton(buttonBar[3], ActionButtonState.Gold, challengeCost, true);
                     buttonBar[3].ButtonLabel.Text = Localization.Get("button_bet", new string[] { challengeCost.ToString() });
                     buttonBar[3].SoundName = "upgrade";
@@ -616,7 +616,7 @@ namespace Soulcraft.UI.Scenes.Pages.SubPages
                             {
                                 if (activeTile is ChallengeQuestTile)
                                 {
-                                    Engine.AntiHack.SecureLong challengeCost;
+                                    Delta.Utilities.Datatypes.AntiHack.SecureLong challengeCost;
                                     challengeCost = GetBetCost();
                                     // The cost is taken only if BuyForGold succeeds. On failure
                                     // nothing changes, and the button stays a bet button.
@@ -639,7 +639,7 @@ namespace Soulcraft.UI.Scenes.Pages.SubPages
                                 }
                                 else if (activeTile is ChallengeQuestResultTile)
                                 {
-                                    Engine.AntiHack.SecureLong challengeCost;
+                                    Delta.Utilities.Datatypes.AntiHack.SecureLong challengeCost;
                                     challengeCost = GetRefreshCost();
                                     // A reroll creates a fresh challenge. The move-out animation
                                     // then triggers the rebuild that shows it.
@@ -703,12 +703,12 @@ namespace Soulcraft.UI.Scenes.Pages.SubPages
             rootScene.SaveAccountData = true;
         }
 
-        Engine.AntiHack.SecureLong GetBetCost()
+        Delta.Utilities.Datatypes.AntiHack.SecureLong GetBetCost()
         {
             return ChallengeQuestHelper.GetChallengeCost(rootScene.Player.Level, rootScene.Player.ChallengeIsFree);
         }
 
-        Engine.AntiHack.SecureLong GetRefreshCost()
+        Delta.Utilities.Datatypes.AntiHack.SecureLong GetRefreshCost()
         {
             // The reroll cost doubles with each challenge created. A creation count of 1 gives
             // factor 1 and 3 gives factor 4, so a base cost of 100 becomes 400. A count of 0 gives

@@ -10,7 +10,7 @@ namespace Soulcraft.UI.Scenes.Pages.SubPages
     using Soulcraft.UI.Tiles;
     using Soulcraft.Progress;
     using System.Collections.Generic;
-    using Engine.AntiHack;
+    using Delta.Utilities.Datatypes.AntiHack;
     using Entities.Units.Player;
 
     [HideFromEditor]

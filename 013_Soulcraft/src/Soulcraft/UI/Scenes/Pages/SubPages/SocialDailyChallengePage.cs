@@ -138,8 +138,8 @@ namespace Soulcraft.UI.Scenes.Pages.SubPages
                 heroTile.Refresh();
                 cardPanel.AddContent(heroTile);
 
-                int claimedRewardLevel = rootScene.AccountData.GetClaimedRewardLevel(GoldRewards.RewardCategory.DailySurvival);
-                int unlockedRewardLevel = rootScene.AccountData.GetUnlockedRewardLevel(GoldRewards.RewardCategory.DailySurvival);
+                int claimedRewardLevel = rootScene.AccountData.GetClaimedRewardLevel(Soulcraft.UI.Notifications.GoldRewards.RewardCategory.DailySurvival);
+                int unlockedRewardLevel = rootScene.AccountData.GetUnlockedRewardLevel(Soulcraft.UI.Notifications.GoldRewards.RewardCategory.DailySurvival);
                 // The locked preview is always the level after the highest unlocked one. For
                 // example, with 2 claimed and 3 unlocked, reward 3 shows as claimable and reward 4
                 // as locked.

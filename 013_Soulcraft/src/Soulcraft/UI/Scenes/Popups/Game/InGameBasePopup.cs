@@ -195,7 +195,7 @@ namespace Soulcraft.UI.Scenes.Popups.Game
                 {
                     BonusGoldTile goldTile = tileCache.Get<BonusGoldTile>();
 
-                    Engine.AntiHack.SecureLong playerLevelGold = player.LevelGold;
+                    Delta.Utilities.Datatypes.AntiHack.SecureLong playerLevelGold = player.LevelGold;
                     var goldEarned = new PlayerStatPackage(PlayerStatPackageType.Gold, playerLevelGold);
                     statPackageManager.AddPlayerStatPackage(goldEarned);
 

@@ -13,7 +13,7 @@ namespace Soulcraft.UI.Scenes.Popups.Menu
     using Delta.Utilities.Tracker;
 
     using Engine;
-    using Engine.AntiHack;
+    using Delta.Utilities.Datatypes.AntiHack;
 
     using Equipment;
 

@@ -8,7 +8,7 @@ namespace Soulcraft.UI.Scenes.Popups.Menu
     using Delta.Utilities.Helpers.Preloading;
     using Delta.Utilities.Tracker;
 
-    using Engine.AntiHack;
+    using Delta.Utilities.Datatypes.AntiHack;
 
     using Helpers;
 

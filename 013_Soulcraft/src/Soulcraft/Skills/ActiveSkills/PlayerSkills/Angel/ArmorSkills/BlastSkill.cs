@@ -57,7 +57,7 @@ namespace Soulcraft.Skills.ActiveSkills.PlayerSkills.Angel.ArmorSkills
                         {
                             // Same-team units are never hit; an ally is hit only when it opts in
                             // through RecieveFriendlyFire.
-                            if (unit.RecieveFriendlyFire || unit.Team != BaseUnit.TeamType.Ally)
+                            if (unit.RecieveFriendlyFire || unit.Team != UnitTeam.Neutral)
                             {
                                 unit.TakeDamage(Caster, new Damage(Caster.Level, Damage, this,
                                     ArmorModifiers, DamageType.Magical));

@@ -93,7 +93,7 @@ namespace Soulcraft.Skills.ActiveSkills.PlayerSkills.Angel.ArmorSkills
                         // Deal damage
                         if (unit.Team != Caster.Team)
                         {
-                            if (unit.RecieveFriendlyFire || unit.Team != BaseUnit.TeamType.Ally)
+                            if (unit.RecieveFriendlyFire || unit.Team != UnitTeam.Neutral)
                             {
                                 // Each hit unit gets its own buff for Duration; with the default
                                 // of 80 its move speed drops by 80%.

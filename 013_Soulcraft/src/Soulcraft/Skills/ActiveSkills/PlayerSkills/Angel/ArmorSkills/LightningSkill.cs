@@ -114,7 +114,7 @@ namespace Soulcraft.Skills.ActiveSkills.PlayerSkills.Angel.ArmorSkills
                             // Deal damage
                             if (unit.Team != Caster.Team)
                             {
-                                if (unit.RecieveFriendlyFire || unit.Team != BaseUnit.TeamType.Ally)
+                                if (unit.RecieveFriendlyFire || unit.Team != UnitTeam.Neutral)
                                 {
                                     targetList.Add(unit);
                                 }

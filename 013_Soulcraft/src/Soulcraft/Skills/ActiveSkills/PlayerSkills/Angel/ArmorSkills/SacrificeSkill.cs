@@ -127,7 +127,7 @@ namespace Soulcraft.Skills.ActiveSkills.PlayerSkills.Angel.ArmorSkills
                         // Deal damage
                         if (unit.Team != Caster.Team)
                         {
-                            if (unit.RecieveFriendlyFire || unit.Team != BaseUnit.TeamType.Ally)
+                            if (unit.RecieveFriendlyFire || unit.Team != UnitTeam.Neutral)
                             {
                                 unit.TakeDamage(Caster, new Damage(Caster.Level, Damage, this, 
                                     ArmorModifiers, DamageType.Magical));

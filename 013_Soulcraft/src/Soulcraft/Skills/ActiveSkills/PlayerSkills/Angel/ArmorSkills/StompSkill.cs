@@ -110,7 +110,7 @@ namespace Soulcraft.Skills.ActiveSkills.PlayerSkills.Angel.ArmorSkills
                             // Deal damage
                             if (unit.Team != Caster.Team)
                             {
-                                if (unit.RecieveFriendlyFire || unit.Team != BaseUnit.TeamType.Ally)
+                                if (unit.RecieveFriendlyFire || unit.Team != UnitTeam.Neutral)
                                 {
                                     // Tenacity shortens the stun, e.g. StunDuration 2 and Tenacity
                                     // 0.25 gives 1.5 seconds; Tenacity at 1 or more gives none.

@@ -88,7 +88,7 @@ namespace Soulcraft.Skills.ActiveSkills.PlayerSkills.Angel.MovementSkills
                         {
                             // Neutral units are hit only when they accept friendly fire; units on
                             // any other opposing team are always hit.
-                            if (unit.RecieveFriendlyFire || unit.Team != Team.Neutral)
+                            if (unit.RecieveFriendlyFire || unit.Team != UnitTeam.Neutral)
                             {
                                 unit.TakeDamage(Caster, dmg, true);
                                 SkillHelper.ApplySmallKnockback(Caster, unit, true, true, Caster.Position);

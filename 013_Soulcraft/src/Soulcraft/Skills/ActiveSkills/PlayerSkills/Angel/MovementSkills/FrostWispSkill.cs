@@ -90,7 +90,7 @@ namespace Soulcraft.Skills.ActiveSkills.PlayerSkills.Angel.MovementSkills
                         BaseUnit target = entity as BaseUnit;
                         if (target != null && target != Caster && target.Team != Caster.Team)
                         {
-                            if (target.RecieveFriendlyFire || target.Team != Team.Neutral)
+                            if (target.RecieveFriendlyFire || target.Team != UnitTeam.Neutral)
                             {
                                 // A slow lasts 4 seconds with strength 60, tied to neither
                                 // Duration nor the pulse rate.

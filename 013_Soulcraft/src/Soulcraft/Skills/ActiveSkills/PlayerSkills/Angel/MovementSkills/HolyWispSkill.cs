@@ -83,7 +83,7 @@ namespace Soulcraft.Skills.ActiveSkills.PlayerSkills.Angel.MovementSkills
                         if (target != null && target != Caster && target.Team != Caster.Team)
                         {
                             // Neutral units are hit only when they accept friendly fire.
-                            if (target.RecieveFriendlyFire || target.Team != Team.Neutral)
+                            if (target.RecieveFriendlyFire || target.Team != UnitTeam.Neutral)
                             {
                                 target.TakeDamage(Caster, dmg, true);
                                 playHitSound = true;

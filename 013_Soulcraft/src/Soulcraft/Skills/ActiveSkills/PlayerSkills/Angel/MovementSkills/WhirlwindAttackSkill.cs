@@ -110,7 +110,7 @@ namespace Soulcraft.Skills.ActiveSkills.PlayerSkills.Angel.MovementSkills
                         // Dead units are skipped here, unlike in the other angel movement skills.
                         if (unit != null && unit != Caster && unit.IsDead == false && unit.Team != Caster.Team)
                         {
-                            if (unit.RecieveFriendlyFire || unit.Team != Team.Neutral)
+                            if (unit.RecieveFriendlyFire || unit.Team != UnitTeam.Neutral)
                             {
                                 unit.TakeDamage(Caster, new Damage(Caster.Level, Damage * Duration * LightShake, this, ArmorModifiers, DamageType.Magical), true);
                                 SkillHelper.ApplySmallKnockback(Caster, unit, true, true, Caster.Position);
