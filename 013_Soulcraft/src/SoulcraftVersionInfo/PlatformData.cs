@@ -134,7 +134,7 @@ namespace SoulcraftVersionInfo
                 ExpansionPatchFileSizeBytes = 0,
                 VersionCode = "207200043"
             };
-            platformDatas[(int)Platform.AndroidWTAmazon] = new PlatformData //android.wt.amazon - 18
+            platformDatas[(int)Platform.AndroidWTA] = new PlatformData //android.wt.amazon - 18
             {
                 Platform = Platform.AndroidWT,
                 MainPlatform = Platform.Android,

@@ -45,10 +45,10 @@ namespace Soulcraft.Engine
         public ArmorModifiers(float fortified)
         {
             // There is one slot per UnitArmor value, indexed by the enum's integer. Slots other
-            // than None and Fortified stay 0.
+            // than Default and Fortified stay 0.
             modifiers = new float[EnumHelper.GetCount<UnitArmor>()];
 
-            modifiers[(int)UnitArmor.None] = 1;
+            modifiers[(int)UnitArmor.Default] = 1;
             modifiers[(int)UnitArmor.Fortified] = fortified;
         }
 

@@ -4,6 +4,8 @@ using Delta.Rendering.Models;
 
 namespace Soulcraft.Engine
 {
+    using Level = Delta.Rendering.Models.Level;
+
     public class LevelLoader
     {
         /// <summary>

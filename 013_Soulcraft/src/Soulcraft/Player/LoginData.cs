@@ -43,7 +43,23 @@ namespace Soulcraft.Player
         public string Username;
         public string HashedPassword;
 
+        /// <summary>
+        /// Set once the server accepted the user data in this run; never saved.
+        /// </summary>
+        public bool UserdataValidated { get; set; }
+
+        /// <summary>
+        /// True once the data was read from or written to its file.
+        /// </summary>
+        public bool IsStored { get; private set; }
+
+        /// <summary>
+        /// Format version of the file the data was read from; XmlVersion for new data.
+        /// </summary>
+        public int Version { get; private set; }
+
 		public const string DefaultFilePath = "LoginData.xml";
+		public const string GuestFilePath = "GuestLoginData.xml";
 
         public LoginData()
         {
@@ -57,6 +73,7 @@ namespace Soulcraft.Player
             this.PaidGoldPackageId = "";
             this.PaidGoldReceipt = "";
             this.PaidGoldSignature = "";
+            this.Version = XmlVersion;
         }
 
         /// <summary>
@@ -65,7 +82,15 @@ namespace Soulcraft.Player
         /// </summary>
         public void Load()
         {
-            var filename = Path.Combine(DirectoryHelper.GetBaseDataDirectory(), DefaultFilePath);
+            Load(false);
+        }
+
+        /// <summary>
+        /// Loads the guest login data, kept in its own file, or the player's.
+        /// </summary>
+        public void Load(bool guest)
+        {
+            var filename = Path.Combine(DirectoryHelper.GetBaseDataDirectory(), guest ? GuestFilePath : DefaultFilePath);
             if (FileHelper.Exists(filename))
             {
                 XmlNode node = XmlNode.LoadFile(filename);
@@ -77,6 +102,8 @@ namespace Soulcraft.Player
                     {
                         LoadFromXml(playerDataNode, info);
                         info.LoadSaveFinished();
+                        Version = info.Version;
+                        IsStored = true;
                         return;
                     }
                 }
@@ -89,6 +116,14 @@ namespace Soulcraft.Player
             Save(filename);
         }
 
+        /// <summary>
+        /// Saves the guest login data to its own file, or the player's.
+        /// </summary>
+        public void Save(bool guest)
+        {
+            Save(Path.Combine(DirectoryHelper.GetBaseDataDirectory(), guest ? GuestFilePath : DefaultFilePath));
+        }
+
         public void Save(string filename)
         {
             XmlNode rootNode = new XmlNode(LoginDataFileKeyword, true);
@@ -97,6 +132,7 @@ namespace Soulcraft.Player
             info.LoadSaveFinished();
             // Unlike NewsData, this save passes two extra flags to XmlNode.Save.
             rootNode.Save(filename, true, false);
+            IsStored = true;
         }
 
         #region IXmlSavable Members

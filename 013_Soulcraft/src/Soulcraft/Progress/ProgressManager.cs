@@ -188,7 +188,7 @@ namespace Soulcraft.Progress
     public void Save(string filename)
     {
       XmlNode node = new XmlNode(ProgressManagerFileKeyword, true);
-      XmlInfo info = new XmlInfo(node, XmlVersion, LoadSaveMode.Global);
+      XmlInfo info = new XmlInfo(node, XmlVersion, LoadSaveMode.StaticMode);
 
       SaveToXml(node, info);
       info.LoadSaveFinished();
