@@ -49,7 +49,7 @@ namespace Soulcraft.Authentication
 
             switch (status)
             {
-                case StatusCode.OK:
+                case StatusCode.Ok:
                 {
                     return "status_code_ok";
                 }
@@ -81,7 +81,7 @@ namespace Soulcraft.Authentication
                 {
                     return "status_code_token_expired";
                 }
-                case StatusCode.SaveGameFailed:
+                case StatusCode.StoreSavegameFailed:
                 {
                     return "status_code_savegame_failed";
                 }
@@ -89,7 +89,7 @@ namespace Soulcraft.Authentication
                 {
                     return "status_code_store_ladder_failed";
                 }
-                case StatusCode.AccountData2New:
+                case StatusCode.AccountdataToNew:
                 {
                     return "status_code_accountdata_to_new";
                 }
