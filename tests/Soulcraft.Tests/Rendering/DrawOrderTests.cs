@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Reflection;
 using Delta.Rendering;
 using Delta.Rendering.Basics.Materials;
 using Delta.Rendering.Enums;
@@ -7,6 +8,7 @@ using Xunit;
 
 namespace Soulcraft.Tests.Rendering
 {
+	[Collection("Engine")]
 	public class DrawOrderTests
 	{
 		[Fact]
@@ -26,6 +28,13 @@ namespace Soulcraft.Tests.Rendering
 			}
 			Assert.Equal(new[] { RenderLayer.Background, RenderLayer.UI, RenderLayer.UI, RenderLayer.Overlay },
 				layers);
+
+			// The host's frames render what is left, and no shader content is there to do it.
+			foreach (List<DrawCall> calls in (List<DrawCall>[])typeof(MaterialManager)
+				.GetField("layers", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(manager))
+			{
+				calls.Clear();
+			}
 		}
 	}
 }

@@ -11,18 +11,18 @@ namespace Soulcraft.Tests.UserInterface
 	{
 		private const string Layout =
 			@"<RootElement Version=""7"" LoadSaveMode=""InstanceMode"">
-  <Element Type=""Delta.UserInterface.Controls.Panel"" Identifier=""Menu"" Layer=""0"" Enable=""True"" Visible=""True""
+  <Element Class=""Delta.UserInterface.Controls.Panel"" Identifier=""Menu"" Layer=""0"" Enable=""True"" Visible=""True""
       Margin=""0, 0, 0, 0"" Size=""0.5, 0.4"" HorizontalAlignment=""2"" VerticalAlignment=""2"" HandleInput=""True""
       Dynamic=""False"" ScaleOrientation=""0"">
     <Children>
-      <Element Type=""Delta.UserInterface.Controls.Panel"" Identifier=""Corner"" Layer=""0"" Enable=""True""
+      <Element Class=""Delta.UserInterface.Controls.Panel"" Identifier=""Corner"" Layer=""0"" Enable=""True""
           Visible=""True"" Margin=""0, 0.02, 0.03, 0"" Size=""0.1, 0.1"" HorizontalAlignment=""1""
           VerticalAlignment=""0"" HandleInput=""False"" Dynamic=""False"" ScaleOrientation=""0"" />
-      <Element Type=""Delta.UserInterface.Controls.Panel"" Identifier=""Bar"" Layer=""1"" Enable=""True""
+      <Element Class=""Delta.UserInterface.Controls.Panel"" Identifier=""Bar"" Layer=""1"" Enable=""True""
           Visible=""True"" Margin=""0, 0, 0, 0.03"" Size=""0.2, 0.05"" HorizontalAlignment=""2""
           VerticalAlignment=""1"" HandleInput=""False"" Dynamic=""False"" ScaleOrientation=""0"">
         <Children>
-          <Element Type=""Delta.UserInterface.Controls.Panel"" Identifier=""Fill"" Layer=""0"" Enable=""True""
+          <Element Class=""Delta.UserInterface.Controls.Panel"" Identifier=""Fill"" Layer=""0"" Enable=""True""
               Visible=""True"" Margin=""0, 0, 0, 0"" Size=""0, 0"" HorizontalAlignment=""3"" VerticalAlignment=""3""
               HandleInput=""False"" Dynamic=""False"" ScaleOrientation=""0"" />
         </Children>
