@@ -392,6 +392,24 @@ namespace Soulcraft.UI.InGame
         }
 
         /// <summary>
+        /// Shows the text in the difficulty panel, coloured after the difficulty.
+        /// </summary>
+        public void SetDifficultyStatus(string text, DifficultyType difficulty)
+        {
+            this.levelDifficultyPanel.StatText = text;
+            this.levelDifficultyPanel.StatTextColor = Soulcraft.Helpers.DifficultyHelper.GetDifficultyColor(difficulty);
+        }
+
+        /// <summary>
+        /// Shows the icon, such as the portrait of the enemy to fight, beside the difficulty text.
+        /// </summary>
+        public void SetLevelInfoIcon(string materialName)
+        {
+            this.levelDifficultyPanel.StatIconMaterial = new Material(materialName);
+            this.levelDifficultyPanel.StatIconSize = new Size(this.levelDifficultyPanel.Size.Height);
+        }
+
+        /// <summary>
         /// Turns parts of the HUD on or off. Unknown action types do nothing. For magic, the amulet
         /// check matches the constructor: the button is toggled if it exists, otherwise only the
         /// attack stick's movement is. Most buttons get both Visible and Enable so that hidden

@@ -782,7 +782,7 @@ namespace Soulcraft.UI.Scenes
             this.menuPages.Add(this.GetUIInstance<MainPage>());
             this.menuPages.Add(this.GetUIInstance<SarielsShopPage>());
             this.menuPages.Add(this.GetUIInstance<GoldPage>());
-            this.menuPages.Add(this.GetUIInstance<SkinsPage>());
+            this.menuPages.Add(this.GetUIInstance<ShapesMainPage>());
             this.menuPages.Add(this.GetUIInstance<ElixirPage>());
             this.menuPages.Add(this.GetUIInstance<ItemsPage>());
             this.menuPages.Add(this.GetUIInstance<SkillsPage>());
@@ -898,7 +898,7 @@ namespace Soulcraft.UI.Scenes
             this.subMenuPanel.Add(tempPage);
             tempPage.InitializeCustomElements();
             
-            tempPage = this.GetUIInstance<SkinsPage>();
+            tempPage = this.GetUIInstance<ShapesMainPage>();
             this.subMenuPanel.Add(tempPage);
             tempPage.InitializeCustomElements();
 

@@ -10,11 +10,18 @@ namespace Delta.Utilities.Helpers.Preloading
 	{
 		public bool AutoAssignReferences { get; set; }
 
+		/// <summary>
+		/// Whether the instance is written to the UICache file.
+		/// </summary>
+		public bool CacheInstance { get; set; }
+
 		public UICacheAttribute()
 		{
+			CacheInstance = true;
 		}
 
 		public UICacheAttribute(bool autoAssignReferences)
+			: this()
 		{
 			AutoAssignReferences = autoAssignReferences;
 		}

@@ -36,7 +36,7 @@ namespace Soulcraft.UI.Scenes.Pages.MainPages
             TitleIdentifier = "head_gold";
 
             //  skip silver page ;  prepare skins page, for needed  "daily cache" and "show ads" button !
-            nextMainPage = typeof(SkinsPage);
+            nextMainPage = typeof(ShapesMainPage);
         }
 
         public override void InitializeCustomElements()

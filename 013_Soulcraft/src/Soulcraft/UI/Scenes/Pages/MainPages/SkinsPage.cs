@@ -39,7 +39,7 @@ namespace Soulcraft.UI.Scenes.Pages.MainPages
             BasePage subPage;
 
             //  setup standard subpages
-            subPage = Program.RootScene.GetUIInstance<SkinsHeroesPage>();
+            subPage = Program.RootScene.GetUIInstance<ShapesPage>();
             panel.Add(subPage);
             subPage.InitializeCustomElements();
 

@@ -14,6 +14,7 @@ namespace Soulcraft.UI.Scenes.Pages.SubPages
         UnprocessedPurchaseAvailable,
         NoUnconsumedPurchaseAvailable,
         PaidGoldAvailable,
-        Purchase
+        Purchase,
+        RedeemCode
     }
 }

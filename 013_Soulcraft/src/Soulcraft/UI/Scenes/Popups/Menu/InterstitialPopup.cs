@@ -346,7 +346,7 @@ internal class InterstitialPopup : BaseDetailPopup {
 
 	private void OnAdoptAPet(BaseControl sender) {
 		rootScene.ClosePopupScene();
-		rootScene.SwitchTab(typeof(SkinsPage), typeof(SkinsPetsPage));
+		rootScene.SwitchTab(typeof(ShapesMainPage), typeof(SkinsPetsPage));
 	}
 
 	private void OnGetGuardian(BaseControl sender) {
