@@ -190,7 +190,7 @@ namespace WelveVio.Collision
         /// </summary>
         public static void Write(string text, int lineNumber)
         {
-            Delta.Rendering.Basics.Fonts.Font.Default.Write(new Delta.Utilities.Datatypes.Rectangle(0f, BralaVan.Screen.Area.Top + Delta.Rendering.Basics.Fonts.Font.Default.LineHeight * lineNumber, 1f, 1f), text, Delta.Utilities.Datatypes.Color.White);
+            Delta.Rendering.Basics.Fonts.Font.Default.Write(new Delta.Utilities.Datatypes.Rectangle(0f, BralaVan.Screen.Area.Top + Delta.Rendering.Basics.Fonts.Font.Default.LineHeight * lineNumber, 1f, 1f), text, Delta.Utilities.Datatypes.Color.White, 0f);
         }
 
         /// <summary>
