@@ -16,7 +16,7 @@ namespace Delta.Utilities.Helpers
 		/// </summary>
 		public static string GetBaseDirectory()
 		{
-			return Environment.GetFolderPath(Environment.SpecialFolder.Personal).TrimEnd('/', '\\');
+			return Environment.GetFolderPath(Environment.SpecialFolder.Personal, Environment.SpecialFolderOption.Create).TrimEnd('/', '\\');
 		}
 
 		/// <summary>
