@@ -9,7 +9,8 @@ namespace Jitter.Collision
 		internal readonly Jitter2.Collision.Shapes.TriangleMesh Mesh;
 
 		/// <summary>
-		/// Degenerate triangles are skipped; Jitter2 keeps the triangles in its own tree.
+		/// A triangle faces the side from which its corners run clockwise; Jitter2's face the
+		/// other side, so each is handed on reversed. Degenerate triangles are skipped.
 		/// </summary>
 		public Octree(List<JVector> points, List<TriangleVertexIndices> triangles)
 		{
@@ -21,8 +22,8 @@ namespace Jitter.Collision
 			for (int i = 0; i < triangles.Count; i++)
 			{
 				indices[i * 3] = triangles[i].I0;
-				indices[i * 3 + 1] = triangles[i].I1;
-				indices[i * 3 + 2] = triangles[i].I2;
+				indices[i * 3 + 1] = triangles[i].I2;
+				indices[i * 3 + 2] = triangles[i].I1;
 			}
 
 			Mesh = new Jitter2.Collision.Shapes.TriangleMesh(vertices, indices, true);

@@ -10,7 +10,7 @@ namespace Jitter.Collision.Shapes
 
 		/// <summary>
 		/// heights[x, z] is the Y of the grid point at (x * scaleX, z * scaleZ); each grid cell
-		/// becomes two triangles.
+		/// becomes two triangles facing up.
 		/// </summary>
 		public TerrainShape(float[,] heights, float scaleX, float scaleZ)
 		{
@@ -26,8 +26,8 @@ namespace Jitter.Collision.Shapes
 				for (int z = 0; z < sizeZ - 1; z++)
 				{
 					int index = x * sizeZ + z;
-					triangles.Add(new TriangleVertexIndices(index, index + 1, index + sizeZ));
-					triangles.Add(new TriangleVertexIndices(index + 1, index + sizeZ + 1, index + sizeZ));
+					triangles.Add(new TriangleVertexIndices(index, index + sizeZ, index + 1));
+					triangles.Add(new TriangleVertexIndices(index + 1, index + sizeZ, index + sizeZ + 1));
 				}
 
 			octree = new Octree(points, triangles);
