@@ -1,31 +1,50 @@
 using System.Collections.Generic;
 using Delta.Rendering;
-using Delta.Rendering.Basics.Materials;
 using Delta.Rendering.Enums;
-using Delta.Utilities.Datatypes;
 using Xunit;
 
 namespace Soulcraft.Tests.Rendering
 {
+	[Collection("Engine")]
 	public class DrawOrderTests
 	{
+		/// <summary>
+		/// A draw call that notes when it is rendered.
+		/// </summary>
+		private class NotedCall : DrawCall
+		{
+			private readonly List<string> rendered;
+			private readonly string name;
+
+			public NotedCall(RenderLayer layer, string setName, List<string> setRendered)
+				: base(layer)
+			{
+				name = setName;
+				rendered = setRendered;
+			}
+
+			protected override void Render()
+			{
+				rendered.Add(name);
+			}
+		}
+
 		[Fact]
 		public void DrawCallsRenderLayerByLayerInTheOrderTheyCame()
 		{
 			MaterialManager manager = MaterialManager.Instance;
-			var area = new Rectangle(0.1f, 0.2f, 0.3f, 0.2f);
-			new Material2DColored(Color.Red) { DrawLayer = RenderLayer.Overlay }.Draw(area);
-			new Material2DColored(Color.Green) { DrawLayer = RenderLayer.Background }.Draw(area);
-			new Material2DColored(Color.Blue) { DrawLayer = RenderLayer.UI }.Draw(area);
-			new Material2DColored(Color.Yellow) { DrawLayer = RenderLayer.UI }.Draw(area);
+			var rendered = new List<string>();
+			manager.Add(new NotedCall(RenderLayer.Overlay, "overlay", rendered));
+			manager.Add(new NotedCall(RenderLayer.Background, "background", rendered));
+			manager.Add(new NotedCall(RenderLayer.UI, "first ui", rendered));
+			manager.Add(new NotedCall(RenderLayer.UI, "second ui", rendered));
 
-			var layers = new List<RenderLayer>();
-			foreach (DrawCall call in manager.GetSortedDrawCalls())
-			{
-				layers.Add(call.Layer);
-			}
-			Assert.Equal(new[] { RenderLayer.Background, RenderLayer.UI, RenderLayer.UI, RenderLayer.Overlay },
-				layers);
+			manager.Render();
+			Assert.Equal(new[] { "background", "first ui", "second ui", "overlay" }, rendered);
+
+			// Rendered calls are gone; the next frame starts empty.
+			manager.Render();
+			Assert.Equal(4, rendered.Count);
 		}
 	}
 }

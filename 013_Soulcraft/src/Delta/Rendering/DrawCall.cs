@@ -21,6 +21,6 @@ namespace Delta.Rendering
 		/// <summary>
 		/// Hands the call to the graphics module.
 		/// </summary>
-		internal abstract void Render();
+		protected internal abstract void Render();
 	}
 }

@@ -38,7 +38,7 @@ namespace Delta.Rendering
 				(isScreenSpace ? QuadsDrawCall.GetScreenProjection() : Screen.ViewProjection3D);
 		}
 
-		internal override void Render()
+		protected internal override void Render()
 		{
 			if (geometry == null)
 			{

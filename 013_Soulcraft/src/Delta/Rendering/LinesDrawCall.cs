@@ -53,7 +53,7 @@ namespace Delta.Rendering
 			colors.Add(color);
 		}
 
-		internal override void Render()
+		protected internal override void Render()
 		{
 			int vertexCount = points.Count;
 			if (vertexCount == 0)

@@ -58,22 +58,6 @@ namespace Delta.Rendering
 		}
 
 		/// <summary>
-		/// Gets the number of calls waiting to be rendered.
-		/// </summary>
-		public int NumberOfDrawCalls
-		{
-			get
-			{
-				int count = 0;
-				foreach (List<DrawCall> calls in layers)
-				{
-					count += calls.Count;
-				}
-				return count;
-			}
-		}
-
-		/// <summary>
 		/// Queues a call for the next Render.
 		/// </summary>
 		public void Add(DrawCall call)
@@ -82,30 +66,19 @@ namespace Delta.Rendering
 		}
 
 		/// <summary>
-		/// Gets the waiting calls in the order Render draws them.
+		/// Renders and removes all waiting calls, layer by layer.
 		/// </summary>
-		public List<DrawCall> GetSortedDrawCalls()
+		public void Render()
 		{
 			var sorted = new List<DrawCall>();
 			foreach (List<DrawCall> calls in layers)
 			{
 				sorted.AddRange(calls);
+				calls.Clear();
 			}
-			return sorted;
-		}
-
-		/// <summary>
-		/// Renders and removes all waiting calls, layer by layer.
-		/// </summary>
-		public void Render()
-		{
-			foreach (DrawCall call in GetSortedDrawCalls())
+			foreach (DrawCall call in sorted)
 			{
 				call.Render();
-			}
-			foreach (List<DrawCall> calls in layers)
-			{
-				calls.Clear();
 			}
 		}
 

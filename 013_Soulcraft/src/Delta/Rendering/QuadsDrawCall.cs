@@ -136,7 +136,7 @@ namespace Delta.Rendering
 			return ortho * Screen.AdditionalProjectionMatrix;
 		}
 
-		internal override void Render()
+		protected internal override void Render()
 		{
 			int vertexCount = positions.Count;
 			if (vertexCount == 0)

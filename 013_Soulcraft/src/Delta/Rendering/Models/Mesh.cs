@@ -165,6 +165,18 @@ namespace Delta.Rendering.Models
 		}
 
 		/// <summary>
+		/// Draws the mesh at the origin, without its position offset and bones.
+		/// </summary>
+		public void DrawCentered()
+		{
+			if (!IsVisible || IsDisposed)
+			{
+				return;
+			}
+			Submit(new MeshDrawCall(this, Matrix.Identity, null, PreciseColor.Unused, PreciseColor.Unused));
+		}
+
+		/// <summary>
 		/// Draws the mesh with the world matrix, tinted with the blend color unless it is Unused.
 		/// </summary>
 		public void Draw(ref Matrix world, Matrix[] boneMatrices, PreciseColor blendColor)
@@ -183,7 +195,14 @@ namespace Delta.Rendering.Models
 			}
 
 			Matrix meshWorld = PositionOffset == Vector.Zero ? world : Matrix.CreateTranslation(PositionOffset) * world;
-			var call = new MeshDrawCall(this, meshWorld, boneMatrices, blendColor, emissiveColor);
+			Submit(new MeshDrawCall(this, meshWorld, boneMatrices, blendColor, emissiveColor));
+		}
+
+		/// <summary>
+		/// Gathers the drawing while IsGatherMode is on, else draws it in the current pass.
+		/// </summary>
+		private static void Submit(MeshDrawCall call)
+		{
 			if (IsGatherMode)
 			{
 				DrawCallList.Enqueue(call);

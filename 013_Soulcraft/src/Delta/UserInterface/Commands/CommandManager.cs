@@ -69,6 +69,9 @@ namespace Delta.UserInterface.Commands
 			GamePadControlMapping = new Dictionary<GamePadButton, BaseControl>();
 			pressPositions = new Dictionary<int, Point>();
 			draggingDevices = new HashSet<int>();
+			// The Input module comes into being with the first device asked for; the commands
+			// are read from it, so it must exist from here on.
+			Input.Generic.ToString();
 		}
 
 		/// <summary>
@@ -89,13 +92,12 @@ namespace Delta.UserInterface.Commands
 			Root.HandleInputCommands(commands);
 		}
 
+		/// <summary>
+		/// Fingers count whichever device was used last: a touch is only listed while a finger
+		/// is on the screen.
+		/// </summary>
 		private void CollectTouchCommands(List<InputCommand> commands)
 		{
-			if (Input.ActiveDevice != InputSystem.Devices.DeviceType.Touch)
-			{
-				return;
-			}
-
 			foreach (TouchData touch in Input.Touch.ActiveButtons)
 			{
 				AddPointerCommand(commands, InputDevice.Touch, touch.Id, touch.InputState, touch.Position,

@@ -33,5 +33,17 @@ namespace Delta.Rendering.Basics.Drawing
 			}
 			MaterialManager.Instance.Add(lines);
 		}
+
+		/// <summary>
+		/// Draws the three axes from the origin, one cell long: X red, Y green, Z blue.
+		/// </summary>
+		public static void DrawCoordinateSystemGizmo()
+		{
+			var lines = new LinesDrawCall(Line.DrawLayer, false);
+			lines.AddLine(Vector.Zero, Vector.UnitX * CellSize, Color.Red);
+			lines.AddLine(Vector.Zero, Vector.UnitY * CellSize, Color.Green);
+			lines.AddLine(Vector.Zero, Vector.UnitZ * CellSize, Color.Blue);
+			MaterialManager.Instance.Add(lines);
+		}
 	}
 }

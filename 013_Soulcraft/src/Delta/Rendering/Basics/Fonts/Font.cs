@@ -277,6 +277,14 @@ namespace Delta.Rendering.Basics.Fonts
 		}
 
 		/// <summary>
+		/// Writes the text in white from the top left corner of the screen, e.g. for debug output.
+		/// </summary>
+		public void WriteTopLeft(string text)
+		{
+			Write(Screen.Area.TopLeft, text, Color.White, TextAlignmentType.TopLeft, 1.0f);
+		}
+
+		/// <summary>
 		/// Writes the text centered into the area, turned by rotation degrees.
 		/// </summary>
 		public void Write(Rectangle area, string text, Color color, float rotation)
