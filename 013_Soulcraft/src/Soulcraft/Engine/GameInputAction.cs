@@ -116,6 +116,38 @@ namespace Soulcraft.Engine
         /// appended after them keep existing values stable.
         /// </summary>
         SelectNextEnemy,
-        SelectPrevEnemy
+        SelectPrevEnemy,
+
+        /// <summary>
+        /// Actions of the keyboard and gamepad bindings made by InputHelper.SetupGameButtons. The
+        /// Max actions are the same buttons on the pad that SetupGamePadButtons chooses.
+        /// </summary>
+        Select,
+        SelectMax,
+        Special,
+        SpecialMax,
+        Use,
+        UseMax,
+        AbilityLeft,
+        AbilityLeftMax,
+        AbilityMiddle,
+        AbilityMiddleMax,
+        AbilityRight,
+        AbilityRightMax,
+        EquipmentSwitch,
+        EquipmentSwitchMax,
+        ItemSwitch,
+        Glide,
+        GlideMax,
+        Jump,
+        Heal,
+        Block,
+        MoveLeftMax,
+        MoveRightMax,
+        CameraUp,
+        CameraDown,
+        CameraLeft,
+        CameraRight,
+        SecondaryAction
     }
 }

@@ -28,6 +28,15 @@ namespace Soulcraft.Engine
         /// <summary>
         /// Attack with touch
         /// </summary>
-        AttackTouch
+        AttackTouch,
+        /// <summary>
+        /// Movement and camera sticks of the keyboard and gamepad bindings made by
+        /// InputHelper.SetupGameButtons.
+        /// </summary>
+        Move,
+        MoveSecondary,
+        Camera,
+        CameraKeyboard,
+        CameraTouch
     }
 }

@@ -119,11 +119,11 @@ namespace Soulcraft.Engine
             Input.AddButton((int)GameInputAction.MoveRightMax, GamePadButton.GamePadRightShoulder, InputState.Released);
             // Menu directions use IsPressed, so they read true on every frame the d-pad is held.
             // The shoulders above only trigger on Released.
-            Input.AddButton((int)GameInputAction.MenuLeft, GamePadButton.GamePadLeft, InputState.IsPressed);
-            Input.AddButton((int)GameInputAction.MenuRight, GamePadButton.GamePadRight, InputState.IsPressed);
+            Input.AddButton((int)GameInputAction.MenuPadLeft, GamePadButton.GamePadLeft, InputState.IsPressed);
+            Input.AddButton((int)GameInputAction.MenuPadRight, GamePadButton.GamePadRight, InputState.IsPressed);
 
-            Input.AddButton((int)GameInputAction.MenuUp, GamePadButton.GamePadUp, InputState.IsPressed);
-            Input.AddButton((int)GameInputAction.MenuDown, GamePadButton.GamePadDown, InputState.IsPressed);
+            Input.AddButton((int)GameInputAction.MenuPadUp, GamePadButton.GamePadUp, InputState.IsPressed);
+            Input.AddButton((int)GameInputAction.MenuPadDown, GamePadButton.GamePadDown, InputState.IsPressed);
             // The cursor keys also drive the CameraKeyboard stick below, so one cursor press
             // triggers a Max action and a camera direction together.
             Input.AddButton((int)GameInputAction.AbilityRightMax, KeyboardButton.CursorRight, InputState.IsPressed);
@@ -135,7 +135,7 @@ namespace Soulcraft.Engine
 
             Input.AddStick((int)GameStickAction.Move, GamePadStick.LeftStick);
             Input.AddStick((int)GameStickAction.Move, (int)GameStickAction.Move);
-            Input.AddStick((int)GameStickAction.Move, (int)GameStickAction.MoveTouch);
+            Input.AddStick((int)GameStickAction.Move, (int)GameStickAction.MovementTouch);
             Input.AddStick((int)GameStickAction.Move, (int)GameStickAction.MoveSecondary);
 
             // AddButton both registers the MoveUp action and returns the binding the stick uses.

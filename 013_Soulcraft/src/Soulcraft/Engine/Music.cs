@@ -142,7 +142,7 @@ namespace Soulcraft.Engine
             // Volume falls linearly to zero at 25 units, e.g. a distance of 10 gives 1 - 10/25 =
             // 0.6; larger distances clamp to 0.
             float volume = 1 - distance / 25;
-            return MathHelper.Clamp(volume);
+            return MathHelper.Clamp(volume, 0, 1);
         }
 
         public static void Dispose(Delta.Multimedia.Music musicToDispose)

@@ -66,7 +66,7 @@ namespace Soulcraft.Engine
         {
             foreach (Delta.Multimedia.Sound sound in LoopingSoundList)
             {
-                if (sound.State == PlayingState.Stopped)
+                if (sound.State == MediaState.Stopped)
                 {
                     sound.Play();
                 }
@@ -210,7 +210,7 @@ namespace Soulcraft.Engine
 
             float volume = 1 - (distance / maxDistance);
 
-            return MathHelper.Clamp(volume);
+            return MathHelper.Clamp(volume, 0, 1);
         }
 
         public static List<string> GetPreloadList()

@@ -2,7 +2,9 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Delta.Rendering.Models;
+using Delta.Rendering.Models.Animations;
 using Delta.Utilities.Helpers;
+using Delta.Utilities.Xml.Wrapper;
 using Soulcraft.Helpers;
 
 namespace Soulcraft.Engine.Animation
@@ -107,7 +109,7 @@ namespace Soulcraft.Engine.Animation
       animations = null;
       currentAnimationId = 0;
       PlayType = AnimationPlayType.Normal;
-      AnimationGroupBodyPart = AnimationBodyParts.Undefined;
+      AnimationGroupBodyPart = AnimationBodyParts.All;
     }
 
     public AnimationGroup(string groupName, AnimationData animation)
@@ -121,7 +123,7 @@ namespace Soulcraft.Engine.Animation
     }
 
     public AnimationGroup(string groupName, AnimationData animation, bool overridable)
-      : this(groupName, new AnimationData[] { animation }, AnimationPlayType.Normal, overridable, AnimationBodyParts.Undefined, AnimationGroupPriorities.Normal)
+      : this(groupName, new AnimationData[] { animation }, AnimationPlayType.Normal, overridable, AnimationBodyParts.All, AnimationGroupPriorities.Normal)
     {
     }
 
@@ -136,17 +138,17 @@ namespace Soulcraft.Engine.Animation
     }
 
     public AnimationGroup(string groupName, List<AnimationData> animations, AnimationPlayType playType)
-      : this(groupName, animations.ToArray(), playType, false, AnimationBodyParts.Undefined, AnimationGroupPriorities.Normal)
+      : this(groupName, animations.ToArray(), playType, false, AnimationBodyParts.All, AnimationGroupPriorities.Normal)
     {
     }
 
     public AnimationGroup(string groupName, List<AnimationData> animations, AnimationPlayType playType, bool overridable)
-      : this(groupName, animations.ToArray(), playType, overridable, AnimationBodyParts.Undefined, AnimationGroupPriorities.Normal)
+      : this(groupName, animations.ToArray(), playType, overridable, AnimationBodyParts.All, AnimationGroupPriorities.Normal)
     {
     }
 
     public AnimationGroup(string groupName, AnimationData[] animations, AnimationPlayType playType)
-      : this(groupName, animations.ToArray(), playType, false, AnimationBodyParts.Undefined, AnimationGroupPriorities.Normal)
+      : this(groupName, animations.ToArray(), playType, false, AnimationBodyParts.All, AnimationGroupPriorities.Normal)
     {
     }
 
@@ -156,7 +158,7 @@ namespace Soulcraft.Engine.Animation
     }
 
     public AnimationGroup(string groupName, AnimationData[] animations, AnimationPlayType playType, bool overridable)
-      : this(groupName, animations.ToArray(), playType, overridable, AnimationBodyParts.Undefined, AnimationGroupPriorities.Normal)
+      : this(groupName, animations.ToArray(), playType, overridable, AnimationBodyParts.All, AnimationGroupPriorities.Normal)
     {
     }
 
@@ -188,8 +190,8 @@ namespace Soulcraft.Engine.Animation
         // The group name overwrites each animation's own name, so every entry reports the group it
         // was added to.
         animations[i].Name = groupName;
-        animations[i].FrameStartIndices.Add(additionalAnimationRanges[i].Key);
-        animations[i].FrameStopIndices.Add(additionalAnimationRanges[i].Value);
+        animations[i].FrameStartIndices.Add(new IntWrapper() { Value = additionalAnimationRanges[i].Key });
+        animations[i].FrameStopIndices.Add(new IntWrapper() { Value = additionalAnimationRanges[i].Value });
         randomFactors[i] = animations[i].RandomFactor;
         max += randomFactors[i];
       }
@@ -328,7 +330,7 @@ namespace Soulcraft.Engine.Animation
     {
       for (int i = 0; i < animations.Length; i++)
       {
-        animations[i].RootBoneId = rootboneId;
+        animations[i].RootBoneIndex = rootboneId;
       }
     }
 

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using Delta.Rendering.Models;
+using Delta.Rendering.Models.Animations;
 
 namespace Soulcraft.Engine.Animation
 {
@@ -37,7 +38,7 @@ namespace Soulcraft.Engine.Animation
     }
 
     /// <summary>
-    /// Only groups whose body part equals the cast value are changed; groups left at Undefined are
+    /// Only groups whose body part equals the cast value are changed; groups left at All are
     /// skipped unless that value is passed.
     /// </summary>
     public void SetRootBoneIdForAllGroups(int bodyPart, int rootBoneId)
