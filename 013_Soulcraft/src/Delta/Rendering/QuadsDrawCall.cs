@@ -4,7 +4,6 @@ using Delta.ContentSystem.Graphics;
 using Delta.ContentSystem.Graphics.ShaderFeatures;
 using Delta.ContentSystem.Graphics.Vertices;
 using Delta.Graphics;
-using Delta.Rendering.Basics.Materials;
 using Delta.Rendering.Enums;
 using Delta.Utilities.Datatypes;
 using Delta.Utilities.Datatypes.Graphics;
@@ -34,8 +33,7 @@ namespace Delta.Rendering
 		private static Geometry worldQuadGeometry;
 
 		private readonly Image image;
-		private readonly BaseMaterial material;
-		private readonly ShaderFeatureFlags shaderFeatures;
+		private readonly Shader shader;
 		private readonly BlendMode blendMode;
 		private readonly Color color;
 		private readonly bool isScreenSpace;
@@ -49,17 +47,15 @@ namespace Delta.Rendering
 		internal System.Action<Shader> SetMaterialUniforms;
 
 		/// <summary>
-		/// Quads drawn with the image, or plain colored quads when the image is null. The shader is
-		/// the material's (when given) or the one with the features. Screen space quads are given
-		/// as rectangles, world quads as their four corners.
+		/// Quads drawn with the image, or plain colored quads when the image is null. Screen space
+		/// quads are given as rectangles, world quads as their four corners.
 		/// </summary>
-		public QuadsDrawCall(RenderLayer setLayer, Image setImage, BaseMaterial setMaterial,
-			ShaderFeatureFlags setShaderFeatures, BlendMode setBlendMode, Color setColor, bool setIsScreenSpace)
+		public QuadsDrawCall(RenderLayer setLayer, Image setImage, Shader setShader, BlendMode setBlendMode,
+			Color setColor, bool setIsScreenSpace)
 			: base(setLayer)
 		{
 			image = setImage;
-			material = setMaterial;
-			shaderFeatures = setShaderFeatures;
+			shader = setShader;
 			blendMode = setBlendMode;
 			color = setColor;
 			isScreenSpace = setIsScreenSpace;
@@ -139,7 +135,7 @@ namespace Delta.Rendering
 		internal override void Render()
 		{
 			int vertexCount = positions.Count;
-			if (vertexCount == 0)
+			if (vertexCount == 0 || shader == null)
 			{
 				return;
 			}
@@ -181,7 +177,6 @@ namespace Delta.Rendering
 			}
 			quadData.HasDataChanged = true;
 
-			Shader shader = material != null ? material.GetShader(shaderFeatures) : Shader.Create(shaderFeatures);
 			Graphic.ActiveBlendMode = blendMode;
 			shader.Render(delegate
 			{
