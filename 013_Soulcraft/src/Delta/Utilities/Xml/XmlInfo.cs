@@ -10,15 +10,15 @@ namespace Delta.Utilities.Xml
 	/// Carries one load or save of IXmlSavable objects: the file's format version and mode,
 	/// which are kept on the root node, the identifiers that references between objects use,
 	/// and the callbacks that run once everything was loaded or saved (LoadSaveFinished).
-	/// Each object node gets a "Class" attribute with its class, so lists of base classes load
-	/// back as the classes that were saved ("Type" is left to the objects, several write one).
+	/// Each object node gets a "Type" attribute with its class, so lists of base classes load
+	/// back as the classes that were saved.
 	/// </summary>
 	public class XmlInfo
 	{
 		#region Constants
 		private const string VersionAttribute = "Version";
 		private const string ModeAttribute = "LoadSaveMode";
-		private const string TypeAttribute = "Class";
+		private const string TypeAttribute = "Type";
 		private const string IdentifierAttribute = "Id";
 		private const string ReferenceAttribute = "Reference";
 		private const string ReferenceKeyword = "Reference";
@@ -122,7 +122,13 @@ namespace Delta.Utilities.Xml
 			string typeName = node.GetAttribute(TypeAttribute, false);
 			if (typeName.Length > 0)
 			{
-				type = FindType(typeName) ?? type;
+				// Some objects keep a value of their own in "Type" (ProgressData its data type),
+				// so a name that is no T is not taken as the class.
+				Type namedType = FindType(typeName);
+				if (namedType != null && typeof(T).IsAssignableFrom(namedType))
+				{
+					type = namedType;
+				}
 			}
 			if (type.IsAbstract || type.IsInterface || !typeof(T).IsAssignableFrom(type))
 			{
