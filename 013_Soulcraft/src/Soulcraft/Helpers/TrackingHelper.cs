@@ -1,6 +1,9 @@
+using Delta.Utilities.Helpers.Networking;
+using Delta.Utilities.Tracker;
 using Soulcraft.Level;
 using Soulcraft.Multiplayer;
 using Soulcraft.Network;
+using Soulcraft.Tracking;
 using Soulcraft.UI.Scenes;
 
 namespace Soulcraft.Helpers
@@ -23,6 +26,19 @@ namespace Soulcraft.Helpers
 		{
 			// Keeps bits 1 to 3 of the mode, shifted down to a value from 0 to 7.
 			return ((byte)mode & 14) >> 1;
+		}
+
+		/// <summary>
+		/// Tracks the outcome of a network operation when it failed: the client type, the command
+		/// and the status code, with the server's status text.
+		/// </summary>
+		public static void TrackErrorData(NetworkErrorData errorData)
+		{
+			if (errorData != null && errorData.IsError && Tracker.Instance != null)
+			{
+				Tracker.Instance.TrackEvent((int)TrackingEventType.NetworkError, 0, errorData.StatusCode,
+					(int)errorData.ClientType, errorData.Command, errorData.StatusText);
+			}
 		}
 	}
 }

@@ -34,5 +34,6 @@ namespace Soulcraft.Tracking
         ConnectAccountAndTracking,
         SyncAccount,
         ChallengeRewardClaim,
+        NetworkError,
     }
 }

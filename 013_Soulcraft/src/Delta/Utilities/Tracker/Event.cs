@@ -3,7 +3,7 @@ using System.Text;
 using Delta.Utilities.Helpers;
 namespace Delta.Utilities.Tracker
 {
-	public class Event
+	public class Event : IEvent
     {
         public long UserId;
         public long TimeStamp;

@@ -63,7 +63,7 @@ namespace Delta.Utilities.Tracker
         {
             shutdown = true;
         }
-        public void TrackEvent(int eventType, int playerlevel, int amount, int param1, int param2, string param3)
+        public void TrackEvent(int eventType, int playerlevel, int amount, int param1, int param2 = 0, string param3 = "")
         {
             var e = new Event(config.UserId, TimeHelper.TotalMilliseconds, config.Version, config.Platform, eventType, playerlevel, amount, param1, param2, param3, "");
             transport.AddEvent(e);
