@@ -39,6 +39,9 @@ namespace Android.Gms.Auth.Api.SignIn
 	public class GoogleSignInAccount : Java.Lang.Object
 	{
 		public string DisplayName { get; }
+		public string GivenName { get; }
+		public string Id { get; }
+		public string IdToken { get; }
 	}
 
 	public class GoogleSignInOptions : Java.Lang.Object

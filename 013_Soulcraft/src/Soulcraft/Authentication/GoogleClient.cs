@@ -3,7 +3,7 @@ using System.Threading;
 
 using Soulcraft.Authentication;
 
-using Android.Gms.Common.Apis;
+using Android.Gms.Auth.Api.SignIn;
 
 using Delta.Platforms.MonoDroid;
 using Delta.Platforms.MonoDroid.PlayServices;
@@ -84,7 +84,7 @@ namespace Soulcraft.Authentication {
 				activity.CloseGoogleSession();
 			}
 		}
-		private void OnConnectionResult(IGoogleApiClient session) {
+		private void OnConnectionResult(GoogleSignInAccount account) {
 			MonoDroidActivity activity = MonoDroidActivity.Current as MonoDroidActivity;
 			if(activity != null) {
 				// The callback is detached so it fires once per Connect.

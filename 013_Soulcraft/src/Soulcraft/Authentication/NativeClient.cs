@@ -1,3 +1,4 @@
+using System;
 using System.Text.RegularExpressions;
 
 namespace Soulcraft.Authentication
@@ -10,6 +11,11 @@ namespace Soulcraft.Authentication
     {
         protected string userId = "";
         protected string accessToken = "";
+        /// <summary>
+        /// Set while Connect waits for the session's answer, which clears it on another thread.
+        /// </summary>
+        protected volatile bool isConnecting;
+        protected DateTime tokenExpirationTime;
 
         public abstract int ErrorCode { get; }
 

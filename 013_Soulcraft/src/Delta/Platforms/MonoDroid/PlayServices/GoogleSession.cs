@@ -61,6 +61,33 @@ namespace Delta.Platforms.MonoDroid.PlayServices
 				return IsOpened ? activity.ApiClient.DisplayName : null;
 			}
 		}
+
+		public string FirstName
+		{
+			get
+			{
+				return IsOpened ? activity.ApiClient.GivenName : null;
+			}
+		}
+
+		public string UserId
+		{
+			get
+			{
+				return IsOpened ? activity.ApiClient.Id : null;
+			}
+		}
+
+		/// <summary>
+		/// The signed in account's id token, which the game server checks.
+		/// </summary>
+		public string Token
+		{
+			get
+			{
+				return IsOpened ? activity.ApiClient.IdToken : null;
+			}
+		}
 		#endregion
 
 		#region Constructors
