@@ -19,6 +19,8 @@ using Soulcraft.UI.Scenes.Popups.Menu;
 using Soulcraft.UI.Scenes.Tiles;
 using Soulcraft.UI.Tiles;
 
+using Button = Delta.UserInterface.Controls.Button;
+using InputCommand = Delta.UserInterface.Commands.InputCommand;
 namespace Soulcraft.UI
 {
   public class UIGamepadHandler

@@ -160,6 +160,40 @@ namespace Soulcraft.UI.Buttons
 
 
         /// <summary>
+        /// The looks of an action button.
+        /// </summary>
+        public enum LayoutType
+        {
+            Preset,
+            Play,
+            Recommendation
+        }
+
+
+        /// <summary>
+        /// Sets the materials of the given look.
+        /// </summary>
+        public void SetLayout( LayoutType layout )
+        {
+            switch ( layout )
+            {
+                case LayoutType.Play:
+                    this.SetPlayButtonMaterials();
+                    break;
+                case LayoutType.Recommendation:
+                    this.DefaultMaterial.Name = "RecommendationStandardNormal";
+                    this.DisabledMaterial.Name = "RecommendationStandardDisabled";
+                    this.HoveredMaterial.Name = "RecommendationStandardMouseover";
+                    this.PressedMaterial.Name = "RecommendationStandardPressed";
+                    break;
+                default:
+                    this.SetPresetMaterials();
+                    break;
+            }
+        }
+
+
+        /// <summary>
         /// Save to XML.
         /// </summary>
         /// <param name="parentNode">XML node of the parent instance.</param>

@@ -54,6 +54,18 @@ namespace Soulcraft.UI.Buttons
         Googlesignin,
         Facebooksignin,
         Soulcraftsignin,
-        Report
+        Report,
+        /// <summary>
+        /// The states of the social pages, after the others so saved values keep their meaning.
+        /// </summary>
+        DefensePoints,
+        Replace,
+        Challenge,
+        Befriend,
+        Unfriend,
+        No,
+        ClanJoin,
+        ClanCreate,
+        Elitediscount
     }
 }

@@ -22,6 +22,7 @@ using Soulcraft.UI.Scenes.Pages.MainPages;
 using Soulcraft.UI.Scenes.Pages.SubPages;
 using Soulcraft.UI.Scenes.Popups.Menu;
 using Soulcraft.UI.Tiles;
+using Soulcraft.UI.Scenes.Tiles;
 
 namespace Soulcraft.UI.Hooks
 {

@@ -89,6 +89,20 @@ namespace Soulcraft.UI.Hooks
         // Gold
         public static readonly string GoldPage = "GoldPage";
         public static readonly string GoldPage_FreeGold = "GoldPage_FreeGoldTab";
+        public static readonly string GoldPage_Rewards = "GoldPage_RewardsTab";
+
+        // Shapes
+        public static readonly string ShapesMainPage = "ShapesMainPage";
+        public static readonly string ShapesMainPage_Shapes = "ShapesMainPage_ShapesTab";
+        public static readonly string ShapeDetailPopup = "ShapeDetailPopup";
+
+        // Social
+        public static readonly string SocialPage = "SocialPage";
+        public static readonly string SocialLeaguePage = "SocialLeaguePage";
+        public static readonly string SocialDefensePage = "SocialDefensePage";
+        public static readonly string SocialSurvivalPage = "SocialSurvivalPage";
+        public static readonly string SocialGuildsPage = "SocialGuildsPage";
+        public static readonly string SocialFriendsPage = "SocialFriendsPage";
 
         // Skills
         public static readonly string SkillPage = "SkillPage";

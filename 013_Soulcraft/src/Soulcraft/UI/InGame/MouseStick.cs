@@ -10,7 +10,7 @@ namespace Soulcraft.UI.InGame
 	/// </summary>
 	public class MouseStick : IStick
 	{
-		private GameInputAction gameInputAction = null;
+		private GameInputAction gameInputAction;
 		private IPosition position = null;
 		private float lengthMultiplier = 0f;
 

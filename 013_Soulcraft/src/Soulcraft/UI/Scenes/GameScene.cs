@@ -27,6 +27,9 @@ using Soulcraft.UI.Scenes.Pages.SubPages;
 using Soulcraft.UI.Scenes.Popups.Base;
 using Soulcraft.UI.Scenes.Popups.Game;
 
+using LayoutProperties = Delta.UserInterface.LayoutProperties;
+using TrackingHelper = Soulcraft.Helpers.TrackingHelper;
+using Soulcraft.Tutorial;
 namespace Soulcraft.UI.Scenes;
 
 /// <summary>
@@ -491,8 +494,8 @@ public class GameScene : BaseScene
                         // Free revives and an unfinished tutorial cost nothing and do not advance
                         // RevivesCounter, so later paid revives are not made more expensive.
                         if (currentLevel.Player.HasFreeRevive ||
-                            (currentLevel.Player.TutorialState != TutorialState.NotInTutorial &&
-                             currentLevel.Player.TutorialState < TutorialState.TutorialDone))
+                            (currentLevel.Player.TutorialState != MenuTutorialState.Finished &&
+                             currentLevel.Player.TutorialState < MenuTutorialState.InGame4))
                         {
                             deathPopup.GoldCost = 0L;
                         }

@@ -26,6 +26,8 @@ using Color = Delta.Utilities.Datatypes.Color;
 using Soulcraft.Campaign;
 using Delta.UserInterface.I18n;
 
+using RandomHelper = Soulcraft.Helpers.RandomHelper;
+using SoulcraftVersionInfo;
 namespace Soulcraft.UI.Scenes
 {
 	/// <summary>

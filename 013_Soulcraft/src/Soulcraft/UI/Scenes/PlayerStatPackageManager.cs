@@ -1,6 +1,7 @@
 using BralaVan;
 using Delta.Utilities.Helpers;
 using System.Collections.Generic;
+using Soulcraft.UI.Scenes.Popups.Game;
 
 namespace Soulcraft.UI.Scenes
 {

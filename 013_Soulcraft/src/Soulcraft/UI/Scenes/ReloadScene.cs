@@ -16,6 +16,7 @@ using Soulcraft.UI.Controls;
 using Soulcraft.UI.Tiles;
 using System;
 
+using RandomHelper = Soulcraft.Helpers.RandomHelper;
 namespace Soulcraft.UI.Scenes
 {
     /// <summary>

@@ -20,6 +20,8 @@ namespace Soulcraft.UI.Scenes
     using Delta.UserInterface.I18n;
     using Delta.UserInterface.Materials;
     using Delta.UserInterface.Scenes;
+    using InputCommand = Delta.UserInterface.Commands.InputCommand;
+    using LayoutProperties = Delta.UserInterface.LayoutProperties;
     using Delta.Utilities.Datatypes;
     using Delta.Utilities.Helpers;
     using Delta.Utilities.Helpers.Preloading;
@@ -33,8 +35,16 @@ namespace Soulcraft.UI.Scenes
     using Soulcraft.Entities.Environment.LifeTimeEntities;
     using Soulcraft.Entities.Units.Player;
     using Soulcraft.Helpers;
+    using Soulcraft.Interstitial;
     using Soulcraft.Level;
     using Soulcraft.Multiplayer;
+    using Soulcraft.Skills.Shapes;
+    using Soulcraft.Social.ClanSystem;
+    using Soulcraft.Social.FriendSystem;
+    using Soulcraft.Social.LadderSystem;
+    using Soulcraft.Social.Pictures;
+    using Soulcraft.SurvivalMode;
+    using Soulcraft.UI.Notifications.GoldRewards;
     using Soulcraft.Player;
     using Soulcraft.Tutorial;
     using Soulcraft.UI.Buttons;
@@ -45,6 +55,7 @@ namespace Soulcraft.UI.Scenes
     using Soulcraft.UI.Scenes.Pages.SubPages;
     using Soulcraft.UI.Scenes.Popups;
     using Soulcraft.UI.Scenes.Popups.Base;
+    using Soulcraft.UI.Scenes.Popups.Game;
     using Soulcraft.UI.Scenes.Popups.Menu;
     using Soulcraft.UI.Scenes.Tiles;
     using Soulcraft.UI.Tiles;
@@ -384,6 +395,67 @@ namespace Soulcraft.UI.Scenes
         /// The lock for AccountData object syncronisation.
         /// </summary>
         public object AccountDataSyncLock = new object();
+
+        /// <summary>
+        /// Gets the league: its players, the own place and the current opponent.
+        /// </summary>
+        public LadderContainer LadderContainer { get; private set; }
+
+        /// <summary>
+        /// Gets the clans and the own clan.
+        /// </summary>
+        public ClanContainer ClanContainer { get; private set; }
+
+        /// <summary>
+        /// Gets the friends and their messages.
+        /// </summary>
+        public FriendContainer FriendsContainer { get; private set; }
+
+        /// <summary>
+        /// Gets the profile pictures of the players.
+        /// </summary>
+        public ProfilePictureManager ProfilePictureManager { get; private set; }
+
+        /// <summary>
+        /// Gets the clan that is fought in a clan war.
+        /// </summary>
+        public ClanFightingContingent CurrentEnemyClan { get; private set; }
+
+        /// <summary>
+        /// Gets the characters of the enemy clan's fighters as they arrive from the server.
+        /// </summary>
+        public List<BasePlayer> ClanFightersDataList { get; private set; }
+
+        /// <summary>
+        /// Gets or sets the player whose defense is fought in a league game.
+        /// </summary>
+        public BasePlayer SocialEnemyPlayer { get; set; }
+
+        /// <summary>
+        /// Gets or sets a value indicating whether a recommended purchase is running.
+        /// </summary>
+        public bool IsRecommendationPurchaseInProcess { get; set; }
+
+        /// <summary>
+        /// Gets or sets a value indicating whether a purchase that can not be paid stays silent.
+        /// </summary>
+        public bool SuppressNotEnoughResourcesPopup { get; set; }
+
+        /// <summary>
+        /// Gets or sets the gold reward that the gold rewards page selects when it opens.
+        /// </summary>
+        public GoldReward GoldRewardToPreselect { get; set; }
+
+        /// <summary>
+        /// Gets a value indicating whether the last game was a league, clan war or daily challenge.
+        /// </summary>
+        public bool LastGameWasSocialMode { get; private set; }
+
+        /// <summary>
+        /// Gets or sets a value indicating whether the running shape tutorial was started from the
+        /// daily challenge.
+        /// </summary>
+        public bool IsShapeTutorialFromSurvival { get; set; }
         
         /// <summary>
         /// Initializes a new instance of the <see cref="RootScene"/> class.
@@ -454,6 +526,12 @@ namespace Soulcraft.UI.Scenes
 
             this.AutoEquipItems = new List<Equipment.Item>();
             UpdateLastResetTime();
+
+            this.LadderContainer = new LadderContainer();
+            this.ClanContainer = new ClanContainer();
+            this.FriendsContainer = new FriendContainer();
+            this.ProfilePictureManager = new ProfilePictureManager();
+            this.ClanFightersDataList = new List<BasePlayer>();
         }
 
         /// <summary>
@@ -467,6 +545,14 @@ namespace Soulcraft.UI.Scenes
             // new activity on create, so PurchaseService is null in between.
             MonoDroidActivity.OnActivityDestroy = this.OnActivityDestroy;
             MonoDroidActivity.OnActivityCreate = this.OnActivityCreate;
+        }
+
+        /// <summary>
+        /// Gets the purchase service that handles the given kind of purchase.
+        /// </summary>
+        public PurchaseManager<RawPurchase> GetPurchaseService(PurchaseServices service)
+        {
+            return this.PurchaseService;
         }
 
         /// <summary>
@@ -1878,7 +1964,7 @@ namespace Soulcraft.UI.Scenes
         /// </summary>
         /// <param name="goldAmount">The required gold amount.</param>
         /// <returns>Returns true if the gold could be spend.</returns>
-        public bool BuyForGold(SecureLong goldAmount, int trackParam1, int trackParam2)
+        public bool BuyForGold(SecureLong goldAmount, int trackParam1 = 0, int trackParam2 = 0)
         {
             // Gold is deducted only if it covers the full amount. Otherwise the current popup, and
             // its parent, are closed and NotEnoughGoldPopup is opened instead.
@@ -1925,7 +2011,7 @@ namespace Soulcraft.UI.Scenes
         /// </summary>
         /// <param name="soulAmount">The required soul amount.</param>
         /// <returns>Returns true if the souls could be spend.</returns>
-        public bool BuyForSoul(SecureLong soulAmount, int trackParam1, int trackParam2)
+        public bool BuyForSoul(SecureLong soulAmount, int trackParam1 = 0, int trackParam2 = 0)
         {
             // Unlike BuyForGold, a failed soul purchase shows no popup and simply returns false.
             if (this.Player.Souls >= soulAmount)
@@ -1943,6 +2029,43 @@ namespace Soulcraft.UI.Scenes
 
             return false;
         }
+        /// <summary>
+        /// Buy something with essences of one kind.
+        /// </summary>
+        /// <param name="essenceAmount">The required amount of essences.</param>
+        /// <param name="type">The kind of essence.</param>
+        /// <returns>Returns true if the essences could be spend.</returns>
+        public bool BuyForEssences(SecureLong essenceAmount, EssenceType type)
+        {
+            // EssenceType values are 1-based against the Essences array.
+            if (this.Player.Essences[(int)type - 1] >= essenceAmount)
+            {
+                this.Player.Essences[(int)type - 1] -= essenceAmount;
+                this.SaveAccountData = true;
+                return true;
+            }
+
+            return false;
+        }
+
+        /// <summary>
+        /// Buy something for the defense with defense points.
+        /// </summary>
+        /// <param name="pointAmount">The required amount of defense points.</param>
+        /// <returns>Returns true if the defense points could be spend.</returns>
+        public bool BuyForDefensePoints(SecureLong pointAmount, int trackParam1 = 0, int trackParam2 = 0)
+        {
+            if (this.Player.DefensePoints >= pointAmount)
+            {
+                this.Player.DefensePoints -= pointAmount;
+                this.SaveAccountData = true;
+                Tracker.Instance.TrackEvent(32, this.Player.Level, (int)pointAmount, trackParam1, trackParam2);
+                return true;
+            }
+
+            return false;
+        }
+
         /// <summary>
         /// Get item for free.
         /// </summary>
@@ -1991,7 +2114,7 @@ namespace Soulcraft.UI.Scenes
         /// <param name="type">The type of the button.</param>
         /// <param name="amount">The required amount of material.</param>
         /// <param name="buy">The buy or refresh state.</param>
-        public void SetupButton(ActionButton button, ActionButtonState type, SecureLong amount, bool buy)
+        public void SetupButton(ActionButton button, ActionButtonState type, SecureLong amount = default(SecureLong), bool buy = false)
         {
             this.SetupButton(button, type, amount, buy, "");
         }
@@ -2284,6 +2407,23 @@ namespace Soulcraft.UI.Scenes
                 case ActionButtonState.Facebooksignin:
                     button.ButtonLabel.Text = Localization.Get("button_account");
                     break;
+                case ActionButtonState.DefensePoints:
+                    button.SoundName = "sell_item";
+                    button.ButtonLabel.Text = Localization.Get("button_buy", new[] { goldString });
+                    button.Enable = !buy || this.Player.DefensePoints >= amount;
+                    break;
+                case ActionButtonState.Replace:
+                case ActionButtonState.Challenge:
+                case ActionButtonState.Befriend:
+                case ActionButtonState.Unfriend:
+                case ActionButtonState.No:
+                case ActionButtonState.ClanJoin:
+                case ActionButtonState.ClanCreate:
+                    button.ButtonLabel.Text = Localization.Get("button_" + type.ToString().ToLower());
+                    break;
+                case ActionButtonState.Elitediscount:
+                    button.ButtonLabel.Text = overrideText;
+                    break;
                 default:
                     break;
             }
@@ -2368,6 +2508,7 @@ namespace Soulcraft.UI.Scenes
         public void TryStartLevel(MetaLevel level, CampaignLevel campaignLevel, bool neverShowInterstitial)
         {
             bool result = false;
+            this.LastGameWasSocialMode = level.LevelType == LevelType.Social || level.LevelType == LevelType.ClanWar || level.LevelType == LevelType.SocialSurvival;
             this.pendingLevel = level;
             this.pendingCampaignLevel = campaignLevel;
 
@@ -2384,6 +2525,80 @@ namespace Soulcraft.UI.Scenes
             {
                 this.StartLevel();
             }
+        }
+
+        /// <summary>
+        /// Starts a league or clan war game on a random level the player can play, against the
+        /// defense of the social enemy player or of the enemy clan.
+        /// </summary>
+        public void TryStartRandomSocialLevel(bool neverShowInterstitial, LevelType levelType)
+        {
+            int locationId = MetaLevelData.GetRandomLocationId(this.Player);
+            MetaLevel level = CopyMetaLevel(MetaLevelData.Get(locationId, MetaLevelData.GetRandomLevelId(locationId, this.Player.Level)), levelType);
+            if (this.SocialEnemyPlayer != null)
+            {
+                level.DifficultyLevel = this.SocialEnemyPlayer.DefenseLevel;
+            }
+
+            this.TryStartLevel(level, null, neverShowInterstitial);
+        }
+
+        /// <summary>
+        /// Starts a survival game of the match at its location.
+        /// </summary>
+        public void TryStartSurvivalChallenge(SurvivalMatchData match, LevelType levelType)
+        {
+            SurvivalMatchData.LatestInstance = match;
+            MetaLevel level = CopyMetaLevel(MetaLevelData.Get(match.LocationId, MetaLevelData.GetRandomLevelId(match.LocationId)), levelType);
+            level.DifficultyLevel = match.InitialUnitLevel;
+
+            this.TryStartLevel(level, null, true);
+        }
+
+        /// <summary>
+        /// Starts the tutorial level of a shape; the player already plays that shape.
+        /// </summary>
+        public void StartTutorialLevel(MetaLevel level, SkinId shape)
+        {
+            this.TryStartLevel(level, null, true);
+        }
+
+        /// <summary>
+        /// Starts a league game against the player's own defense.
+        /// </summary>
+        public void StartOwnDefenseTest()
+        {
+            this.SocialEnemyPlayer = this.Player;
+            this.TryStartRandomSocialLevel(true, LevelType.Social);
+        }
+
+        /// <summary>
+        /// Sets the clan to fight in the next clan war.
+        /// </summary>
+        public void SetEnemyClan(Clan clan)
+        {
+            this.CurrentEnemyClan = new ClanFightingContingent(clan);
+            this.ClanFightersDataList.Clear();
+        }
+
+        /// <summary>
+        /// A level of the catalogue played in another mode.
+        /// </summary>
+        private static MetaLevel CopyMetaLevel(MetaLevel level, LevelType levelType)
+        {
+            return new MetaLevel
+            {
+                Name = level.Name,
+                Description = level.Description,
+                FileName = level.FileName,
+                ModeIconName = level.ModeIconName,
+                IconName = level.IconName,
+                LocationId = level.LocationId,
+                LevelId = level.LevelId,
+                Difficulty = level.Difficulty,
+                DifficultyLevel = level.DifficultyLevel,
+                LevelType = levelType
+            };
         }
 
         /// <summary>
@@ -2606,9 +2821,9 @@ namespace Soulcraft.UI.Scenes
         {
             switch (cmd.Type)
             {
-                case UIMessage.PackagePrice:
+                case UIMessage.GoldPriceResponse:
                     CommandTwo<UIMessage, string, string> args = cmd as CommandTwo<UIMessage, string, string>;
-                    // PackagePrice commands carry the package name in Param1 and the localized
+                    // Price commands carry the package name in Param1 and the localized
                     // price in Param2.
                     var pkg = SoulcraftGoldPackageManager.ProductByPackageName(args.Param1);
                     pkg.LocalizedPrice = args.Param2;

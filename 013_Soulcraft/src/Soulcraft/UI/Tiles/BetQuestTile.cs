@@ -16,6 +16,7 @@ namespace Soulcraft.UI.Tiles
     using Delta.Utilities.Datatypes;
     using Delta.Utilities.Helpers;
     using Delta.Utilities.Helpers.Preloading;
+    using RandomHelper = Soulcraft.Helpers.RandomHelper;
 
     /// <summary>
     /// Challenge quest card with path line, location, mode and difficulty. Assigning QuestData

@@ -7,6 +7,7 @@ using Soulcraft.Engine;
 using Delta.Utilities.Datatypes.AntiHack;
 using Soulcraft.UI.Scenes;
 using Soulcraft.UI.Scenes.Tiles;
+using Soulcraft.UI.Scenes.Popups.Game;
 
 namespace Soulcraft.UI.Tiles
 {

@@ -11,6 +11,7 @@ namespace Soulcraft.UI.Tiles
     using Delta.Utilities.Datatypes;
     using Delta.Utilities.Helpers;
     using Delta.Utilities.Helpers.Preloading;
+    using Soulcraft.UI.Scenes.Popups.Game;
 
     /// <summary>
     /// Counting tile for earned souls; as a daily reward it shows a single amount with a claimed

@@ -16,6 +16,7 @@ using Soulcraft.Entities.Units.Player;
 using Soulcraft.Helpers;
 using Soulcraft.Entities.Environment.LifeTimeEntities;
 using Delta.Utilities;
+using RandomHelper = Soulcraft.Helpers.RandomHelper;
 
 namespace Soulcraft.UI.Tiles
 {

@@ -22,6 +22,7 @@ using Soulcraft.UI.Scenes.Popups;
 using Soulcraft.UI.Scenes.Popups.Base;
 using Soulcraft.UI.Scenes.Popups.Menu;
 using Soulcraft.Progress;
+using RandomHelper = Soulcraft.Helpers.RandomHelper;
 
 namespace Soulcraft.UI.Tiles
 {

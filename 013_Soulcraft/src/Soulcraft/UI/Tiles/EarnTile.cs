@@ -17,6 +17,7 @@ namespace Soulcraft.UI.Tiles
     using Soulcraft.UI.Scenes.Tiles;
     using Soulcraft.Engine;
     using System;
+    using Soulcraft.UI.Scenes.Popups.Game;
 
     /// <summary>
     /// Result tile that counts up experience and souls for one reward source; the source is chosen

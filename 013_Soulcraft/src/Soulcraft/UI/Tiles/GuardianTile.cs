@@ -183,7 +183,7 @@ namespace Soulcraft.UI.Tiles
             this.skillIcon4.DefaultMaterial.Name = this.spirit.SkillSystem.Skills[3].MaterialName;
         }
 
-        public bool BuyForGold(bool overrideTracking, int trackParam1, int trackParam2)
+        public bool BuyForGold(bool overrideTracking = false, int trackParam1 = 0, int trackParam2 = 0)
         {
             bool bought = false;
 

@@ -865,7 +865,7 @@ namespace Soulcraft.UI.Tiles
 			return count < MaxInventoryItemsPerSlot;
 		}
 
-		public bool BuyForSoul(bool overrideTracking, int trackParam1, int trackParam2)
+		public bool BuyForSoul(bool overrideTracking = false, int trackParam1 = 0, int trackParam2 = 0)
 		{
 			if (!CheckForItemLimit())
 			{
@@ -901,7 +901,7 @@ namespace Soulcraft.UI.Tiles
 			return true;
 		}
 
-		public bool BuyForGold(bool overrideTracking, int trackParam1, int trackParam2)
+		public bool BuyForGold(bool overrideTracking = false, int trackParam1 = 0, int trackParam2 = 0)
 		{
 			if (!CheckForItemLimit())
 			{

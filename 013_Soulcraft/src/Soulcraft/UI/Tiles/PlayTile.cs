@@ -39,6 +39,15 @@ namespace Soulcraft.UI.Tiles {
 		public int Index { get; set; }
 		public LevelType LevelType { get; set; }
 		/// <summary>
+		/// Where a tile sits on a path of connected tiles.
+		/// </summary>
+		public enum PathLayoutType {
+			None,
+			Start,
+			Connector,
+			End
+		}
+		/// <summary>
 		/// Creates a new PlayTile.
 		/// </summary>
 		public PlayTile() : this( false ) { }

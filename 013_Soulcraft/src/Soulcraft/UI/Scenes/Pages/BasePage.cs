@@ -16,6 +16,7 @@ using Soulcraft.UI.Buttons;
 using Soulcraft.UI.Hooks;
 using Soulcraft.UI.Scenes.Tiles;
 
+using Button = Delta.UserInterface.Controls.Button;
 namespace Soulcraft.UI.Scenes.Pages
 {
 	/// <summary>
@@ -113,9 +114,9 @@ namespace Soulcraft.UI.Scenes.Pages
 			buttonBar[3].Pressed += this.OnButtonPressed;
 
 			// by default make all buttons invisible
-			buttonBar[(int)TagActionButton.eNavigation.Left].Visible = false;
-			buttonBar[(int)TagActionButton.eNavigation.LeftCenter].Visible = false;
-			buttonBar[(int)TagActionButton.eNavigation.RightCenter].Visible = false;
+			buttonBar[(int)ButtonE.Left0].Visible = false;
+			buttonBar[(int)ButtonE.Left1].Visible = false;
+			buttonBar[(int)ButtonE.Left2].Visible = false;
 
 			// enable buttons by default
 			buttonBar[0].Enable = true;
@@ -133,7 +134,7 @@ namespace Soulcraft.UI.Scenes.Pages
 			buttonBar[3].Scale = 1.0f;
 			
 			// make sure the only button we have enabled looks like a play button
-			rootScene.SetupButton(buttonBar[(int)TagActionButton.eNavigation.Right], ActionButtonState.Play);
+			rootScene.SetupButton(buttonBar[(int)ButtonE.Right1], ActionButtonState.Play);
 
 			// remove all residual focus
 			ResetControlState(this);
@@ -397,7 +398,7 @@ namespace Soulcraft.UI.Scenes.Pages
 		/// A null src with a non-null target skips shrinking and just grows the target from zero.
 		/// If both are null, no morph starts.
 		/// </summary>
-		public void MorphTile(BaseTile src, BaseTile target, float duration)
+		public void MorphTile(BaseTile src, BaseTile target, float duration = 0.33f)
 		{
 			morphSource = src;
 			morphTarget = target;

@@ -7,10 +7,12 @@ using Soulcraft.Entities.Units.Player;
 using Soulcraft.UI.Scenes.Popups.Base;
 using Soulcraft.UI.Scenes.Pages.SubPages;
 using Delta.UserInterface.Commands;
-using Engine = BralaVan;
+using System;
 
 namespace Soulcraft.UI.Scenes.Tiles
 {
+    using Engine = BralaVan;
+
     public class BaseTile : Panel
     {
         /// <summary>
@@ -61,7 +63,7 @@ namespace Soulcraft.UI.Scenes.Tiles
 
         protected Button jz;
 
-        private Boolean showDetailsButton;
+        protected Boolean showDetailsButton;
 
         protected Label titleLabel;
 
@@ -463,6 +465,14 @@ namespace Soulcraft.UI.Scenes.Tiles
                 this.detailsPopup.ParentPopup = this.ParentPopup;
                 Program.RootScene.OpenPopupScene(this.detailsPopup);
             }
+        }
+
+        /// <summary>
+        /// Opens the details popup as the details button does.
+        /// </summary>
+        public void OpenDetails(BaseElement sender)
+        {
+            this.OnOpenDetailsPopup(sender);
         }
 
         protected void SetActiveInParent()

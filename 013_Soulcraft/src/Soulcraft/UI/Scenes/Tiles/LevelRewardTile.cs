@@ -7,6 +7,7 @@ using Soulcraft.Helpers;
 using Soulcraft.Level;
 using Soulcraft.UI.Scenes.Tiles;
 using Soulcraft.Engine;
+using Soulcraft.UI.Scenes.Popups.Game;
 
 namespace Soulcraft.UI.Scenes.Tiles
 {

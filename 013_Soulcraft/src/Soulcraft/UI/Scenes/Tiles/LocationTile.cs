@@ -13,6 +13,7 @@ using Soulcraft.Level;
 using Soulcraft.UI.Scenes.Pages.SubPages;
 using Soulcraft.UI.Scenes.Popups.Menu;
 using Soulcraft.UI.Scenes.Tiles;
+using Soulcraft.UI.Tiles;
 
 namespace Soulcraft.UI.Scenes.Tiles
 {

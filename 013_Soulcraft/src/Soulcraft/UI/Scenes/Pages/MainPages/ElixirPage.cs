@@ -9,10 +9,6 @@ using Soulcraft.UI.Hooks;
 using Delta.UserInterface.I18n;
 using Soulcraft.UI.Scenes.Pages.SubPages;
 
-using Stream = Delta.System.IO.Stream;
-using PlatformID = Delta.PlatformID;
-using Color = Delta.Color;
-using RectF = Delta.RectF;
 using System;
 using Delta.UserInterface.Controls.Groups;
 

@@ -7,8 +7,6 @@ using Soulcraft.UI.Controls;
 using Soulcraft.UI.Hooks;
 using Soulcraft.UI.Scenes.Pages.SubPages;
 
-using Color = Delta.Color;
-using RectF = Delta.RectF;
 using Delta.UserInterface.Controls.Groups;
 using Delta.UserInterface.I18n;
 

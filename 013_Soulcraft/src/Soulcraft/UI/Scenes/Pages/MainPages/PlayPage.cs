@@ -11,12 +11,9 @@ using Soulcraft.UI.Buttons;
 using Soulcraft.UI.Controls;
 using Soulcraft.UI.Scenes.Pages.SubPages;
 using Soulcraft.UI.Tiles;
-using Vector2 = Delta.Vector2;
 using Soulcraft.Campaign;
 using Soulcraft.Level;
 using Soulcraft.UI.Hooks;
-using Color = Delta.Color;
-using Control = Delta.UserInterface.Controls.Control;
 using Soulcraft.Engine.Achievements;
 
 namespace Soulcraft.UI.Scenes.Pages.MainPages

@@ -10,10 +10,6 @@ using Delta.UserInterface.I18n;
 using Soulcraft.UI.Scenes.Pages.SubPages;
 using Soulcraft.UI.Tiles;
 
-using Stream = Delta.System.IO.Stream;
-using PlatformID = Delta.PlatformID;
-using Color = Delta.Color;
-using RectF = Delta.RectF;
 using System;
 using Delta.UserInterface.Controls.Groups;
 using Soulcraft.Engine.Achievements;

@@ -34,6 +34,11 @@ namespace Soulcraft.UI.Scenes.Pages.SubPages
 
 		protected DateTime lastSyncTime;
 
+		/// <summary>
+		/// Whether the page shows its own content or the preparation for a game.
+		/// </summary>
+		protected PlayPageState playPageState;
+
 		public BasePlayPage() : this(false)
 		{
 		}
@@ -42,6 +47,7 @@ namespace Soulcraft.UI.Scenes.Pages.SubPages
 		{
 			// -1 means no button wobbles until a subclass sets an index.
 			lowPotionsButtonIndex = -1;
+			playPageState = PlayPageState.Default;
 		}
 
 		protected override void UpdateControl()
@@ -53,6 +59,112 @@ namespace Soulcraft.UI.Scenes.Pages.SubPages
 				// Adds a sine offset of at most ±0.00075 each frame; the wobble comes from the
 				// sign changing over time.
 				buttonBar[lowPotionsButtonIndex].Scale += PotionWobbleRange * MathHelper.Sin(Time.Milliseconds * PotionWobbleSpeed * 2.0f);
+			}
+		}
+
+		public override void Open()
+		{
+			base.Open();
+
+			// A page always opens on its own content, not on the preparation for a game.
+			playPageState = PlayPageState.Default;
+		}
+
+		/// <summary>
+		/// Turns to the preparation for the game: the tiles of the potions, boosters and items the
+		/// player goes in with, and the play button.
+		/// </summary>
+		protected virtual void DecideOnPrePlayState()
+		{
+			playPageState = PlayPageState.PrePlayState;
+			SwitchTiles(delegate
+			{
+				TileCache<BaseTile> tileCache = new TileCache<BaseTile>();
+				tileCache.MoveFromScrollablePanel(cardPanel);
+				GeneratePrePlayTiles(tileCache);
+			}, SetupButtons);
+			SetupButtons();
+		}
+
+		/// <summary>
+		/// Adds the tiles shown before a game starts.
+		/// </summary>
+		protected virtual void GeneratePrePlayTiles(TileCache<BaseTile> tileCache, bool potions = true, bool boosters = true, bool items = true)
+		{
+			if (potions)
+			{
+				cardPanel.AddContent(tileCache.Get<PotionTile>());
+			}
+
+			if (boosters)
+			{
+				cardPanel.AddContent(tileCache.Get<BoosterOverviewTile>());
+			}
+
+			if (items)
+			{
+				cardPanel.AddContent(tileCache.Get<EquippedItemsTile>());
+			}
+		}
+
+		/// <summary>
+		/// Sets the buttons of the page. Before a game the page offers going back and playing.
+		/// </summary>
+		protected virtual void SetupButtons()
+		{
+			if (playPageState == PlayPageState.PrePlayState)
+			{
+				HideAllButtons();
+				rootScene.SetupButton(buttonBar[0], ActionButtonState.Back);
+				rootScene.SetupButton(buttonBar[3], ActionButtonState.Play);
+			}
+		}
+
+		protected void HideAllButtons()
+		{
+			for (int i = 0; i < buttonBar.Count; i++)
+			{
+				buttonBar[i].Visible = false;
+			}
+		}
+
+		/// <summary>
+		/// Starts the game when the play button is pressed.
+		/// </summary>
+		protected virtual void TryStart()
+		{
+			StartPlaying();
+		}
+
+		protected virtual void StartPlaying()
+		{
+		}
+
+		protected override void ActiveTileChanged(BaseControl active, BaseControl wasActive, bool changedOnAdding)
+		{
+			base.ActiveTileChanged(active, wasActive, changedOnAdding);
+			SetupButtons();
+		}
+
+		protected override void Button1Clicked(BaseControl sender)
+		{
+			base.Button1Clicked(sender);
+
+			// Back from the preparation shows the page's own content again.
+			if (playPageState == PlayPageState.PrePlayState)
+			{
+				playPageState = PlayPageState.Default;
+				SwitchTiles(UpdatePageContent, SetupButtons);
+			}
+		}
+
+		protected override void Button4Clicked(BaseControl sender)
+		{
+			base.Button4Clicked(sender);
+
+			if (buttonBar[3].ActionState == ActionButtonState.Play)
+			{
+				TryStart();
 			}
 		}
 

@@ -16,6 +16,7 @@ using Soulcraft.Helpers;
 using Soulcraft.Level;
 using Delta.Utilities.Datatypes.AntiHack;
 using Soulcraft.Entities.Units.Player;
+using RandomHelper = Soulcraft.Helpers.RandomHelper;
 
 namespace Soulcraft.UI.Scenes.Pages.SubPages;
 

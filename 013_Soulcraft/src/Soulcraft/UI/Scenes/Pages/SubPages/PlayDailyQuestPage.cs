@@ -29,6 +29,7 @@ using E14Analytics.Zealot.Packages;
 using System;
 using System.Linq;
 using Release;
+using Soulcraft.UI.Scenes.Popups.Game;
 
 namespace Soulcraft.UI.Scenes.Pages.SubPages
 {

@@ -31,6 +31,8 @@ using Soulcraft.UI.Scenes.Popups.Base;
 using Soulcraft.UI.Scenes.Popups.Menu;
 using Soulcraft.UI.Scenes.Tiles;
 using Soulcraft.UI.Tiles;
+using RandomHelper = Soulcraft.Helpers.RandomHelper;
+using Soulcraft.UI.Scenes.Popups.Game;
 
 // ReSharper disable RedundantAssignment
 
@@ -1181,7 +1183,7 @@ namespace Soulcraft.UI.Scenes.Pages.SubPages
 
       active.Active = true;
 
-      rootScene.SetupButton(buttonBar[3], ActionButtonState.Continue, active: true);
+      rootScene.SetupButton(buttonBar[3], ActionButtonState.Continue, buy: true);
       buttonBar[3].SetPresetMaterials();
       
       if (active is BonusTile)
@@ -1192,15 +1194,15 @@ namespace Soulcraft.UI.Scenes.Pages.SubPages
         {
           if (tile.isBonusAvailable())
           {
-            rootScene.SetupButton(buttonBar[3], ActionButtonState.Free, active: true);
+            rootScene.SetupButton(buttonBar[3], ActionButtonState.Free, buy: true);
             buttonBar[3].SetPresetMaterials();
           }
         }
         else
         {
-          rootScene.SetupButton(buttonBar[3], ActionButtonState.Continue, active: true);
+          rootScene.SetupButton(buttonBar[3], ActionButtonState.Continue, buy: true);
           buttonBar[3].SetPresetMaterials();
-          rootScene.SetupButton(buttonBar[0], ActionButtonState.Goldmember, active: false);
+          rootScene.SetupButton(buttonBar[0], ActionButtonState.Goldmember, buy: false);
         }
       }
       else if (activeTile is ItemTile)
@@ -1209,7 +1211,7 @@ namespace Soulcraft.UI.Scenes.Pages.SubPages
 
         if (rootScene.Player.Inventory.ItemList.Contains(item))
         {
-          rootScene.SetupButton(buttonBar[0], ActionButtonState.Equip, active: true);
+          rootScene.SetupButton(buttonBar[0], ActionButtonState.Equip, buy: true);
         }
         else if (rootScene.Player.Items[(int)item.Type] == item)
         {
@@ -1228,20 +1230,20 @@ namespace Soulcraft.UI.Scenes.Pages.SubPages
         }
         else
         {
-          rootScene.SetupButton(buttonBar[0], ActionButtonState.Equip, active: true);
+          rootScene.SetupButton(buttonBar[0], ActionButtonState.Equip, buy: true);
         } 
 
       }
       else if (activeTile is HintTile)
       {
-        rootScene.SetupButton(buttonBar[0], ActionButtonState.Daily, active: false);
+        rootScene.SetupButton(buttonBar[0], ActionButtonState.Daily, buy: false);
         buttonBar[0].Visible = !lastLevel.LevelWon && (rootScene.Player.TutorialState == MenuTutorialState.Finished);
       }
       else if (activeTile is LevelRewardTile)
       {
         if (!rootScene.AccountData.Premium)
         {
-          rootScene.SetupButton(buttonBar[0], ActionButtonState.Goldmember, active: false);
+          rootScene.SetupButton(buttonBar[0], ActionButtonState.Goldmember, buy: false);
           buttonBar[0].ButtonLabel.Text = Localization.Get("button_recovery_goldmember");
         }
       }

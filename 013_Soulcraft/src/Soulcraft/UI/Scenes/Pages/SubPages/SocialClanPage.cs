@@ -20,6 +20,7 @@ using Delta.Utilities.Helpers.Threading;
 using Delta.Utilities.Tracker;
 using Soulcraft.Helpers; 
 using Delta.Platforms.MonoDroid;
+using RandomHelper = Soulcraft.Helpers.RandomHelper;
 
 namespace Soulcraft.UI.Scenes.Pages.SubPages
 {

@@ -169,7 +169,7 @@ namespace Soulcraft.UI.Scenes.Pages.SubPages
         protected override void SetupButtons()
         {
             // While a fight is set up to play, the base class owns the buttons.
-            if (playPageState == PlayPageState.Play)
+            if (playPageState == PlayPageState.PrePlayState)
             {
                 base.SetupButtons();
                 return;

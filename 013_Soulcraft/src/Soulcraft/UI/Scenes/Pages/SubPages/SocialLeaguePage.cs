@@ -263,7 +263,7 @@ namespace Soulcraft.UI.Scenes.Pages.SubPages {
         }
 
         protected override void SetupButtons() {
-            if ( playPageState == PlayPageState.Pre ) {
+            if ( playPageState == PlayPageState.PrePlayState ) {
                 base.SetupButtons();
                 return;
             }
@@ -319,7 +319,7 @@ namespace Soulcraft.UI.Scenes.Pages.SubPages {
         }
 
         protected override void Button1Clicked( BaseControl sender ) {
-            if ( playPageState != PlayPageState.Pre ) {
+            if ( playPageState != PlayPageState.PrePlayState ) {
                 ActionButton button = sender as ActionButton;
                 if ( button.ActionState == ActionButtonState.Detail ) {
                     SocialLeagueEnemyTile enemyTile = activeTile as SocialLeagueEnemyTile;
@@ -346,7 +346,7 @@ namespace Soulcraft.UI.Scenes.Pages.SubPages {
         }
 
         protected override void Button2Clicked( BaseControl sender ) {
-            if ( playPageState != PlayPageState.Pre ) {
+            if ( playPageState != PlayPageState.PrePlayState ) {
                 ActionButton button = sender as ActionButton;
                 if ( button != null ) {
                     switch ( button.ActionState ) {
@@ -446,7 +446,7 @@ namespace Soulcraft.UI.Scenes.Pages.SubPages {
         }
 
         protected override void StartPlaying() {
-            if ( playPageState == PlayPageState.Pre ) {
+            if ( playPageState == PlayPageState.PrePlayState ) {
                 rootScene.TryStartRandomSocialLevel( true, LevelType.Social );
 
                 // Leaving the pre-play state ensures a second call does not start another level.

@@ -86,6 +86,42 @@ namespace Soulcraft.UI.Scenes.Popups.Base
 			LeftCenter = 0x2,
 			RightCenter = 0x4,
 			Right = 0x8,
+
+			// The names the popups give the same four buttons.
+			Button1 = Left,
+			LeftButton = Left,
+			LeftOuter = Left,
+			Back = Left,
+			BackButton = Left,
+			Close = Left,
+			No = Left,
+			Ok = Left,
+			Message = Left,
+			EssenceCraft = Left,
+			Button2 = LeftCenter,
+			MidLeft = LeftCenter,
+			Middle = LeftCenter,
+			Center = LeftCenter,
+			Top = LeftCenter,
+			Action = LeftCenter,
+			SelectButton = LeftCenter,
+			BackToShop = LeftCenter,
+			Button3 = RightCenter,
+			MidRight = RightCenter,
+			Bottom = RightCenter,
+			Special = RightCenter,
+			Report = RightCenter,
+			BackToEquipment = RightCenter,
+			Button4 = Right,
+			RightButton = Right,
+			Yes = Right,
+			Login = Right,
+			ArrowBack = Right,
+			RightLeft = Left | Right,
+			CornerAndButton = Left | Right,
+			GlobalAction = Left | Right,
+			All = Left | LeftCenter | RightCenter | Right,
+			ALL = All,
 		}
 
 		/// <summary>
@@ -357,6 +393,19 @@ namespace Soulcraft.UI.Scenes.Popups.Base
 		public virtual void SelectPrevCard()
 		{
 			// NOP - usually overwritten
+		}
+
+		public virtual void HandleGamepadMovement(Point stickValue)
+		{
+			// NOP - usually overwritten
+		}
+
+		/// <summary>
+		/// The element the gamepad works on; none unless a popup has fields of its own.
+		/// </summary>
+		public virtual BaseControl GetActiveElement()
+		{
+			return null;
 		}
 
 		public virtual void RegisterGamepadHandlers()

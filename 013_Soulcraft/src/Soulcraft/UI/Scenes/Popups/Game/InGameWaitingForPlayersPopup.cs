@@ -4,6 +4,7 @@ using Soulcraft.UI.Scenes.Popups.Base;
 using Soulcraft.UI.Controls;
 using Soulcraft.UI.Tiles;
 using Delta.UserInterface.Base;
+using Soulcraft.UI.Scenes.Tiles;
 
 namespace Soulcraft.UI.Scenes.Popups.Game
 {

@@ -344,7 +344,7 @@ namespace Soulcraft.UI.Scenes.Popups.Menu
             }
         }
 
-        protected virtual void MorphTile(BaseTile src, BaseTile target, float duration)
+        protected virtual void MorphTile(BaseTile src, BaseTile target, float duration = 0.33f)
         {
             this.morphSource = src;
             this.morphTarget = target;

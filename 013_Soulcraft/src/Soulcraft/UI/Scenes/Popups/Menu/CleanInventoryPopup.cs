@@ -15,6 +15,7 @@ using Delta.UserInterface.Controls;
 using Delta.UserInterface.Controls.Groups;
 using Delta.UserInterface.I18n;
 using Delta.Utilities.Helpers.Preloading;
+using Button = Delta.UserInterface.Controls.Button;
 
 namespace Soulcraft.UI.Scenes.Popups.Menu
 {

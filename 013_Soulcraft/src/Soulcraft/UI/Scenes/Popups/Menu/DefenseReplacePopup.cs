@@ -29,6 +29,7 @@ using Soulcraft.UI.Scenes.Popups;
 using Soulcraft.UI.Scenes.Popups.Base;
 using Soulcraft.UI.Scenes.Tiles;
 using Soulcraft.UI.Tiles;
+using RandomHelper = Soulcraft.Helpers.RandomHelper;
 
 namespace Soulcraft.UI.Scenes.Popups.Menu
 {
@@ -282,37 +283,37 @@ namespace Soulcraft.UI.Scenes.Popups.Menu
 				// prices is the empty tile, which maps to unequip.
 				if (enemyTile.GoldPriceVisible && enemyTile.SoulPriceVisible)
 				{
-					rootScene.SetupButton(buttonBar[(int)Buttons.Button0], ActionButtonState.Gold, enemyTile.GoldPrice, true);
-					rootScene.SetupButton(buttonBar[(int)Buttons.Button1], ActionButtonState.DefensePoints, enemyTile.SoulPrice, true);
+					rootScene.SetupButton(buttonBar[(int)ButtonE.Left0], ActionButtonState.Gold, enemyTile.GoldPrice, true);
+					rootScene.SetupButton(buttonBar[(int)ButtonE.Left1], ActionButtonState.DefensePoints, enemyTile.SoulPrice, true);
 				}
 				else if (!enemyTile.EquippedVisible)
 				{
-					rootScene.SetupButton(buttonBar[(int)Buttons.Button0], ActionButtonState.Unequip, new SecureLong(0), false);
-					buttonBar[(int)Buttons.Button0].ButtonLabel.Text = Localization.Get("button_unequip");
+					rootScene.SetupButton(buttonBar[(int)ButtonE.Left0], ActionButtonState.Unequip, new SecureLong(0), false);
+					buttonBar[(int)ButtonE.Left0].ButtonLabel.Text = Localization.Get("button_unequip");
 				}
 			}
 
 			// refresh button
 			if (rootScene.Player.DefenseRefreshCount > 0)
 			{
-				rootScene.SetupButton(buttonBar[(int)Buttons.Button2], ActionButtonState.Refresh, new SecureLong(0), false); // mark it as refresh button
-				buttonBar[(int)Buttons.Button2].ButtonLabel.Text = Localization.Get("button_refresh");
+				rootScene.SetupButton(buttonBar[(int)ButtonE.Left2], ActionButtonState.Refresh, new SecureLong(0), false); // mark it as refresh button
+				buttonBar[(int)ButtonE.Left2].ButtonLabel.Text = Localization.Get("button_refresh");
 			}
 			else
 			{
-				rootScene.SetupButton(buttonBar[(int)Buttons.Button2], ActionButtonState.Gold, ShopHelper.RefreshCost, true); // mark it as refresh button
-				buttonBar[(int)Buttons.Button2].ButtonLabel.Text = Localization.Get("button_refresh") + " " + ShopHelper.RefreshCost.ToString();
+				rootScene.SetupButton(buttonBar[(int)ButtonE.Left2], ActionButtonState.Gold, ShopHelper.RefreshCost, true); // mark it as refresh button
+				buttonBar[(int)ButtonE.Left2].ButtonLabel.Text = Localization.Get("button_refresh") + " " + ShopHelper.RefreshCost.ToString();
 			}
 
 			// back button
-			rootScene.SetupButton(buttonBar[(int)Buttons.Button3], ActionButtonState.Back, new SecureLong(0), false);
+			rootScene.SetupButton(buttonBar[(int)ButtonE.Right1], ActionButtonState.Back, new SecureLong(0), false);
 
 			// enable button callbacks
-			buttonBar[(int)Buttons.Button0].Released += ButtonReleased;
+			buttonBar[(int)ButtonE.Left0].Released += ButtonReleased;
 			// The handlers are added on every UpdateButtons call, which runs on each tile change.
-			buttonBar[(int)Buttons.Button1].Released += ButtonReleased;
-			buttonBar[(int)Buttons.Button2].Released += OnRefresh;
-			buttonBar[(int)Buttons.Button3].Released += OnBack;
+			buttonBar[(int)ButtonE.Left1].Released += ButtonReleased;
+			buttonBar[(int)ButtonE.Left2].Released += OnRefresh;
+			buttonBar[(int)ButtonE.Right1].Released += OnBack;
 		}
 
 		private void ButtonReleased(BaseControl sender)

@@ -8,6 +8,7 @@ using Soulcraft.UI.Scenes.Popups.Base;
 using Soulcraft.Multiplayer;
 using Delta.InputSystem;
 using Delta.InputSystem.Buttons;
+using KeyboardButton = Delta.InputSystem.Buttons.KeyboardButton;
 
 namespace Soulcraft.UI.Scenes.Popups.Menu
 {

@@ -17,6 +17,7 @@ using Soulcraft.UI.Tiles;
 using Soulcraft.Equipment;
 using Delta.UserInterface.Commands;
 using Delta.InputSystem.Buttons;
+using Button = Delta.UserInterface.Controls.Button;
 
 namespace Soulcraft.UI.Scenes.Popups.Menu
 {

@@ -17,6 +17,7 @@ namespace Soulcraft.UI.Scenes.Popups.Menu
     using UI.Scenes.Pages.SubPages;
 
     using Utilities;
+    using Soulcraft.UI.Buttons;
 
     /// <summary>
     /// Asks the player to register an account.

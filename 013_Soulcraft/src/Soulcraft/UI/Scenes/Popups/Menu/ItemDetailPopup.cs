@@ -309,7 +309,7 @@ namespace Soulcraft.UI.Scenes.Popups.Menu
 					{
 						buttonBar[1].Released += OnSell;
 						// The sell price uses SoulPriceSell, not the buy price SoulPrice.
-						rootScene.SetupButton(buttonBar[1], ActionButtonState.Souls, FocusedItem.SoulPriceSell, isSpecial: false);
+						rootScene.SetupButton(buttonBar[1], ActionButtonState.Souls, FocusedItem.SoulPriceSell, buy: false);
 						if (!rootScene.AccountData.Premium && FocusedItem.PendingPurchase)
 						{
 							buttonBar[1].Visible = false;

@@ -18,6 +18,7 @@ using Soulcraft.UI.Scenes.Pages.MainPages;
 using Soulcraft.UI.Scenes.Popups.Base;
 using Soulcraft.UI.Scenes.Tiles;
 using Soulcraft.UI.Tiles;
+using Label = Delta.UserInterface.Controls.Label;
 
 namespace Soulcraft.UI.Scenes.Popups.Menu
 {

@@ -26,6 +26,8 @@ using Soulcraft.UI.Scenes.Popups;
 using Soulcraft.UI.Scenes.Popups.Menu;
 using Soulcraft.UI.Tiles;
 using KeyboardButton = Soulcraft.UI.Buttons.KeyboardButton;
+using Button = Delta.UserInterface.Controls.Button;
+using InputState = Delta.InputSystem.InputState;
 namespace Soulcraft.UI.Scenes.Popups.Menu
 {
 

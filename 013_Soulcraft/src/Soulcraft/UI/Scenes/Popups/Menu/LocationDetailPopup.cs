@@ -14,6 +14,7 @@ using Soulcraft.UI.Scenes.Pages.MainPages;
 using Soulcraft.UI.Scenes.Pages.SubPages;
 using Soulcraft.UI.Scenes.Popups.Base;
 using Soulcraft.UI.Tiles;
+using Soulcraft.UI.Scenes.Tiles;
 namespace Soulcraft.UI.Scenes.Popups.Menu
 {
 

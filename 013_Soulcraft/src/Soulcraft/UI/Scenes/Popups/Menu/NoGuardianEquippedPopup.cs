@@ -9,6 +9,7 @@ using Soulcraft.UI.Scenes.Popups.Base;
 using Soulcraft.UI.Tiles;
 using Delta.Utilities.Helpers;
 using Delta.Utilities.Helpers.Preloading;
+using RandomHelper = Soulcraft.Helpers.RandomHelper;
 
 namespace Soulcraft.UI.Scenes.Popups.Menu
 {

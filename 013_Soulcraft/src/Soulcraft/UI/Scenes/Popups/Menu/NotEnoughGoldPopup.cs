@@ -62,7 +62,7 @@ namespace Soulcraft.UI.Scenes.Popups.Menu
                 // Handlers are removed before new ones are added, so reopening this cached popup
                 // never fires the same action twice.
                 buttonBar[0].RemoveAllEventHandlers();
-                rootScene.SetupButton(buttonBar[0], ActionButtonState.Close, constInitialDisabled: true);
+                rootScene.SetupButton(buttonBar[0], ActionButtonState.Close, buy: true);
                 buttonBar[0].Released += OnCancel;
             }
             if (buttonBar[1] != null)
@@ -74,7 +74,7 @@ namespace Soulcraft.UI.Scenes.Popups.Menu
             if (buttonBar[3] != null)
             {
                 buttonBar[3].RemoveAllEventHandlers();
-                rootScene.SetupButton(buttonBar[3], ActionButtonState.Gold, constInitialDisabled: true);
+                rootScene.SetupButton(buttonBar[3], ActionButtonState.Gold, buy: true);
                 buttonBar[3].ButtonLabel.Text = Localization.Get("button_get_gold");
                 buttonBar[3].Released += OnGoToShop;
             }

@@ -14,6 +14,7 @@ using Soulcraft.UI.Scenes.Pages.SubPages;
 using Soulcraft.UI.Scenes.Popups.Base;
 using Soulcraft.UI.Scenes.Tiles;
 using Soulcraft.UI.Tiles;
+using Button = Delta.UserInterface.Controls.Button;
 
 namespace Soulcraft.UI.Scenes.Popups.Menu
 {

@@ -14,6 +14,7 @@ using Soulcraft.UI.Scenes.Pages.SubPages;
 using Soulcraft.UI.Scenes.Popups.Base;
 using System;
 using System.Threading;
+using Soulcraft.UI.Buttons;
 
 namespace Soulcraft.UI.Scenes.Popups.Menu
 {

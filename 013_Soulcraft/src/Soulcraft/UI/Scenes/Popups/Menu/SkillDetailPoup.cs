@@ -10,6 +10,7 @@ using Soulcraft.UI.Buttons;
 using Soulcraft.UI.Tiles;
 using Soulcraft.Helpers;
 using Soulcraft.Entities.Units;
+using Delta.UserInterface.I18n;
 
 namespace Soulcraft.UI.Scenes.Popups.Menu
 {
@@ -28,8 +29,8 @@ namespace Soulcraft.UI.Scenes.Popups.Menu
 			{
 				// The skill is kept so Open can compare it with the owned and equipped skills.
 				skill = value;
-				HeaderText = I18n.Localization.Get(skill.Name);
-				string text = I18n.Localization.Get(skill.Description);
+				HeaderText = Localization.Get(skill.Name);
+				string text = Localization.Get(skill.Description);
                 DetailText = text;
 
                 // Update buff list for the skill according to player buffs and level.
@@ -65,15 +66,15 @@ namespace Soulcraft.UI.Scenes.Popups.Menu
                     // bare description.
                     if (skill.Type == Soulcraft.Equipment.EquipmentType.Amulet)
                     {
-                        DetailText = text + I18n.Localization.Get("popuptext_magic_resources", resourceCost, cooldown);
+                        DetailText = text + Localization.Get("popuptext_magic_resources", resourceCost, cooldown);
                     }
                     else if (skill.Type == Soulcraft.Equipment.EquipmentType.Armor)
                     {
-                        DetailText = text + I18n.Localization.Get("popuptext_defensive_resources", resourceCost, cooldown);
+                        DetailText = text + Localization.Get("popuptext_defensive_resources", resourceCost, cooldown);
                     }
                     else if (skill.Type == Soulcraft.Equipment.EquipmentType.Boots)
                     {
-                        DetailText = text + I18n.Localization.Get("popuptext_movement_resources", resourceCost, cooldown);
+                        DetailText = text + Localization.Get("popuptext_movement_resources", resourceCost, cooldown);
                     }
                 }
                 

@@ -10,6 +10,7 @@ using Soulcraft.Entities.Units.Skins.PlayerSkins;
 using Soulcraft.UI.Buttons;
 using Soulcraft.UI.Scenes.Popups.Base;
 using Soulcraft.UI.Tiles;
+using Soulcraft.UI.Scenes.Tiles;
 
 namespace Soulcraft.UI.Scenes.Popups.Menu
 {

@@ -94,9 +94,9 @@ namespace Soulcraft.UI.Scenes.Popups.Menu
 			}
 
 			// set the defaults for this popup
-			if (buttonBar[(int)Buttons.Button3] != null)
+			if (buttonBar[(int)ButtonE.Right1] != null)
 			{
-				buttonBar[(int)Buttons.Button3].ActionState = ActionButtonState.Back;
+				buttonBar[(int)ButtonE.Right1].ActionState = ActionButtonState.Back;
 			}
 		}
 

@@ -17,6 +17,7 @@ using Soulcraft.UI.Hooks;
 using Soulcraft.UI.Scenes.Popups.Base;
 using Soulcraft.UI.Scenes.Tiles;
 using Soulcraft.UI.Tiles;
+using Delta.UserInterface.I18n;
 
 namespace Soulcraft.UI.Scenes.Popups.Menu
 {
@@ -111,7 +112,7 @@ namespace Soulcraft.UI.Scenes.Popups.Menu
 			if (syncState == SyncSavegameState.SyncWanted)
 			{
 				syncState = SyncSavegameState.SyncInProgress;
-				popupDescription.Text = I18n.Localization.Get("popuptext_savegamesync_inprogress");
+				popupDescription.Text = Localization.Get("popuptext_savegamesync_inprogress");
 				// The state moves on before the call, so a sync is never started twice across
 				// ticks.
 				Program.RootScene.SyncAccountData(false, ForceLocalAccountData);
@@ -228,7 +229,7 @@ namespace Soulcraft.UI.Scenes.Popups.Menu
 
 		void SetupStartSyncPage()
 		{
-			popupHeader.Text = I18n.Localization.Get("popuphead_sync_page", "");
+			popupHeader.Text = Localization.Get("popuphead_sync_page", "");
 			popupDescription.Text = "";
 
 			HideAllButtons();
@@ -246,7 +247,7 @@ namespace Soulcraft.UI.Scenes.Popups.Menu
 					tileCache.MoveFromScrollablePanel(cardPanel);
 
 					SarielTile sarielTile = tileCache.Get<SarielTile>();
-					sarielTile.Title = I18n.Localization.Get("tilehead_sariel_hint");
+					sarielTile.Title = Localization.Get("tilehead_sariel_hint");
 					sarielTile.State = SarielTileState.Normal;
 					cardPanel.AddContent(sarielTile);
 
@@ -259,7 +260,7 @@ namespace Soulcraft.UI.Scenes.Popups.Menu
 
 		void SetupSyncSuccessfulPage()
 		{
-			popupDescription.Text = I18n.Localization.Get("popuptext_savegamesync_success");
+			popupDescription.Text = Localization.Get("popuptext_savegamesync_success");
 			
 			HideAllButtons();
 			allowExit = OverrideAllowExit;
@@ -273,7 +274,7 @@ namespace Soulcraft.UI.Scenes.Popups.Menu
 					tileCache.MoveFromScrollablePanel(cardPanel);
 				
 					SarielTile sarielTile = tileCache.Get<SarielTile>();
-					sarielTile.Title = I18n.Localization.Get("tilehead_sariel_hint");
+					sarielTile.Title = Localization.Get("tilehead_sariel_hint");
 					sarielTile.State = SarielTileState.Happy;
 					cardPanel.AddContent(sarielTile);
 					
@@ -290,7 +291,7 @@ namespace Soulcraft.UI.Scenes.Popups.Menu
 
 		void SetupSyncFailedPage()
 		{
-			popupDescription.Text = I18n.Localization.Get("popuptext_savegamesync_failed");
+			popupDescription.Text = Localization.Get("popuptext_savegamesync_failed");
 			
 			HideAllButtons();
 			allowExit = OverrideAllowExit;
@@ -304,7 +305,7 @@ namespace Soulcraft.UI.Scenes.Popups.Menu
 					tileCache.MoveFromScrollablePanel(cardPanel);
 				
 					SarielTile sarielTile = tileCache.Get<SarielTile>();
-					sarielTile.Title = I18n.Localization.Get("tilehead_sariel_hint");
+					sarielTile.Title = Localization.Get("tilehead_sariel_hint");
 					sarielTile.State = SarielTileState.Sad;
 					cardPanel.AddContent(sarielTile);
 					

@@ -9,6 +9,7 @@ using Delta.Utilities.Datatypes;
 using Delta.Utilities.Helpers.Preloading;
 using Soulcraft.UI.Controls;
 using Soulcraft.UI.Scenes.Popups.Base;
+using Delta.UserInterface.I18n;
 
 namespace Soulcraft.UI.Scenes.Popups.Menu
 {
@@ -62,11 +63,11 @@ namespace Soulcraft.UI.Scenes.Popups.Menu
 		{
 			base.Open();
 
-			HeaderText = I18n.Localization.Get("popuphead_terms");
+			HeaderText = Localization.Get("popuphead_terms");
 			
 			if (buttonBar[3] != null)
 			{
-				buttonBar[3].ButtonLabel.Text = I18n.Localization.Get("button_back");
+				buttonBar[3].ButtonLabel.Text = Localization.Get("button_back");
 			}
 
 			// The request blocks the calling thread until the response arrives.

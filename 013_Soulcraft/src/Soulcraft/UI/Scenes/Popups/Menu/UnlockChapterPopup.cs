@@ -9,6 +9,7 @@ using Soulcraft.UI.Scenes.Popups.Base;
 using System.Collections.Generic;
 using Soulcraft.UI.Tiles;
 using Delta.Utilities.Tracker;
+using Delta.UserInterface.I18n;
 
 namespace Soulcraft.UI.Scenes.Popups.Menu
 {
@@ -93,9 +94,9 @@ namespace Soulcraft.UI.Scenes.Popups.Menu
 				}
 			}
 
-			HeaderText = I18n.Localization.Get("popuphead_unlock_chapter", UnlockChapterId.ToString());
+			HeaderText = Localization.Get("popuphead_unlock_chapter", UnlockChapterId.ToString());
 
-			benefitsLabel.Text = I18n.Localization.Get("popuptext_unlock_chapter_id_" + UnlockChapterId.ToString(), new [] { levelGoldReward.GetValue().ToString() });
+			benefitsLabel.Text = Localization.Get("popuptext_unlock_chapter_id_" + UnlockChapterId.ToString(), new [] { levelGoldReward.GetValue().ToString() });
 			
 			// Example: a maximum of 5 hearts gives 6, capped at MaxHearts.
 			int heartsCost = rootScene.Player.GetHeartsMaximum() + 1;
@@ -104,7 +105,7 @@ namespace Soulcraft.UI.Scenes.Popups.Menu
 				heartsCost = BasePlayer.MaxHearts;
 			}
 
-			requirementsLabel.Text = I18n.Localization.Get("popuptext_unlock_chapter_gold");
+			requirementsLabel.Text = Localization.Get("popuptext_unlock_chapter_gold");
 
 			// Chapters other than 2 to 4 keep the panel's default image.
 			switch (UnlockChapterId)

@@ -2,6 +2,7 @@ using Delta.Utilities.Helpers.Preloading;
 using Delta.UserInterface;
 using Soulcraft.Entities.Units.Player;
 using Soulcraft.UI.Scenes.Popups.Base;
+using Delta.UserInterface.I18n;
 
 namespace Soulcraft.UI.Scenes.Popups.Menu
 {
@@ -34,7 +35,7 @@ namespace Soulcraft.UI.Scenes.Popups.Menu
 		{
 			base.Open();
 			
-			HeaderText = I18n.Localization.Get("popuphead_warning");
+			HeaderText = Localization.Get("popuphead_warning");
 		}
 
 		public override void Close()
