@@ -177,6 +177,14 @@ namespace Soulcraft.Engine
             sound.Volume = volume * Setup.SoundVolume;
         }
 
+        /// <summary>
+        /// Puts the sound on the preload list; like Load, it is created once, on the first call.
+        /// </summary>
+        public static void Add(string soundName)
+        {
+            Load(soundName);
+        }
+
         public static void Load(string soundName)
         {
             if (soundName != "" && !SoundMap.ContainsKey(soundName))

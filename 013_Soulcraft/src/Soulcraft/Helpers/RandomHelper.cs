@@ -58,7 +58,7 @@ namespace Soulcraft.Helpers
     /// Weights are read on a 0..100 scale, matching what AnimationGroup fills in when every weight
     /// is zero.
     /// </summary>
-    public static int GetProbabilityIndex(float[] probabilities)
+    public static int GetProbabilityIndex(params float[] probabilities)
     {
       return GetProbabilityIndex(probabilities, 100.0f);
     }

@@ -160,6 +160,16 @@ namespace Soulcraft.Helpers
             return 0;
         }
 
+        /// <summary>
+        /// The enemy level at which the difficulty begins for the player level, the table's entry;
+        /// -1 while the player has not unlocked it. playerLevel is 1-based, as in
+        /// DetermineDifficultyType.
+        /// </summary>
+        public static int GetUnitLevelForDifficulty(int playerLevel, Soulcraft.Level.DifficultyType difficultyType)
+        {
+            return LevelToDifficultyTable[playerLevel - 1][(int)difficultyType];
+        }
+
         public static Soulcraft.Level.DifficultyType DetermineDifficultyType(int playerLevel, int difficultyLevel)
         {
             var difficultType = Soulcraft.Level.DifficultyType.Easy;
@@ -177,7 +187,7 @@ namespace Soulcraft.Helpers
 
             return difficultType;
         }
-        public static float GetValueForLevel(float baseValue, int level, bool isEnemy, bool isDamage)
+        public static float GetValueForLevel(float baseValue, int level, bool isEnemy = false, bool isDamage = false)
         {
             // Enemy values index the scaler tables with level directly, so level must lie in 0 to
             // MaxLevel, as both tables hold 101 entries. Level 0 scales to 0. Player values use
