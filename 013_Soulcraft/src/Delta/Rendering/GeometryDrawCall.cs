@@ -15,7 +15,7 @@ namespace Delta.Rendering
 	{
 		private readonly Geometry geometry;
 		private readonly BaseMaterial material;
-		private readonly Shader shader;
+		private readonly ShaderFeatureFlags shaderFeatures;
 		private readonly Matrix world;
 		private readonly Matrix worldViewProjection;
 		private readonly Matrix viewInverse;
@@ -23,13 +23,13 @@ namespace Delta.Rendering
 		private readonly PreciseColor blendColor;
 
 		public GeometryDrawCall(RenderLayer setLayer, Geometry setGeometry, BaseMaterial setMaterial,
-			Shader setShader, Matrix setWorld, Matrix[] setBoneMatrices, PreciseColor setBlendColor,
+			ShaderFeatureFlags setShaderFeatures, Matrix setWorld, Matrix[] setBoneMatrices, PreciseColor setBlendColor,
 			bool isScreenSpace)
 			: base(setLayer)
 		{
 			geometry = setGeometry;
 			material = setMaterial;
-			shader = setShader;
+			shaderFeatures = setShaderFeatures;
 			world = setWorld;
 			boneMatrices = setBoneMatrices;
 			blendColor = setBlendColor;
@@ -40,11 +40,12 @@ namespace Delta.Rendering
 
 		internal override void Render()
 		{
-			if (shader == null || geometry == null)
+			if (geometry == null)
 			{
 				return;
 			}
 
+			Shader shader = material.GetShader(shaderFeatures);
 			Graphic.ActiveBlendMode = material.BlendMode;
 			shader.Render(delegate
 			{

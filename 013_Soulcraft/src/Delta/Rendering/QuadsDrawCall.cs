@@ -4,6 +4,7 @@ using Delta.ContentSystem.Graphics;
 using Delta.ContentSystem.Graphics.ShaderFeatures;
 using Delta.ContentSystem.Graphics.Vertices;
 using Delta.Graphics;
+using Delta.Rendering.Basics.Materials;
 using Delta.Rendering.Enums;
 using Delta.Utilities.Datatypes;
 using Delta.Utilities.Datatypes.Graphics;
@@ -33,7 +34,8 @@ namespace Delta.Rendering
 		private static Geometry worldQuadGeometry;
 
 		private readonly Image image;
-		private readonly Shader shader;
+		private readonly BaseMaterial material;
+		private readonly ShaderFeatureFlags shaderFeatures;
 		private readonly BlendMode blendMode;
 		private readonly Color color;
 		private readonly bool isScreenSpace;
@@ -47,15 +49,17 @@ namespace Delta.Rendering
 		internal System.Action<Shader> SetMaterialUniforms;
 
 		/// <summary>
-		/// Quads drawn with the image, or plain colored quads when the image is null. Screen space
-		/// quads are given as rectangles, world quads as their four corners.
+		/// Quads drawn with the image, or plain colored quads when the image is null. The shader is
+		/// the material's (when given) or the one with the features. Screen space quads are given
+		/// as rectangles, world quads as their four corners.
 		/// </summary>
-		public QuadsDrawCall(RenderLayer setLayer, Image setImage, Shader setShader, BlendMode setBlendMode,
-			Color setColor, bool setIsScreenSpace)
+		public QuadsDrawCall(RenderLayer setLayer, Image setImage, BaseMaterial setMaterial,
+			ShaderFeatureFlags setShaderFeatures, BlendMode setBlendMode, Color setColor, bool setIsScreenSpace)
 			: base(setLayer)
 		{
 			image = setImage;
-			shader = setShader;
+			material = setMaterial;
+			shaderFeatures = setShaderFeatures;
 			blendMode = setBlendMode;
 			color = setColor;
 			isScreenSpace = setIsScreenSpace;
@@ -135,7 +139,7 @@ namespace Delta.Rendering
 		internal override void Render()
 		{
 			int vertexCount = positions.Count;
-			if (vertexCount == 0 || shader == null)
+			if (vertexCount == 0)
 			{
 				return;
 			}
@@ -177,6 +181,7 @@ namespace Delta.Rendering
 			}
 			quadData.HasDataChanged = true;
 
+			Shader shader = material != null ? material.GetShader(shaderFeatures) : Shader.Create(shaderFeatures);
 			Graphic.ActiveBlendMode = blendMode;
 			shader.Render(delegate
 			{

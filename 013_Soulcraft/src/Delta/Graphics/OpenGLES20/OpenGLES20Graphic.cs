@@ -169,10 +169,13 @@ namespace Delta.Graphics.OpenGLES20
         }
 
         /// <summary>
-        /// Hands the commands of the frame to the driver; the game view swaps the buffers.
+        /// Renders what was drawn in the frame, then hands the commands to the driver; the game
+        /// view swaps the buffers.
         /// </summary>
         public override void Show()
         {
+            if (RenderToTexture.RenderingHook != null)
+                RenderToTexture.RenderingHook();
             GL.Flush();
         }
         #endregion

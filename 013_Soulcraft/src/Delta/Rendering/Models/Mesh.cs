@@ -76,7 +76,8 @@ namespace Delta.Rendering.Models
 		public Dictionary<RenderPasses, BaseMaterial> AddtionalPassMaterials { get; private set; }
 
 		/// <summary>
-		/// Gets the index in the bone arrays of each bone id.
+		/// Gets the index in the bone arrays of each bone id; a bone's id is its position in the
+		/// geometry's bone list.
 		/// </summary>
 		public Dictionary<int, int> BoneIdToIndexMapping { get; private set; }
 
@@ -122,7 +123,7 @@ namespace Delta.Rendering.Models
 			BoneIdToIndexMapping = new Dictionary<int, int>();
 			for (int index = 0; index < geometryData.Bones.Length; index++)
 			{
-				BoneIdToIndexMapping[geometryData.Bones[index].Id] = index;
+				BoneIdToIndexMapping[index] = index;
 			}
 		}
 

@@ -500,7 +500,7 @@ namespace Delta.Rendering.Models
                 {
                     if (this.Mesh.Geometry.Data.Bones[i].Name == boneName)
                     {
-                        return this.Mesh.Geometry.Data.Bones[i].Id;
+                        return i;
                     }
                 }
             }
@@ -521,7 +521,7 @@ namespace Delta.Rendering.Models
                     var boneMatrix = this.Animation.CurrentBoneMatrices[idx];
                     // The inverse of the inverse bind matrix gives the bone's rest transform in
                     // model space.
-                    var myWorldPos = this.Mesh.Geometry.Data.Bones[idx].InverseTransformMatrix.Inverse;
+                    var myWorldPos = this.Mesh.Geometry.Data.Bones[idx].InverseBindPose.Inverse;
                     Matrix.Multiply(ref myWorldPos, ref boneMatrix, ref myWorldPos);
                     // Rest transform, then animated bone matrix, then world matrix, giving the
                     // bone in world space.

@@ -12,6 +12,7 @@ using Delta.Utilities.Helpers;
 
 using Delta.Utilities.Xml;
 using InputCommand = Delta.UserInterface.Commands.InputCommand;
+using InputState = Delta.UserInterface.Commands.InputState;
 
 namespace Delta.UserInterface.Controls
 {

@@ -142,7 +142,7 @@ namespace Delta.UserInterface.Effects
 			// decides by material.IsCompressed. compressedVertexData is taken from that same flag
 			// so both agree.
 			VertexFormat vertexFormat = this.compressedVertexData ? this.Position2DColorTexturedCompressed : this.Position2DColorTextured;
-			this.geometryData = new GeometryData("<AnimatedMaterialEffect>", 4, vertexFormat, 6);
+			this.geometryData = new GeometryData("<AnimatedMaterialEffect>", 4, vertexFormat, 6, false, false);
 			// Two triangles over the four corners, which are written in the order top-left,
 			// top-right, bottom-left, bottom-right: (0,3,1) and (0,2,3).
 			this.geometryData.Indices[0] = 0;

@@ -117,7 +117,7 @@ namespace Delta.UserInterface.Materials
 		public void Draw(Geometry geometry)
 		{
 			MaterialManager.Instance.Add(new GeometryDrawCall(DrawLayer, geometry, this,
-				GetShader(ShaderFeatureFlags.UI2D | ShaderFeatureFlags.ColoredVertices), Matrix.Identity, null,
+				ShaderFeatureFlags.UI2D | ShaderFeatureFlags.ColoredVertices, Matrix.Identity, null,
 				new PreciseColor(BlendColor), true));
 		}
 

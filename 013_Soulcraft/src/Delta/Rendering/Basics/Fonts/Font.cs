@@ -331,8 +331,7 @@ namespace Delta.Rendering.Basics.Fonts
 			{
 				features |= ShaderFeatureFlags.NoTexturing;
 			}
-			var glyphQuads = new QuadsDrawCall(DrawLayer, image, Shader.Create(features), BlendMode.Translucency, color,
-				true);
+			var glyphQuads = new QuadsDrawCall(DrawLayer, image, null, features, BlendMode.Translucency, color, true);
 			for (int lineIndex = 0; lineIndex < lines.Length; lineIndex++)
 			{
 				string line = lines[lineIndex];

@@ -130,7 +130,7 @@ namespace Delta.Rendering.Basics.Materials
 			{
 				features |= ShaderFeatureFlags.UseSkinning;
 			}
-			MaterialManager.Instance.Add(new GeometryDrawCall(DrawLayer, geometry, this, GetShader(features), world,
+			MaterialManager.Instance.Add(new GeometryDrawCall(DrawLayer, geometry, this, features, world,
 				boneMatrices, blendColor, false));
 		}
 

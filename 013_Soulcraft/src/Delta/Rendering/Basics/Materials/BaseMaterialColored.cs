@@ -230,7 +230,7 @@ namespace Delta.Rendering.Basics.Materials
 			{
 				features |= ShaderFeatureFlags.NoTexturing;
 			}
-			var quads = new QuadsDrawCall(DrawLayer, DiffuseImage, GetShader(features), BlendMode, BlendColor, true);
+			var quads = new QuadsDrawCall(DrawLayer, DiffuseImage, this, features, BlendMode, BlendColor, true);
 			quads.AddQuad(area, uv, rotation);
 			MaterialManager.Instance.Add(quads);
 		}

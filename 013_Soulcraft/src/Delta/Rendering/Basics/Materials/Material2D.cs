@@ -92,8 +92,7 @@ namespace Delta.Rendering.Basics.Materials
 				return;
 			}
 
-			Shader shader = GetShader(ShaderFeatureFlags.UI2D);
-			var quads = new QuadsDrawCall(DrawLayer, image, shader, BlendMode, Color.White, true);
+			var quads = new QuadsDrawCall(DrawLayer, image, this, ShaderFeatureFlags.UI2D, BlendMode, Color.White, true);
 			quads.AddQuad(area, uv, 0.0f);
 			quads.SetMaterialUniforms = SetPostScreenUniforms;
 			MaterialManager.Instance.Add(quads);

@@ -55,7 +55,7 @@ namespace Delta.Rendering.Basics.Materials
 
 			Vector halfRight = right * size.WidthHalf;
 			Vector halfUp = up * size.HeightHalf;
-			var quads = new QuadsDrawCall(DrawLayer, DiffuseImage, GetShader(ShaderFeatureFlags.ColoredVertices),
+			var quads = new QuadsDrawCall(DrawLayer, DiffuseImage, this, ShaderFeatureFlags.ColoredVertices,
 				BlendMode, BlendColor, false);
 			quads.AddQuad(position - halfRight + halfUp, position + halfRight + halfUp, position - halfRight - halfUp,
 				position + halfRight - halfUp, GetFrameUV());

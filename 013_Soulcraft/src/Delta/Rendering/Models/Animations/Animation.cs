@@ -101,7 +101,7 @@ namespace Delta.Rendering.Models.Animations
                 
             //use the idle animation
             this.activeAnimations[0].animation = new AnimationData(
-                setAnimationIndex: 0, setFramesCount: this.frameData[0].Length, setLooped: true);
+                startFrame: 0, endFrame: this.frameData[0].Length, looped: true);
             this.activeAnimations[0].blendingAnimation = null;
             this.activeAnimations[0].blendingTime = 0;
             // Time in seconds, for example 60 frames at 30 per second gives 2.

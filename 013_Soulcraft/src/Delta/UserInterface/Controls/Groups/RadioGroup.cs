@@ -20,6 +20,11 @@ namespace Delta.UserInterface.Controls.Groups
 		/// </summary>
 		public BaseControl SelectedElement { get; private set; }
 
+		/// <summary>
+		/// Whether a control added while none is selected becomes the selected one. On by default.
+		/// </summary>
+		public bool AutoSelectNewElement { get; set; }
+
 		protected RadioGroup()
 			: this(false)
 		{
@@ -28,20 +33,34 @@ namespace Delta.UserInterface.Controls.Groups
 		protected RadioGroup(bool constructFromContent)
 			: base(constructFromContent)
 		{
+			AutoSelectNewElement = true;
 		}
 
 		/// <summary>
-		/// Adds a child; the first control added becomes the selected one.
+		/// Adds a child that is selected when it is released.
 		/// </summary>
 		public override void Add(BaseElement element, bool checkIdentifier)
 		{
 			base.Add(element, checkIdentifier);
+			AddToGroup(element);
+		}
 
+		/// <summary>
+		/// Adds a child at the position of its layer's list.
+		/// </summary>
+		public override void AddAtPosition(BaseElement element, int position)
+		{
+			base.AddAtPosition(element, position);
+			AddToGroup(element);
+		}
+
+		private void AddToGroup(BaseElement element)
+		{
 			var control = element as BaseControl;
 			if (control != null)
 			{
 				control.Released += OnChildReleased;
-				if (SelectedElement == null)
+				if (SelectedElement == null && AutoSelectNewElement)
 				{
 					Select(control, true);
 				}
