@@ -126,9 +126,12 @@ namespace Android.Views
 		CenterHorizontal = 1,
 		Left = 3,
 		Right = 5,
+		FillHorizontal = 7,
+		CenterVertical = 16,
 		Center = 17,
 		Top = 48,
 		Bottom = 80,
+		FillVertical = 112,
 	}
 
 	public enum ViewStates

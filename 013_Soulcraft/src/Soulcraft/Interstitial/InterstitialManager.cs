@@ -15,6 +15,7 @@ using AdColonyDelta;
 using Delta.InputSystem;
 using IAdColonyAdListener = Com.Privato.Adcolony.IAdColonyAdListener;
 using AdColonyAd = AdColonyDelta.AdColonyAd;
+using RandomHelper = Soulcraft.Helpers.RandomHelper;
 
 namespace Soulcraft.Interstitial
 {
@@ -48,6 +49,10 @@ namespace Soulcraft.Interstitial
 		/// </summary>
 		private InterstitialType activeInterstitialLastFrame;
 		private float lastInterstitialStatePoll;
+		/// <summary>
+		/// The in-house interstitial chosen by the last TryShowInterstitial.
+		/// </summary>
+		private InterstitialTypes currentInterstitialType;
 
 		#endregion
 
@@ -91,7 +96,7 @@ namespace Soulcraft.Interstitial
 			this.onPostInterstitial = postInterstitial;
 			activeInterstitial = InterstitialType.Undefined;
 			activeInterstitialLastFrame = InterstitialType.Undefined;
-            if (SoulcraftVersionInfo.SoulcraftVersion.IsAdFree || !NetworkHelper.IsOnline() || Input.ActiveDevice == DeviceType.Wp8) {
+            if (SoulcraftVersionInfo.SoulcraftVersion.IsAdFree || !NetworkHelper.IsOnline()) {
 				Finish ();
 				return;
 			}
@@ -260,6 +265,58 @@ namespace Soulcraft.Interstitial
 				}
 			}
 			return gameHints;
+		}
+
+		/// <summary>
+		/// Chooses the interstitial for the usage from the game hints. Before a game an ad is
+		/// shown at once when one can be, and the pending level starts when it closes; the result
+		/// tells whether one is shown. After a game nothing is shown here: the reload scene shows
+		/// the chosen hint, and ShowDefinedInterstitial the ad once the results are closed.
+		/// </summary>
+		public bool TryShowInterstitial (IntersticialUsageType usage, bool afterGame)
+		{
+			GameHintUsage hintUsage = usage == IntersticialUsageType.PreGame ? GameHintUsage.Pre
+				: usage == IntersticialUsageType.PostGameVictory ? GameHintUsage.PostVictory : GameHintUsage.PostDefeat;
+			currentInterstitialType = ToInterstitialType (GetGameHint (hintUsage));
+			if (afterGame) {
+				return false;
+			}
+			Show ();
+			if (activeInterstitial == InterstitialType.Undefined) {
+				return false;
+			}
+			onPostInterstitial = Program.RootScene.StartLevel;
+			return true;
+		}
+
+		public InterstitialTypes GetCurrentInterstitialType ()
+		{
+			return currentInterstitialType;
+		}
+
+		/// <summary>
+		/// Shows an ad after the results of a game, if one can be shown.
+		/// </summary>
+		public bool ShowDefinedInterstitial ()
+		{
+			Show ();
+			return activeInterstitial != InterstitialType.Undefined;
+		}
+
+		private static InterstitialTypes ToInterstitialType (GameHintType hint)
+		{
+			switch (hint) {
+			case GameHintType.GoldMember: return InterstitialTypes.BecomeGoldMember;
+			case GameHintType.Defeated: return InterstitialTypes.DefeatedHint;
+			case GameHintType.Rate: return InterstitialTypes.RateUs;
+			case GameHintType.Pet: return InterstitialTypes.AdoptAPet;
+			case GameHintType.Crafting: return InterstitialTypes.CraftingHint;
+			case GameHintType.Combo: return InterstitialTypes.ComboSystemInfoPopup;
+			case GameHintType.Booster: return InterstitialTypes.ClaimFreeBooster;
+			case GameHintType.PackageSuggestion: return InterstitialTypes.PackageSuggestion;
+			case GameHintType.NotEnoughtGold: return InterstitialTypes.NotEnoughGoldPopup;
+			default: return InterstitialTypes.Undefined;
+			}
 		}
 
 		#endregion

@@ -165,7 +165,7 @@ public class BillingSupport : Java.Lang.Object, IPurchasesUpdatedListener, IBill
         }
 
         Program.RootScene.PurchaseService.AddCommand(
-            new Command<PurchaseCommands>(responseCode == BillingResponseCode.UserCanceled ? PurchaseCommands.PurchaseCancel : PurchaseCommands.PurchaseFailed));
+            new Command<PurchaseCommands>(responseCode == BillingResponseCode.UserCanceled ? PurchaseCommands.PurchaseCanceled : PurchaseCommands.PurchaseFailed));
     }
 
     /// <summary>

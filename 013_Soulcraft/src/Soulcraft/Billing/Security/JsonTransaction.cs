@@ -1,4 +1,5 @@
 using System.Collections.Generic; 
+using Soulcraft.Billing.Android;
 
 namespace Soulcraft.Billing.Security { 
     /// <summary>
