@@ -91,7 +91,7 @@ namespace Soulcraft.Billing.Metro
             XmlInfo info = new XmlInfo(serializationRootNode, XmlVersion, LoadSaveMode.InstanceMode);
             SaveToXml(serializationRootNode, info);
             info.LoadSaveFinished();
-            serializationRootNode.Save(filename, false);
+            serializationRootNode.Save(filename, false, false);
         }
 
         #region IXmlSavable Members

@@ -423,7 +423,7 @@ namespace Soulcraft.Social.LadderSystem
 
         /// <summary>
         /// Merges an attack result with a defense result against the same opponent, e.g. DefenseWon
-        /// then AttackWon gives BothWon, DefenseWon then AttackLost gives Draw.
+        /// then AttackWon gives Victory, DefenseWon then AttackLost gives Draw.
         /// </summary>
         public void CombineResult(ChallengeResult newResult)
         {
@@ -433,16 +433,16 @@ namespace Soulcraft.Social.LadderSystem
                     LastKnownResult = newResult;
                     break;
                 case ChallengeResult.DefenseLost:
-                    LastKnownResult = (newResult == ChallengeResult.AttackLost ? ChallengeResult.BothLost : ChallengeResult.Draw);
+                    LastKnownResult = (newResult == ChallengeResult.AttackLost ? ChallengeResult.Defeat : ChallengeResult.Draw);
                     break;
                 case ChallengeResult.DefenseWon:
-                    LastKnownResult = (newResult == ChallengeResult.AttackLost ? ChallengeResult.Draw : ChallengeResult.BothWon);
+                    LastKnownResult = (newResult == ChallengeResult.AttackLost ? ChallengeResult.Draw : ChallengeResult.Victory);
                     break;
                 case ChallengeResult.AttackLost:
-                    LastKnownResult = (newResult == ChallengeResult.DefenseLost ? ChallengeResult.BothLost : ChallengeResult.Draw);
+                    LastKnownResult = (newResult == ChallengeResult.DefenseLost ? ChallengeResult.Defeat : ChallengeResult.Draw);
                     break;
                 case ChallengeResult.AttackWon:
-                    LastKnownResult = (newResult == ChallengeResult.DefenseLost ? ChallengeResult.Draw : ChallengeResult.BothWon);
+                    LastKnownResult = (newResult == ChallengeResult.DefenseLost ? ChallengeResult.Draw : ChallengeResult.Victory);
                     break;
                 // Results that are already combined stay as they are, so later events are ignored.
                 default:

@@ -1,12 +1,14 @@
 using System;
 using System.Threading;
 using System.IO;
+using System.Net.Http;
 using System.Collections.Generic;
 using System.Collections.Concurrent;
 
 using Delta;
 using Delta.Utilities.Helpers;
 
+using Soulcraft.Helpers;
 using Soulcraft.Social.Pictures.FacebookJson;
 
 namespace Soulcraft.Social.Pictures
@@ -22,7 +24,7 @@ namespace Soulcraft.Social.Pictures
         private string pictureDirectory;
         /// <summary>
         /// Both arrays are indexed by (int)PictureType; slot 0 stays null, so a caller must rule
-        /// out PictureType.None before indexing.
+        /// out PictureType.Invalid before indexing.
         /// </summary>
         private HashSet<string>[] pictureDataMap;
         private HashSet<string>[] failedDataMap;
@@ -125,7 +127,7 @@ namespace Soulcraft.Social.Pictures
         public void TryGetProfilePictureData(ProfilePictureData data)
         {
             // Also guards the array lookups below, which would hit the null slot for None.
-            if (data.Type == PictureType.None || data.Data.Equals(""))
+            if (data.Type == PictureType.Invalid || data.Data.Equals(""))
             {
                 return;
             }
@@ -155,7 +157,7 @@ namespace Soulcraft.Social.Pictures
         /// </summary>
         public bool ProfilePictureAvailable(ProfilePictureData data)
         {
-            if (data.Type == PictureType.None || data.Data.Equals(""))
+            if (data.Type == PictureType.Invalid || data.Data.Equals(""))
             {
                 return false;
             }
@@ -228,6 +230,18 @@ namespace Soulcraft.Social.Pictures
             FileHelper.SafeDelete(tempFilePath);
 
             bool success = false;
+            try
+            {
+                using (HttpClient httpClient = new HttpClient())
+                {
+                    File.WriteAllBytes(tempFilePath, httpClient.GetByteArrayAsync(url).Result);
+                    success = true;
+                }
+            }
+            catch (Exception ex)
+            {
+                Log.Warning("Could not download " + url + ": " + ex.Message);
+            }
             return success;
         }
 
