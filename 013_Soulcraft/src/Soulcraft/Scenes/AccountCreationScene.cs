@@ -39,7 +39,7 @@ namespace Soulcraft.Scenes
         {
             Load("CreateAccountScene");
 
-            ioEffect = new Material2DColored("Saving") {DrawLayer = RenderLayer.OverlayGUI};
+            ioEffect = new Material2DColored("Saving") {DrawLayer = RenderLayer.Overlay};
 
             Size size = new Size(0.6f * 0.125f, 0.6f * 0.125f);
             // Same icon size and placement as on the login scene: 0.075 wide, 0.0375 in from the

@@ -152,10 +152,10 @@ namespace Soulcraft.Scenes
                 BaseUIElement element = Controls[i];
                 if (element != null)
                 {
-                    if (element.State == Delta.Scenes.Enums.ControlState.MouseHover)
+                    if (element.State == Delta.Scenes.Enums.ControlState.Hovered)
                     {
                         // reset hover state
-                        element.State = Delta.Scenes.Enums.ControlState.Normal;
+                        element.State = Delta.Scenes.Enums.ControlState.Enabled;
                     }
                 }
             }

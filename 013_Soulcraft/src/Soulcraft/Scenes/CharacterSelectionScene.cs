@@ -103,12 +103,12 @@ namespace Soulcraft.Scenes
                 if (newCharacterId == 0)
                 {
                     createChooseButton.Text = Language.Get("menu_create");
-                    deleteButton.State = ControlState.Minimal;
+                    deleteButton.State = ControlState.Enabled;
                 }
                 else
                 {
                     createChooseButton.Text = Language.Get("menu_choose");
-                    deleteButton.State = ControlState.Highlighted;
+                    deleteButton.State = ControlState.Hovered;
                 }
 
                 UpdatePlayerStats();

@@ -51,36 +51,36 @@ namespace Soulcraft.Scenes
             overlayMaterial = new Material2DColored("PopupBig");
             // Layer order: popup at Top-1, skill images and buttons at Top, labels at Top+1. Text
             // therefore draws over the images and the images over the popup.
-            overlayMaterial.DrawLayer = Delta.Rendering.Enums.RenderLayer.Top - 1;
+            overlayMaterial.DrawLayer = Delta.Rendering.Enums.RenderLayer.OverlayText - 1;
             // Sizes are pixels of a 1280-wide layout divided by 1280 on both axes. For example,
             // the 980-pixel popup is 0.766 wide.
             overlayDrawArea = new Rectangle(165f / 1280, 425f / 1280, 980f / 1280, 425f / 1280);
 
             skill1Material = new Material2DColored("SkillChooseStrike");
-            skill1Material.DrawLayer = Delta.Rendering.Enums.RenderLayer.Top;
+            skill1Material.DrawLayer = Delta.Rendering.Enums.RenderLayer.OverlayText;
             skill1DrawArea = new Rectangle(209f/1280, 525f/1280, 402f/1280, 162f/1280);
 
             skill2Material = new Material2DColored("SkillChooseSonicStrike");
-            skill2Material.DrawLayer = Delta.Rendering.Enums.RenderLayer.Top;
+            skill2Material.DrawLayer = Delta.Rendering.Enums.RenderLayer.OverlayText;
             skill2DrawArea = new Rectangle(698f/1280, 525f/1280, 402f/1280, 162f/1280);
 
             //skill1 button
-            this.skill1Button = new UIButton() { Text = Language.Get("skill_strike"), DrawLayer = Delta.Rendering.Enums.RenderLayer.Top };
+            this.skill1Button = new UIButton() { Text = Language.Get("skill_strike"), DrawLayer = Delta.Rendering.Enums.RenderLayer.OverlayText };
             this.skill1Button.LocalArea = new Rectangle(265f/1280, 755f/1280, 280f/1280, 60f/1280);
             this.Add(this.skill1Button);
 
             //skill2 button
-            this.skill2Button = new UIButton() { Text = Language.Get("skill_sonicstrike"), DrawLayer = Delta.Rendering.Enums.RenderLayer.Top };
+            this.skill2Button = new UIButton() { Text = Language.Get("skill_sonicstrike"), DrawLayer = Delta.Rendering.Enums.RenderLayer.OverlayText };
             this.skill2Button.LocalArea = new Rectangle(770f/1280, 755f/1280, 280f/1280, 60f/1280);
             this.Add(this.skill2Button);
 
-            this.titleLabel = new Label() { Text = Language.Get("tut_title"), LocalArea = new Rectangle(0.2f, 0.325f, 0.6f, 0.1f), TextAlignment = Delta.Rendering.Basics.Fonts.TextAlignmentType.Center, Layer = Delta.Rendering.Enums.RenderLayer.Top + 1, FontColor = Color.Black, FontSize = 32 };
+            this.titleLabel = new Label() { Text = Language.Get("tut_title"), LocalArea = new Rectangle(0.2f, 0.325f, 0.6f, 0.1f), TextAlignment = Delta.Rendering.Basics.Fonts.TextAlignmentType.Center, Layer = Delta.Rendering.Enums.RenderLayer.OverlayText + 1, FontColor = Color.Black, FontSize = 32 };
             this.Add(this.titleLabel);
 
-            this.skillDescription1 = new Label() { Text = Language.Get("tut_strike1") + "\n" + Language.Get("tut_strike2"), LocalArea = new Rectangle(207f/1280, 698f/1280, 402f/1280, 50f/1280), TextAlignment = Delta.Rendering.Basics.Fonts.TextAlignmentType.TopCenter, Layer = Delta.Rendering.Enums.RenderLayer.Top + 1, FontColor = Color.Black, FontSize = 20 };
+            this.skillDescription1 = new Label() { Text = Language.Get("tut_strike1") + "\n" + Language.Get("tut_strike2"), LocalArea = new Rectangle(207f/1280, 698f/1280, 402f/1280, 50f/1280), TextAlignment = Delta.Rendering.Basics.Fonts.TextAlignmentType.Top, Layer = Delta.Rendering.Enums.RenderLayer.OverlayText + 1, FontColor = Color.Black, FontSize = 20 };
             this.Add(this.skillDescription1);
 
-            this.skillDescription2 = new Label() { Text = Language.Get("tut_sonic1") + "\n" + Language.Get("tut_sonic2"), LocalArea = new Rectangle(698f/1280, 698f/1280, 402f/1280, 50f/1280), TextAlignment = Delta.Rendering.Basics.Fonts.TextAlignmentType.TopCenter, Layer = Delta.Rendering.Enums.RenderLayer.Top + 1, FontColor = Color.Black, FontSize = 20 };
+            this.skillDescription2 = new Label() { Text = Language.Get("tut_sonic1") + "\n" + Language.Get("tut_sonic2"), LocalArea = new Rectangle(698f/1280, 698f/1280, 402f/1280, 50f/1280), TextAlignment = Delta.Rendering.Basics.Fonts.TextAlignmentType.Top, Layer = Delta.Rendering.Enums.RenderLayer.OverlayText + 1, FontColor = Color.Black, FontSize = 20 };
             this.Add(this.skillDescription2);
             
             

@@ -20,7 +20,7 @@ namespace Soulcraft.Scenes
 
             // The widget is created once and reused for every visit. It is set Visible explicitly
             // so it shows as soon as the scene opens.
-            credits = new CreditsWidget { LocalPosition = new Point(0.0263671875f, 0.33789063f), State = ControlState.Visible };
+            credits = new CreditsWidget { LocalPosition = new Point(0.0263671875f, 0.33789063f), State = ControlState.Enabled };
             // The widget must be added to the scene here so it is part of the scene before Preload
             // or Open touch it.
             Add(credits);

@@ -71,18 +71,18 @@ namespace Soulcraft.Scenes
             // Initialize player HUD
             playerHud = new Hud(player);
             playerHud.Position = BralaVan.Screen.Area.TopLeft;
-            playerHud.Layer = RenderLayer.Gui0 - 1;
+            playerHud.Layer = RenderLayer.UI - 1;
 
             // initialize Buttons for Pausing
             Size buttonSize = new Size(0.07109375f, 0.07109375f);
             menuButton = new GameButton("IngamePause", BralaVan.Screen.Area.TopLeft + new Point(0.01f, 0.01f), buttonSize);
-            menuButton.Layer = RenderLayer.Gui0 - 1;
+            menuButton.Layer = RenderLayer.UI - 1;
             menuButton.ClickAnimation = true;
             menuButton.Released += MenuButtonReleased;
 
             //pauseMenu
             pauseMenu = new PauseMenu();
-            pauseMenu.DrawLayer = RenderLayer.Gui0 - 1;
+            pauseMenu.DrawLayer = RenderLayer.UI - 1;
             pauseMenu.OnContinueClicked += ContinueButtonReleased;
             pauseMenu.OnExitClicked += DefeatButtonReleased;
         }

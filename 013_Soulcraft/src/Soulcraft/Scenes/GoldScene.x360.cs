@@ -93,14 +93,14 @@ namespace Soulcraft.Scenes
 
             this.buttons[6] = this.GetChild("GoldFreeButton") as GoldShopButton;
             // Stays hidden until Open finds that this button carries gold.
-            this.buttons[6].State = ControlState.Hidden;
+            this.buttons[6].State = ControlState.Invisible;
             this.buttons[6].Clicked += new ControlInputEvent(PickReward_Clicked);
 
             this.buttons[7] = this.GetChild("GoldFacebookButton") as GoldShopButton;
             this.buttons[7].Clicked += new ControlInputEvent(LikeOnFacebook_Clicked);
 
             this.ioEffect = new Material2DColored("Saving");
-            this.ioEffect.DrawLayer = Delta.Rendering.Enums.RenderLayer.Top;
+            this.ioEffect.DrawLayer = Delta.Rendering.Enums.RenderLayer.OverlayText;
             // 0.078125 is 100/1280 of the screen. The corner is placed 1.5 sizes up and left of
             // the bottom-right, leaving a margin of 0.0390625 to both edges.
             Size ioEffectSize = new Size(0.078125f, 0.078125f);
@@ -140,12 +140,12 @@ namespace Soulcraft.Scenes
 
             // Shown only when an account is loaded and the page has not been liked yet. Otherwise
             // it stays hidden.
-            this.buttons[7].State = ControlState.Hidden;
+            this.buttons[7].State = ControlState.Invisible;
             if (this.MasterScene != null && this.MasterScene.AccountData != null && !this.MasterScene.AccountData.LikeOnFacebook)
                 this.buttons[7].State = ControlState.Enabled;
 
             // Shown only when the reward is worth more than zero gold.
-            this.buttons[6].State = ControlState.Hidden;
+            this.buttons[6].State = ControlState.Invisible;
             if (this.buttons[6].Gold > 0)
                 this.buttons[6].State = ControlState.Enabled;
 
@@ -346,7 +346,7 @@ namespace Soulcraft.Scenes
 
                     string pageAddress = "http://www.facebook.com/ExampleGamePage";
                     BralaVan.Application.Window.OpenWebsite(pageAddress);
-                    button.State = ControlState.Hidden;
+                    button.State = ControlState.Invisible;
 
                     //tracking
                     Tracking.GetInstance().TrackFeatureUsage("LikeOn", "Facebook", "", 1);

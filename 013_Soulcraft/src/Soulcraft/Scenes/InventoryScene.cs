@@ -77,8 +77,8 @@ namespace Soulcraft.Scenes
 			this.equipItemWidget = new EquipItemDetailWidget
 			{
 				Position = new Point(0.0234375f, 0.3203125f),
-				Layer = RenderLayer.Layer3,
-				State = Delta.Scenes.Enums.ControlState.Hidden
+				Layer = RenderLayer.Front,
+				State = Delta.Scenes.Enums.ControlState.Invisible
 			};
 
 			this.equipItemWidget.CloseClicked += EquipWidgetClosed;
@@ -90,8 +90,8 @@ namespace Soulcraft.Scenes
 			this.unequipItemWidget = new UnequipItemDetailWidget
 			{
 				Position = new Point(0.515625f, 0.3203125f),
-				Layer = RenderLayer.Layer3,
-				State = Delta.Scenes.Enums.ControlState.Hidden
+				Layer = RenderLayer.Front,
+				State = Delta.Scenes.Enums.ControlState.Invisible
 			};
 
 			this.unequipItemWidget.CloseClicked += UnequipWidgetClosed;
@@ -103,8 +103,8 @@ namespace Soulcraft.Scenes
 			this.forgeItemWidget = new ForgeItemDetailWidget
 			{
 				Position = new Point(0.515625f, 0.3203125f),
-				Layer = RenderLayer.Layer3,
-				State = Delta.Scenes.Enums.ControlState.Hidden
+				Layer = RenderLayer.Front,
+				State = Delta.Scenes.Enums.ControlState.Invisible
 			};
 
 			this.forgeItemWidget.CloseClicked += ForgeWidgetClosed;
@@ -115,8 +115,8 @@ namespace Soulcraft.Scenes
 			this.characterDetailWidget = new CharacterDetailWidget
 			{
 				Position = new Point(0.0234375f, 0.3203125f),
-				Layer = RenderLayer.Layer3,
-				State = Delta.Scenes.Enums.ControlState.Hidden
+				Layer = RenderLayer.Front,
+				State = Delta.Scenes.Enums.ControlState.Invisible
 			};
 
 			this.characterDetailWidget.CloseClicked += CharacterDetailsClosed;
@@ -175,10 +175,10 @@ namespace Soulcraft.Scenes
 			}
 
 			// Every panel starts hidden on each open, whether or not a player exists.
-			this.equipItemWidget.State = Delta.Scenes.Enums.ControlState.Hidden;
-			this.unequipItemWidget.State = Delta.Scenes.Enums.ControlState.Hidden;
-	        this.characterDetailWidget.State = Delta.Scenes.Enums.ControlState.Hidden;
-			this.forgeItemWidget.State = Delta.Scenes.Enums.ControlState.Hidden;
+			this.equipItemWidget.State = Delta.Scenes.Enums.ControlState.Invisible;
+			this.unequipItemWidget.State = Delta.Scenes.Enums.ControlState.Invisible;
+	        this.characterDetailWidget.State = Delta.Scenes.Enums.ControlState.Invisible;
+			this.forgeItemWidget.State = Delta.Scenes.Enums.ControlState.Invisible;
 
 			// The potion button opens the shop, so it is only enabled once the shop scene is
 			// unlocked.
@@ -211,10 +211,10 @@ namespace Soulcraft.Scenes
 		{
 			inputData.IsHandled = true;
 
-			this.equipItemWidget.State = Delta.Scenes.Enums.ControlState.Hidden;
-			this.unequipItemWidget.State = Delta.Scenes.Enums.ControlState.Hidden;
-			this.characterDetailWidget.State = Delta.Scenes.Enums.ControlState.Hidden;
-			this.forgeItemWidget.State = Delta.Scenes.Enums.ControlState.Hidden;
+			this.equipItemWidget.State = Delta.Scenes.Enums.ControlState.Invisible;
+			this.unequipItemWidget.State = Delta.Scenes.Enums.ControlState.Invisible;
+			this.characterDetailWidget.State = Delta.Scenes.Enums.ControlState.Invisible;
+			this.forgeItemWidget.State = Delta.Scenes.Enums.ControlState.Invisible;
 
 			HandleItemsOnLeftSide(true);
 			HandleItemsOnRightSide(true);
@@ -294,28 +294,28 @@ namespace Soulcraft.Scenes
 		void Unequipped_Clicked(Item item)
 		{
 			Unequip(item);
-			this.unequipItemWidget.State = Delta.Scenes.Enums.ControlState.Hidden;
+			this.unequipItemWidget.State = Delta.Scenes.Enums.ControlState.Invisible;
 			HandleItemsOnRightSide(true);
 		}
 
 		void Equipped_Clicked(Item item)
 		{
 			Equip(item);
-			this.equipItemWidget.State = Delta.Scenes.Enums.ControlState.Hidden;
+			this.equipItemWidget.State = Delta.Scenes.Enums.ControlState.Invisible;
 			HandleItemsOnLeftSide(true);
 		}
 
 		void Forge_Clicked(Item item)
 		{
 			// A second Forge request while the panel is open acts as a toggle and closes it.
-			if (this.forgeItemWidget.State != Delta.Scenes.Enums.ControlState.Hidden)
+			if (this.forgeItemWidget.State != Delta.Scenes.Enums.ControlState.Invisible)
 			{
-				this.forgeItemWidget.State = Delta.Scenes.Enums.ControlState.Hidden;
+				this.forgeItemWidget.State = Delta.Scenes.Enums.ControlState.Invisible;
 				HandleItemsOnRightSide(true);
 				return;
 			}
 
-			this.unequipItemWidget.State = Delta.Scenes.Enums.ControlState.Hidden;
+			this.unequipItemWidget.State = Delta.Scenes.Enums.ControlState.Invisible;
 			HandleItemsOnRightSide(true);
 
 			if (item != null)
@@ -360,16 +360,16 @@ namespace Soulcraft.Scenes
 			
 			// The forge panel is hidden first so that Forge_Clicked takes its opening branch. It
 			// then shows a fresh preview one level above the item.
-			this.forgeItemWidget.State = Delta.Scenes.Enums.ControlState.Hidden;
+			this.forgeItemWidget.State = Delta.Scenes.Enums.ControlState.Invisible;
 			Forge_Clicked(item);
 		}
 
 		protected override void BackExecute()
 		{
-			this.equipItemWidget.State = Delta.Scenes.Enums.ControlState.Hidden;
-			this.unequipItemWidget.State = Delta.Scenes.Enums.ControlState.Hidden;
-			this.forgeItemWidget.State = Delta.Scenes.Enums.ControlState.Hidden;
-			this.characterDetailWidget.State = Delta.Scenes.Enums.ControlState.Hidden;
+			this.equipItemWidget.State = Delta.Scenes.Enums.ControlState.Invisible;
+			this.unequipItemWidget.State = Delta.Scenes.Enums.ControlState.Invisible;
+			this.forgeItemWidget.State = Delta.Scenes.Enums.ControlState.Invisible;
+			this.characterDetailWidget.State = Delta.Scenes.Enums.ControlState.Invisible;
 
 			HandleItemsOnLeftSide(true);
 			HandleItemsOnRightSide(true);
@@ -405,7 +405,7 @@ namespace Soulcraft.Scenes
 
 			if (iw == null || (iw != null && iw.Item == null))
 			{
-				this.unequipItemWidget.State = Delta.Scenes.Enums.ControlState.Hidden;
+				this.unequipItemWidget.State = Delta.Scenes.Enums.ControlState.Invisible;
 				HandleItemsOnRightSide(true);
 				return;
 			}
@@ -414,13 +414,13 @@ namespace Soulcraft.Scenes
 			// before the unequip panel is shown.
 			if (this.forgeItemWidget.State == Delta.Scenes.Enums.ControlState.Enabled)
 			{
-				this.forgeItemWidget.State = Delta.Scenes.Enums.ControlState.Hidden;
+				this.forgeItemWidget.State = Delta.Scenes.Enums.ControlState.Invisible;
 				HandleItemsOnRightSide(true);
 			}
 
 			// This uses the same toggle rule as the inventory: the same equipped item closes the
 			// panel, and a different one replaces its contents.
-			if (this.unequipItemWidget.State == Delta.Scenes.Enums.ControlState.Hidden || (this.unequipItemWidget.State == Delta.Scenes.Enums.ControlState.Enabled && iw.Item != this.unequipItemWidget.Equipment))
+			if (this.unequipItemWidget.State == Delta.Scenes.Enums.ControlState.Invisible || (this.unequipItemWidget.State == Delta.Scenes.Enums.ControlState.Enabled && iw.Item != this.unequipItemWidget.Equipment))
 			{
 				// change widget
 				this.unequipItemWidget.SetItem(iw.Item as Item, this.MasterScene.Player);
@@ -430,7 +430,7 @@ namespace Soulcraft.Scenes
 			else
 			{
 				// hide widget
-				this.unequipItemWidget.State = Delta.Scenes.Enums.ControlState.Hidden;
+				this.unequipItemWidget.State = Delta.Scenes.Enums.ControlState.Invisible;
 				HandleItemsOnRightSide(true);
 			}
 		}
@@ -454,7 +454,7 @@ namespace Soulcraft.Scenes
 				this.UpdatePlayerStats();
 				MasterScene.AccountData.Save();
 
-				this.equipItemWidget.State = Delta.Scenes.Enums.ControlState.Hidden;
+				this.equipItemWidget.State = Delta.Scenes.Enums.ControlState.Invisible;
 				HandleItemsOnLeftSide(true);
 			}
 		}
@@ -467,7 +467,7 @@ namespace Soulcraft.Scenes
 
 			if (iw == null || (iw != null && iw.Item == null))
 			{
-				this.equipItemWidget.State = Delta.Scenes.Enums.ControlState.Hidden;
+				this.equipItemWidget.State = Delta.Scenes.Enums.ControlState.Invisible;
 				HandleItemsOnLeftSide(true);
 				return;
 			}
@@ -476,7 +476,7 @@ namespace Soulcraft.Scenes
 			// the equip panel opens.
 			if (this.characterDetailWidget.State == Delta.Scenes.Enums.ControlState.Enabled)
 			{
-				this.characterDetailWidget.State = Delta.Scenes.Enums.ControlState.Hidden;
+				this.characterDetailWidget.State = Delta.Scenes.Enums.ControlState.Invisible;
 				HandleItemsOnLeftSide(true);
 			}
 
@@ -492,7 +492,7 @@ namespace Soulcraft.Scenes
 
 			// Clicking the item already shown closes the panel. Clicking a different item switches
 			// the panel to that item.
-			if (this.equipItemWidget.State == Delta.Scenes.Enums.ControlState.Hidden || (this.equipItemWidget.State == Delta.Scenes.Enums.ControlState.Enabled && clickedItem != this.equipItemWidget.Equipment))
+			if (this.equipItemWidget.State == Delta.Scenes.Enums.ControlState.Invisible || (this.equipItemWidget.State == Delta.Scenes.Enums.ControlState.Enabled && clickedItem != this.equipItemWidget.Equipment))
 			{
 				// show widget
 				this.equipItemWidget.SetItem(clickedItem, existingItem, this.MasterScene.Player);
@@ -502,7 +502,7 @@ namespace Soulcraft.Scenes
 			else
 			{
 				// hide widget
-				this.equipItemWidget.State = Delta.Scenes.Enums.ControlState.Hidden;
+				this.equipItemWidget.State = Delta.Scenes.Enums.ControlState.Invisible;
 				HandleItemsOnLeftSide(true);
 			}
 		}

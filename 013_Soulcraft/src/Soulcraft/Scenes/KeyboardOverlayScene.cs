@@ -511,7 +511,7 @@ namespace Soulcraft.Scenes {
 				} else {
 					currentState = 1;
 
-					shiftButton.State = ControlState.Hover;
+					shiftButton.State = ControlState.Hovered;
 					shiftButton.IsActive = true;
 				}
 

@@ -141,7 +141,7 @@ namespace Soulcraft.Scenes
 			{
 				Position = new Point(0.025390625f, 0.34179688f),
 				UseBackground = true,
-				Layer = RenderLayer.UI3D
+				Layer = RenderLayer.NormalWithDepth
 			};
 			Add(progressWidget);
 			progressWidgetLastVisibility = false;
@@ -439,28 +439,28 @@ namespace Soulcraft.Scenes
 					// expand
 					if (progressWidgetLastSizeState)
 					{
-						levelNameLabel.State = ControlState.Hidden;
-						xpBar.State = ControlState.Hidden;
-						okButton.State = ControlState.Hidden;
+						levelNameLabel.State = ControlState.Invisible;
+						xpBar.State = ControlState.Invisible;
+						okButton.State = ControlState.Invisible;
 						// statValueLables[3] is never assigned, so it is null-checked.
 						// statNameLables has all 8 entries filled.
 						for (int i = 0; i < statValueLables.Length; i++)
 						{
-							if (statValueLables[i] != null) statValueLables[i].State = ControlState.Hidden;
-							statNameLables[i].State = ControlState.Hidden;
+							if (statValueLables[i] != null) statValueLables[i].State = ControlState.Invisible;
+							statNameLables[i].State = ControlState.Invisible;
 						}
 					}
 				}
 				else
 				{
 					// contract
-					levelNameLabel.State = ControlState.Visible;
-					xpBar.State = ControlState.Visible;
-					okButton.State = ControlState.Visible;
+					levelNameLabel.State = ControlState.Enabled;
+					xpBar.State = ControlState.Enabled;
+					okButton.State = ControlState.Enabled;
 					for (int i = 0; i < statValueLables.Length; i++)
 					{
-						if (statValueLables[i] != null) statValueLables[i].State = ControlState.Visible;
-						statNameLables[i].State = ControlState.Visible;
+						if (statValueLables[i] != null) statValueLables[i].State = ControlState.Enabled;
+						statNameLables[i].State = ControlState.Enabled;
 					}
 				}
 			}

@@ -63,7 +63,7 @@ namespace Soulcraft.Scenes
 
             background = new Material2DColored("BackgroundStart");
 
-            background.DrawLayer = RenderLayer.Low;
+            background.DrawLayer = RenderLayer.Normal;
 
             Size loadingBarSize = new Size(0.37109375f, 0.026367188f);
             loadingBar = new LoadingWidget();
@@ -82,13 +82,13 @@ namespace Soulcraft.Scenes
             {
                 Background = new Material2DColored("PopupSmall"),
                 Hover = null,
-                TextFont = Font.GetFont(Font.GameFontName, Font.GetScaledFontSize(30), RenderLayer.High),
+                TextFont = Font.GetFont(Font.GameFontName, Font.GetScaledFontSize(30), RenderLayer.Text),
                 TextColor = Color.Black,
-                TextDrawLayer = RenderLayer.High
+                TextDrawLayer = RenderLayer.Text
             };
-            ((TextControlDesign)tipLabel.Design).Background.DrawLayer = RenderLayer.Low;
+            ((TextControlDesign)tipLabel.Design).Background.DrawLayer = RenderLayer.Normal;
 
-            tipLabel.TextAlignment = TextAlignmentType.CenterCenter;
+            tipLabel.TextAlignment = TextAlignmentType.Center;
             tipLabel.PaddingLeft = 0.1f * 0.5859375f;
             tipLabel.PaddingTop = 0.1f * 0.859375f;
             tipLabel.PaddingRight = 0.1f * 0.5859375f;
@@ -106,7 +106,7 @@ namespace Soulcraft.Scenes
 
             Add(tipLabel);
 
-            continueFont = Font.GetFont(Font.GameFontName, Font.GetScaledFontSize(24), RenderLayer.Highest);
+            continueFont = Font.GetFont(Font.GameFontName, Font.GetScaledFontSize(24), RenderLayer.OverlayText);
 
             backgroundDrawArea = new Rectangle(0,0.25f,1,0.5f);
 
@@ -244,9 +244,9 @@ namespace Soulcraft.Scenes
                     level.StartLevel();
                     level.Tick();
                     level.IsPaused = true;
-                    background.DrawLayer = RenderLayer.Lowest;
-                    topBackgroundMaterial.DrawLayer = RenderLayer.Lowest;
-                    bottomBackgroundMaterial.DrawLayer = RenderLayer.Lowest;
+                    background.DrawLayer = RenderLayer.Background;
+                    topBackgroundMaterial.DrawLayer = RenderLayer.Background;
+                    bottomBackgroundMaterial.DrawLayer = RenderLayer.Background;
                 }
 
                 level.Render();

@@ -344,18 +344,18 @@ namespace Soulcraft.Scenes
                 {
                     // While the large widget shows, all selection controls are inactive so clicks
                     // do not reach them.
-                    playButton.State = Delta.Scenes.Enums.ControlState.Inactive;
-                    prevButton.State = Delta.Scenes.Enums.ControlState.Inactive;
-                    nextButton.State = Delta.Scenes.Enums.ControlState.Inactive;
+                    playButton.State = Delta.Scenes.Enums.ControlState.Disabled;
+                    prevButton.State = Delta.Scenes.Enums.ControlState.Disabled;
+                    nextButton.State = Delta.Scenes.Enums.ControlState.Disabled;
                     for (int i = 0; i < difficultyLabels.Length; i++)
                     {
-                        difficultyLabels[i].State = Delta.Scenes.Enums.ControlState.Inactive;
+                        difficultyLabels[i].State = Delta.Scenes.Enums.ControlState.Disabled;
                     }
                     for (int i = 0; i < tierButtons.Length; i++)
                     {
-                        tierButtons[i].State = Delta.Scenes.Enums.ControlState.Inactive;
+                        tierButtons[i].State = Delta.Scenes.Enums.ControlState.Disabled;
                     }
-                    chapterLabel.State = Delta.Scenes.Enums.ControlState.Inactive;
+                    chapterLabel.State = Delta.Scenes.Enums.ControlState.Disabled;
                 }
                 else
                 {

@@ -65,7 +65,7 @@ namespace Soulcraft.Scenes
             resetPasswordButton.Clicked += ResetPassword_Clicked;
 
             // Busy indicator for network work. Update draws it only while BlockInput is set.
-            ioEffect = new Material2DColored("Saving") {DrawLayer = RenderLayer.OverlayGUI};
+            ioEffect = new Material2DColored("Saving") {DrawLayer = RenderLayer.Overlay};
 
             // Icon is 0.075 on each side (0.6 * 0.125). Its origin is the bottom-right corner
             // minus 1.5 times that (0.1125), so it sits 0.0375 in from the right and bottom edges.
@@ -95,10 +95,10 @@ namespace Soulcraft.Scenes
 
             emailTextBox.Text = "";
             passwordTextBox.Text = "";
-            registerAccountButton.State = ControlState.Minimal;
-            useGuestAccountButton.State = ControlState.Minimal;
+            registerAccountButton.State = ControlState.Enabled;
+            useGuestAccountButton.State = ControlState.Enabled;
 
-            registerAccountButton.State = ControlState.Highlighted;
+            registerAccountButton.State = ControlState.Hovered;
             // Prefill only runs when the master scene has both stored guest credentials and
             // last-used credentials.
             if (MasterScene != null && MasterScene.GuestLoginData != null && MasterScene.LoginData != null)
@@ -108,7 +108,7 @@ namespace Soulcraft.Scenes
                 if (MasterScene.GuestLoginData.Username == MasterScene.LoginData.Username &&
                     MasterScene.GuestLoginData.Username != "")
                 {
-                    registerAccountButton.State = ControlState.Highlighted;
+                    registerAccountButton.State = ControlState.Hovered;
                 }
                 else if (!MasterScene.LoginData.AutoCreated)
                 {
@@ -117,7 +117,7 @@ namespace Soulcraft.Scenes
                     // Placeholder that only shows a password is on file. Login hashes whatever
                     // PasswordText holds at click time.
                     passwordTextBox.Text = "******";
-                    useGuestAccountButton.State = ControlState.Highlighted;
+                    useGuestAccountButton.State = ControlState.Hovered;
                 }
                 else if (MasterScene.GuestLoginData.Username == "")
                 {
@@ -127,8 +127,8 @@ namespace Soulcraft.Scenes
                     MasterScene.GuestLoginData.AutoCreated = true;
                     MasterScene.GuestLoginData.Save(true);
 
-                    registerAccountButton.State = ControlState.Highlighted;
-                    useGuestAccountButton.State = ControlState.Minimal;
+                    registerAccountButton.State = ControlState.Hovered;
+                    useGuestAccountButton.State = ControlState.Enabled;
                 }
             }
 

@@ -78,7 +78,7 @@ namespace Soulcraft.Scenes
             news.Visible = false;
 
 			exitButton = new ExitButton();
-			exitButton.Layer = RenderLayer.Higher;
+			exitButton.Layer = RenderLayer.Overlay;
 			exitButton.Clicked += ExitClicked;
 			Add (exitButton);
 

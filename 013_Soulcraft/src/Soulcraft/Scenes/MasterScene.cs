@@ -249,7 +249,7 @@ namespace Soulcraft.Scenes
 			// target above.
 			this.downloader.OnDownloadFinished = new Downloader.DownloadFinishedDelegate(this.FinishedNewsDownloading);
 
-			this.debugFont = Font.GetDefaultFont(Delta.Rendering.Enums.RenderLayer.Content);
+			this.debugFont = Font.GetDefaultFont(Delta.Rendering.Enums.RenderLayer.Text);
 		}
 		#endregion
 

@@ -38,7 +38,7 @@ namespace Soulcraft.Scenes
             base.Background = null;
 
             overlayMaterial = new Material2DColored("PopupSmall");
-            overlayMaterial.DrawLayer = RenderLayer.UserInterface4;
+            overlayMaterial.DrawLayer = RenderLayer.Overlay;
             // The overlay size is in screen-relative units and is centered on Point.Half, so it
             // stays centered whatever its size.
             overlayDrawArea = new Rectangle(Point.Zero, new Size(0.555468748f, 0.3648437f));
@@ -51,14 +51,14 @@ namespace Soulcraft.Scenes
             continueButton.LocalPosition = new Point(0.342187494f, 0.439062506f);
             // UserInterface5 sits one layer above the overlay's UserInterface4, so the buttons
             // draw on top of the popup.
-            continueButton.DrawLayer = RenderLayer.UserInterface5;
+            continueButton.DrawLayer = RenderLayer.OverlayText;
             continueButton.Clicked += new ControlInputEvent(OnContinue);
             this.Add(continueButton);
 
             quitButton = new UIButton();
             quitButton.Text = Language.Get("menu_exit");
             quitButton.LocalPosition = new Point(0.342187494f, 0.5171875f);
-            quitButton.DrawLayer = RenderLayer.UserInterface5;
+            quitButton.DrawLayer = RenderLayer.OverlayText;
             quitButton.Clicked += new ControlInputEvent(OnExit);
             this.Add(quitButton);
         }

@@ -82,7 +82,7 @@ namespace Soulcraft.Scenes
                 RightArrowPressed = new Material2DColored("RightPressed")
             };
 
-            this.languageList.DrawLayer = RenderLayer.UI_2;
+            this.languageList.DrawLayer = RenderLayer.UI;
             this.languageList.OnItemChanged += this.OnLanguageChanged;
             this.Add(this.languageList);
             var languages = Setup.SupportedLanguages;

@@ -119,8 +119,8 @@ namespace Soulcraft.Scenes
             this.buyItemWidget = new Soulcraft.UI.Widgets.ItemDetailWidgets.BuyItemDetailWidget()
             {
                 Position = new Delta.Utilities.Datatypes.Point(0.515625f, 0.3203125f),
-                Layer = RenderLayer.Layer3,
-                State = ControlState.Hidden
+                Layer = RenderLayer.Front,
+                State = ControlState.Invisible
             };
             this.buyItemWidget.CloseClicked += this.WidgetClosed;
             this.buyItemWidget.Buy += this.ItemBought;
@@ -128,8 +128,8 @@ namespace Soulcraft.Scenes
             this.sellItemWidget = new Soulcraft.UI.Widgets.ItemDetailWidgets.SellItemDetailWidget()
             {
                 Position = new Delta.Utilities.Datatypes.Point(0.0234375f, 0.3203125f),
-                Layer = RenderLayer.Layer3,
-                State = ControlState.Hidden
+                Layer = RenderLayer.Front,
+                State = ControlState.Invisible
             };
             this.sellItemWidget.CloseClicked += this.WidgetClosed;
             this.sellItemWidget.Sell += this.ItemSold;
@@ -137,8 +137,8 @@ namespace Soulcraft.Scenes
             this.buyBoosterWidget = new Soulcraft.UI.Widgets.ItemDetailWidgets.BuyBoosterDetailWidget()
             {
                 Position = new Delta.Utilities.Datatypes.Point(0.515625f, 0.3203125f),
-                Layer = RenderLayer.Layer3,
-                State = ControlState.Hidden
+                Layer = RenderLayer.Front,
+                State = ControlState.Invisible
             };
             this.buyBoosterWidget.CloseClicked += this.WidgetClosed;
             this.buyBoosterWidget.Buy += this.BoosterBought;
@@ -250,8 +250,8 @@ namespace Soulcraft.Scenes
             // Clears progress left by the last visit, so an old bar does not flash before the
             // first update.
             this.activeBoosterProgress.Reset();
-            this.buyItemWidget.State = Delta.Scenes.Enums.ControlState.Hidden;
-            this.sellItemWidget.State = Delta.Scenes.Enums.ControlState.Hidden;
+            this.buyItemWidget.State = Delta.Scenes.Enums.ControlState.Invisible;
+            this.sellItemWidget.State = Delta.Scenes.Enums.ControlState.Invisible;
 
             // Open always starts on the category picker, whatever category was shown last time.
             this.itemShopEquipmentState = Equipment.EquipmentType.Invalid;
@@ -814,7 +814,7 @@ namespace Soulcraft.Scenes
                 // allowed.
                 if (boughtItem.Type != Soulcraft.Equipment.EquipmentType.Potion && this.MasterScene.Player.Inventory.Count == 24)
                 {
-                    this.buyItemWidget.State = Delta.Scenes.Enums.ControlState.Hidden;
+                    this.buyItemWidget.State = Delta.Scenes.Enums.ControlState.Invisible;
                     this.HandleTab(this.GetActiveTab());
                     UI.Widgets.MessageBox.Show(I18n.Language.Get("menu_inventory"), "Your invetory is full. Please make room for the new item.", UI.Widgets.MessageButton.OK);
                     return;
@@ -911,7 +911,7 @@ namespace Soulcraft.Scenes
                 }
                 else
                 {
-                    this.buyItemWidget.State = Delta.Scenes.Enums.ControlState.Hidden;
+                    this.buyItemWidget.State = Delta.Scenes.Enums.ControlState.Invisible;
                     this.HandleTab(this.GetActiveTab());
                 }
             }
@@ -960,7 +960,7 @@ namespace Soulcraft.Scenes
                 Soulcraft.Engine.Sound.Play(this.sellSoundName);
                 this.UpdatePlayerStats();
                 this.MasterScene.AccountData.Save();
-                this.sellItemWidget.State = Delta.Scenes.Enums.ControlState.Hidden;
+                this.sellItemWidget.State = Delta.Scenes.Enums.ControlState.Invisible;
 
                 this.HandleTab(this.GetActiveTab());
             }
@@ -1017,7 +1017,7 @@ namespace Soulcraft.Scenes
 
             if (!(sender is Soulcraft.UI.Widgets.ShopItemWidgets.ItemWidget) || (sender is Soulcraft.UI.Widgets.ShopItemWidgets.ItemWidget) && ((Soulcraft.UI.Widgets.ShopItemWidgets.ItemWidget)sender).Item == null)
             {
-                this.sellItemWidget.State = Delta.Scenes.Enums.ControlState.Hidden;
+                this.sellItemWidget.State = Delta.Scenes.Enums.ControlState.Invisible;
 
                 this.HandleTab(this.GetActiveTab());
                 return;
@@ -1031,10 +1031,10 @@ namespace Soulcraft.Scenes
             if (this.MasterScene.Player != null && e2 != null && e2.Type != Equipment.EquipmentType.Potion && e2.Type != Equipment.EquipmentType.Invalid)
                 e1 = this.MasterScene.Player.Items[(int)e2.Type];
 
-            if (this.sellItemWidget.State == Delta.Scenes.Enums.ControlState.Hidden || (this.sellItemWidget.State == Delta.Scenes.Enums.ControlState.Visible && e2 != this.sellItemWidget.Equipment))
+            if (this.sellItemWidget.State == Delta.Scenes.Enums.ControlState.Invisible || (this.sellItemWidget.State == Delta.Scenes.Enums.ControlState.Enabled && e2 != this.sellItemWidget.Equipment))
             {
                 this.sellItemWidget.SetItem(e2, e1, this.MasterScene.Player);
-                this.sellItemWidget.State = Delta.Scenes.Enums.ControlState.Visible;
+                this.sellItemWidget.State = Delta.Scenes.Enums.ControlState.Enabled;
 
                 if (!this.boosterShopTab.IsActive)
                 {
@@ -1044,7 +1044,7 @@ namespace Soulcraft.Scenes
             }
             else
             {
-                this.sellItemWidget.State = Delta.Scenes.Enums.ControlState.Hidden;
+                this.sellItemWidget.State = Delta.Scenes.Enums.ControlState.Invisible;
 
                 if (this.saleShopTab.IsActive)
                 {
@@ -1091,7 +1091,7 @@ namespace Soulcraft.Scenes
 
             if (!(sender is Soulcraft.UI.Widgets.ShopItemWidgets.ItemWidget) || (sender is Soulcraft.UI.Widgets.ShopItemWidgets.ItemWidget) && ((Soulcraft.UI.Widgets.ShopItemWidgets.ItemWidget)sender).Item == null)
             {
-                this.buyItemWidget.State = Delta.Scenes.Enums.ControlState.Hidden;
+                this.buyItemWidget.State = Delta.Scenes.Enums.ControlState.Invisible;
 
                 this.HandleTab(this.GetActiveTab());
                 return;
@@ -1108,17 +1108,17 @@ namespace Soulcraft.Scenes
             if (this.MasterScene.Player != null && e2 != null && e2.Type != Equipment.EquipmentType.Potion && e2.Type != Equipment.EquipmentType.Invalid)
                 e1 = this.MasterScene.Player.Items[(int)e2.Type];
 
-            if (this.buyItemWidget.State == Delta.Scenes.Enums.ControlState.Hidden || (this.buyItemWidget.State == Delta.Scenes.Enums.ControlState.Visible && e2 != this.buyItemWidget.Equipment))
+            if (this.buyItemWidget.State == Delta.Scenes.Enums.ControlState.Invisible || (this.buyItemWidget.State == Delta.Scenes.Enums.ControlState.Enabled && e2 != this.buyItemWidget.Equipment))
             {
                 this.buyItemWidget.SetItem(e2, e1, this.MasterScene.Player);
 
-                this.buyItemWidget.State = Delta.Scenes.Enums.ControlState.Visible;
+                this.buyItemWidget.State = Delta.Scenes.Enums.ControlState.Enabled;
 
                 this.inventory.Visible = false;
             }
             else
             {
-                this.buyItemWidget.State = Delta.Scenes.Enums.ControlState.Hidden;
+                this.buyItemWidget.State = Delta.Scenes.Enums.ControlState.Invisible;
 
                 if (!this.boosterShopTab.IsActive)
                     this.inventory.Visible = true;
@@ -1133,7 +1133,7 @@ namespace Soulcraft.Scenes
 
             if (!(sender is Soulcraft.UI.Widgets.ShopItemWidgets.BoosterWidget) || (sender is Soulcraft.UI.Widgets.ShopItemWidgets.BoosterWidget) && ((Soulcraft.UI.Widgets.ShopItemWidgets.BoosterWidget)sender).Item == null)
             {
-                this.buyBoosterWidget.State = Delta.Scenes.Enums.ControlState.Hidden;
+                this.buyBoosterWidget.State = Delta.Scenes.Enums.ControlState.Invisible;
 
                 this.HandleTab(this.GetActiveTab());
                 return;
@@ -1143,13 +1143,13 @@ namespace Soulcraft.Scenes
 
             if (b != null)
             {
-                if (b == this.buyBoosterWidget.Booster && this.buyBoosterWidget.State == Delta.Scenes.Enums.ControlState.Visible)
+                if (b == this.buyBoosterWidget.Booster && this.buyBoosterWidget.State == Delta.Scenes.Enums.ControlState.Enabled)
                 {
                     this.HandleTab(this.GetActiveTab());
                     return;
                 }
                 this.buyBoosterWidget.SetItem(b);
-                this.buyBoosterWidget.State = Delta.Scenes.Enums.ControlState.Visible;
+                this.buyBoosterWidget.State = Delta.Scenes.Enums.ControlState.Enabled;
             }
         }
 
@@ -1252,12 +1252,12 @@ namespace Soulcraft.Scenes
             this.boosterShopTab.IsActive = false;
             this.boosterShop.Visible = false;
             this.inventory.Visible = false;
-            this.weaponTypeButton.State = Delta.Scenes.Enums.ControlState.Hidden;
-            this.amuletTypeButton.State = Delta.Scenes.Enums.ControlState.Hidden;
-            this.armorTypeButton.State = Delta.Scenes.Enums.ControlState.Hidden;
-            this.bootsTypeButton.State = Delta.Scenes.Enums.ControlState.Hidden;
-            this.gemsTypeButton.State = Delta.Scenes.Enums.ControlState.Hidden;
-            this.refreshButton.State = Delta.Scenes.Enums.ControlState.Hidden;
+            this.weaponTypeButton.State = Delta.Scenes.Enums.ControlState.Invisible;
+            this.amuletTypeButton.State = Delta.Scenes.Enums.ControlState.Invisible;
+            this.armorTypeButton.State = Delta.Scenes.Enums.ControlState.Invisible;
+            this.bootsTypeButton.State = Delta.Scenes.Enums.ControlState.Invisible;
+            this.gemsTypeButton.State = Delta.Scenes.Enums.ControlState.Invisible;
+            this.refreshButton.State = Delta.Scenes.Enums.ControlState.Invisible;
             this.potionItemWidget.Visible = false;
             this.inventoryButton.Visible = false;
             this.shopInfoLabel.I18nIdentifier = "menu_offers";
@@ -1276,7 +1276,7 @@ namespace Soulcraft.Scenes
                 this.saleShopTab.IsActive = true;
                 this.saleShop.Visible = true;
 
-                this.refreshButton.State = Delta.Scenes.Enums.ControlState.Visible;
+                this.refreshButton.State = Delta.Scenes.Enums.ControlState.Enabled;
                 this.inventoryButton.Visible = true;
                 this.inventory.Visible = true;
                 this.inventoryInfoLabel.Visible = true;
@@ -1301,19 +1301,19 @@ namespace Soulcraft.Scenes
                     int level = this.MasterScene.Player.Level;
 
                     if (Soulcraft.Progress.ProgressManager.Instance.Unlocked("Weapon Slot", level))
-                        this.weaponTypeButton.State = Delta.Scenes.Enums.ControlState.Visible;
+                        this.weaponTypeButton.State = Delta.Scenes.Enums.ControlState.Enabled;
                     else
                         this.weaponTypeButton.State = Delta.Scenes.Enums.ControlState.Disabled;
                     if (Soulcraft.Progress.ProgressManager.Instance.Unlocked("Amulet Slot", level))
-                        this.amuletTypeButton.State = Delta.Scenes.Enums.ControlState.Visible;
+                        this.amuletTypeButton.State = Delta.Scenes.Enums.ControlState.Enabled;
                     else
                         this.amuletTypeButton.State = Delta.Scenes.Enums.ControlState.Disabled;
                     if (Soulcraft.Progress.ProgressManager.Instance.Unlocked("Boots Slot", level))
-                        this.bootsTypeButton.State = Delta.Scenes.Enums.ControlState.Visible;
+                        this.bootsTypeButton.State = Delta.Scenes.Enums.ControlState.Enabled;
                     else
                         this.bootsTypeButton.State = Delta.Scenes.Enums.ControlState.Disabled;
                     if (Soulcraft.Progress.ProgressManager.Instance.Unlocked("Armor Slot", level))
-                        this.armorTypeButton.State = Delta.Scenes.Enums.ControlState.Visible;
+                        this.armorTypeButton.State = Delta.Scenes.Enums.ControlState.Enabled;
                     else
                         this.armorTypeButton.State = Delta.Scenes.Enums.ControlState.Disabled;
 
@@ -1328,7 +1328,7 @@ namespace Soulcraft.Scenes
                         gemEqSlot = true;
 
                     if (gemEqSlot)
-                        this.gemsTypeButton.State = Delta.Scenes.Enums.ControlState.Visible;
+                        this.gemsTypeButton.State = Delta.Scenes.Enums.ControlState.Enabled;
                     else
                         this.gemsTypeButton.State = Delta.Scenes.Enums.ControlState.Disabled;
 
@@ -1415,7 +1415,7 @@ namespace Soulcraft.Scenes
                         // With an expired booster the header text is cleared, and the name label
                         // shows the "no active booster" message, centered.
                         this.inventoryInfoLabel.I18nIdentifier = "";
-                        this.activeBoosterNameLabel.TextAlignment = TextAlignmentType.Middle;
+                        this.activeBoosterNameLabel.TextAlignment = TextAlignmentType.Center;
                         this.activeBoosterNameLabel.I18nIdentifier = "menu_no_active_booster";
                     }
                 }

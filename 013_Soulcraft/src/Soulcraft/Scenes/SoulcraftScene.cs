@@ -29,7 +29,7 @@ namespace Soulcraft.Scenes {
 		private const string UseHelpButtonProperty = "UseHelpButton";
 
 		public static readonly Font DefaultTitleFont
-			= Font.GetFont(Font.GameFontName, Font.GetScaledFontSize(48), Rendering.Enums.RenderLayer.Orthos);
+			= Font.GetFont(Font.GameFontName, Font.GetScaledFontSize(48), Rendering.Enums.RenderLayer.Text);
 		private static readonly Utilities.Datatypes.Color DefaultBackgroundColor = Utilities.Datatypes.Color.Black;
 		#endregion
 
@@ -110,7 +110,7 @@ namespace Soulcraft.Scenes {
 				this.useBackbutton = value;
 				if (this.useBackbutton) {
 					if (this.backButton == null) {
-						this.backButton = new LeftButton() { Layer = Rendering.Enums.RenderLayer.UserInterface };
+						this.backButton = new LeftButton() { Layer = Rendering.Enums.RenderLayer.UI };
 						this.backButton.Clicked += BackButton_Clicked;
 						this.Add(this.backButton);
 
@@ -138,10 +138,10 @@ namespace Soulcraft.Scenes {
 				if (this.useHaeader) {
 					if (this.headerMaterial == null)
 						this.headerMaterial = new Rendering.Basics.Materials.Material2DColored("Header")
-						    { DrawLayer = Rendering.Enums.RenderLayer.PostUI};
+						    { DrawLayer = Rendering.Enums.RenderLayer.Overlay};
 
 					if (this.statusWidget == null) {
-						this.statusWidget = new StatusWidget() { Layer = Rendering.Enums.RenderLayer.UserInterface };
+						this.statusWidget = new StatusWidget() { Layer = Rendering.Enums.RenderLayer.UI };
 						this.statusWidget.Clicked += StatusWidgetClicked;
 						this.Add(this.statusWidget);
 					}
@@ -164,7 +164,7 @@ namespace Soulcraft.Scenes {
 				this.useBasicWidget = value;
 				if (this.useBasicWidget) {
 					if (this.basicWidget == null) {
-						this.basicWidget = new BasicWidget() { Layer = Rendering.Enums.RenderLayer.UserInterface };
+						this.basicWidget = new BasicWidget() { Layer = Rendering.Enums.RenderLayer.UI };
 						this.basicWidget.ClickedLevel += BasicWidgetLevelClicked;
 						this.basicWidget.ClickedGold += BasicWidgetGoldClicked;
 						this.basicWidget.ClickedSoul += BasicWidgetSoulClicked;
@@ -189,7 +189,7 @@ namespace Soulcraft.Scenes {
 				if (this.useHelpButton) {
 
 					if (this.helpButton == null) {
-						this.helpButton = new HelpButton() { Layer = Rendering.Enums.RenderLayer.UserInterface };
+						this.helpButton = new HelpButton() { Layer = Rendering.Enums.RenderLayer.UI };
 						this.helpButton.Clicked += this.HelpButton_Clicked;
 						this.Add(this.helpButton);
 					}
@@ -236,12 +236,12 @@ namespace Soulcraft.Scenes {
 			// The world scene draws its stone frame on Background2 rather than Background1, a
 			// different layer from every other scene.
 			this.topBackgroundMaterial = new Rendering.Basics.Materials.Material2DColored("BackgroundStonetop") 
-			    { DrawLayer = this.Id == Scenes.WorldScene ? Rendering.Enums.RenderLayer.Background2 : Rendering.Enums.RenderLayer.Background1 };
+			    { DrawLayer = this.Id == Scenes.WorldScene ? Rendering.Enums.RenderLayer.Background : Rendering.Enums.RenderLayer.Background };
 			// The top stone strip starts half of 0.001953125 (1/512) down and is 0.24902344 high,
 			// so it ends just under 0.25 where the middle background area (0.25 to 0.75) begins.
 			this.topBackgroundDrawArea = new Utilities.Datatypes.Rectangle(0, 0.001953125f * 0.5f, 1, 0.24902344f);
 			this.bottomBackgroundMaterial = new Rendering.Basics.Materials.Material2DColored("BackgroundStonebottom") 
-			    { DrawLayer = this.Id == Scenes.WorldScene ? Rendering.Enums.RenderLayer.Background2 : Rendering.Enums.RenderLayer.Background1 };
+			    { DrawLayer = this.Id == Scenes.WorldScene ? Rendering.Enums.RenderLayer.Background : Rendering.Enums.RenderLayer.Background };
 			this.bottomBackgroundDrawArea = new Utilities.Datatypes.Rectangle(0, 0.75f, 1, 0.24902344f);
 
 			// Header height is 0.0625 * 1.25 = 0.078125 of the screen width unit.
@@ -251,7 +251,7 @@ namespace Soulcraft.Scenes {
 
 			#region title
 			this.Title = "";
-			this.titleFont = Font.GetFont(SoulcraftScene.DefaultTitleFont, Rendering.Enums.RenderLayer.Orthos);
+			this.titleFont = Font.GetFont(SoulcraftScene.DefaultTitleFont, Rendering.Enums.RenderLayer.Text);
 			#endregion
 
 			#region backbutton
@@ -487,7 +487,7 @@ namespace Soulcraft.Scenes {
 				this.boosterMaterial.Draw(this.boosterDrawArea, 0);
 			if (this.Title != "")
 				this.titleFont.Write(this.titleDrawArea, this.Title, Utilities.Datatypes.Color.White, 0f,
-					Rendering.Basics.Fonts.TextAlignmentType.CenterLeft);
+					Rendering.Basics.Fonts.TextAlignmentType.Left);
 
 			base.Draw();
 		}

@@ -150,12 +150,12 @@ namespace Soulcraft.Scenes
                 var design = this.locationButtons[i].Design as TextControlDesign;
 
                 design.Background = new Material2DColored(this.locations[i].WorldIconName) {
-                    DrawLayer = RenderLayer.GUIElements
+                    DrawLayer = RenderLayer.UI
                 };
 
                 design.DisabledBackground = new Material2DColored(this.locations[i].WorldIconName) {
                     BlendColor = Delta.Utilities.Datatypes.Color.Grey,
-                    DrawLayer = RenderLayer.GUIElements
+                    DrawLayer = RenderLayer.UI
                 };
 
                 design.Hover = null;
@@ -199,7 +199,7 @@ namespace Soulcraft.Scenes
                 wpMaterialData.ShaderName = "TexturedShader3D";
                 wpMaterialData.DiffuseMapName = "WorldMap";
                 this.material = new Delta.Rendering.Basics.Materials.Material(wpMaterialData);
-                this.material.DrawLayer = RenderLayer.Entity3D;
+                this.material.DrawLayer = RenderLayer.NormalWithDepth;
 
                 createUCC = this.material.IsCompressed;
             }
@@ -639,7 +639,7 @@ namespace Soulcraft.Scenes
             {
                 UIElementDesign locationSelectorDesign = this.locationButtons[oldLocationId].Design;
                 locationSelectorDesign.Background = new Material2DColored(this.locations[oldLocationId].WorldIconName) {
-                    DrawLayer = RenderLayer.GUIElements
+                    DrawLayer = RenderLayer.UI
                 };
             }
 
@@ -647,7 +647,7 @@ namespace Soulcraft.Scenes
             {
                 UIElementDesign locationSelectorDesign = this.locationButtons[this.currentLocationIndex].Design;
                 locationSelectorDesign.Background = new Material2DColored(this.locations[this.currentLocationIndex].WorldIconName + "Active") {
-                    DrawLayer = RenderLayer.GUIElements
+                    DrawLayer = RenderLayer.UI
                 };
 
                 // This target centres the selected location on screen, corrected for the offset
@@ -820,14 +820,14 @@ namespace Soulcraft.Scenes
             if (this.infoIsEnabled == false)
             {
                 this.enterLocationButton.State = ControlState.Disabled;
-                this.boxLabel.State = ControlState.Hidden;
-                this.locationInfoLabel.State = ControlState.Hidden;
+                this.boxLabel.State = ControlState.Invisible;
+                this.locationInfoLabel.State = ControlState.Invisible;
 
                 this.locationInfoLabel.Text = "";
-                this.premiumInfoButton.State = ControlState.Hidden;
+                this.premiumInfoButton.State = ControlState.Invisible;
 
-                this.previewBoxLabel.State = ControlState.Hidden;
-                this.previewIconLabel.State = ControlState.Hidden;
+                this.previewBoxLabel.State = ControlState.Invisible;
+                this.previewIconLabel.State = ControlState.Invisible;
 
                 this.locationLabel.I18nIdentifier = "menu_world";
 
@@ -843,7 +843,7 @@ namespace Soulcraft.Scenes
 
             this.locationInfoLabel.Text = "";
 
-            this.premiumInfoButton.State = ControlState.Hidden;
+            this.premiumInfoButton.State = ControlState.Invisible;
 
             this.previewBoxLabel.State = ControlState.Enabled;
             this.previewIconLabel.State = ControlState.Enabled;

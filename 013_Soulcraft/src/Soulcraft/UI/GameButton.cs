@@ -220,7 +220,7 @@ namespace Soulcraft.UI
 
         public GameButton( string texture, Point setPosition, Size setSize )
         {
-            drawLayer = RenderLayer.Layer5;
+            drawLayer = RenderLayer.Text;
             if ( texture != "" )
             {
                 material = new Material2DColored( texture ) { DrawLayer = drawLayer };

@@ -17,7 +17,7 @@ namespace Soulcraft.UI
         private float alpha = 0;
         private float width = 0;
 
-        private RenderLayer drawLayer = RenderLayer.Hud;
+        private RenderLayer drawLayer = RenderLayer.UI;
 
         private Material2DColored leftMaterial;
         private Material2DColored topMaterial;

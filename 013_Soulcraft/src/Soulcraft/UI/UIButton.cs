@@ -75,9 +75,9 @@ namespace Soulcraft.UI
 
         public UIButton()
         {
-            buttonFont = Font.GetFont(Font.GameFontName, Font.GetScaledFontSize(24), RenderLayer.Gui0Text);
+            buttonFont = Font.GetFont(Font.GameFontName, Font.GetScaledFontSize(24), RenderLayer.Text);
             // Must be set before Design is built, because the materials below read DrawLayer.
-            drawLayer = RenderLayer.Gui0;
+            drawLayer = RenderLayer.UI;
 
             // Default size 75/256 by 16.75/256, about 0.293 by 0.065.
             LocalArea = new Rectangle(0f, 0f, 75.0f / 256f, 16.75f / 256f);
@@ -102,7 +102,7 @@ namespace Soulcraft.UI
                 },
                 TextFont = buttonFont,
                 TextColor = Soulcraft.Entities.Units.Player.BasePlayer.ColorGold,
-                TextDrawLayer = RenderLayer.Gui0Text,
+                TextDrawLayer = RenderLayer.Text,
                 DisabledTextColor = Color.Grey
             };
 
@@ -112,7 +112,7 @@ namespace Soulcraft.UI
             // Stuff for Notification
             notificationMaterial = new Material2DColored("NewStuff")
             {
-                DrawLayer = RenderLayer.Gui0Text,
+                DrawLayer = RenderLayer.Text,
             };
 
             notify = false;

@@ -57,7 +57,7 @@ namespace Soulcraft.UI.Buttons
                 {
                     // Checked against Layer + 1 because the text always sits one layer above the
                     // button.
-                    if (value + 1 > RenderLayer.TextOverlay)
+                    if (value + 1 > RenderLayer.OverlayText)
                     {
                         throw new Exception("Highest allowed button drawlayer is Layer.Overlay");
                     }
@@ -97,7 +97,7 @@ namespace Soulcraft.UI.Buttons
         {
             get
             {
-                return State != Delta.Scenes.Enums.ControlState.Hidden;
+                return State != Delta.Scenes.Enums.ControlState.Invisible;
             }
             set
             {
@@ -107,7 +107,7 @@ namespace Soulcraft.UI.Buttons
                 }
                 else
                 {
-                    State = Delta.Scenes.Enums.ControlState.Hidden;
+                    State = Delta.Scenes.Enums.ControlState.Invisible;
                 }
             }
         }
@@ -180,7 +180,7 @@ namespace Soulcraft.UI.Buttons
         #region Constructor
         public Button()
         {
-            drawLayer = RenderLayer.Interface;
+            drawLayer = RenderLayer.UI;
             Identifier = ButtonKeyword;
             fontSize = 24;
             i18nIdentifier = "";
@@ -216,7 +216,7 @@ namespace Soulcraft.UI.Buttons
             // is not clipped with the control.
             notificationMaterial = new Material2DColored("NewStuff")
             {
-                DrawLayer = RenderLayer.NoClipNear
+                DrawLayer = RenderLayer.Overlay
             };
             notify = false;
         }
@@ -287,7 +287,7 @@ namespace Soulcraft.UI.Buttons
         {
             base.DrawControl();
             // The badge is hidden while hovered so it does not cover the hover image.
-            if (Notify && State != Delta.Scenes.Enums.ControlState.MouseOver)
+            if (Notify && State != Delta.Scenes.Enums.ControlState.Hovered)
             {
                 // Square badge in screen-relative units, placed at the top-right corner of the
                 // drawing area.

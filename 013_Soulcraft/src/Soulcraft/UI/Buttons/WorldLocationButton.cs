@@ -107,7 +107,7 @@ namespace Soulcraft.UI.Buttons
 			this.RequiredLevel = 1;
 			base.Identifier = "WorldLocationButton";
 			this.FontSize = WorldLocationButton.DefaultFontSize;
-			this.TextAlignment = Delta.Rendering.Basics.Fonts.TextAlignmentType.MiddleRight;
+			this.TextAlignment = Delta.Rendering.Basics.Fonts.TextAlignmentType.Right;
 			this.LocalArea = new Delta.Utilities.Datatypes.Rectangle(0f, 0f, WorldLocationButton.DefaultSize.Width, WorldLocationButton.DefaultSize.Height);
 			(base.Design as Delta.Scenes.UserInterfaces.Designs.TextControlDesign).TextColor = Color.Red;
 			this.premiumLockeMaterial = new Material2DColored("LockedPremium")

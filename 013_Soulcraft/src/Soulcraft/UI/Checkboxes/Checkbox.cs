@@ -34,7 +34,7 @@ namespace Soulcraft.UI.Checkboxes
     {
         public Checkbox()
         {
-            drawLayer = RenderLayer.OffsetLayer0;
+            drawLayer = RenderLayer.UI;
             Identifier = CheckboxKeyword;
             i18nIdentifier = "";
             fontSize = 24;
@@ -52,7 +52,7 @@ namespace Soulcraft.UI.Checkboxes
                 TextFont = Font.GetFont(Font.GameFontName, Font.GetScaledFontSize(fontSize), drawLayer),
                 TextColor = Color.White
             };
-            TextAlignment = TextAlignmentType.CenterLeft;
+            TextAlignment = TextAlignmentType.Left;
             PaddingLeft = 0.013671875f;
 
             // Covers only the label, starting one height in from the left, so clicks on the square
@@ -167,13 +167,13 @@ namespace Soulcraft.UI.Checkboxes
 
         public bool Visible
         {
-            get { return (State != ControlState.Hidden); }
+            get { return (State != ControlState.Invisible); }
             set
             {
                 if (value)
                     State = ControlState.Enabled;
                 else
-                    State = ControlState.Hidden;
+                    State = ControlState.Invisible;
             }
         }
 

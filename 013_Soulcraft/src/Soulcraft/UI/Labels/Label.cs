@@ -54,7 +54,7 @@ namespace Soulcraft.UI.Labels
                 {
                     // Rejected before any field changes, so a failed set leaves the old layer in
                     // place.
-                    if (value > RenderLayer.TextOverlay)
+                    if (value > RenderLayer.OverlayText)
                     {
                         throw new Exception("Highest allowed text drawlayer is Layer.OverlayText");
                     }
@@ -72,7 +72,7 @@ namespace Soulcraft.UI.Labels
                             // This check runs after drawLayer and the background layer are already
                             // updated, so the exception leaves them changed while the font stays
                             // on its old layer.
-                            if (textDrawLayer > RenderLayer.TextOverlay)
+                            if (textDrawLayer > RenderLayer.OverlayText)
                             {
                                 throw new Exception("Highest allowed drawlayer with any background is Layer.Overlay");
                             }
@@ -90,7 +90,7 @@ namespace Soulcraft.UI.Labels
         {
             get
             {
-                return State != Delta.Scenes.Enums.ControlState.Hidden;
+                return State != Delta.Scenes.Enums.ControlState.Invisible;
             }
             set
             {
@@ -100,7 +100,7 @@ namespace Soulcraft.UI.Labels
                 }
                 else
                 {
-                    State = Delta.Scenes.Enums.ControlState.Hidden;
+                    State = Delta.Scenes.Enums.ControlState.Invisible;
                 }
             }
         }
@@ -250,7 +250,7 @@ namespace Soulcraft.UI.Labels
         
         public Label()
         {
-            drawLayer = RenderLayer.Interface;
+            drawLayer = RenderLayer.UI;
             Identifier = LabelKeyword;
             i18nIdentifier = "";
             fontSize = 24;

@@ -75,17 +75,17 @@ namespace Soulcraft.UI.Sliders
 
         public bool Visible
         {
-            get { return State != Delta.Scenes.Enums.ControlState.Hidden; }
+            get { return State != Delta.Scenes.Enums.ControlState.Invisible; }
 
             set
             {
                 if ( value == true )
                 {
-                    State = Delta.Scenes.Enums.ControlState.Visible;
+                    State = Delta.Scenes.Enums.ControlState.Enabled;
                 }
                 else
                 {
-                    State = Delta.Scenes.Enums.ControlState.Hidden;
+                    State = Delta.Scenes.Enums.ControlState.Invisible;
                 }
             }
         }

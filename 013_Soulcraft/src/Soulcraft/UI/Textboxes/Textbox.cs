@@ -57,7 +57,7 @@ namespace Soulcraft.UI.Textboxes
                     {
                         Log.Warning( "Highest allowed button drawlayer is Layer.Overlay" );
 
-                        value = RenderLayer.Hud;
+                        value = RenderLayer.UI;
                     }
 
                     drawLayer = value;
@@ -92,17 +92,17 @@ namespace Soulcraft.UI.Textboxes
 
         public bool Visible
         {
-            get { return State != Delta.Scenes.Enums.ControlState.Hidden; }
+            get { return State != Delta.Scenes.Enums.ControlState.Invisible; }
 
             set
             {
                 if ( value == true )
                 {
-                    State = Delta.Scenes.Enums.ControlState.Visible;
+                    State = Delta.Scenes.Enums.ControlState.Enabled;
                 }
                 else
                 {
-                    State = Delta.Scenes.Enums.ControlState.Hidden;
+                    State = Delta.Scenes.Enums.ControlState.Invisible;
                 }
             }
         }
@@ -218,7 +218,7 @@ namespace Soulcraft.UI.Textboxes
             };
 
             // Set the style of the text and the text distance to the border of the textbox
-            TextAlignment = TextAlignmentType.VerticalCenteredLeft;
+            TextAlignment = TextAlignmentType.Left;
             PaddingLeft   = 0.013671875f;
             PaddingRight  = 0.013671875f;
 

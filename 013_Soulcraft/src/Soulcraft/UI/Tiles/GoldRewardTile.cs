@@ -125,8 +125,8 @@ namespace Soulcraft.UI.Tiles
             // The clone inherits the picture panel's margin and alignment; resetting them centres
             // the extra icon inside its parent rather than offsetting it a second time.
             extraIcon.Margin = new Margin();
-            extraIcon.HorizontalAlignment = HorizontalAlignmentType.Centered;
-            extraIcon.VerticalAlignment = VerticalAlignmentType.Centered;
+            extraIcon.HorizontalAlignment = HorizontalAlignmentType.Center;
+            extraIcon.VerticalAlignment = VerticalAlignmentType.Center;
             this.picturePanel.Add(extraIcon);
             // The extra icon stays hidden until Refresh finds a hero lottery reward.
             extraIcon.Visible = false;

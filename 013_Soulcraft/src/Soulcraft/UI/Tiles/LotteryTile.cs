@@ -128,16 +128,16 @@ namespace Soulcraft.UI.Tiles
             cogwheelPanel = (Panel)picturePanel.Clone();            
             cogwheelPanel.DefaultMaterial.Name =wheelPictureName;
             cogwheelPanel.Margin = new Delta.UserInterface.LayoutProperties.Margin();
-            cogwheelPanel.VerticalAlignment = Delta.UserInterface.LayoutProperties.VerticalAlignmentType.Centered;
-            cogwheelPanel.HorizontalAlignment = Delta.UserInterface.LayoutProperties.HorizontalAlignmentType.Centered;
+            cogwheelPanel.VerticalAlignment = Delta.UserInterface.LayoutProperties.VerticalAlignmentType.Center;
+            cogwheelPanel.HorizontalAlignment = Delta.UserInterface.LayoutProperties.HorizontalAlignmentType.Center;
             picturePanel.Add(cogwheelPanel);
 
             //clone the face of the lottery
             facePanel = (Panel)cogwheelPanel.Clone();
             facePanel.DefaultMaterial.Name = facePictureName;
             facePanel.Margin = new Delta.UserInterface.LayoutProperties.Margin();
-            facePanel.VerticalAlignment = Delta.UserInterface.LayoutProperties.VerticalAlignmentType.Centered;
-            facePanel.HorizontalAlignment = Delta.UserInterface.LayoutProperties.HorizontalAlignmentType.Centered;
+            facePanel.VerticalAlignment = Delta.UserInterface.LayoutProperties.VerticalAlignmentType.Center;
+            facePanel.HorizontalAlignment = Delta.UserInterface.LayoutProperties.HorizontalAlignmentType.Center;
             cogwheelPanel.Add(facePanel);
         }
 

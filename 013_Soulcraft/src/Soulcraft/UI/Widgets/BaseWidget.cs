@@ -91,7 +91,7 @@ namespace Soulcraft.UI.Widgets
         /// Hiding sets the state to Remove and showing sets it to Active, so any other state read
         /// back still counts as visible.
         /// </summary>
-        public bool Visible { get { return State != ControlState.Remove; } set { if (value) State = ControlState.Active; else State = ControlState.Remove; } }
+        public bool Visible { get { return State != ControlState.Invisible; } set { if (value) State = ControlState.Enabled; else State = ControlState.Invisible; } }
 
         /// <summary>
         /// Without a background material, reads give White and writes are dropped.

@@ -185,7 +185,7 @@ namespace Soulcraft.UI.Widgets
             this.levelLabel.Position = new Point(0.055664062f, 0.0234375f);
             this.levelLabel.Size = new Size(0.046875f, 0.029296875f);
             this.levelLabel.FontSize = this.fontSize;
-            this.levelLabel.TextAlignment = TextAlignmentType.Middle;
+            this.levelLabel.TextAlignment = TextAlignmentType.Center;
             this.levelLabel.Layer = this.Layer + 1;
             base.Add(this.levelLabel);
 
@@ -193,7 +193,7 @@ namespace Soulcraft.UI.Widgets
             this.goldLabel.Position = new Point(0.16796875f, 0.0234375f);
             this.goldLabel.Size = new Size(0.09765625f, 0.029296875f);
             this.goldLabel.FontSize = this.fontSize;
-            this.goldLabel.TextAlignment = TextAlignmentType.Middle;
+            this.goldLabel.TextAlignment = TextAlignmentType.Center;
             this.goldLabel.Layer = this.Layer + 1;
             base.Add(this.goldLabel);
 
@@ -201,7 +201,7 @@ namespace Soulcraft.UI.Widgets
             this.soulLabel.Position = new Point(0.33496094f, 0.0234375f);
             this.soulLabel.Size = new Size(0.09472656f, 0.029296875f);
             this.soulLabel.FontSize = this.fontSize;
-            this.soulLabel.TextAlignment = TextAlignmentType.Middle;
+            this.soulLabel.TextAlignment = TextAlignmentType.Center;
             this.soulLabel.Layer = this.Layer + 1;
             base.Add(this.soulLabel);
 

@@ -206,7 +206,7 @@ namespace Soulcraft.UI.Widgets
             // below.
             Update();
 
-            this.State = Delta.Scenes.Enums.ControlState.Disable;
+            this.State = Delta.Scenes.Enums.ControlState.Disabled;
         }
     }
 }

@@ -95,7 +95,7 @@ namespace Soulcraft.UI.Widgets
 
 			// Used only to measure text width when wrapping descriptions; it is not used for
 			// drawing.
-			this.helperFont = Font.GetFont(Font.GameFontName, Font.GetScaledFontSize(TextFontSize), RenderLayer.GUI);
+			this.helperFont = Font.GetFont(Font.GameFontName, Font.GetScaledFontSize(TextFontSize), RenderLayer.UI);
 		}
 
 		public override void Preload()

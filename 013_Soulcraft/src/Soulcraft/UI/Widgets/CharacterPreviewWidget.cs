@@ -110,14 +110,14 @@ namespace Soulcraft.UI.Widgets
                 // Navigation counts as enabled only when both buttons exist and both are in the
                 // NORMAL state; a disabled or pressed button makes this false.
                 return leftButton != null && rightButton != null &&
-                    leftButton.State == Delta.Scenes.Enums.ControlState.NORMAL &&
-                    rightButton.State == Delta.Scenes.Enums.ControlState.NORMAL;
+                    leftButton.State == Delta.Scenes.Enums.ControlState.Enabled &&
+                    rightButton.State == Delta.Scenes.Enums.ControlState.Enabled;
             }
             set
             {
                 if (leftButton != null && rightButton != null)
                 {
-                    leftButton.State = value ? Delta.Scenes.Enums.ControlState.NORMAL : Delta.Scenes.Enums.ControlState.DISABLED;
+                    leftButton.State = value ? Delta.Scenes.Enums.ControlState.Enabled : Delta.Scenes.Enums.ControlState.Disabled;
                     // The right button copies the left one, so the two always end up in the same
                     // state.
                     rightButton.State = leftButton.State;

@@ -379,20 +379,20 @@ namespace Soulcraft.UI.Widgets
         {
             if (this.page == this.Pages)
             {
-                this.rightButton.State = ControlState.Inactive;
+                this.rightButton.State = ControlState.Disabled;
             }
             else
             {
-                this.rightButton.State = ControlState.Normal;
+                this.rightButton.State = ControlState.Enabled;
             }
 
             if ((this.page - 1) == 0)
             {
-                this.leftButton.State = ControlState.Inactive;
+                this.leftButton.State = ControlState.Disabled;
             }
             else
             {
-                this.leftButton.State = ControlState.Normal;
+                this.leftButton.State = ControlState.Enabled;
             }
         }
 

@@ -54,7 +54,7 @@ namespace Soulcraft.UI.Widgets
 		public MessageBox()
 		{													
 			// All child controls use drawLayer + 1 so they render above the popup background.
-			drawLayer = RenderLayer.GUI + 1;
+			drawLayer = RenderLayer.UI + 1;
 			LocalArea = new Rectangle(0f, 0f, 237f / 512f, 215f / 512f);
 
 			this.Design.Background = new Material2DColored("PopupSmall") { DrawLayer = drawLayer };
@@ -86,7 +86,7 @@ namespace Soulcraft.UI.Widgets
 				Size = new Size(201f / 512f, 150f / 512f),
 				FontSize = 24,
 				FontColor = Delta.Utilities.Datatypes.Color.Black,
-				TextAlignment = TextAlignmentType.Centered,
+				TextAlignment = TextAlignmentType.Center,
 				Layer = drawLayer + 1,
 				Text = ""
 			};
@@ -242,7 +242,7 @@ namespace Soulcraft.UI.Widgets
 			}
 			else
 			{
-				MessageBox.msgBox.iconLabel.State = ControlState.None;
+				MessageBox.msgBox.iconLabel.State = ControlState.Invisible;
 				// Without an icon the message starts directly under the title.
 				MessageBox.msgBox.msgLabel.Position = new Point(MessageBox.msgBox.msgLabel.Position.X, MessageBox.msgBox.titleLabel.Position.Y + MessageBox.msgBox.titleLabel.Size.Height);
 			}
@@ -251,11 +251,11 @@ namespace Soulcraft.UI.Widgets
 
 			// All buttons are hidden first, so only the set chosen below is shown. A MessageButton
 			// value not in the switch leaves no buttons at all.
-			MessageBox.msgBox.okButton.State = ControlState.None;
-			MessageBox.msgBox.cancelButton.State = ControlState.None;
-			MessageBox.msgBox.yesButton.State = ControlState.None;
-			MessageBox.msgBox.noButton.State = ControlState.None;
-			MessageBox.msgBox.retryButton.State = ControlState.None;
+			MessageBox.msgBox.okButton.State = ControlState.Invisible;
+			MessageBox.msgBox.cancelButton.State = ControlState.Invisible;
+			MessageBox.msgBox.yesButton.State = ControlState.Invisible;
+			MessageBox.msgBox.noButton.State = ControlState.Invisible;
+			MessageBox.msgBox.retryButton.State = ControlState.Invisible;
 			
 			var items = new System.Collections.Generic.List<Button>();
 			switch (buttons)

@@ -125,7 +125,7 @@ namespace Soulcraft.UI.Widgets
         {
             // The panel background starts on the Object layer while the additive blink, the soul
             // icon and the label font use Hover, which keeps them above it.
-            this.drawLayer = RenderLayer.Object;
+            this.drawLayer = RenderLayer.Normal;
             this.soul = 0;
 
             this.Design = new UIElementDesign
@@ -135,9 +135,9 @@ namespace Soulcraft.UI.Widgets
 
             this.materialAdditive = new Material2DColored("IngameSoulAdditive")
                                     {
-                                        DrawLayer = RenderLayer.Hover
+                                        DrawLayer = RenderLayer.Overlay
                                     };
-            this.soulIcon = new Material2DColored("SoulIcon") { DrawLayer = RenderLayer.Hover };
+            this.soulIcon = new Material2DColored("SoulIcon") { DrawLayer = RenderLayer.Overlay };
 
             this.soulData = new List<SoulTransporter>();
 
@@ -154,7 +154,7 @@ namespace Soulcraft.UI.Widgets
                                                   Delta.Rendering.Basics.Fonts.Font.GetFont(
                                                       Delta.Rendering.Basics.Fonts.Font.GameFontName,
                                                       Delta.Rendering.Basics.Fonts.Font.GetScaledFontSize(24),
-                                                      RenderLayer.Hover),
+                                                      RenderLayer.Overlay),
                                               TextColor = Color.White
                                           },
                                  LocalArea =

@@ -252,7 +252,8 @@ namespace Delta.Rendering.Basics.Fonts
 
 		/// <summary>
 		/// Writes the text at the position, scaled; the alignment says which point of the text
-		/// is at the position (Left and Right: the middle of that side, TopLeft: the corner).
+		/// is at the position (Left and Right: the middle of that side, TopLeft: the corner, Top and
+		/// Bottom: the middle of that edge).
 		/// </summary>
 		public void Write(Point position, string text, Color color, TextAlignmentType alignment, float scale)
 		{
@@ -268,6 +269,12 @@ namespace Delta.Rendering.Basics.Fonts
 					break;
 				case TextAlignmentType.Right:
 					area = new Rectangle(position.X - size.Width, position.Y - size.HeightHalf, size.Width, size.Height);
+					break;
+				case TextAlignmentType.Top:
+					area = new Rectangle(position.X - size.WidthHalf, position.Y, size.Width, size.Height);
+					break;
+				case TextAlignmentType.Bottom:
+					area = new Rectangle(position.X - size.WidthHalf, position.Y - size.Height, size.Width, size.Height);
 					break;
 				default:
 					area = Rectangle.FromCenter(position, size);
@@ -329,7 +336,15 @@ namespace Delta.Rendering.Basics.Fonts
 			string[] lines = SplitLines(text);
 			float lineHeight = LineHeight * scale;
 			float textHeight = lines.Length * lineHeight;
-			float top = alignment == TextAlignmentType.TopLeft ? area.Top : area.Center.Y - textHeight * 0.5f;
+			float top = area.Center.Y - textHeight * 0.5f;
+			if (alignment == TextAlignmentType.TopLeft || alignment == TextAlignmentType.Top)
+			{
+				top = area.Top;
+			}
+			else if (alignment == TextAlignmentType.Bottom)
+			{
+				top = area.Bottom - textHeight;
+			}
 			Point center = area.Center;
 			float sin = MathHelper.Sin(rotation);
 			float cos = MathHelper.Cos(rotation);

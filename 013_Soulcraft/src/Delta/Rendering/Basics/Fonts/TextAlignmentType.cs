@@ -12,5 +12,13 @@ namespace Delta.Rendering.Basics.Fonts
     TopLeft,
     Left,
     Right,
+    /// <summary>
+    /// Horizontally centered at the top of the area.
+    /// </summary>
+    Top,
+    /// <summary>
+    /// Horizontally centered at the bottom of the area.
+    /// </summary>
+    Bottom,
   }
 }

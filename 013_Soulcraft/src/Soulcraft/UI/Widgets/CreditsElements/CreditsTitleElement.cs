@@ -19,7 +19,7 @@ namespace Soulcraft.UI.Widgets.CreditsElements
 		{
 			// A null setText throws here. The title is always shown in upper case.
 			this.Title = setText.ToUpper();
-			this.Font = Font.GetFont( Font.GameFontName, Font.GetScaledFontSize( 30 ), Delta.Rendering.Enums.RenderLayer.Hud );
+			this.Font = Font.GetFont( Font.GameFontName, Font.GetScaledFontSize( 30 ), Delta.Rendering.Enums.RenderLayer.UI );
 			this.Color = Color.White;
 			
 			if( this.Title != "" )

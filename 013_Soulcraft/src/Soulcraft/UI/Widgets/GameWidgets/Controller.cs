@@ -242,7 +242,7 @@ namespace Soulcraft.UI.Widgets.GameWidgets
         {
             base.Update();
 
-            if (this.State == Delta.Scenes.Enums.ControlState.Disable)
+            if (this.State == Delta.Scenes.Enums.ControlState.Disabled)
                 return;
 
             if (textVisibilityTimer > 0) {

@@ -52,7 +52,7 @@ namespace Soulcraft.UI.Widgets.GameWidgets
         public HealthBar(BaseUnit holder)
         {
             this.Identifier = "HealthBar";
-            base.Layer = RenderLayer.SceneUI;
+            base.Layer = RenderLayer.Front;
             this.holder = holder;
             // Starting from the current health keeps the bar from flashing on its first update.
             this.holderHealthLastFrame = holder.Health;

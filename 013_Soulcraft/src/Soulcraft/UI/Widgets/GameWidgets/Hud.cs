@@ -194,7 +194,7 @@ namespace Soulcraft.UI.Widgets.GameWidgets
             //statusText
             statusText = new StatusText();
             statusText.Area = new Rectangle(0.599375f, 0.3046875f, 0.390625f, 0.3125f);
-            statusText.Alignment = TextAlignmentType.BottomCenter;
+            statusText.Alignment = TextAlignmentType.Bottom;
 
             // The stick's resting position is 0.04 from the bottom left corner; its touch area is
             // the left half of the screen. The attack stick mirrors this on the right half.
@@ -314,9 +314,9 @@ namespace Soulcraft.UI.Widgets.GameWidgets
             if (this.player != null && this.Visible)
             {
                 if (this.player.Health <= 0)
-                    this.State = ControlState.Off;
+                    this.State = ControlState.Disabled;
                 else
-                    this.State = ControlState.On;
+                    this.State = ControlState.Enabled;
                 // Both stick results are reset every tick before input is read, so a value only
                 // lasts one frame unless a pad event, gamepad or keyboard sets it again this tick.
                 this.movementControllerData = ControllerData.Zero;
@@ -327,13 +327,13 @@ namespace Soulcraft.UI.Widgets.GameWidgets
             // don't also feed movement and attack data.
             if (Input.GamePad.IsConnected || Setup.UseMouseAndKeyboard)
             {
-                this.movementControler.State = ControlState.Off;
-                this.attackController.State = ControlState.Off;
+                this.movementControler.State = ControlState.Disabled;
+                this.attackController.State = ControlState.Disabled;
             }
             else
             {
-                this.movementControler.State = ControlState.On;
-                 this.attackController.State = ControlState.On ;
+                this.movementControler.State = ControlState.Enabled;
+                 this.attackController.State = ControlState.Enabled ;
             }
 
             // In mouse and keyboard mode the gamepad is read first and the mouse and keyboard
@@ -466,7 +466,7 @@ namespace Soulcraft.UI.Widgets.GameWidgets
                 if (this.weaponSkillWidget != null && this.amuletSkillWidget != null)
                 {
                     Rectangle temp = Rectangle.One;
-                    RenderLayer tempLayer = RenderLayer.Entities;
+                    RenderLayer tempLayer = RenderLayer.Normal;
                     switch (this.activeAttackSkillType)
                     {
                         case EquipmentType.Weapon:

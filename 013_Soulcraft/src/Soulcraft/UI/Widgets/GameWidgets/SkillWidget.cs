@@ -86,18 +86,18 @@ namespace Soulcraft.UI.Widgets.GameWidgets
             get
             {
                 // Any state other than Default counts as bordered.
-                return !(this.borderLabel.State == ControlState.Default);
+                return !(this.borderLabel.State == ControlState.Enabled);
             }
 
             set
             {
                 if (value)
                 {
-                    this.borderLabel.State = ControlState.Active;
+                    this.borderLabel.State = ControlState.Enabled;
                 }
                 else
                 {
-                    this.borderLabel.State = ControlState.Default;
+                    this.borderLabel.State = ControlState.Enabled;
                 }
             }
         }

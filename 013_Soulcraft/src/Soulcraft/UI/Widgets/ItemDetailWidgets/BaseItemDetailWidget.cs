@@ -180,7 +180,7 @@ namespace Soulcraft.UI.Widgets.ItemDetailWidgets
                     )
                 };
                 if(i != 0){
-                    pages[i].State = ControlState.Hidden;
+                    pages[i].State = ControlState.Invisible;
                 }
                 Add(pages[i]);
                 lines[i] = 0;
@@ -330,7 +330,7 @@ namespace Soulcraft.UI.Widgets.ItemDetailWidgets
             // 0.022460938) = ceil(5.43) = 6 rows. SetItem recomputes this from the smaller header.
             lines[0] = (int)Math.Ceiling(multiItemBackground.Size.Height / 0.022460938f);
             // Font used only to measure word widths in AddDescription, not for drawing.
-            helperFont = Font.GetFont(Font.GameFontName, Font.GetScaledFontSize(TextFontSize), RenderLayer.MiddleUI);
+            helperFont = Font.GetFont(Font.GameFontName, Font.GetScaledFontSize(TextFontSize), RenderLayer.UI);
             UpdateButtonNavigationsStates();
             UpdateButtonStates();
         }
@@ -627,7 +627,7 @@ namespace Soulcraft.UI.Widgets.ItemDetailWidgets
                     FontColor = leftColor,
                     Layer = this.Layer + 1,
                     Text = leftText,
-                    TextAlignment = TextAlignmentType.Middle
+                    TextAlignment = TextAlignmentType.Center
                 };
                 pages[pageId].Add(label);
             }
@@ -782,7 +782,7 @@ namespace Soulcraft.UI.Widgets.ItemDetailWidgets
         /// </summary>
         protected void SetPage(int pageId)
         {
-            pages[currentPage].State = ControlState.Hidden;
+            pages[currentPage].State = ControlState.Invisible;
             currentPage = pageId;
             pages[currentPage].State = ControlState.Enabled;
             UpdateThirdPageItemVisibility();

@@ -122,8 +122,8 @@ namespace Soulcraft.UI.Widgets.ItemDetailWidgets
 
             if ( item != null )
             {
-                goldButton.State = Delta.Scenes.Enums.ControlState.Visible;
-                soulButton.State = Delta.Scenes.Enums.ControlState.Visible;
+                goldButton.State = Delta.Scenes.Enums.ControlState.Enabled;
+                soulButton.State = Delta.Scenes.Enums.ControlState.Enabled;
 
                 // Set the right values
                 goldButton.Value = item.GoldPrice;
@@ -172,8 +172,8 @@ namespace Soulcraft.UI.Widgets.ItemDetailWidgets
             {
                 // Reset to visible first so a previous disable does not stick when souls or potion
                 // count change.
-                goldButton.State = Delta.Scenes.Enums.ControlState.Visible;
-                soulButton.State = Delta.Scenes.Enums.ControlState.Visible;
+                goldButton.State = Delta.Scenes.Enums.ControlState.Enabled;
+                soulButton.State = Delta.Scenes.Enums.ControlState.Enabled;
 
                 // Disable the soul button if there are not enough souls
                 if ( currentPlayer.Souls < Equipment.SoulPrice )

@@ -172,7 +172,7 @@ namespace Soulcraft.UI.Widgets.ItemDetailWidgets
                     "Forge", 
                     scene.MasterScene.Player.Level))
                 {
-                    forgeButton.State = ControlState.Normal;
+                    forgeButton.State = ControlState.Enabled;
                 }
             }
         }

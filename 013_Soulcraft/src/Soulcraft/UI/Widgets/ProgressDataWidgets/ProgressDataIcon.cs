@@ -189,7 +189,7 @@ namespace Soulcraft.UI.Widgets.ProgressDataWidgets
 
             // The delay only counts down while the icon is visible and its parent is open, so an
             // icon that is not shown does not use up its delay.
-            if (playUnlockAnimation && Visible && Parent != null && Parent.State == ControlState.Open)
+            if (playUnlockAnimation && Visible && Parent != null && Parent.State == ControlState.Enabled)
             {
                 if (animationDelay > 0)
                     animationDelay -= Time.Delta;

@@ -208,7 +208,7 @@ namespace Soulcraft.UI.Widgets.ProgressDataWidgets {
 				progressIcons[i].Visible = !progressWidget.Visible;
 			}
 
-			titleLabel.State = progressWidget.State != default(ControlState) ? default(ControlState) : ControlState.Hover;
+			titleLabel.State = progressWidget.State != default(ControlState) ? default(ControlState) : ControlState.Hovered;
 
 			base.Update();
 

@@ -255,7 +255,7 @@ namespace Soulcraft.UI.Widgets.ProgressDataWidgets
 			this.gotoButton = new Button()
 			{
 				I18nIdentifier = "menu_goto",
-				State = ControlState.Hidden,
+				State = ControlState.Invisible,
 				Layer = Layer + 1,
 			};
 			this.gotoButton.Clicked += OnGotoButtonClicked;
@@ -302,22 +302,22 @@ namespace Soulcraft.UI.Widgets.ProgressDataWidgets
 			// Everything in the description pane is hidden first and then shown again only in
 			// large mode, so the small popup never shows stale detail text.
 			this.descProgressIcon.Visible = false;
-			this.descTitleLabel.State = ControlState.Hidden;
-			this.descSubTitleLabel.State = ControlState.Hidden;
-			this.descDescriptionLabel.State = ControlState.Hidden;
+			this.descTitleLabel.State = ControlState.Invisible;
+			this.descSubTitleLabel.State = ControlState.Invisible;
+			this.descDescriptionLabel.State = ControlState.Invisible;
 			if (largeWidget == true)
 			{
 				this.descProgressIcon.Visible = true;
-				this.descTitleLabel.State = ControlState.Selected;
-				this.descSubTitleLabel.State = ControlState.Selected;
+				this.descTitleLabel.State = ControlState.Enabled;
+				this.descSubTitleLabel.State = ControlState.Enabled;
 				if (showDescription == true)
 				{
-					this.descDescriptionLabel.State = ControlState.Selected;
+					this.descDescriptionLabel.State = ControlState.Enabled;
 				}
 			}
 			else
 			{
-				this.gotoButton.State = ControlState.Hidden;
+				this.gotoButton.State = ControlState.Invisible;
 			}
 
 			base.Update ();
@@ -361,7 +361,7 @@ namespace Soulcraft.UI.Widgets.ProgressDataWidgets
 			}
 			else
 			{
-				this.rightButton.State = ControlState.Selected;
+				this.rightButton.State = ControlState.Enabled;
 			}
 			if (pageId == 0)
 			{
@@ -369,7 +369,7 @@ namespace Soulcraft.UI.Widgets.ProgressDataWidgets
 			}
 			else
 			{
-				this.leftButton.State = ControlState.Selected;
+				this.leftButton.State = ControlState.Enabled;
 			}
 		}
 		/// <summary>
@@ -763,25 +763,25 @@ namespace Soulcraft.UI.Widgets.ProgressDataWidgets
 			if (progressIcon.ProgressData.Unlocked(playerLevel) == true)
 			{
 				this.showDescription = true;
-				this.gotoButton.State = ControlState.Selected;
+				this.gotoButton.State = ControlState.Enabled;
 				switch (this.descProgressIcon.ProgressData.Type)
 				{
 				case ProgressData.DataType.None:
 				case ProgressData.DataType.Enemy:
 				case ProgressData.DataType.GameType:
 				case ProgressData.DataType.Buff:
-					this.gotoButton.State = ControlState.Hidden;
+					this.gotoButton.State = ControlState.Invisible;
 					break;
 				case ProgressData.DataType.EquipType:
 					if (Program.MasterScene.Unlocked(Scenes.Scenes.InventoryScene) == false)
 					{
-						this.gotoButton.State = ControlState.Hidden;
+						this.gotoButton.State = ControlState.Invisible;
 					}
 					break;
 				case ProgressData.DataType.Skill:
 					if (Program.MasterScene.Unlocked(Scenes.Scenes.ShopScene) == false)
 					{
-						this.gotoButton.State = ControlState.Hidden;
+						this.gotoButton.State = ControlState.Invisible;
 					}
 					break;
 				}
@@ -789,7 +789,7 @@ namespace Soulcraft.UI.Widgets.ProgressDataWidgets
 			else
 			{
 				this.showDescription = false;
-				this.gotoButton.State = ControlState.Hidden;
+				this.gotoButton.State = ControlState.Invisible;
 				// For locked entries the subtitle becomes an "unlock at level N" hint, and the
 				// description stays hidden.
 				this.descSubTitleLabel.Text = Language.Get ("menu_unlock_at_level") + " " + progressIcon.ProgressData.RequiredLevel;

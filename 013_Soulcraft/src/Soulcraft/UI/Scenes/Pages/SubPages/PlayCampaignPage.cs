@@ -153,7 +153,7 @@ namespace Soulcraft.UI.Scenes.Pages.SubPages
 		{
 			base.CardAnimationFinished(prevState);
 
-			if (prevState == CardAnimationState.Slide)
+			if (prevState == CardAnimationState.MoveIn)
 			{
 				// Scrolls only after a slide animation, so that a chapter switch ends with the
 				// selected level in view.

@@ -560,7 +560,7 @@ namespace Soulcraft.UI.Scenes.Pages.SubPages
 
             // The scroll waits until the fill-in animation ends, because the tile positions are
             // only final at that point.
-            if(prevState == CardAnimationState.FillIn)
+            if(prevState == CardAnimationState.MoveIn)
             {
                 ScrollToActiveTile();
             }

@@ -300,12 +300,12 @@ namespace Soulcraft.UI.Scenes.Popups.Menu
             this.fillCardsDelegate = newCardsDelegate;
             this.animationFinishedDelegate = animationFinishedDelegate;
             this.cardAnimationInProgress = true;
-            this.cardPanel.StartCardAnimation(CardAnimationState.AnimOut);
+            this.cardPanel.StartCardAnimation(CardAnimationState.MoveOut);
         }
 
         protected virtual void CardAnimationFinished(CardAnimationState prevState)
         {
-            if (prevState == CardAnimationState.AnimOut)
+            if (prevState == CardAnimationState.MoveOut)
             {
                 if (this.fillCardsDelegate != null)
                 {
@@ -313,9 +313,9 @@ namespace Soulcraft.UI.Scenes.Popups.Menu
                 }
                 // The in animation always follows the out animation, even when no fill delegate is
                 // set.
-                cardPanel.StartCardAnimation(CardAnimationState.AnimIn);
+                cardPanel.StartCardAnimation(CardAnimationState.MoveIn);
             }
-            else if (prevState == CardAnimationState.AnimIn)
+            else if (prevState == CardAnimationState.MoveIn)
             {
                 if (this.animationFinishedDelegate != null)
                 {

@@ -361,7 +361,7 @@ namespace Soulcraft.UI.Scenes.Popups.Menu
 						// finished animating down.
 						rootScene.Player.DefenseShopUnits.Clear();
 						cardPanel.OnCardAnimationFinished += RefreshAndUpdate;
-						cardPanel.StartCardAnimation(CardAnimationState.Down);
+						cardPanel.StartCardAnimation(CardAnimationState.MoveOut);
 						break;
 
 					case ActionButtonState.Unequip:
@@ -418,7 +418,7 @@ namespace Soulcraft.UI.Scenes.Popups.Menu
 					{
 						rootScene.Player.DefenseShopUnits.Clear();
 						cardPanel.OnCardAnimationFinished += RefreshAndUpdate;
-						cardPanel.StartCardAnimation(CardAnimationState.Down);
+						cardPanel.StartCardAnimation(CardAnimationState.MoveOut);
 					}
 				}
 			}
@@ -428,11 +428,11 @@ namespace Soulcraft.UI.Scenes.Popups.Menu
 		{
 			// This also fires for the return animation; only the down state refills, which keeps
 			// it from looping.
-			if (oldState == CardAnimationState.Down)
+			if (oldState == CardAnimationState.MoveOut)
 			{
 				RefreshShopDefenseUnit();
 				UpdateTiles();
-				cardPanel.StartCardAnimation(CardAnimationState.Default);
+				cardPanel.StartCardAnimation(CardAnimationState.MoveIn);
 
 				// play only if all animations are complete
 				playRefreshedSound = true;

@@ -185,13 +185,13 @@ namespace Soulcraft.UI.Scenes.Popups.Menu
     /// </summary>
     private void HandleCardAnimantionFinished(CardAnimationState oldState)
     {
-      if(oldState == CardAnimationState.BeforeAnimation)
+      if(oldState == CardAnimationState.MoveOut)
       {
         if(this.fillCardsDelegate != null)
           this.fillCardsDelegate();
-        this.cardPanel.StartCardAnimation(CardAnimationState.AfterAnimation);
+        this.cardPanel.StartCardAnimation(CardAnimationState.MoveIn);
       }
-      else if(oldState == CardAnimationState.AfterAnimation)
+      else if(oldState == CardAnimationState.MoveIn)
       {
         if(this.animationFinishedDelegate != null)
           this.animationFinishedDelegate();
@@ -213,7 +213,7 @@ namespace Soulcraft.UI.Scenes.Popups.Menu
       this.fillCardsDelegate = newCardsDelegate;
       this.animationFinishedDelegate = animationFinishedDelegate;
       this.cardAnimationInProgress = true;
-      this.cardPanel.StartCardAnimation(CardAnimationState.BeforeAnimation);
+      this.cardPanel.StartCardAnimation(CardAnimationState.MoveOut);
     }
 
     public void AddCommand(Command<FriendCommandType> cmd)
