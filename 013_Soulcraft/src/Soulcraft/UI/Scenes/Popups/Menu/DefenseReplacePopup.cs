@@ -362,7 +362,7 @@ namespace Soulcraft.UI.Scenes.Popups.Menu
 						// finished animating down.
 						rootScene.Player.DefenseShopUnits.Clear();
 						cardPanel.OnCardAnimationFinished += RefreshAndUpdate;
-						cardPanel.StartCardAnimation(CardAnimationState.Down);
+						cardPanel.StartCardAnimation(CardAnimationState.MoveOut);
 						break;
 
 					case ActionButtonState.Unequip:
@@ -419,7 +419,7 @@ namespace Soulcraft.UI.Scenes.Popups.Menu
 					{
 						rootScene.Player.DefenseShopUnits.Clear();
 						cardPanel.OnCardAnimationFinished += RefreshAndUpdate;
-						cardPanel.StartCardAnimation(CardAnimationState.Down);
+						cardPanel.StartCardAnimation(CardAnimationState.MoveOut);
 					}
 				}
 			}
@@ -429,11 +429,11 @@ namespace Soulcraft.UI.Scenes.Popups.Menu
 		{
 			// This also fires for the return animation; only the down state refills, which keeps
 			// it from looping.
-			if (oldState == CardAnimationState.Down)
+			if (oldState == CardAnimationState.MoveOut)
 			{
 				RefreshShopDefenseUnit();
 				UpdateTiles();
-				cardPanel.StartCardAnimation(CardAnimationState.Default);
+				cardPanel.StartCardAnimation(CardAnimationState.MoveIn);
 
 				// play only if all animations are complete
 				playRefreshedSound = true;
