@@ -72,7 +72,7 @@ namespace Delta.Scenes.UserInterfaces.Controls
 			{
 				// The text area is shifted right past the square outline so text never overlaps
 				// the box.
-				return base.TextArea.Move(OutlineSize.Width, 0);
+				return base.TextArea.Move(new Point(OutlineSize.Width, 0));
 			}
 		}
 

@@ -239,7 +239,7 @@ namespace Soulcraft.Scenes
 
                 if (MasterScene.Player != null && MasterScene.Player.Model != null)
                 {
-                    MasterScene.Player.Model.UpdateAnimation();
+                    MasterScene.Player.Model.Tick();
                 }
             }
 

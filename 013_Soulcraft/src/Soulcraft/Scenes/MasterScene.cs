@@ -442,7 +442,7 @@ namespace Soulcraft.Scenes
 			
 			if( this.PlayerModel != null )
 			{
-				PlayerModel.UpdateAnimation();
+				PlayerModel.Tick();
 				
 				// The weapon matrix is only worked out when there is an item in slot 0 and an
 				// active animation.

@@ -378,7 +378,7 @@ namespace Soulcraft.Scenes
                     }
                     else
                     {
-                        Level.MetaLevel level = Level.MetaLevelData.Get(0, 1);
+                        Soulcraft.Level.MetaLevel level = Soulcraft.Level.MetaLevelData.Get(0, 1);
                         level.LocationId = 0;
                         level.LevelId = 1;
                         level.Tier = 1;

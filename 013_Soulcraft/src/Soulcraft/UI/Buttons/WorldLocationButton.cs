@@ -203,7 +203,7 @@ namespace Soulcraft.UI.Buttons
 			}
 		}
 
-		protected override void Update()
+		protected internal override void Update()
 		{
 			base.Update();
 		}

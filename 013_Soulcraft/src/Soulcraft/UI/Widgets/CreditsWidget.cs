@@ -90,7 +90,7 @@ namespace Soulcraft.UI.Widgets
 
         #region Overrides of BaseUIElement
 
-        protected override void Update()
+        protected internal override void Update()
         {
             base.Update();
             // Scrolling is time-based: at 0.051 units per second, a 0.1-high logo moves its full

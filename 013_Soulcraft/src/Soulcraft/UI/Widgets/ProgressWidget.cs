@@ -307,7 +307,7 @@ namespace Soulcraft.UI.Widgets
 
         #region Update()
 
-        protected override void Update()
+        protected internal override void Update()
         {
             base.Update();
 

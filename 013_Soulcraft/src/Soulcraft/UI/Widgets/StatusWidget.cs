@@ -55,7 +55,7 @@ namespace Soulcraft.UI.Widgets
             SizeChanged += OnSizeChanged;
         }
 
-        protected override void Update()
+        protected internal override void Update()
         {
             Color bgColor = Color.White;
 

@@ -280,7 +280,7 @@ namespace Soulcraft.UI.Widgets.GameWidgets
             Update();
         }
 
-        protected override void Update()
+        protected internal override void Update()
         {
             base.Update();
 

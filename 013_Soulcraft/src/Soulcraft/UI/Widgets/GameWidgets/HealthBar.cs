@@ -87,7 +87,7 @@ namespace Soulcraft.UI.Widgets.GameWidgets
                 data.AddMaterial(this.healthBarAdditiveMaterial.Name);
         }
 
-        protected override void Update()
+        protected internal override void Update()
         {
             base.Update();
 

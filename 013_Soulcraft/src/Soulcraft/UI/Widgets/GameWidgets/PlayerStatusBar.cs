@@ -235,7 +235,7 @@ namespace Soulcraft.UI.Widgets.GameWidgets
             }
         }
         
-        protected override void Update()
+        protected internal override void Update()
         {
             base.Update();
             if (player == null)

@@ -223,7 +223,7 @@ namespace Soulcraft.UI.Widgets.GameWidgets
         /// <summary>
         /// Updates the control
         /// </summary>
-        protected override void Update()
+        protected internal override void Update()
         {
             base.Update();
 

@@ -182,7 +182,7 @@ namespace Soulcraft.UI.Widgets.ProgressDataWidgets
             }
         }
 
-        protected override void Update()
+        protected internal override void Update()
         {
             if (data != null)
                 requiredLevelLabel.Text = RequiredLevel.ToString();

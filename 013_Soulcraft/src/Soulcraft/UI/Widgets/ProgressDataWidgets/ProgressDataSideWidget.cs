@@ -203,7 +203,7 @@ namespace Soulcraft.UI.Widgets.ProgressDataWidgets {
 		/// Icon visibility is refreshed before base.Update so hidden icons are skipped this frame;
 		/// the title goes to Hover only while the large widget's state is the default.
 		/// </summary>
-		protected override void Update() {
+		protected internal override void Update() {
 			for (int i = 0; i < progressIcons.Length; i++) {
 				progressIcons[i].Visible = !progressWidget.Visible;
 			}

@@ -297,7 +297,7 @@ namespace Soulcraft.UI.Widgets.ProgressDataWidgets
 		/// <summary>
 		/// Updates this instance.
 		/// </summary>
-		protected override void Update()
+		protected internal override void Update()
 		{
 			// Everything in the description pane is hidden first and then shown again only in
 			// large mode, so the small popup never shows stale detail text.
