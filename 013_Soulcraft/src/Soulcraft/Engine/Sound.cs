@@ -5,7 +5,7 @@ namespace Soulcraft.Engine
     using System.Linq;
 
     using Delta.Multimedia;
-    using BralaVan.Settings;
+    using static BralaVan.Settings;
     using Delta.Utilities.Datatypes;
     using Delta.Utilities.Helpers;
 
@@ -66,7 +66,7 @@ namespace Soulcraft.Engine
         {
             foreach (Delta.Multimedia.Sound sound in LoopingSoundList)
             {
-                if (sound.State == PlayingState.Stopped)
+                if (sound.State == MediaState.Stopped)
                 {
                     sound.Play();
                 }
@@ -177,6 +177,14 @@ namespace Soulcraft.Engine
             sound.Volume = volume * Setup.SoundVolume;
         }
 
+        /// <summary>
+        /// Puts the sound on the preload list; like Load, it is created once, on the first call.
+        /// </summary>
+        public static void Add(string soundName)
+        {
+            Load(soundName);
+        }
+
         public static void Load(string soundName)
         {
             if (soundName != "" && !SoundMap.ContainsKey(soundName))
@@ -210,7 +218,7 @@ namespace Soulcraft.Engine
 
             float volume = 1 - (distance / maxDistance);
 
-            return MathHelper.Clamp(volume);
+            return MathHelper.Clamp(volume, 0, 1);
         }
 
         public static List<string> GetPreloadList()
