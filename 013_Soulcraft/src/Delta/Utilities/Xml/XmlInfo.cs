@@ -122,7 +122,13 @@ namespace Delta.Utilities.Xml
 			string typeName = node.GetAttribute(TypeAttribute, false);
 			if (typeName.Length > 0)
 			{
-				type = FindType(typeName) ?? type;
+				// Some objects keep a value of their own in "Type" (ProgressData its data type),
+				// so a name that is no T is not taken as the class.
+				Type namedType = FindType(typeName);
+				if (namedType != null && typeof(T).IsAssignableFrom(namedType))
+				{
+					type = namedType;
+				}
 			}
 			if (type.IsAbstract || type.IsInterface || !typeof(T).IsAssignableFrom(type))
 			{
