@@ -45,7 +45,7 @@ namespace Soulcraft.Tutorial.Hooks
         /// <param name="poitingElementIdentifier"><see cref="BaseElement.Identifier"/> of the <see cref="BaseElement"/>
         /// that is to be pointed to with the <see cref="RootScene.TutorialFinger"/> when this <see cref="BaseHook"/> is
         /// activated.</param>
-        public BaseUITutorialHook(string messageLocaIdentifier, OnActivatedEventHandler optionalExectionCode, HookEventTypes uiEvent, string hookTargetElement, List<string> highlightElementIdentifier, string poitingElementIdentifier)
+        public BaseUITutorialHook(string messageLocaIdentifier, OnActivatedEventHandler optionalExectionCode, HookEventTypes uiEvent, string hookTargetElement, List<string> highlightElementIdentifier = null, string poitingElementIdentifier = "")
         {
             // An empty string hides the hint on activation; a null value is compared unequal to ""
             // and is passed on to the localization lookup.

@@ -37,7 +37,7 @@ namespace Soulcraft.Tutorial.Hooks
         /// <param name="poitingElementIdentifier"><see cref="BaseElement.Identifier"/> of the <see cref="BaseElement"/>
         /// that is to be pointed to with the <see cref="RootScene.TutorialFinger"/> when this
         /// <see cref="OpenPopupHook"/> is activated.</param>
-        public OpenPopupHook(BasePopupScene popupToOpen, string messageLocaIdentifier, OnActivatedEventHandler optionalExectionCode, HookEventTypes uiEvent, string hookTargetElement, List<string> highlightElementIdentifier, string poitingElementIdentifier) : base(messageLocaIdentifier, optionalExectionCode, uiEvent, hookTargetElement, highlightElementIdentifier, poitingElementIdentifier)
+        public OpenPopupHook(BasePopupScene popupToOpen, string messageLocaIdentifier, OnActivatedEventHandler optionalExectionCode, HookEventTypes uiEvent, string hookTargetElement, List<string> highlightElementIdentifier = null, string poitingElementIdentifier = "") : base(messageLocaIdentifier, optionalExectionCode, uiEvent, hookTargetElement, highlightElementIdentifier, poitingElementIdentifier)
         {
             // The popup instance is kept and reopened on every activation of this hook.
             this.popup = popupToOpen;

@@ -44,7 +44,7 @@ namespace Soulcraft.Tutorial.Hooks
         /// <param name="poitingElementIdentifier"><see cref="BaseElement.Identifier"/> of the <see cref="BaseElement"/>
         /// that is to be pointed to with the <see cref="RootScene.TutorialFinger"/> when this
         /// <see cref="SwitchSceneHook"/> is activated.</param>
-        public SwitchSceneHook(Type sceneTypeToOpen, string messageLocaIdentifier, OnActivatedEventHandler optionalExectionCode, HookEventTypes uiEvent, string hookTargetElement, List<string> highlightElementIdentifier, string poitingElementIdentifier) : base(messageLocaIdentifier, optionalExectionCode, uiEvent, hookTargetElement, highlightElementIdentifier, poitingElementIdentifier)
+        public SwitchSceneHook(Type sceneTypeToOpen, string messageLocaIdentifier, OnActivatedEventHandler optionalExectionCode, HookEventTypes uiEvent, string hookTargetElement, List<string> highlightElementIdentifier = null, string poitingElementIdentifier = "") : base(messageLocaIdentifier, optionalExectionCode, uiEvent, hookTargetElement, highlightElementIdentifier, poitingElementIdentifier)
         {
             this.nextSceneType = sceneTypeToOpen;
             // Null tab type marks a plain scene switch; Activate checks it to choose the
@@ -72,7 +72,7 @@ namespace Soulcraft.Tutorial.Hooks
         /// <param name="poitingElementIdentifier"><see cref="BaseElement.Identifier"/> of the <see cref="BaseElement"/>
         /// that is to be pointed to with the <see cref="RootScene.TutorialFinger"/> when this
         /// <see cref="SwitchSceneHook"/> is activated.</param>
-        public SwitchSceneHook(Type sceneTypeToOpen, Type tabTypeToOpen, string messageLocaIdentifier, OnActivatedEventHandler optionalExectionCode, HookEventTypes uiEvent, string hookTargetElement, List<string> highlightElementIdentifier, string poitingElementIdentifier) : base(messageLocaIdentifier, optionalExectionCode, uiEvent, hookTargetElement, highlightElementIdentifier, poitingElementIdentifier)
+        public SwitchSceneHook(Type sceneTypeToOpen, Type tabTypeToOpen, string messageLocaIdentifier, OnActivatedEventHandler optionalExectionCode, HookEventTypes uiEvent, string hookTargetElement, List<string> highlightElementIdentifier = null, string poitingElementIdentifier = "") : base(messageLocaIdentifier, optionalExectionCode, uiEvent, hookTargetElement, highlightElementIdentifier, poitingElementIdentifier)
         {
             this.nextSceneType = sceneTypeToOpen;
             // A tab type here makes Activate switch both scene and tab in one call.

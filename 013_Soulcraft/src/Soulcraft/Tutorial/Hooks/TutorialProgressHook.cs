@@ -33,7 +33,7 @@ namespace Soulcraft.Tutorial.Hooks
         /// this <see cref="TutorialProgressHook"/> is activated.</param>
         /// <param name="poitingElementIdentifier"><see cref="BaseElement.Identifier"/> of the <see cref="BaseElement"/>
         /// that is to be pointed to with the tutorial finger when this <see cref="TutorialProgressHook"/> is activated.</param>
-        public TutorialProgressHook(MenuTutorialState nextTutorialStep, string messageLocaIdentifier, OnActivatedEventHandler optionalExectionCode, HookEventTypes uiEvent, string hookTargetElement, List<string> highlightElementIdentifier, string poitingElementIdentifier) : base(messageLocaIdentifier, optionalExectionCode, uiEvent, hookTargetElement, highlightElementIdentifier, poitingElementIdentifier)
+        public TutorialProgressHook(MenuTutorialState nextTutorialStep, string messageLocaIdentifier, OnActivatedEventHandler optionalExectionCode, HookEventTypes uiEvent, string hookTargetElement, List<string> highlightElementIdentifier = null, string poitingElementIdentifier = "") : base(messageLocaIdentifier, optionalExectionCode, uiEvent, hookTargetElement, highlightElementIdentifier, poitingElementIdentifier)
         {
             // The state is stored at construction and applied only on activation, so building the
             // hook has no effect on tutorial progress.
