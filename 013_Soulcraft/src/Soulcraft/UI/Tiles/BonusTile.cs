@@ -81,7 +81,7 @@ namespace Soulcraft.UI.Tiles
 
             if (IsSarielChest == false)
             {
-                if (rootScene.Player.TutorialState == TutorialState.None)
+                if (rootScene.Player.TutorialState == Soulcraft.Tutorial.MenuTutorialState.Finished)
                 {
                     chestPicture.DefaultMaterial.Name = "ResultGoldChest";
 

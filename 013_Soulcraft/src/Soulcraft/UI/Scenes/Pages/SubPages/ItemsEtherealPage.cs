@@ -75,7 +75,7 @@ namespace Soulcraft.UI.Scenes.Pages.SubPages
 
 			// The equipped-items tile is shown only after the tutorial has ended; before that the
 			// list starts with the hint card.
-			if (this.rootScene.Player.TutorialState == Engine.Profile.Tutorial.TutorialManager.TutorialState.Ended)
+			if (this.rootScene.Player.TutorialState == Soulcraft.Tutorial.MenuTutorialState.Finished)
 			{
 				this.equippedItemsTile = helper.Get<EquippedItemsTile>();
 				this.equippedItemsTile.Refresh();

@@ -260,7 +260,7 @@ namespace Soulcraft.UI.Scenes.Pages.SubPages
 					buttonBar[3].Visible &&
 					buttonBar[3].Enable &&
 					buttonBar[2].ActionState != UI.Buttons.ActionButtonState.Coop &&
-					rootScene.Player.TutorialState == TutorialState.Solved)
+					rootScene.Player.TutorialState == Soulcraft.Tutorial.MenuTutorialState.Finished)
 				{
 					// With two potions or fewer the Heart button is set up with its final flag
 					// true; above that but under the maximum it is set up with false and
@@ -408,7 +408,7 @@ namespace Soulcraft.UI.Scenes.Pages.SubPages
 				CampaignTile tile = activeTile as CampaignTile;
 				// Adaptive difficulty applies only after the tutorial, to levels with id above 5,
 				// and never to Special levels.
-				if (rootScene.Player.TutorialState == TutorialState.Solved && (activeTile as CampaignTile).CampaignLevel.LevelId > 5)
+				if (rootScene.Player.TutorialState == Soulcraft.Tutorial.MenuTutorialState.Finished && (activeTile as CampaignTile).CampaignLevel.LevelId > 5)
 				{
 					if ((activeTile as CampaignTile).CampaignLevel.Type != CampaignLevelType.Special)
 					{

@@ -462,7 +462,7 @@ public class PlayCustomPage : BasePlayPage
 					// tutorial is running. It takes slot 0, which is unused while the location is
 					// unlocked.
 					if( buttonBar[ 3 ].ActionState == ActionButtonState.Play && buttonBar[ 3 ].Visible && buttonBar[ 3 ].Enable
-						&& rootScene.Player.TutorialState == TutorialState.None )
+						&& rootScene.Player.TutorialState == Soulcraft.Tutorial.MenuTutorialState.Finished )
 					{
 						// With 2 or fewer potions the button is set up highlighted. With more, but
 						// below the maximum, it is set up plain with a "get potions" label. At the

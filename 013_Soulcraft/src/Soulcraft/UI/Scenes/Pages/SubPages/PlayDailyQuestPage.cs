@@ -350,7 +350,7 @@ namespace Soulcraft.UI.Scenes.Pages.SubPages
                 // maximum it reads as a get-potions prompt.
                 if ((buttonBar[3] != null) &&
                     (buttonBar[3].ActionState == ActionButtonState.Play) &&
-                     buttonBar[3].Visible && buttonBar[3].Enable && (rootScene.Player.TutorialState == TutorialState.Off))
+                     buttonBar[3].Visible && buttonBar[3].Enable && (rootScene.Player.TutorialState == Soulcraft.Tutorial.MenuTutorialState.Finished))
                 {
                     if (rootScene.Player.Potions <= 2)
                     {
