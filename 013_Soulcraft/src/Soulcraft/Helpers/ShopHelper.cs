@@ -27,6 +27,97 @@ namespace Soulcraft.Helpers
 
         public static readonly SecureLong CharacterCreationCosts = new SecureLong(150);
 
+        /// <summary>
+        /// The item slots that have a shop.
+        /// </summary>
+        private static readonly EquipmentType[] ShopCategories =
+        {
+            EquipmentType.Weapon, EquipmentType.Amulet, EquipmentType.Boots,
+            EquipmentType.Armor, EquipmentType.Helmet, EquipmentType.SecondaryGem,
+        };
+
+        /// <summary>
+        /// Gold a shop refresh costs once the free refreshes are used up.
+        /// </summary>
+        public static readonly SecureLong RefreshCost = new SecureLong(5);
+
+        private static readonly SecureLong PermanentBoostGoldPrice = new SecureLong(100);
+        private static readonly SecureLong PotionWellCost = new SecureLong(10);
+        private static readonly SecureLong PermanentDiscountPricePerLevel = new SecureLong(50);
+
+        public static SecureLong GetPermanentBoostGoldPrice()
+        {
+            return PermanentBoostGoldPrice;
+        }
+
+        public static SecureLong GetPotionWellCost()
+        {
+            return PotionWellCost;
+        }
+
+        /// <summary>
+        /// Gold for the given level of the permanent item discount; each level costs more.
+        /// </summary>
+        public static SecureLong GetPermanentItemDiscountPrice(int level)
+        {
+            return level * PermanentDiscountPricePerLevel;
+        }
+
+        /// <summary>
+        /// Gold for the given level of the permanent crafting discount; each level costs more.
+        /// </summary>
+        public static SecureLong GetPermanentCraftingDiscountPrice(int level)
+        {
+            return level * PermanentDiscountPricePerLevel;
+        }
+
+        /// <summary>
+        /// Souls a shop refresh costs; nothing while free refreshes are left.
+        /// </summary>
+        public static SecureLong GetShopRefreshSoulsCost(int playerLevel, int freeRefreshCount)
+        {
+            return freeRefreshCount > 0 ? 0 : ItemHelper.GetItemSoulPrice(5, playerLevel);
+        }
+
+        /// <summary>
+        /// Replaces the shop items of one slot by a new one of about the player's level.
+        /// </summary>
+        public static void RefreshPlayerShop(BasePlayer player, EquipmentType category, bool useLevelQuality)
+        {
+            for (int i = player.ShopItems.Count - 1; i >= 0; i--)
+            {
+                if (player.ShopItems[i].Type == category)
+                {
+                    player.ShopItems.RemoveAt(i);
+                }
+            }
+
+            Item item = ItemHelper.CreateItem(RandomHelper.RandomInt(player.Level, player.Level + 2), player.Level,
+                player.Race, category, true, useLevelQuality);
+            if (item != null)
+            {
+                player.ShopItems.Add(item);
+            }
+        }
+
+        /// <summary>
+        /// Refreshes the shops of the slots that have no item left; true if one was refreshed.
+        /// </summary>
+        public static bool CheckShopItems(BasePlayer player)
+        {
+            bool refreshed = false;
+            foreach (EquipmentType category in ShopCategories)
+            {
+                if (!player.ShopItems.Any(item => item.Type == category))
+                {
+                    RefreshPlayerShop(player, category, true);
+                    refreshed = true;
+                }
+            }
+
+            return refreshed;
+        }
+
         public static SecureLong GetChestGoldPrice(int playerLevel)
         {
             // Linear in level, e.g. level 12 with factor 2 gives 24.
