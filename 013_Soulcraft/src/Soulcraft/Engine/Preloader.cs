@@ -19,8 +19,6 @@ using Soulcraft.Entities.Units;
 using Soulcraft.Skills;
 
 
-using Light = Delta.Rendering.Lighting.Light;
-using Spawn = Soulcraft.Entities.Trigger.Spawn;
 
 namespace Soulcraft.Engine
 {
@@ -229,7 +227,7 @@ namespace Soulcraft.Engine
         public static void PreloadUIMaterial(string materialName)
         {
             // Create the material instance
-            Material2DColored preloadMaterial = UI.GetMaterial(materialName);
+            Material2DColored preloadMaterial = new Material2DColored(materialName);
             preloadMaterial.DrawLayer = RenderLayer.Dynamic;
 
             // Draw the material
