@@ -9,6 +9,7 @@ using Android.Runtime;
 using Delta.Platforms.MonoDroid;
 using Delta.Utilities.Helpers;
 using Delta.Utilities.Helpers.Threading;
+using Soulcraft.Helpers;
 
 using Soulcraft.UI.Scenes;
 using Soulcraft.UI.Scenes.Popups.Menu;
