@@ -277,6 +277,14 @@ namespace Delta.Rendering.Basics.Fonts
 		}
 
 		/// <summary>
+		/// Writes the text in white from the top left corner of the screen, e.g. for debug output.
+		/// </summary>
+		public void WriteTopLeft(string text)
+		{
+			Write(Screen.Area.TopLeft, text, Color.White, TextAlignmentType.TopLeft, 1.0f);
+		}
+
+		/// <summary>
 		/// Writes the text centered into the area, turned by rotation degrees.
 		/// </summary>
 		public void Write(Rectangle area, string text, Color color, float rotation)
@@ -331,8 +339,7 @@ namespace Delta.Rendering.Basics.Fonts
 			{
 				features |= ShaderFeatureFlags.NoTexturing;
 			}
-			var glyphQuads = new QuadsDrawCall(DrawLayer, image, Shader.Create(features), BlendMode.Translucency, color,
-				true);
+			var glyphQuads = new QuadsDrawCall(DrawLayer, image, null, features, BlendMode.Translucency, color, true);
 			for (int lineIndex = 0; lineIndex < lines.Length; lineIndex++)
 			{
 				string line = lines[lineIndex];
