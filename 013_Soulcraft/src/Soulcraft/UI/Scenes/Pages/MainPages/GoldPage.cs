@@ -9,10 +9,6 @@ using Soulcraft.UI.Hooks;
 using Delta.UserInterface.I18n;
 using Soulcraft.UI.Scenes.Pages.SubPages;
 
-using Stream = Delta.System.IO.Stream;
-using PlatformID = Delta.PlatformID;
-using Color = Delta.Color;
-using RectF = Delta.RectF;
 using System;
 using Delta.UserInterface.Controls.Groups;
 
@@ -36,7 +32,7 @@ namespace Soulcraft.UI.Scenes.Pages.MainPages
             TitleIdentifier = "head_gold";
 
             //  skip silver page ;  prepare skins page, for needed  "daily cache" and "show ads" button !
-            nextMainPage = typeof(SkinsPage);
+            nextMainPage = typeof(ShapesMainPage);
         }
 
         public override void InitializeCustomElements()

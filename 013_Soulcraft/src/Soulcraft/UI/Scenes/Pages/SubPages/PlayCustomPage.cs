@@ -16,6 +16,7 @@ using Soulcraft.Helpers;
 using Soulcraft.Level;
 using Delta.Utilities.Datatypes.AntiHack;
 using Soulcraft.Entities.Units.Player;
+using RandomHelper = Soulcraft.Helpers.RandomHelper;
 
 namespace Soulcraft.UI.Scenes.Pages.SubPages;
 
@@ -462,7 +463,7 @@ public class PlayCustomPage : BasePlayPage
 					// tutorial is running. It takes slot 0, which is unused while the location is
 					// unlocked.
 					if( buttonBar[ 3 ].ActionState == ActionButtonState.Play && buttonBar[ 3 ].Visible && buttonBar[ 3 ].Enable
-						&& rootScene.Player.TutorialState == TutorialState.None )
+						&& rootScene.Player.TutorialState == Soulcraft.Tutorial.MenuTutorialState.Finished )
 					{
 						// With 2 or fewer potions the button is set up highlighted. With more, but
 						// below the maximum, it is set up plain with a "get potions" label. At the
