@@ -188,7 +188,7 @@ namespace Delta.Utilities.Helpers
 		/// </summary>
 		public static string GetUncheckedSdCardDataPath()
 		{
-			return Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData),
+			return Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData, Environment.SpecialFolderOption.Create),
 				"Soulcraft", "files");
 		}
 
