@@ -200,6 +200,24 @@ namespace Delta.InputSystem
             }
         }
 
+        /// <summary>
+        /// The pointer and selection commands, raised at the end of every Run. Asking for them
+        /// creates the Input module, so they are raised from then on.
+        /// </summary>
+        public static GlobalCommands GlobalCommands
+        {
+            get
+            {
+                if (globalCommands == null)
+                {
+                    globalCommands = new GlobalCommands();
+                    if (input == null)
+                        input = new Input();
+                }
+                return globalCommands;
+            }
+        }
+
         public static DeviceType ActiveDevice
         {
             get { return activeDevice; }
@@ -208,6 +226,7 @@ namespace Delta.InputSystem
         private static BaseTouch touch;					// touch device
         private static GenericDevice generic;				// generic device
         private static DeviceType activeDevice;				// last used, activate device
+        private static GlobalCommands globalCommands;
 
         private static Input input;
 
@@ -351,6 +370,9 @@ namespace Delta.InputSystem
 
                         }
                 }
+
+            if (globalCommands != null)
+                globalCommands.Raise(touch, mouse, keyboard, gamePads[ActiveGamePadIndex]);
         }
 
         /// <summary>

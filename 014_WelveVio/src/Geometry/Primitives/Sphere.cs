@@ -5,6 +5,8 @@ using Delta.Utilities.Datatypes.Collisions;
 using Delta.Rendering.Basics.Drawing;
 using Delta.Rendering.Basics.Fonts;
 using Delta.InputSystem;
+using Delta.InputSystem.Buttons;
+using InputButton = Delta.InputSystem.Buttons.KeyboardButton;
 using BralaVan;
 using WelveVio.Collision;
 using WelveVio.Physics;
@@ -65,7 +67,7 @@ namespace WelveVio.Geometry.Primitives
                 Vector position = Vector.Zero, normal = Vector.UnitX;
                 Application.Start(delegate
                 {
-                    if (Input.Mouse.LeftButtonReleased)
+                    if (Input.Mouse.GetState(MouseButton.MouseLeft) == InputState.Released)
                     {
                         Delta.Utilities.Datatypes.Collisions.Ray ray = Screen.GetRayFromScreenPoint(Input.Mouse.Position);
                         if (CollisionCheck.Intersect(ray, sphere, out position, out normal))
@@ -133,21 +135,21 @@ namespace WelveVio.Geometry.Primitives
                     spherePrim.Draw(Delta.Utilities.Datatypes.Color.Green);
 
                     // Player moving sphere
-                    if (Input.Keyboard.GetState(InputButton.D) == InputState.Down)
+                    if (Input.Keyboard.GetState(InputButton.D) == InputState.IsPressed)
                     {
                         // Movement scales with Time.Delta, one unit per second; at low frame rates
                         // a step can still stay under the 0.01 threshold and be ignored.
                         sphere.Position += Vector.UnitX * Time.Delta;
                     }
-                    if (Input.Keyboard.GetState(InputButton.A) == InputState.Down)
+                    if (Input.Keyboard.GetState(InputButton.A) == InputState.IsPressed)
                     {
                         sphere.Position -= Vector.UnitX * Time.Delta;
                     }
-                    if (Input.Keyboard.GetState(InputButton.W) == InputState.Down)
+                    if (Input.Keyboard.GetState(InputButton.W) == InputState.IsPressed)
                     {
                         sphere.Position += Vector.UnitY * Time.Delta;
                     }
-                    if (Input.Keyboard.GetState(InputButton.S) == InputState.Down)
+                    if (Input.Keyboard.GetState(InputButton.S) == InputState.IsPressed)
                     {
                         sphere.Position -= Vector.UnitY * Time.Delta;
                     }

@@ -2,6 +2,8 @@ using System.Collections.Generic;
 using BralaVan;
 using BralaVan.Dynamic;
 using Delta.InputSystem;
+using Delta.InputSystem.Buttons;
+using InputButton = Delta.InputSystem.Buttons.KeyboardButton;
 using Delta.Rendering.Basics.Drawing;
 using Delta.Rendering.Cameras;
 using Delta.Rendering.Models;
@@ -115,7 +117,7 @@ namespace WelveVio.Geometry.Primitives
                                    {
                                        // Only a released left button casts a new ray; between
                                        // clicks the last hit result keeps being drawn.
-                                       if (Input.Mouse.LeftButtonReleased)
+                                       if (Input.Mouse.GetState(MouseButton.MouseLeft) == InputState.Released)
                                        {
                                            Ray ray = Screen.GetRayFromScreenPoint(Input.Mouse.Position);
                                            if (CollisionCheck.Intersect(ray, triMesh, out position, out normal))
@@ -272,9 +274,9 @@ namespace WelveVio.Geometry.Primitives
                         sphere.Position += Vector.UnitY * Time.Delta;
                     if (Input.Keyboard.GetState(InputButton.S) == InputState.Pressed)
                         sphere.Position -= Vector.UnitY * Time.Delta;
-                    if (Input.Keyboard.GetState(InputButton.Space) == InputState.Releasing)
+                    if (Input.Keyboard.GetState(InputButton.Space) == InputState.Released)
                         sphere.Position = Vector.Zero;
-                    else if (Input.Keyboard.GetState(InputButton.Enter) == InputState.Releasing)
+                    else if (Input.Keyboard.GetState(InputButton.Enter) == InputState.Released)
                         sphere.Position = Vector.Zero;
                     
                     Font.Default.WriteTopLeft("\n\n\n Position: " + sphere.Position);
@@ -319,9 +321,9 @@ namespace WelveVio.Geometry.Primitives
                         sphere.Position += Vector.UnitY * Time.Delta;
                     if (Input.Keyboard.GetState(InputButton.S) == InputState.Pressed)
                         sphere.Position -= Vector.UnitY * Time.Delta;
-                    if (Input.Keyboard.GetState(InputButton.Space) == InputState.Releasing)
+                    if (Input.Keyboard.GetState(InputButton.Space) == InputState.Released)
                         sphere.Position = Vector.Zero;
-                    else if (Input.Keyboard.GetState(InputButton.Enter) == InputState.Releasing)
+                    else if (Input.Keyboard.GetState(InputButton.Enter) == InputState.Released)
                         sphere.Position = Vector.Zero;
 
                     Font.Default.WriteTopLeft("\n\n\n Position: " + sphere.Position);
@@ -361,9 +363,9 @@ namespace WelveVio.Geometry.Primitives
                         sphere.Position += Vector.UnitY * Time.Delta;
                     if (Input.Keyboard.GetState(InputButton.S) == InputState.Pressed)
                         sphere.Position -= Vector.UnitY * Time.Delta;
-                    if (Input.Keyboard.GetState(InputButton.Space) == InputState.Releasing)
+                    if (Input.Keyboard.GetState(InputButton.Space) == InputState.Released)
                         sphere.Position = Vector.Zero;
-                    else if (Input.Keyboard.GetState(InputButton.Enter) == InputState.Releasing)
+                    else if (Input.Keyboard.GetState(InputButton.Enter) == InputState.Released)
                         sphere.Position = Vector.Zero;
 
                     Font.Default.WriteTopLeft("\n\n\n Position: " + sphere.Position);
