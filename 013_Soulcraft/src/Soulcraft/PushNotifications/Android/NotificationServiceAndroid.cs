@@ -53,7 +53,7 @@ namespace Soulcraft.PushNotifications.Android
 
     public override void OnDestroy()
     {
-      notificationThread.Thread.Abort();
+      notificationThread.Thread.Interrupt();
 
       notificationManager.Cancel(notificationId);
 
