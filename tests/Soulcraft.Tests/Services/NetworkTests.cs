@@ -1,7 +1,11 @@
+using System.Collections.Generic;
+using Android.BillingClient.Api;
 using Delta.Utilities.Authentication;
 using Delta.Utilities.Helpers.Networking;
+using Delta.Utilities.Tracker;
 using Delta.Utilities.Xml;
 using GameServer;
+using Soulcraft.Billing;
 using Soulcraft.Network;
 using Soulcraft.Player;
 using Xunit;
@@ -53,6 +57,68 @@ namespace Soulcraft.Tests.Services
 				Assert.False(wrong.BlockUntilAuthenticated(Timeout));
 				Assert.Equal((byte)StatusCode.UsernamePasswordWrong, wrong.ErrorData.StatusCode);
 				wrong.Dispose();
+			}
+		}
+
+		private class PurchaseListener : Java.Lang.Object, IPurchasesUpdatedListener
+		{
+			public BillingResult Result;
+			public IList<Purchase> Purchases;
+
+			public void OnPurchasesUpdated(BillingResult billingResult, IList<Purchase> purchases)
+			{
+				Result = billingResult;
+				Purchases = purchases;
+			}
+		}
+
+		private static long StoreAndGetExtraGold(SCClient client)
+		{
+			client.SendStoreSavegame(XmlText(new AccountData { Username = client.Username }), 7);
+			Assert.True(client.BlockUntilSavegameSent(Timeout));
+			return client.ExtraGold;
+		}
+
+		[Fact]
+		public void OnlyAPaidPurchaseGrantsItsGoldAndOnlyOnce()
+		{
+			using (SoulcraftServer server = new SoulcraftServer(0))
+			{
+				PurchaseListener listener = new PurchaseListener();
+				BillingClient store = BillingClient.NewBuilder(null).SetListener(listener).Build();
+				SkuDetails gold3 = store.QuerySkuDetailsAsync(SkuDetailsParams.NewBuilder()
+					.SetSkusList(new List<string> { "gold3" }).SetType(BillingClient.SkuType.Inapp).Build()).Result.SkuDetails[0];
+				SCClient client = Guest(server);
+				Assert.True(client.BlockUntilAuthenticated(Timeout));
+				UserData userData = new UserData(7, 1, 2, 3, 4);
+
+				store.LaunchBillingFlow(null, BillingFlowParams.NewBuilder().SetSkuDetails(gold3).Build());
+				Assert.Equal(BillingResponseCode.UserCanceled, listener.Result.ResponseCode);
+				Assert.Null(listener.Purchases);
+				Assert.Equal(0, StoreAndGetExtraGold(client));
+
+				BillingClient.PaidByTest = true;
+				try
+				{
+					store.LaunchBillingFlow(null, BillingFlowParams.NewBuilder().SetSkuDetails(gold3).Build());
+				}
+				finally
+				{
+					BillingClient.PaidByTest = false;
+				}
+				Purchase purchase = Assert.Single(listener.Purchases);
+				client.SendPurchases(purchase.OriginalJson, purchase.Signature, userData);
+				Assert.True(client.BlockUntilPurchaseResponse(Timeout));
+				Assert.True(client.GetProcessPurchaseResult());
+				Assert.Equal((long)SoulcraftGoldPackageManager.ProductByPackageName("gold3").Amount, StoreAndGetExtraGold(client));
+				Assert.True(client.PremiumAccount);
+				Assert.Equal(0, StoreAndGetExtraGold(client));
+
+				client.SendPurchases(purchase.OriginalJson, purchase.Signature, userData);
+				Assert.True(client.BlockUntilPurchaseResponse(Timeout));
+				Assert.False(client.GetProcessPurchaseResult());
+				Assert.Equal(0, StoreAndGetExtraGold(client));
+				client.Dispose();
 			}
 		}
 	}
