@@ -24,8 +24,6 @@ using Soulcraft.UI.Scenes.Popups.Base;
 using Soulcraft.UI.Scenes.Popups.Menu;
 using Soulcraft.UI.Scenes.Tiles;
 using Soulcraft.UI.Tiles;
-using E14Analytics.Daybreak;
-using E14Analytics.Zealot.Packages;
 using System;
 using System.Linq;
 using Release;

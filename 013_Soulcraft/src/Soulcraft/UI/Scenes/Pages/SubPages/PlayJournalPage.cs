@@ -18,7 +18,6 @@ using Soulcraft.Level;
 using Soulcraft.UI.Controls;
 using Soulcraft.UI.Scenes.Tiles;
 using Soulcraft.UI.Tiles;
-using E14Analytics.Daybreak;
 using System.Collections.Generic;
 using Release;
 

@@ -1,7 +1,6 @@
 using Soulcraft.UI.Scenes.Popups.Menu;
 using Delta.Rendering;
 using Soulcraft.Entities.Units;
-using Torterex.Shared;
 
 namespace Soulcraft.UI.Scenes.Popups.Base
 {
