@@ -78,7 +78,7 @@ namespace Soulcraft.Scenes
             news.Visible = false;
 
 			exitButton = new ExitButton();
-			exitButton.Layer = RenderLayer.Higher;
+			exitButton.Layer = RenderLayer.Overlay;
 			exitButton.Clicked += ExitClicked;
 			Add (exitButton);
 
@@ -239,7 +239,7 @@ namespace Soulcraft.Scenes
 
                 if (MasterScene.Player != null && MasterScene.Player.Model != null)
                 {
-                    MasterScene.Player.Model.UpdateAnimation();
+                    MasterScene.Player.Model.Tick();
                 }
             }
 

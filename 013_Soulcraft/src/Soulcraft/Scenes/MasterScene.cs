@@ -249,7 +249,7 @@ namespace Soulcraft.Scenes
 			// target above.
 			this.downloader.OnDownloadFinished = new Downloader.DownloadFinishedDelegate(this.FinishedNewsDownloading);
 
-			this.debugFont = Font.GetDefaultFont(Delta.Rendering.Enums.RenderLayer.Content);
+			this.debugFont = Font.GetDefaultFont(Delta.Rendering.Enums.RenderLayer.Text);
 		}
 		#endregion
 
@@ -442,7 +442,7 @@ namespace Soulcraft.Scenes
 			
 			if( this.PlayerModel != null )
 			{
-				PlayerModel.UpdateAnimation();
+				PlayerModel.Tick();
 				
 				// The weapon matrix is only worked out when there is an item in slot 0 and an
 				// active animation.

@@ -238,11 +238,11 @@ namespace Soulcraft.UI.Widgets.GameWidgets
         /// <summary>
         /// Updates the control.
         /// </summary>
-        protected override void Update()
+        protected internal override void Update()
         {
             base.Update();
 
-            if (this.State == Delta.Scenes.Enums.ControlState.Disable)
+            if (this.State == Delta.Scenes.Enums.ControlState.Disabled)
                 return;
 
             if (textVisibilityTimer > 0) {

@@ -203,12 +203,12 @@ namespace Soulcraft.UI.Widgets.ProgressDataWidgets {
 		/// Icon visibility is refreshed before base.Update so hidden icons are skipped this frame;
 		/// the title goes to Hover only while the large widget's state is the default.
 		/// </summary>
-		protected override void Update() {
+		protected internal override void Update() {
 			for (int i = 0; i < progressIcons.Length; i++) {
 				progressIcons[i].Visible = !progressWidget.Visible;
 			}
 
-			titleLabel.State = progressWidget.State != default(ControlState) ? default(ControlState) : ControlState.Hover;
+			titleLabel.State = progressWidget.State != default(ControlState) ? default(ControlState) : ControlState.Hovered;
 
 			base.Update();
 

@@ -27,6 +27,7 @@ using Soulcraft.UI.Tiles;
 using System;
 using System.Linq;
 using Release;
+using Soulcraft.UI.Scenes.Popups.Game;
 
 namespace Soulcraft.UI.Scenes.Pages.SubPages
 {
@@ -348,7 +349,7 @@ namespace Soulcraft.UI.Scenes.Pages.SubPages
                 // maximum it reads as a get-potions prompt.
                 if ((buttonBar[3] != null) &&
                     (buttonBar[3].ActionState == ActionButtonState.Play) &&
-                     buttonBar[3].Visible && buttonBar[3].Enable && (rootScene.Player.TutorialState == TutorialState.Off))
+                     buttonBar[3].Visible && buttonBar[3].Enable && (rootScene.Player.TutorialState == Soulcraft.Tutorial.MenuTutorialState.Finished))
                 {
                     if (rootScene.Player.Potions <= 2)
                     {
@@ -558,7 +559,7 @@ namespace Soulcraft.UI.Scenes.Pages.SubPages
 
             // The scroll waits until the fill-in animation ends, because the tile positions are
             // only final at that point.
-            if(prevState == CardAnimationState.FillIn)
+            if(prevState == CardAnimationState.MoveIn)
             {
                 ScrollToActiveTile();
             }
