@@ -7,7 +7,7 @@ using Delta.Utilities.Helpers.Threading;
 using Delta.Utilities.Tracker;
 using global::Android.BillingClient.Api;
 using Soulcraft.Helpers;
-using Soulcraft.UI;
+using Soulcraft.UI.Scenes;
 using Soulcraft.UI.Scenes.Pages.SubPages;
 using Soulcraft.UI.Scenes.Popups.Menu;
 
