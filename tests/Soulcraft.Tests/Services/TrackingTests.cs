@@ -26,6 +26,7 @@ namespace Soulcraft.Tests.Services
 			{
 				listener.Prefixes.Add("http://127.0.0.1:" + port + "/");
 				listener.Start();
+				// The tracker is made once per process, so an earlier caller's settings may stay.
 				Tracker tracker = Tracker.Create(new Config { UserId = 77, Version = 3, Platform = 2 });
 				tracker.Config.TrackerUrl = "http://127.0.0.1:" + port + "/game/newlogevent.ashx?";
 
@@ -36,7 +37,9 @@ namespace Soulcraft.Tests.Services
 				HttpListenerContext context = request.Result;
 				context.Response.Close();
 				Assert.Equal("/game/newlogevent.ashx", context.Request.Url.AbsolutePath);
-				Assert.Matches(@"^\?uid=77&td=\d+&ver=3&pla=2&et=23&pl=4&amt=0&p1=1&p2=0&p3=$", context.Request.Url.Query);
+				Config config = tracker.Config;
+				Assert.Matches(@"^\?uid=" + config.UserId + @"&td=\d+&ver=" + config.Version + "&pla=" + config.Platform +
+					"&et=23&pl=4&amt=0&p1=1&p2=0&p3=$", context.Request.Url.Query);
 			}
 		}
 	}
