@@ -87,7 +87,7 @@ namespace Soulcraft.AI
         {
             XmlNode current = info.SaveToXml(parentNode, SkillAIInfoKeyword, this);
 
-            if (info.Mode == XmlInfo.XmlMode.File)
+            if (info.Mode == LoadSaveMode.StaticMode)
             {
                 current.AddAttribute(ShortRangeProperty, ShortRange.ToString(CultureInfo.InvariantCulture.NumberFormat));
                 current.AddAttribute(MediumRangeProperty, MediumRange.ToString(CultureInfo.InvariantCulture.NumberFormat));
@@ -107,7 +107,7 @@ namespace Soulcraft.AI
         /// </summary>
         public virtual void LoadFromXml(XmlNode node, XmlInfo info)
         {
-            if (info.Mode == XmlInfo.XmlMode.File)
+            if (info.Mode == LoadSaveMode.StaticMode)
             {
                 ShortRange = float.Parse(node.GetAttribute(ShortRangeProperty), CultureInfo.InvariantCulture.NumberFormat);
                 MediumRange = float.Parse(node.GetAttribute(MediumRangeProperty), CultureInfo.InvariantCulture.NumberFormat);

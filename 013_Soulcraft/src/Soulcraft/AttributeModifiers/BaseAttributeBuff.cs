@@ -8,6 +8,7 @@ using Delta.Utilities.Helpers;
 using Soulcraft.AttributeModifiers.AttributeBuffs;
 using Soulcraft.Engine;
 using Soulcraft.Entities.Units;
+using Soulcraft.Skills;
 
 namespace Soulcraft.AttributeModifiers
 {
@@ -39,10 +40,10 @@ namespace Soulcraft.AttributeModifiers
             }
         }
 
-        public abstract string GetNamePrefix();
-        public abstract string GetNameSuffix();
+        public virtual string GetNamePrefix() { return string.Empty; }
+        public virtual string GetNameSuffix() { return string.Empty; }
 
-        public BaseAttributeBuff( string setName, BaseUnit setCaster, AttributeBuffType setType )
+        public BaseAttributeBuff( string setName, ICaster setCaster, AttributeBuffType setType )
             : base( setName, setCaster )
         {
             Type = setType;
@@ -68,7 +69,7 @@ namespace Soulcraft.AttributeModifiers
         {
             XmlNode node = info.SaveToXml( parentNode, BuffKeyword, this );
 
-            if ( info.Mode == LoadSaveMode.Network )
+            if ( info.Mode == LoadSaveMode.InstanceMode )
             {
                 node.AddAttribute( BasePercentageProperty, 
                     BaseRandom.ToString( System.Globalization.CultureInfo.InvariantCulture.NumberFormat ) );
@@ -79,7 +80,7 @@ namespace Soulcraft.AttributeModifiers
         }
         public virtual void LoadFromXml( XmlNode node, XmlInfo info )
         {
-            if ( info.Mode == LoadSaveMode.Network )
+            if ( info.Mode == LoadSaveMode.InstanceMode )
             {
                 // Invariant culture keeps the decimal separator a dot, so "0.25" parses the same
                 // on every device locale.

@@ -30,7 +30,7 @@ namespace Soulcraft.Engine
         /// <param name="center">The center of the box</param>
         /// <param name="size">The width of the box.</param>
         /// <returns>An initialized BoundingBox around the given center.</returns>
-        public static BoundingBox CreateBoundingBox(Vector center, float size)
+        public static BoundingBox CreateBoundingBox(this Vector center, float size)
         {
             // Cube with each edge equal to size; size 2 spans one unit each way from center.
             float halfBoxSize = size * 0.5f;
@@ -46,7 +46,7 @@ namespace Soulcraft.Engine
         /// </summary>
         /// <param name="center">The center of the box</param>
         /// <param name="size">The size of the box.</param>
-        public static BoundingBox CreateBoundingBox(Vector center, Vector size)
+        public static BoundingBox CreateBoundingBox(this Vector center, Vector size)
         {
             // Per-axis extents; a negative component would produce min above max.
             Vector halfBoxSize = size * 0.5f;

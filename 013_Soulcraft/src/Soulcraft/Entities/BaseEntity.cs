@@ -408,7 +408,7 @@ namespace Soulcraft.Entities
         {
             // The Init payload must be written in exactly the order ReadFromStream reads it:
             // NetworkId, Scale, IsActive, IsVisible, then Position and Direction.
-            if (mode == ReadWriteMode.Init)
+            if (mode == ReadWriteMode.Full)
             {
                 // Registration comes before NetworkId is written, so the id that gets sent is the
                 // one registration leaves in place.
@@ -426,7 +426,7 @@ namespace Soulcraft.Entities
 
         public virtual void ReadFromStream(BinaryReader reader, ReadWriteMode mode)
         {
-            if (mode == ReadWriteMode.Init)
+            if (mode == ReadWriteMode.Full)
             {
                 // On the receiving side the id is read before Register so that the object is
                 // registered under the sender's id.
@@ -440,7 +440,7 @@ namespace Soulcraft.Entities
 
             // An Init message jumps straight to the values; later updates only set interpolation
             // targets, and PhysicEntity.Tick moves the entity toward them on clients.
-            if (mode == ReadWriteMode.Init)
+            if (mode == ReadWriteMode.Full)
             {
                 Position = Vector.LoadProperty(reader);
                 // Only the flat yaw of the received direction takes effect, because the Direction

@@ -10,6 +10,7 @@ using Delta.Utilities.Datatypes.AntiHack;
 using Soulcraft.Helpers;
 using Soulcraft.Interfaces;
 using Soulcraft.Multiplayer;
+using RandomHelper = Delta.Utilities.Helpers.RandomHelper;
 
 namespace Soulcraft.Equipment
 {
@@ -90,14 +91,14 @@ namespace Soulcraft.Equipment
 			}
 		}
 
-		public string SoulPriceValue => ValueHelper.GetValue((long)SoulPrice);
+		public string SoulPriceValue => ValueHelper.GetValue((long)SoulPrice, 2);
 
 		/// <summary>
 		/// Sell value follows the discounted price whenever an offer is active or expired.
 		/// </summary>
 		public SecureLong SoulPriceSell => (long)(SoulPrice * Item.SellPercentage);
 
-		public string SoulPriceSellValue => ValueHelper.GetValue((long)SoulPriceSell);
+		public string SoulPriceSellValue => ValueHelper.GetValue((long)SoulPriceSell, 2);
 
 		public SecureLong GoldPrice
 		{
@@ -347,7 +348,7 @@ namespace Soulcraft.Equipment
 
 		public virtual void WriteToStream(BinaryWriter writer, ReadWriteMode mode)
 		{
-			if (mode == ReadWriteMode.ObjectMode)
+			if (mode == ReadWriteMode.Full)
 			{
 				// Registered before writing so the NetworkId written is the one assigned here.
 				MultiplayerSystem.Instance.ObjectManager.Register(this);
@@ -359,7 +360,7 @@ namespace Soulcraft.Equipment
 
 		public virtual void ReadFromStream(BinaryReader reader, ReadWriteMode mode)
 		{
-			if (mode == ReadWriteMode.ObjectMode)
+			if (mode == ReadWriteMode.Full)
 			{
 				NetworkId = reader.ReadInt32();
 				// Registered only after the id is read so the object is stored under the sender's

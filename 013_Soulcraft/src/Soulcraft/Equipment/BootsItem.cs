@@ -5,6 +5,7 @@ using Soulcraft.Entities.Units;
 using Soulcraft.Entities.Units.Player;
 using Soulcraft.Helpers;
 using Delta.Utilities.Helpers;
+using RandomHelper = Delta.Utilities.Helpers.RandomHelper;
 
 namespace Soulcraft.Equipment
 {

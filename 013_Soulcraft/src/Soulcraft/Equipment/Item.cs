@@ -12,6 +12,7 @@ namespace Soulcraft.Equipment
     using System.Globalization;
     using Delta.Utilities.Helpers;
     using Soulcraft.Multiplayer;
+    using RandomHelper = Delta.Utilities.Helpers.RandomHelper;
 
     public class Item : BaseItem
     {
@@ -575,7 +576,7 @@ namespace Soulcraft.Equipment
 
             // The buff list goes into savegame streams only, and ReadFromStream must use the same
             // condition so the stream stays aligned.
-            if (mode == ReadWriteMode.Savegame)
+            if (mode == ReadWriteMode.Full)
                 ObjectHelper.ListToStream(writer, mode, BuffList);
         }
 
@@ -583,7 +584,7 @@ namespace Soulcraft.Equipment
         {
             base.ReadFromStream(reader, mode);
 
-            if (mode == ReadWriteMode.Savegame)
+            if (mode == ReadWriteMode.Full)
                 BuffList = ObjectHelper.ListFromStream<BaseBuff>(reader, mode);
         }
         #endregion

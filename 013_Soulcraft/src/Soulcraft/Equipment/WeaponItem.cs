@@ -349,7 +349,7 @@ namespace Soulcraft.Equipment
         {
             base.WriteToStream(writer, mode);
 
-            if (mode == ReadWriteMode.SinglePlayer)
+            if (mode == ReadWriteMode.Full)
             {
                 // Written only in single player mode; ReadFromStream must read in the same order
                 // and mode or the stream is misaligned.
@@ -362,7 +362,7 @@ namespace Soulcraft.Equipment
         {
             base.ReadFromStream(reader, mode);
 
-            if (mode == ReadWriteMode.SinglePlayer)
+            if (mode == ReadWriteMode.Full)
             {
                 MeshName = reader.ReadString();
             }

@@ -4,6 +4,7 @@ using BralaVan;
 using Delta.Graphics;
 using Delta.Rendering.Basics.Materials;
 using Delta.Rendering.Enums;
+using Delta.UserInterface.Materials;
 using Delta.Utilities;
 using Delta.Utilities.Datatypes;
 using Delta.Utilities.Helpers;
@@ -741,7 +742,7 @@ namespace Soulcraft.Level
 			// Translation is set after the multiply so the scale does not affect it.
 			renderMatrix.Translation = Position;
 
-			material.Draw(geometry, ref renderMatrix, null, PreciseColor.Unused, PreciseColor.Unused);
+			material.Draw(geometry, renderMatrix, null, PreciseColor.Unused);
 		}
 
 		public void SetIdentifier(int identifier)

@@ -313,7 +313,7 @@ namespace Soulcraft.Level
             Vector iconPosition = arrow.Unit.Position;
 
             float arrowAngle = AngleHelper.AngleFromDirection(arrow.LastPointPosition - unit.Position);
-            Vector arrowPosition = unit.Position + (AngleHelper.DirectionFromAngle(arrowAngle) * Unit.BaseSize * 1.5f);
+            Vector arrowPosition = unit.Position + (AngleHelper.DirectionFromAngle(arrowAngle) * unit.HitRadius * 1.5f);
 
             Vector ground = Vector.UnitZ;
 

@@ -24,6 +24,26 @@ namespace Soulcraft.Level
         /// <summary>
         /// Daily quest level.
         /// </summary>
-        DailyQuest
+        DailyQuest,
+        /// <summary>
+        /// Tutorial level of a hero form.
+        /// </summary>
+        Tutorial,
+        /// <summary>
+        /// Fight against the defense of another player.
+        /// </summary>
+        Social,
+        /// <summary>
+        /// Fight of the own clan against another clan.
+        /// </summary>
+        ClanWar,
+        /// <summary>
+        /// Survival match of a single player.
+        /// </summary>
+        SingleSurvival,
+        /// <summary>
+        /// Daily survival match compared with the clan friends.
+        /// </summary>
+        SocialSurvival
     }
 }

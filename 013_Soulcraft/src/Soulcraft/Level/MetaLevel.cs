@@ -39,6 +39,14 @@ namespace Soulcraft.Level
 
         public LevelType LevelType { get; set; }
 
+        /// <summary>
+        /// True for the levels of a clan war.
+        /// </summary>
+        public bool IsClanFight
+        {
+            get { return LevelType == LevelType.ClanWar; }
+        }
+
         public MetaLevel()
         {
             this.Name = "";

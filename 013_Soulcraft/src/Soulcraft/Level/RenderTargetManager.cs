@@ -45,13 +45,13 @@ namespace Soulcraft.Level
             kernelOffsetScaler = 1f;
             blurColorThreshold = 0.66f;
 
-            SceneRT = RenderToTexture.Create(Settings.Resolution, true, false, disposeTextureOnReinsertingTargetNames: false);
+            SceneRT = RenderToTexture.Create(Settings.Resolution, true, false, false);
             // The name says quarter, but the factor is one eighth per axis. For example, 1280x720
             // gives 160x90 blur targets.
             quarterRes = Settings.Resolution * 0.125f;
-            DownsampledSceneRT = RenderToTexture.Create(quarterRes,     false, false, disposeTextureOnReinsertingTargetNames: false);
-            HorizontalBlurRT = RenderToTexture.Create(quarterRes,    false, false, disposeTextureOnReinsertingTargetNames: false);
-            VerticalBlurRT = RenderToTexture.Create(quarterRes, false, false, disposeTextureOnReinsertingTargetNames: false);
+            DownsampledSceneRT = RenderToTexture.Create(quarterRes,     false, false, false);
+            HorizontalBlurRT = RenderToTexture.Create(quarterRes,    false, false, false);
+            VerticalBlurRT = RenderToTexture.Create(quarterRes, false, false, false);
             
             ShadowImage = new Material2D(ShadowManager.ShadowRenderTarget, "TexturedShader2D");
             // The offset is one texel of the full-resolution target, scaled by kernelOffsetScaler.

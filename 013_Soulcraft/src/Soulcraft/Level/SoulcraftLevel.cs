@@ -40,6 +40,7 @@ using BralaVan;
 using Soulcraft.AttributeModifiers.SpellBuffs;
 using Soulcraft.Equipment;
 using Soulcraft.AttributeModifiers.AttributeBuffs;
+using RandomHelper = Delta.Utilities.Helpers.RandomHelper;
 
 namespace Soulcraft.Level
 {
@@ -538,12 +539,12 @@ namespace Soulcraft.Level
                         soulsuckbuff.Activate(Player);
 
                         Player.DisableControls = true;
-                        Player.PlayWinAnimation();
+                        Player.PlayWinAnimation(0);
                     }
 
                     if (EndDialog != null && EndDialog.Enabled)
                     {
-                        EndDialog.Execute(this);
+                        EndDialog.Execute(this, false);
                     }
                 }
 
@@ -1427,7 +1428,7 @@ namespace Soulcraft.Level
             // flag is still false at this point.
             if (randomCrystalsRemoved == true && InitialDialog != null && InitialDialog.Enabled)
             {
-                InitialDialog.Execute(this);
+                InitialDialog.Execute(this, false);
             }
 
             if (randomCrystalsRemoved == false)

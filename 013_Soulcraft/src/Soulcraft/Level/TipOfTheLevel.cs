@@ -26,7 +26,7 @@ namespace Soulcraft.Level
                 // The upper bound is passed as Count, so the index stays in range only if
                 // RandomInt excludes its maximum.
                 int index = RandomHelper.RandomInt(0, Instance.tipKeys.Count);
-                return Delta.ContentSystem.Xml.Localization.Get(Instance.tipKeys[index]);
+                return Delta.UserInterface.I18n.Localization.Get(Instance.tipKeys[index]);
             }
             else
             {

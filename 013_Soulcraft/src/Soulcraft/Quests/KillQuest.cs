@@ -7,6 +7,7 @@ using Delta.Utilities.Xml;
 using Delta.Utilities.Helpers;
 using System.Globalization;
 using BralaVan;
+using Soulcraft.Entities.Units;
 
 namespace Soulcraft.Quests
 {
@@ -150,7 +151,7 @@ namespace Soulcraft.Quests
 						{
 							case SkillType.Enemy:
 								// The Enemy filter counts only kills made by an enemy-owned skill.
-								if (killEvent.KillSkill.PlayerType != PlayerType.Enemy)
+								if (killEvent.KillSkill.PlayerType != UnitRace.None)
 								{
 									continue;
 								}

@@ -299,7 +299,7 @@ namespace Soulcraft.Quests
 
         public void WriteToStream(BinaryWriter writer, ReadWriteMode mode)
         {
-            if (mode == ReadWriteMode.Fulldata)
+            if (mode == ReadWriteMode.Full)
             {
                 writer.Write(QuestId);
                 writer.Write(FollowUpQuestId);
@@ -318,7 +318,7 @@ namespace Soulcraft.Quests
 
         public void ReadFromStream(BinaryReader reader, ReadWriteMode mode)
         {
-            if (mode == ReadWriteMode.Fulldata)
+            if (mode == ReadWriteMode.Full)
             {
                 QuestId = reader.ReadString();
                 FollowUpQuestId = reader.ReadString();

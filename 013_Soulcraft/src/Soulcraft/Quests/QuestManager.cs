@@ -198,9 +198,9 @@ namespace Soulcraft.Quests
                                 if (int.TryParse(id, out numberId))
                                 {
                                     Tracker.Instance.TrackEvent(
-                                        TrackerCategory.Level,
+                                        (int)Soulcraft.Tracking.TrackingEventType.TutorialIngame,
                                         player.Level,
-                                        TrackerAction.TutorialReachStep,
+                                        0,
                                         player.ParentLevel.CampaignLevelMetaInfo != null
                                             ? player.ParentLevel.CampaignLevelMetaInfo.LevelId
                                             : player.ParentLevel.MetaLevel.LevelId,

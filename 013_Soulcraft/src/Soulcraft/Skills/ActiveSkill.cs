@@ -224,7 +224,7 @@ namespace Soulcraft.Skills
         [Browsable(true)]
         [Category("Casting")]
         [Description("Multiplier to MoveSpeed while the skill is active (1 = no change, 0 = no movement while active skill)")]
-        public float CastingMoveSpeedFactor { get; set; }
+        public virtual float CastingMoveSpeedFactor { get; set; }
 
         /// <summary>
         /// Gets or sets the turn speed factor of the caster when the skill is active.
@@ -930,7 +930,7 @@ namespace Soulcraft.Skills
                 {
                     if (Caster.Model != null)
                     {
-                        Caster.Model.BlendAnimation(AnimationName);
+                        Caster.Model.BlendAnimation(AnimationName, false);
 
                         // Also use animation speed from this skill
                         Caster.Model.SetAnimationSpeed(AnimationSpeed, 
@@ -1183,16 +1183,23 @@ namespace Soulcraft.Skills
                     RemainingCooldown = Cooldown;
                 }
 
-                // Play the deactivation sound
-                if (SoundDeactivateName != "")
-                {
-                    Sound.Play(SoundDeactivateName);
-                }
+                PlayDeactivateSound();
 
 				return true;
 			}
             return false;
 		}
+
+        /// <summary>
+        /// Plays the deactivation sound
+        /// </summary>
+        protected virtual void PlayDeactivateSound()
+        {
+            if (SoundDeactivateName != "")
+            {
+                Sound.Play(SoundDeactivateName);
+            }
+        }
 
         public override void Reset()
 		{
@@ -1211,7 +1218,7 @@ namespace Soulcraft.Skills
         public override void GetPreloadData(PreloadData data)
         {
             base.GetPreloadData(data);
-            data.AddEffect(EffectName);
+            data.AddEffect(EffectName, 1);
             data.AddMesh(SlashEffectMeshName);
             data.AddSound(SoundActiveName);
             data.AddSound(SoundActivateName);

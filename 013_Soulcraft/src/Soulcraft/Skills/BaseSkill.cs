@@ -156,6 +156,10 @@ namespace Soulcraft.Skills
             WaspMeele,
             WingedBruteMeele,
             WingedBruteFlyStun,
+
+            Armor,
+            Magic,
+            Movement,
         }
         /// <summary>
         /// Returns network ID of this object.
@@ -468,7 +472,7 @@ namespace Soulcraft.Skills
             }
         }
 
-        public abstract void PreloadActivate();
+        public virtual void PreloadActivate() { }
 
         /// <summary>
         /// Avtivate this skill.
@@ -488,12 +492,12 @@ namespace Soulcraft.Skills
         /// <summary>
         /// Returns the name prefix of this skill.
         /// </summary>
-        public abstract string GetNamePrefix();
+        public virtual string GetNamePrefix() { return string.Empty; }
 
         /// <summary>
         /// Returns the name suffix of this skill.
         /// </summary>
-        public abstract string GetNameSuffix();
+        public virtual string GetNameSuffix() { return string.Empty; }
 
         /// <summary>
         /// Updates the skill.
@@ -635,7 +639,7 @@ namespace Soulcraft.Skills
         /// </summary>
         public virtual void WriteToStream(System.IO.BinaryWriter writer, ReadWriteMode mode)
         {
-            if (mode == ReadWriteMode.Create)
+            if (mode == ReadWriteMode.Full)
             {
                 // Registering comes before the write because the NetworkId sent to the other side
                 // is the one this object holds after registration.
@@ -649,7 +653,7 @@ namespace Soulcraft.Skills
         /// </summary>
         public virtual void ReadFromStream(System.IO.BinaryReader reader, ReadWriteMode mode)
         {
-            if (mode == ReadWriteMode.Create)
+            if (mode == ReadWriteMode.Full)
             {
                 // The receiving side takes the sender's id first and registers afterwards, so both
                 // ends list the object under the same id.
@@ -667,7 +671,7 @@ namespace Soulcraft.Skills
 
                 // Preloading runs before any skill is created, because the BaseSkill constructor
                 // reads gameplay defaults and the material data.
-                StartScene.PreloadAll();
+                Soulcraft.Scenes.StartScene.PreloadAll(true);
 
                 Type skillType = typeof(BaseSkill);
                 Type[] types = skillType.Assembly.GetTypes();
@@ -696,7 +700,7 @@ namespace Soulcraft.Skills
 
             public static void SaveAllSkillsToFile()
             {
-                StartScene.PreloadAll();
+                Soulcraft.Scenes.StartScene.PreloadAll(true);
 
                 Type skillType = typeof(BaseSkill);
                 Type[] types = skillType.Assembly.GetTypes();
@@ -1278,7 +1282,7 @@ namespace Soulcraft.Skills
             // rotated by the negative of the cached angle.
             Vector from = new Vector(Origin.X + RectangleOffset.X, Origin.Y - RectangleOffset.Y, -1f);
             Vector to = new Vector(from.X + RectangleSize.Width, from.Y + RectangleSize.Height, 1f);
-            Box.DrawOutline(from, to, Color.White, new Vector(-rotationAngle, 0, 0));
+            Box.DrawOutline(from, to, Color.White);
         }
     }
 }

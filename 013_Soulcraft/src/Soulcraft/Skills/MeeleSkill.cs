@@ -246,6 +246,11 @@ namespace Soulcraft.Skills
             }
         }
 
+        /// <summary>
+        /// True for melee skills whose hit comes from a thrown weapon.
+        /// </summary>
+        public bool IsThrowingAttack { get; protected set; }
+
         public bool IsLastAttackIndex
         {
             get
@@ -457,12 +462,20 @@ namespace Soulcraft.Skills
             currentAttackIndex++;
             if (currentAttackIndex >= AttackList.Count)
             {
-                RemainingCooldown = Cooldown;
+                SetRemainingCooldown();
                 currentAttackIndex = 0;                
                 skillInactiveTime = 0.25f;
             }            
         }
         #endregion
+
+        /// <summary>
+        /// Starts the skill cooldown once the last attack of the combo is done.
+        /// </summary>
+        public virtual void SetRemainingCooldown()
+        {
+            RemainingCooldown = Cooldown;
+        }
 
         #region Xml
         public override Delta.Utilities.Xml.XmlNode SaveToXml(Delta.Utilities.Xml.XmlNode parentNode, Delta.Utilities.Xml.XmlInfo info)
@@ -471,7 +484,7 @@ namespace Soulcraft.Skills
 
             // The attack list is written and read only in GameData mode, so other save modes leave
             // it unchanged.
-            if (info.Mode == Delta.Utilities.Xml.XmlInfo.SaveLoadMode.GameData && AttackList != null)
+            if (info.Mode == Delta.Utilities.Xml.LoadSaveMode.StaticMode && AttackList != null)
             {
                 info.ListToXml<MeleeAttack>(result, AttackListProperty, AttackList);
             }
@@ -482,7 +495,7 @@ namespace Soulcraft.Skills
         {
             base.LoadFromXml(node, info);
 
-            if (info.Mode == Delta.Utilities.Xml.XmlInfo.SaveLoadMode.GameData)
+            if (info.Mode == Delta.Utilities.Xml.LoadSaveMode.StaticMode)
             {
                 AttackList = info.ListFromXml<MeleeAttack>(node, AttackListProperty);
             }

@@ -26,7 +26,7 @@ namespace Soulcraft.Skills
         /// then fades. Between 0.05 s and 0.1 s all six act together. After 0.5 s only the
         /// 1.0-strength buff is left. The interruption lasts 0.6 s, as long as the longest push.
         /// </summary>
-        public static void ApplyBigKnockback(ICaster caster, BaseUnit hitUnit, bool applyKnockback, bool applyInterruption, Vector hitDirection, bool hitCenterAsDirection)
+        public static void ApplyBigKnockback(ICaster caster, BaseUnit hitUnit, bool applyKnockback, bool applyInterruption = true, Vector hitDirection = default(Vector), bool hitCenterAsDirection = false)
         {
             if (applyKnockback)
             {
@@ -62,7 +62,7 @@ namespace Soulcraft.Skills
         /// This is a shorter version: three buffs ending at 0.3 s, with a 0.3 s interruption to
         /// match.
         /// </summary>
-        public static void ApplySmallKnockback(ICaster caster, BaseUnit hitUnit, bool applyKnockback, bool applyInterruption, Vector hitDirection, bool hitCenterAsDirection)
+        public static void ApplySmallKnockback(ICaster caster, BaseUnit hitUnit, bool applyKnockback, bool applyInterruption = true, Vector hitDirection = default(Vector), bool hitCenterAsDirection = false)
         {
             if (applyKnockback)
             {
@@ -81,6 +81,15 @@ namespace Soulcraft.Skills
                 var interupptionBuff = new InteruptionBuff(caster, 0.3f, "", true);
                 interupptionBuff.Activate(hitUnit);
             }
+        }
+
+        /// <summary>
+        /// Dashes the caster forward for 0.1 s, about three units.
+        /// </summary>
+        public static void ApplySmallDashForward(ICaster caster)
+        {
+            var dashForwardBuff = new DashForwardBuff(caster.Unit, 0.1f, 30.0f);
+            dashForwardBuff.Activate(caster.Unit);
         }
 
         /// <summary>

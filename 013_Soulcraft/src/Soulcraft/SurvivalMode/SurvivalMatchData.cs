@@ -11,6 +11,7 @@ using Soulcraft.Helpers;
 using Soulcraft.Level;
 using Soulcraft.Multiplayer;
 using Soulcraft.Skills.Shapes;
+using RandomHelper = Delta.Utilities.Helpers.RandomHelper;
 
 namespace Soulcraft.SurvivalMode
 {
@@ -299,29 +300,29 @@ namespace Soulcraft.SurvivalMode
                 switch (difficultyType)
                 {
                     case DifficultyType.Easy:
-                        if (RandomHelper.RandomFloat(random, 0, 1) < maxAdvance)
+                        if ((float)random.NextDouble() < maxAdvance)
                         {
                             advance++;
                         }
-                        if (RandomHelper.RandomFloat(random, 0, 1) < MathHelper.Clamp(maxAdvance - 0.5f, 0, 1))
+                        if ((float)random.NextDouble() < MathHelper.Clamp(maxAdvance - 0.5f, 0, 1))
                         {
                             advance++;
                         }
                         break;
                     case DifficultyType.Medium:
-                        if (RandomHelper.RandomFloat(random, 0, 1) < MathHelper.Clamp(maxAdvance - 0.3f, 0, 1))
+                        if ((float)random.NextDouble() < MathHelper.Clamp(maxAdvance - 0.3f, 0, 1))
                         {
                             advance++;
                         }
                         break;
                     case DifficultyType.Hard:
-                        if (RandomHelper.RandomFloat(random, 0, 1) < MathHelper.Clamp(maxAdvance - 0.5f, 0, 1))
+                        if ((float)random.NextDouble() < MathHelper.Clamp(maxAdvance - 0.5f, 0, 1))
                         {
                             advance++;
                         }
                         break;
                     case DifficultyType.VeryHard:
-                        if (RandomHelper.RandomFloat(random, 0, 1) < MathHelper.Clamp(maxAdvance - 0.8f, 0, 1))
+                        if ((float)random.NextDouble() < MathHelper.Clamp(maxAdvance - 0.8f, 0, 1))
                         {
                             advance++;
                         }
@@ -354,7 +355,7 @@ namespace Soulcraft.SurvivalMode
         /// </summary>
         public void WriteToStream(BinaryWriter writer, ReadWriteMode mode)
         {
-            if (mode == ReadWriteMode.Network)
+            if (mode == ReadWriteMode.Full)
             {
                 writer.Write((byte)LocationId);
                 writer.Write((byte)InitialUnitLevel);
@@ -386,7 +387,7 @@ namespace Soulcraft.SurvivalMode
         /// </summary>
         public void ReadFromStream(BinaryReader reader, ReadWriteMode mode)
         {
-            if (mode == ReadWriteMode.Network)
+            if (mode == ReadWriteMode.Full)
             {
                 LocationId = reader.ReadByte();
                 InitialUnitLevel = reader.ReadByte();

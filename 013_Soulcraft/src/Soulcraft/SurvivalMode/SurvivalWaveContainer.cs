@@ -13,6 +13,7 @@ using System.IO;
 using Delta.Utilities.Helpers;
 using Soulcraft.Entities.Units;
 using Soulcraft.Multiplayer;
+using RandomHelper = Delta.Utilities.Helpers.RandomHelper;
 
 namespace Soulcraft.SurvivalMode
 {
@@ -500,7 +501,7 @@ namespace Soulcraft.SurvivalMode
 
 			// Match data is sent only in snapshots, keeping ordinary updates small; reader and
 			// writer must stay in the same order.
-			if (mode == Multiplayer.ReadWriteMode.Snapshot)
+			if (mode == Multiplayer.ReadWriteMode.Full)
 			{
 				ObjectHelper.WriteToStream(writer, mode, this.MatchData);
 			}
@@ -509,7 +510,7 @@ namespace Soulcraft.SurvivalMode
 		{
 			base.ReadFromStream(reader, mode);
 
-			if (mode == Multiplayer.ReadWriteMode.Snapshot)
+			if (mode == Multiplayer.ReadWriteMode.Full)
 			{
 				this.MatchData = ObjectHelper.ReadFromStream<SurvivalMatchData>(reader, mode);
 			}

@@ -35,5 +35,6 @@ namespace Soulcraft.Tracking
         SyncAccount,
         ChallengeRewardClaim,
         NetworkError,
+        BetQuestWon,
     }
 }

@@ -60,10 +60,10 @@ namespace Soulcraft.AttributeModifiers.AttributeBuffs
             // into the target's skill list, so the enum order must match the skill order.
             switch (EquipmentType)
             {
-                case EquipmentType.BodySlot:
-                case EquipmentType.MainHand:
-                case EquipmentType.OffHand:
-                case EquipmentType.TwoHand:
+                case EquipmentType.Weapon:
+                case EquipmentType.Amulet:
+                case EquipmentType.Boots:
+                case EquipmentType.Armor:
                     return Target.SkillSystem.Skills[(int)EquipmentType];
                 default:
                     Log.Warning("The Equipment Type '" + EquipmentType.ToString() + "' can not be disable or enable.", false);

@@ -2,6 +2,7 @@ using Soulcraft.Entities.Units;
 using Soulcraft.Helpers;
 using Delta.Utilities.Helpers;
 using Delta.UserInterface.I18n;
+using RandomHelper = Delta.Utilities.Helpers.RandomHelper;
 
 namespace Soulcraft.AttributeModifiers.AttributeBuffs
 {

@@ -2,6 +2,7 @@ using Soulcraft.Entities.Units;
 using Soulcraft.Helpers;
 using Delta.Utilities.Helpers;
 using Delta.UserInterface.I18n;
+using RandomHelper = Delta.Utilities.Helpers.RandomHelper;
 
 namespace Soulcraft.AttributeModifiers.AttributeBuffs
 {
@@ -10,11 +11,17 @@ namespace Soulcraft.AttributeModifiers.AttributeBuffs
     /// </summary>
     public class MagicResistanceIncreaseBuff : BaseBuff
     {
-        #region Constructors (2) 
+        #region Constructors (3) 
 
         public MagicResistanceIncreaseBuff() : this(null)
         {
 
+        }
+
+        public MagicResistanceIncreaseBuff(BaseUnit setCaster, float setDuration)
+            : this(setCaster)
+        {
+            Duration = setDuration;
         }
 
         public MagicResistanceIncreaseBuff(BaseUnit setCaster)

@@ -62,7 +62,7 @@ namespace Soulcraft.AttributeModifiers.AttributeBuffs
         {
             XmlNode currentNode = base.SaveToXml(parentNode, info);
 
-            if (info.Mode == XmlInfo.XmlMode.File)
+            if (info.Mode == LoadSaveMode.StaticMode)
             {
                 // Invariant culture so that files written on devices with a comma decimal
                 // separator still load elsewhere.
@@ -76,7 +76,7 @@ namespace Soulcraft.AttributeModifiers.AttributeBuffs
         {
             base.LoadFromXml(node, info);
 
-            if (info.Mode == XmlInfo.XmlMode.File)
+            if (info.Mode == LoadSaveMode.StaticMode)
             {
                 // Throws when the attribute is missing or not a number.
                 Modifier = float.Parse(node.GetAttribute(PercentalProperty), CultureInfo.InvariantCulture.NumberFormat);

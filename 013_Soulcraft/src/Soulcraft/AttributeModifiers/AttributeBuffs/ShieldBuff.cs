@@ -257,8 +257,8 @@ namespace Soulcraft.AttributeModifiers.AttributeBuffs
         {
             base.GetPreloadData(data);
 
-            data.AddEffect(effectName);
-            data.AddEffect(deactivateEffectName);
+            data.AddEffect(effectName, 1);
+            data.AddEffect(deactivateEffectName, 1);
 
             data.AddSound(ShieldDeactivateSound);
         }

@@ -50,7 +50,7 @@ namespace Soulcraft.AttributeModifiers.SkinBuffs
         public override XmlNode SaveToXml(XmlNode parentNode, XmlInfo info)
         {
             XmlNode node = base.SaveToXml(parentNode, info);
-            if (info.Mode == XmlMode.Standard)
+            if (info.Mode == LoadSaveMode.StaticMode)
             {
                 node.AddAttribute(StrengthProperty, this.strength.ToString(CultureInfo.InvariantCulture.NumberFormat));
             }
@@ -60,7 +60,7 @@ namespace Soulcraft.AttributeModifiers.SkinBuffs
         public override void LoadFromXml(XmlNode node, XmlInfo info)
         {
             base.LoadFromXml(node, info);
-            if (info.Mode == XmlMode.Standard)
+            if (info.Mode == LoadSaveMode.StaticMode)
             {
                 // Must match the attribute name and culture used in SaveToXml.
                 this.strength = float.Parse(node.GetAttribute(StrengthProperty, false), CultureInfo.InvariantCulture.NumberFormat);

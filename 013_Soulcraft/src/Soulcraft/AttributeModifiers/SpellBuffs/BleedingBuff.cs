@@ -118,7 +118,7 @@ namespace Soulcraft.AttributeModifiers.SpellBuffs
             XmlNode node = base.SaveToXml(parentNode, info);
             // Strength is only written and read in compact mode; other modes keep it at its
             // default.
-            if (info.Mode == XmlInfo.SaveMode.Compact)
+            if (info.Mode == LoadSaveMode.StaticMode)
             {
                 node.AddAttribute(StrengthProperty, strength.ToString(CultureInfo.InvariantCulture.NumberFormat));
             }
@@ -128,7 +128,7 @@ namespace Soulcraft.AttributeModifiers.SpellBuffs
         public override void LoadFromXml(XmlNode node, XmlInfo info)
         {
             base.LoadFromXml(node, info);
-            if (info.Mode == XmlInfo.SaveMode.Compact)
+            if (info.Mode == LoadSaveMode.StaticMode)
             {
                 // Throws if the attribute is missing or not an invariant-culture number.
                 strength = float.Parse(node.GetAttribute(StrengthProperty), CultureInfo.InvariantCulture.NumberFormat);

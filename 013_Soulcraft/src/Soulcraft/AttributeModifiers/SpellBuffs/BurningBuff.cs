@@ -148,7 +148,7 @@ namespace Soulcraft.AttributeModifiers.SpellBuffs
         {
             XmlNode node = base.SaveToXml(parentNode, info);
             // Values persist only in compact mode.
-            if (info.Mode == XmlInfo.SaveMode.Compact)
+            if (info.Mode == LoadSaveMode.StaticMode)
             {
                 node.AddAttribute(DamageProperty, damage.ToString(CultureInfo.InvariantCulture.NumberFormat));
                 node.AddAttribute(SlowdownProperty, slowdown.ToString(CultureInfo.InvariantCulture.NumberFormat));
@@ -159,7 +159,7 @@ namespace Soulcraft.AttributeModifiers.SpellBuffs
         public override void LoadFromXml(XmlNode node, XmlInfo info)
         {
             base.LoadFromXml(node, info);
-            if (info.Mode == XmlInfo.SaveMode.Compact)
+            if (info.Mode == LoadSaveMode.StaticMode)
             {
                 // Both attributes must exist and parse with invariant culture or loading throws.
                 damage = float.Parse(node.GetAttribute(DamageProperty), CultureInfo.InvariantCulture.NumberFormat);

@@ -116,7 +116,7 @@ namespace Soulcraft.AttributeModifiers.SpellBuffs
         public override XmlNode SaveToXml(XmlNode parentNode, XmlInfo info)
         {
             XmlNode node = base.SaveToXml(parentNode, info);
-            if (info.Mode == XmlInfo.SaveMode.Compact)
+            if (info.Mode == LoadSaveMode.StaticMode)
             {
                 node.AddAttribute(StrengthProperty, strength.ToString(CultureInfo.InvariantCulture.NumberFormat));
                 node.AddAttribute(BuffTypeProperty, buffType);
@@ -129,7 +129,7 @@ namespace Soulcraft.AttributeModifiers.SpellBuffs
             base.LoadFromXml(node, info);
             // Strength and buffType are only restored in compact mode; otherwise buffType stays
             // unset and nothing matches.
-            if (info.Mode == XmlInfo.SaveMode.Compact)
+            if (info.Mode == LoadSaveMode.StaticMode)
             {
                 strength = float.Parse(node.GetAttribute(StrengthProperty), CultureInfo.InvariantCulture.NumberFormat);
                 buffType = node.GetAttribute(BuffTypeProperty);

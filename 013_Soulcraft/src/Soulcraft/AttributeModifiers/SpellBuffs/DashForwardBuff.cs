@@ -71,7 +71,7 @@ namespace Soulcraft.AttributeModifiers.SpellBuffs
         public override XmlNode SaveToXml(XmlNode parentNode, XmlInfo info)
         {
             XmlNode node = base.SaveToXml(parentNode, info);
-            if (info.Mode == XmlInfo.SaveMode.Compact)
+            if (info.Mode == LoadSaveMode.StaticMode)
             {
                 node.AddAttribute(ForceProperty, force.ToString(CultureInfo.InvariantCulture.NumberFormat));
             }
@@ -81,7 +81,7 @@ namespace Soulcraft.AttributeModifiers.SpellBuffs
         public override void LoadFromXml(XmlNode node, XmlInfo info)
         {
             base.LoadFromXml(node, info);
-            if (info.Mode == XmlInfo.SaveMode.Compact)
+            if (info.Mode == LoadSaveMode.StaticMode)
             {
                 // Throws if the Force attribute is missing or not an invariant-culture number.
                 force = float.Parse(node.GetAttribute(ForceProperty), CultureInfo.InvariantCulture.NumberFormat);

@@ -8,6 +8,7 @@ using Soulcraft.Level;
 using Soulcraft.Skills;
 using BralaVan;
 using Delta.Utilities.Helpers;
+using RandomHelper = Delta.Utilities.Helpers.RandomHelper;
 
 namespace Soulcraft.AttributeModifiers.SpellBuffs
 {

@@ -43,7 +43,7 @@ namespace Soulcraft.AttributeModifiers.SpellBuffs
 		public override XmlNode SaveToXml(XmlNode parentNode, XmlInfo info)
 		{
 			XmlNode node = base.SaveToXml(parentNode, info);
-			if (info.Mode == XmlMode.Standard)
+			if (info.Mode == LoadSaveMode.StaticMode)
 			{
 				// Invariant culture makes the saved number read back the same on any device
 				// locale.
@@ -54,7 +54,7 @@ namespace Soulcraft.AttributeModifiers.SpellBuffs
 		public override void LoadFromXml(XmlNode node, XmlInfo info)
 		{
 			base.LoadFromXml(node, info);
-			if (info.Mode == XmlMode.Standard)
+			if (info.Mode == LoadSaveMode.StaticMode)
 			{
 				// Must match the attribute name and culture used in SaveToXml.
 				Modifier = float.Parse(node.GetAttribute(PercentalProperty, false), CultureInfo.InvariantCulture.NumberFormat);

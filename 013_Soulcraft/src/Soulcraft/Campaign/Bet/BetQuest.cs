@@ -72,7 +72,7 @@ namespace Soulcraft.Campaign.Bet
         {
             get
             {
-                return this.State > BetQuestState.Uninitialized;
+                return this.State > BetQuestState.Unassigned;
             }
         }
 
@@ -279,7 +279,7 @@ namespace Soulcraft.Campaign.Bet
             if (status)
             {
                 Tracker.Instance.TrackEvent(
-                    TrackingEvent.BetQuestWon,
+                    (int)Soulcraft.Tracking.TrackingEventType.BetQuestWon,
                     player.Level,
                     0, // NOT USED
                     questIndex,

@@ -159,7 +159,7 @@ namespace Soulcraft.Campaign.Challenges
       int gameModeId = GetGameMode(selectionId, progressCount);
       // The difficulty type is taken from the player's own level against the quest level, not from
       // the run's progress.
-      string difficultyType = Soulcraft.Helpers.UnitHelper.DetermineDifficultyType(player.Level, level);
+      DifficultyType difficultyType = Soulcraft.Helpers.UnitHelper.DetermineDifficultyType(player.Level, level);
       return new ChallengeQuestData(locationId, gameModeId, level, difficultyType);
     }
 

@@ -153,7 +153,7 @@ namespace Soulcraft.Campaign.DailyQuests
 							accountData.Gold += GoldReward;
 							break;
 						case DailyQuestRewardType.Item:
-						case DailyQuestRewardType.Artifact:
+						case DailyQuestRewardType.EpicItem:
 							player.TryAddItem(ItemReward);
 							break;
 					}
@@ -223,7 +223,7 @@ namespace Soulcraft.Campaign.DailyQuests
 					rewardNode.AddAttribute(GoldRewardKeyword, GoldReward.GetValue().ToString(NumberFormatInfo.InvariantInfo));
 					break;
 				case DailyQuestRewardType.Item:
-				case DailyQuestRewardType.Artifact:
+				case DailyQuestRewardType.EpicItem:
 					ItemReward.SaveToXml(rewardNode, info);
 					break;
 			}
@@ -262,7 +262,7 @@ namespace Soulcraft.Campaign.DailyQuests
 					GoldReward = new SecureLong(value);
 					break;
 				case DailyQuestRewardType.Item:
-				case DailyQuestRewardType.Artifact:
+				case DailyQuestRewardType.EpicItem:
 					var itemNode = rewardNode.GetChild(ItemRewardKeyword, false);
 					// The item node is read by its "Item" name, which must match the node name the
 					// Item class writes when saving.

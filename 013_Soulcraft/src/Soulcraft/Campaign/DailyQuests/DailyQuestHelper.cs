@@ -8,6 +8,7 @@ using Soulcraft.Entities.Units.Player;
 
 using Soulcraft.Helpers;
 using Soulcraft.Level;
+using RandomHelper = Delta.Utilities.Helpers.RandomHelper;
 
 namespace Soulcraft.Campaign.DailyQuests
 {

@@ -135,7 +135,7 @@ namespace Soulcraft.Entities.Environment
         {
             base.WriteToStream(writer, mode);
 
-            if (mode == ReadWriteMode.ReadWrite)
+            if (mode == ReadWriteMode.Full)
             {
                 writer.Write(Duration);
                 writer.Write(IsManualEntity);
@@ -157,7 +157,7 @@ namespace Soulcraft.Entities.Environment
         {
             base.ReadFromStream(reader, mode);
 
-            if (mode == ReadWriteMode.ReadWrite)
+            if (mode == ReadWriteMode.Full)
             {
                 Duration = reader.ReadSingle();
                 IsManualEntity = reader.ReadBoolean();

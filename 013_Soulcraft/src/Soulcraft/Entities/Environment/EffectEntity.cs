@@ -192,7 +192,7 @@ namespace Soulcraft.Entities.Environment
         {
             base.WriteToStream(writer, mode);
 
-            if (mode == ReadWriteMode.ReadWrite)
+            if (mode == ReadWriteMode.Full)
             {
                 writer.Write(EffectName);
             }
@@ -202,7 +202,7 @@ namespace Soulcraft.Entities.Environment
         {
             base.ReadFromStream(reader, mode);
 
-            if (mode == ReadWriteMode.ReadWrite)
+            if (mode == ReadWriteMode.Full)
             {
                 // Writes the backing field directly, so the effect is not reloaded here;
                 // LoadResources does that only while the effect is still null.

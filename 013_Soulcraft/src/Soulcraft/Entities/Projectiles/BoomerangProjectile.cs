@@ -231,7 +231,7 @@ public class BoomerangProjectile : ModelProjectile
 			hitUnit.TakeDamage(this.Caster, this.Damage, true);
 			this.listOfHitUnits.Add(hitUnit);
 
-			if (!hitUnit.BuffProperties.StunSlowInterruptImmune)
+			if (hitUnit.Stunable)
 			{
 				new InteruptionBuff(this.Caster, 1.5f, string.Empty, true).Activate(hitUnit);
 			}

@@ -46,16 +46,16 @@ namespace Soulcraft.Entities.Projectiles
         public Vector RotationAmount { get; set; }
         public float ShakeStrength { get; set; }
 
-        Model model;
-        bool returnToCaster;
+        protected Model model;
+        protected bool returnToCaster;
 
         /// <summary>
         /// Own copy of the launch direction; the outbound path uses it rather than Direction.
         /// </summary>
-        Vector direction;
+        protected Vector direction;
 
-        bool spawnExplosionOnDistanceReached;
-        bool spawnExplosionEffect;
+        protected bool spawnExplosionOnDistanceReached;
+        protected bool spawnExplosionEffect;
 
         public ModelProjectile(ICaster setCaster, Vector setPosition, Vector setDirection, float setSpeed, float setDistance, Damage setDamage, float setRadius, string setTrailEffectName, string setImpectEffectName, Model setModel, bool spawnExplosionOnDistanceReached) : base(setCaster, setPosition, setDirection, setSpeed, setDistance, setDamage, setRadius, setTrailEffectName, setImpectEffectName)
         {

@@ -17,6 +17,7 @@ namespace Soulcraft.Entities.Projectiles
     using Soulcraft.Entities.Units;
     using Soulcraft.Entities.Units.Player;
     using Soulcraft.Helpers;
+    using RandomHelper = Delta.Utilities.Helpers.RandomHelper;
 
     #region Using Directives
 
@@ -169,7 +170,7 @@ namespace Soulcraft.Entities.Projectiles
 
                 Application.Start(() =>
                 {
-                    if (Input.Keyboard.SpaceReleased)
+                    if (Input.Keyboard.GetState(Delta.InputSystem.Buttons.KeyboardButton.Space) == Delta.InputSystem.InputState.Released)
                     {
                         if (soul != null)
                         {

@@ -130,7 +130,7 @@ namespace Soulcraft.Entities.Trigger
             // Extra fields are written only in Serialize mode; other modes send only the base
             // data.
             base.WriteToStream(writer, mode);
-            if (mode == ReadWriteMode.Serialize)
+            if (mode == ReadWriteMode.Full)
             {
                 writer.Write(ToggleEntity);
                 Soulcraft.Helpers.ObjectHelper.ReferenceListToStream(writer, mode, EntityList);
@@ -142,7 +142,7 @@ namespace Soulcraft.Entities.Trigger
             base.ReadFromStream(reader, mode);
             // Must read in the same order and mode as WriteToStream writes: the flag first, then
             // the reference list.
-            if (mode == ReadWriteMode.Serialize)
+            if (mode == ReadWriteMode.Full)
             {
                 ToggleEntity = reader.ReadBoolean();
                 // The list is assigned through a callback, so it may be set after this method

@@ -91,7 +91,7 @@ namespace Soulcraft.Entities.Trigger
 
             // Radius and PlayerOnly travel only in Default mode; ReadFromStream must skip them
             // under the same condition or the stream desyncs.
-            if (mode != ReadWriteMode.Default) return;
+            if (mode != ReadWriteMode.Full) return;
 
             writer.Write(Radius);
             writer.Write(PlayerOnly);
@@ -101,7 +101,7 @@ namespace Soulcraft.Entities.Trigger
         {
             base.ReadFromStream(reader, mode);
 
-            if (mode != ReadWriteMode.Default) return;
+            if (mode != ReadWriteMode.Full) return;
 
             // Read order must match WriteToStream: Radius as a float, then PlayerOnly as a bool.
             Radius = reader.ReadSingle();

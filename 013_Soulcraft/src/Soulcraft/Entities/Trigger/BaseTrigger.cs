@@ -195,7 +195,7 @@ namespace Soulcraft.Entities.Trigger
         {
             base.WriteToStream(writer, mode);
 
-            if (mode != ReadWriteMode.Default) return;
+            if (mode != ReadWriteMode.Full) return;
 
             // The action is sent as a list of zero or one entries so a missing action can be
             // encoded; ReadFromStream takes only the first entry.
@@ -213,7 +213,7 @@ namespace Soulcraft.Entities.Trigger
         {
             base.ReadFromStream(reader, mode);
 
-            if (mode != ReadWriteMode.Default) return;
+            if (mode != ReadWriteMode.Full) return;
 
             IList<TriggerAction> actions = ObjectHelper.ListFromStream<TriggerAction>(reader, mode);
 

@@ -477,7 +477,7 @@ public class DialogTriggerAction: TriggerAction
     {
         base.WriteToStream(writer, mode);
         
-        if (mode == ReadWriteMode.Init)
+        if (mode == ReadWriteMode.Full)
         {
             writer.Write(Enabled);
             writer.Write(CameraPathName);
@@ -523,7 +523,7 @@ public class DialogTriggerAction: TriggerAction
     {
         base.ReadFromStream(reader, mode);
         
-        if (mode == ReadWriteMode.Init)
+        if (mode == ReadWriteMode.Full)
         {
             Enabled = reader.ReadBoolean();
             CameraPathName = reader.ReadString();

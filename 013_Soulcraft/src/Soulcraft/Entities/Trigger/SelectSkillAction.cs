@@ -1,3 +1,4 @@
+using System;
 using System.Diagnostics.CodeAnalysis;
 using Android.Runtime;
 using Soulcraft.Level;

@@ -1,3 +1,4 @@
+using System.IO;
 using System.ComponentModel;
 using System.Runtime.CompilerServices;
 using Android.Runtime;
@@ -8,6 +9,7 @@ using Delta.Utilities.Helpers;
 using Delta.Utilities.Helpers.Preloading;
 using Delta.Utilities.Tracker;
 using Delta.Utilities.Xml;
+using System;
 
 namespace Soulcraft.Entities.Trigger;
 
@@ -84,7 +86,7 @@ public class ShowHintAction : TriggerAction
         base.WriteToStream(writer, mode);
         // The hint fields go on the stream only in Default mode; ReadFromStream must read the same
         // fields in the same order and mode.
-        if (mode == ReadWriteMode.Default) {
+        if (mode == ReadWriteMode.Full) {
             writer.Write(Id);
             // Enums travel as their int values, so reordering HintType or HintAlignment changes
             // what clients decode.
@@ -96,7 +98,7 @@ public class ShowHintAction : TriggerAction
 
     public override void ReadFromStream(BinaryReader reader, ReadWriteMode mode) {
         base.ReadFromStream(reader, mode);
-        if (mode == ReadWriteMode.Default) {
+        if (mode == ReadWriteMode.Full) {
             Id = reader.ReadString();
             HintPosition = (HintType)reader.ReadInt32();
             HintAlignment = (HintAlignment)reader.ReadInt32();

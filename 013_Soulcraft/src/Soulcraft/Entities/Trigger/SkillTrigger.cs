@@ -4,6 +4,7 @@ using Soulcraft.Equipment;
 using Soulcraft.Multiplayer;
 using Soulcraft.Skills;
 using Delta.Utilities.Xml;
+using System;
 
 namespace Soulcraft.Entities.Trigger;
 

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.ComponentModel;
 using Android.Runtime;
 using Soulcraft.Entities.Units;

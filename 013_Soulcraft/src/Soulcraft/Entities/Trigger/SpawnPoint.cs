@@ -1,3 +1,4 @@
+using System.IO;
 using BralaVan;
 using Soulcraft.Engine;
 using Soulcraft.Entities.Units;

@@ -5,6 +5,7 @@ using Soulcraft.Level;
 using Soulcraft.Multiplayer;
 using Soulcraft.UI.Scenes;
 using Delta.Utilities.Xml;
+using System;
 
 namespace Soulcraft.Entities.Trigger;
 

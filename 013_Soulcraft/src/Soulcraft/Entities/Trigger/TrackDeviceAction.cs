@@ -20,7 +20,7 @@ public class TrackDeviceAction : TriggerAction
         if (base.Execute(level, direct) && level != null) {
             // Records the active input device as an int; the other zero and empty arguments carry
             // no data.
-            Tracker.Instance.TrackEvent(Category.Device, level.Player.Level, 0, (int)Input.ActiveDevice, 0, "");
+            Tracker.Instance.TrackEvent((int)Soulcraft.Tracking.TrackingEventType.InputDevice, level.Player.Level, 0, (int)Input.ActiveDevice, 0, "");
         }
         return true;
     }

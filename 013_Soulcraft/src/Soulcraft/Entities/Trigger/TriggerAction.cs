@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.ComponentModel;
 using System.Globalization;
 using System.IO;
@@ -190,7 +191,7 @@ public abstract class TriggerAction : IXmlSavable, IPickable, IPosition, IRefere
 
     /// <inheritdoc/>
     public virtual void WriteToStream(BinaryWriter writer, ReadWriteMode mode) {
-        if (mode == ReadWriteMode.Default) {
+        if (mode == ReadWriteMode.Full) {
             // Registered before NetworkId is written, which presumably gives a fresh action its
             // id. ReadFromStream reads the id first and then registers.
             MultiplayerSystem.Instance.ObjectManager.Register(this);
@@ -202,7 +203,7 @@ public abstract class TriggerAction : IXmlSavable, IPickable, IPosition, IRefere
 
     /// <inheritdoc/>
     public virtual void ReadFromStream(BinaryReader reader, ReadWriteMode mode) {
-        if (mode == ReadWriteMode.Default) {
+        if (mode == ReadWriteMode.Full) {
             NetworkId = reader.ReadInt32();
             MultiplayerSystem.Instance.ObjectManager.Register(this);
             Position = Vector.LoadProperty(reader);

@@ -4,6 +4,7 @@ using Soulcraft.Multiplayer;
 using System.Collections.Generic;
 using System.IO;
 using Soulcraft.Helpers;
+using RandomHelper = Delta.Utilities.Helpers.RandomHelper;
 
 namespace Soulcraft.Entities.Trigger
 {

@@ -10,6 +10,7 @@ using Soulcraft.Entities.Units;
 using Soulcraft.Entities.Units.Enemies;
 using Soulcraft.Helpers;
 using Soulcraft.Multiplayer;
+using RandomHelper = Delta.Utilities.Helpers.RandomHelper;
 
 namespace Soulcraft.Entities.Trigger;
 
@@ -992,7 +993,7 @@ public class WaveContainer : BaseEntity
     public override void WriteToStream(BinaryWriter writer, ReadWriteMode mode)
     {
         base.WriteToStream(writer, mode);
-        if (mode == ReadWriteMode.Create)
+        if (mode == ReadWriteMode.Full)
         {
             // The write order of type and then blocks must match ReadFromStream exactly. The type
             // is sent as its integer value, so clients need the same enum numbering.
@@ -1004,7 +1005,7 @@ public class WaveContainer : BaseEntity
     public override void ReadFromStream(BinaryReader reader, ReadWriteMode mode)
     {
         base.ReadFromStream(reader, mode);
-        if (mode == ReadWriteMode.Create)
+        if (mode == ReadWriteMode.Full)
         {
             // Clients take the host's blocks here instead of generating their own, which keeps
             // random spawns identical across peers.

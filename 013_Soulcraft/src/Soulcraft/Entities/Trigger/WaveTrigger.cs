@@ -20,6 +20,7 @@ using Soulcraft.Multiplayer.Events;
 using Soulcraft.Quests;
 using System.ComponentModel;
 using System.Globalization;
+using RandomHelper = Delta.Utilities.Helpers.RandomHelper;
 
 namespace Soulcraft.Entities.Trigger
 {
@@ -178,11 +179,11 @@ namespace Soulcraft.Entities.Trigger
         [Description("If spawnpoints move relative to this wavetrigger")]
         public bool RelativeChildren { get; set; }
         private int currentWave;
-        private float timeSinceLastWave;
-        private float timeSinceLastSpawn;
-        private IList<BaseEnemy> enemyList;
-        private int spawnedEnemyCount;
-        private bool generatedQuest;
+        protected float timeSinceLastWave;
+        protected float timeSinceLastSpawn;
+        protected IList<BaseEnemy> enemyList;
+        protected int spawnedEnemyCount;
+        protected bool generatedQuest;
         public bool preLastBlockActionExecuted;
 
         /// <summary>
@@ -739,7 +740,7 @@ namespace Soulcraft.Entities.Trigger
         public override void WriteToStream(BinaryWriter writer, ReadWriteMode mode)
         {
             base.WriteToStream(writer, mode);
-            if (mode == ReadWriteMode.Save)
+            if (mode == ReadWriteMode.Full)
             {
                 writer.Write(WaveDelay);
                 writer.Write(SpawnDelay);
@@ -773,7 +774,7 @@ namespace Soulcraft.Entities.Trigger
         public override void ReadFromStream(BinaryReader reader, ReadWriteMode mode)
         {
             base.ReadFromStream(reader, mode);
-            if (mode == ReadWriteMode.Save)
+            if (mode == ReadWriteMode.Full)
             {
                 WaveDelay = reader.ReadSingle();
                 SpawnDelay = reader.ReadSingle();

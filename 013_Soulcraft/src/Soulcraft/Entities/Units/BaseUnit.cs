@@ -39,6 +39,7 @@ using Soulcraft.Multiplayer.Events;
 using Soulcraft.Quests.Events;
 using SecInt = Delta.Utilities.Datatypes.AntiHack.SecureInt;
 using SecLong = Delta.Utilities.Datatypes.AntiHack.SecureLong;
+using RandomHelper = Delta.Utilities.Helpers.RandomHelper;
 
 namespace Soulcraft.Entities.Units
 {
@@ -552,6 +553,16 @@ namespace Soulcraft.Entities.Units
 
         [Browsable(false)]
         public ActiveSkill NextSkill
+        {
+            get;
+            set;
+        }
+
+        /// <summary>
+        /// The enemy that the last AutoEnemySelection chose, if any.
+        /// </summary>
+        [Browsable(false)]
+        public BaseUnit AutoAimTarget
         {
             get;
             set;
@@ -1256,7 +1267,7 @@ namespace Soulcraft.Entities.Units
             {
                 // The shadow fades and grows with height. It is fully transparent at a height of
                 // 5, and its size grows 1.5 units per unit of height.
-                shadowMaterial.BlendColor.A = 1 - Height / 5;
+                shadowMaterial.BlendColor = new Color(shadowMaterial.BlendColor, 1 - Height / 5);
                 shadowMaterial.Draw(Position + SoulcraftLevel.EffectOffsetFromGround,
                     new Size(2.55f + Height / 1.5f, 2.55f + Height / 1.5f), 0, groundNormalBelowEntity);
             }
@@ -1523,7 +1534,7 @@ namespace Soulcraft.Entities.Units
                 // Weights for potion, gold, item, xp and soul. Item and gold bonuses shift weight
                 // away from xp and soul; the total stays 100 only when goldModifierPercent is 0 in
                 // the soul slot, so the result is weight-relative, not percent.
-                int drop = RandomHelper.GetProbabilityIndex(
+                int drop = Soulcraft.Helpers.RandomHelper.GetProbabilityIndex(
                     7.0f + itemModifierPercent,
                     8.0f + goldModifierPercent,
                     0.0f + itemModifierPercent,
@@ -2503,6 +2514,101 @@ namespace Soulcraft.Entities.Units
             }
         }
 
+        /// <summary>
+        /// Selects the nearest visible enemy in front of the unit, within the range and the cone
+        /// (in degrees) around its direction, as AutoAimTarget; monsters go before players.
+        /// </summary>
+        public void AutoEnemySelection(float selectionRange, float selectionCone)
+        {
+            AutoAimTarget = null;
+
+            if (ParentLevel != null)
+            {
+                float ownAngle = AngleHelper.AngleFromDirection(Direction);
+
+                BaseUnit nearestUnit = null;
+                float nearestDistance = 0.0f;
+
+                ParentLevel.ForEachEntity2D((BaseEntity entity) =>
+                {
+                    // Try Cast to BaseUnit
+                    BaseUnit otherUnit = entity as BaseUnit;
+
+                    // Skip Null Entries and own Team
+                    if (otherUnit == null)
+                    {
+                        return true;
+                    }
+                    else if (otherUnit.Team == Team || otherUnit.Team == UnitTeam.Neutral)
+                    {
+                        return true;
+                    }
+
+                    // Skip invisible units
+                    if (!otherUnit.IsDead && !otherUnit.BuffProperties.Invisible &&
+                        CollisionHelper.InsideUnlimitedSlice(Position, Direction, selectionCone, otherUnit.Position))
+                    {
+                        // Update Position
+                        Vector directionToTarget = Position - otherUnit.Position;
+                        directionToTarget.Normalize();
+                        float angle = AngleHelper.AngleFromDirection(directionToTarget);
+
+                        // Calculate Distance
+                        float dist = (Vector.Distance(otherUnit.Position, Position) * 0.8f) +
+                            (MathHelper.Abs(AngleHelper.DeltaBetweenAngles(ownAngle + 180.0f, angle)) * 0.2f);
+
+                        // It is preferrably to select monsters before other players
+                        if (otherUnit is BasePlayer)
+                        {
+                            // Halving the score for players makes a player at score 12 count as 6
+                            // against monsters.
+                            dist *= 0.5f;
+                        }
+
+                        // Update nearest Unit
+                        if (nearestUnit == null || dist < nearestDistance)
+                        {
+                            nearestDistance = dist;
+                            nearestUnit = otherUnit;
+                        }
+                    }
+
+                    return true;
+                }, Position, selectionRange);
+
+                AutoAimTarget = nearestUnit;
+            }
+        }
+
+        /// <summary>
+        /// Sets the level of the unit and updates its values for it.
+        /// </summary>
+        public void UpdateValuesByLevel(int level)
+        {
+            Level = level;
+            UpdateValuesByLevel();
+        }
+
+        /// <summary>
+        /// Makes a dead unit that was taken out of its level ready to be spawned again, as the
+        /// survival waves reuse their units: full health, no buffs, no aggro and no target.
+        /// </summary>
+        public virtual void PrepareRedeployment()
+        {
+            deadTime = 0;
+            IsActive = true;
+            IsSolid = true;
+            CastToGround = true;
+            addBuffsList.Clear();
+            removeBuffsList.Clear();
+            ActiveBuffs.Clear();
+            tempAggroList.Clear();
+            aggroList.Clear();
+            TargetUnit = null;
+            SkillSystem.Reset();
+            Health = MaxHealth;
+        }
+
         public virtual void PickTarget()
         {
             // Use closest enemy that is not dead
@@ -2672,7 +2778,7 @@ namespace Soulcraft.Entities.Units
 
             // The whole-state fields must be read back in exactly this order by ReadFromStream.
             // Health and controller data are sent in both modes.
-            if (mode == ReadWriteMode.WholeState)
+            if (mode == ReadWriteMode.Full)
             {
                 writer.Write(AutoResurrect);
                 writer.Write((int)BaseLevel);
@@ -2711,7 +2817,7 @@ namespace Soulcraft.Entities.Units
         {
             base.ReadFromStream(reader, mode);
 
-            if (mode == ReadWriteMode.WholeState)
+            if (mode == ReadWriteMode.Full)
             {
                 AutoResurrect = reader.ReadBoolean();
                 BaseLevel = reader.ReadInt32();

@@ -14,6 +14,7 @@ using Soulcraft.Multiplayer.Events;
 using Soulcraft.Quests.Events;
 using Soulcraft.Entities.Units.Player;
 using Soulcraft.Helpers;
+using RandomHelper = Delta.Utilities.Helpers.RandomHelper;
 
 namespace Soulcraft.Entities.Units
 {

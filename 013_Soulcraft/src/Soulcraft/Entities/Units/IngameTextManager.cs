@@ -86,7 +86,7 @@ namespace Soulcraft.Entities.Units
         /// <param name="position"></param>
         /// <param name="text"></param>
         /// <param name="color"></param>
-        public void AddStatus(Vector position, string text, Color color, float maxScale)
+        public void AddStatus(Vector position, string text, Color color, float maxScale = 1f)
         {
             // Each axis gets a uniform random speed between its minimum and maximum.
             float vX = RandomHelper.RandomFloat() * (maxVelocity.X - minVelocity.X) + minVelocity.X;

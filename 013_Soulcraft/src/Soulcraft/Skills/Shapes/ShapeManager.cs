@@ -509,7 +509,7 @@ namespace Soulcraft.Skills.Shapes
         public void Save(string filename)
         {
             XmlNode node = new XmlNode(ShapeManagerFileKeyword, true);
-            XmlInfo info = new XmlInfo(node, 15, LoadSaveMode.Global);
+            XmlInfo info = new XmlInfo(node, 15, LoadSaveMode.StaticMode);
 
             SaveToXml(node, info);
             info.LoadSaveFinished();

@@ -17,6 +17,7 @@ using Soulcraft.Entities.Units.Enemies;
 using Soulcraft.Multiplayer;
 using Soulcraft.Multiplayer.Events;
 using Soulcraft.Effects;
+using RandomHelper = Delta.Utilities.Helpers.RandomHelper;
 
 namespace Soulcraft.Entities.Environment.LifeTimeEntities
 {

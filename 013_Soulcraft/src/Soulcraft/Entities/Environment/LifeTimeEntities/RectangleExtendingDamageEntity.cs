@@ -68,7 +68,7 @@ namespace Soulcraft.Entities.Environment.LifeTimeEntities
             // Growth stops after VelocityTime seconds; the size is kept from then on.
             if (LifeTime <= VelocityTime)
             {
-                Size += SizeVelocity * Time.Delta;
+                Size = new Size(Size.Width + SizeVelocity.Width * Time.Delta, Size.Height + SizeVelocity.Height * Time.Delta);
             }
 
             if (Time.CheckEvery(DamageInterval) == true)

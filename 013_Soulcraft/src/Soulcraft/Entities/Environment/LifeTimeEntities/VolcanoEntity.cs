@@ -12,6 +12,7 @@ using Delta.Utilities.Helpers;
 using Soulcraft.Helpers;
 using Soulcraft.Physic;
 using Vector = Delta.Utilities.Datatypes.Vector;
+using RandomHelper = Delta.Utilities.Helpers.RandomHelper;
 #endregion
 namespace Soulcraft.Entities.Environment.LifeTimeEntities
 {
@@ -242,7 +243,7 @@ namespace Soulcraft.Entities.Environment.LifeTimeEntities
 
             // The order here must match ReadFromStream exactly. volcanoState and firstRun are not
             // written.
-            if (mode == Multiplayer.ReadWriteMode.Value)
+            if (mode == Multiplayer.ReadWriteMode.Full)
             {
                 ObjectHelper.WriteToStream(writer, mode, damage);
                 writer.Write(shootDistance);
@@ -261,7 +262,7 @@ namespace Soulcraft.Entities.Environment.LifeTimeEntities
         {
             base.ReadFromStream(reader, mode);
 
-            if (mode == Multiplayer.ReadWriteMode.Value)
+            if (mode == Multiplayer.ReadWriteMode.Full)
             {
                 // Reads must mirror WriteToStream field for field.
                 damage = ObjectHelper.ReadFromStream<Damage>(reader, mode);

@@ -565,7 +565,7 @@ namespace Soulcraft.Entities.Units.Enemies
             base.WriteToStream(writer, mode);
             // The trigger list is only sent in the server-to-client direction. It must mirror
             // ReadFromStream, which rebuilds the list the same way.
-            if (mode == ReadWriteMode.ReadFromServer)
+            if (mode == ReadWriteMode.Full)
             {
                 ObjectHelper.ListToStream(writer, mode, TriggerList);
             }
@@ -578,7 +578,7 @@ namespace Soulcraft.Entities.Units.Enemies
         public override void ReadFromStream(BinaryReader reader, ReadWriteMode mode)
         {
             base.ReadFromStream(reader, mode);
-            if (mode == ReadWriteMode.ReadFromServer)
+            if (mode == ReadWriteMode.Full)
             {
                 // Load list contents.
                 var list = ObjectHelper.ListFromStream<BaseTrigger>(reader, mode);

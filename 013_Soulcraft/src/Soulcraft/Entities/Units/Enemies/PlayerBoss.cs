@@ -17,6 +17,7 @@ using Soulcraft.Level;
 using Soulcraft.Multiplayer;
 using Soulcraft.Skills;
 using MathHelper = Delta.Utilities.Helpers.MathHelper;
+using RandomHelper = Delta.Utilities.Helpers.RandomHelper;
 
 namespace Soulcraft.Entities.Units.Enemies
 {

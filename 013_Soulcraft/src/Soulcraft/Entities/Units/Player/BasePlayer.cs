@@ -11,6 +11,7 @@ namespace Soulcraft.Entities.Units.Player
 	using Soulcraft.AI.States.Player;
 	using Soulcraft.AttributeModifiers;
 	using Soulcraft.Campaign;
+	using Soulcraft.Campaign.Bet;
 	using Soulcraft.Campaign.Challenges;
 	using Soulcraft.Campaign.DailyQuests;
 	using Soulcraft.ComboSystem;
@@ -49,6 +50,7 @@ namespace Soulcraft.Entities.Units.Player
 	using Delta.Utilities.Datatypes.Collisions;
 	using Delta.Utilities.Helpers;
 	using Delta.Utilities.Xml;
+	using RandomHelper = Delta.Utilities.Helpers.RandomHelper;
 
 	/// <summary>
 	/// The abstract base player class
@@ -1470,6 +1472,24 @@ namespace Soulcraft.Entities.Units.Player
 			get;
 			set;
 		}
+
+		/// <summary>
+		/// The bet quest chain of the player
+		/// </summary>
+		public BetQuest BetQuest
+		{
+			get;
+			set;
+		}
+
+		/// <summary>
+		/// How often a bet quest chain was created
+		/// </summary>
+		public int BetCreationCount
+		{
+			get;
+			set;
+		}
 		#endregion
 
 		#region Combo
@@ -1849,6 +1869,7 @@ namespace Soulcraft.Entities.Units.Player
 			
 			// Challenge Quests
 			Challenge = new ChallengeQuest();
+			BetQuest = new BetQuest();
 			ChallengeIsFree = true;
 			ChallengeCreationCount = 0;
 
@@ -2123,71 +2144,8 @@ namespace Soulcraft.Entities.Units.Player
 		public void AutoEnemySelection(float selectionRange)
 		{
 			// The target is cleared first, so if nothing qualifies the player ends with no target.
-			TargetUnit = null;
-
-			if (ParentLevel != null)
-			{
-				float ownAngle = AngleHelper.AngleFromDirection(Direction);
-
-				BaseUnit nearestUnit = null;
-				float nearestDistance = 0.0f;
-
-				ParentLevel.ForEachEntity2D((BaseEntity entity) =>
-				{
-					// Try Cast to BaseUnit
-					BaseUnit otherUnit = entity as BaseUnit;
-
-					// Skip Null Entries and own Team
-					if (otherUnit == null)
-					{
-						return true;
-					}
-					else if (otherUnit.Team == Team || otherUnit.Team == UnitTeam.Neutral)
-					{
-						return true;
-					}
-
-					// Skip invisible units
-					if (!otherUnit.IsDead && !otherUnit.BuffProperties.Invisible &&
-						CollisionHelper.InsideUnlimitedSlice(Position, Direction, AutoSelectUnitCone, otherUnit.Position))
-					{
-						// Update Position
-						Vector directionToTarget = Position - otherUnit.Position;
-						directionToTarget.Normalize();
-						float angle = AngleHelper.AngleFromDirection(directionToTarget);
-
-						// Calculate Distance
-						float dist = (Vector.Distance(otherUnit.Position, Position) * 0.8f) +
-							(MathHelper.Abs(AngleHelper.DeltaBetweenAngles(ownAngle + 180.0f, angle)) * 0.2f);
-
-						// It is preferrably to select monsters before other players
-						if (otherUnit is BasePlayer)
-						{
-							// Halving the score for players makes a player at score 12 count as 6
-							// against monsters.
-							dist *= 0.5f;
-						}
-
-						// Update nearest Unit
-						if (nearestUnit == null || dist < nearestDistance)
-						{
-							nearestDistance = dist;
-							nearestUnit = otherUnit;
-						}
-					}
-
-					return true;
-				}, Position, selectionRange);
-
-				// Set new Unit
-				if (TargetUnit != nearestUnit || TargetUnit == null)
-				{
-					if (nearestUnit != null)
-					{
-						TargetUnit = nearestUnit;
-					}
-				}
-			}
+			AutoEnemySelection(selectionRange, AutoSelectUnitCone);
+			TargetUnit = AutoAimTarget;
 		}
 
 		/// <summary>
@@ -2421,7 +2379,7 @@ namespace Soulcraft.Entities.Units.Player
 			IPickable result;
 
 			// Update Point
-			if (ParentLevel != null && ParentLevel.RayCast(ray, out result))
+			if (ParentLevel != null && ParentLevel.RayCast(ray, out result, null))
 			{
 				if (result != this)
 				{
@@ -4299,7 +4257,7 @@ namespace Soulcraft.Entities.Units.Player
 			base.WriteToStream(writer, mode);
 			
 			// Host -> Client
-			if (mode == ReadWriteMode.Sync)
+			if (mode == ReadWriteMode.Full)
 			{
 				// Sync
 				writer.Write((long)Experience);
@@ -4339,7 +4297,7 @@ namespace Soulcraft.Entities.Units.Player
 			base.ReadFromStream(reader, mode);
 			
 			// Host -> Client
-			if (mode == ReadWriteMode.Sync)
+			if (mode == ReadWriteMode.Full)
 			{
 				// Sync
 				Experience = 0;

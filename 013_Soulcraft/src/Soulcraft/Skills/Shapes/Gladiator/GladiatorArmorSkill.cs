@@ -146,7 +146,7 @@ namespace Soulcraft.Skills.Shapes.Gladiator
             var node = base.SaveToXml(parentNode, info);
 
             switch (info.Mode) {
-                case Delta.Utilities.Xml.LoadSaveMode.Serialize:
+                case Delta.Utilities.Xml.LoadSaveMode.StaticMode:
                     // Invariant culture keeps the decimal separator stable across device locales;
                     // LoadFromXml parses with the same format.
                     node.AddAttribute(GladiatorArmorSkill.ReducingPercentageProperty, this.ReducingPercentage.ToString(System.Globalization.CultureInfo.InvariantCulture.NumberFormat));
@@ -162,7 +162,7 @@ namespace Soulcraft.Skills.Shapes.Gladiator
             base.LoadFromXml(node, info);
 
             switch (info.Mode) {
-                case Delta.Utilities.Xml.LoadSaveMode.Serialize:
+                case Delta.Utilities.Xml.LoadSaveMode.StaticMode:
                     // Only in Serialize mode; float.Parse throws if the attribute is missing or
                     // not a number.
                     this.ReducingPercentage = float.Parse(node.GetAttribute(GladiatorArmorSkill.ReducingPercentageProperty, false), System.Globalization.CultureInfo.InvariantCulture.NumberFormat);

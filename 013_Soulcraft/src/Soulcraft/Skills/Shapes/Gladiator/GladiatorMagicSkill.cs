@@ -162,7 +162,7 @@ namespace Soulcraft.Skills.Shapes.Gladiator
             var node = base.SaveToXml(parentNode, info);
 
             switch (info.Mode) {
-                case Delta.Utilities.Xml.LoadSaveMode.Serialize:
+                case Delta.Utilities.Xml.LoadSaveMode.StaticMode:
                     node.AddAttribute(SoundHitObstacleNameProperty, this.SoundHitObstacleName);
                     break;
             }
@@ -175,7 +175,7 @@ namespace Soulcraft.Skills.Shapes.Gladiator
             base.LoadFromXml(node, info);
 
             switch (info.Mode) {
-                case Delta.Utilities.Xml.LoadSaveMode.Serialize:
+                case Delta.Utilities.Xml.LoadSaveMode.StaticMode:
                     this.SoundHitObstacleName = node.GetAttribute(SoundHitObstacleNameProperty, false);
                     break;
             }
@@ -209,7 +209,7 @@ namespace Soulcraft.Skills.Shapes.Gladiator
                 Application.Start(() => {
                     Delta.Rendering.Basics.Drawing.Grid.Draw();
 
-                    if (Input.Keyboard.GetState(KeyboardButton.SPACE) == InputState.Pressed) {
+                    if (Input.Keyboard.GetState(KeyboardButton.Space) == InputState.Pressed) {
                         lance[0] = new BaseProjectile(player, player.Position, new Vector(1, 0, 0), 5.0f, 5.0f, new Damage(1, 10.0f, null, null, DamageType.Magical), 0.3f, "LanceOfSanctuary", "LanceOfSanctuaryImpact");
                         lance[1] = new BaseProjectile(player, player.Position, new Vector(-1, 0, 0), 5.0f, 5.0f, new Damage(1, 10.0f, null, null, DamageType.Magical), 0.3f, "LanceOfSanctuary", "LanceOfSanctuaryImpact");
                         lance[2] = new BaseProjectile(player, player.Position, new Vector(0, 1, 0), 5.0f, 5.0f, new Damage(1, 10.0f, null, null, DamageType.Magical), 0.3f, "LanceOfSanctuary", "LanceOfSanctuaryImpact");

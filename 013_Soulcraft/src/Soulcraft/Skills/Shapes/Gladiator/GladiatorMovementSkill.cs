@@ -65,12 +65,12 @@ namespace Soulcraft.Skills.Shapes.Gladiator
                 // Hit interval is Duration * LightShake seconds; each hit deals Damage scaled by
                 // that interval, so total damage over the charge stays near Damage. E.g. Duration
                 // 1 and LightShake 0.25 give four hits of 0.25 * Damage.
-                if (Time.CheckEvery(this.Duration * this.LightShake)) {
+                if (Time.CheckEvery(this.Duration * LightShake)) {
                     //Damage and push away hit enemies
                     bool playHitSound = false;
 
                     // One Damage object is shared by every unit hit in this pulse.
-                    Damage dmg = new Damage(this.Caster.Level, this.Damage * this.Duration * this.LightShake, this, ArmorModifiers, DamageType.Magical);
+                    Damage dmg = new Damage(this.Caster.Level, this.Damage * this.Duration * LightShake, this, ArmorModifiers, DamageType.Magical);
 
                     this.Caster.ParentLevel.ForEachEntity2D((BaseEntity entity) => {
                         BaseUnit otherUnit = entity as BaseUnit;

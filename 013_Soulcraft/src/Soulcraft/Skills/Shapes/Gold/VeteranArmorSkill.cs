@@ -13,6 +13,7 @@ using Delta.Utilities.Datatypes;
 using Delta.PhysicsEngine;
 using Soulcraft.AttributeModifiers.AttributeBuffs;
 using BralaVan;
+using Delta.Utilities.Xml;
 
 namespace Soulcraft.Skills.Shapes.Gold
 {
@@ -93,7 +94,7 @@ namespace Soulcraft.Skills.Shapes.Gold
 
                     target.TakeDamage(Caster, new Damage(Caster.Level, damage, this, ArmorModifiers, DamageType.Magical), true);
                     Soulcraft.Engine.Sound.Play(SoundHitName);
-                    Soulcraft.Skills.Shapes.SkillHelper.ApplySmallKnockback(Caster, target, false, true, Vector.Zero);
+                    Soulcraft.Skills.SkillHelper.ApplySmallKnockback(Caster, target, false, true, Vector.Zero);
 
                     // The physics explosion happens only with HD physics on.
                     if (Soulcraft.Setup.HdPhysics)
@@ -149,7 +150,7 @@ namespace Soulcraft.Skills.Shapes.Gold
         {
             base.LoadFromXml(node, info);
 
-            if (info.Mode == LoadSaveMode.Default)
+            if (info.Mode == LoadSaveMode.StaticMode)
             {
                 this.markedEnemiesDamage = float.Parse(node.GetAttribute(MarkedEnemiesDamageProperty), System.Globalization.CultureInfo.InvariantCulture.NumberFormat);
             }

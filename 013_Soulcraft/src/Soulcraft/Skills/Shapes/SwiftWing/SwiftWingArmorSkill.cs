@@ -125,7 +125,7 @@ namespace Soulcraft.Skills.Shapes.SwiftWing
 			Caster.ParentLevel.ForEachEntity2D( ( BaseEntity entity ) =>
 			{
 				var entityUnit = entity as BaseUnit;
-				if( ( entityUnit != null ) && ( entityUnit != Caster ) && ( entityUnit.Team != Caster.Team ) && ( entityUnit.RecieveFriendlyFire || ( entityUnit.Team != Team.Hostile ) ) )
+				if( ( entityUnit != null ) && ( entityUnit != Caster ) && ( entityUnit.Team != Caster.Team ) && ( entityUnit.RecieveFriendlyFire || ( entityUnit.Team != UnitTeam.Neutral ) ) )
 				{
 					entityUnit.TakeDamage( Caster, new Engine.Damage( Caster.Level, Damage, this, ArmorModifiers, DamageType.Magical ), true );
 
@@ -163,7 +163,7 @@ namespace Soulcraft.Skills.Shapes.SwiftWing
 		{
 			base.LoadFromXml( node, info );
 
-			if( info.Mode == LoadSaveMode.Resources )
+			if( info.Mode == LoadSaveMode.StaticMode )
 			{
 				alternativeMaterialName = node.GetAttribute( AlternativeMaterialNameProperty, false );
 			}

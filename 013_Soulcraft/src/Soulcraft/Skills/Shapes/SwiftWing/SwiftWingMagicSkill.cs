@@ -124,7 +124,7 @@ namespace Soulcraft.Skills.Shapes.SwiftWing
 						{
 							var entityUnit = entity as BaseUnit;
 							// The direct target is left out here, so it is not knocked back twice.
-							if( ( entityUnit != null ) && ( entityUnit != Caster ) && ( entityUnit != dashTarget ) && ( !entityUnit.IsDead ) && ( entityUnit.Team != Caster.Team ) && ( entityUnit.RecieveFriendlyFire || ( entityUnit.Team != Team.Hostile ) ) )
+							if( ( entityUnit != null ) && ( entityUnit != Caster ) && ( entityUnit != dashTarget ) && ( !entityUnit.IsDead ) && ( entityUnit.Team != Caster.Team ) && ( entityUnit.RecieveFriendlyFire || ( entityUnit.Team != UnitTeam.Neutral ) ) )
 							{
 								SkillHelper.ApplyBigKnockback( Caster, entityUnit, true, false, Caster.Position, false );
 

@@ -62,7 +62,7 @@ namespace Soulcraft.Skills.Shapes.SwiftWing
 				var enemyUnit = Caster as BaseEnemy;
 				if( enemyUnit != null )
 				{
-					if( enemyUnit.AIState != BaseEnemyAI.State.Rest )
+					if( enemyUnit.AIState != UnitAIStates.Idle )
 					{
 						Caster.ParentLevel.Add( mark );
 						markPrepared = true;
@@ -99,7 +99,7 @@ namespace Soulcraft.Skills.Shapes.SwiftWing
 					Caster.ParentLevel.ForEachEntity2D( ( BaseEntity entity ) =>
 					{
 						var entityUnit = entity as BaseUnit;
-						if( ( entityUnit != null ) && ( entityUnit != Caster ) && ( entityUnit.Team != Caster.Team ) && ( entityUnit.RecieveFriendlyFire || ( entityUnit.Team != Team.Hostile ) ) )
+						if( ( entityUnit != null ) && ( entityUnit != Caster ) && ( entityUnit.Team != Caster.Team ) && ( entityUnit.RecieveFriendlyFire || ( entityUnit.Team != UnitTeam.Neutral ) ) )
 						{
 							entityUnit.TakeDamage( Caster, dmg, true );
 

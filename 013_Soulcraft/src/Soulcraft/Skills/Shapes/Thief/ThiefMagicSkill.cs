@@ -213,7 +213,7 @@ namespace Soulcraft.Skills.Shapes.Thief
 
                     // BasePlayer gets its own AutoEnemySelection overload through the cast; other
                     // units use the base version.
-                    if (casterPlayer is Soulcraft.Entities.Units.Player.BasePlayer) (casterPlayer as BasePlayer).AutoEnemySelection(AoERange); else casterPlayer.AutoEnemySelection(AoERange);
+                    if (casterPlayer is Soulcraft.Entities.Units.Player.BasePlayer) (casterPlayer as BasePlayer).AutoEnemySelection(AoERange); else casterPlayer.AutoEnemySelection(AoERange, BasePlayer.AutoSelectUnitCone);
                     // Without an auto-aim target the throw is cancelled before any energy is
                     // spent.
                     if (casterPlayer.AutoAimTarget == null)
@@ -354,7 +354,7 @@ namespace Soulcraft.Skills.Shapes.Thief
         {
             base.LoadFromXml(node, info);
 
-            if (info.Mode == LoadSaveMode.Default)
+            if (info.Mode == LoadSaveMode.StaticMode)
             {
                 this.alternativeMaterialName = node.GetAttribute(AlternativeMaterialNameProperty);
                 // Parsing uses the invariant culture to match SaveToXml; a missing attribute makes

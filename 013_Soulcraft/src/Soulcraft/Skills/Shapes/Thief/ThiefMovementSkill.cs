@@ -7,6 +7,9 @@ using Soulcraft.Equipment;
 using Soulcraft.Level;
 using Soulcraft.AttributeModifiers.AttributeBuffs;
 using Delta.Utilities.Datatypes;
+using Soulcraft.AttributeModifiers.SpellBuffs;
+using MoveSpeedIncreaseBuff = Soulcraft.AttributeModifiers.SpellBuffs.MoveSpeedIncreaseBuff;
+using Delta.Utilities.Xml;
 
 namespace Soulcraft.Skills.Shapes.Thief
 {
@@ -125,7 +128,7 @@ namespace Soulcraft.Skills.Shapes.Thief
         {
             base.LoadFromXml(node, info);
 
-            if (info.Mode == LoadSaveMode.Default)
+            if (info.Mode == LoadSaveMode.StaticMode)
                 this.MoveSpeedReductionPercentage = float.Parse(node.GetAttribute(MoveSpeedReductionPercentageProperty), System.Globalization.CultureInfo.InvariantCulture.NumberFormat);
         }
 

@@ -206,7 +206,7 @@ namespace Soulcraft.Skills.Shapes.Veteran
         {
             base.LoadFromXml(node, info);
 
-            if (info.Mode == LoadSaveMode.Default)
+            if (info.Mode == LoadSaveMode.StaticMode)
             {
                 // The value is parsed with the invariant culture so the XML reads the same on
                 // every device locale. A missing or non-numeric attribute makes int.Parse throw.

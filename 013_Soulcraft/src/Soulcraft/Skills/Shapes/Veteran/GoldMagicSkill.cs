@@ -13,6 +13,7 @@ using Soulcraft.Entities.Units.Player;
 using Soulcraft.Equipment;
 using Soulcraft.Level;
 using BralaVan;
+using Soulcraft.Entities;
 
 namespace Soulcraft.Skills.Shapes.Veteran
 {
@@ -292,7 +293,7 @@ namespace Soulcraft.Skills.Shapes.Veteran
         {
             base.LoadFromXml(node, info);
 
-            if (info.Mode == LoadSaveMode.Default)
+            if (info.Mode == LoadSaveMode.StaticMode)
             {
                 alternativeEffect = node.GetAttribute(alternativeEffectProperty, false);
             }

@@ -10,6 +10,7 @@ using Soulcraft.Entities.Units;
 using Soulcraft.Entities.Units.Player;
 using Soulcraft.Equipment;
 using Soulcraft.Level;
+using Soulcraft.AttributeModifiers;
 
 namespace Soulcraft.Skills.Shapes.Veteran
 {
@@ -265,7 +266,7 @@ namespace Soulcraft.Skills.Shapes.Veteran
         {
             base.LoadFromXml(node, info);
 
-            if (info.Mode == LoadSaveMode.Default)
+            if (info.Mode == LoadSaveMode.StaticMode)
             {
                 alternativeEffect = node.GetAttribute(alternativeEffectProperty, false);
             }

@@ -333,7 +333,7 @@ namespace Soulcraft.Skills.Shapes.Veteran
 
             // Both values are read only in Instance mode, though SaveToXml writes them in every
             // mode. Invariant culture keeps a value like 1.5 readable on any device locale.
-            if (info.Mode == LoadSaveMode.Instance)
+            if (info.Mode == LoadSaveMode.InstanceMode)
             {
                 empoweredDamageMultiplier = float.Parse(node.GetAttribute(empoweredDamageProperty, false), System.Globalization.CultureInfo.InvariantCulture);
                 alternativeEffect = node.GetAttribute(alternativeEffectProperty, false);

@@ -137,7 +137,7 @@ namespace Soulcraft.Skills.Shapes.Viking
 		{
 			XmlNode node = base.SaveToXml(parentNode, info);
 
-			if (info.Mode == LoadSaveMode.Save)
+			if (info.Mode == LoadSaveMode.StaticMode)
 			{
 				// Invariant culture keeps the decimal separator fixed, whatever the device locale.
 				node.AddAttribute(IncreasePercentageProperty, this.IncreasePercentage.ToString(CultureInfo.InvariantCulture.NumberFormat));
@@ -151,7 +151,7 @@ namespace Soulcraft.Skills.Shapes.Viking
 			base.LoadFromXml(node, info);
 
 			// Read only in Save mode, which matches when it is written.
-			if (info.Mode == LoadSaveMode.Save)
+			if (info.Mode == LoadSaveMode.StaticMode)
 			{
 				this.IncreasePercentage = float.Parse(node.GetAttribute(IncreasePercentageProperty, false), CultureInfo.InvariantCulture.NumberFormat);
 			}

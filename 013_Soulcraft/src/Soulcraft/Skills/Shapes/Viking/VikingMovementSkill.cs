@@ -18,6 +18,11 @@ namespace Soulcraft.Skills.Shapes.Viking
 	/// </summary>
 	public class VikingMovementSkill : ActiveSkill
 	{
+		/// <summary>
+		/// Seconds since the jump started, below zero while no landing is pending.
+		/// </summary>
+		private float ps;
+
 		public VikingMovementSkill() : this(null) { }
 
 		public VikingMovementSkill(BaseUnit setCaster) : base(TrackingType.Movement, "VikingMovementSkill", setCaster, EquipmentType.Boots, UnitRace.Angel)

@@ -432,7 +432,7 @@ namespace Soulcraft.AI.States.Enemies.PlayerBoss
             // The same call serves both saving and loading; attributes are only written when the
             // info object is in save mode.
             XmlNode wepWeight = info.SaveToXml<AIHeroProperties>(parentNode, AIHeroProperties.HeroAIInfoKeyword, this);
-            if (info.Mode == LoadSaveMode.Save)
+            if (info.Mode == LoadSaveMode.StaticMode)
             {
                 // Invariant culture keeps the decimal separator a dot, so a file written on one
                 // device locale parses on another.
@@ -506,7 +506,7 @@ namespace Soulcraft.AI.States.Enemies.PlayerBoss
         public void LoadFromXml(XmlNode node, XmlInfo info)
         {
             // Loading also runs only when the mode is Save, mirroring the check in SaveToXml.
-            if (info.Mode == LoadSaveMode.Save)
+            if (info.Mode == LoadSaveMode.StaticMode)
             {
                 // Every attribute here is required: float.Parse throws if the text is missing or
                 // not a number.

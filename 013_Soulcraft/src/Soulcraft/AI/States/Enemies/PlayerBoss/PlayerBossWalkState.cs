@@ -7,6 +7,7 @@ using Soulcraft.AI.States.Enemies;
 
 using Soulcraft.Helpers;
 using Soulcraft.Controller;
+using RandomHelper = Delta.Utilities.Helpers.RandomHelper;
 
 namespace Soulcraft.AI.States.Enemies.PlayerBoss
 {

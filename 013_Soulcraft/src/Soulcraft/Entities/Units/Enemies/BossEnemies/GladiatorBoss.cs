@@ -195,7 +195,7 @@ namespace Soulcraft.Entities.Units.Enemies.BossEnemies
           {
             // When the melee combo reaches its last hit, the next special in rotation is queued,
             // e.g. index 3 then wraps back to 1.
-            if(this.NextSkill != null && this.NextSkill.Type == SkillDefinition.SkillDefType.Melee && ((MeeleSkill)this.NextSkill).IsLastAttackIndex)
+            if(this.NextSkill != null && this.NextSkill.Type == EquipmentType.Weapon && ((MeeleSkill)this.NextSkill).IsLastAttackIndex)
             {
                 this.NextSkill = SkillSystem.Skills[nextSkillIndexToUse];
                 nextSkillIndexToUse++;
@@ -204,7 +204,7 @@ namespace Soulcraft.Entities.Units.Enemies.BossEnemies
                     nextSkillIndexToUse = 1;
                 }
             }
-            else if(this.NextSkill == null || (this.NextSkill.Type != SkillDefinition.SkillDefType.Melee && (SkillSystem.SkillRunning || this.NextSkill.IsActive)))
+            else if(this.NextSkill == null || (this.NextSkill.Type != EquipmentType.Weapon && (SkillSystem.SkillRunning || this.NextSkill.IsActive)))
             {
                 this.NextSkill = SkillSystem.Skills[0]; 
             }

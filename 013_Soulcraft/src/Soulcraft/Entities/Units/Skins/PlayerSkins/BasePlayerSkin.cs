@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using Delta.Utilities.Datatypes;
 using Soulcraft.AttributeModifiers;
+using Soulcraft.Skills.Shapes;
 
 namespace Soulcraft.Entities.Units.Skins.PlayerSkins
 {
@@ -18,7 +19,8 @@ namespace Soulcraft.Entities.Units.Skins.PlayerSkins
 			Thief,
 			Viking,
 			Gladiator,
-			Veteran
+			Veteran,
+			SwiftWing
 		}
 
 		/// <summary>
@@ -42,6 +44,22 @@ namespace Soulcraft.Entities.Units.Skins.PlayerSkins
 		}
 
 		public List<BaseBuff> BuffList { get; set; }
+
+		/// <summary>
+		/// The hero form of this skin.
+		/// </summary>
+		public SkinId SkinId
+		{
+			get { return (SkinId)Id; }
+		}
+
+		/// <summary>
+		/// Creates the skin of the given hero form.
+		/// </summary>
+		public static BasePlayerSkin Create(SkinId id)
+		{
+			return ShapeManager.Instance.GetSkinFromSkinId(id);
+		}
 
 		/// <summary>
 		/// Player skins share the angel head bone and animation data, so their meshes must use that

@@ -9,7 +9,7 @@ namespace Soulcraft.Entities.Units.Skins.PlayerSkins
 		/// The price of 0 makes this skin cost no gold; titleText holds a text key, not display
 		/// text.
 		/// </summary>
-		public SwiftWingPlayerSkin () : base(SkinId.SwiftWing)
+		public SwiftWingPlayerSkin () : base(Type.SwiftWing)
 		{
 			titleText = "skin10";
 			meshName = "AngelSwiftWingMesh";

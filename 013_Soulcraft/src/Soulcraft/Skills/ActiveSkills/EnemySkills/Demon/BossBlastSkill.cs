@@ -17,6 +17,7 @@ using Soulcraft.Entities.Environment.LifeTimeEntities;
 using Soulcraft.Entities.Projectiles;
 using Soulcraft.Effects;
 using Soulcraft.Level;
+using RandomHelper = Delta.Utilities.Helpers.RandomHelper;
 
 namespace Soulcraft.Skills.ActiveSkills.EnemySkills.Demon
 {

@@ -15,6 +15,7 @@ using Delta.Rendering;
 using Soulcraft.AttributeModifiers.SpellBuffs;
 using Soulcraft.Effects;
 using Soulcraft.Entities.Environment.LifeTimeEntities;
+using RandomHelper = Delta.Utilities.Helpers.RandomHelper;
 
 namespace Soulcraft.Skills.ActiveSkills.EnemySkills.Demon
 {

@@ -157,7 +157,7 @@ namespace Soulcraft.Skills.ActiveSkills.EnemySkills.Demon
 		public override void LoadFromXml (XmlNode node, XmlInfo info)
 		{
 			base.LoadFromXml (node, info);
-			if (info.Mode == LoadSaveMode.Loading) {
+			if (info.Mode == LoadSaveMode.StaticMode) {
 				// Parsed with the invariant culture, matching SaveToXml, so decimals read back the
 				// same on any device locale. A missing attribute fails the parse.
 				damageRadius = float.Parse (node.GetAttribute (damageRadiusProperty, false), NumberFormatInfo.InvariantInfo);

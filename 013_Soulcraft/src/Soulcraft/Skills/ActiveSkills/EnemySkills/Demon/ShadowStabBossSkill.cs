@@ -15,6 +15,7 @@ using Soulcraft.Equipment;
 using Soulcraft.Helpers;
 using Soulcraft.Multiplayer;
 using Soulcraft.Multiplayer.Events;
+using RandomHelper = Delta.Utilities.Helpers.RandomHelper;
 
 namespace Soulcraft.Skills.ActiveSkills.EnemySkills.Demon
 {

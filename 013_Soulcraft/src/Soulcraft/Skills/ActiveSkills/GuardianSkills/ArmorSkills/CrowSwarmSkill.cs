@@ -13,6 +13,7 @@ using Soulcraft.Entities.Units;
 using Soulcraft.Equipment;
 using Soulcraft.Helpers;
 using Soulcraft.Level;
+using RandomHelper = Delta.Utilities.Helpers.RandomHelper;
 
 namespace Soulcraft.Skills.ActiveSkills.GuardianSkills.ArmorSkills
 {

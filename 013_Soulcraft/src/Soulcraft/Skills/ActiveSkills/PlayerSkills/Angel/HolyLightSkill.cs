@@ -123,7 +123,7 @@ namespace Soulcraft.Skills.ActiveSkills.PlayerSkills.Angel
             // Only read for inheritance loads from data version 18 on; older data keeps the value
             // set in the constructor. Parsing is invariant-culture to match the save format, and a
             // missing or malformed attribute makes Single.Parse throw.
-            if (info.Mode == LoadSaveMode.Inheritance && info.CheckVersion(18))
+            if (info.Mode == LoadSaveMode.StaticMode && info.CheckVersion(18))
             {
                 MoveSpeedReductionPercentage = Single.Parse(node.GetAttribute(MoveSpeedReductionPercentageProperty, false), NumberFormatInfo.InvariantInfo);
             }

@@ -87,7 +87,7 @@ namespace Soulcraft.Skills.ActiveSkills.PlayerSkills.Angel
         {
             XmlNode node = base.SaveToXml(parentNode, info);
 
-            if (info.Mode == LoadSaveMode.Save)
+            if (info.Mode == LoadSaveMode.StaticMode)
             {
                 node.AddAttribute(LanceOfSanctuarySkill.SoundHitObstacleNameProperty, this.SoundHitObstacleName);
             }
@@ -101,7 +101,7 @@ namespace Soulcraft.Skills.ActiveSkills.PlayerSkills.Angel
 
             // Older saves lack this attribute, so it is read only from saves at or after the
             // EasterEgg version.
-            if (info.Mode == LoadSaveMode.Save && info.CheckVersion(SaveVersion.EasterEgg))
+            if (info.Mode == LoadSaveMode.StaticMode && info.CheckVersion(SaveVersion.EasterEgg))
             {
                 this.SoundHitObstacleName = node.GetAttribute(LanceOfSanctuarySkill.SoundHitObstacleNameProperty, false);
             }

@@ -257,7 +257,7 @@ namespace Soulcraft.Skills.ActiveSkills.PlayerSkills.Angel
             {
                 // ReducingPercentage is only written in STORE mode and must match the read in
                 // LoadFromXml.
-                if (info.Mode == LoadSaveMode.STORE)
+                if (info.Mode == LoadSaveMode.StaticMode)
                 {
                     node.AddAttribute(SacrificeSkill.ReducingPercentageProperty, this.ReducingPercentage.ToString(CultureInfo.InvariantCulture.NumberFormat));
                 }
@@ -274,7 +274,7 @@ namespace Soulcraft.Skills.ActiveSkills.PlayerSkills.Angel
         public override void LoadFromXml(XmlNode node, XmlInfo info)
         {
             base.LoadFromXml(node, info);
-            if (info.Mode == LoadSaveMode.STORE)
+            if (info.Mode == LoadSaveMode.StaticMode)
             {
                 // Parsed with the invariant culture so a saved value reads back the same on any
                 // device locale.

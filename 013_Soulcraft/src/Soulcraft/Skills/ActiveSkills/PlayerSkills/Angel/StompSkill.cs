@@ -147,7 +147,7 @@ namespace Soulcraft.Skills.ActiveSkills.PlayerSkills.Angel
 
             // ReducingPercentage is written only when saving, using invariant culture so the file
             // parses the same under any locale.
-            if (info.Mode == LoadSaveMode.Save)
+            if (info.Mode == LoadSaveMode.StaticMode)
             {
                 node.AddAttribute(
                     ReducingPercentageProperty,
@@ -162,7 +162,7 @@ namespace Soulcraft.Skills.ActiveSkills.PlayerSkills.Angel
 
             // Read only in Save mode, matching SaveToXml; parsing throws if the attribute is
             // missing or not a number.
-            if (info.Mode == LoadSaveMode.Save)
+            if (info.Mode == LoadSaveMode.StaticMode)
             {
                 ReducingPercentage = float.Parse(
                     node.GetAttribute(

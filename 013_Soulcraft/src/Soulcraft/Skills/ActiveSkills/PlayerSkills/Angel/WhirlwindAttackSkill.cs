@@ -194,7 +194,7 @@ namespace Soulcraft.Skills.ActiveSkills.PlayerSkills.Angel
 
             // Written only in Save mode and with invariant culture, so 0.25 is stored as "0.25" on
             // any device locale.
-            if (info.Mode == LoadSaveMode.Save)
+            if (info.Mode == LoadSaveMode.StaticMode)
             {
                 node.AddAttribute(WhirlwindAttackSkill.IncreasePercentageProperty, this.IncreasePercentage.ToString(CultureInfo.InvariantCulture.NumberFormat));
             }
@@ -206,7 +206,7 @@ namespace Soulcraft.Skills.ActiveSkills.PlayerSkills.Angel
         {
             base.LoadFromXml(node, info);
 
-            if (info.Mode == LoadSaveMode.Save)
+            if (info.Mode == LoadSaveMode.StaticMode)
             {
                 // Read under the same mode it was written in. float.Parse throws if the attribute
                 // text is not a number.

@@ -131,7 +131,7 @@ namespace Soulcraft.Skills.ActiveSkills.PlayerSkills.Angel.ArmorSkills
             base.LoadFromXml(node, info);
             // Older files without this attribute (version check below 18) keep the constructor
             // value instead of failing to parse.
-            if (info.Mode == XmlInfo.XmlMode.File && info.CheckVersion(18))
+            if (info.Mode == LoadSaveMode.StaticMode && info.CheckVersion(18))
             {
                 MoveSpeedReductionPercentage = float.Parse(node.GetAttribute(MoveSpeedReductionPercentageProperty, false),
                     CultureInfo.InvariantCulture.NumberFormat);

@@ -15,6 +15,7 @@ using Soulcraft.Entities.Units;
 using Soulcraft.Equipment;
 using Soulcraft.Helpers;
 using Soulcraft.Level;
+using RandomHelper = Delta.Utilities.Helpers.RandomHelper;
 
 namespace Soulcraft.Skills.ActiveSkills.PlayerSkills.Angel.ArmorSkills
 {
@@ -232,7 +233,7 @@ namespace Soulcraft.Skills.ActiveSkills.PlayerSkills.Angel.ArmorSkills
             XmlNode node = base.SaveToXml(parentNode, info);
             // The value is only written and read in file mode; other modes keep the defaults from
             // the constructor.
-            if (info.Mode == XmlInfo.XmlMode.File)
+            if (info.Mode == LoadSaveMode.StaticMode)
             {
                 node.AddAttribute(ReducingPercentageProperty, ReducingPercentage.ToString(CultureInfo.InvariantCulture.NumberFormat));
             }
@@ -242,7 +243,7 @@ namespace Soulcraft.Skills.ActiveSkills.PlayerSkills.Angel.ArmorSkills
         public override void LoadFromXml(XmlNode node, XmlInfo info)
         {
             base.LoadFromXml(node, info);
-            if (info.Mode == XmlInfo.XmlMode.File)
+            if (info.Mode == LoadSaveMode.StaticMode)
             {
                 ReducingPercentage = float.Parse(node.GetAttribute(ReducingPercentageProperty, false),
                     CultureInfo.InvariantCulture.NumberFormat);

@@ -156,7 +156,7 @@ namespace Soulcraft.Skills.ActiveSkills.PlayerSkills.Angel.ArmorSkills
         public override XmlNode SaveToXml(XmlNode parentNode, XmlInfo info)
         {
             XmlNode node = base.SaveToXml(parentNode, info);
-            if (info.Mode == XmlInfo.XmlMode.File)
+            if (info.Mode == LoadSaveMode.StaticMode)
             {
                 node.AddAttribute(ReducingPercentageProperty, ReducingPercentage.ToString(CultureInfo.InvariantCulture.NumberFormat));
                 node.AddAttribute(StunDurationProperty, StunDuration.ToString(CultureInfo.InvariantCulture.NumberFormat));
@@ -167,7 +167,7 @@ namespace Soulcraft.Skills.ActiveSkills.PlayerSkills.Angel.ArmorSkills
         public override void LoadFromXml(XmlNode node, XmlInfo info)
         {
             base.LoadFromXml(node, info);
-            if (info.Mode == XmlInfo.XmlMode.File)
+            if (info.Mode == LoadSaveMode.StaticMode)
             {
                 ReducingPercentage = float.Parse(node.GetAttribute(ReducingPercentageProperty, false), 
                     CultureInfo.InvariantCulture.NumberFormat);

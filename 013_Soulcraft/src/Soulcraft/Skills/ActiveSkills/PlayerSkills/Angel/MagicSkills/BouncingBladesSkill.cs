@@ -13,6 +13,7 @@ using Delta.Rendering.Models;
 using Delta.UserInterface.I18n;
 using Delta.Utilities.Datatypes;
 using Delta.Utilities.Helpers;
+using RandomHelper = Delta.Utilities.Helpers.RandomHelper;
 
 namespace Soulcraft.Skills.ActiveSkills.PlayerSkills.Angel.MagicSkills
 {
@@ -90,7 +91,7 @@ namespace Soulcraft.Skills.ActiveSkills.PlayerSkills.Angel.MagicSkills
                 Vector direction = player.Position - target.Position;
                 direction.Normalize();
                 player.OverrideAttackData(new ControllerData(
-                    AngleHelper.AngleFromDirection(direction) + 180), 0.4f);
+                    AngleHelper.AngleFromDirection(direction) + 180, 1.0f), 0.4f);
 
                 // The aim marker is only spawned when not running as a multiplayer client.
                 if (MultiplayerSystem.Instance.Mode != MultiplayerMode.Client)
@@ -120,7 +121,7 @@ namespace Soulcraft.Skills.ActiveSkills.PlayerSkills.Angel.MagicSkills
                     Vector direction = player.Position - target.Position;
                     direction.Normalize();
                     player.OverrideAttackData(new ControllerData(
-                        AngleHelper.AngleFromDirection(direction) + 180), 0.4f);
+                        AngleHelper.AngleFromDirection(direction) + 180, 1.0f), 0.4f);
                     if (targetEffect != null)
                         targetEffect.Effect.Position = target.HeadBoneMatrix.Translation + Vector.UnitZ;
                 }

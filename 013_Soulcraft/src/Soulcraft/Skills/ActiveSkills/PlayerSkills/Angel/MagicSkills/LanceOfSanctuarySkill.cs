@@ -19,6 +19,7 @@ using Delta.UserInterface.I18n;
 using Delta.Utilities.Datatypes;
 using Delta.Utilities.Helpers;
 using Delta.Utilities.Xml;
+using RandomHelper = Delta.Utilities.Helpers.RandomHelper;
 
 namespace Soulcraft.Skills.ActiveSkills.PlayerSkills.Angel.MagicSkills
 {
@@ -106,7 +107,7 @@ namespace Soulcraft.Skills.ActiveSkills.PlayerSkills.Angel.MagicSkills
                     // The facing override lasts 0.15 instead of 0.4, since the lance only needs a
                     // short turn before the throw.
                     player.OverrideAttackData(new ControllerData(
-                        AngleHelper.AngleFromDirection(direction) + 180), 0.15f);
+                        AngleHelper.AngleFromDirection(direction) + 180, 1.0f), 0.15f);
 
                     // Only the non-client side spawns the aim marker.
                     if (MultiplayerSystem.Instance.Mode != MultiplayerMode.Client)
@@ -136,7 +137,7 @@ namespace Soulcraft.Skills.ActiveSkills.PlayerSkills.Angel.MagicSkills
                     Vector direction = player.Position - target.Position;
                     direction.Normalize();
                     player.OverrideAttackData(new ControllerData(
-                        AngleHelper.AngleFromDirection(direction) + 180), 0.15f);
+                        AngleHelper.AngleFromDirection(direction) + 180, 1.0f), 0.15f);
                 }
 
                 // The marker follows the target at ground offset here, not above the head as on
@@ -196,7 +197,7 @@ namespace Soulcraft.Skills.ActiveSkills.PlayerSkills.Angel.MagicSkills
             XmlNode node = base.SaveToXml(parentNode, info);
 
             // The obstacle sound is only written in file mode, mirroring the load rule below.
-            if (info.Mode == XmlMode.File)
+            if (info.Mode == LoadSaveMode.StaticMode)
                 node.AddAttribute(SoundHitObstacleNameProperty, SoundHitObstacleName);
 
             return node;
@@ -213,7 +214,7 @@ namespace Soulcraft.Skills.ActiveSkills.PlayerSkills.Angel.MagicSkills
 
             // Older files without this attribute are skipped by the version check, keeping the
             // constructor default.
-            if (info.Mode == XmlMode.File &&
+            if (info.Mode == LoadSaveMode.StaticMode &&
                 info.CheckVersion(23))
             {
                 SoundHitObstacleName = node.GetAttribute(SoundHitObstacleNameProperty, false);

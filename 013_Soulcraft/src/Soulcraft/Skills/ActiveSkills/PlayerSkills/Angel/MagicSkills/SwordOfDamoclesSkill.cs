@@ -9,6 +9,7 @@ using Delta.PhysicsEngine;
 using Delta.UserInterface.I18n;
 using Delta.Utilities.Datatypes;
 using Delta.Utilities.Helpers;
+using RandomHelper = Delta.Utilities.Helpers.RandomHelper;
 
 namespace Soulcraft.Skills.ActiveSkills.PlayerSkills.Angel.MagicSkills
 {

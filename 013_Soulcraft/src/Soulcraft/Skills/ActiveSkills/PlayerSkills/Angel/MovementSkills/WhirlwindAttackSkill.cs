@@ -166,7 +166,7 @@ namespace Soulcraft.Skills.ActiveSkills.PlayerSkills.Angel.MovementSkills
             XmlNode node = base.SaveToXml(parentNode, info);
             // Only level-mode saves write the value; other modes fall back to the gameplay
             // defaults read in the constructor.
-            if (info.Mode == XmlMode.Level)
+            if (info.Mode == LoadSaveMode.StaticMode)
             {
                 // Invariant culture keeps the decimal point the same whatever the device locale.
                 node.AddAttribute(IncreasePercentageProperty, IncreasePercentage.ToString(CultureInfo.InvariantCulture.NumberFormat));
@@ -178,7 +178,7 @@ namespace Soulcraft.Skills.ActiveSkills.PlayerSkills.Angel.MovementSkills
         public override void LoadFromXml(XmlNode node, XmlInfo info)
         {
             base.LoadFromXml(node, info);
-            if (info.Mode == XmlMode.Level)
+            if (info.Mode == LoadSaveMode.StaticMode)
             {
                 // The attribute is read as required in level mode, and parsed with the same
                 // invariant culture used when saving.
