@@ -16,6 +16,7 @@ using Soulcraft.Entities.Units.Player;
 using Soulcraft.Helpers;
 using Soulcraft.Entities.Environment.LifeTimeEntities;
 using Delta.Utilities;
+using RandomHelper = Soulcraft.Helpers.RandomHelper;
 
 namespace Soulcraft.UI.Tiles
 {
@@ -81,7 +82,7 @@ namespace Soulcraft.UI.Tiles
 
             if (IsSarielChest == false)
             {
-                if (rootScene.Player.TutorialState == TutorialState.None)
+                if (rootScene.Player.TutorialState == Soulcraft.Tutorial.MenuTutorialState.Finished)
                 {
                     chestPicture.DefaultMaterial.Name = "ResultGoldChest";
 

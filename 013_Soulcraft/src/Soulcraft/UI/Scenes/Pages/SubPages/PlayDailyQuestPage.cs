@@ -29,6 +29,7 @@ using E14Analytics.Zealot.Packages;
 using System;
 using System.Linq;
 using Release;
+using Soulcraft.UI.Scenes.Popups.Game;
 
 namespace Soulcraft.UI.Scenes.Pages.SubPages
 {
@@ -350,7 +351,7 @@ namespace Soulcraft.UI.Scenes.Pages.SubPages
                 // maximum it reads as a get-potions prompt.
                 if ((buttonBar[3] != null) &&
                     (buttonBar[3].ActionState == ActionButtonState.Play) &&
-                     buttonBar[3].Visible && buttonBar[3].Enable && (rootScene.Player.TutorialState == TutorialState.Off))
+                     buttonBar[3].Visible && buttonBar[3].Enable && (rootScene.Player.TutorialState == Soulcraft.Tutorial.MenuTutorialState.Finished))
                 {
                     if (rootScene.Player.Potions <= 2)
                     {
