@@ -28,6 +28,8 @@ namespace Soulcraft.UI
         /// <summary>
         /// Essences of a specific essence type.
         /// </summary>
-        Essences
+        Essences,
+        Booster,
+        Report
     }
 }

@@ -24,6 +24,9 @@ namespace Soulcraft.UI
         /// <summary>
         /// Go online for infos
         /// </summary>
-        GoOnline
+        GoOnline,
+        RadioTrackFree,
+        RadioTrackGoldmember,
+        ShopItemFree
     }
 }

@@ -166,7 +166,8 @@ namespace Soulcraft.UI.Buttons
         {
             Preset,
             Play,
-            Recommendation
+            Recommendation,
+            Elite
         }
 
 
@@ -185,6 +186,12 @@ namespace Soulcraft.UI.Buttons
                     this.DisabledMaterial.Name = "RecommendationStandardDisabled";
                     this.HoveredMaterial.Name = "RecommendationStandardMouseover";
                     this.PressedMaterial.Name = "RecommendationStandardPressed";
+                    break;
+                case LayoutType.Elite:
+                    this.DefaultMaterial.Name = "EliteStandardNormal";
+                    this.DisabledMaterial.Name = "EliteStandardDisabled";
+                    this.HoveredMaterial.Name = "EliteStandardMouseover";
+                    this.PressedMaterial.Name = "EliteStandardPressed";
                     break;
                 default:
                     this.SetPresetMaterials();

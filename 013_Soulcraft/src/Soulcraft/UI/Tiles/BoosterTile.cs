@@ -6,6 +6,7 @@ using Soulcraft.Booster;
 using Soulcraft.UI.Scenes;
 using Soulcraft.UI.Scenes.Popups.Menu;
 using Soulcraft.UI.Scenes.Tiles;
+using Soulcraft.Entities.Environment.LifeTimeEntities;
 
 namespace Soulcraft.UI.Tiles
 {
@@ -58,6 +59,16 @@ namespace Soulcraft.UI.Tiles
                 EquippedVisible = false;
             }
         }
+
+        /// <summary>
+        /// The essence of the permanent booster the tile stands for.
+        /// </summary>
+        public EssenceType Type { get; set; }
+
+        /// <summary>
+        /// The tile shows a permanent booster rather than one for a number of games.
+        /// </summary>
+        public bool UsePermanentBoosterLayout { get; set; }
 
         public BoosterTile() : this(false) { }
 

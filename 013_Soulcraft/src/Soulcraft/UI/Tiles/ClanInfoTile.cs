@@ -55,7 +55,7 @@ namespace Soulcraft.UI.Tiles
 			// Clan tiles share the root scene's ClanDetailsPopup instance. The detail button is
 			// hidden, so the popup is opened through the tile itself.
 			this.detailsPopup = this.rootScene.GetUIInstance<ClanDetailsPopup>();
-			this.detailButton.Visible = false;
+			this.detailsButton.Visible = false;
 		}
 
 		/// <summary>

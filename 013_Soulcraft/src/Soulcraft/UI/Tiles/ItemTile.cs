@@ -17,6 +17,8 @@ using Delta.UserInterface.Materials;
 using Delta.UserInterface.I18n;
 using Soulcraft.Entities.Units.Skins;
 using Soulcraft.Entities.Environment.LifeTimeEntities;
+using Soulcraft.Helpers.Recommendations;
+using Soulcraft.UI.Scenes.Pages.SubPages;
 
 namespace Soulcraft.UI.Tiles
 {
@@ -216,6 +218,46 @@ namespace Soulcraft.UI.Tiles
 			}
 		}
 
+		/// <summary>
+		/// How far Sariel's recommendation to buy the item has come.
+		/// </summary>
+		public RecommendationState State { get; set; }
+
+		/// <summary>
+		/// The item is recommended to be sold, not bought.
+		/// </summary>
+		public bool ToBeSold { get; set; }
+
+		/// <summary>
+		/// The gold price shown, in percent of the item's price.
+		/// </summary>
+		public int DiscountFactor { get; set; }
+
+		/// <summary>
+		/// The page the tile was recommended on.
+		/// </summary>
+		public BaseSubPage OwnerSubPage { get; set; }
+
+		public bool IsBuyingForSoulsPossible(SecureLong souls, bool updateState)
+		{
+			return UpdateRecommendationState(souls >= SoulPrice, updateState);
+		}
+
+		public bool IsBuyingForGoldPossible(SecureLong gold, bool updateState)
+		{
+			return UpdateRecommendationState(gold >= GoldPrice, updateState);
+		}
+
+		private bool UpdateRecommendationState(bool possible, bool updateState)
+		{
+			// An executed recommendation keeps its state.
+			if (updateState && State != RecommendationState.Executed)
+			{
+				State = possible ? RecommendationState.Possible : RecommendationState.Impossible;
+			}
+			return possible;
+		}
+
 		public Item Item
 		{
 			get
@@ -318,6 +360,7 @@ namespace Soulcraft.UI.Tiles
 			HasNoItem = false;
 			IsChallengeQuestReward = false;
 			NextChallengeReward = false;
+			DiscountFactor = 100;
 		}
 
 		public override void Update()
@@ -481,7 +524,7 @@ namespace Soulcraft.UI.Tiles
 			}
 			ItemPicture = item.MaterialName;
 			SoulPrice = item.SoulPrice;
-			GoldPrice = item.GoldPrice;
+			GoldPrice = (long)item.GoldPrice * DiscountFactor / 100;
 			GoldPriceVisible = true;
 			SoulPriceVisible = true;
 			OwnedVisible = false;

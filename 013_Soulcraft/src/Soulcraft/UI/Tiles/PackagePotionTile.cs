@@ -5,6 +5,8 @@ using Delta.Utilities.Helpers.Preloading;
 using Soulcraft.UI.Scenes.Popups.Menu;
 using Color = Delta.Utilities.Datatypes.Color;
 using Soulcraft.UI.Scenes.Tiles;
+using Delta.Utilities.Datatypes.AntiHack;
+using Soulcraft.Helpers.Recommendations;
 
 namespace Soulcraft.UI.Tiles {
 	/// <summary>
@@ -25,6 +27,14 @@ namespace Soulcraft.UI.Tiles {
 		/// The package's popup.
 		/// </summary>
 		public PackageSuggestionPopup PackagePopup { get; set; }
+		/// <summary>
+		/// How far Sariel's recommendation to buy the potions has come.
+		/// </summary>
+		public RecommendationState State { get; private set; }
+		/// <summary>
+		/// What the potions are paid with, gold or souls.
+		/// </summary>
+		public RewardType ResourceNeeded { get; set; }
 		/// <summary>
 		/// Creates a new PackagePotionTile.
 		/// </summary>
@@ -57,6 +67,34 @@ namespace Soulcraft.UI.Tiles {
 			rootScene.ClosePopupScene();
 			(detailsPopup as PotionDetailPopup).LeftCard = tile;
 			base.OnOpenDetailsPopup(sender);
+		}
+		public bool IsBuyingPossible(SecureLong resourceAmount, bool updateState) {
+			bool result = resourceAmount >= (ResourceNeeded == RewardType.Soul ? SoulPrice : GoldPrice);
+			// An executed recommendation keeps its state.
+			if (updateState && State != RecommendationState.Executed)
+				State = result ? RecommendationState.Possible : RecommendationState.Impossible;
+			return result;
+		}
+		/// <summary>
+		/// Buys the potions with the resource the recommendation names and books the price on
+		/// the receipt.
+		/// </summary>
+		public bool ExecuteRecommendation(RecommendationReceipt receipt) {
+			rootScene.IsRecommendationPurchaseInProcess = true;
+			bool lockState = receipt.IsLocked;
+			bool bought = ResourceNeeded == RewardType.Soul ?
+				rootScene.BuyForSoul(SoulPrice, 8, PotionAmount) :
+				rootScene.BuyForGold(GoldPrice, 8, PotionAmount);
+			if (bought) {
+				player.Potions += PotionAmount;
+				rootScene.SaveAccountData = true;
+				receipt.SetLockState(false);
+				receipt.Remove(ResourceNeeded, ResourceNeeded == RewardType.Soul ? SoulPrice : GoldPrice);
+				receipt.SetLockState(lockState);
+				State = RecommendationState.Executed;
+			}
+			rootScene.IsRecommendationPurchaseInProcess = false;
+			return bought;
 		}
 		public override void Refresh() {
 			base.Refresh();

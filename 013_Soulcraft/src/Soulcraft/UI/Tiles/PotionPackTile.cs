@@ -6,6 +6,7 @@ using Delta.Utilities.Helpers.Preloading;
 using Soulcraft.Equipment;
 using Soulcraft.Entities.Units.Player;
 using Soulcraft.UI.Scenes.Popups.Menu;
+using Soulcraft.Helpers.Recommendations;
 
 namespace Soulcraft.UI.Tiles {
 	/// <summary>
@@ -39,6 +40,10 @@ namespace Soulcraft.UI.Tiles {
 		/// The package's popup.
 		/// </summary>
 		public PackageSuggestionPopup PackagePopup { get; set; }
+		/// <summary>
+		/// How far Sariel's recommendation to buy the pack has come.
+		/// </summary>
+		public RecommendationState State { get; private set; }
 		/// <summary>
 		/// Creates a new PotionPackTile.
 		/// </summary>
@@ -86,6 +91,30 @@ namespace Soulcraft.UI.Tiles {
 			// regenerated after each purchase. Needs a non-null player.
 			potionItem = new PotionItem( true, player.Level, player.Potions );
 			Refresh();
+		}
+		public bool IsPackageBuyable(SecureLong gold, bool updateState) {
+			bool result = gold >= PotionGoldPrice;
+			// An executed recommendation keeps its state.
+			if (updateState && State != RecommendationState.Executed)
+				State = result ? RecommendationState.Possible : RecommendationState.Impossible;
+			return result;
+		}
+		/// <summary>
+		/// Buys the pack for gold and books the price on the receipt.
+		/// </summary>
+		public bool ExecuteRecommendation(RecommendationReceipt receipt) {
+			rootScene.IsRecommendationPurchaseInProcess = true;
+			SecureLong price = PotionGoldPrice;
+			bool lockState = receipt.IsLocked;
+			bool bought = BuyPotionForGold();
+			if (bought) {
+				receipt.SetLockState(false);
+				receipt.Remove(RewardType.Gold, price);
+				receipt.SetLockState(lockState);
+				State = RecommendationState.Executed;
+			}
+			rootScene.IsRecommendationPurchaseInProcess = false;
+			return bought;
 		}
 		/// <summary>
 		/// Called when the player tries to buy potion pack via gold.

@@ -71,6 +71,11 @@ public class SkillTile : PriceTile
 
 	#region constructors
 
+	/// <summary>
+	/// The skill counts as owned, as the skills of an owned shape do.
+	/// </summary>
+	public bool SkillOwned { get; set; }
+
 	public SkillTile() : this(false) { }
 
 	public SkillTile(bool constructFromContent) : base(constructFromContent)
@@ -194,7 +199,7 @@ public class SkillTile : PriceTile
 			}
 			else
 			{
-				if (player.OwnedSkillSet.Contains(activeSkill.GetType())) // Deal for free
+				if (SkillOwned || player.OwnedSkillSet.Contains(activeSkill.GetType())) // Deal for free
 				{
 				statPanel.Visible = true;
 				DefaultMaterial.BlendColor = TileColor_DarkGreen;

@@ -61,7 +61,7 @@ namespace Soulcraft.UI.Scenes.Tiles
 
 
 
-        protected Button jz;
+        protected Button detailsButton;
 
         protected Boolean showDetailsButton;
 
@@ -402,16 +402,16 @@ namespace Soulcraft.UI.Scenes.Tiles
             base.AssignReferences();
             this.titleLabel = this.GetChild<Label>("Headline", true);
             this.subTitleLabel = this.GetChild<Label>("SubTitleLabel", true);
-            this.jz = this.GetChild<Button>("Details", true);
+            this.detailsButton = this.GetChild<Button>("Details", true);
             Panel child = this.GetChild<Panel>("MiddleBlock", true);
-            if (this.jz != null)
+            if (this.detailsButton != null)
             {
-                this.jz.KeepPressedFocus = false;
+                this.detailsButton.KeepPressedFocus = false;
                 // Existing handlers are cleared first, so calling AssignReferences again does not
                 // attach the popup handler twice.
-                this.jz.RemoveAllEventHandlers();
-                this.jz.Released += new ControlEvent(this.OnOpenDetailsPopup);
-                this.jz.Visible = this.showDetailsButton;
+                this.detailsButton.RemoveAllEventHandlers();
+                this.detailsButton.Released += new ControlEvent(this.OnOpenDetailsPopup);
+                this.detailsButton.Visible = this.showDetailsButton;
             }
             // Runs after the child labels and the button are looked up, so subclasses can rely on
             // them.
@@ -431,9 +431,9 @@ namespace Soulcraft.UI.Scenes.Tiles
 
         public virtual void Refresh()
         {
-            if (this.jz != null)
+            if (this.detailsButton != null)
             {
-                this.jz.Visible = this.showDetailsButton;
+                this.detailsButton.Visible = this.showDetailsButton;
             }
             // These branches use titleLabel directly and throw if no "Headline" child was found.
             // Refresh is also called from the ShowDetailsButton setter.
@@ -490,12 +490,12 @@ namespace Soulcraft.UI.Scenes.Tiles
         {
             // A hidden details button also disables opening the details popup by double-click. A
             // tile without such a button still opens it.
-            if (this.jz != null && !this.jz.Visible)
+            if (this.detailsButton != null && !this.detailsButton.Visible)
             {
                 return;
             }
             base.OnDoubleClicked();
-            this.OnOpenDetailsPopup(this.jz);
+            this.OnOpenDetailsPopup(this.detailsButton);
         }
 
         protected override bool OnHandleInputCommand(BaseControl childControl, InputCommand command, BaseControl compareControl = null)

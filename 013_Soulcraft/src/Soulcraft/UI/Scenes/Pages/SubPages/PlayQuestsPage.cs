@@ -437,7 +437,7 @@ namespace Soulcraft.UI.Scenes.Pages.SubPages
             if (resultTile != null)
             {
                 ChallengeQuestResultTile.QuestResultLayoutType layout = resultTile.TileLayout;
-                if (layout == ChallengeQuestResultTile.QuestResultLayoutType.Continue || layout == ChallengeQuestResultTile.QuestResultLayoutType.Again)
+                if (layout == ChallengeQuestResultTile.QuestResultLayoutType.Failed || layout == ChallengeQuestResultTile.QuestResultLayoutType.Again)
                 {
                     rootScene.SetupButton(buttonBar[3], ActionButtonState.Gold, 0, true);
                     // The label shows the refresh cost, which doubles with each challenge created

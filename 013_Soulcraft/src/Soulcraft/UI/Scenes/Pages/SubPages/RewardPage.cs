@@ -466,7 +466,7 @@ namespace Soulcraft.UI.Scenes.Pages.SubPages
           {
             ChallengeQuestResultTile challengeQuestResultTile = tileCache.Get<ChallengeQuestResultTile>();
             challengeQuestResultTile.AssignReferences();
-            challengeQuestResultTile.TileLayout = LastLevel.LevelWon ? ChallengeQuestResultTile.QuestResultLayoutType.Victory : ChallengeQuestResultTile.QuestResultLayoutType.Defeat;
+            challengeQuestResultTile.TileLayout = LastLevel.LevelWon ? ChallengeQuestResultTile.QuestResultLayoutType.Win : ChallengeQuestResultTile.QuestResultLayoutType.Defeat;
             challengeQuestResultTile.ShowDetailsButton = false;
             challengeQuestResultTile.Refresh();
             cardPanel.AddContent(challengeQuestResultTile);

@@ -162,7 +162,7 @@ namespace Soulcraft.UI.Scenes.Popups.Menu
                 bool shapeOwned = rootScene.AccountData.OwnedShapeSet.Contains(Shape.Type.ToString()) || rootScene.AccountData.UnlockedAllShapes;
 
                 SkillTile weaponTile = tileCache.Get<SkillTile>();
-                weaponTile.OwningPopup = this;
+                weaponTile.ParentPopup = this;
                 // Each skill is created by reflection from its configured name, so a name that
                 // maps to no class or to a type that is not an ActiveSkill throws here.
                 weaponTile.ActiveSkill = (ActiveSkill)Activator.CreateInstance(ShapeManager.Instance.ToClassType((Shape.WeaponSkillName)));
@@ -171,21 +171,21 @@ namespace Soulcraft.UI.Scenes.Popups.Menu
                 cardPanel.AddContent(weaponTile);
 
                 SkillTile magicTile = tileCache.Get<SkillTile>();
-                magicTile.OwningPopup = this;
+                magicTile.ParentPopup = this;
                 magicTile.ActiveSkill = (ActiveSkill)Activator.CreateInstance(ShapeManager.Instance.ToClassType((Shape.MagicSkillName)));
                 magicTile.SkillOwned = shapeOwned;
                 magicTile.Refresh();
                 cardPanel.AddContent(magicTile);
 
                 SkillTile movementTile = tileCache.Get<SkillTile>();
-                movementTile.OwningPopup = this;
+                movementTile.ParentPopup = this;
                 movementTile.ActiveSkill = (ActiveSkill)Activator.CreateInstance(ShapeManager.Instance.ToClassType((Shape.MovementSkillName)));
                 movementTile.SkillOwned = shapeOwned;
                 movementTile.Refresh();
                 cardPanel.AddContent(movementTile);
 
                 SkillTile armorTile = tileCache.Get<SkillTile>();
-                armorTile.OwningPopup = this;
+                armorTile.ParentPopup = this;
                 armorTile.ActiveSkill = (ActiveSkill)Activator.CreateInstance(ShapeManager.Instance.ToClassType((Shape.ArmorSkillName)));
                 armorTile.SkillOwned = shapeOwned;
                 armorTile.Refresh();

@@ -156,7 +156,7 @@ namespace Soulcraft.UI.Scenes.Popups.Menu {
 				if (nextReward != null) {
 					rewardTile = cache.Get<GoldRewardTile>();
 					rewardTile.Reward = nextReward;
-					rewardTile.LockState = nextReward.IsFulfilled() ? GoldRewardTile.ClaimState.Claimable : GoldRewardTile.ClaimState.Locked;
+					rewardTile.LockState = nextReward.IsFulfilled() ? GoldRewardTile.ClaimState.Unlocked : GoldRewardTile.ClaimState.Locked;
 					rewardTile.Selectable = false;
 				}
 			}
@@ -363,7 +363,7 @@ namespace Soulcraft.UI.Scenes.Popups.Menu {
 						// outside UpdatePageContent.
 						rewardTile = rootScene.GetClonedTile<GoldRewardTile>();
 						rewardTile.Reward = nextReward;
-						rewardTile.LockState = nextReward.IsFulfilled() ? GoldRewardTile.ClaimState.Claimable : GoldRewardTile.ClaimState.Locked;
+						rewardTile.LockState = nextReward.IsFulfilled() ? GoldRewardTile.ClaimState.Unlocked : GoldRewardTile.ClaimState.Locked;
 						rewardTile.Selectable = false;
 						cardPanel.AddContent(rewardTile);
 					}
