@@ -90,10 +90,10 @@ namespace Soulcraft.UI
 
         public void Preload()
         {
-            Preloader.PreloadMaterial(leftMaterial);
-            Preloader.PreloadMaterial(rightMaterial);
-            Preloader.PreloadMaterial(topMaterial);
-            Preloader.PreloadMaterial(bottomMaterial);
+            Preloader.PreloadMaterial(leftMaterial.Name);
+            Preloader.PreloadMaterial(rightMaterial.Name);
+            Preloader.PreloadMaterial(topMaterial.Name);
+            Preloader.PreloadMaterial(bottomMaterial.Name);
         }
 
         private void UpdateDrawAreas()

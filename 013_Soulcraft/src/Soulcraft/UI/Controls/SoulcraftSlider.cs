@@ -120,7 +120,7 @@ namespace Soulcraft.UI.Controls
             base.DrawControl();
 
             //Show Silent and Loud Symbol
-            if ( this.Orientation == Soulcraft.UI.Controls.SliderOrientation.Horizontal )
+            if ( this.Orientation == Delta.UserInterface.LayoutProperties.OrientationType.Horizontal )
             {
                 if ( EmptyIcon != null )
                 {

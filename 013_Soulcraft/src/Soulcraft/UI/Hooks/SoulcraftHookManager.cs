@@ -77,7 +77,7 @@ namespace Soulcraft.UI.Hooks
 		/// </summary>
 		public void UpdateMenuVisibility(MenuTutorialState tutorialState)
 		{
-			if (tutorialState == MenuTutorialState.Inactive)
+			if (tutorialState == MenuTutorialState.Finished)
 			{
 				GetElementFromId(UIElementIdentifier.MainTabButtonSariel).Enable = true;
 				GetElementFromId(UIElementIdentifier.MainTabButtonGold).Enable = true;
@@ -798,7 +798,7 @@ namespace Soulcraft.UI.Hooks
 			BaseElement.NotifiedElements.Clear();
 
 			RootScene root = Program.RootScene;
-			if (root.Player.TutorialState != MenuTutorialState.Inactive)
+			if (root.Player.TutorialState != MenuTutorialState.Finished)
 			{
 				return;
 			}
@@ -1172,7 +1172,7 @@ namespace Soulcraft.UI.Hooks
 			bool popupVisible = false;
 			switch (frozenState)
 			{
-				case MenuTutorialState.Inactive:
+				case MenuTutorialState.Finished:
 					popupVisible = false;
 					break;
 

@@ -715,9 +715,9 @@ namespace Soulcraft.UI.Scenes
         /// </summary>
         public void OpenNextPage()
         {
-            // The upper bound is Count - 2, so stepping forward never reaches the last page
-            // (ResultPage).
-            int newIndex = System.Math.Min(this.currentActivePage + 1, this.menuPages.Count - 2);
+            // The upper bound is the page before ResultPage, so stepping forward never reaches
+            // ResultPage or the pages listed after it.
+            int newIndex = System.Math.Min(this.currentActivePage + 1, this.menuPages.IndexOf(this.GetMainPage<ResultPage>()) - 1);
 
             this.SwitchTab(newIndex);
         }
@@ -779,8 +779,8 @@ namespace Soulcraft.UI.Scenes
                 BaseMainPage newPage = this.menuPages[this.switchToMenuId] as BaseMainPage;                
                 List<MainTabButton> mainTabs = this.tabControl.GetChildren<MainTabButton>();
                 // Disabled tabs are skipped going forward. PlayPage and ResultPage are always
-                // accepted even if their tab is disabled.
-                while (!(newPage is PlayPage) && !(newPage is ResultPage) && !mainTabs[switchToMenuId].Enable)
+                // accepted even if their tab is disabled, and so is a page without a tab.
+                while (!(newPage is PlayPage) && !(newPage is ResultPage) && switchToMenuId < mainTabs.Count && !mainTabs[switchToMenuId].Enable)
                 {
                     switchToMenuId++;
                     newPage = this.menuPages[this.switchToMenuId] as BaseMainPage;
@@ -874,6 +874,8 @@ namespace Soulcraft.UI.Scenes
             this.menuPages.Add(this.GetUIInstance<SkillsPage>());
             this.menuPages.Add(this.GetUIInstance<PlayPage>());
             this.menuPages.Add(this.GetUIInstance<ResultPage>());
+            // Opened from the league, clan and challenge links only; it has no tab of its own.
+            this.menuPages.Add(this.GetUIInstance<SocialPage>());
 
             this.topMenuPanel = this.GetChild<Panel>("TopPanel");
             this.tabControl = this.topMenuPanel.GetChild<MainTabControl>("MainTabControl");
@@ -991,6 +993,10 @@ namespace Soulcraft.UI.Scenes
             tempPage = this.GetUIInstance<ResultPage>();
             this.subMenuPanel.Add(tempPage);
             tempPage.InitializeCustomElements();
+
+            tempPage = this.GetUIInstance<SocialPage>();
+            this.subMenuPanel.Add(tempPage);
+            tempPage.InitializeCustomElements();
             
             // Register all popups.
             BasePopupScene tempPopup = this.GetUIInstance<BoosterDetailPopup>();
@@ -1032,6 +1038,8 @@ namespace Soulcraft.UI.Scenes
             tempPopup = this.GetUIInstance<ResetWarningPopup>();
             this.Add(tempPopup);
             tempPopup = this.GetUIInstance<DeleteWarningPopup>();
+            this.Add(tempPopup);
+            tempPopup = this.GetUIInstance<LogoutWarningPopup>();
             this.Add(tempPopup);
             tempPopup = this.GetUIInstance<MessageBoxPopup>();
             this.Add(tempPopup);
@@ -2438,7 +2446,8 @@ namespace Soulcraft.UI.Scenes
             string tempNewsFile = DirectoryHelper.GetBaseDirectory() + "/NewsTemp.xml";
             // The new news file replaces the old one only after the old file was deleted. If the
             // delete fails, the temp file stays and the current NewsData is kept.
-            if (FileHelper.SafeDelete(oldNewsFile))
+            FileHelper.SafeDelete(oldNewsFile);
+            if (!FileHelper.Exists(oldNewsFile))
             {
                 string fileContent = FileHelper.GetText(tempNewsFile);
                 NewsData newNewsData = new NewsData();

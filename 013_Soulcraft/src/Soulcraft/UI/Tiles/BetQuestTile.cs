@@ -38,7 +38,7 @@ namespace Soulcraft.UI.Tiles
                 // A null value keeps the previously copied mode, difficulty and location values.
                 if (questData != null)
                 {
-                    GameMode = questData.GameModeId;
+                    LevelId = questData.GameModeId;
                     Difficulty = questData.Difficulty;
                     DifficultyLevel = questData.BaseEnemyLevel;
                     LocationId = questData.LocationId;
@@ -180,9 +180,9 @@ namespace Soulcraft.UI.Tiles
             this.DisabledMaterial.Name = BackgroundName;
 
             difficultyLabel.Text = DifficultyHelper.GetLocalizedDifficulty(this.Difficulty);
-            // The GameMode property is cast to the GameMode enum so its member name forms the key,
+            // The level id (a game mode) is cast to the GameMode enum so its member name forms the key,
             // for example "gamemode_" plus the lower-cased name.
-            gameModeLabel.Text = Localization.Get("gamemode_" + ((GameMode)GameMode).ToString().ToLower());
+            gameModeLabel.Text = Localization.Get("gamemode_" + ((GameMode)LevelId).ToString().ToLower());
 
             if (GreyscaleOnly)
             {
@@ -216,7 +216,7 @@ namespace Soulcraft.UI.Tiles
             card.BackgroundName = BackgroundName;
             card.Refresh();
 
-            MetaLevel levelData = MetaLevelData.Get(LocationId, GameMode);
+            MetaLevel levelData = MetaLevelData.Get(LocationId, LevelId);
             MetaLocation locationData = MetaLevelData.Get(LocationId);
             LocationDetailPopup popup = detailsPopup as LocationDetailPopup;
             popup.HeaderText = Localization.Get(levelData.Name);

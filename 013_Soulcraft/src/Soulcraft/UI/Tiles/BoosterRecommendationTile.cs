@@ -1,7 +1,6 @@
 using e = Soulcraft.Entities.Environment;
 using w = Soulcraft.UI.Scenes;
 using s = Soulcraft.Helpers;
-using p = Soulcraft.Parameters;
 using h = Soulcraft.Helpers.Recommendations;
 using t = Soulcraft.UI.Scenes.Tiles;
 using Delta.Utilities.Helpers.Preloading;

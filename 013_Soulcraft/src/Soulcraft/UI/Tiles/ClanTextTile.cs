@@ -6,6 +6,7 @@ using Soulcraft.UI.Scenes.Tiles;
 using Delta.UserInterface.Controls;
 using Delta.UserInterface.I18n;
 using Delta.Utilities.Helpers.Preloading;
+using Delta.UserInterface.Base;
 
 #endregion
 

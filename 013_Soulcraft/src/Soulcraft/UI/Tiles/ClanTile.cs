@@ -4,6 +4,7 @@ using Soulcraft.Social.ClanSystem;
 using Soulcraft.UI.Scenes.Tiles;
 using Delta.UserInterface.Controls;
 using Delta.Utilities.Helpers.Preloading;
+using Delta.UserInterface.Base;
 
 #endregion
 

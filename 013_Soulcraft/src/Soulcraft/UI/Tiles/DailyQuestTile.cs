@@ -177,7 +177,7 @@ namespace Soulcraft.UI.Tiles
 						// no reward rather than "0 gold".
 						if ((long)GoldReward > 0)
 						{
-							rewardLabel.Text = Localization.Get("campaign_reward_gold", ValueHelper.GetValue(GoldReward));
+							rewardLabel.Text = Localization.Get("campaign_reward_gold", ValueHelper.GetValue(GoldReward, 2));
 							rewardIconPanel.DefaultMaterial.Name = "ResultGold";
 						}
 						else

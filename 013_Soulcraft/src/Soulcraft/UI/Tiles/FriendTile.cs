@@ -93,15 +93,15 @@ namespace Soulcraft.UI.Tiles
                 DefaultMaterial.BlendColor = TileColor_DarkBlue;
                 additionalLabel.Text = Delta.UserInterface.I18n.Localization.Get("tilecontent_friend_yourself");
             }
-            else if (DisplayFriend.State == FriendState.Pending || DisplayFriend.State == FriendState.Sender)
+            else if (DisplayFriend.State == FriendState.InvitePending || DisplayFriend.State == FriendState.YouAreInvited)
             {
                 DefaultMaterial.BlendColor = TileColor_Lavender;
 
-                if (DisplayFriend.State == FriendState.Pending)
+                if (DisplayFriend.State == FriendState.InvitePending)
                 {
                     additionalLabel.Text = Delta.UserInterface.I18n.Localization.Get("tilecontent_invite_pending");
                 }
-                else if (DisplayFriend.State == FriendState.Sender)
+                else if (DisplayFriend.State == FriendState.YouAreInvited)
                 {
                     additionalLabel.Text = Delta.UserInterface.I18n.Localization.Get("tilecontent_invite_waiting_for_answer");   
                 }

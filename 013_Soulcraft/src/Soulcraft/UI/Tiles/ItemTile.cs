@@ -1081,7 +1081,7 @@ namespace Soulcraft.UI.Tiles
 			ActiveOfferVisible = false;
 			weakLabel.Visible = false;
 			UpgradedVisible = false;
-			footerPanel.Visible = false;
+			SetFooterInvisible();
 			buffTextLabel.Visible = false;
 			buffValueLabel.Visible = false;
 			arrowPanel.Visible = false;

@@ -6,7 +6,6 @@ using Delta.Utilities.Helpers.Preloading;
 using Delta.UserInterface.I18n;
 
 using Color = Delta.Utilities.Datatypes.Color;
-using Vector2 = Delta.Utilities.Datatypes.Vector2;
 using Soulcraft.UI.Scenes.Popups.Base;
 using Soulcraft.UI.Scenes.Tiles;
 

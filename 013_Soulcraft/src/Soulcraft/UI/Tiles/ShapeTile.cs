@@ -205,7 +205,7 @@ namespace Soulcraft.UI.Tiles
                     priceLabel.FontColor = GreyScaleColor;
                     goldIcon.DefaultMaterial.BlendColor = GreyScaleColor;
                 }
-                else if (Data.Type == player.ShapeId && !(rootScene.AccountData.GetTutorialState(DynamicTutorialId.Initial) == TutorialState.RequiresAction))
+                else if (Data.Type == player.ShapeId && !(rootScene.AccountData.GetTutorialState(DynamicTutorialId.Initial) == 1))
                 {
                     DefaultMaterial.BlendColor = TileColor_DarkBlue;
                     priceLabel.Text = Localization.Get("tilestate_equipped");

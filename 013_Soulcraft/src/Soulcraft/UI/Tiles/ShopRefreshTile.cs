@@ -8,6 +8,7 @@ using Soulcraft.Equipment;
 using Soulcraft.Helpers;
 using Soulcraft.Helpers.Recommendations;
 using Soulcraft.UI.Scenes.Tiles;
+using Soulcraft.Tracking;
 
 namespace Soulcraft.UI.Tiles
 {
@@ -205,7 +206,7 @@ namespace Soulcraft.UI.Tiles
 			{
 				// A forced gold purchase ignores ResourceNeeded and charges GoldPrice, but leaves
 				// the receipt untouched.
-				everythingOK = rootScene.BuyForGold(GoldPrice, CashItem.CashItemObject.ShopRefresh, CashPackage.CashPackageObject.ForcedGoldPurchase);
+				everythingOK = rootScene.BuyForGold(GoldPrice, (int)TrackingMainCategory.Refresh, (int)RecommendationTrackingType.RefreshForGoldNevertheless);
 			}
 			else
 			{
@@ -213,7 +214,7 @@ namespace Soulcraft.UI.Tiles
 				{
 					case RewardType.Gold:
 
-						everythingOK = rootScene.BuyForGold(GoldPrice, CashItem.CashItemObject.ShopRefresh, CashPackage.CashPackageObject.UpgradeAndSpecials);
+						everythingOK = rootScene.BuyForGold(GoldPrice, (int)TrackingMainCategory.Refresh, (int)RecommendationTrackingType.RefreshForGold);
 
 						if (everythingOK)
 						{
@@ -223,7 +224,7 @@ namespace Soulcraft.UI.Tiles
 						}
 						break;
 					case RewardType.Soul:
-						everythingOK = rootScene.BuyForSoul(SoulsPrice, CashItem.CashItemObject.ShopRefresh, CashPackage.CashPackageObject.SoulUpgradeAndSpecials);
+						everythingOK = rootScene.BuyForSoul(SoulsPrice, (int)TrackingMainCategory.Refresh, (int)RecommendationTrackingType.RefreshForSouls);
 
 						if (everythingOK)
 						{

@@ -29,6 +29,21 @@ public class SkinDetailTile : BaseTile
 		}
 	}
 
+	/// <summary>
+	/// Whether the "on equip" line under the description is shown.
+	/// </summary>
+	public bool showBottomLabel
+	{
+		get => baselineLabel == null || baselineLabel.Visible;
+		set
+		{
+			if (baselineLabel != null)
+			{
+				baselineLabel.Visible = value;
+			}
+		}
+	}
+
 	#endregion properties
 
 	#region private members

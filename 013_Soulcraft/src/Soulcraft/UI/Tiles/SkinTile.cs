@@ -143,17 +143,17 @@ namespace Soulcraft.UI.Tiles
             {
                 detailsPopup = Program.RootScene.GetUIInstance<PetPreviewPopup>();
             }
-            titleLabel.Text = Skin.TitleText.Get();
+            titleLabel.Text = Localization.Get(Skin.TitleText);
             skinPicture.DefaultMaterial.Name = Skin.MaterialName;
 
 
             // The basic hero material is left out even when it is golden, so it gets no buff
             // panel.
-            if (Skin.BaseType == UnitSkinBase.Golden && Skin.MaterialName != "HeroBasic")
+            if (Skin.BaseType == BaseSkin.SkinType.Player && Skin.MaterialName != "HeroBasic")
             {
                 buffPanel.Visible = true;
                 buffIcon.DefaultMaterial.Name = Skin.MaterialName + "Buff";
-                buffLabel.Text = ("tilecontent_" + Skin.TitleText + "_ability").Get();
+                buffLabel.Text = Localization.Get("tilecontent_" + Skin.TitleText + "_ability");
             }
             else
             {
@@ -183,19 +183,19 @@ namespace Soulcraft.UI.Tiles
                 priceLabel.FontColor = TileColor_Gold;
                 if (skin is GoldPlayerSkin)
                 {
-                    priceLabel.Text = "button_goldmember".Get().ToUpper();
+                    priceLabel.Text = Localization.Get("button_goldmember").ToUpper();
                     goldIcon.DefaultMaterial.Name = "MiniGoldmember";
                 }
                 else if (skin is VeteranSkin)
                 {
                     // The unlock progress reads "current level/30", e.g. level 12 gives "12/30";
                     // the baby bat uses 40 instead.
-                    priceLabel.Text = "tilecontent_unlock".Get() + ": " + rootScene.Player.LastSolvedCampaignLevel.LevelId + "/30";
+                    priceLabel.Text = Localization.Get("tilecontent_unlock") + ": " + rootScene.Player.LastSolvedCampaignLevel.LevelId + "/30";
                     goldIcon.Visible = false;
                 }
                 else if (skin is BabyBatPetSkin)
                 {
-                    priceLabel.Text = "tilecontent_unlock".Get() + ": " + rootScene.Player.LastSolvedCampaignLevel.LevelId + "/40";
+                    priceLabel.Text = Localization.Get("tilecontent_unlock") + ": " + rootScene.Player.LastSolvedCampaignLevel.LevelId + "/40";
                     goldIcon.Visible = false;
                 }
                 else
@@ -224,17 +224,17 @@ namespace Soulcraft.UI.Tiles
                 {
                     if (skin is VeteranSkin || skin is BabyBatPetSkin)
                     {
-                        offerLabelLeft.Text = "tilestate_free".Get();
+                        offerLabelLeft.Text = Localization.Get("tilestate_free");
                     }
                     else
                     {
-                        offerLabelLeft.Text = "tilecontent_limited_offer".Get();
+                        offerLabelLeft.Text = Localization.Get("tilecontent_limited_offer");
                     }
                 }
 
                 if (onSale)
                 {
-                    offerLabelLeft.Text = "tilecontent_on_sale".Get();
+                    offerLabelLeft.Text = Localization.Get("tilecontent_on_sale");
                 }
             }
         }
@@ -261,7 +261,7 @@ namespace Soulcraft.UI.Tiles
         public void Buy()
         {
             bool isHero = skin is BasePlayerSkin;
-            if (rootScene.BuyForGold(skin.GoldPrice, isHero ? GoldSpendLogType.SkinPurchase : GoldSpendLogType.PetPurchase, Skin.Id))
+            if (rootScene.BuyForGold(skin.GoldPrice, (int)(isHero ? Soulcraft.Tracking.TrackingMainCategory.Skin : Soulcraft.Tracking.TrackingMainCategory.Pet), Skin.Id))
             {
                 if (isHero)
                 {
@@ -290,7 +290,7 @@ namespace Soulcraft.UI.Tiles
             be.ControlState = ControlState.None;
             MeshPreviewPopup f = detailsPopup as MeshPreviewPopup;
             f.PreviewSkin = Skin;
-            f.HeaderText = Skin.TitleText.Get();
+            f.HeaderText = Localization.Get(Skin.TitleText);
             base.OnOpenDetailsPopup(sender);
         }
     }

@@ -339,10 +339,10 @@ namespace Soulcraft.UI.Tiles
 
         public override void Refresh()
         {
-            // LocationId and GameMode must be set before base.Refresh so the base tile renders
+            // LocationId and LevelId (the game mode) must be set before base.Refresh so the base tile renders
             // this challenge's location and survival mode.
             this.LocationId = ChallengeData.LocationId;
-            this.GameMode = GameMode.Survival;
+            this.LevelId = (int)GameMode.Survival;
             
             base.Refresh();
             

@@ -1,6 +1,7 @@
 using Delta.UserInterface.Controls;
 using Delta.Utilities.Helpers.Preloading;
 using Soulcraft.UI.Scenes.Tiles;
+using Delta.UserInterface.Base;
 
 namespace Soulcraft.UI.Tiles
 {

@@ -670,7 +670,7 @@ namespace Soulcraft.UI.Tiles
                         // look, which leaves the amount at the value just granted.
                         this.Refresh();
 
-                        Tracker.Instance.TrackEvent((int)TrackingEvents.GainedFreeDailyGold, this.rootScene.Player.Level, (int)this.FreeGoldAmount, 0, 0, string.Empty);
+                        Tracker.Instance.TrackEvent((int)Soulcraft.Tracking.TrackingEventType.DailyFreeGold, this.rootScene.Player.Level, (int)this.FreeGoldAmount, 0, 0, string.Empty);
                     }
 
                     break;
@@ -686,7 +686,7 @@ namespace Soulcraft.UI.Tiles
                         this.IsClaimed = true;
                         this.Refresh();
 
-                        Tracker.Instance.TrackEvent((int)TrackingEvents.GainedFreeLike, this.rootScene.Player.Level, (int)this.FreeGoldAmount, 0, 0, string.Empty);
+                        Tracker.Instance.TrackEvent((int)Soulcraft.Tracking.TrackingEventType.FacebookFreeGold, this.rootScene.Player.Level, (int)this.FreeGoldAmount, 0, 0, string.Empty);
                     }
 
                     // The page opens on every tap, even after the reward was claimed; gold is

@@ -14,6 +14,7 @@ using Soulcraft.Helpers;
 using Soulcraft.Level;
 using Soulcraft.UI.Scenes.Popups.Menu;
 using Soulcraft.UI.Scenes.Tiles;
+using LayoutProperties = Delta.UserInterface.LayoutProperties;
 namespace Soulcraft.UI.Tiles
 {
     [UICache]
@@ -101,15 +102,15 @@ namespace Soulcraft.UI.Tiles
                         unlockPicturePanel.DefaultMaterial.BlendColor = DifficultyHelper.GetDifficultyColor(value);
                     }
                     // Text keys are 1-based: enum value 0 gives "difficulty1_long".
-                    Title = ("difficulty" + ((int)(value + 1)) + "_long").Get();
-                    RequiredLevel = value.GetRequiredLevelOfDifficulty();
+                    Title = Localization.Get("difficulty" + ((int)(value + 1)) + "_long");
+                    RequiredLevel = UnitHelper.GetRequiredLevelOfDifficulty(value);
                     // Marked as next unlock when the player is exactly one level short, e.g. level
                     // 4 with required level 5.
                     IsNextUnlock = (player.Level == (RequiredLevel - 1));
                     IsLocked = RequiredLevel > player.Level;
                     if(lockedLabel != null)
                     {
-                        lockedLabel.Text = "tilecontent_unlock_level".Get(RequiredLevel.ToString());
+                        lockedLabel.Text = Localization.Get("tilecontent_unlock_level", RequiredLevel.ToString());
                     }
                     if (!isLocked)
                     {
@@ -168,7 +169,7 @@ namespace Soulcraft.UI.Tiles
             SarielsHintPopup popup = detailsPopup as SarielsHintPopup;
             popup.LeftCard = clone;
             popup.HeaderText = Title;
-            popup.DetailText = ("difficulty" + ((int)(Difficulty + 1)) + "_desc").Get();
+            popup.DetailText = Localization.Get("difficulty" + ((int)(Difficulty + 1)) + "_desc");
             base.OnOpenDetailsPopup(sender);
         }
 

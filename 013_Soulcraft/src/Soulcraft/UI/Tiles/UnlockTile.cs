@@ -69,11 +69,11 @@ namespace Soulcraft.UI.Tiles
                 {
                     if (IsPossibleEnemy)
                     {
-                        lockedLabel.Text = "tilecontent_unleashed".Get();
+                        lockedLabel.Text = Localization.Get("tilecontent_unleashed");
                     }
                     else
                     {
-                        lockedLabel.Text = "tilecontent_unlock_level".Get(progressData.RequiredLevel.ToString());
+                        lockedLabel.Text = Localization.Get("tilecontent_unlock_level", progressData.RequiredLevel.ToString());
                     }
                 }
                 if (lockedPanel != null)
@@ -160,7 +160,7 @@ namespace Soulcraft.UI.Tiles
             // Without progress data the card keeps whatever it last showed.
             if (progressData != null)
             {
-                Title = progressData.TitleI18nIdentifier.Get();
+                Title = Localization.Get(progressData.TitleI18nIdentifier);
                 if(Program.RootScene != null && Program.RootScene.Player != null)
                 {
                     IsNextUnlock = (Program.RootScene.Player.Level == (progressData.RequiredLevel - 1));
@@ -196,7 +196,7 @@ namespace Soulcraft.UI.Tiles
         public void SetCampaignRewardSpecial (int count, int unlockLevel)
         {
             countUnlockString = count.ToString() + "/" + unlockLevel.ToString();
-            lockedLabel.Text = "tilestate_unlocking".Get();
+            lockedLabel.Text = Localization.Get("tilestate_unlocking");
             bottomLockedLabel.Text = countUnlockString;
         }
 
@@ -211,7 +211,7 @@ namespace Soulcraft.UI.Tiles
             SarielsHintPopup popup = detailsPopup as SarielsHintPopup;
             popup.LeftCard = clone;
             popup.HeaderText = Title;
-            popup.DetailText = progressData.DescriptionI18nIdentifier.Get();
+            popup.DetailText = Localization.Get(progressData.DescriptionI18nIdentifier);
             base.OnOpenDetailsPopup(sender);
         }
 

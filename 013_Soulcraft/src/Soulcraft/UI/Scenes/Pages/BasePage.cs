@@ -209,6 +209,17 @@ namespace Soulcraft.UI.Scenes.Pages
 			}			
 		}
 
+		/// <summary>
+		/// Hides every button of the button bar; callers set up the ones they need again.
+		/// </summary>
+		protected void HideAllButtons()
+		{
+			for (int i = 0; i < buttonBar.Count; i++)
+			{
+				buttonBar[i].Visible = false;
+			}
+		}
+
 		protected virtual void Button1Clicked(BaseControl sender)
 		{
 			sender.ControlState = ControlState.None;

@@ -58,6 +58,7 @@ namespace Soulcraft.UI.Scenes.Tiles
         public static readonly Color FontColor_Gold = new Color(1f, 0.69f, 0f, 1f);
         public static readonly Color FontColor_Souls = new Color(0f, 1f, 0.69f, 1f);
         public static readonly Color FontColor_XP = new Color(0.9f, 0f, 0.8f, 1f);
+        public static readonly Color FontColor_DefensePoints = new Color(0.4f, 0.75f, 1f, 1f);
 
 
 

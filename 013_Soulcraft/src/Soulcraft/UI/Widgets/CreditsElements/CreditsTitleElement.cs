@@ -28,7 +28,7 @@ namespace Soulcraft.UI.Widgets.CreditsElements
 				// DrawArea keeps its default.
 				this.DrawArea = new Rectangle( 0, 0, this.Font.TextWidth( this.Title + "  " ), this.Font.LineHeight );
 			}
-			this.Margin = new Point( this.Font.LineHeight * 0.25f );
+			this.Margin = new Point( this.Font.LineHeight * 0.25f, this.Font.LineHeight * 0.25f );
 			
 			// Fade distances follow the font's line height, so they scale together with the font
 			// size.

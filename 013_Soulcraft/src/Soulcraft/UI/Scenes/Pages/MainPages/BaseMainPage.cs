@@ -127,7 +127,7 @@ namespace Soulcraft.UI.Scenes.Pages.MainPages
                     List<AnchorButton> tabButtons = tabControl.GetChildren<AnchorButton>(0);
                     // Skips disabled tab buttons. If every following tab is disabled, the request
                     // is reset to the current tab and nothing changes.
-                    while (newSubPageId < subPages.Count && !tabButtons[newSubPageId].Enable)
+                    while (newSubPageId < subPages.Count && (newSubPageId >= tabButtons.Count || !tabButtons[newSubPageId].Enable))
                     {
                         newSubPageId++;
                         if (newSubPageId == subPages.Count)
@@ -217,7 +217,7 @@ namespace Soulcraft.UI.Scenes.Pages.MainPages
 
                 PageHistory.Add(this.GetType(), subPages[activeSubPageId].GetType());
 
-                if (anchorButtons.Count > 0 && anchorButtons[activeSubPageId] != null && tabControl != null)
+                if (activeSubPageId < anchorButtons.Count && anchorButtons[activeSubPageId] != null && tabControl != null)
                 {
                     tabControl.SetSelectedElement(anchorButtons[activeSubPageId]);
                 }
@@ -417,6 +417,24 @@ namespace Soulcraft.UI.Scenes.Pages.MainPages
             {
                 subPage.RefreshPageContent();
                 subPage.RefreshAllTiles();
+            }
+        }
+
+        /// <summary>
+        /// Adds a sub page that only code opens (with SwitchTab). Its tab button, if the layout has
+        /// one, is hidden and disabled, so neither a click nor the next-tab step reaches it.
+        /// </summary>
+        protected void AddHiddenSubPage(Panel panel, BasePage subPage, string tabButtonName)
+        {
+            panel.Add(subPage);
+            subPage.InitializeCustomElements();
+
+            SubTabControl subTabControl = this.GetChild<SubTabControl>("SubTabControl", true);
+            AnchorButton tabButton = subTabControl?.GetChild(tabButtonName) as AnchorButton;
+            if (tabButton != null)
+            {
+                tabButton.Visible = false;
+                tabButton.Enable = false;
             }
         }
 

@@ -52,6 +52,8 @@ namespace Soulcraft.UI.Scenes.Pages.MainPages
             // toward the tab indices.
             AnchorButton anchorButton = tabControl.GetChild("Subtab2") as AnchorButton;
             anchorButton.Visible = false;  //  hide second tab >> remove elixirs category
+
+            AddHiddenSubPage(panel, Program.RootScene.GetUIInstance<ElixirBoosterPage>(), "Subtab2");
         }
 
         public override void AssignReferences()

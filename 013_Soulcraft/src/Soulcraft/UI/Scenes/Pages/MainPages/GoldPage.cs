@@ -48,6 +48,8 @@ namespace Soulcraft.UI.Scenes.Pages.MainPages
             subPage = Program.RootScene.GetUIInstance<GoldForFreePage>();
             panel.Add(subPage);
             subPage.InitializeCustomElements();
+
+            AddHiddenSubPage(panel, Program.RootScene.GetUIInstance<GoldRewardsPage>(), "Subtab3");
         }
 
         // click 4 button ... activate next category or page

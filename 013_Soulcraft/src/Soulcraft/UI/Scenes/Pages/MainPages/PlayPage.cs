@@ -81,7 +81,7 @@ namespace Soulcraft.UI.Scenes.Pages.MainPages
             btn.IconMaterial.Name = "SubGameCustom";
             btn.Visible = true;
 
-            // Subtab5 is hidden because only four sub pages exist.
+            // Subtab5 is hidden: the fifth sub page (multiplayer) is only opened by code.
             btn = tabControl.GetChild("Subtab5") as AnchorButton;
             btn.Visible = false;
 
@@ -92,6 +92,8 @@ namespace Soulcraft.UI.Scenes.Pages.MainPages
             subPage = Program.RootScene.GetUIInstance<PlayCustomPage>();
             panel.Add(subPage);
             subPage.InitializeCustomElements();
+
+            AddHiddenSubPage(panel, Program.RootScene.GetUIInstance<PlayMultiplayerPage>(), "Subtab5");
         }
     }
 }

@@ -21,6 +21,10 @@ namespace Soulcraft.UI.Scenes.Pages.MainPages
     [UICache]
     public class SarielsShopPage : BaseMainPage
     {
+        /// <summary>
+        /// While set, the fourth button keeps the player on this page instead of moving on.
+        /// </summary>
+        public bool SuppressSwitchPage { get; set; }
 
         /// <summary>
         /// Shop page for Sariel offers. The achievement tab appears only when the achievement
@@ -92,7 +96,10 @@ namespace Soulcraft.UI.Scenes.Pages.MainPages
             base.Button4Clicked(sender);
 
             // true skips nextMainPage and goes straight to PlayPage.
-            SwitchToNextPage(true);
+            if (!SuppressSwitchPage)
+            {
+                SwitchToNextPage(true);
+            }
         }
     }
 }

@@ -57,6 +57,8 @@ namespace Soulcraft.UI.Scenes.Pages.MainPages
             subPage = Program.RootScene.GetUIInstance<SkillsArmorPage>();
             panel.Add(subPage);
             subPage.InitializeCustomElements();
+
+            AddHiddenSubPage(panel, Program.RootScene.GetUIInstance<SkillsGuardianPage>(), "Subtab5");
         }
     }
 }

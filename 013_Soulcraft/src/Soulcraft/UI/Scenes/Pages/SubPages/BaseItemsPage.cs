@@ -96,7 +96,7 @@ namespace Soulcraft.UI.Scenes.Pages.SubPages
 
             // Tutorial highlights on the upgrade and refresh buttons are cleared so they do not
             // stay on other pages.
-            if (rootScene.Player.TutorialState == MenuTutorialState.Started) {
+            if (rootScene.Player.TutorialState != MenuTutorialState.Finished) {
                 BaseElement.NotifiedElements.Remove(this.buttonBar[0]);
                 BaseElement.NotifiedElements.Remove(this.buttonBar[2]);
             }
@@ -163,7 +163,7 @@ namespace Soulcraft.UI.Scenes.Pages.SubPages
                     // upgrade
                     {
                         this.rootScene.SetupButton(buttonBar[0], ActionButtonState.Upgrade, 0L, false);
-                        if (rootScene.Player.TutorialState == MenuTutorialState.Started) {
+                        if (rootScene.Player.TutorialState != MenuTutorialState.Finished) {
                             if (this.IsCraftingPossible(player.Items[(int)tile.Item.Type]) && !BaseElement.NotifiedElements.Contains(this.buttonBar[0])) {
                                 BaseElement.NotifiedElements.Add(this.buttonBar[0]);
                             }
@@ -219,13 +219,13 @@ namespace Soulcraft.UI.Scenes.Pages.SubPages
                         this.rootScene.SetupButton(buttonBar[0], ActionButtonState.Free, 0L, false);
                         // Free and gold-member offers can only be used once the tutorial has
                         // reached the reshop step.
-                        this.buttonBar[0].Enable = player.TutorialState >= MenuTutorialState.ReachedReshop || player.TutorialState == MenuTutorialState.Finished;
+                        this.buttonBar[0].Enable = player.TutorialState >= MenuTutorialState.Menu1_PressRefresh || player.TutorialState == MenuTutorialState.Finished;
                         this.buttonBar[1].Enable = false;
                     }
                     else if (tile.GoldMemberOnly && !this.rootScene.AccountData.Premium)
                     {
                         this.rootScene.SetupButton(buttonBar[0], ActionButtonState.Goldmember, 0L, false);
-                        this.buttonBar[0].Enable = player.TutorialState >= MenuTutorialState.ReachedReshop || player.TutorialState == MenuTutorialState.Finished;
+                        this.buttonBar[0].Enable = player.TutorialState >= MenuTutorialState.Menu1_PressRefresh || player.TutorialState == MenuTutorialState.Finished;
                         this.buttonBar[1].Enable = false;
                     }
                     else
@@ -253,7 +253,7 @@ namespace Soulcraft.UI.Scenes.Pages.SubPages
         {
             // During the tutorial, the refresh button is highlighted while free refreshes remain
             // and un-highlighted once none are left.
-            if (rootScene.Player.TutorialState == MenuTutorialState.Started) {
+            if (rootScene.Player.TutorialState != MenuTutorialState.Finished) {
                 if (rootScene.Player.FreeRefreshCount > 0) {
                     if (!BaseElement.NotifiedElements.Contains(this.buttonBar[2])) {
                         BaseElement.NotifiedElements.Add(this.buttonBar[2]);
@@ -269,7 +269,7 @@ namespace Soulcraft.UI.Scenes.Pages.SubPages
             // are recycled rather than newly built on each rebuild.
             cache.MoveFromScrollablePanel(cardPanel);
 
-            if (rootScene.Player.TutorialState == MenuTutorialState.Started) {
+            if (rootScene.Player.TutorialState != MenuTutorialState.Finished) {
                 this.equippedItemTile = cache.Get<EquippedItemsTile>();
                 this.equippedItemTile.HightlightedEquipmentType = ItemType;
                 this.equippedItemTile.Refresh();
@@ -364,7 +364,7 @@ namespace Soulcraft.UI.Scenes.Pages.SubPages
                 }
             }
 
-            if (rootScene.Player.TutorialState == MenuTutorialState.Started) {
+            if (rootScene.Player.TutorialState != MenuTutorialState.Finished) {
                 foreach (Item item in player.MythicalShopItems)
                 {
                     if (item.Type == this.ItemType)

@@ -120,14 +120,6 @@ namespace Soulcraft.UI.Scenes.Pages.SubPages
 			}
 		}
 
-		protected void HideAllButtons()
-		{
-			for (int i = 0; i < buttonBar.Count; i++)
-			{
-				buttonBar[i].Visible = false;
-			}
-		}
-
 		/// <summary>
 		/// Starts the game when the play button is pressed.
 		/// </summary>

@@ -84,7 +84,7 @@ namespace Soulcraft.UI.Scenes.Pages.SubPages
 
 			// The equipped-slots tile shows only during this tutorial step and highlights the
 			// page's slot type.
-			if (rootScene.Player.TutorialState == PlayerTutorialState.TraitEquipmentSlots)
+			if (rootScene.Player.TutorialState == Soulcraft.Tutorial.MenuTutorialState.MenuArmorAmulett_SelectShockSkill)
 			{
 				EquippedSkillsTile equippedSkillsTile = tileCache.Get<EquippedSkillsTile>();
 				equippedSkillsTile.HightlightedEquipmentType = SkillType;

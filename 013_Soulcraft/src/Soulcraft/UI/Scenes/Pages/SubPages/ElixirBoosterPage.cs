@@ -82,7 +82,7 @@ namespace Soulcraft.UI.Scenes.Pages.SubPages
             }
             else if (freeWinTile != null)
             {
-                rootScene.SetupButton(buttonBar[0], ActionButtonState.Free, SecureLong.Zero);
+                rootScene.SetupButton(buttonBar[0], ActionButtonState.Free, 0);
                 buttonBar[0].Enable = !rootScene.AccountData.IsFreeDailyBoosterClaimed;
             }
         }

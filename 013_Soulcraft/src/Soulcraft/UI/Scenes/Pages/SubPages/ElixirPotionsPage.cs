@@ -181,7 +181,7 @@ namespace Soulcraft.UI.Scenes.Pages.SubPages
             }
             else if (activeTile == closedChestTile && !rootScene.Player.FreePotionsClaimed)
             {
-                rootScene.SetupButton(buttonBar[0], ActionButtonState.Free, SecureLong.Zero, false);
+                rootScene.SetupButton(buttonBar[0], ActionButtonState.Free, 0, false);
             }
         }
 

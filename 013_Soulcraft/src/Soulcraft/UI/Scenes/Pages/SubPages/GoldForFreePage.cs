@@ -258,7 +258,7 @@ namespace Soulcraft.UI.Scenes.Pages.SubPages
                 switch (freeGoldTile.Type)
                 {
                     case FreeGoldTile.FreeGoldType.CreateAccount:
-                        rootScene.SetupButton(buttonBar[0], ActionButtonState.Register, SecureLong.Zero);
+                        rootScene.SetupButton(buttonBar[0], ActionButtonState.Register, 0);
                         // The social buttons set their own labels and visibility, since
                         // SetupButton is not used for them.
                         buttonBar[0].SoundName = "sell_item";
@@ -274,7 +274,7 @@ namespace Soulcraft.UI.Scenes.Pages.SubPages
                         buttonBar[0].Visible = true;
                         break;
                     default:
-                        rootScene.SetupButton(buttonBar[0], ActionButtonState.Free, SecureLong.Zero);
+                        rootScene.SetupButton(buttonBar[0], ActionButtonState.Free, 0);
                         break;
                 }
 

@@ -334,7 +334,7 @@ namespace Soulcraft.UI.Scenes.Pages.SubPages
             // read. Keep the draw ahead of the aspect read.
             Rectangle r = new Rectangle(-0.1f, -0.1f, 0.1f, 0.1f);
             panel.DefaultMaterial.Draw(r, r);
-            float f = panel.DefaultMaterial.PixelSize.Aspect;
+            float f = panel.DefaultMaterial.PixelSize.Width / panel.DefaultMaterial.PixelSize.Height;
             // The width follows the image's aspect ratio at the given height. For example, a
             // height of 0.03 with an aspect of 4 gives a width of 0.12.
             panel.Size = new Size(height * f, height);

@@ -18,7 +18,7 @@ using Soulcraft.Helpers;
 using Soulcraft.Level;
 using Soulcraft.UI.Hooks;
 using Soulcraft.UI.Tiles;
-using RandomHelper = Soulcraft.Helpers.RandomHelper;
+using RandomHelper = Delta.Utilities.Helpers.RandomHelper;
 
 namespace Soulcraft.UI.Scenes.Pages.SubPages
 {

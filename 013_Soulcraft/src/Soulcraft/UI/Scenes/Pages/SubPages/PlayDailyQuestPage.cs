@@ -26,7 +26,6 @@ using Soulcraft.UI.Scenes.Tiles;
 using Soulcraft.UI.Tiles;
 using System;
 using System.Linq;
-using Release;
 using Soulcraft.UI.Scenes.Popups.Game;
 
 namespace Soulcraft.UI.Scenes.Pages.SubPages
@@ -466,7 +465,7 @@ namespace Soulcraft.UI.Scenes.Pages.SubPages
                     case ActionButtonState.Gold:                        
                         // The chest opens and the account is saved only if the gold purchase
                         // succeeded.
-                        if (rootScene.BuyForGold(ShopHelper.GetChestGoldPrice(rootScene.Player.Level), ItemRewardSourceType.Daily))
+                        if (rootScene.BuyForGold(ShopHelper.GetChestGoldPrice(rootScene.Player.Level), (int)Soulcraft.Tracking.TrackingMainCategory.DailyQuests))
                         {
                             OpenChest();
                             rootScene.SaveAccountData = true;

@@ -19,7 +19,6 @@ using Soulcraft.UI.Controls;
 using Soulcraft.UI.Scenes.Tiles;
 using Soulcraft.UI.Tiles;
 using System.Collections.Generic;
-using Release;
 
 namespace Soulcraft.UI.Scenes.Pages.SubPages
 {
@@ -265,7 +264,7 @@ namespace Soulcraft.UI.Scenes.Pages.SubPages
             // The scroll-down hint shows only while there is still more content below.
             scrolldownLabel.Visible = journalPanel.MaxScrollValue > journalPanel.ScrollPosition;
 
-            Vector2 stickPos = GamePad.GetStickPosition(GamePadStick.LeftStick);
+            Point stickPos = GamePad.GetStickPosition(GamePadStick.LeftStick);
 
             // A stick deflection past 0.75 or the d-pad scrolls the panel, and the result is
             // clamped to the scroll range. Scrolling down is slower than scrolling up: 0.07 versus

@@ -35,6 +35,11 @@ namespace Soulcraft.UI.Scenes.Pages.SubPages
         ChallengeQuestTile questTile;
         ChallengeQuestState currentShowState;
 
+        /// <summary>
+        /// Result of the last bet quest reward claim made from the claim popup.
+        /// </summary>
+        public bool RewardClaimSuccess { get; set; }
+
         public PlayQuestsPage() : this(false) { }
 
         public PlayQuestsPage(bool constructFromContent) : base(constructFromContent)
@@ -412,7 +417,7 @@ namespace Soulcraft.UI.Scenes.Pages.SubPages
                 }
 
                 // add potions
-                if (buttonBar[3] != null && buttonBar[3].ActionState == ActionButtonState.Play && buttonBar[3].Visible && buttonBar[3].Enable && rootScene.Player.TutorialState == Basement.Tutorial.TutorialSteps.Type.Completed)
+                if (buttonBar[3] != null && buttonBar[3].ActionState == ActionButtonState.Play && buttonBar[3].Visible && buttonBar[3].Enable && rootScene.Player.TutorialState == Soulcraft.Tutorial.MenuTutorialState.Finished)
                 {
                     // With 2 or fewer potions the button is highlighted. From 3 up to
                     // MaxPotionCount - 1 it shows a plain "get potions" label. At the maximum no

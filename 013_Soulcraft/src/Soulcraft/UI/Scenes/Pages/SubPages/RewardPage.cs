@@ -302,7 +302,7 @@ namespace Soulcraft.UI.Scenes.Pages.SubPages
 
         if (lastLevel.MetaLevel.LevelType == LevelType.DailyQuest
             && rootScene.Player.DailyQuests != null 
-            && rootScene.Player.DailyQuests.UpdateDailyQuest(rootScene.Player))
+            && rootScene.Player.DailyQuests.UpdateDailyQuest(rootScene.Player, true))
         {
           dailyQuestRewardType = rootScene.Player.DailyQuests.RewardType;
         }
@@ -351,7 +351,7 @@ namespace Soulcraft.UI.Scenes.Pages.SubPages
           unlockEnemiesList.Add(data);
         }
         
-        if (rootScene.Player.TutorialState == MenuTutorialState.None &&
+        if (rootScene.Player.TutorialState == MenuTutorialState.Finished &&
             data.Type == ProgressData.DataType.Skill &&
             data.RequiredLevel > rootScene.Player.LevelStartLevel &&
             data.RequiredLevel <= newLevel &&
@@ -814,7 +814,7 @@ namespace Soulcraft.UI.Scenes.Pages.SubPages
               sarielHintTile.ShowDetailsButton = false;
               cardPanel.AddContent(sarielHintTile);
 
-              if (lastLevel.Player.TutorialState == MenuTutorialState.None)
+              if (lastLevel.Player.TutorialState == MenuTutorialState.Finished)
               {
                 HintTile targaHintTile = tileCache.Get<HintTile>();
                 targaHintTile.Title = Localization.Get("tilehead_sariel_play_hearts");
@@ -854,7 +854,7 @@ namespace Soulcraft.UI.Scenes.Pages.SubPages
             }
             else
             {
-              rootScene.Player.Challenge.Conclude(rootScene.Player);
+              rootScene.Player.Challenge.Conclude(rootScene.Player, false);
             }
 
           }
@@ -1101,7 +1101,7 @@ namespace Soulcraft.UI.Scenes.Pages.SubPages
            currentShowState >= 1))
       {
         rootScene.SaveAccountData = true;
-        if (rootScene.Player.TutorialState == MenuTutorialState.None)
+        if (rootScene.Player.TutorialState == MenuTutorialState.Finished)
         {
           CloseWithSyncDelegate(typeof(SarielsShopPage), typeof(SarielsOfferPage), false);
         }

@@ -240,7 +240,7 @@ namespace Soulcraft.UI.Scenes.Pages.SubPages
                 // Show Gold rewards hero lottery
                 if (rootScene.AccountData.GetClaimedRewardLevel(RewardCategory.HeroLottery) < 1)
                 {
-                    GoldReward rew = GoldRewardManager.Instance.GetReward(RewardCategory.HeroLottery, RewardLevel.One);
+                    GoldReward rew = GoldRewardManager.Instance.GetReward(RewardCategory.HeroLottery, 1);
                     if (rew != null)
                     {
                         rewardTile = tileCache.Get<GoldRewardTile>();

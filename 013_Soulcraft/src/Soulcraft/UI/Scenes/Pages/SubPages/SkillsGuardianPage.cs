@@ -63,7 +63,7 @@ public class SkillsGuardianPage : BaseSubPage
 
 			// The equipped skills tile appears only during this tutorial step, with no equipment
 			// type highlighted.
-			if (this.rootScene.Player.TutorialState == TutorialState.GoldAmulet0)
+			if (this.rootScene.Player.TutorialState == Soulcraft.Tutorial.MenuTutorialState.MenuArmorAmulett)
 			{
 				EquippedSkillsTile equippedSkillsTile = tcache.Get<EquippedSkillsTile>();
 				equippedSkillsTile.HightlightedEquipmentType = EquipmentType.Invalid;

@@ -239,7 +239,7 @@ namespace Soulcraft.UI.Scenes.Pages.SubPages
                 {
                     // Only accepted friends are listed; pending, invited and other states are
                     // skipped.
-                    if (friend.State == Delta.Utilities.Friends.FriendState.Accepted)
+                    if (friend.State == Delta.Utilities.Friends.FriendState.Befriended)
                     {
                         // check if data is available
                         bool hasResult = false;

@@ -48,6 +48,11 @@ namespace Soulcraft.UI.Scenes.Pages.SubPages
         /// button.
         /// </summary>
         private DefenseEnemyTile firstUnitTile = null;
+        /// <summary>
+        /// Set when the player starts a test fight against the own defense: the preparation for
+        /// that fight then starts with the defense hint.
+        /// </summary>
+        private bool addDefenseTestHint = false;
 
         public SocialDefensePage() : this(false) {}
 
@@ -320,6 +325,20 @@ namespace Soulcraft.UI.Scenes.Pages.SubPages
             currentEnemyTile.SocialPlayer = rootScene.LadderContainer.OwnLadderPlayer;
             addDefenseTestHint = true;
             base.Button4Clicked(sender);
+        }
+
+        protected override void GeneratePrePlayTiles(TileCache<BaseTile> tileCache, bool potions = true, bool boosters = true, bool items = true)
+        {
+            if (addDefenseTestHint)
+            {
+                addDefenseTestHint = false;
+                HintTile testHintTile = tileCache.Get<HintTile>();
+                testHintTile.Title = Localization.Get("tilehead_sariel_social_defense");
+                testHintTile.SarielsHintText = Localization.Get("tilecontent_sariel_social_defense");
+                cardPanel.AddContent(testHintTile);
+            }
+
+            base.GeneratePrePlayTiles(tileCache, potions, boosters, items);
         }
 
         private void PlayTest()

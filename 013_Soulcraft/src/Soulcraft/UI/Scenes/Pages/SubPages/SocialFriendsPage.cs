@@ -11,6 +11,7 @@ using Delta.Utilities.Friends;
 using Delta.Utilities.Helpers.Preloading;
 using Delta.Utilities.Helpers.Threading;
 using System.Collections.Generic;
+using Soulcraft.Helpers;
 
 namespace Soulcraft.UI.Scenes.Pages.SubPages
 {
@@ -98,25 +99,25 @@ namespace Soulcraft.UI.Scenes.Pages.SubPages
                 foreach (var friend in rootScene.FriendsContainer.Friends)
                 {
                     // Blacklisted entries are never shown.
-                    if (friend.State != FriendState.Blacklisted)
+                    if (friend.State != FriendState.Blocked)
                     {
                         FriendTile friendTile = tileCache.Get<FriendTile>();
                         friendTile.DisplayFriend = friend;
                         friendTile.Refresh();
 
-                        if (friend.State == FriendState.Pending)
+                        if (friend.State == FriendState.InvitePending)
                         {
                             enqueuedFriendTiles.Insert(0, friendTile);
                             // Pending requests always get the notification mark; accepted friends
                             // get it only when they have unread messages.
                             BaseElement.NotifiedElements.Add(friendTile);
                         }
-                        else if (friend.State == FriendState.Invited)
+                        else if (friend.State == FriendState.YouAreInvited)
                         {
                             enqueuedFriendTiles.Insert(0, friendTile);
                         }
 
-                        if (friend.State == FriendState.Accepted)
+                        if (friend.State == FriendState.Befriended)
                         {
                             enqueuedFriendTiles.Add(friendTile);
 
@@ -166,7 +167,7 @@ namespace Soulcraft.UI.Scenes.Pages.SubPages
                 {
                     switch (displayedFriend.DisplayFriend.State)
                     {
-                        case FriendState.Accepted:
+                        case FriendState.Befriended:
                             // chat
                             rootScene.SetupButton(buttonBar[0], ActionButtonState.Read, 0, false);
                             buttonBar[0].ButtonLabel.Text = Localization.Get("button_chat");
@@ -178,7 +179,7 @@ namespace Soulcraft.UI.Scenes.Pages.SubPages
                             // remove from friends
                             rootScene.SetupButton(buttonBar[2], ActionButtonState.Unfriend, 0, false);
                             break;
-                        case FriendState.Invited:
+                        case FriendState.YouAreInvited:
                             // chat
                             rootScene.SetupButton(buttonBar[0], ActionButtonState.Read, 0, false);
                             buttonBar[0].ButtonLabel.Text = Localization.Get("button_chat");
@@ -195,7 +196,7 @@ namespace Soulcraft.UI.Scenes.Pages.SubPages
                             rootScene.SetupButton(buttonBar[2], ActionButtonState.No, 0, false);
                             buttonBar[2].ButtonLabel.Text = Localization.Get("button_cancel");
                             break;
-                        case FriendState.Pending:
+                        case FriendState.InvitePending:
                             // The Owned state doubles as the accept button; clicking it sends
                             // AddFriend.
                             rootScene.SetupButton(buttonBar[0], ActionButtonState.Owned, 0, false);

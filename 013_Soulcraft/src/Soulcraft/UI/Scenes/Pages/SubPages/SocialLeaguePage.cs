@@ -162,7 +162,7 @@ namespace Soulcraft.UI.Scenes.Pages.SubPages {
             }
 
             // Master has no further league to reach, so no locked reward is shown there.
-            if ( (int)rootScene.LadderContainer.OwnPlayer.LadderY != (int)LadderY.Master ) {
+            if ( (int)rootScene.LadderContainer.OwnPlayer.LadderY != (int)Ladder.Diamond ) {
                 SocialGoldReward reward = GoldRewardManager.Instance.GetSocialReward( claimableRewardLevel );
                 if ( reward != null ) {
                     GoldRewardTile rewardTile = tileCache.Get<GoldRewardTile>();
@@ -409,7 +409,7 @@ namespace Soulcraft.UI.Scenes.Pages.SubPages {
                                                     // Newcomer leagues keep the opponent's own defense
                                                     // level; in every other league it is replaced by the
                                                     // rank-adjusted value before the fight is prepared.
-                                                    if ( rootScene.SocialEnemyPlayer != null && (int)rootScene.LadderContainer.OwnPlayer.LadderY != (int)LadderY.Newcomer ) {
+                                                    if ( rootScene.SocialEnemyPlayer != null && (int)rootScene.LadderContainer.OwnPlayer.LadderY != (int)Ladder.Wood ) {
                                                         rootScene.SocialEnemyPlayer.DefenseLevel = rootScene.LadderContainer.CurrentOpponent.ModifiedDefenseLevelByRank;
                                                     }
                                                     currentEnemyTile = enemyTile;

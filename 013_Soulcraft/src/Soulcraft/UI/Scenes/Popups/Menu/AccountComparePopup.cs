@@ -3,7 +3,6 @@ using Soulcraft.UI.Tiles;
 using Delta.UserInterface.Base;
 using Delta.UserInterface.Controls;
 using Delta.UserInterface.I18n;
-using Settings = Delta.UserInterface.Settings;
 using Delta.Utilities.Helpers.Preloading;
 using Soulcraft.UI.Scenes.Popups.Base;
 using Delta.Utilities.Datatypes;

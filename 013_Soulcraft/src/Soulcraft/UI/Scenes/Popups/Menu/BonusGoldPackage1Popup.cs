@@ -7,7 +7,6 @@ using Soulcraft.UI.Tiles;
 using Delta.UserInterface.Base;
 using Delta.UserInterface.Controls;
 using Delta.UserInterface.I18n;
-using Settings = Delta.UserInterface.Settings;
 using Delta.Utilities.Helpers.Preloading;
 using Delta.Utilities.Tracker;
 

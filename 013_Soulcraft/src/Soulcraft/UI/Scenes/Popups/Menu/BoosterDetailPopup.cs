@@ -2,7 +2,6 @@ using Soulcraft.Booster;
 using Soulcraft.UI.Tiles;
 using Delta.UserInterface.Base;
 using Delta.UserInterface.Controls;
-using Settings = Delta.UserInterface.Settings;
 using Delta.Utilities.Helpers.Preloading;
 using Soulcraft.UI.Buttons;
 using Soulcraft.UI.Scenes.Pages.SubPages;

@@ -7,6 +7,7 @@ namespace Soulcraft.UI.Scenes.Popups.Menu
     using Soulcraft.Skills.Shapes;
     using Soulcraft.UI.Buttons;
     using Soulcraft.UI.Scenes.Popups.Base;
+    using Delta.UserInterface.Base;
 
     [HideFromEditor]
     [UICache]

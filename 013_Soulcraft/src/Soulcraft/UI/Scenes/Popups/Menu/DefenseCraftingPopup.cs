@@ -294,14 +294,14 @@ namespace Soulcraft.UI.Scenes.Popups.Menu
                 var button = sender as ActionButton;
                 if (button.ActionState == ActionButtonState.Gold)
                 {
-                    if (rootScene.BuyForGold(defCard.GoldPrice, TransactionLabel.Social))
+                    if (rootScene.BuyForGold(defCard.GoldPrice, (int)Soulcraft.Tracking.TrackingDefenseShop.Crafting))
                     {
                         levelUp = true;
                     }
                 }
                 else if (button.ActionState == ActionButtonState.DefensePoints)
                 {
-                    if (rootScene.BuyForDefensePoints(defCard.SoulPrice, TransactionLabel.Social))
+                    if (rootScene.BuyForDefensePoints(defCard.SoulPrice, (int)Soulcraft.Tracking.TrackingDefenseShop.Crafting))
                     {
                         levelUp = true;
                     }

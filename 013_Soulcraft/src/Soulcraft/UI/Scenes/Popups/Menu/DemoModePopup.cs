@@ -102,7 +102,7 @@ namespace Soulcraft.UI.Scenes.Popups.Menu
             // The multiplayer session is started before the level so that TryStartLevel runs in
             // GuardianSingle mode.
             MultiplayerSystem.StartMultiplayerSession( MultiplayerMode.GuardianSingle );
-            Program.RootScene.TryStartLevel( MetaLevelData.GetDemoLevel() );
+            Program.RootScene.TryStartLevel( MetaLevelData.GetDemoLevel(), null );
         }
 
         #endregion

@@ -8,7 +8,7 @@ namespace Soulcraft.UI.Scenes.Popups.Menu
     using Delta.Utilities.Helpers.Preloading;
     using Delta.Utilities.Tracker;
 
-    using Engine.AntiHack;
+    using Delta.Utilities.Datatypes.AntiHack;
 
     using Helpers;
 
@@ -16,10 +16,7 @@ namespace Soulcraft.UI.Scenes.Popups.Menu
     using Soulcraft.UI.Scenes.Pages.MainPages;
     using Soulcraft.UI.Scenes.Pages.SubPages;
 
-    using UI.Base;
-    using UI.Cards;
 
-    using Utilities;
 
     /// <summary>
     /// Shows an offer the Gold member.

@@ -26,11 +26,8 @@ namespace Soulcraft.UI.Scenes.Popups.Menu
     using Soulcraft.UI.Scenes.Pages.SubPages;
     using Soulcraft.UI.Tiles;
 
-    using UI.Base;
-    using UI.Cards;
     using UI.Tiles;
 
-    using Utilities;
 
     /// <summary>
     /// The health recovery box.

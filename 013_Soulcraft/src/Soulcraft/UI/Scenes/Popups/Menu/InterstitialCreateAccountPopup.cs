@@ -12,11 +12,9 @@ namespace Soulcraft.UI.Scenes.Popups.Menu
 
     using Helpers;
 
-    using UI.Base;
     using UI.Scenes.Pages.MainPages;
     using UI.Scenes.Pages.SubPages;
 
-    using Utilities;
     using Soulcraft.UI.Buttons;
 
     /// <summary>

@@ -16,6 +16,7 @@ using Delta.UserInterface.Controls;
 using Delta.UserInterface.Base;
 using Soulcraft.UI.Hooks;
 using BralaVan;
+using Delta.Utilities.Helpers;
 
 namespace Soulcraft.UI.Scenes.Popups.Menu;
 

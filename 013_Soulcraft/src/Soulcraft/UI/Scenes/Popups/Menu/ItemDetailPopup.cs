@@ -372,7 +372,7 @@ namespace Soulcraft.UI.Scenes.Popups.Menu
 				{
 					// The premium-only lock applies only when the tutorial is inactive. During the
 					// tutorial these items fall through to a normal purchase.
-					if ((LeftCard as ItemTile).GoldMemberOnly && !rootScene.AccountData.Premium && rootScene.Player.TutorialState == TutorialStateID.Inactive)
+					if ((LeftCard as ItemTile).GoldMemberOnly && !rootScene.AccountData.Premium && rootScene.Player.TutorialState == Soulcraft.Tutorial.MenuTutorialState.Finished)
 					{
 						rootScene.SetupButton(buttonBar[0], ActionButtonState.Goldmember, (SecureLong)0L, false);
 						buttonBar[0].Released += OnGoldmemberClicked;

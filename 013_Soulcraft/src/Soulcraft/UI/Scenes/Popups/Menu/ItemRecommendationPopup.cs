@@ -108,7 +108,7 @@ namespace Soulcraft.UI.Scenes.Popups.Menu
 
 			// First Tile: HintTile
 
-			Tiles.HintTile hintTile = tileCache.Get<Tiles.HintTile>();
+			HintTile hintTile = tileCache.Get<HintTile>();
 			hintTile.ShowDetailsButton = false;
 			hintTile.SarielsHintText = Localization.Get("tilecontent_sariel_special_deal");
 			this.cardPanel.AddContent(hintTile);
@@ -125,7 +125,7 @@ namespace Soulcraft.UI.Scenes.Popups.Menu
 				if (!this.hasPotionTileAtLastPosition)
 				{
 					// Display as first element when no potions are owned currently.
-					Tiles.PotionTile potionTile = tileCache.Get<Tiles.PotionTile>();
+					PotionTile potionTile = tileCache.Get<PotionTile>();
 					potionTile.InitializeCustomElements();
 					potionTile.Refresh();
 					potionTile.ParentPopup = this;
@@ -146,7 +146,7 @@ namespace Soulcraft.UI.Scenes.Popups.Menu
 
 				if (this.Player.MediumShopItems[i].Type != EquipmentType.Potion && this.Player.MediumShopItems[i].Type != EquipmentType.Invalid)
 				{
-					Tiles.ItemTile itemTile = tileCache.Get<Tiles.ItemTile>();
+					ItemTile itemTile = tileCache.Get<ItemTile>();
 					itemTile.ParentPopup = this;
 					itemTile.IsMythical = false;
 					itemTile.Item = this.Player.MediumShopItems[i];
@@ -167,7 +167,7 @@ namespace Soulcraft.UI.Scenes.Popups.Menu
 				if (!this.hasPotionTileAtFirstPosition)
 				{
 					// Better not display as first element when no potions are owned.
-					Tiles.PotionTile potionTile = tileCache.Get<Tiles.PotionTile>();
+					PotionTile potionTile = tileCache.Get<PotionTile>();
 					potionTile.InitializeCustomElements();
 					potionTile.Refresh();
 					potionTile.ParentPopup = this;

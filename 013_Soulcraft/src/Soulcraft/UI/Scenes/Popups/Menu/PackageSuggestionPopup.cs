@@ -87,7 +87,7 @@ namespace Soulcraft.UI.Scenes.Popups.Menu
         {
             if (IsInterstitial)
             {
-                Tracker.Instance.TrackEvent(TrackingEventCategory.UI_INTERACTION, Player.Level, 0, (int)TrackingItemType.INTERSTITIAL_POPUP);
+                Tracker.Instance.TrackEvent((int)Soulcraft.Tracking.TrackingEventType.InterstitialOpened, Player.Level, 0, (int)Soulcraft.Tracking.TrackingMainCategory.ItemPackageInterstititial);
             }
             
             base.Open();
@@ -338,7 +338,7 @@ namespace Soulcraft.UI.Scenes.Popups.Menu
                 if (detailsButton != null && activeTile.ShowDetailsButton)
                 {
                     CommandManager.Instance.GamePadControlMapping.Add(GamePadButton.GamePadLeftStickPressed, detailsButton);
-                    BaseElement.InputNotificationElements.Add(detailsButton, UIGamepadHandler.ActionButtonMaterials[(int)TutorialActionButtonTypes.X_BUTTON]);
+                    BaseElement.InputNotificationElements.Add(detailsButton, UIGamepadHandler.ActionButtonMaterials[4]);
                 }
             }
         }

@@ -101,7 +101,7 @@ namespace Soulcraft.UI.Scenes.Popups.Menu
     {
       // Locks are reset and the account saved only when the gold purchase succeeds; otherwise the
       // popup stays open.
-      if (rootScene.BuyForGold(heartPrice, (int) PurchaseType.ResetCustomQuests, 0))
+      if (rootScene.BuyForGold(heartPrice, (int) Soulcraft.Tracking.TrackingMainCategory.RefreshCustomQuests, 0))
       {
         rootScene.Player.ResetCustomSlotLocks();
 

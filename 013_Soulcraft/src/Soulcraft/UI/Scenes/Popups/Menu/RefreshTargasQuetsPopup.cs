@@ -102,7 +102,7 @@ namespace Soulcraft.UI.Scenes.Popups.Menu
     {
       // Quest slot locks are reset and the account saved only when the gold purchase succeeds;
       // otherwise the popup stays open.
-      if (rootScene.BuyForGold(heartPrice, (int)PurchaseType.ResetTargasQuests, 0))
+      if (rootScene.BuyForGold(heartPrice, (int)Soulcraft.Tracking.TrackingMainCategory.RefreshTargasQuests, 0))
       {
         rootScene.Player.ResetQuestSlotLocks();
 

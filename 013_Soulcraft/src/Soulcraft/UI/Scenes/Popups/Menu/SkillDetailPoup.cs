@@ -43,7 +43,7 @@ namespace Soulcraft.UI.Scenes.Popups.Menu
                     BuffProperties properties = new BuffProperties();
                     // Accumulators restart from the player's level on every assignment, so buffs
                     // are never counted twice across openings.
-                    properties.ResetAccumulators(this.Player.Level);
+                    properties.ResetAccumulators(this.Player.Level, false);
                     foreach (Equipment.Item item in this.Player.Items)
                     {
                         if (item != null)

@@ -11,6 +11,7 @@ using Soulcraft.UI.Buttons;
 using Soulcraft.UI.Scenes.Popups.Base;
 using Soulcraft.UI.Tiles;
 using Soulcraft.UI.Scenes.Tiles;
+using Soulcraft.Entities.Units.Skins;
 
 namespace Soulcraft.UI.Scenes.Popups.Menu
 {
@@ -169,7 +170,7 @@ namespace Soulcraft.UI.Scenes.Popups.Menu
             cache.MoveFromScrollablePanel(cardPanel);
 
             // The basic hero skin has no ability tile.
-            if (PreviewSkin.BaseType == SkinType.Player && PreviewSkin.MaterialName != "HeroBasic")
+            if (PreviewSkin.BaseType == BaseSkin.SkinType.Player && PreviewSkin.MaterialName != "HeroBasic")
             {
                 SkinDetailTile abilityTile = cache.Get<SkinDetailTile>();
                 abilityTile.Title = Localization.Get("tilecontent_" + PreviewSkin.TitleText + "_ability");

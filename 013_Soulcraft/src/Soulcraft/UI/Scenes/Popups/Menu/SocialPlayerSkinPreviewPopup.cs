@@ -27,6 +27,7 @@ using Soulcraft.UI.Scenes.Popups;
 using Soulcraft.UI.Scenes.Popups.Base;
 using Soulcraft.UI.Scenes.Tiles;
 using Soulcraft.UI.Tiles;
+using Soulcraft.Entities.Units.Skins;
 
 namespace Soulcraft.UI.Scenes.Popups.Menu
 {
@@ -71,9 +72,6 @@ namespace Soulcraft.UI.Scenes.Popups.Menu
 		{
 			contentName = "GoldSkinDetails";
 
-			// don't show stats
-			ShowPlayerStats				= false;
-
 			animationClickArea = new Rectangle() { Left = 0.25f, Width = 0.50f, Top = 0.125f, Height = 0.50f };
 		}
 
@@ -115,7 +113,7 @@ namespace Soulcraft.UI.Scenes.Popups.Menu
             {
                 // The back button stays hidden after closing until AssignReferences or the base
                 // class shows it again.
-                sender.ControlState = ControlState.Hidden;
+                sender.Visible = false;
             }
 		}
 
@@ -138,7 +136,7 @@ namespace Soulcraft.UI.Scenes.Popups.Menu
 			if (previewModel.CurrentAnimationName.Equals("MenuIdle"))
 			{
 				// get current action
-				if ((Input.Mouse.GetState(MouseButton.Left) == InputState.Released && animationClickArea.Intersects(Input.Mouse.Position)) || touchButtonPressed)
+				if ((Input.Mouse.GetState(MouseButton.MouseLeft) == InputState.Released && animationClickArea.Intersects(Input.Mouse.Position)) || touchButtonPressed)
 				{
 					previewModel.BlendAnimation( "MenuIdleSpecial", true );
 				}
@@ -156,7 +154,7 @@ namespace Soulcraft.UI.Scenes.Popups.Menu
 			tileCache.MoveFromScrollablePanel(cardPanel);
 
 			// Only player skins get a tile; any other base type leaves the panel empty.
-			if (PreviewSkin.BaseType == UnitSkin.UnitBaseType.Player)
+			if (PreviewSkin.BaseType == BaseSkin.SkinType.Player)
 			{
 				// check if this is the own player
 				if (rootScene.LadderContainer.OwnPlayer.UserId == SocialPlayer.UserId)

@@ -10,6 +10,7 @@ using Delta.Utilities.Helpers.Preloading;
 using Soulcraft.UI.Controls;
 using Soulcraft.UI.Scenes.Popups.Base;
 using Delta.UserInterface.I18n;
+using LayoutProperties = Delta.UserInterface.LayoutProperties;
 
 namespace Soulcraft.UI.Scenes.Popups.Menu
 {
