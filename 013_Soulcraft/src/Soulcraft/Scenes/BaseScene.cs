@@ -275,7 +275,7 @@ namespace Soulcraft.Scenes
         public XmlNode SaveInMemory()
         {
             XmlNode documentNode = new XmlNode(SceneFileKeyword, true);
-            XmlInfo info = new XmlInfo(documentNode, XmlVersion, LoadSaveMode.Save);
+            XmlInfo info = new XmlInfo(documentNode, XmlVersion, LoadSaveMode.InstanceMode);
             SaveToXml(documentNode, info);
             // The info helper has to be finished before the node is returned, otherwise it may not
             // hold all the data.
@@ -409,7 +409,7 @@ namespace Soulcraft.Scenes
 
             // Children are written only in save mode, while the scene's own data is handled by
             // info.SaveToXml in either mode.
-            if (info.Mode == LoadSaveMode.Save)
+            if (info.Mode == LoadSaveMode.InstanceMode)
             {
                 info.ListToXml(mapNode, UIElementListProperty, Children);
             }
@@ -426,7 +426,7 @@ namespace Soulcraft.Scenes
         {
             // Children are restored only when the info is in save mode, which is the mode
             // SaveInMemory writes with.
-            if (info.Mode == LoadSaveMode.Save)
+            if (info.Mode == LoadSaveMode.InstanceMode)
             {
                 // load child is a helper for getting sub-nodes from xml.
                 IList<IUIElement> children = info.ListFromXml<IUIElement>(node, UIElementListProperty);

@@ -11,6 +11,7 @@ using Delta.Scenes.UserInterfaces.Controls;
 #if !WINDOWS_STOREAPP && !SILVERLIGHT
 using Delta.Utilities.Helpers;
 using Soulcraft.Engine;
+using Button = Soulcraft.UI.Buttons.Button;
 #endif
 
 namespace Soulcraft.Scenes

@@ -176,7 +176,7 @@ namespace Soulcraft.Scenes
                         "ERROR", 
                         "You need to free at least " + (bytesToDownload - bytesAvailable) / 1024 / 1024 +
                         " MB additionally on your SD-Card before downloading. (500 MB required)",
-                        MessageButton.Retry, 
+                        MessageButton.RetryCancel, 
                         (result) =>
                         {
                             if (result == MessageResult.Retry)
@@ -203,7 +203,7 @@ namespace Soulcraft.Scenes
                     MessageBox.Show(
                         "WARNING", 
                         "It seems you are not connected to the internet. Please enable Wifi/WiMAX/3G to proceed.\n Retry?",
-                        MessageButton.Retry, 
+                        MessageButton.RetryCancel, 
                         (result) =>
                         {
                             if (result == MessageResult.Retry)
@@ -300,7 +300,7 @@ namespace Soulcraft.Scenes
                 MessageBox.Show(
                     string.Empty, 
                     "Download has finished successfully. Press OK to close app and then start Soulcraft again.",
-                    MessageButton.Ok, 
+                    MessageButton.OK, 
                     (a) => this.Close());
 
                 this.state = DownloaderState.Idle;

@@ -389,7 +389,7 @@ namespace Soulcraft.Scenes
 			{
 				string title = Language.Get("notification_heroname");
 				string text = Language.Get("notification_heroname_desc");
-				MessageButton messageButton = MessageButton.Yes;
+				MessageButton messageButton = MessageButton.YesNo;
 
 				MessageResultDelegate del = result =>
 				{

@@ -6,6 +6,7 @@ using Delta.InputSystem;
 using Soulcraft.Level;
 using Soulcraft.Equipment;
 using Soulcraft.Entities.Units;
+using GameType = Soulcraft.UI.Buttons.GameType;
 
 namespace Soulcraft.Scenes
 {
@@ -433,7 +434,7 @@ namespace Soulcraft.Scenes
                         {
                             // Enabled buttons that are not done are still locked until the game
                             // type is unlocked for the player's level.
-                            this.tierButtons[i].Locked = !MetaLevelData.UnlockedLevel(this.tierButtons[i].GameType, this.MasterScene.Player.Level);
+                            this.tierButtons[i].Locked = !MetaLevelData.UnlockedLevel((Soulcraft.Level.GameType)this.tierButtons[i].GameType, this.MasterScene.Player.Level);
                         }
 
                         // set challenge flag
@@ -734,7 +735,7 @@ namespace Soulcraft.Scenes
             {
                 string message1 = Soulcraft.I18n.Language.Get("menu_tut_title");
                 string message2 = Soulcraft.I18n.Language.Get("menu_tut_text");
-                Soulcraft.UI.Widgets.MessageButton save = Soulcraft.UI.Widgets.MessageButton.Yes | Soulcraft.UI.Widgets.MessageButton.No;
+                Soulcraft.UI.Widgets.MessageButton save = Soulcraft.UI.Widgets.MessageButton.YesNo;
                 Soulcraft.UI.Widgets.MessageBox.Show(message1, message2, save, delegate(Soulcraft.UI.Widgets.MessageResult result)
                 {
                     if (result == Soulcraft.UI.Widgets.MessageResult.Yes)

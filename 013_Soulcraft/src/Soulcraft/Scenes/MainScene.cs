@@ -140,7 +140,7 @@ namespace Soulcraft.Scenes
                 string title = Language.Get("menu_rate_us");
                 string message = Language.Get("notification_rate"); ;
 
-                MessageButton button = MessageButton.Yes | MessageButton.No;
+                MessageButton button = MessageButton.YesNo;
 
                 if(result == null)
                 {
@@ -372,7 +372,7 @@ namespace Soulcraft.Scenes
                 string title = Language.Get("notification_register");
                 string message = Language.Get("notification_register_desc");
 
-                MessageButton button = MessageButton.Yes | MessageButton.No;
+                MessageButton button = MessageButton.YesNo;
 
                 MessageBox.Show(title, message, button, result);
             }

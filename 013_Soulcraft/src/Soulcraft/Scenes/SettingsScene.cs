@@ -14,6 +14,9 @@ namespace Soulcraft.Scenes
     using Soulcraft.UI.Checkboxes;
     using Soulcraft.UI.Sliders;
     using Soulcraft.UI.Widgets;
+    using Button = Soulcraft.UI.Buttons.Button;
+    using Checkbox = Soulcraft.UI.Checkboxes.Checkbox;
+    using Slider = Soulcraft.UI.Sliders.Slider;
 
     /// <summary>
     /// Options-/settings menu.

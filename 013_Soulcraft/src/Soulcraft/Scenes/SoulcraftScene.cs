@@ -311,11 +311,11 @@ namespace Soulcraft.Scenes {
 			if (this.titleFont != null)
 				this.titleFont.Write(Utilities.Datatypes.Point.Zero, " ");
 			if (this.background != null)
-                Preloader.PreloadMaterial(this.background);
+                Preloader.PreloadMaterial(this.background.Name);
             if (this.topBackgroundMaterial != null)
-				Preloader.PreloadMaterial(this.topBackgroundMaterial);
+				Preloader.PreloadMaterial(this.topBackgroundMaterial.Name);
             if (this.bottomBackgroundMaterial != null)
-				Preloader.PreloadMaterial(this.bottomBackgroundMaterial);
+				Preloader.PreloadMaterial(this.bottomBackgroundMaterial.Name);
 			if (this.backButton != null)
 				this.backButton.Preload();
 			if (this.basicWidget != null)

@@ -13,6 +13,8 @@ using Delta.Utilities.Datatypes;
 using Delta.Utilities.Helpers; // for RandomHelper and Log
 using Delta.Rendering.Basics.Materials;
 using Delta.Rendering.Cameras;
+using GameType = Soulcraft.UI.Buttons.GameType;
+using RandomHelper = Delta.Utilities.Helpers.RandomHelper;
 using Delta.Rendering.Enums; // for RenderLayer
 using Delta.Scenes.BaseUI; // for BaseUIElement and UIElementDesign
 using Delta.Scenes.UserInterfaces.Designs; // for TextControlDesign
@@ -904,7 +906,7 @@ namespace Soulcraft.Scenes
                     const string CAPTION = "Locked";
                     const string ICON_NAME = "PremiumLockedBig";
                     string MESSAGE = "Sorry, " + Language.Get(this.locations[this.currentLocationIndex].Name) + " location is only available for premium users. Buy just one gold package and you become a gold member for lifetime. Do you want enter the gold shop?";
-                    const MessageButton BUTTONS = MessageButton.YesCancel;
+                    const MessageButton BUTTONS = MessageButton.YesNo;
 
                     if (resDel == null)
                     {

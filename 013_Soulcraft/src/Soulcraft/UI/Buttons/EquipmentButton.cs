@@ -155,7 +155,7 @@ namespace Soulcraft.UI.Buttons
         {
             XmlNode node = base.SaveToXml(parentNode, info);
 
-            if (info.Mode == LoadSaveMode.Save)
+            if (info.Mode == LoadSaveMode.InstanceMode)
             {
                 // Saved as an invariant-culture integer so layout files read the same under any
                 // locale.
@@ -176,7 +176,7 @@ namespace Soulcraft.UI.Buttons
 
             // The attribute is read only in Save mode, matching the write. A missing or
             // non-numeric value makes int.Parse throw.
-            if (info.Mode == LoadSaveMode.Save)
+            if (info.Mode == LoadSaveMode.InstanceMode)
             {
                 this.EquipmentType = (EquipmentType)(int.Parse(node.GetAttribute(EquipmentTypeProperty, false), CultureInfo.InvariantCulture.NumberFormat));
             }

@@ -276,7 +276,7 @@ namespace Soulcraft.UI.Buttons
 
             // These values are written only in a complete save, and always in invariant culture,
             // so the output is the same on any locale.
-            if (info.Mode == LoadSaveMode.CompleteSave)
+            if (info.Mode == LoadSaveMode.FullMode)
             {
                 btnNode.AddAttribute(GoldProperty, this.Gold.ToString(System.Globalization.CultureInfo.InvariantCulture.NumberFormat));
                 btnNode.AddAttribute(CostProperty, this.Cost.ToString(System.Globalization.CultureInfo.InvariantCulture.NumberFormat));
@@ -303,7 +303,7 @@ namespace Soulcraft.UI.Buttons
 
             // Every attribute must be present in a complete save. Parse throws if one is missing
             // or malformed. Setting the font sizes through their properties reloads the fonts.
-            if (info.Mode == LoadSaveMode.CompleteSave)
+            if (info.Mode == LoadSaveMode.FullMode)
             {
                 this.Gold = long.Parse(node.GetAttribute(GoldProperty, false), System.Globalization.CultureInfo.InvariantCulture.NumberFormat);
                 this.Cost = float.Parse(node.GetAttribute(CostProperty, false), System.Globalization.CultureInfo.InvariantCulture.NumberFormat);

@@ -253,7 +253,7 @@ namespace Soulcraft.UI.Checkboxes
             var element = info.SaveToXml(parentNode, CheckboxKeyword, this);
             // Attributes are written only in Save mode; in other modes just the bare element is
             // created.
-            if (info.Mode == LoadSaveMode.Save)
+            if (info.Mode == LoadSaveMode.InstanceMode)
             {
                 element.AddAttribute(IdentifierProperty, Identifier);
                 element.AddAttribute(PositionProperty, Position.ToString());
@@ -271,7 +271,7 @@ namespace Soulcraft.UI.Checkboxes
         public virtual void LoadFromXml(XmlNode node, XmlInfo info)
         {
             // Loading also depends on Save mode, which matches the attributes SaveToXml writes.
-            if (info.Mode == LoadSaveMode.Save)
+            if (info.Mode == LoadSaveMode.InstanceMode)
             {
                 Identifier = node.GetAttribute(IdentifierProperty);
                 LocalPosition = Position = Point.FromString(node.GetAttribute(PositionProperty));

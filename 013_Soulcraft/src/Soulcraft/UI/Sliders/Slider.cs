@@ -245,7 +245,7 @@ namespace Soulcraft.UI.Sliders
         {
             XmlNode node = info.SaveToXml<Slider>( parentNode, SliderKeyword, this );
 
-            if ( info.Mode == LoadSaveMode.Save )
+            if ( info.Mode == LoadSaveMode.InstanceMode )
             {
                 node.AddAttribute( IdentifierProperty, Identifier );
                 node.AddAttribute( PositionProperty, Position.ToString() );
@@ -259,7 +259,7 @@ namespace Soulcraft.UI.Sliders
 
         public virtual void LoadFromXml( XmlNode node, XmlInfo info )
         {
-            if ( info.Mode == LoadSaveMode.Load )
+            if ( info.Mode == LoadSaveMode.InstanceMode )
             {
                 Identifier                  = node.GetAttribute( IdentifierProperty, false );
                 Position = LocalPosition    = Point.FromString( node.GetAttribute( PositionProperty, false ) );

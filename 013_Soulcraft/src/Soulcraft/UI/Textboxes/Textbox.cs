@@ -308,7 +308,7 @@ namespace Soulcraft.UI.Textboxes
         {
             XmlNode node = info.SaveToXml<Textbox>( parentNode, TextboxKeyword, this );
 
-            if ( info.Mode == LoadSaveMode.Save )
+            if ( info.Mode == LoadSaveMode.InstanceMode )
             {
                 node.AddAttribute( IdentifierProperty, Identifier );
                 node.AddAttribute( PositionProperty, Position.ToString() );
@@ -328,7 +328,7 @@ namespace Soulcraft.UI.Textboxes
 
         public void LoadFromXml( XmlNode node, XmlInfo info )
         {
-            if ( info.Mode == LoadSaveMode.Load )
+            if ( info.Mode == LoadSaveMode.InstanceMode )
             {
                 Identifier                  = node.GetAttribute( IdentifierProperty, false );
                 Position                    = Point.FromString( node.GetAttribute( PositionProperty, false ) );

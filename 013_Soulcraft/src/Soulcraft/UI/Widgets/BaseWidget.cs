@@ -210,7 +210,7 @@ namespace Soulcraft.UI.Widgets
             //CALL BASE SKIN ITEM SAVE VALUES
             XmlNode node = info.SaveToXml<BaseWidget>(parentNode, WidgetKeyword, this);
 
-            if (info.Mode == LoadSaveMode.Save)
+            if (info.Mode == LoadSaveMode.InstanceMode)
             {
                 node.AddAttribute(IdentifierProperty, Identifier);
 
@@ -236,7 +236,7 @@ namespace Soulcraft.UI.Widgets
         /// </summary>
         public virtual void LoadFromXml(XmlNode node, XmlInfo info)
         {
-            if (info.Mode == LoadSaveMode.Save)
+            if (info.Mode == LoadSaveMode.InstanceMode)
             {
                 //READ MEMBER FROM XML FILE
                 Identifier = node.GetAttribute(IdentifierProperty, false);

@@ -254,10 +254,10 @@ namespace Soulcraft.UI.Widgets
             base.Preload();
 
             if (this.backgroundMaterial != null)
-                Preloader.PreloadMaterial(this.backgroundMaterial);
+                Preloader.PreloadMaterial(this.backgroundMaterial.Name);
 
             if (this.premiumBackgroundMaterial != null)
-                Preloader.PreloadMaterial(this.premiumBackgroundMaterial);
+                Preloader.PreloadMaterial(this.premiumBackgroundMaterial.Name);
 
             this.levelLabel.Preload();
             this.goldLabel.Preload();
@@ -325,7 +325,7 @@ namespace Soulcraft.UI.Widgets
 
             // Font size is written only in Save mode; other modes save just what the base class
             // writes.
-            if (info.Mode == Delta.Utilities.Xml.LoadSaveMode.Save)
+            if (info.Mode == Delta.Utilities.Xml.LoadSaveMode.InstanceMode)
             {
                 node.AddAttribute(FontSizeProperty, this.FontSize.ToString(CultureInfo.InvariantCulture.NumberFormat));
             }
@@ -337,7 +337,7 @@ namespace Soulcraft.UI.Widgets
         {
             base.LoadFromXml(node, info);
 
-            if (info.Mode == Delta.Utilities.Xml.LoadSaveMode.Save)
+            if (info.Mode == Delta.Utilities.Xml.LoadSaveMode.InstanceMode)
             {
                 // int.Parse throws if the attribute is missing or not a whole number, so data
                 // saved before this attribute existed cannot be loaded in Save mode.

@@ -20,6 +20,7 @@ using Soulcraft.I18n;
 using Soulcraft.Scenes;
 using Soulcraft.UI.Buttons;
 using Soulcraft.UI.Labels;
+using Label = Soulcraft.UI.Labels.Label;
 
 namespace Soulcraft.UI.Widgets
 {

@@ -512,7 +512,7 @@ namespace Soulcraft.UI.Widgets
 
             // Capacity is written only in full save mode, matching the condition used when
             // loading.
-            if (info.Mode == LoadSaveMode.Save)
+            if (info.Mode == LoadSaveMode.InstanceMode)
             {
                 node.AddAttribute(ItemCollectionWidget.CapacityProperty, this.Capacity.ToString(CultureInfo.InvariantCulture.NumberFormat));
             }
@@ -524,7 +524,7 @@ namespace Soulcraft.UI.Widgets
         {
             base.LoadFromXml(node, info);
 
-            if (info.Mode == LoadSaveMode.Save)
+            if (info.Mode == LoadSaveMode.InstanceMode)
             {
                 // The attribute is parsed with the invariant culture, the same culture it was
                 // written in.

@@ -13,6 +13,8 @@ using Soulcraft.I18n;
 using Soulcraft.Scenes;
 using Soulcraft.UI.Buttons;
 using Soulcraft.UI.Labels;
+using Button = Soulcraft.UI.Buttons.Button;
+using Label = Soulcraft.UI.Labels.Label;
 
 namespace Soulcraft.UI.Widgets
 {

@@ -404,7 +404,7 @@ namespace Soulcraft.UI.Widgets
             //CALL BASE SKIN ITEM SAVE VALUES
             XmlNode node = base.SaveToXml(parentNode, info);
 
-            if (info.Mode == LoadSaveMode.Save)
+            if (info.Mode == LoadSaveMode.InstanceMode)
             {
                 node.AddAttribute(BackgroundColorProperty, BackgroundColor.ToString());
                 node.AddAttribute(ProgressColorProperty, ProgressColor.ToString());
@@ -431,7 +431,7 @@ namespace Soulcraft.UI.Widgets
         {
             base.LoadFromXml(node, info);
 
-            if (info.Mode == LoadSaveMode.Save)
+            if (info.Mode == LoadSaveMode.InstanceMode)
             {
                 //READ MEMBER FROM XML FILE
                 BackgroundColor = Color.FromString(node.GetAttribute(BackgroundColorProperty, false));

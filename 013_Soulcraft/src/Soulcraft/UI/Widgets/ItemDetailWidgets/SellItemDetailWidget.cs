@@ -11,6 +11,7 @@ namespace Soulcraft.UI.Widgets.ItemDetailWidgets
     using Delta.Scenes.BaseUI;
     using Delta.Utilities.Datatypes;
     using Delta.Rendering.Enums;
+    using Item = Soulcraft.Equipment.Item;
 
     /// <summary>
     /// Widget, that represents the visual equipment (items) information of the inventory

@@ -13,6 +13,7 @@ using Delta.Scenes.BaseUI;
 using Delta.Scenes.Enums;
 using Delta.Scenes.UserInterfaces.Controls;
 using Delta.Utilities.Datatypes;
+using Button = Soulcraft.UI.Buttons.Button;
 
 #endregion Using Statements
 

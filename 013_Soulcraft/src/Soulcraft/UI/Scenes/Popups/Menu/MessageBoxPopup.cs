@@ -111,12 +111,17 @@ namespace Soulcraft.UI.Scenes.Popups.Menu
 		{
 			base.Open();
 
-			// The right button already backs out through OnBack.
+			// The right button already backs out through OnBack. The handler is taken off first,
+			// so a box opened again answers once per press.
 			for (int i = 0; i < 3; i++)
 			{
-				if (buttonBar[i] != null && buttonResults[i] != MessageResult.Invalid)
+				if (buttonBar[i] != null)
 				{
-					buttonBar[i].Released += OnResultButtonReleased;
+					buttonBar[i].Released -= OnResultButtonReleased;
+					if (buttonResults[i] != MessageResult.Invalid)
+					{
+						buttonBar[i].Released += OnResultButtonReleased;
+					}
 				}
 			}
 
