@@ -1,0 +1,100 @@
+using System.Collections.Generic;
+using Delta.UserInterface.Base;
+using Delta.UserInterface.Controls;
+using Delta.UserInterface.LayoutProperties;
+using Delta.Utilities.Datatypes;
+using Soulcraft.Entities.Units.Player;
+using Soulcraft.UI.InGame;
+using Soulcraft.UI.InGame.SoulcraftLayout;
+using Xunit;
+
+namespace Soulcraft.Tests.UI
+{
+	[Collection("Engine")]
+	public class HudLayoutTests
+	{
+		private readonly Panel hud = new Panel { Identifier = "InGameHud" };
+		private readonly Dictionary<string, BaseElement> elements = new Dictionary<string, BaseElement>();
+
+		public HudLayoutTests()
+		{
+			Add(new SoulcraftController("", "") { Identifier = "MagicController" });
+			Add(new SoulcraftController("", "") { Identifier = "MovementController" });
+			foreach (string button in new[] { "AttackButton", "ArmorSkillButton", "MovementSkillButton", "PotionButton" })
+			{
+				Add(new Panel { Identifier = button });
+			}
+			Add(new ViewStatPanel { Identifier = "SoulViewPanel" });
+		}
+
+		private void Add(BaseElement element)
+		{
+			elements.Add(element.Identifier, element);
+		}
+
+		[Fact]
+		public void PhoneLayoutPutsTheButtonsOnTheMagicControllerAndGamePadLayoutOnTheHud()
+		{
+			float baseMargin = 0.0125f * Setup.HudSize;
+			BaseElement attack = elements["AttackButton"];
+			var magic = (SoulcraftController)elements["MagicController"];
+
+			new PhoneLayout(hud).Apply(elements);
+			Assert.Same(magic, attack.Parent);
+			Assert.Same(hud, magic.Parent);
+			Assert.Equal(HorizontalAlignmentType.Right, attack.HorizontalAlignment);
+			Assert.Equal(VerticalAlignmentType.Bottom, attack.VerticalAlignment);
+			Assert.Equal(baseMargin, attack.Margin.Right, 5);
+			Assert.Equal(0.2f * Setup.HudSize * 1.15f, magic.Radius, 5);
+			// The parts every HUD shows keep their place in the top right corner.
+			Assert.Same(hud, elements["SoulViewPanel"].Parent);
+			Assert.Equal(HorizontalAlignmentType.Right, elements["SoulViewPanel"].HorizontalAlignment);
+
+			new GamePadLayout(hud).Apply(elements);
+			Assert.Same(hud, attack.Parent);
+			Assert.Null(magic.GetChild("AttackButton"));
+			Assert.Equal(3f, attack.UserInputControlOffsetMultiplier);
+			Assert.Equal(baseMargin * 1.3f, attack.Margin.Bottom, 5);
+
+			new PhoneLayout(hud).Apply(elements);
+			Assert.Same(magic, attack.Parent);
+			Assert.Null(hud.GetChild("AttackButton"));
+		}
+
+		[Fact]
+		public void TabletLayoutRaisesTheAttackButtonAboveThePhonePlace()
+		{
+			BaseElement attack = elements["AttackButton"];
+
+			new PhoneLayout(hud).Apply(elements);
+			float phoneBottom = attack.Margin.Bottom;
+			new TabletLayout(hud).Apply(elements);
+
+			// The tablet places it a spacing of 0.09 above the phone's base margin.
+			Assert.Equal(phoneBottom + 0.09f * Setup.HudSize, attack.Margin.Bottom, 5);
+			Assert.Equal(0.2f * Setup.HudSize, ((SoulcraftController)elements["MovementController"]).Radius, 5);
+		}
+
+		[Fact]
+		public void HudTakesTheTabletLayoutWithTabletControlsAndThePhoneLayoutWithout()
+		{
+			bool tabletControls = Setup.TabletControls;
+			try
+			{
+				Setup.TabletControls = true;
+				var tabletHud = new Hud(new Human(), Color.White, "");
+				Assert.IsType<TabletLayout>(tabletHud.touchLayout);
+
+				Setup.TabletControls = false;
+				var phoneHud = new Hud(new Human(), Color.White, "");
+				Assert.IsType<PhoneLayout>(phoneHud.touchLayout);
+				BaseElement attack = phoneHud.GetChild("AttackButton", true);
+				Assert.Equal("MagicController", attack.Parent.Identifier);
+			}
+			finally
+			{
+				Setup.TabletControls = tabletControls;
+			}
+		}
+	}
+}

@@ -1,0 +1,168 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using BralaVan;
+using Delta.Platforms.MonoDroid;
+using Delta.UserInterface.I18n;
+using Soulcraft.Scenes;
+using Soulcraft.Tests.Engine;
+using Soulcraft.UI;
+using Soulcraft.UI.Buttons;
+using Soulcraft.UI.Controls;
+using Soulcraft.UI.Scenes;
+using Soulcraft.UI.Scenes.Pages.MainPages;
+using Soulcraft.UI.Scenes.Pages.SubPages;
+using Soulcraft.UI.Scenes.Popups.Menu;
+using Xunit;
+using MessageResult = Soulcraft.UI.Scenes.Popups.Menu.MessageBoxPopup.MessageResult;
+
+namespace Soulcraft.Tests.UI
+{
+	/// <summary>
+	/// The menu is reached as the program reaches it: the root scene and the start scene run in the
+	/// frames of the host until the home page shows. Then the host stops and each test drives the
+	/// ticks itself, as the program's frame does: the root scene's update, then the page history.
+	/// </summary>
+	[Collection("Engine")]
+	public class MenuTests
+	{
+		private readonly RootScene root;
+
+		public MenuTests()
+		{
+			var host = new HostSteps();
+			host.CreateSurface(delegate
+			{
+				if (Program.RootScene == null)
+				{
+					Program.RootScene = new RootScene(true);
+					Program.RootScene.Open();
+					var startScene = new StartScene(true);
+					startScene.Load();
+					startScene.AssignReferences();
+					startScene.Open();
+				}
+				Tick();
+			});
+			// The exit hint leaves the game when back comes twice within two seconds of the
+			// start, so the tests begin after that.
+			HostSteps.WaitFor(() => Program.OverrideScene == null && Program.RootScene != null &&
+				Program.RootScene.GetActivePage() is MainPage && Time.Milliseconds > 2500);
+			host.Stop();
+			root = Program.RootScene;
+		}
+
+		private static void Tick(int count = 1)
+		{
+			for (int i = 0; i < count; i++)
+			{
+				if (Program.OverrideScene == null)
+				{
+					Program.RootScene.Update();
+				}
+				else
+				{
+					Program.OverrideScene.Update();
+				}
+				PageHistory.Update();
+			}
+		}
+
+		private BaseMainPage ActivePage
+		{
+			get { return root.GetActivePage() as BaseMainPage; }
+		}
+
+		[Fact]
+		public void TabSwitchesThePageAndBackGoesToThePageBeforeAndThenHome()
+		{
+			MainTabControl tabs = root.GetChild<MainTabControl>("MainTabControl", true);
+			List<MainTabButton> tabButtons = tabs.GetChildren<MainTabButton>();
+			int playIndex = root.menuPages.FindIndex(page => page is PlayPage);
+
+			// A release on the tab selects it, as a tap does.
+			tabs.SetSelectedElement(tabButtons[playIndex]);
+			Tick(3);
+			Assert.IsType<PlayPage>(ActivePage);
+			Assert.IsType<PlayCampaignPage>(ActivePage.GetActiveSubPage());
+			Assert.Same(tabButtons[playIndex], root.GetActiveTabButton());
+
+			root.SwitchTab(typeof(PlayPage), typeof(PlayDailyQuestPage));
+			Tick(3);
+			Assert.IsType<PlayDailyQuestPage>(ActivePage.GetActiveSubPage());
+
+			MonoDroidActivity.OnBackButtonPressed();
+			Tick(3);
+			Assert.IsType<PlayPage>(ActivePage);
+			Assert.IsType<PlayCampaignPage>(ActivePage.GetActiveSubPage());
+
+			MonoDroidActivity.OnBackButtonPressed();
+			Tick(3);
+			Assert.IsType<MainPage>(ActivePage);
+			Assert.IsType<MainHomePage>(ActivePage.GetActiveSubPage());
+		}
+
+		[Fact]
+		public void BackClosesThePopupFirstThenThePageAndShowsTheExitHintOnTheHomePage()
+		{
+			root.SwitchTab(typeof(PlayPage), typeof(PlayCampaignPage));
+			Tick(3);
+			root.OpenPopupScene(root.GetUIInstance<NewsPopup>());
+			Tick();
+			Assert.True(root.IsAnyPopupOpen());
+
+			MonoDroidActivity.OnBackButtonPressed();
+			Tick(2);
+			Assert.False(root.IsAnyPopupOpen());
+			Assert.IsType<PlayPage>(ActivePage);
+
+			MonoDroidActivity.OnBackButtonPressed();
+			Tick(3);
+			Assert.IsType<MainHomePage>(ActivePage.GetActiveSubPage());
+			Assert.True(PageHistory.CanExit);
+
+			TextWriter console = Console.Out;
+			var log = new StringWriter();
+			Console.SetOut(log);
+			try
+			{
+				MonoDroidActivity.OnBackButtonPressed();
+				Tick(3);
+			}
+			finally
+			{
+				Console.SetOut(console);
+			}
+			Assert.Contains("I/Toast: " + Localization.Get("messagetext_exitgame"), log.ToString());
+			Assert.IsType<MainHomePage>(ActivePage.GetActiveSubPage());
+		}
+
+		[Fact]
+		public void QueuedMessageBoxesOpenOneAfterTheOtherEachOnATickOfItsOwn()
+		{
+			var answers = new List<string>();
+			root.ShowMessageBox("First", "1", MessageBoxPopup.MessageButton.OK, result => answers.Add("First " + result));
+			root.ShowMessageBox("Second", "2", MessageBoxPopup.MessageButton.OK, result => answers.Add("Second " + result));
+			var box = root.GetUIInstance<MessageBoxPopup>();
+
+			// The first tick takes the first message from the queue, the next one opens its box.
+			Tick();
+			Assert.False(root.IsAnyMessageBoxOpen());
+			Tick();
+			Assert.True(root.IsAnyMessageBoxOpen());
+
+			// The second message waits while the first box is open.
+			Tick(3);
+			box.OnBack(null);
+			Assert.Equal(new[] { "First " + MessageResult.OK }, answers);
+
+			// One tick closes the first box and takes the second message, the next opens it.
+			Tick();
+			Assert.False(root.IsAnyMessageBoxOpen());
+			Tick();
+			Assert.True(root.IsAnyMessageBoxOpen());
+			box.OnBack(null);
+			Assert.Equal(new[] { "First " + MessageResult.OK, "Second " + MessageResult.OK }, answers);
+		}
+	}
+}
