@@ -372,7 +372,7 @@ namespace Delta.InputSystem
                 }
 
             if (globalCommands != null)
-                globalCommands.Raise(touch, mouse, keyboard, gamePads[ActiveGamePadIndex]);
+                globalCommands.Raise(Touch, mouse, keyboard, gamePads[ActiveGamePadIndex]);
         }
 
         /// <summary>
