@@ -75,7 +75,7 @@ namespace Soulcraft.AttributeModifiers
         /// <summary>
         /// Gets or sets the effectName.
         /// </summary>
-        public string EffectName { get; protected set; }
+        public string EffectName { get; set; }
 
         public bool AttachToHeadbone { get; protected set; }
         public Vector EffectOffset { get; set; }

@@ -22,7 +22,8 @@ namespace Soulcraft.Entities.Trigger;
 public class WaveContainer : BaseEntity
 {
     private const string WaveListProperty = "WaveList";
-    private const string WaveContainerTypeProperty = "Type";
+    // Not "Type": XmlInfo keeps the class there, and a level loads its entities by that class.
+    private const string WaveContainerTypeProperty = "ContainerType";
 
     [Browsable(true)]
     [Category("Trigger")]

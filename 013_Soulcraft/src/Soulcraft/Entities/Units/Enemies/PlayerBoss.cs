@@ -198,7 +198,7 @@ namespace Soulcraft.Entities.Units.Enemies
             if (handBoneId == -1)
             {
                 // The hand bone is looked up by name only if it was not already resolved.
-                handBoneId = Model.GetBoneId("AngelRArmPalm");
+                handBoneId = Model.GetBoneId("AngelRArmPalm", true);
             }
             Model.Animation.FrameTriggerEvent = FrameTriggerEventHandler;
         }

@@ -1,0 +1,53 @@
+using System.Threading;
+using BralaVan;
+using BralaVan.Dynamic;
+using Soulcraft.Entities.Units.Player;
+using Soulcraft.Equipment;
+using Soulcraft.Level;
+using Soulcraft.Skills;
+using Soulcraft.Skills.Shapes.Basic;
+using Soulcraft.Tests.Engine;
+using Xunit;
+
+namespace Soulcraft.Tests.World
+{
+	[Collection("Engine")]
+	public class SkillTests
+	{
+		[Fact]
+		public void ASkillCostsItsEnergyAndWaitsForItsCooldown()
+		{
+			new HostSteps();
+			SoulcraftLevel level = new SoulcraftLevel("<empty>");
+			BasePlayer player = new Human();
+			level.Player = player;
+			ActiveSkill magic = new BasicMagicSkill(player);
+			player.SkillSystem.AddSkill(magic);
+			magic.BaseEnergyCost = 30;
+			magic.Cooldown = 0.2f;
+			player.Energy = magic.EnergyCost * 1.5f;
+
+			Assert.True(player.SkillSystem.ActivateSkill(EquipmentType.Amulet, player.Position));
+			Assert.Equal(magic.EnergyCost * 0.5f, player.Energy, 2);
+			Assert.False(magic.CanActivate);
+			Assert.False(player.SkillSystem.ActivateSkill(EquipmentType.Amulet, player.Position));
+
+			// Once the cooldown is over the skill is ready again, but the energy left is too little.
+			Time time = Factory.Create<Time>();
+			time.Run();
+			time.Run();
+			float seconds = 0;
+			while (magic.RemainingCooldown > 0 && seconds < 1)
+			{
+				Thread.Sleep(16);
+				time.Run();
+				seconds += Time.Delta;
+				magic.Tick();
+			}
+			Assert.InRange(seconds, 0.2f, 0.4f);
+			Assert.False(magic.CanActivate);
+			player.Energy = magic.EnergyCost;
+			Assert.True(magic.CanActivate);
+		}
+	}
+}
