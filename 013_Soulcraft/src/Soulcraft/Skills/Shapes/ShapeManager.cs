@@ -3,6 +3,7 @@ using Delta.Utilities.Datatypes;
 using Soulcraft.Entities.Units.Skins.PlayerSkins;
 using Delta.Utilities.Xml;
 using Delta.Utilities.Helpers;
+using Soulcraft.Player;
 using Soulcraft.Progress;
 using Soulcraft.UI.Notifications.Tutorial;
 using System;

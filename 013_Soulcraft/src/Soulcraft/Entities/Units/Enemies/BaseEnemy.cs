@@ -35,6 +35,11 @@ namespace Soulcraft.Entities.Units.Enemies
 
         public bool CountsToUnitLimit { get; protected set; }
 
+        /// <summary>
+        /// Set for the enemies that defend another player's level in the social mode.
+        /// </summary>
+        public bool IsDefenseUnit { get; set; }
+
         protected HelpArrowType helpArrowType;
 
         #region Constructor

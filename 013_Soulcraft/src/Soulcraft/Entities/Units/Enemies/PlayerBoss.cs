@@ -29,6 +29,15 @@ namespace Soulcraft.Entities.Units.Enemies
     public class PlayerBoss : BaseEnemy
     {
         private BasePlayer player;
+
+        /// <summary>
+        /// The player whose mesh, stats, skills and items the boss copies.
+        /// </summary>
+        public BasePlayer PlayerToImitate
+        {
+            get { return player; }
+        }
+
         public PlayerBoss()
             : this(null, Vector.Zero, Vector.Zero)
         {

@@ -34,6 +34,10 @@ namespace Soulcraft.Entities.Units.Player
 	using Soulcraft.Quests;
 	using Soulcraft.Quests.Events;
 	using Soulcraft.Skills;
+	using Soulcraft.Skills.Shapes;
+	using Soulcraft.Social;
+	using Soulcraft.Social.LadderSystem;
+	using Soulcraft.Booster;
 	using Soulcraft.Skills.ActiveSkills.PlayerSkills.Angel.ArmorSkills;
 	using Soulcraft.Skills.ActiveSkills.PlayerSkills.Angel.MagicSkills;
 	using Soulcraft.Skills.ActiveSkills.PlayerSkills.Angel.MovementSkills;
@@ -380,6 +384,23 @@ namespace Soulcraft.Entities.Units.Player
 		/// The free presentation count property
 		/// </summary>
 		private const string ChallengeCreationCountProperty = "ChallengeCreationCount";
+
+		/// <summary>
+		/// The properties of the hero form, the boosters and the social defence
+		/// </summary>
+		private const string ShapeIdProperty = "ShapeId";
+		private const string CurrentFreeHeroProperty = "CurrentFreeHero";
+		private const string BackupShapeProperty = "BackupShape";
+		private const string BoosterProperty = "Booster";
+		private const string ShowCampaignCompletedPopupProperty = "ShowCampaignCompletedPopup";
+		private const string LastClanMessageTimeStampProperty = "LastClanMessage";
+		private const string DefenseLevelProperty = "DefenseLevel";
+		private const string DefensePointsProperty = "DefensePoints";
+		private const string DefenseRefreshCountProperty = "DefenseRefreshCount";
+		private const string OwnedDefenseWaveCountProperty = "OwnedDefenseWaves";
+		private const string SocialModePotionsProperty = "SocialModePotions";
+		private const string DefenseUnitListProperty = "DefenseUnitList";
+		private const string DefenseShopUnitListProperty = "DefenseShopUnitList";
 		#endregion
 
 		#region Private Static Constants
@@ -1340,13 +1361,165 @@ namespace Soulcraft.Entities.Units.Player
 
 		#region Defence
 		/// <summary>
-		/// The available types of defence units
+		/// The enemies, each with its level, that defend this player's level when others attack it
+		/// in the social mode
 		/// </summary>
-		public IList<Type> DefenceUnits
+		public List<DefenseEnemy> DefenseUnits { get; private set; }
+
+		/// <summary>
+		/// The enemies offered for the defence
+		/// </summary>
+		public List<DefenseEnemy> DefenseShopUnits { get; private set; }
+
+		/// <summary>
+		/// The difficulty of the level others play against this player's defence
+		/// </summary>
+		public int DefenseLevel { get; set; }
+
+		/// <summary>
+		/// The points that defence enemies and social potions are bought with
+		/// </summary>
+		public SecureLong DefensePoints { get; set; }
+
+		/// <summary>
+		/// How often the offered defence enemies may still be exchanged for free
+		/// </summary>
+		public int DefenseRefreshCount { get; set; }
+
+		/// <summary>
+		/// How many waves of defence enemies the player owns
+		/// </summary>
+		public int OwnedDefenseWaveCount { get; set; }
+
+		/// <summary>
+		/// The potions bought for the social mode; each makes the next one dearer
+		/// </summary>
+		public int SocialModePotions { get; set; }
+
+		/// <summary>
+		/// The time of the newest clan message the player has read
+		/// </summary>
+		public DateTime LastClanMessageTimeStamp { get; set; }
+
+		/// <summary>
+		/// The character's id within its account: its place in the account's character list, or
+		/// -1 for a player of no loaded account
+		/// </summary>
+		public int PlayerId
 		{
-			get;
-			private set;
+			get
+			{
+				return Program.RootScene != null && Program.RootScene.AccountData != null ?
+					Program.RootScene.AccountData.CharacterList.IndexOf(this) : -1;
+			}
 		}
+
+		/// <summary>
+		/// The result of the player's last survival game, if any
+		/// </summary>
+		public DailyChallengeFriend SurvivalResult { get; set; }
+		#endregion
+
+		#region Shapes and Boosters
+		/// <summary>
+		/// The hero form the player plays; UpdateShape gives the player its skin and skills
+		/// </summary>
+		public SkinId ShapeId { get; set; }
+
+		/// <summary>
+		/// The hero form lent to the player for free
+		/// </summary>
+		public SkinId CurrentFreeHero { get; set; }
+
+		/// <summary>
+		/// The name of the hero form kept aside when the free hero changed, or "" for none
+		/// </summary>
+		public string BackupShape { get; set; }
+
+		/// <summary>
+		/// The boosters equipped for the next level, by essence type - 1
+		/// </summary>
+		public bool[] Booster { get; private set; }
+
+		/// <summary>
+		/// The boosters working in the running level, by essence type - 1
+		/// </summary>
+		public bool[] BoosterIngame { get; private set; }
+
+		public bool IsAnyBoosterEquipped
+		{
+			get { return BoosterHelper.IsAnyBoosterEquipped(this); }
+		}
+
+		/// <summary>
+		/// The level of the shop's offer in each item slot, by equipment type; 0 for an empty slot
+		/// </summary>
+		public int[] ItemStoreLevels
+		{
+			get
+			{
+				int[] levels = new int[Items.Length];
+				foreach (Item item in ShopItems)
+				{
+					levels[(int)item.Type] = Max(levels[(int)item.Type], item.Level);
+				}
+				return levels;
+			}
+		}
+
+		/// <summary>
+		/// Set for a new or changed character, so pages that depend on it rebuild once
+		/// </summary>
+		public bool CharacterChange { get; set; }
+
+		/// <summary>
+		/// Set while the recommendations must be made again
+		/// </summary>
+		public bool CreateRecommendations { get; set; }
+
+		/// <summary>
+		/// Set when the player chose to go on without the recommendations
+		/// </summary>
+		public bool SkipRecommendations { get; set; }
+
+		/// <summary>
+		/// Cleared once the player saw that the campaign is completed
+		/// </summary>
+		public bool ShowCampaignCompletedPopup { get; set; }
+
+		/// <summary>
+		/// Gives the player the skin and the four skills of its hero form
+		/// </summary>
+		public void UpdateShape()
+		{
+			EquippedSkin = ShapeManager.Instance.GetSkinFromSkinId(ShapeId);
+			ShapeData data = ShapeManager.Instance.GetShapeData(ShapeId);
+			if (data != null)
+			{
+				foreach (string skillName in new[] { data.WeaponSkillName, data.MagicSkillName, data.ArmorSkillName, data.MovementSkillName })
+				{
+					Type skillType = ShapeManager.Instance.ToClassType(skillName);
+					if (skillType != null)
+					{
+						SkillSystem.AddSkill((ActiveSkill)Activator.CreateInstance(skillType));
+					}
+				}
+				SkillSystem.SelectSkill(EquipmentType.Weapon);
+			}
+		}
+
+		/// <summary>
+		/// Equips the boosters the account owns for good; they are equipped again after each level
+		/// </summary>
+		public void SetPermanentBoosters(bool[] permanentBoosters)
+		{
+			this.permanentBoosters = permanentBoosters;
+			for (int i = 0; i < Booster.Length && i < permanentBoosters.Length; i++)
+			{
+				Booster[i] |= permanentBoosters[i];
+			}
+		}
+		private bool[] permanentBoosters;
 		#endregion
 
 		#region Level Progress
@@ -1758,7 +1931,16 @@ namespace Soulcraft.Entities.Units.Player
 			ShopItems = new List<Item>();
 			MythicalShopItems = new List<Item>();
 			MediumShopItems = new List<Item>();
-			DefenceUnits = new List<Type>();
+			DefenseUnits = new List<DefenseEnemy>();
+			DefenseShopUnits = new List<DefenseEnemy>();
+			DefenseLevel = 1;
+			DefensePoints = 0;
+			BackupShape = "";
+			Booster = new bool[5];
+			BoosterIngame = new bool[5];
+			CharacterChange = true;
+			CreateRecommendations = true;
+			ShowCampaignCompletedPopup = true;
 			FreeRefreshCount = 0;
 			GenerateOffer = false;
 			GenerateChestOffer = true;
@@ -2806,6 +2988,22 @@ namespace Soulcraft.Entities.Units.Player
 				}
 			}
 			
+			// Boosters: the equipped ones work for this level and are used up, the permanent ones
+			// are equipped again
+			for (int i = 0; i < Booster.Length; i++)
+			{
+				BoosterIngame[i] = Booster[i];
+				if (Booster[i])
+				{
+					foreach (BaseBuff buff in new AppliedBooster((EssenceType)(i + 1), BuffProperties).BuffList)
+					{
+						buff.SetCaster(this);
+						buff.Activate(this);
+					}
+				}
+				Booster[i] = permanentBoosters != null && i < permanentBoosters.Length && permanentBoosters[i];
+			}
+
 			// Combo
 			ComboSystem.ResetCombo ();
 		}
@@ -3969,7 +4167,7 @@ namespace Soulcraft.Entities.Units.Player
 				{
 					if (defenceType.Value != null)
 					{
-						DefenceUnits.Add(defenceType.Value);
+						DefenseUnits.Add(new DefenseEnemy(defenceType.Value));
 					}
 				}
 			}
@@ -4040,6 +4238,28 @@ namespace Soulcraft.Entities.Units.Player
 			{
 				ChallengeIsFree = bool.Parse(node.GetAttribute (ChallengeIsFreeProperty, false));
 				ChallengeCreationCount = int.Parse(node.GetAttribute (ChallengeCreationCountProperty, false), NumberFormatInfo.InvariantInfo);
+			}
+
+			// Hero form, boosters and social defence; files written before them keep the defaults
+			if (node.GetAttribute(ShapeIdProperty, false) != "")
+			{
+				ShapeId = (SkinId)Enum.Parse(typeof(SkinId), node.GetAttribute(ShapeIdProperty, false));
+				CurrentFreeHero = (SkinId)Enum.Parse(typeof(SkinId), node.GetAttribute(CurrentFreeHeroProperty, false));
+				BackupShape = node.GetAttribute(BackupShapeProperty, false);
+				string booster = node.GetAttribute(BoosterProperty, false);
+				for (int i = 0; i < Booster.Length && i < booster.Length; i++)
+				{
+					Booster[i] = booster[i] == '1';
+				}
+				ShowCampaignCompletedPopup = bool.Parse(node.GetAttribute(ShowCampaignCompletedPopupProperty, false));
+				LastClanMessageTimeStamp = DateTime.Parse(node.GetAttribute(LastClanMessageTimeStampProperty, false), DateTimeFormatInfo.InvariantInfo);
+				DefenseLevel = int.Parse(node.GetAttribute(DefenseLevelProperty, false), NumberFormatInfo.InvariantInfo);
+				DefensePoints = long.Parse(node.GetAttribute(DefensePointsProperty, false), NumberFormatInfo.InvariantInfo);
+				DefenseRefreshCount = int.Parse(node.GetAttribute(DefenseRefreshCountProperty, false), NumberFormatInfo.InvariantInfo);
+				OwnedDefenseWaveCount = int.Parse(node.GetAttribute(OwnedDefenseWaveCountProperty, false), NumberFormatInfo.InvariantInfo);
+				SocialModePotions = int.Parse(node.GetAttribute(SocialModePotionsProperty, false), NumberFormatInfo.InvariantInfo);
+				DefenseUnits = new List<DefenseEnemy>(info.ListFromXml<DefenseEnemy>(node, DefenseUnitListProperty));
+				DefenseShopUnits = new List<DefenseEnemy>(info.ListFromXml<DefenseEnemy>(node, DefenseShopUnitListProperty));
 			}
 		}
 		
@@ -4187,15 +4407,22 @@ namespace Soulcraft.Entities.Units.Player
 			result.AddAttribute(HeartsProperty, hearts.ToString(NumberFormatInfo.InvariantInfo));
 			result.AddAttribute(HeartsRegainTimerProperty, startHeartTimer.ToString(DateTimeFormatInfo.InvariantInfo));
 
-			// Defence Units
-			IList<TypeWrapper> defenceUnitList = new List<TypeWrapper>();
+			// Defence: the enemies with their levels (older files kept their types only)
+			info.ListToXml<DefenseEnemy>(result, DefenseUnitListProperty, DefenseUnits);
+			info.ListToXml<DefenseEnemy>(result, DefenseShopUnitListProperty, DefenseShopUnits);
+			result.AddAttribute(DefenseLevelProperty, DefenseLevel.ToString(NumberFormatInfo.InvariantInfo));
+			result.AddAttribute(DefensePointsProperty, ((long)DefensePoints).ToString(NumberFormatInfo.InvariantInfo));
+			result.AddAttribute(DefenseRefreshCountProperty, DefenseRefreshCount.ToString(NumberFormatInfo.InvariantInfo));
+			result.AddAttribute(OwnedDefenseWaveCountProperty, OwnedDefenseWaveCount.ToString(NumberFormatInfo.InvariantInfo));
+			result.AddAttribute(SocialModePotionsProperty, SocialModePotions.ToString(NumberFormatInfo.InvariantInfo));
+			result.AddAttribute(LastClanMessageTimeStampProperty, LastClanMessageTimeStamp.ToString(DateTimeFormatInfo.InvariantInfo));
 
-			foreach (Type unitType in DefenceUnits)
-			{
-				defenceUnitList.Add(new TypeWrapper(unitType));
-			}
-
-			info.ListToXml<TypeWrapper>(result, DefenceUnitListProperty, defenceUnitList);
+			// Hero form and boosters
+			result.AddAttribute(ShapeIdProperty, ShapeId.ToString());
+			result.AddAttribute(CurrentFreeHeroProperty, CurrentFreeHero.ToString());
+			result.AddAttribute(BackupShapeProperty, BackupShape);
+			result.AddAttribute(BoosterProperty, string.Concat(Booster.Select(equipped => equipped ? "1" : "0")));
+			result.AddAttribute(ShowCampaignCompletedPopupProperty, ShowCampaignCompletedPopup.ToString());
 			
 			// Win Statistics
 			string winStatistic = "";
