@@ -1,0 +1,39 @@
+using Delta.Utilities.Xml;
+using Soulcraft.Entities.Units.Enemies.CannonFodderEnemies;
+using Soulcraft.Entities.Units.Player;
+using Soulcraft.Player;
+using Soulcraft.Skills.Shapes;
+using Soulcraft.Social;
+using Soulcraft.Tests.Engine;
+using Xunit;
+
+namespace Soulcraft.Tests.World
+{
+	[Collection("Engine")]
+	public class PlayerTests
+	{
+		[Fact]
+		public void ACharacterKeepsItsHeroFormBoostersAndDefenceThroughSaving()
+		{
+			new HostSteps();
+			BasePlayer player = new Human();
+			player.ShapeId = SkinId.Viking;
+			player.Booster[1] = true;
+			player.DefenseUnits.Add(new DefenseEnemy(typeof(Grunt), 4));
+			player.DefensePoints = 120;
+
+			XmlNode root = new XmlNode("Account", false);
+			XmlInfo info = new XmlInfo(root, AccountData.XmlVersion, LoadSaveMode.InstanceMode);
+			XmlNode node = player.SaveToXml(root, info);
+			info.LoadSaveFinished();
+			BasePlayer loaded = new XmlInfo(root).LoadFromXml<BasePlayer>(node);
+
+			Assert.Equal(SkinId.Viking, loaded.ShapeId);
+			Assert.Equal(new[] { false, true, false, false, false }, loaded.Booster);
+			Assert.Single(loaded.DefenseUnits);
+			Assert.Equal(typeof(Grunt), loaded.DefenseUnits[0].EnemyType);
+			Assert.Equal(4, loaded.DefenseUnits[0].Level);
+			Assert.Equal(120L, (long)loaded.DefensePoints);
+		}
+	}
+}
