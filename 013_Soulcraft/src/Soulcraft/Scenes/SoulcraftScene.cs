@@ -604,12 +604,12 @@ namespace Soulcraft.Scenes {
 
 		private void OnGamepadActivate(BaseUIElement element) {
 			if (this.IsOpen)
-				element.OnInputEvent(new Command(new CommandEventWrapper("Click"), InputButton.GamepadButtonA));
+				element.OnInputEvent(new Command("Click", Utilities.Datatypes.Point.Zero));
 		}
 
 		private void OnGamepadDeactivate(BaseUIElement element) {
 			if (this.IsOpen && this.backButton != null)
-				this.backButton.OnInputEvent(new Command(new CommandEventWrapper("Click"), InputButton.GamepadButtonB));
+				this.backButton.OnInputEvent(new Command("Click", Utilities.Datatypes.Point.Zero));
 		}
 		#endregion
 

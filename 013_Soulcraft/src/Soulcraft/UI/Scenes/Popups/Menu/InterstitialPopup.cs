@@ -42,7 +42,7 @@ internal class InterstitialPopup : BaseDetailPopup {
 	public override void Open() {
 		// The interstitial type is tracked as its integer value, so reordering InterstitialTypes
 		// changes what past and future events mean.
-		Tracker.Instance.TrackEvent(TrackingEventId.OpenInterstitialPopup, Player.Level, 0, (int)Type);
+		Tracker.Instance.TrackEvent((int)Soulcraft.Tracking.TrackingEventType.InterstitialOpened, Player.Level, 0, (int)Type);
 		SetupLayout();
 		base.Open();
 		// Buttons are wired after base.Open, so the button bar the base builds exists before
