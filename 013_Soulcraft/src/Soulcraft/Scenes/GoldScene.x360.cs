@@ -131,7 +131,7 @@ namespace Soulcraft.Scenes
             }
             
             if (ioEffect != null)
-                Preloader.PreloadMaterial(ioEffect);
+                Preloader.PreloadMaterial(ioEffect.Name);
         }
 
         public override void Open()

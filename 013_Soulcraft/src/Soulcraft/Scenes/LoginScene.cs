@@ -82,7 +82,7 @@ namespace Soulcraft.Scenes
 
             if (ioEffect != null)
             {
-                Preloader.PreloadMaterial(ioEffect);
+                Preloader.PreloadMaterial(ioEffect.Name);
             }
         }
 

@@ -108,7 +108,7 @@ namespace Soulcraft.Scenes
             base.Preload();
 
             if (ioEffect != null)
-                Preloader.PreloadMaterial(ioEffect);
+                Preloader.PreloadMaterial(ioEffect.Name);
         }
 
         public override void Open()

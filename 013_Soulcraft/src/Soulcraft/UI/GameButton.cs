@@ -255,12 +255,12 @@ namespace Soulcraft.UI
         {
             if ( material != null )
             {
-                Preloader.PreloadMaterial( material );
+                Preloader.PreloadMaterial(material.Name);
             }
 
             if ( hoverMaterial != null )
             {
-                Preloader.PreloadMaterial( hoverMaterial );
+                Preloader.PreloadMaterial(hoverMaterial.Name);
             }
 
             if ( TextFont != null )

@@ -130,13 +130,13 @@ namespace Soulcraft.UI
                 if (tcDesign != null)
                 {
                     if (tcDesign.Background != null)
-                        Preloader.PreloadMaterial(tcDesign.Background);
+                        Preloader.PreloadMaterial(tcDesign.Background.Name);
                     if (tcDesign.Hover != null)
-                        Preloader.PreloadMaterial(tcDesign.Hover);
+                        Preloader.PreloadMaterial(tcDesign.Hover.Name);
                     if (tcDesign.Pressed != null)
-                        Preloader.PreloadMaterial(tcDesign.Pressed);
+                        Preloader.PreloadMaterial(tcDesign.Pressed.Name);
                     if (tcDesign.DisabledBackground != null)
-                        Preloader.PreloadMaterial(tcDesign.DisabledBackground);
+                        Preloader.PreloadMaterial(tcDesign.DisabledBackground.Name);
                 }
             }
 
@@ -148,7 +148,7 @@ namespace Soulcraft.UI
             }
 
             if (notificationMaterial != null)
-                Preloader.PreloadMaterial(notificationMaterial);
+                Preloader.PreloadMaterial(notificationMaterial.Name);
         }
 
         /// <summary>

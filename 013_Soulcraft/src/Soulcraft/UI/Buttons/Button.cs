@@ -231,19 +231,19 @@ namespace Soulcraft.UI.Buttons
                 {
                     if (design.Background != null)
                     {
-                        Preloader.PreloadMaterial(design.Background);
+                        Preloader.PreloadMaterial(design.Background.Name);
                     }
                     if (design.Hover != null)
                     {
-                        Preloader.PreloadMaterial(design.Hover);
+                        Preloader.PreloadMaterial(design.Hover.Name);
                     }
                     if (design.Pressed != null)
                     {
-                        Preloader.PreloadMaterial(design.Pressed);
+                        Preloader.PreloadMaterial(design.Pressed.Name);
                     }
                     if (design.DisabledBackground != null)
                     {
-                        Preloader.PreloadMaterial(design.DisabledBackground);
+                        Preloader.PreloadMaterial(design.DisabledBackground.Name);
                     }
                     if (design.TextFont != null)
                     {
@@ -260,7 +260,7 @@ namespace Soulcraft.UI.Buttons
             }
             if (notificationMaterial != null)
             {
-                Preloader.PreloadMaterial(notificationMaterial);
+                Preloader.PreloadMaterial(notificationMaterial.Name);
             }
         }
         /// <summary>

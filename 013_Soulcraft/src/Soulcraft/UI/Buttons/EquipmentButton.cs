@@ -140,7 +140,7 @@ namespace Soulcraft.UI.Buttons
             {
                 if (this.equipmentMaterials[i] != null)
                 {
-                    Preloader.PreloadMaterial(this.equipmentMaterials[i]);
+                    Preloader.PreloadMaterial(this.equipmentMaterials[i].Name);
                 }
             }
         }

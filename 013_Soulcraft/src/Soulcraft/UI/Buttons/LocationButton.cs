@@ -176,13 +176,13 @@ namespace Soulcraft.UI.Buttons
             base.Preload();
             for (int i = 0; i < materials.Length; i++)
                 if (materials[i] != null)
-                    Soulcraft.Engine.Preloader.PreloadMaterial(materials[i]);
+                    Soulcraft.Engine.Preloader.PreloadMaterial(materials[i].Name);
             if (doneMaterial != null)
-                Soulcraft.Engine.Preloader.PreloadMaterial(doneMaterial);
+                Soulcraft.Engine.Preloader.PreloadMaterial(doneMaterial.Name);
             if (selectedMaterial != null)
-                Soulcraft.Engine.Preloader.PreloadMaterial(selectedMaterial);
+                Soulcraft.Engine.Preloader.PreloadMaterial(selectedMaterial.Name);
             if (lockedMaterial != null)
-                Soulcraft.Engine.Preloader.PreloadMaterial(lockedMaterial);
+                Soulcraft.Engine.Preloader.PreloadMaterial(lockedMaterial.Name);
         }
 
         protected override void DrawControl()

@@ -1,5 +1,5 @@
 using Delta.Rendering.Basics.Materials;
-using Delta.Rendering.MaterialManager;
+using static Delta.Rendering.MaterialManager;
 using Delta.Scenes.UserInterfaces.Designs;
 using Delta.Scenes.UserInterfaces.Controls;
 using Delta.Utilities.Datatypes;

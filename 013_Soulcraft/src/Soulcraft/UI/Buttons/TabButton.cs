@@ -92,7 +92,7 @@ namespace Soulcraft.UI.Buttons
 
             if (backMaterial != null)
             {
-                Preloader.PreloadMaterial(backMaterial);
+                Preloader.PreloadMaterial(backMaterial.Name);
             }
         }
 

@@ -155,21 +155,21 @@ namespace Soulcraft.UI.Buttons
 			base.Preload();
 			if (this.premiumLockeMaterial != null)
 			{
-				Preloader.PreloadMaterial(this.premiumLockeMaterial);
+				Preloader.PreloadMaterial(this.premiumLockeMaterial.Name);
 			}
 			if (this.lockedMarterial != null)
 			{
-				Preloader.PreloadMaterial(this.lockedMarterial);
+				Preloader.PreloadMaterial(this.lockedMarterial.Name);
 			}
 			if (this.premiumMaterial != null)
 			{
-				Preloader.PreloadMaterial(this.premiumMaterial);
+				Preloader.PreloadMaterial(this.premiumMaterial.Name);
 			}
 			for (int i = 0; i < (int)this.challengedMaterial.Length; i++)
 			{
 				if (this.challengedMaterial[i] != null)
 				{
-					Preloader.PreloadMaterial(this.challengedMaterial[i]);
+					Preloader.PreloadMaterial(this.challengedMaterial[i].Name);
 				}
 			}
 		}

@@ -80,9 +80,9 @@ namespace Soulcraft.UI.Checkboxes
                 if (materialDesign != null)
                 {
                     if (materialDesign.Checked != null)
-                        Preloader.PreloadMaterial(materialDesign.Checked);
+                        Preloader.PreloadMaterial(materialDesign.Checked.Name);
                     if (materialDesign.CheckedOutline != null)
-                        Preloader.PreloadMaterial(materialDesign.CheckedOutline);
+                        Preloader.PreloadMaterial(materialDesign.CheckedOutline.Name);
                     // Writing a single space forces the font to load its glyph data now rather
                     // than on first draw.
                     if (materialDesign.TextFont != null)

@@ -280,11 +280,11 @@ namespace Soulcraft.UI.Labels
                 {
                     if (design.Background != null)
                     {
-                        Preloader.PreloadMaterial(design.Background);
+                        Preloader.PreloadMaterial(design.Background.Name);
                     }
                     if (design.DisabledBackground != null)
                     {
-                        Preloader.PreloadMaterial(design.DisabledBackground);
+                        Preloader.PreloadMaterial(design.DisabledBackground.Name);
                     }
                     if (design.TextFont != null)
                     {

@@ -148,10 +148,10 @@ namespace Soulcraft.UI.Sliders
                 if ( design != null )
                 {
                     // Preload all slider materials
-                    if ( design.Trackerbar != null )    Preloader.PreloadMaterial( design.Trackerbar );
-                    if ( design.Tracker != null )       Preloader.PreloadMaterial( design.Tracker );
-                    if ( design.Hover != null )         Preloader.PreloadMaterial( design.Hover );
-                    if ( design.Pressed != null )       Preloader.PreloadMaterial( design.Pressed );
+                    if ( design.Trackerbar != null )    Preloader.PreloadMaterial(design.Trackerbar.Name);
+                    if ( design.Tracker != null )       Preloader.PreloadMaterial(design.Tracker.Name);
+                    if ( design.Hover != null )         Preloader.PreloadMaterial(design.Hover.Name);
+                    if ( design.Pressed != null )       Preloader.PreloadMaterial(design.Pressed.Name);
 
                     // Preload the used font
                     if ( design.TextFont != null ) design.TextFont.Write( Point.Zero, " " );
@@ -159,8 +159,8 @@ namespace Soulcraft.UI.Sliders
             }
 
             // Icons
-            if ( fullIcon != null ) Preloader.PreloadMaterial( fullIcon );
-            if ( emptyIcon != null ) Preloader.PreloadMaterial( emptyIcon );
+            if ( fullIcon != null ) Preloader.PreloadMaterial(fullIcon.Name);
+            if ( emptyIcon != null ) Preloader.PreloadMaterial(emptyIcon.Name);
         }
 
         public virtual void UpdateLanguage()

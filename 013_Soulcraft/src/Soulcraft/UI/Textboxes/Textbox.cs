@@ -235,7 +235,7 @@ namespace Soulcraft.UI.Textboxes
                 if ( design != null )
                 {
                     // Preload all stuff from the design
-                    if ( design.Background != null ) Preloader.PreloadMaterial( design.Background );
+                    if ( design.Background != null ) Preloader.PreloadMaterial(design.Background.Name);
 
                     // Preload the used font
                     if ( design.TextFont != null ) design.TextFont.Write( Point.Zero, " " );

@@ -146,7 +146,7 @@ namespace Soulcraft.UI.Widgets
             if (Design != null)
                 if (Design.Background != null)
                 {
-                    Preloader.PreloadMaterial(Design.Background);
+                    Preloader.PreloadMaterial(Design.Background.Name);
                 }
         }
 

@@ -175,7 +175,7 @@ namespace Soulcraft.UI.Widgets
                 this.itemWidget.Preload();
 
             foreach (var m in this.cardMaterial)
-                Preloader.PreloadMaterial(m);
+                Preloader.PreloadMaterial(m.Name);
         }
 
         private void RecalculateSize()

@@ -125,7 +125,7 @@ namespace Soulcraft.UI.Widgets
 			BuffProperties buff = new BuffProperties();
 			// The accumulator starts from level-based values, then every buff of every non-null
 			// equipped item is added in. Empty item slots are skipped.
-			buff.ResetAccumulators(player.Level);
+			buff.ResetAccumulators(player.Level, false);
 
 			foreach (var item in player.Items)
 			{

@@ -181,7 +181,7 @@ namespace Soulcraft.UI.Widgets
             {
                 if (characterMaterial[i] != null)
                 {
-                    Engine.Preloader.PreloadMaterial(characterMaterial[i]);
+                    Engine.Preloader.PreloadMaterial(characterMaterial[i].Name);
                 }
             }
 

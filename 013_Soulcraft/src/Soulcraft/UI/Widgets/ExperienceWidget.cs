@@ -78,7 +78,7 @@ namespace Soulcraft.UI.Widgets
         {
             base.Preload();
 
-            Preloader.PreloadMaterial(background);
+            Preloader.PreloadMaterial(background.Name);
         }
 
         protected override void DrawControl()

@@ -361,22 +361,22 @@ namespace Soulcraft.UI.Widgets
                 {
                     if (design.Background != null)
                     {
-                        Preloader.PreloadMaterial(design.Background);
+                        Preloader.PreloadMaterial(design.Background.Name);
                     }
 
                     if (design.Hover != null)
                     {
-                        Preloader.PreloadMaterial(design.Hover);
+                        Preloader.PreloadMaterial(design.Hover.Name);
                     }
 
                     if (design.Pressed != null)
                     {
-                        Preloader.PreloadMaterial(design.Pressed);
+                        Preloader.PreloadMaterial(design.Pressed.Name);
                     }
 
                     if (design.DisabledBackground != null)
                     {
-                        Preloader.PreloadMaterial(design.DisabledBackground);
+                        Preloader.PreloadMaterial(design.DisabledBackground.Name);
                     }
                 }
             }
@@ -388,22 +388,22 @@ namespace Soulcraft.UI.Widgets
                 {
                     if (design.Background != null)
                     {
-                        Preloader.PreloadMaterial(design.Background);
+                        Preloader.PreloadMaterial(design.Background.Name);
                     }
 
                     if (design.Hover != null)
                     {
-                        Preloader.PreloadMaterial(design.Hover);
+                        Preloader.PreloadMaterial(design.Hover.Name);
                     }
 
                     if (design.Pressed != null)
                     {
-                        Preloader.PreloadMaterial(design.Pressed);
+                        Preloader.PreloadMaterial(design.Pressed.Name);
                     }
 
                     if (design.DisabledBackground != null)
                     {
-                        Preloader.PreloadMaterial(design.DisabledBackground);
+                        Preloader.PreloadMaterial(design.DisabledBackground.Name);
                     }
                 }
             }
@@ -415,22 +415,22 @@ namespace Soulcraft.UI.Widgets
                 {
                     if (design.Background != null)
                     {
-                        Preloader.PreloadMaterial(design.Background);
+                        Preloader.PreloadMaterial(design.Background.Name);
                     }
 
                     if (design.Hover != null)
                     {
-                        Preloader.PreloadMaterial(design.Hover);
+                        Preloader.PreloadMaterial(design.Hover.Name);
                     }
 
                     if (design.Pressed != null)
                     {
-                        Preloader.PreloadMaterial(design.Pressed);
+                        Preloader.PreloadMaterial(design.Pressed.Name);
                     }
 
                     if (design.DisabledBackground != null)
                     {
-                        Preloader.PreloadMaterial(design.DisabledBackground);
+                        Preloader.PreloadMaterial(design.DisabledBackground.Name);
                     }
                 }
             }

@@ -63,7 +63,7 @@ namespace Soulcraft.UI.Widgets
 		{
 			base.Preload();
 			
-			Preloader.PreloadMaterial(this.background);
+			Preloader.PreloadMaterial(this.background.Name);
 		}
 
 		protected override void DrawControl()

@@ -61,7 +61,7 @@ namespace Soulcraft.UI.Buttons.KeyboardButtons
             // it is preloaded here on its own to be ready before first use.
             if (this.activeMaterial != null)
             {
-                Soulcraft.Engine.Preloader.PreloadMaterial(this.activeMaterial);
+                Soulcraft.Engine.Preloader.PreloadMaterial(this.activeMaterial.Name);
             }
         }
 

@@ -197,22 +197,22 @@ namespace Soulcraft.UI.Buttons.KeyboardButtons
             {
                 if (abcDesign.Background != null)
                 {
-                    Preloader.PreloadMaterial(abcDesign.Background);
+                    Preloader.PreloadMaterial(abcDesign.Background.Name);
                 }
 
                 if (abcDesign.Hover != null)
                 {
-                    Preloader.PreloadMaterial(abcDesign.Hover);
+                    Preloader.PreloadMaterial(abcDesign.Hover.Name);
                 }
 
                 if (abcDesign.Pressed != null)
                 {
-                    Preloader.PreloadMaterial(abcDesign.Pressed);
+                    Preloader.PreloadMaterial(abcDesign.Pressed.Name);
                 }
 
                 if (abcDesign.DisabledBackground != null)
                 {
-                    Preloader.PreloadMaterial(abcDesign.DisabledBackground);
+                    Preloader.PreloadMaterial(abcDesign.DisabledBackground.Name);
                 }
 
                 if (abcDesign.TextFont != null)

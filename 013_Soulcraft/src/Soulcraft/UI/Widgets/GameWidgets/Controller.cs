@@ -219,7 +219,7 @@ namespace Soulcraft.UI.Widgets.GameWidgets
         {
             base.Preload();
             if (this.backgroundMaterial != null)
-				Preloader.PreloadMaterial(backgroundMaterial);
+				Preloader.PreloadMaterial(backgroundMaterial.Name);
         }
 
         /// <summary>

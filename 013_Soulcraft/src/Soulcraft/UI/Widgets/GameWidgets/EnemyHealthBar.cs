@@ -326,7 +326,7 @@ namespace Soulcraft.UI.Widgets.GameWidgets
             var screenPosition = Screen.Project(enemyPosition);
 
             // Subtracting half the size centres the bar on the projected point.
-            Position = new Point(screenPosition) - (Size * 0.5f);
+            Position = new Point(screenPosition) - new Point(Size.WidthHalf, Size.HeightHalf);
 
             levelLabel.Text = holder.Level.ToString();
             // White for multiplier up to 1.0, light orange up to 1.5, the reduction colour up to

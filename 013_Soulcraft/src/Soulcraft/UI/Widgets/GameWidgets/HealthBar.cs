@@ -75,7 +75,7 @@ namespace Soulcraft.UI.Widgets.GameWidgets
             if (this.healthProgressWidget != null)
                 this.healthProgressWidget.Preload();
             if (this.healthBarAdditiveMaterial != null)
-                Preloader.PreloadMaterial(this.healthBarAdditiveMaterial);
+                Preloader.PreloadMaterial(this.healthBarAdditiveMaterial.Name);
         }
 
         public override void GetPreloadData(PreloadData data)

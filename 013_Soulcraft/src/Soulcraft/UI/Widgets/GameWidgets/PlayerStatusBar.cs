@@ -219,7 +219,7 @@ namespace Soulcraft.UI.Widgets.GameWidgets
             
             if (experienceBarMaterialAdditive != null)
             {
-                Soulcraft.Engine.Preloader.PreloadMaterial(experienceBarMaterialAdditive);
+                Soulcraft.Engine.Preloader.PreloadMaterial(experienceBarMaterialAdditive.Name);
             }
             if (potionLabel != null)
             {

@@ -211,7 +211,7 @@ namespace Soulcraft.UI.Widgets.GameWidgets
 
             if (this.cooldownMaterial != null)
             {
-                Preloader.PreloadMaterial(this.cooldownMaterial);
+                Preloader.PreloadMaterial(this.cooldownMaterial.Name);
             }
 
             if (this.skillLevelLabel != null)

@@ -130,13 +130,13 @@ namespace Soulcraft.UI.Widgets.ProgressDataWidgets
             base.Preload();
 
             if (skillBorderMaterial != null)
-                Preloader.PreloadMaterial(skillBorderMaterial);
+                Preloader.PreloadMaterial(skillBorderMaterial.Name);
             if (selectedMaterial != null)
-                Preloader.PreloadMaterial(selectedMaterial);
+                Preloader.PreloadMaterial(selectedMaterial.Name);
             if (lockedMaterial != null)
-                Preloader.PreloadMaterial(lockedMaterial);
+                Preloader.PreloadMaterial(lockedMaterial.Name);
             if (unlockAnimationMaterial != null)
-                Preloader.PreloadMaterial(unlockAnimationMaterial);
+                Preloader.PreloadMaterial(unlockAnimationMaterial.Name);
             if (requiredLevelLabel != null)
                 requiredLevelLabel.Preload();
 

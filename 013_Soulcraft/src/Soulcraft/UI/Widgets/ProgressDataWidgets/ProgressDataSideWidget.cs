@@ -172,8 +172,8 @@ namespace Soulcraft.UI.Widgets.ProgressDataWidgets {
 			int level = player.Level;
 			showLargeWidget = showAsLarge;
 
-			progressIcons[0].SetData(progressWidget.GetLastUnlockedProgress(level), level);
-			progressIcons[1].SetData(progressWidget.GetFirstLockedProgress(level), level);
+			progressIcons[0].SetData(progressWidget.GetLastUnlockedProgress(level), level, 1.0f);
+			progressIcons[1].SetData(progressWidget.GetFirstLockedProgress(level), level, 1.0f);
 
 			if (showSmall) {
 				progressWidget.SetPlayerLevel(player, showAsLarge);
@@ -192,8 +192,8 @@ namespace Soulcraft.UI.Widgets.ProgressDataWidgets {
 
 			progressWidget.UpdateUnlocks(player);
 
-			progressIcons[0].SetData(progressWidget.GetLastUnlockedProgress(player.Level), player.Level);
-			progressIcons[1].SetData(progressWidget.GetFirstLockedProgress(player.Level), player.Level);
+			progressIcons[0].SetData(progressWidget.GetLastUnlockedProgress(player.Level), player.Level, 1.0f);
+			progressIcons[1].SetData(progressWidget.GetFirstLockedProgress(player.Level), player.Level, 1.0f);
 			
 			progressWidget.Visible = true;
 		}
