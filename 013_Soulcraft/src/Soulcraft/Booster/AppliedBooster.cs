@@ -6,6 +6,7 @@ using Soulcraft.AttributeModifiers.AttributeBuffs;
 using Soulcraft.AttributeModifiers;
 using Soulcraft.AttributeModifiers.SpellBuffs;
 using Delta.Utilities.Datatypes;
+using MoveSpeedIncreaseBuff = Soulcraft.AttributeModifiers.AttributeBuffs.MoveSpeedIncreaseBuff;
 
 namespace Soulcraft.Booster
 {

@@ -23,6 +23,7 @@ using Soulcraft.Multiplayer.Events;
 using Soulcraft.Helpers;
 using Soulcraft.Controller;
 using Soulcraft.AttributeModifiers.AttributeBuffs;
+using RandomHelper = Delta.Utilities.Helpers.RandomHelper;
 
 namespace Soulcraft.Guardian
 {
@@ -317,7 +318,7 @@ namespace Soulcraft.Guardian
 
             // In single player an inactive spirit keeps no target, which also skips the reacquire
             // below.
-            if (!AIControlled && MultiplayerSystem.Instance.Mode == MultiplayerMode.Singleplayer)            
+            if (!AIControlled && MultiplayerSystem.Instance.Mode == MultiplayerMode.Single)            
             {
                 TargetUnit = null;
                 targetCleared = true;
@@ -647,7 +648,7 @@ namespace Soulcraft.Guardian
         /// </summary>
         public void WriteToStream(BinaryWriter writer, ReadWriteMode mode)
         {
-            if (mode == ReadWriteMode.Initial)
+            if (mode == ReadWriteMode.Full)
             {
                 IList<ActiveSkill> skillList = new List<ActiveSkill>();
                 SkillSystem.ForEachSkill(
@@ -663,7 +664,7 @@ namespace Soulcraft.Guardian
 
         public void ReadFromStream(BinaryReader reader, ReadWriteMode mode)
         {   
-            if (mode == ReadWriteMode.Initial)
+            if (mode == ReadWriteMode.Full)
             {
                 IList<ActiveSkill> skillList = ObjectHelper.ListFromStream<ActiveSkill>(reader, mode);
                 foreach (ActiveSkill skill in skillList)

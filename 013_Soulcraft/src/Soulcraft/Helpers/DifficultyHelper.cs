@@ -54,5 +54,19 @@ namespace Soulcraft.Helpers
 					return Soulcraft.UI.Scenes.Tiles.BaseTile.TileColor_BlueGray;
 			}
 		}
+
+		/// <summary>
+		/// Returns the player level that unlocks the content an info tile tells about: the required
+		/// level of its progress entry (the info type's name without "Unlock", e.g. "Survival"),
+		/// zero when there is no entry.
+		/// </summary>
+		/// <param name="infoType">Info type.</param>
+		/// <returns>The unlock level.</returns>
+		public static int GetUnlockLevel(Soulcraft.UI.Tiles.GenericInfoTile.InfoType infoType)
+		{
+			Soulcraft.Progress.ProgressData data = Soulcraft.Progress.ProgressManager.Instance.GetProgressData(
+				infoType.ToString().Replace("Unlock", ""));
+			return data == null ? 0 : data.RequiredLevel;
+		}
 	}
 }

@@ -145,8 +145,8 @@ namespace Soulcraft.Helpers
             for (int i = 0; i < player.Items.Length; i++)
             {
                 // These two slots never count as weakest, so no offer is made for them.
-                if (i == (int)EquipmentType.Pantography
-                    || i == (int)EquipmentType.Special)
+                if (i == (int)EquipmentType.Potion
+                    || i == (int)EquipmentType.Invalid)
                     continue;
 
                 // An empty slot counts as level 0 and wins over any equipped item in this pass.
@@ -167,7 +167,7 @@ namespace Soulcraft.Helpers
             var weakestItemTypes = new List<EquipmentType>();
             for (int i = 0; i < player.Items.Length; i++)
             {
-                if (i == (int)EquipmentType.Pantography || i == (int)EquipmentType.Special)
+                if (i == (int)EquipmentType.Potion || i == (int)EquipmentType.Invalid)
                     continue;
 
                 if (player.Items[i] == null)

@@ -605,6 +605,16 @@ namespace Soulcraft.Helpers
             return XPNeededForLevel[level];
         }
 
+        /// <summary>
+        /// Estimates the experience of a victory: the kill experience of the given number of
+        /// enemies of that level, each with the default base kill experience, grown with the level
+        /// as a unit's kill experience grows.
+        /// </summary>
+        public static long GetEstimatedVictoryXp(int level, int enemyCount)
+        {
+            return (long)(enemyCount * BaseUnit.DefaultKillXP * (Math.Pow(2, level * 0.12) + level * 0.2));
+        }
+
         public static int GetLevelFromExperience(long experience)
         {
             int i = 0;

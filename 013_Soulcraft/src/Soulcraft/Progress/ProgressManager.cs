@@ -144,7 +144,6 @@ namespace Soulcraft.Progress
         return null;
       }
 
-      string name = identifier.Replace(" ", "");
       foreach (Type type in typeof(ProgressManager).Assembly.GetTypes())
       {
         if (type.IsAbstract || type.Namespace == null || !type.Namespace.StartsWith("Soulcraft"))
@@ -152,14 +151,36 @@ namespace Soulcraft.Progress
           continue;
         }
 
-        if (string.Equals(type.Name, name, StringComparison.OrdinalIgnoreCase) ||
-            string.Equals(type.Name, name + "Skill", StringComparison.OrdinalIgnoreCase))
+        if (StandsFor(identifier, type))
         {
           return type;
         }
       }
 
       return null;
+    }
+
+    /// <summary>
+    /// Returns the first entry that stands for the class (see ToClassType), or null.
+    /// </summary>
+    public ProgressData GetProgressData(Type type)
+    {
+      foreach (ProgressData data in progressDataList)
+      {
+        if (!string.IsNullOrEmpty(data.Identifier) && StandsFor(data.Identifier, type))
+        {
+          return data;
+        }
+      }
+
+      return null;
+    }
+
+    private static bool StandsFor(string identifier, Type type)
+    {
+      string name = identifier.Replace(" ", "");
+      return string.Equals(type.Name, name, StringComparison.OrdinalIgnoreCase) ||
+        string.Equals(type.Name, name + "Skill", StringComparison.OrdinalIgnoreCase);
     }
 
     /// <summary>

@@ -832,6 +832,14 @@ namespace Soulcraft.Skills
 		}
 
         /// <summary>
+        /// The level the skill works at: its caster's level, 1 without a caster.
+        /// </summary>
+        public int Level
+        {
+            get { return Caster == null ? 1 : Caster.Level; }
+        }
+
+        /// <summary>
         /// Activates this skill at specified position.
         /// </summary>
         /// <param name="position">The position.</param>

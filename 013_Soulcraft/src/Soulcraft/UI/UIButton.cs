@@ -101,7 +101,7 @@ namespace Soulcraft.UI
                     DrawLayer = DrawLayer
                 },
                 TextFont = buttonFont,
-                TextColor = Soulcraft.Entities.Units.Player.BasePlayer.ColorGold,
+                TextColor = Soulcraft.UI.Scenes.Tiles.BaseTile.FontColor_Gold,
                 TextDrawLayer = RenderLayer.Text,
                 DisabledTextColor = Color.Grey
             };

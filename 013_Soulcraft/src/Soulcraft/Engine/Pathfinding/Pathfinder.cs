@@ -336,7 +336,7 @@ public class Pathfinder : IXmlSavable
 
         // implementation of following pseudocode https://en.wikipedia.org/wiki/A*_search_algorithm
 
-        PriorityQueue<PathNode, float> priorityQueue = new PriorityQueue<PathNode, float>();
+        Soulcraft.Engine.PriorityQueue<PathNode, float> priorityQueue = new Soulcraft.Engine.PriorityQueue<PathNode, float>();
         HashSet<PathNode> triedOutNodes = new HashSet<PathNode>();
 
         // Parent and Distance are written on the shared PathNode objects, so every search changes

@@ -37,6 +37,7 @@ using Soulcraft.Entities.Environment;
 using Soulcraft.Multiplayer;
 using Soulcraft.Multiplayer.Events;
 using Soulcraft.Quests.Events;
+using Soulcraft.AI.States.Enemies.PlayerBoss;
 using SecInt = Delta.Utilities.Datatypes.AntiHack.SecureInt;
 using SecLong = Delta.Utilities.Datatypes.AntiHack.SecureLong;
 using RandomHelper = Delta.Utilities.Helpers.RandomHelper;
@@ -88,7 +89,7 @@ namespace Soulcraft.Entities.Units
         const float  DefaultAttackSpeed  = 1.0f;
         const float  DefaultMoveSpeed    = 2.5f;
         const float  DefaultDamage       = 5.0f;
-        const long   DefaultKillXP       = 10;
+        public const long DefaultKillXP  = 10;
 
         public const float FriendlyFireFactor = 1.0f / 8.0f * 3.0f;
 
@@ -647,6 +648,41 @@ namespace Soulcraft.Entities.Units
 
         [Browsable(false)]
         public bool IsDead { get { return Health <= 0; } }
+
+        /// <summary>
+        /// The hero AI values (evasion, charging, acceleration) used by the player boss states.
+        /// </summary>
+        [Browsable(false)]
+        public AIHeroProperties AIProperties
+        {
+            get { return aiProperties; }
+            set { aiProperties = value; }
+        }
+        AIHeroProperties aiProperties = new AIHeroProperties();
+
+        /// <summary>
+        /// The skill combo currently running, null if none.
+        /// </summary>
+        [Browsable(false)]
+        public ActiveSkillCombo ActiveCombo { get; set; }
+
+        /// <summary>
+        /// True while the unit runs away from its target.
+        /// </summary>
+        [Browsable(false)]
+        public bool IsEvading { get; set; }
+
+        /// <summary>
+        /// Seconds left before an evasion ends even if its path is not walked to the end.
+        /// </summary>
+        [Browsable(false)]
+        public float RemainingEvadeTime { get; set; }
+
+        /// <summary>
+        /// How far the current evasion leads away from the unit's position.
+        /// </summary>
+        [Browsable(false)]
+        public float EvasionDistance { get; private set; }
 
         #endregion
 
@@ -1246,6 +1282,28 @@ namespace Soulcraft.Entities.Units
 
             this.Orientation = new Vector(0, 0, wantedAngle);
             return wantedAngle;
+        }
+
+        /// <summary>
+        /// Starts an evasion: the unit runs far enough to leave the evade range around its target,
+        /// within the hero's minimum and maximum evasion distance, for as long as that takes at its
+        /// move speed.
+        /// </summary>
+        /// <param name="distance">The distance to the target.</param>
+        public void SetEvading(float distance)
+        {
+            IsEvading = true;
+            EvasionDistance = MathHelper.Clamp(AIProperties.EvadeMaxRange - distance,
+                AIProperties.MinEvasionDistance, AIProperties.MaxEvasionDistance);
+            RemainingEvadeTime = EvasionDistance / MoveSpeed;
+        }
+
+        /// <summary>
+        /// Hides the weapon slash of the active skill.
+        /// </summary>
+        public void ResetWeaponSlash()
+        {
+            slashVisible = false;
         }
 
         #endregion

@@ -79,14 +79,14 @@ namespace Soulcraft.UI.Buttons
                 if (this.equipmentType != value)
                 {
                     // Only these four types keep their value; every other type, including Invalid,
-                    // is stored as Glove.
+                    // is stored as Helmet.
                     if (value == EquipmentType.Weapon || value == EquipmentType.Amulet || value == EquipmentType.Boots || value == EquipmentType.Armor)
                     {
                         this.equipmentType = value;
                     }
                     else
                     {
-                        this.equipmentType = EquipmentType.Glove;
+                        this.equipmentType = EquipmentType.Helmet;
                     }
 
                     TextControlDesign design = this.Design as TextControlDesign;

@@ -185,8 +185,8 @@ namespace Soulcraft.UI.Tiles
 							rewardPanel.Visible = false;
 						}
 						break;
-					case DailyQuestRewardType.FixedGear:
-					case DailyQuestRewardType.RandomGear:
+					case DailyQuestRewardType.Item:
+					case DailyQuestRewardType.EpicItem:
 						if (ItemReward != null)
 						{
 							// Equipment types not listed keep the previous label text, but the

@@ -27,7 +27,7 @@ namespace Delta.Rendering.Basics.Materials
 		/// <summary>
 		/// Gets or sets the color the image is multiplied with.
 		/// </summary>
-		public Color BlendColor { get; set; }
+		public Color BlendColor;
 
 		/// <summary>
 		/// Gets or sets the animation speed in frames per second; by default the speed the image

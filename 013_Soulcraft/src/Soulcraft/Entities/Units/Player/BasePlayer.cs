@@ -3584,6 +3584,15 @@ namespace Soulcraft.Entities.Units.Player
 		}
 
 		/// <summary>
+		/// Resets the custom quest slot locks.
+		/// </summary>
+		public void ResetCustomSlotLocks()
+		{
+			LockedCustomLocationSet.Clear();
+			customRefreshTime = DateTime.UtcNow;
+		}
+
+		/// <summary>
 		/// Updates the quest slot locks.
 		/// </summary>
 		public void UpdateQuestSlotLocks()

@@ -114,5 +114,14 @@ namespace Soulcraft.UI.Notifications.Tutorial
         Single_PressAcceptCraft             = 544,
         Single_Finished                     = 550
     }
+
+    /// <summary>
+    /// Steps of the social tutorial (DynamicTutorialId.Social) that the defence pages check.
+    /// </summary>
+    public enum SocialTutorialState
+    {
+        PurchaseDefenseCard                 = 3,
+        DefenderPurchased                   = 4
+    }
     #endregion enums
 }

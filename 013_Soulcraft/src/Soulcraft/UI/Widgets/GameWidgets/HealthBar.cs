@@ -111,7 +111,7 @@ namespace Soulcraft.UI.Widgets.GameWidgets
         {
             // Dead or idle units hide the bar entirely, and the flash is skipped too, so a pending
             // blink waits until the bar is shown again.
-            if (this.holder == null || (this.holder != null && (this.holder.Health <= 0f || this.holder.AIState == AIStates.Idle)))
+            if (this.holder == null || (this.holder != null && (this.holder.Health <= 0f || this.holder.AIState == UnitAIStates.Idle)))
                 return;
             else
                 base.DrawControl();

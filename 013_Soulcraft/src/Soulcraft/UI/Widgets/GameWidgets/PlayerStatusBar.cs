@@ -247,9 +247,9 @@ namespace Soulcraft.UI.Widgets.GameWidgets
             energieProgressWidget.Text = ValueHelper.GetValue((long)player.Energy, 2);
             // The number shown is the experience earned inside the current level, not the total.
             experienceProgressWidget.Text = ValueHelper.GetValue((long)player.Experience - UnitHelper.GetExperienceFromLevel(player.Level), 2);
-            if (player.SelectedSkill != null)
+            if (player.SkillSystem.SelectedSkill != null)
             {
-                activeSkillLevelLabel.Text = player.SelectedSkill.Level.ToString();
+                activeSkillLevelLabel.Text = player.SkillSystem.SelectedSkill.Level.ToString();
             }
             
             // Set custom attributes

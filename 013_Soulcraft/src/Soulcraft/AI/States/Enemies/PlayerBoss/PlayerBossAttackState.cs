@@ -9,7 +9,6 @@ using Soulcraft.Skills;
 using Soulcraft.Helpers;
 
 using Soulcraft.Effects;
-using Character = Soulcraft.Entities.Units.Character;
 
 namespace Soulcraft.AI.States.Enemies.PlayerBoss
 {
@@ -36,7 +35,7 @@ namespace Soulcraft.AI.States.Enemies.PlayerBoss
             {
                 // Only skills marked as castable while moving keep the boss steering toward its
                 // target during the attack.
-                if (Unit.NextSkill.SkillAIInfo.CanMoveWhileCasting)
+                if (Unit.NextSkill.AllowMovement)
                 {
                     if (Unit.TargetUnit != null)
                     {

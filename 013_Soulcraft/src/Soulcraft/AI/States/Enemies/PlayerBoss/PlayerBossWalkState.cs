@@ -114,7 +114,7 @@ namespace Soulcraft.AI.States.Enemies.PlayerBoss
 
                 if (Setup.RenderDebug)
                 {
-                    Drawing.Box.DrawOutline(target - Vector.Half, target + Vector.Half, Color.Orange);
+                    Delta.Rendering.Basics.Drawing.Box.DrawOutline(target - Vector.Half, target + Vector.Half, Color.Orange);
                 }
 
                 // A node counts as reached within two units on the ground plane.

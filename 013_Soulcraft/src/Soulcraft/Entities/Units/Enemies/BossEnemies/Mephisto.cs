@@ -4,11 +4,14 @@ using Soulcraft.Engine.Animation;
 using Soulcraft.Level;
 using Soulcraft.Skills.ActiveSkills;
 using Soulcraft.Skills.ActiveSkills.EnemySkills.Demon;
+using AnimationData = Delta.Rendering.Models.Animations.AnimationData;
 
 namespace Soulcraft.Entities.Units.Enemies.BossEnemies
 {
   public class Mephisto : Boss
   {
+    private readonly AnimationGroupSet animationGroups = new AnimationGroupSet();
+
     public Mephisto():
       this(Vector.Zero, Vector.Zero)
     {

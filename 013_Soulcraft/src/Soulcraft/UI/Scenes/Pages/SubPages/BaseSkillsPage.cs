@@ -124,7 +124,7 @@ namespace Soulcraft.UI.Scenes.Pages.SubPages
 				}
 			}
 
-			if (SkillType == EquipmentType.TutorialSkill)
+			if (SkillType == EquipmentType.Weapon)
 			{
 				ComboSystemTile comboSystemTile = tileCache.Get<ComboSystemTile>();
 				cardPanel.AddContent(comboSystemTile);

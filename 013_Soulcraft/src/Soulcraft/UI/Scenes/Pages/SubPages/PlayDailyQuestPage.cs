@@ -228,7 +228,7 @@ namespace Soulcraft.UI.Scenes.Pages.SubPages
 
                         break;
 
-                    case DailyQuestRewardType.RareItem:
+                    case DailyQuestRewardType.Item:
                     case DailyQuestRewardType.EpicItem:
                         ItemTile itemRewardTile = cache.Get<ItemTile>();
                         itemRewardTile.IsDailyQuestReward = true;
@@ -271,7 +271,7 @@ namespace Soulcraft.UI.Scenes.Pages.SubPages
                         switch (dailyTile.TypeOfReward)
                         {
                             case DailyQuestRewardType.Gold: dailyTile.GoldReward = rootScene.Player.DailyQuests.GoldReward; break;
-                            case DailyQuestRewardType.RareItem:
+                            case DailyQuestRewardType.Item:
                             case DailyQuestRewardType.EpicItem: dailyTile.ItemReward = rootScene.Player.DailyQuests.ItemReward; break;
                         }
                     }

@@ -685,7 +685,7 @@ namespace Soulcraft.UI.Scenes.Pages.SubPages
                   cardPanel.AddContent(bgt);
                   break;
                 case DailyQuestRewardType.EpicItem:
-                case DailyQuestRewardType.UniqueItem:
+                case DailyQuestRewardType.Item:
                   Item itemReward = rootScene.Player.DailyQuests.ItemReward;
                   rootScene.Player.TryAddItem(itemReward);
 
@@ -902,7 +902,7 @@ namespace Soulcraft.UI.Scenes.Pages.SubPages
               unlockChapter1SkinTile.UnlockPicture = "HeroVeteran";
               unlockChapter1SkinTile.IsNextUnlock = false;
               unlockChapter1SkinTile.IsLocked = true;
-              unlockChapter1SkinTile.SetCampaignRewardSpecial(rootScene.Player.LastSolvedCampaignLevel.LevelId, difficulty: DifficultyType.Nightmare);
+              unlockChapter1SkinTile.SetCampaignRewardSpecial(rootScene.Player.LastSolvedCampaignLevel.LevelId, difficulty: DifficultyType.VeryHard);
               unlockChapter1SkinTile.DefaultMaterial.BlendColor = BaseTile.TileColor_Brown;
               cardPanel.AddContent(unlockChapter1SkinTile);
             }
@@ -916,7 +916,7 @@ namespace Soulcraft.UI.Scenes.Pages.SubPages
               unlockChapter4SkinTile.UnlockPicture = "PetBat";
               unlockChapter4SkinTile.IsNextUnlock = false;
               unlockChapter4SkinTile.IsLocked = true;
-              unlockChapter4SkinTile.SetCampaignRewardSpecial(rootScene.Player.LastSolvedCampaignLevel.LevelId, difficulty: DifficultyType.Hellish);
+              unlockChapter4SkinTile.SetCampaignRewardSpecial(rootScene.Player.LastSolvedCampaignLevel.LevelId, difficulty: DifficultyType.Insane);
               unlockChapter4SkinTile.DefaultMaterial.BlendColor = BaseTile.TileColor_Brown;
               cardPanel.AddContent(unlockChapter4SkinTile);
             }

@@ -382,7 +382,7 @@ namespace Soulcraft.UI.Scenes.Popups.Menu
 						// outside the tutorial step.
 						if (rootScene.AccountData.GetTutorialState(DynamicTutorialId.Social) == (uint)SocialTutorialState.PurchaseDefenseCard)
 						{
-							rootScene.AccountData.SetTutorialState(DynamicTutorialId.Social, (uint)SocialTutorialState.DefenderPurchased);
+							rootScene.AccountData.SetTutorialState(DynamicTutorialId.Social, (int)SocialTutorialState.DefenderPurchased);
 							SetDefenseEnemy(defenseEnemyTile.DefenseEnemy, ReplaceId);
 							InsertNewUnitAt(defenseEnemyTile.EnemyIndex);
 

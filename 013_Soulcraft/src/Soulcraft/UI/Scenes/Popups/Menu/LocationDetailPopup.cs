@@ -118,7 +118,7 @@ namespace Soulcraft.UI.Scenes.Popups.Menu
 				ChallengeQuestTile challengeQuestTile = this.LeftCard as ChallengeQuestTile;
 				if (challengeQuestTile != null)
 				{
-					flag = challengeQuestTile.State == ChallengeQuestState.Unplayed || challengeQuestTile.State == ChallengeQuestState.Won;
+					flag = challengeQuestTile.State == ChallengeQuestState.Initial || challengeQuestTile.State == ChallengeQuestState.Won;
 				}
 				if (this.buttonBar[0] != null)
 				{

@@ -34,7 +34,7 @@ namespace Soulcraft.UI.Scenes.Popups.Menu
                 DetailText = text;
 
                 // Update buff list for the skill according to player buffs and level.
-                if (skill.Type != Soulcraft.Equipment.EquipmentType.Ability && this.Player != null)
+                if (skill.Type != Soulcraft.Equipment.EquipmentType.Invalid && this.Player != null)
                 {
                     // Binding the caster comes before the cost and cooldown read, so the figures
                     // reflect this player.
