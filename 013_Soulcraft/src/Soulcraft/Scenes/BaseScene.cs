@@ -222,7 +222,7 @@ namespace Soulcraft.Scenes
             base.Close();
             
             // Make sure input gets deleted if scene is being closed
-            Input.KillAllInput();
+            Input.ResetAllInputs();
         }
 
 

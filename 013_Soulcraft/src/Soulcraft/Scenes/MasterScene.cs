@@ -768,7 +768,7 @@ namespace Soulcraft.Scenes
 			XmlNode node = new XmlNode( "AccountDataFile", true );
 			// The XML is built in saving mode and LoadSaveFinished is called before the text is
 			// read.
-			XmlInfo xmlInfo = new XmlInfo( node, 77, Delta.Utilities.Xml.LoadSaveMode.Saving );
+			XmlInfo xmlInfo = new XmlInfo( node, 77, Delta.Utilities.Xml.LoadSaveMode.FullMode );
 			AccountData.SaveToXml( node, xmlInfo );
 			xmlInfo.LoadSaveFinished();
 			

@@ -326,7 +326,7 @@ namespace Soulcraft.UI.Buttons
         public virtual XmlNode SaveToXml(XmlNode parentNode, XmlInfo info)
         {
             XmlNode node = info.SaveToXml<Button>(parentNode, ButtonKeyword, this);
-            if (info.Mode == LoadSaveMode.Saving)
+            if (info.Mode == LoadSaveMode.FullMode)
             {
                 node.AddAttribute(IdentifierProperty, Identifier);
                 node.AddAttribute(PositionProperty, Position.ToString());
@@ -339,11 +339,11 @@ namespace Soulcraft.UI.Buttons
             return node;
         }
         /// <summary>
-        /// Loading runs only when info.Mode is Saving, as in SaveToXml.
+        /// Loading runs only when info.Mode is FullMode, as in SaveToXml.
         /// </summary>
         public virtual void LoadFromXml(XmlNode node, XmlInfo info)
         {
-            if (info.Mode == LoadSaveMode.Saving)
+            if (info.Mode == LoadSaveMode.FullMode)
             {
                 Identifier = node.GetAttribute(IdentifierProperty);
                 Position = LocalPosition = Point.FromString(node.GetAttribute(PositionProperty));

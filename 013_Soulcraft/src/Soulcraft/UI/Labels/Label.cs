@@ -336,7 +336,7 @@ namespace Soulcraft.UI.Labels
         public virtual XmlNode SaveToXml(XmlNode parentNode, XmlInfo info)
         {
             XmlNode node = info.SaveToXml<Label>(parentNode, LabelKeyword, this);
-            if (info.Mode == LoadSaveMode.Saving)
+            if (info.Mode == LoadSaveMode.FullMode)
             {
                 node.AddAttribute(IdentifierProperty, Identifier);
                 node.AddAttribute(PositionProperty, Position.ToString());
@@ -352,8 +352,8 @@ namespace Soulcraft.UI.Labels
         }
         public virtual void LoadFromXml(XmlNode node, XmlInfo info)
         {
-            // Loading runs only while info.Mode is Saving, the same test SaveToXml uses.
-            if (info.Mode == LoadSaveMode.Saving)
+            // Loading runs only while info.Mode is FullMode, the same test SaveToXml uses.
+            if (info.Mode == LoadSaveMode.FullMode)
             {
                 Identifier = node.GetAttribute(IdentifierProperty);
                 Position = Point.FromString(node.GetAttribute(PositionProperty));

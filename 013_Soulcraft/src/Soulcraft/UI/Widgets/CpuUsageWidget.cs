@@ -74,7 +74,7 @@ namespace Soulcraft.UI.Widgets
             // Samples only once per second.
             if ( Time.EverySecond )
             {
-                float usage = SystemInformation.CpuUsage;
+                float[] usage = SystemInformation.CpuUsage;
 
                 for ( int c = 0; c < coreCount; c++ )
                 {

@@ -6,6 +6,7 @@ using Delta.Rendering.Basics.Fonts;
 using Delta.Rendering.Basics.Materials;
 using Delta.Rendering.Enums;
 using Delta.Scenes.BaseUI;
+using Delta.Scenes.Enums;
 using Delta.Scenes.UserInterfaces.Designs;
 using Delta.Utilities.Datatypes;
 using LoadSaveMode = Delta.Utilities.Xml.LoadSaveMode;
@@ -348,12 +349,12 @@ namespace Soulcraft.UI.Widgets
                         progressLabel.Position = new Point(paddingLeft, paddingTop);
                         if (EnableNegativeProgress)
                         {
-                            negativeProgressLabel.State = ControlState.Active;
+                            negativeProgressLabel.State = ControlState.Enabled;
                             negativeProgressLabel.Position = new Point(progressLabel.Size.Width + paddingLeft, paddingTop);
                         }
                         else
                         {
-                            negativeProgressLabel.State = ControlState.Remove;
+                            negativeProgressLabel.State = ControlState.Invisible;
                         }
                     }
                     else if (Gradient == Widgets.Gradient.RightLeft)
@@ -361,12 +362,12 @@ namespace Soulcraft.UI.Widgets
                         progressLabel.Position = new Point(Size.Width - paddingLeft - paddingRight - progressLabel.Size.Width, paddingTop);
                         if (EnableNegativeProgress)
                         {
-                            negativeProgressLabel.State = ControlState.Active;
+                            negativeProgressLabel.State = ControlState.Enabled;
                             negativeProgressLabel.Position = new Point(progressLabel.Position.X - negativeProgressLabel.Size.Width, paddingTop);
                         }
                         else
                         {
-                            negativeProgressLabel.State = ControlState.Remove;
+                            negativeProgressLabel.State = ControlState.Invisible;
                         }
                     }
                 }

@@ -140,6 +140,14 @@ namespace Delta.Rendering.Basics.Fonts
 		}
 
 		/// <summary>
+		/// Gets the font with the name whose pixel size spans the height in screen space.
+		/// </summary>
+		public static Font GetFont(string fontName, float fontHeight, RenderLayer drawLayer)
+		{
+			return GetFont(fontName, (int)Math.Round(fontHeight * PixelsPerScreenUnit), drawLayer);
+		}
+
+		/// <summary>
 		/// Gets the same font in another layer.
 		/// </summary>
 		public static Font GetFont(Font font, RenderLayer drawLayer)
