@@ -20,7 +20,6 @@ using Delta.Scenes.UserInterfaces.Controls;
 using Delta.Scenes.UserInterfaces.Designs;
 using Delta.Utilities.Datatypes;
 using Delta.Utilities.Helpers;
-using Stars = Soulcraft.Level.Stars;
 
 namespace Soulcraft.Scenes
 {

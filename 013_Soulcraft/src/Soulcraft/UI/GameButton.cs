@@ -5,6 +5,9 @@ using Delta.Rendering.Basics.Materials;
 using Delta.Rendering.Enums;
 using Delta.Utilities.Datatypes;
 using Delta.InputSystem;
+using Delta.InputSystem.Buttons;
+using Delta.InputSystem.Data;
+using Delta.InputSystem.Devices;
 using Delta.Utilities.Helpers;
 using Delta.Rendering.Basics.Fonts;
 using BralaVan;
@@ -296,18 +299,18 @@ namespace Soulcraft.UI
                 //no touch yet
                 if ( touchID == -1 )
                 {
-                    // Touch input takes priority; mice are checked only when no touch device is
-                    // connected.
-                    if ( Input.Touch.IsConnected )
+                    // Touches are read unless the mouse was the device used last.
+                    if ( Input.ActiveDevice != DeviceType.Mouse )
                     {
-                        for ( int i = 0; i < Input.Touch.ActiveTouches; ++i )
+                        for ( int i = 0; i < Input.Touch.ActiveButtons.Count; ++i )
                         {
-                            if ( Input.Touch.Touches[i].State == InputState.Down && drawArea.Intersects( Input.Touch.Touches[i].Position ) )
+                            TouchData touch = (TouchData)Input.Touch.ActiveButtons[i];
+                            if ( touch.InputState == InputState.Pressed && drawArea.Intersects( touch.Position ) )
                             {
                                 // The loop does not stop at the first hit, so with several touches
                                 // down inside the area the last one wins and Press fires once per
                                 // touch.
-                                touchID = Input.Touch.Touches[i].Id;
+                                touchID = touch.Id;
 
                                 if ( Press != null )
                                 {
@@ -326,25 +329,21 @@ namespace Soulcraft.UI
                     }
                     else
                     {
-                        for ( int i = 0; i < Input.ConnectedMice; ++i )
+                        if ( Input.Mouse.GetState( MouseButton.MouseLeft ) == InputState.Pressed
+                            && drawArea.Intersects( Input.Mouse.Position ) )
                         {
-                            if ( Input.Mice( i ).GetState( InputButton.MouseButtonLeft ) == InputState.Down
-                                && drawArea.Intersects( Input.Mice( i ).Position ) )
+                            // For the mouse the device id serves as the owning id.
+                            touchID = Input.Mouse.Id;
+
+                            if ( Press != null )
                             {
-                                // For mice the index itself serves as the owning id and is used
-                                // later to read that mouse again.
-                                touchID = i;
+                                lastPressTime = Time.Milliseconds;
+                                Press( this );
+                            }
 
-                                if ( Press != null )
-                                {
-                                    lastPressTime = Time.Milliseconds;
-                                    Press( this );
-                                }
-
-                                if ( ClickSoundName != "" )
-                                {
-                                    Sound.Play( ClickSoundName );
-                                }
+                            if ( ClickSoundName != "" )
+                            {
+                                Sound.Play( ClickSoundName );
                             }
                         }
                     }
@@ -354,32 +353,24 @@ namespace Soulcraft.UI
                     Point pos = Point.Zero;
                     bool pressed = false;
 
-                    if ( Input.Touch.IsConnected )
+                    if ( Input.ActiveDevice != DeviceType.Mouse )
                     {
-                        int id = -1;
-                        for ( int i = 0; i < Input.Touch.ActiveTouches; ++i )
-                        {
-                            //update positions
-                            if ( Input.Touch.Touches[i].Id == touchID )
-                            {
-                                id = i;
-                                break;
-                            }
-                        }
+                        //update positions
+                        TouchData touch = Input.Touch.GetActiveTouch( touchID );
 
-                        // Only a touch in the Moved state counts as still held; any other state or
-                        // a vanished touch is handled as a release.
-                        if ( id > -1 && Input.Touch.Touches[id].State == InputState.Moved )
+                        // Only a touch that is still held counts; any other state or a vanished
+                        // touch is handled as a release.
+                        if ( touch != null && touch.InputState == InputState.IsPressed )
                         {
-                            pos = Input.Touch.Touches[id].Position;
+                            pos = touch.Position;
                             pressed = true;
                         }
                     }
                     else
                     {
-                        if ( Input.Mice( touchID ).GetState( InputButton.MouseButtonLeft ) == InputState.Moved )
+                        if ( Input.Mouse.GetState( MouseButton.MouseLeft ) == InputState.IsPressed )
                         {
-                            pos = Input.Mice( touchID ).Position;
+                            pos = Input.Mouse.Position;
                             pressed = true;
                         }
                     }

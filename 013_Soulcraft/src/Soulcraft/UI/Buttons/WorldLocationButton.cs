@@ -90,7 +90,7 @@ namespace Soulcraft.UI.Buttons
 			set;
 		}
 
-		public Soulcraft.Entities.People.GameType ChallengeType
+		public GameType ChallengeType
 		{
 			get;
 			set;

@@ -6,6 +6,8 @@ using Delta.Graphics;
 using Delta.Rendering.Basics.Materials;
 using Delta.Utilities.Datatypes;
 using Delta.InputSystem;
+using Delta.InputSystem.Buttons;
+using Delta.InputSystem.Data;
 using Delta.InputSystem.Devices;
 using Delta.Utilities.Helpers;
 using BralaVan;
@@ -256,22 +258,22 @@ namespace Soulcraft.UI.Widgets.GameWidgets
                 }
             }
 
-            if (Input.Touch.IsConnected)
+            if (Input.ActiveDevice != DeviceType.Mouse)
             {
-                TouchData? newTouch = null;
-                for (int i = 0; i < Input.Touch.Touches.Length; i++)
+                TouchData newTouch = null;
+                for (int i = 0; i < Input.Touch.ActiveButtons.Count; i++)
                 {
-                    var touch = Input.Touch.Touches[i];
-                    if (touch.State == InputState.Pressed)
+                    var touch = (TouchData)Input.Touch.ActiveButtons[i];
+                    if (touch.InputState == InputState.Pressed || touch.InputState == InputState.IsPressed)
                     {
                         if (this.DrawingArea.Intersects(touch.Position))
                         {
                             if (!IntersectsChild(touch.Position))
                             {
-                                // Among pressed touches in the area, the one with the latest
-                                // update time is tracked; the start point is set only when nothing
-                                // was held before, so a held stick keeps its centre.
-                                if (!newTouch.HasValue)
+                                // Among pressed touches in the area, the one pressed last is
+                                // tracked; the start point is set only when nothing was held
+                                // before, so a held stick keeps its centre.
+                                if (newTouch == null)
                                 {
                                     if (this.deviceId == -1)
                                     {
@@ -287,7 +289,7 @@ namespace Soulcraft.UI.Widgets.GameWidgets
                                     this.deviceId = touch.Id;
                                     newTouch = touch;
                                 }
-                                else if (touch.UpdateTimeMs > newTouch.Value.UpdateTimeMs)
+                                else
                                 {
                                     if (this.deviceId == -1)
                                     {
@@ -308,22 +310,19 @@ namespace Soulcraft.UI.Widgets.GameWidgets
             }
             else
             {
-                for (int i = 0; i < Input.ConnectedMice; i++)
-                {
-                    var mouse = Input.Mice(i);
+                var mouse = Input.Mouse;
 
-                    if (mouse.GetState(InputButton.Left) == InputState.Pressed)
+                if (mouse.GetState(MouseButton.MouseLeft) == InputState.Pressed || mouse.GetState(MouseButton.MouseLeft) == InputState.IsPressed)
+                {
+                    if (this.DrawingArea.Intersects(mouse.Position))
                     {
-                        if (this.DrawingArea.Intersects(mouse.Position))
+                        if (!IntersectsChild(mouse.Position))
                         {
-                            if (!IntersectsChild(mouse.Position))
+                            this.deviceId = mouse.Id;
+                            startPosition = this.ClampInputPosition(mouse.Position);
+                            if (!(Setup.DynamicController))
                             {
-                                this.deviceId = i;
-                                startPosition = this.ClampInputPosition(mouse.Position);
-                                if (!(Setup.DynamicController))
-                                {
-                                    startPosition = this.initialStickPosition;
-                                }
+                                startPosition = this.initialStickPosition;
                             }
                         }
                     }
@@ -337,30 +336,22 @@ namespace Soulcraft.UI.Widgets.GameWidgets
                 currentPosition = startPosition;
 
                 bool validInput = false;
-                if (Input.Touch.IsConnected)
+                if (Input.ActiveDevice != DeviceType.Mouse)
                 {
-                    int t = -1;
-                    for (int i = 0; i < Input.Touch.Touches.Length; i++)
-                    {
-                        if (Input.Touch.Touches[i].Id == deviceId)
-                        {
-                            t = i;
-                            break;
-                        }
-                    }
+                    TouchData touch = Input.Touch.GetActiveTouch(deviceId);
 
-                    if (t > -1)
+                    if (touch != null)
                     {
-                        if (Input.Touch.Touches[t].State == InputState.Pressed)
+                        if (touch.InputState == InputState.Pressed || touch.InputState == InputState.IsPressed)
                         {
-                            currentPosition = Input.Touch.Touches[t].Position;
+                            currentPosition = touch.Position;
                             validInput = true;
                         }
                     }
                 }
-                else if (Input.Mice(deviceId).GetState(InputButton.Left) == InputState.Pressed)
+                else if (Input.Mouse.GetState(MouseButton.MouseLeft) == InputState.Pressed || Input.Mouse.GetState(MouseButton.MouseLeft) == InputState.IsPressed)
                 {
-                    currentPosition = Input.Mice(deviceId).Position;
+                    currentPosition = Input.Mouse.Position;
                     validInput = true;
                 }
 
