@@ -1,4 +1,4 @@
-// Stands in for the game server: accounts, savegames and purchase verification, kept in memory and served on this machine only.
+// Stands in for the game server: accounts, savegames (also other players' ones) and purchase verification, kept in memory and served on this machine only.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -25,6 +25,7 @@ namespace GameServer
 
 		private class Account
 		{
+			public long UserId;
 			public string Username;
 			public string HashedPassword;
 			public string SavegameXml;
@@ -113,7 +114,7 @@ namespace GameServer
 			Account account;
 			if (username == "" && (mode & AuthenticationLoginMode.CreateAndLogin) != 0)
 			{
-				account = new Account { Username = "guest" + ++guestCount, HashedPassword = Guid.NewGuid().ToString("N") + Guid.NewGuid().ToString("N") };
+				account = new Account { UserId = ++guestCount, Username = "guest" + guestCount, HashedPassword = Guid.NewGuid().ToString("N") + Guid.NewGuid().ToString("N") };
 				accounts[account.Username] = account;
 			}
 			else if ((mode & AuthenticationLoginMode.LoginTypeFilter) != AuthenticationLoginMode.Soulcraft)
@@ -144,6 +145,15 @@ namespace GameServer
 				case Messages.ClientLoadSavegame:
 					Answer(writer, Messages.ServerSendSavegame, account.SavegameXml != null, StatusCode.Ok,
 						w => w.Write(account.SavegameXml ?? ""));
+					break;
+				case Messages.ClientLoadPlayerSavegame:
+					long userId = data.ReadInt64();
+					Account player = null;
+					foreach (Account other in accounts.Values)
+						if (other.UserId == userId)
+							player = other;
+					Answer(writer, Messages.ServerSendSavegame, player != null && player.SavegameXml != null, StatusCode.Ok,
+						w => w.Write(player.SavegameXml));
 					break;
 				case Messages.ClientStoreSavegame:
 					account.SavegameXml = data.ReadString();
@@ -209,7 +219,8 @@ namespace GameServer
 		{
 			switch (request)
 			{
-				case Messages.ClientLoadSavegame: return Messages.ServerSendSavegame;
+				case Messages.ClientLoadSavegame:
+				case Messages.ClientLoadPlayerSavegame: return Messages.ServerSendSavegame;
 				case Messages.ClientStoreSavegame: return Messages.ServerStoredSavegame;
 				case Messages.ClientRegisterAccount: return Messages.ServerRegisteredAccount;
 				case Messages.ClientCheckPaidGold: return Messages.ServerCheckPaidGoldResponse;

@@ -141,6 +141,14 @@ namespace Soulcraft.Billing
         }
 
         /// <summary>
+        /// The one package sold through carrier billing: the first, gold1.
+        /// </summary>
+        public static SoulcraftGoldPackage GetFortumoPackage()
+        {
+            return ProductByIndex(1);
+        }
+
+        /// <summary>
         /// Returns 0 for ids of length 4 or less, or whose tail after the first four characters is
         /// not an integer, e.g. "gold12" gives 12 and "goldx" gives 0. A null id throws inside the
         /// try, so it also gives 0.

@@ -31,6 +31,10 @@ namespace Soulcraft.Network
         ClientCheckPaidGold,
         ServerCheckPaidGoldResponse,
         ClientClaimPaidGold,
-        ServerClaimPaidGoldResult
+        ServerClaimPaidGoldResult,
+        /// <summary>
+        /// Another player's savegame, by user id; answered with ServerSendSavegame.
+        /// </summary>
+        ClientLoadPlayerSavegame
     }
 }

@@ -132,6 +132,16 @@ namespace Soulcraft.Network
             this.Send((byte)Messages.ClientLoadSavegame);
         }
 
+        /// <summary>
+        /// Asks for the savegame of another player, for the league, clan and friend pages; it
+        /// arrives like the own one, see GetSaveGame.
+        /// </summary>
+        public void SendLoadPlayerSavegame(long userId)
+        {
+            this.savegameResultAvailable = false;
+            this.SendRequest(Messages.ClientLoadPlayerSavegame, writer => writer.Write(userId));
+        }
+
         public void SendStoreSavegame(string accountXmlText)
         {
             this.SendStoreSavegame(accountXmlText, 0);

@@ -208,6 +208,18 @@ namespace Delta.Platforms.MonoDroid
 		{
 			RunOnUiThread(() => GoogleSession.Close());
 		}
+
+		public Xamarin.Facebook.Session FacebookSession { get; private set; }
+
+		public void OpenFacebookSession()
+		{
+			FacebookSession.Open();
+		}
+
+		public void CloseFacebookSession()
+		{
+			FacebookSession.Close();
+		}
 		#endregion
 
 		public static void Quit()
@@ -253,6 +265,7 @@ namespace Delta.Platforms.MonoDroid
 				.Build();
 
 			GoogleSession = new GoogleSession(this);
+			FacebookSession = new Xamarin.Facebook.Session();
 
 
 			signInClient = GoogleSignIn.GetClient(this, gso);

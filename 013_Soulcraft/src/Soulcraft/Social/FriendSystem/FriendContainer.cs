@@ -142,7 +142,7 @@ namespace Soulcraft.Social.FriendSystem
                 }
                 // This flag is only ever set to true here. Assigning a list without pending remote
                 // requests does not clear it.
-                if (!RemoteInviteAvailable && Friends[i].State == FriendState.ReceivedRemoteRequest)
+                if (!RemoteInviteAvailable && Friends[i].State == FriendState.InvitePending)
                 {
                     RemoteInviteAvailable = true;
                 }
@@ -177,7 +177,7 @@ namespace Soulcraft.Social.FriendSystem
             Friend friend = GetFriend(friendUserId);
             // Only an accepted friendship counts. Pending requests in either direction return
             // false.
-            return friend != null && friend.State == FriendState.Friend;
+            return friend != null && friend.State == FriendState.Befriended;
         }
 
         /// <summary>

@@ -371,6 +371,17 @@ namespace Soulcraft.Social.LadderSystem
             }
         }
 
+        /// <summary>
+        /// The defense level the player fights with: its own, changed by its rank.
+        /// </summary>
+        public int ModifiedDefenseLevelByRank
+        {
+            get
+            {
+                return Math.Max(0, this.DefenseLevel + this.GetRankModifier());
+            }
+        }
+
         #endregion
 
         #region Constructors
@@ -418,6 +429,21 @@ namespace Soulcraft.Social.LadderSystem
             this.CurrentLadder = (Ladder)reader.ReadByte();
             this.PlayerName = reader.ReadString();
             this.PictureData.ReadFromStream(reader);
+        }
+
+        /// <summary>
+        /// Defense levels that the place in the ladder adds: the upper half of a league defends
+        /// stronger, the lower half weaker, e.g. in a league of 10 rank 1 gives +2 and rank 10
+        /// gives -2. Unranked players get none.
+        /// </summary>
+        public int GetRankModifier()
+        {
+            if (this.LastKnownRank <= 0)
+            {
+                return 0;
+            }
+            int leagueSize = SocialHelper.LeagueSizes[(int)this.CurrentLadder];
+            return ((leagueSize + 1) / 2 - this.LastKnownRank) / 2;
         }
 
 

@@ -37,6 +37,21 @@ namespace Soulcraft.Social.Pictures
         public string Data;
         #endregion
 
+        #region Conversion
+
+        /// <summary>The same data as the friend server has it.</summary>
+        public static implicit operator ProfilePictureData(Delta.Utilities.Friends.ProfilePictureData data)
+        {
+            return new ProfilePictureData((PictureType)data.Type, data.Data);
+        }
+
+        /// <summary>The data as the friend server has it.</summary>
+        public static implicit operator Delta.Utilities.Friends.ProfilePictureData(ProfilePictureData data)
+        {
+            return new Delta.Utilities.Friends.ProfilePictureData((Delta.Utilities.Friends.PictureType)data.Type, data.Data);
+        }
+        #endregion
+
         #region Network IO
 
         /// <summary>Writes the data to the stream.</summary>

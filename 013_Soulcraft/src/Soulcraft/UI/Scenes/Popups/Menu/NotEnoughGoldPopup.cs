@@ -47,7 +47,7 @@ namespace Soulcraft.UI.Scenes.Popups.Menu
         public override void Open()
         {
             // The open is tracked with the player's level before base.Open runs.
-            Tracker.Instance.TrackEvent(Delta.Utilities.Tracker.Event.EventType.PopupOpened,
+            Tracker.Instance.TrackEvent((int)Soulcraft.Tracking.TrackingEventType.InterstitialOpened,
                                            Player.Level,
                                            0,
                                            19,

@@ -44,7 +44,7 @@ namespace Soulcraft.UI.Scenes.Popups.Menu
 
         public override void Open()
         {
-            Tracker.Instance.TrackEvent(TrackingEventCategory.UI_INTERACTION, Player.Level, 0, (int)TrackingItemType.OUT_OF_HEARTS_POPUP);
+            Tracker.Instance.TrackEvent((int)Soulcraft.Tracking.TrackingEventType.InterstitialOpened, Player.Level, 0, (int)Soulcraft.Engine.InterstitialTypes.BuyHeartPopup);
 
             base.Open();
 

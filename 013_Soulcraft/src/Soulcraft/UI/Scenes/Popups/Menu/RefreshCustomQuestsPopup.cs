@@ -50,7 +50,7 @@ namespace Soulcraft.UI.Scenes.Popups.Menu
     public override void Open()
     {
       // The tracking event fires before base.Open, so it is logged on every open.
-      Tracker.Instance.TrackEvent((int)TrackerEvents.InfoPopUpMessages, Player.Level, 0, (int)PopUpTrackingValues.OnlyOneCustomQuest);
+      Tracker.Instance.TrackEvent((int)Soulcraft.Tracking.TrackingEventType.InterstitialOpened, Player.Level, 0, (int)Soulcraft.Engine.InterstitialTypes.RefreshQustomQuestPopup);
 
       base.Open();
 

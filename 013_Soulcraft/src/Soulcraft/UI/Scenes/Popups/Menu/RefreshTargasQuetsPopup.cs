@@ -51,7 +51,7 @@ namespace Soulcraft.UI.Scenes.Popups.Menu
     public override void Open()
     {
       // The tracking event fires before base.Open, so it is logged on every open.
-      Tracker.Instance.TrackEvent((int)TrackerEvents.InfoPopUpMessages, Player.Level, 0, (int)PopUpTrackingValues.OnlyOneTargasQuest);
+      Tracker.Instance.TrackEvent((int)Soulcraft.Tracking.TrackingEventType.InterstitialOpened, Player.Level, 0, (int)Soulcraft.Engine.InterstitialTypes.RefreshTargsQuestsPopup);
 
       base.Open();
 

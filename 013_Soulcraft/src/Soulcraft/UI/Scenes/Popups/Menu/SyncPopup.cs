@@ -1,4 +1,7 @@
+using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Threading;
 
 using Delta.Platforms.MonoDroid;
 using Delta.UserInterface;
@@ -11,6 +14,11 @@ using Delta.Utilities.Helpers.Preloading;
 
 using Soulcraft.Engine;
 using Soulcraft.Entities.Units;
+using Soulcraft.Entities.Units.Player;
+using Soulcraft.Helpers;
+using Soulcraft.Network;
+using Soulcraft.Player;
+using Soulcraft.Social.LadderSystem;
 using Soulcraft.UI;
 using Soulcraft.UI.Buttons;
 using Soulcraft.UI.Hooks;
@@ -55,6 +63,22 @@ namespace Soulcraft.UI.Scenes.Popups.Menu
 			get;
 			set;
 		}
+
+		/// <summary>
+		/// Shows the server's message when the sync fails, for one opening.
+		/// </summary>
+		public bool ShowErrorOnFail
+		{
+			get;
+			set;
+		}
+
+		/// <summary>
+		/// Other players' data the sync also loads from the game server; true when all arrived.
+		/// </summary>
+		Func<SCClient, bool> playerDataRequest;
+		volatile bool playerDataRequestRunning;
+		bool playerDataRequestFailed;
 		
 		bool forceClose;
 		bool removeSyncDelegatesAfterClose;
@@ -104,7 +128,7 @@ namespace Soulcraft.UI.Scenes.Popups.Menu
 
 			// The sync state machine waits while cards animate, so a page switch is never cut
 			// short.
-			if (cardAnimationInProgress)
+			if (cardAnimationInProgress || playerDataRequestRunning)
 			{
 				return;
 			}
@@ -112,16 +136,21 @@ namespace Soulcraft.UI.Scenes.Popups.Menu
 			if (syncState == SyncSavegameState.SyncWanted)
 			{
 				syncState = SyncSavegameState.SyncInProgress;
+				playerDataRequestFailed = false;
 				popupDescription.Text = Localization.Get("popuptext_savegamesync_inprogress");
 				// The state moves on before the call, so a sync is never started twice across
 				// ticks.
-				Program.RootScene.SyncAccountData(false, ForceLocalAccountData);
+				Program.RootScene.SyncAccountData(ShowErrorOnFail, ForceLocalAccountData);
 			}
 			else if ((syncState == SyncSavegameState.SyncInProgress))
 			{
 				if (!Program.RootScene.AccountDataSyncInProgress)
 				{
-					if (!Program.RootScene.LastSyncSuccessful)
+					if (Program.RootScene.LastSyncSuccessful && playerDataRequest != null && !playerDataRequestFailed)
+					{
+						RunPlayerDataRequest();
+					}
+					else if (!Program.RootScene.LastSyncSuccessful || playerDataRequestFailed)
 					{
 						// A mismatch of accounts closes this popup and asks for a new sync popup;
 						// the delegates stay for that next one.
@@ -365,6 +394,7 @@ namespace Soulcraft.UI.Scenes.Popups.Menu
 				{
 					SuccessSyncDelegate = null;
 					FailedSyncDelegate = null;
+					playerDataRequest = null;
 					// Resetting to true means a caller must set the override again for each
 					// opening.
 					OverrideAllowExit = true;
@@ -373,7 +403,103 @@ namespace Soulcraft.UI.Scenes.Popups.Menu
 				forceClose = false;
 				// Local data forcing applies to one opening only.
 				ForceLocalAccountData = false;
+				ShowErrorOnFail = false;
 			}
+		}
+
+		/// <summary>
+		/// Loads the characters of the enemy clan's fighters, by user id and character id, into
+		/// the root scene's ClanFightersDataList.
+		/// </summary>
+		public void GetClanFightPlayerData(Dictionary<long, int> fighterIds)
+		{
+			playerDataRequest = client =>
+			{
+				rootScene.ClanFightersDataList.Clear();
+				foreach (KeyValuePair<long, int> fighter in fighterIds)
+				{
+					BasePlayer fighterData = LoadCharacter(client, fighter.Key, fighter.Value);
+					if (fighterData == null)
+					{
+						return false;
+					}
+					rootScene.ClanFightersDataList.Add(fighterData);
+				}
+				return true;
+			};
+		}
+
+		/// <summary>
+		/// Loads the characters of a friend into the friends' CurrentFriendCharacters.
+		/// </summary>
+		public void GetFriendCharacters(long friendUserId)
+		{
+			playerDataRequest = client =>
+			{
+				AccountData friendAccount = LoadAccount(client, friendUserId);
+				if (friendAccount == null)
+				{
+					return false;
+				}
+				List<LadderPlayer> characters = new List<LadderPlayer>();
+				for (int characterId = 0; characterId < friendAccount.CharacterList.Count; characterId++)
+				{
+					BasePlayer character = friendAccount.CharacterList[characterId];
+					LadderPlayer ladderPlayer = new LadderPlayer();
+					ladderPlayer.UserId = friendUserId;
+					ladderPlayer.CharacterId = characterId;
+					ladderPlayer.Shape = (int)character.ShapeId;
+					ladderPlayer.PlayerLevel = character.Level;
+					ladderPlayer.DefenseLevel = character.DefenseLevel;
+					ladderPlayer.PlayerName = friendAccount.Username;
+					characters.Add(ladderPlayer);
+				}
+				rootScene.FriendsContainer.CurrentFriendCharacters = characters;
+				return true;
+			};
+		}
+
+		/// <summary>
+		/// Loads the league opponent's character into the root scene's SocialEnemyPlayer.
+		/// </summary>
+		public void GetSocialEnemyPlayerData(long userId, int characterId)
+		{
+			playerDataRequest = client =>
+			{
+				rootScene.SocialEnemyPlayer = LoadCharacter(client, userId, characterId);
+				return rootScene.SocialEnemyPlayer != null;
+			};
+		}
+
+		void RunPlayerDataRequest()
+		{
+			Func<SCClient, bool> request = playerDataRequest;
+			playerDataRequestRunning = true;
+			ThreadPool.QueueUserWorkItem(state =>
+				{
+					bool success = false;
+					rootScene.Authenticator.ConnectToSoulcraft(client => success = client != null && request(client));
+					playerDataRequestFailed = !success;
+					if (success)
+					{
+						playerDataRequest = null;
+					}
+					playerDataRequestRunning = false;
+				});
+		}
+
+		static AccountData LoadAccount(SCClient client, long userId)
+		{
+			client.SendLoadPlayerSavegame(userId);
+			return client.BlockUntilSavegameAvailable(NetworkHelper.DefaultLongTimeout) ? client.GetSaveGame() : null;
+		}
+
+		static BasePlayer LoadCharacter(SCClient client, long userId, int characterId)
+		{
+			AccountData account = LoadAccount(client, userId);
+			return account != null && characterId >= 0 && characterId < account.CharacterList.Count
+				? account.CharacterList[characterId]
+				: null;
 		}
 
 		void OnButtonLeftReleased(BaseControl sender)

@@ -75,7 +75,7 @@ namespace Soulcraft.UI.Scenes.Popups.Menu
 
 		public override void Open()
 		{
-            Tracker.Instance.TrackEvent(EventCategory.PlayerAction, Player.Level, 0, (int)ActionEventID.UnlockChapter, UnlockChapterId, "");
+            Tracker.Instance.TrackEvent((int)Soulcraft.Tracking.TrackingEventType.InterstitialOpened, Player.Level, 0, (int)Soulcraft.Engine.InterstitialTypes.UnlockChapter, UnlockChapterId, "");
 
 			base.Open();
 
