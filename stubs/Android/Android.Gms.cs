@@ -30,6 +30,24 @@ namespace Android.Gms.Common.Apis
 	public interface IGoogleApiClient : Android.Runtime.IJavaObject
 	{
 	}
+
+	public abstract class GoogleApiClient : Java.Lang.Object
+	{
+	}
+
+	public abstract class PendingResult : Java.Lang.Object
+	{
+	}
+}
+
+namespace Android.Gms.Common.Data
+{
+	public interface IFreezable : Android.Runtime.IJavaObject
+	{
+		bool IsDataValid { get; }
+
+		Java.Lang.Object Freeze();
+	}
 }
 
 namespace Android.Gms.Auth.Api.SignIn

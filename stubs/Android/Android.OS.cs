@@ -189,6 +189,8 @@ namespace Android.OS
 
 	public interface IParcelable : IJavaObject
 	{
+		int DescribeContents();
+
 		void WriteToParcel(Parcel dest, ParcelableWriteFlags flags);
 	}
 
@@ -273,6 +275,8 @@ namespace Android.OS
 		public string GetString(string key) { return values.TryGetValue(key, out object v) ? v as string : null; }
 		public IList<string> GetStringArrayList(string key) { return values.TryGetValue(key, out object v) ? v as IList<string> : null; }
 		public Java.Lang.Object GetParcelable(string key) { return values.TryGetValue(key, out object v) ? v as Java.Lang.Object : null; }
+
+		public int DescribeContents() { return 0; }
 
 		public void WriteToParcel(Parcel dest, ParcelableWriteFlags flags)
 		{

@@ -78,7 +78,9 @@ namespace Android.Runtime
 		public static IntPtr GetStaticMethodID(IntPtr jclass, string name, string sig) { return IntPtr.Zero; }
 		public static IntPtr GetStaticFieldID(IntPtr jclass, string name, string sig) { return IntPtr.Zero; }
 		public static int GetStaticIntField(IntPtr jclass, IntPtr jfieldID) { return 0; }
+		public static IntPtr GetStaticObjectField(IntPtr jclass, IntPtr jfieldID) { return IntPtr.Zero; }
 		public static void SetStaticField(IntPtr jclass, IntPtr jfieldID, int val) { }
+		public static void SetStaticField(IntPtr jclass, IntPtr jfieldID, IntPtr val) { }
 		public static IntPtr NewGlobalRef(IntPtr jobject) { return jobject; }
 		public static void DeleteGlobalRef(IntPtr jobject) { }
 		public static void DeleteLocalRef(IntPtr jobject) { }
@@ -86,6 +88,10 @@ namespace Android.Runtime
 		public static IntPtr NewString(string text) { return IntPtr.Zero; }
 		public static string GetString(IntPtr value, JniHandleOwnership transfer) { return null; }
 		public static T[] GetArray<T>(IntPtr array_ptr) { return null; }
+		public static Array GetArray(IntPtr array_ptr, JniHandleOwnership transfer, Type element_type) { return null; }
+		public static IntPtr NewArray(string[] array) { return IntPtr.Zero; }
+		public static void CopyArray(string[] src, IntPtr dest) { }
+		public static void CopyArray(IntPtr src, string[] dest) { }
 		public static IntPtr NewObject(IntPtr jclass, IntPtr jmethod, params JValue[] parms) { return IntPtr.Zero; }
 		public static IntPtr CreateInstance(Type type, string signature, params JValue[] parms) { return IntPtr.Zero; }
 		public static IntPtr CreateInstance(string jniClassName, string signature, params JValue[] parms) { return IntPtr.Zero; }
@@ -96,14 +102,23 @@ namespace Android.Runtime
 		public static void FinishCreateInstance(IntPtr instance, IntPtr jclass, IntPtr constructorId, params JValue[] parms) { }
 		public static bool CallBooleanMethod(IntPtr jobject, IntPtr jmethod, params JValue[] parms) { return false; }
 		public static int CallIntMethod(IntPtr jobject, IntPtr jmethod, params JValue[] parms) { return 0; }
+		public static long CallLongMethod(IntPtr jobject, IntPtr jmethod, params JValue[] parms) { return 0; }
+		public static float CallFloatMethod(IntPtr jobject, IntPtr jmethod, params JValue[] parms) { return 0; }
 		public static IntPtr CallObjectMethod(IntPtr jobject, IntPtr jmethod, params JValue[] parms) { return IntPtr.Zero; }
 		public static void CallVoidMethod(IntPtr jobject, IntPtr jmethod, params JValue[] parms) { }
 		public static bool CallNonvirtualBooleanMethod(IntPtr jobject, IntPtr jclass, IntPtr jmethod, params JValue[] parms) { return false; }
 		public static int CallNonvirtualIntMethod(IntPtr jobject, IntPtr jclass, IntPtr jmethod, params JValue[] parms) { return 0; }
 		public static void CallNonvirtualVoidMethod(IntPtr jobject, IntPtr jclass, IntPtr jmethod, params JValue[] parms) { }
 		public static IntPtr CallNonvirtualObjectMethod(IntPtr jobject, IntPtr jclass, IntPtr jmethod, params JValue[] parms) { return IntPtr.Zero; }
+		public static unsafe bool CallBooleanMethod(IntPtr jobject, IntPtr jmethod, JValue* parms) { return false; }
+		public static unsafe int CallIntMethod(IntPtr jobject, IntPtr jmethod, JValue* parms) { return 0; }
+		public static unsafe long CallLongMethod(IntPtr jobject, IntPtr jmethod, JValue* parms) { return 0; }
+		public static unsafe float CallFloatMethod(IntPtr jobject, IntPtr jmethod, JValue* parms) { return 0; }
+		public static unsafe IntPtr CallObjectMethod(IntPtr jobject, IntPtr jmethod, JValue* parms) { return IntPtr.Zero; }
+		public static unsafe void CallVoidMethod(IntPtr jobject, IntPtr jmethod, JValue* parms) { }
 		public static bool CallStaticBooleanMethod(IntPtr jclass, IntPtr jmethod, params JValue[] parms) { return false; }
 		public static IntPtr CallStaticObjectMethod(IntPtr jclass, IntPtr jmethod, params JValue[] parms) { return IntPtr.Zero; }
+		public static void CallStaticVoidMethod(IntPtr jclass, IntPtr jmethod, params JValue[] parms) { }
 	}
 
 	public static class JNINativeWrapper

@@ -10,6 +10,8 @@ namespace Java.Lang
 	/// </summary>
 	public class Object : IJavaObject
 	{
+		private static readonly Java.Interop.JniPeerMembers members = new XAPeerMembers("java/lang/Object", typeof(Object));
+
 		private IntPtr handle;
 
 		public Object()
@@ -26,6 +28,8 @@ namespace Java.Lang
 		protected virtual IntPtr ThresholdClass { get { return IntPtr.Zero; } }
 
 		protected virtual Type ThresholdType { get { return GetType(); } }
+
+		public virtual Java.Interop.JniPeerMembers JniPeerMembers { get { return members; } }
 
 		protected void SetHandle(IntPtr value, JniHandleOwnership transfer)
 		{
@@ -57,9 +61,27 @@ namespace Java.Lang
 	}
 
 	/// <summary>
+	/// Base of a bound Java enum; its constants are peers like any other Java object.
+	/// </summary>
+	public abstract class Enum : Object
+	{
+		protected Enum(IntPtr handle, JniHandleOwnership transfer)
+			: base(handle, transfer)
+		{
+		}
+	}
+
+	/// <summary>
+	/// A boxed Java long; a binding hands it on where Java may answer null.
+	/// </summary>
+	public sealed class Long : Object
+	{
+	}
+
+	/// <summary>
 	/// A Java exception as .NET code catches it.
 	/// </summary>
-	public class Throwable : System.Exception
+	public class Throwable : System.Exception, IJavaObject
 	{
 		public Throwable()
 		{
@@ -67,6 +89,12 @@ namespace Java.Lang
 
 		public Throwable(string message)
 			: base(message)
+		{
+		}
+
+		public IntPtr Handle { get { return IntPtr.Zero; } }
+
+		public void Dispose()
 		{
 		}
 	}

@@ -6,14 +6,9 @@ using Android.Widget;
 using Android.Graphics;
 using Android.OS;
 using Android.Content;
-using Android.Hardware;
-using Android.Locations;
 using Android.Media;
 using Android.Net;
 using Android.Net.Wifi;
-using Android.Telephony;
-using Android.Text;
-using Java.Nio;
 using Java.Interop;
 using Java.IO;
 

@@ -32,7 +32,7 @@ namespace Com.Valdefen.Braritix {
 
 		// Metadata.xml XPath method reference: path="/api/package[@name='com.valdefen.braritix']/interface[@name='BrariTixAPI']/method[@name='brandBoost' and count(parameter)=2 and parameter[1][@type='boolean'] and parameter[2][@type='com.valdefen.brandboost.BrandBoostCallbacks']]"
 		[Register ("brandBoost", "(ZLcom/valdefen/brandboost/BrandBoostCallbacks;)Lcom/valdefen/brandboost/BrandBoost;", "GetBrandBoost_ZLcom_valdefen_brandboost_BrandBoostCallbacks_Handler:Com.Valdefen.Braritix.IWTAdsAPIInvoker, BrandBoostBinding")]
-		Com.Valdefen.Brandboost.BrandBoost BrandBoost (bool p0, Com.Valdefen.Brandboost.IBrandBoostCallbacks p1);
+		Com.Valdefen.Brandboost.IBrandBoostAPI BrandBoost (bool p0, Com.Valdefen.Brandboost.IBrandBoostCallbacks p1);
 
 		// Metadata.xml XPath method reference: path="/api/package[@name='com.valdefen.braritix']/interface[@name='BrariTixAPI']/method[@name='interstitial' and count(parameter)=2 and parameter[1][@type='com.valdefen.braritix.InterstitialDelegate'] and parameter[2][@type='boolean']]"
 		[Register ("interstitial", "(Lcom/valdefen/braritix/InterstitialDelegate;Z)Lcom/valdefen/braritix/Interstitial;", "GetInterstitial_Lcom_valdefen_braritix_InterstitialDelegate_ZHandler:Com.Valdefen.Braritix.IWTAdsAPIInvoker, BrandBoostBinding")]
