@@ -9,7 +9,7 @@ namespace Delta.Graphics.OpenTK
     /// <summary>
     /// Geometry class extension with OpenTK rendering support
     /// </summary>
-    public class OpenTKGeometry : BaseOpenGLGeometry
+    public class OpenTKGeometry : Geometry
     {
         /// <summary>
         /// Constructor for generating geometry data from mesh data.
@@ -194,7 +194,7 @@ namespace Delta.Graphics.OpenTK
                     // Depth writes are turned off only for anti-aliased lines so translucent line
                     // edges do not hide what is drawn after them, and are restored right after the
                     // draw.
-                    bool antialias = Settings.UseAntiAliasing;
+                    bool antialias = Settings.AntiAliasing != BralaVan.Dynamic.PlatformAntiAliasing.None;
                     if (antialias)
                         GL.DepthMask(false);
 

@@ -110,11 +110,14 @@ namespace Delta.Graphics.OpenTK
             }
             else if (IsPvrTexture || IsRgba4Texture)
             {
-                ImageDataLoader.LoadPvrImage(filename, IsRgba4Texture, IsPvrTexture && !hasAlpha, out totalImageSize, out texData, out numberOfMips, out numberOfImages);
+                PvrFile.PvrInfo pvrInfo;
+                PvrFile.GetCompressedData(filename, out pvrInfo, out texData, SkipMipLevels, UsesMipmaps);
+                totalImageSize = new Size(pvrInfo.Width, pvrInfo.Height);
+                numberOfMips = pvrInfo.NumberOfMipmaps;
             }
             else if (IsPngTexture)
             {
-                PngFile.GetUnCompressedData(filename, ref totalImageSize, ref hasAlpha, ref texData, SkipMipLevels);
+                PngFile.GetUnCompressedData(filename, out totalImageSize, out hasAlpha, ref texData, SkipMipLevels, false, false);
             }
             else
             {
@@ -220,7 +223,7 @@ namespace Delta.Graphics.OpenTK
 
                 // A DDS file without compression is treated as raw pixels in the uncompressed
                 // branch below.
-                if (IsDdsTexture && compressionType == DxtCompressionType.None)
+                if (IsDdsTexture && compressionType == DxtCompressionType.Uncompressed)
                 {
                     IsDdsTexture = false;
                 }

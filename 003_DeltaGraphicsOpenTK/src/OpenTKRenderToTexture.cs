@@ -86,8 +86,8 @@ namespace Delta.Graphics.OpenTK
                     param = (int)TextureMinFilter.Linear;
                     wrapping = (int)TextureWrapMode.ClampToEdge;
                     GL.TexParameter(TextureTarget.Texture2D, TextureParameterName.TextureCompareMode, (int)TextureCompareMode.CompareRToTexture);
-                    GL.TexParameter(TextureTarget.Texture2D, TextureParameterName.TextureCompareFunc, (int)TextureCompareFunc.Lequal);
-                    GL.TexParameter(TextureTarget.Texture2D, TextureParameterName.DepthTextureMode, (int)DepthTextureMode.Intensity);
+                    GL.TexParameter(TextureTarget.Texture2D, TextureParameterName.TextureCompareFunc, (int)All.Lequal);
+                    GL.TexParameter(TextureTarget.Texture2D, TextureParameterName.DepthTextureMode, (int)All.Intensity);
                 }
 
                 GL.TexParameter(TextureTarget.Texture2D, TextureParameterName.TextureMinFilter, param);

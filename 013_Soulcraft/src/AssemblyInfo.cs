@@ -6,3 +6,4 @@ using System.Runtime.CompilerServices;
 #else
 using System.Reflection;
 #endif
+[assembly: InternalsVisibleTo("Delta.Graphics.OpenTK")]

@@ -75,7 +75,7 @@ namespace Delta.Graphics.OpenGLES20
             return isLineData ? Lines : All.Triangles;
         }
 
-        private static string GetAttributeName(VertexElementType type)
+        internal static string GetAttributeName(VertexElementType type)
         {
             switch (type)
             {
