@@ -6,7 +6,7 @@ namespace Delta.InputSystem.Windows.Devices
     using Delta.InputSystem.Data;
     using Delta.InputSystem.Devices;
     using Delta.Utilities.Datatypes;
-    using Delta.Utilities.Mathematics;
+    using Engine = BralaVan;
 
     /// <summary>
     /// Reads one XInput controller slot, chosen by Id, and maps its buttons, sticks and triggers to
@@ -115,9 +115,9 @@ namespace Delta.InputSystem.Windows.Devices
 
         private void GetCurrentState()
         {
-            // While the pad is not marked connected, polling only happens on frames where
-            // Every30thsOfASecond is true, so an empty slot is not queried every frame.
-            if (!isConnected && !Engine.Time.Every30thsOfASecond)
+            // While the pad is not marked connected, polling only happens on frames where another
+            // 30th of a second began, so an empty slot is not queried every frame.
+            if (!isConnected && !Engine.Time.CheckEvery(1.0f / 30.0f))
             {
                 return;
             }
@@ -179,12 +179,12 @@ namespace Delta.InputSystem.Windows.Devices
                     {
                         // Down is raised only from Up. A held button is left alone so the base
                         // class can advance it.
-                        if (cachedInputStates[i] == InputState.Up)
+                        if (cachedInputStates[i] == InputState.NotPressed)
                         {
-                            ChangeState(new GamePadData((GamePadButton)i, InputState.Down));
+                            ChangeState(new GamePadData((GamePadButton)i, InputState.Pressed));
                         }
                     }
-                    else if (cachedInputStates[i] == InputState.Down || cachedInputStates[i] == InputState.Pressed)
+                    else if (cachedInputStates[i] == InputState.Pressed || cachedInputStates[i] == InputState.IsPressed)
                     {
                         ChangeState(new GamePadData((GamePadButton)i, InputState.Released));
                     }

@@ -7,6 +7,7 @@ namespace Delta.InputSystem.Windows.Devices
     using Delta.InputSystem.Data;
     using Delta.InputSystem.Devices;
     using Delta.Utilities.Datatypes;
+    using Engine = BralaVan;
 
     /// <summary>
     /// Collects key events and typed characters from the main window's form and replays them into
@@ -105,7 +106,7 @@ namespace Delta.InputSystem.Windows.Devices
             KeyboardButton inputButton;
             if (GetInputButtonFromKeyCode(e.KeyCode, out inputButton))
             {
-                nativeEvents.Add(new KeyboardData(inputButton, InputState.Down));
+                nativeEvents.Add(new KeyboardData(inputButton, InputState.Pressed));
                 hasData = true;
             }
             // Handled is set whether or not the key was mapped, so MarkAllKeysAsHandled also hides

@@ -8,6 +8,7 @@ namespace Delta.InputSystem.Windows.Devices
     using Delta.InputSystem.Devices;
     using Delta.Utilities.Datatypes;
     using Delta.Utilities.Helpers;
+    using Engine = BralaVan;
 
     /// <summary>
     /// Button events are queued from Windows Forms and applied in Update. The pointer position is
@@ -66,19 +67,19 @@ namespace Delta.InputSystem.Windows.Devices
             switch (button)
             {
                 case MouseButtons.Left:
-                    return MouseButton.Left;
+                    return MouseButton.MouseLeft;
                 case MouseButtons.Right:
-                    return MouseButton.Right;
+                    return MouseButton.MouseRight;
                 case MouseButtons.Middle:
-                    return MouseButton.Middle;
+                    return MouseButton.MouseMiddle;
                 case MouseButtons.XButton1:
-                    return MouseButton.X;
+                    return MouseButton.MouseExtraOne;
                 case MouseButtons.XButton2:
-                    return MouseButton.Y;
+                    return MouseButton.MouseExtraTwo;
             }
             Log.Warning("Can not find any MouseButton for WindowsButton (" + button + ").");
             // Unknown buttons fall back to Left after logging a warning.
-            return MouseButton.Left;
+            return MouseButton.MouseLeft;
         }
 
         private void OnMouseDown(object sender, MouseEventArgs e)
@@ -96,7 +97,7 @@ namespace Delta.InputSystem.Windows.Devices
                 {
                     cashedPixelPosition = new Point(e.X, e.Y);
                 }
-                nativeInputs.Add(new MouseData(GetInputButtonFromNativeButton(e.Button), InputState.Down));
+                nativeInputs.Add(new MouseData(GetInputButtonFromNativeButton(e.Button), InputState.Pressed));
             }
         }
 

@@ -9,6 +9,7 @@ namespace Delta.InputSystem.Windows.Devices
     using Delta.InputSystem.Devices;
     using Delta.Platforms.Windows;
     using Delta.Utilities.Datatypes;
+    using Engine = BralaVan;
 
     /// <summary>
     /// Registers the engine window for WM_TOUCH and turns the contact points it receives into
@@ -116,7 +117,7 @@ namespace Delta.InputSystem.Windows.Devices
                 // as its first match.
                 if ((t.flags & TouchInputDown) != 0)
                 {
-                    ChangeState(new TouchData(t.id, position, position, InputState.Down));
+                    ChangeState(new TouchData(t.id, position, position, InputState.Pressed));
                 }
                 else if ((t.flags & TouchInputUp) != 0)
                 {
