@@ -112,6 +112,7 @@ namespace Delta.Graphics.OpenTK
             {
                 PvrFile.PvrInfo pvrInfo;
                 PvrFile.GetCompressedData(filename, out pvrInfo, out texData, SkipMipLevels, UsesMipmaps);
+                hasAlpha = pvrInfo.HasAlpha;
                 totalImageSize = new Size(pvrInfo.Width, pvrInfo.Height);
                 numberOfMips = pvrInfo.NumberOfMipmaps;
             }

@@ -63,19 +63,16 @@ namespace Java.Interop
 	{
 		private JniType jniPeerType;
 
-		public JniPeerMembers(string jniPeerTypeName, Type managedPeerType, bool isInterface = false)
+		public JniPeerMembers(string jniPeerTypeName, Type managedPeerType)
 		{
 			JniPeerTypeName = jniPeerTypeName;
 			ManagedPeerType = managedPeerType;
-			IsInterface = isInterface;
 			StaticFields = new JniStaticFields(this);
 		}
 
 		public string JniPeerTypeName { get; }
 
 		public Type ManagedPeerType { get; }
-
-		public bool IsInterface { get; }
 
 		public JniType JniPeerType
 		{
@@ -133,7 +130,7 @@ namespace Android.Runtime
 		}
 
 		public XAPeerMembers(string jniPeerTypeName, Type managedPeerType, bool isInterface)
-			: base(jniPeerTypeName, managedPeerType, isInterface)
+			: base(jniPeerTypeName, managedPeerType)
 		{
 		}
 	}
