@@ -200,6 +200,14 @@ namespace Soulcraft.UI.Tiles
             bottomLockedLabel.Text = countUnlockString;
         }
 
+        /// <summary>
+        /// Counts against the player level that unlocks the difficulty.
+        /// </summary>
+        public void SetCampaignRewardSpecial(int count, DifficultyType difficulty)
+        {
+            SetCampaignRewardSpecial(count, UnitHelper.GetRequiredLevelOfDifficulty(difficulty));
+        }
+
         protected override void OnOpenDetailsPopup(BaseElement sender)
         {
             // Setting ProgressData already calls Refresh, so the clone is refreshed twice; the
