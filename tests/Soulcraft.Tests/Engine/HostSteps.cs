@@ -24,7 +24,7 @@ namespace Soulcraft.Tests.Engine
 		{
 			string folder = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "EngineTests" + Guid.NewGuid());
 			Directory.CreateDirectory(System.IO.Path.Combine(folder, "Documents"));
-			Environment.SetEnvironmentVariable("HOME", folder);
+			System.Environment.SetEnvironmentVariable("HOME", folder);
 		}
 	}
 
