@@ -22,6 +22,7 @@ using Soulcraft.UI.Scenes;
 using System;
 using System.IO;
 using Environment = System.Environment;
+using StartScene = Soulcraft.Scenes.StartScene;
 using Soulcraft.PushNotifications.Android;
 using Android.Util;
 using Delta.Utilities.Xml;

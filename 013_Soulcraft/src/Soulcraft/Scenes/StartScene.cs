@@ -4,10 +4,10 @@ namespace Soulcraft.Scenes
     using System.Reflection;
     using System.Threading;
     using BralaVan;
-    using Delta.Rendering.Models;
-    using Delta.Scenes.BaseUI;
-    using Delta.Utilities.Datatypes;
+    using Delta.UserInterface.Base;
+    using Delta.UserInterface.Controls;
     using Delta.Utilities.Helpers;
+    using Delta.Utilities.Helpers.Preloading;
     using Soulcraft.AttributeModifiers;
     using Soulcraft.Engine;
     using Soulcraft.Entities.Units;
@@ -17,13 +17,13 @@ namespace Soulcraft.Scenes
     using Soulcraft.Network;
     using Soulcraft.Player;
     using Soulcraft.Skills;
-    using Soulcraft.UI.Widgets;
+    using Soulcraft.UI.Scenes.Popups.Menu;
 
     /// <summary>
     /// The start scene, which preloads everything needed for the game and is visible while doing
     /// so.
     /// </summary>
-    public class StartScene : SoulcraftScene
+    public class StartScene : Delta.UserInterface.Scenes.BaseScene
     {
         /// <summary>
         ///  An instance only used for loading purposes.
@@ -33,7 +33,7 @@ namespace Soulcraft.Scenes
         /// <summary>
         /// The loading bar UI instance.
         /// </summary>
-        private LoadingWidget loadingBar;
+        private ProgressBar loadingBar;
 
         /// <summary>
         /// True the first frame after open being called.
@@ -54,12 +54,10 @@ namespace Soulcraft.Scenes
         /// <summary>
         /// Initializes a new instance of the <see cref="StartScene" /> class.
         /// </summary>
-        public StartScene()
-            : base(Scenes.StartScene)
+        public StartScene(bool constructFromContent)
+            : base(constructFromContent)
         {
-            this.Load("StartScene");
-            this.loadingBar = this.GetChild("LoadingWidget") as LoadingWidget;
-            this.loadingBar.Progress = 0.0f;
+            this.contentName = "StartScene";
             this.firstFrame = true;
             this.accountDataLoaded = false;
             // Scenes are only registered and preloaded here, not in PreloadAll.
@@ -83,7 +81,7 @@ namespace Soulcraft.Scenes
             var unitBaseType = typeof(BaseEnemy);
             var skillBaseType = typeof(BaseSkill);
             var buffBaseType = typeof(BaseAttributeBuff);
-            var sceneBaseType = typeof(SoulcraftScene);
+            var sceneBaseType = typeof(BaseElement);
             var assembly = typeof(StartScene).Assembly;
             var assemblyTypes = assembly.GetTypes();
             foreach (var type in assemblyTypes)
@@ -108,10 +106,9 @@ namespace Soulcraft.Scenes
 
                     if (preloadScenes && sceneBaseType.IsAssignableFrom(type))
                     {
-                        // The scene type name must match a Scenes enum member, or the conversion
-                        // fails.
-                        Preloader.SceneTypeMap[(int)EnumHelper.ToEnum<Scenes>(type.Name)] = type;
-                        if (Preloader.IsValidScene(type.Name))
+                        // The menu's pages, popups and tiles are cached once, each marked for the
+                        // UI cache.
+                        if (UICacheAttribute.IsUICacheType(type))
                         {
                             preloadData.AddScene(type);
                         }
@@ -123,7 +120,7 @@ namespace Soulcraft.Scenes
             preloadData.AddUnit(typeof(Chest));
             preloadData.AddEnemyGroups();
             preloadData.AddDefaultQuests();
-            var weaponMeshes = Item.GetWeaponMeshNames();
+            var weaponMeshes = WeaponItem.GetWeaponMeshNames();
             foreach (var mesh in weaponMeshes)
             {
                 preloadData.AddMesh(mesh);
@@ -141,15 +138,34 @@ namespace Soulcraft.Scenes
             this.loadingBar.Reset();
             this.firstFrame = true;
             this.forceSyncScreen = false;
-            MasterScene.ShowAd(MasterScene.AdGravity.Bottom, MasterScene.AdGravity.Left);
+            Program.OverrideScene = this;
+        }
+
+        /// <summary>
+        /// Called when the scene is closed; the menu behind it takes over.
+        /// </summary>
+        public override void Close()
+        {
+            base.Close();
+            Program.OverrideScene = null;
+        }
+
+        /// <summary>
+        /// Assigns the loading bar of the layout.
+        /// </summary>
+        public override void AssignReferences()
+        {
+            base.AssignReferences();
+            this.loadingBar = this.GetChild<ProgressBar>("LoadingWidget", true);
+            this.loadingBar.Progress = 0.0f;
         }
 
         /// <summary>
         /// Called when the scene is updated.
         /// </summary>
-        protected override void Update()
+        protected override void Tick()
         {
-            base.Update();
+            base.Tick();
 
             // Progress loading is started on the first update after Open, not in the constructor,
             // and again on each reopen.
@@ -164,13 +180,13 @@ namespace Soulcraft.Scenes
                 this.preloader.PreloadNext();
                 // Account loading starts once, as soon as the preloader reaches the enemy groups,
                 // so the network work overlaps the rest of preloading.
-                if (!this.accountDataLoaded && this.preloader.State == Preloader.LoadingState.LoadingEnemyGroups)
+                if (!this.accountDataLoaded && this.preloader.State == Preloader.LoadingEnemyGroups)
                 {
                     this.accountDataLoaded = true;
                     this.LoadAccountData();
                 }
             }
-            else if (this.MasterScene != null && this.MasterScene.AccountData != null && this.MasterScene.AccountData.IsLoaded)
+            else if (Program.RootScene.AccountData != null && Program.RootScene.AccountData.IsLoaded)
             {
                 this.ContinueToNextScene();
             }
@@ -198,8 +214,7 @@ namespace Soulcraft.Scenes
             {
                 bool online = NetworkHelper.IsOnline();
                 bool resetAccount = false;
-                LoginData globalLoginData = new LoginData();
-                globalLoginData.Load();
+                LoginData globalLoginData = Program.RootScene.Authenticator.LoginData;
                 globalLoginData.UserdataValidated = false;
 
                 var globalGuestLoginData = new LoginData();
@@ -265,7 +280,7 @@ namespace Soulcraft.Scenes
                                 onlineAccountData.Username = globalLoginData.Username;
                                 onlineAccountData.Premium = client.PremiumAccount;
 
-                                this.MasterScene.ServerAccountData = onlineAccountData;
+                                Program.RootScene.ServerAccountData = onlineAccountData;
                                 // The server copy wins when the server requires it or the local
                                 // one is reset; if only the sync stamps differ, the player is sent
                                 // to the sync screen.
@@ -287,7 +302,7 @@ namespace Soulcraft.Scenes
                     }
                     else
                     {
-                        MessageBox.Show("ERROR", client.StatusText, MessageButton.OK);
+                        Program.RootScene.ShowMessageBox("ERROR", client.StatusText, MessageBoxPopup.MessageButton.OK, null);
                     }
 
                     if (client != null)
@@ -328,11 +343,9 @@ namespace Soulcraft.Scenes
 
                 // AccountData is set last, because Update moves on as soon as it is set and
                 // loaded.
-                this.MasterScene.AccountData = accountData;
-                this.MasterScene.LoginData = globalLoginData;
-                this.MasterScene.GuestLoginData = globalGuestLoginData;
-                this.MasterScene.AccountData.Save();
-                this.MasterScene.LoginData.Save();
+                Program.RootScene.AccountData = accountData;
+                Program.RootScene.AccountData.Save();
+                Program.RootScene.Authenticator.Save();
                 return;
             });
             preloadThread.Start();
@@ -343,54 +356,23 @@ namespace Soulcraft.Scenes
         /// </summary>
         private void ContinueToNextScene()
         {
-            int lastPlayedId = this.MasterScene.AccountData.LastPlayedCharakterId;
+            int lastPlayedId = Program.RootScene.AccountData.LastPlayedCharakterId;
             // An out of range id is clamped to the last character; an empty list would still fail.
-            if (lastPlayedId >= this.MasterScene.AccountData.CharacterList.Count)
+            if (lastPlayedId >= Program.RootScene.AccountData.CharacterList.Count)
             {
-                lastPlayedId = this.MasterScene.AccountData.CharacterList.Count - 1;
+                lastPlayedId = Program.RootScene.AccountData.CharacterList.Count - 1;
             }
 
-            this.MasterScene.Player = this.MasterScene.AccountData.CharacterList[lastPlayedId];
-            this.MasterScene.Player.LoadResources();
-            this.MasterScene.PlayerModel = new Model(this.MasterScene.Player.MeshName);
+            Program.RootScene.Player = Program.RootScene.AccountData.CharacterList[lastPlayedId];
+            Program.RootScene.Player.LoadResources();
 
-            this.MasterScene.PlayMainMusic();
-            // The sync screen takes priority over every other next step.
-            if (this.forceSyncScreen)
-            {
-                this.MasterScene.Next(Scenes.SyncScene);
-            }
-            else if (!this.IsMessageBoxOpen)
-            {
-                // A player who has not finished the first level and has no other progress is sent
-                // straight into it.
-                if (this.MasterScene.Player.LevelProgressManager.Done(0, 1, 1) == false)
-                {
-                    if (this.MasterScene.Player.LevelProgressManager.CompletedLevels() > 0)
-                    {
-                        // If the level progress manager has 1-1 done but the player hasn't, we set 1-1 done for the player, too.
-                        // This is the case for quest-based progress unlocking.
-                        this.MasterScene.Player.LevelProgressManager.Add(0, 1, 1);
-                        if (this.MasterScene.Player.Level >= 2 && this.MasterScene.Player.LevelProgressManager.Done(0, 2, 1) == false)
-                        {
-                            this.MasterScene.Player.LevelProgressManager.Add(0, 2, 1);
-                        }
-                    }
-                    else
-                    {
-                        Soulcraft.Level.MetaLevel level = Soulcraft.Level.MetaLevelData.Get(0, 1);
-                        level.LocationId = 0;
-                        level.LevelId = 1;
-                        level.Tier = 1;
-                        this.MasterScene.Player.PrepareStartLevel();
-                        LoadingScene loadScene = new LoadingScene(this.MasterScene, level);
-                        loadScene.Open();
-                        return;
-                    }
-                }
-
-                this.MasterScene.Next(Scenes.MainScene);
-            }
+            Music.Play(Soulcraft.UI.Scenes.RootScene.MenuMusicName);
+            // The sync popup takes priority over every other next step in the menu.
+            Program.RootScene.ForceSyncPopup = this.forceSyncScreen;
+            Program.RootScene.Load();
+            Program.RootScene.InitializeCustomElements();
+            Program.RootScene.AssignReferences();
+            this.Close();
         }
     }
 }

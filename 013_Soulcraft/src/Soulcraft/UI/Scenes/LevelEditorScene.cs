@@ -119,7 +119,7 @@ namespace Soulcraft.UI.Scenes
 			Add(tierLabel);
 
 			// preload stuff
-			StartScene.PreloadAll();
+			Soulcraft.Scenes.StartScene.PreloadAll(true);
 		}
 
 		public override void Open()
