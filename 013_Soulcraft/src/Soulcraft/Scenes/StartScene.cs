@@ -172,15 +172,18 @@ namespace Soulcraft.Scenes
             if (this.firstFrame)
             {
                 Progress.ProgressManager.Instance.Load(true);
+                Campaign.CampaignManager.Instance.Load(true);
+                Skills.Shapes.ShapeManager.Instance.Load(true);
                 this.firstFrame = false;
             }
 
             if (!this.preloader.PreloadFinished)
             {
                 this.preloader.PreloadNext();
-                // Account loading starts once, as soon as the preloader reaches the enemy groups,
-                // so the network work overlaps the rest of preloading.
-                if (!this.accountDataLoaded && this.preloader.State == Preloader.LoadingEnemyGroups)
+                // Account loading starts once, as soon as the preloader reaches the enemy groups
+                // (one update may load past them), so the network work overlaps the rest of
+                // preloading.
+                if (!this.accountDataLoaded && this.preloader.StateNames.IndexOf(this.preloader.State) >= this.preloader.StateNames.IndexOf(Preloader.LoadingEnemyGroups))
                 {
                     this.accountDataLoaded = true;
                     this.LoadAccountData();
