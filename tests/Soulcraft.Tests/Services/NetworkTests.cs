@@ -53,6 +53,16 @@ namespace Soulcraft.Tests.Services
 				Assert.Equal(guest.Username, stored.Username);
 				client.Dispose();
 
+				// Another player reads it by the account's user id, the first the server gave.
+				SCClient other = Guest(server);
+				Assert.True(other.BlockUntilAuthenticated(Timeout));
+				other.SendLoadPlayerSavegame(1);
+				Assert.True(other.BlockUntilSavegameAvailable(Timeout));
+				Assert.Equal(42L, (long)other.GetSaveGame().Gold);
+				other.SendLoadPlayerSavegame(99);
+				Assert.False(other.BlockUntilSavegameAvailable(Timeout));
+				other.Dispose();
+
 				SCClient wrong = new SCClient("game-server.example", server.Port, guest.Username, "0", false);
 				Assert.False(wrong.BlockUntilAuthenticated(Timeout));
 				Assert.Equal((byte)StatusCode.UsernamePasswordWrong, wrong.ErrorData.StatusCode);
