@@ -9,6 +9,7 @@ using MessageResult = Soulcraft.UI.Scenes.Popups.Menu.MessageBoxPopup.MessageRes
 
 namespace Soulcraft.Tests.UI
 {
+	[Collection("Engine")]
 	public class MessageBoxTests
 	{
 		/// <summary>
