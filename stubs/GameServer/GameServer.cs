@@ -1,4 +1,4 @@
-// Stands in for the game server: accounts, savegames (also other players' ones) and purchase verification, kept in memory and served on this machine only.
+// Stands in for the game server: accounts, savegames (also other players' ones), an empty league and purchase verification, kept in memory and served on this machine only.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -10,6 +10,7 @@ using System.Threading;
 using Delta.Utilities.Authentication;
 using Soulcraft.Billing;
 using Soulcraft.Network;
+using Soulcraft.Social.LadderSystem;
 
 namespace GameServer
 {
@@ -155,6 +156,12 @@ namespace GameServer
 					Answer(writer, Messages.ServerSendSavegame, player != null && player.SavegameXml != null, StatusCode.Ok,
 						w => w.Write(player.SavegameXml));
 					break;
+				case Messages.ClientLoadLeague:
+					LadderContainer league = new LadderContainer();
+					league.OwnPlayer.UserId = account.UserId;
+					league.OwnPlayer.LadderY = (int)Ladder.Wood;
+					Answer(writer, Messages.ServerSendLeague, true, StatusCode.Ok, league.WriteToStream);
+					break;
 				case Messages.ClientStoreSavegame:
 					account.SavegameXml = data.ReadString();
 					bool isNewDay = account.LastSync.Date < DateTime.UtcNow.Date;
@@ -221,6 +228,7 @@ namespace GameServer
 			{
 				case Messages.ClientLoadSavegame:
 				case Messages.ClientLoadPlayerSavegame: return Messages.ServerSendSavegame;
+				case Messages.ClientLoadLeague: return Messages.ServerSendLeague;
 				case Messages.ClientStoreSavegame: return Messages.ServerStoredSavegame;
 				case Messages.ClientRegisterAccount: return Messages.ServerRegisteredAccount;
 				case Messages.ClientCheckPaidGold: return Messages.ServerCheckPaidGoldResponse;

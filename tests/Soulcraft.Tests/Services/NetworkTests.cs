@@ -8,6 +8,7 @@ using GameServer;
 using Soulcraft.Billing;
 using Soulcraft.Network;
 using Soulcraft.Player;
+using Soulcraft.Social.LadderSystem;
 using Xunit;
 
 namespace Soulcraft.Tests.Services
@@ -61,6 +62,13 @@ namespace Soulcraft.Tests.Services
 				Assert.Equal(42L, (long)other.GetSaveGame().Gold);
 				other.SendLoadPlayerSavegame(99);
 				Assert.False(other.BlockUntilSavegameAvailable(Timeout));
+
+				// The league names the player as its own.
+				other.SendLoadLeague();
+				Assert.True(other.BlockUntilLeagueAvailable(Timeout));
+				LadderContainer league = new LadderContainer();
+				other.GetLeague(league);
+				Assert.Equal(2, league.OwnPlayer.UserId);
 				other.Dispose();
 
 				SCClient wrong = new SCClient("game-server.example", server.Port, guest.Username, "0", false);

@@ -35,6 +35,11 @@ namespace Soulcraft.Network
         /// <summary>
         /// Another player's savegame, by user id; answered with ServerSendSavegame.
         /// </summary>
-        ClientLoadPlayerSavegame
+        ClientLoadPlayerSavegame,
+        /// <summary>
+        /// The own league: its fights, players and the own place, as LadderContainer writes it.
+        /// </summary>
+        ClientLoadLeague,
+        ServerSendLeague
     }
 }

@@ -9,6 +9,7 @@ using Delta.Utilities.Xml;
 using Soulcraft.Authentication;
 using Soulcraft.Billing;
 using Soulcraft.Player;
+using Soulcraft.Social.LadderSystem;
 using SoulcraftVersionInfo;
 
 namespace Soulcraft.Network
@@ -31,6 +32,7 @@ namespace Soulcraft.Network
         private readonly AuthenticationLoginMode loginMode;
         private string hashedPassword;
         private string savegameXml;
+        private byte[] leagueData;
         private bool authenticationSuccess;
         private bool savegameSuccess;
         private bool storeSuccess;
@@ -45,6 +47,7 @@ namespace Soulcraft.Network
         private volatile bool purchaseResultAvailable;
         private volatile bool claimResultAvailable;
         private volatile bool paidGoldResultAvailable;
+        private volatile bool leagueResultAvailable;
         #endregion
 
         #region Properties
@@ -140,6 +143,12 @@ namespace Soulcraft.Network
         {
             this.savegameResultAvailable = false;
             this.SendRequest(Messages.ClientLoadPlayerSavegame, writer => writer.Write(userId));
+        }
+
+        public void SendLoadLeague()
+        {
+            this.leagueResultAvailable = false;
+            this.SendRequest(Messages.ClientLoadLeague, writer => { });
         }
 
         public void SendStoreSavegame(string accountXmlText)
@@ -282,6 +291,14 @@ namespace Soulcraft.Network
             return this.BlockUntil(() => this.savegameResultAvailable, timeoutSeconds) && this.savegameSuccess;
         }
 
+        /// <summary>
+        /// True once the league arrived; GetLeague then reads it.
+        /// </summary>
+        public bool BlockUntilLeagueAvailable(int timeoutSeconds)
+        {
+            return this.BlockUntil(() => this.leagueResultAvailable, timeoutSeconds) && this.leagueData != null;
+        }
+
         public bool BlockUntilSavegameSent(int timeoutSeconds)
         {
             return this.BlockUntil(() => this.storeResultAvailable, timeoutSeconds) && this.storeSuccess;
@@ -364,6 +381,14 @@ namespace Soulcraft.Network
             }
         }
 
+        /// <summary>
+        /// Reads the league the server sent into the given container.
+        /// </summary>
+        public void GetLeague(LadderContainer league)
+        {
+            league.ReadFromStream(new BinaryReader(new MemoryStream(this.leagueData)));
+        }
+
         public bool GetProcessPurchaseResult()
         {
             return this.purchaseVerified;
@@ -420,6 +445,10 @@ namespace Soulcraft.Network
                     this.savegameXml = success ? data.ReadString() : null;
                     this.savegameSuccess = success;
                     this.savegameResultAvailable = true;
+                    break;
+                case Messages.ServerSendLeague:
+                    this.leagueData = success ? data.ReadBytes((int)(data.BaseStream.Length - data.BaseStream.Position)) : null;
+                    this.leagueResultAvailable = true;
                     break;
                 case Messages.ServerStoredSavegame:
                     if (success)

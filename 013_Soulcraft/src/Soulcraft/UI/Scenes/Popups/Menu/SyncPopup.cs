@@ -74,7 +74,8 @@ namespace Soulcraft.UI.Scenes.Popups.Menu
 		}
 
 		/// <summary>
-		/// Other players' data the sync also loads from the game server; true when all arrived.
+		/// Other players' data the sync also loads from the game server, as does the league while
+		/// it needs a sync; true when all arrived.
 		/// </summary>
 		Func<SCClient, bool> playerDataRequest;
 		volatile bool playerDataRequestRunning;
@@ -146,7 +147,7 @@ namespace Soulcraft.UI.Scenes.Popups.Menu
 			{
 				if (!Program.RootScene.AccountDataSyncInProgress)
 				{
-					if (Program.RootScene.LastSyncSuccessful && playerDataRequest != null && !playerDataRequestFailed)
+					if (Program.RootScene.LastSyncSuccessful && (playerDataRequest != null || rootScene.LadderContainer.NeedSync) && !playerDataRequestFailed)
 					{
 						RunPlayerDataRequest();
 					}
@@ -478,7 +479,8 @@ namespace Soulcraft.UI.Scenes.Popups.Menu
 			ThreadPool.QueueUserWorkItem(state =>
 				{
 					bool success = false;
-					rootScene.Authenticator.ConnectToSoulcraft(client => success = client != null && request(client));
+					rootScene.Authenticator.ConnectToSoulcraft(client => success = client != null &&
+						(request == null || request(client)) && (!rootScene.LadderContainer.NeedSync || LoadLeague(client)));
 					playerDataRequestFailed = !success;
 					if (success)
 					{
@@ -486,6 +488,18 @@ namespace Soulcraft.UI.Scenes.Popups.Menu
 					}
 					playerDataRequestRunning = false;
 				});
+		}
+
+		bool LoadLeague(SCClient client)
+		{
+			client.SendLoadLeague();
+			if (!client.BlockUntilLeagueAvailable(NetworkHelper.DefaultLongTimeout))
+			{
+				return false;
+			}
+			client.GetLeague(rootScene.LadderContainer);
+			rootScene.LadderContainer.NeedSync = false;
+			return true;
 		}
 
 		static AccountData LoadAccount(SCClient client, long userId)
