@@ -39,6 +39,10 @@ namespace AndroidHost
 			}
 			Display.ScreenWidth = width;
 			Display.ScreenHeight = height;
+			// The game's servers and trackers are looked for on this machine (stubs/GameServer,
+			// stubs/TrackerServer), on the ports the game names.
+			Delta.Utilities.Helpers.Networking.Client.ServerAddressOverride = "127.0.0.1";
+			Delta.Utilities.Tracker.SimpleTracker.TrackerAddressOverride = "http://127.0.0.1:5080";
 
 			Type launcher = FindLauncherActivity(Assembly.Load("Soulcraft"));
 			if (launcher == null)
