@@ -6,6 +6,7 @@ using Xunit;
 
 namespace Soulcraft.Tests.Rendering
 {
+	[Collection("Engine")]
 	public class CameraTests
 	{
 		[Fact]

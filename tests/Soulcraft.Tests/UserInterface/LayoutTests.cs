@@ -7,6 +7,7 @@ using Xunit;
 
 namespace Soulcraft.Tests.UserInterface
 {
+	[Collection("Engine")]
 	public class LayoutTests
 	{
 		private const string Layout =
