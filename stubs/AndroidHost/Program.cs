@@ -196,6 +196,7 @@ namespace AndroidHost
 
 		private static void Tap(Activity activity, float x, float y)
 		{
+			Log.Info("InputDispatcher", "Touch down and up at " + x + ", " + y);
 			Post(() => activity.DispatchTouchEvent(new MotionEvent(InputDevice.Touchscreen, MotionEventActions.Down, 0, new[] { 0 }, new[] { x }, new[] { y })));
 			Thread.Sleep(PressTime);
 			Post(() => activity.DispatchTouchEvent(new MotionEvent(InputDevice.Touchscreen, MotionEventActions.Up, 0, new[] { 0 }, new[] { x }, new[] { y })));
@@ -204,6 +205,7 @@ namespace AndroidHost
 
 		private static void Press(Activity activity, Keycode code)
 		{
+			Log.Info("InputDispatcher", "Key down and up: " + code);
 			Post(() => activity.DispatchKeyEvent(new KeyEvent(KeyEventActions.Down, code)));
 			Thread.Sleep(PressTime);
 			Post(() => activity.DispatchKeyEvent(new KeyEvent(KeyEventActions.Up, code)));

@@ -76,9 +76,9 @@ namespace Soulcraft.Tests.Engine
 			Activity.PerformDestroy();
 		}
 
-		public static void WaitFor(Func<bool> condition)
+		public static void WaitFor(Func<bool> condition, int seconds = 10)
 		{
-			DateTime end = DateTime.UtcNow.AddSeconds(10);
+			DateTime end = DateTime.UtcNow.AddSeconds(seconds);
 			while (!condition() && DateTime.UtcNow < end)
 				Thread.Sleep(5);
 			Assert.True(condition());

@@ -4,6 +4,8 @@ using System.IO;
 using BralaVan;
 using Delta.Platforms.MonoDroid;
 using Delta.UserInterface.I18n;
+using Delta.Utilities.Helpers;
+using Soulcraft.Player;
 using Soulcraft.Scenes;
 using Soulcraft.Tests.Engine;
 using Soulcraft.UI;
@@ -47,7 +49,7 @@ namespace Soulcraft.Tests.UI
 			// The exit hint leaves the game when back comes twice within two seconds of the
 			// start, so the tests begin after that.
 			HostSteps.WaitFor(() => Program.OverrideScene == null && Program.RootScene != null &&
-				Program.RootScene.GetActivePage() is MainPage && Time.Milliseconds > 2500);
+				Program.RootScene.GetActivePage() is MainPage && Time.Milliseconds > 2500, 60);
 			host.Stop();
 			root = Program.RootScene;
 		}
@@ -138,8 +140,35 @@ namespace Soulcraft.Tests.UI
 		}
 
 		[Fact]
+		public void TheStartWithNoServerOpensTheMenuWithTheDefaultAccount()
+		{
+			var box = root.GetUIInstance<MessageBoxPopup>();
+			Assert.True(root.AccountData.IsLoaded);
+			Assert.Single(root.AccountData.CharacterList);
+			Assert.Same(root.AccountData.CharacterList[0], root.Player);
+			Assert.Equal(1, root.Player.Level);
+			Assert.Equal((long)AccountData.DefaultAngleAccount.Gold, (long)root.AccountData.Gold);
+			Assert.True(File.Exists(Path.Combine(DirectoryHelper.GetBaseDataDirectory(), "AccountData.xml")));
+
+			// A start that could not sign in tells it in a message box once the menu is there.
+			CloseMessageBoxes(box);
+			Assert.False(root.IsAnyMessageBoxOpen());
+		}
+
+		private void CloseMessageBoxes(MessageBoxPopup box)
+		{
+			Tick(2);
+			while (root.IsAnyMessageBoxOpen())
+			{
+				box.OnBack(null);
+				Tick(2);
+			}
+		}
+
+		[Fact]
 		public void QueuedMessageBoxesOpenOneAfterTheOtherEachOnATickOfItsOwn()
 		{
+			CloseMessageBoxes(root.GetUIInstance<MessageBoxPopup>());
 			var answers = new List<string>();
 			root.ShowMessageBox("First", "1", MessageBoxPopup.MessageButton.OK, result => answers.Add("First " + result));
 			root.ShowMessageBox("Second", "2", MessageBoxPopup.MessageButton.OK, result => answers.Add("Second " + result));

@@ -1130,10 +1130,9 @@ namespace Delta.UserInterface.Base
 		/// </summary>
 		public virtual void Update()
 		{
-			// Hidden elements skip layout, the control update, their children and Tick, unless
-			// ForceUpdate is set. A newly constructed element has ForceUpdate set, so it always
-			// gets one layout pass.
-			if (!Visible && !ForceUpdate)
+			// Hidden elements skip layout, the control update, their children and Tick. A newly
+			// constructed element has ForceUpdate set, so it gets one layout pass once it shows.
+			if (!Visible)
 			{
 				return;
 			}

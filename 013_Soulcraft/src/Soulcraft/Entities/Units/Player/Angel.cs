@@ -74,6 +74,7 @@ namespace Soulcraft.Entities.Units.Player
             Angel angel = new Angel();
             angel.BaseLevel = level;
             angel.Level = level;
+            angel.UpdateShape();
             angel.ChangeItemSet();
             return angel;
         }
