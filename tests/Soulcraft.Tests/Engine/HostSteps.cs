@@ -25,6 +25,9 @@ namespace Soulcraft.Tests.Engine
 			string folder = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "EngineTests" + Guid.NewGuid());
 			Directory.CreateDirectory(System.IO.Path.Combine(folder, "Documents"));
 			System.Environment.SetEnvironmentVariable("HOME", folder);
+			// Made before any game loop runs: a module is run as soon as its base constructor
+			// registers it, so one made beside a running loop could be run half built.
+			GC.KeepAlive(Delta.PhysicsEngine.Physics.Instance);
 		}
 	}
 
