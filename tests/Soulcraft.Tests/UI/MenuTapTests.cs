@@ -111,6 +111,9 @@ namespace Soulcraft.Tests.UI
 				HostSteps.WaitFor(() => main.GetActiveSubPage() is MainHomePage);
 				Tap(Root.GetChild<Panel>("ButtonPannel").GetChild<ActionButton>("ButtonRight"));
 				HostSteps.WaitFor(() => ActivePage is PlayPage);
+
+				onFrame.Enqueue(() => Root.SwitchTab(typeof(MainPage), typeof(MainHomePage)));
+				HostSteps.WaitFor(() => ActivePage is MainPage && ActivePage.GetActiveSubPage() is MainHomePage);
 			}
 			finally
 			{
