@@ -81,6 +81,13 @@ namespace Soulcraft.UI.Tiles {
 				return;
 			var location = MetaLevelData.Get( LocationId );
 			var level = MetaLevelData.Get( LocationId, LevelId );
+			// Survival has no level of its own in a location's catalogue, so the location stands
+			// for it.
+			if ( level == null ) {
+				locationPicturePanel.DefaultMaterial.Name = location.LocationIconName;
+				this.Title = Localization.Get( location.Name );
+				return;
+			}
 			// Levels that use the "Gamemode05" mode icon show the boss picture and boss name
 			// instead of the location.
 			if ( level.ModeIconName.CompareTo( "Gamemode05" ) == 0 ) {
