@@ -121,7 +121,7 @@ namespace Soulcraft.UI.Tiles
 			GetChild<Button>("MagicSkillButton").Visible = false;
 			GetChild<Button>("MovementSkillButton").Visible = false;
 			GetChild<Button>("ArmorSkillButton").Visible = false;
-			GetChild<Button>("GuardianSkillButton1").Visible = false;
+			GetChild<Button>("GuardianSkillButton").Visible = false;
 		}
 
 		public override void Refresh()
