@@ -423,9 +423,9 @@ namespace Soulcraft.UI.Tiles
 			expiredOfferPanel = this.GetChild<Panel>("ExpiredOffer");
 			offerPanel = this.GetChild<Panel>("OfferPanel");
 			offerRightPanel = this.GetChild<Panel>("OfferRight");
-			expiredLabel = this.GetChild<Label>("ExpiredLabel");
-			offerLeftLabel = this.GetChild<Label>("OfferLeftLabel");
-			offerRightLabel = this.GetChild<Label>("OfferRightLabel");
+			expiredLabel = this.GetChild<Label>("ExpiredLabel", true);
+			offerLeftLabel = this.GetChild<Label>("OfferLeftLabel", true);
+			offerRightLabel = this.GetChild<Label>("OfferRightLabel", true);
 			expiredLabel.Text = Localization.Get("tilecontent_expired", "");
 			offerLeftLabel.Text = Localization.Get("tilecontent_limited_offer", "");
 			// The offer label always says 25 percent; it does not depend on the item's prices.

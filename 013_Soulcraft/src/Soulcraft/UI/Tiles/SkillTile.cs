@@ -110,7 +110,7 @@ public class SkillTile : PriceTile
 		manaLabel = GetChild<Label>("ManacostLabel");
 		cooldownLabel = GetChild<Label>("CDLabel");
 		cooldownPanel = GetChild<Panel>("CDIcon");
-		ownedLabel = GetChild<Label>("OwnedLabel");
+		ownedLabel = GetChild<Label>("OwnedLabel", true);
 	}
 
 	public override void InitializeCustomElements()
