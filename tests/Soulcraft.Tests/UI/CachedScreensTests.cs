@@ -1,16 +1,25 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using BralaVan;
+using Delta.Platforms.MonoDroid;
 using Delta.UserInterface.Base;
 using Delta.UserInterface.Controls;
 using Delta.Utilities.Datatypes.AntiHack;
+using Delta.UserInterface.I18n;
 using Delta.Utilities.Friends;
+using Delta.Utilities.Helpers;
 using Delta.Utilities.Helpers.Preloading;
+using Delta.Utilities.Tracker;
 using Soulcraft.Billing;
 using Soulcraft.Campaign;
 using Soulcraft.Booster;
 using Soulcraft.Entities.Environment.LifeTimeEntities;
+using Soulcraft.Entities.Units;
+using Soulcraft.Entities.Units.Enemies;
+using Soulcraft.Entities.Units.Skins;
+using Soulcraft.Entities.Units.Skins.PlayerSkins;
 using Soulcraft.Entities.Units.Skins.PetSkins;
 using Soulcraft.Equipment;
 using Soulcraft.Guardian;
@@ -18,6 +27,7 @@ using Soulcraft.Helpers.Recommendations;
 using Soulcraft.Progress;
 using Soulcraft.Scenes;
 using Soulcraft.Skills;
+using Soulcraft.Social;
 using Soulcraft.Social.ClanSystem;
 using Soulcraft.Social.LadderSystem;
 using Soulcraft.SurvivalMode;
@@ -28,6 +38,7 @@ using Soulcraft.UI.Scenes.Pages;
 using Soulcraft.UI.Scenes.Pages.MainPages;
 using Soulcraft.UI.Scenes.Pages.SubPages;
 using Soulcraft.UI.Scenes.Popups.Base;
+using Soulcraft.UI.Scenes.Popups.Menu;
 using Soulcraft.UI.Scenes.Tiles;
 using Soulcraft.UI.Tiles;
 using Xunit;
@@ -44,6 +55,14 @@ namespace Soulcraft.Tests.UI
 
 		public CachedScreensTests()
 		{
+			// The program makes the tracker before its frames start; the popups report their
+			// openings to it.
+			Tracker.Create(new Config
+			{
+				Platform = (int)SoulcraftVersionInfo.PlatformHelper.GetPlatform().Platform,
+				UserId = SystemInformation.DeviceIdentifier.Value,
+				Version = VersionHelper.ToShortInt(SoulcraftVersionInfo.SoulcraftVersion.CurrentVersion),
+			});
 			var host = new HostSteps();
 			host.CreateSurface(delegate
 			{
@@ -93,7 +112,6 @@ namespace Soulcraft.Tests.UI
 				.Where(type => !type.IsAbstract && typeof(BaseElement).IsAssignableFrom(type) && UICacheAttribute.IsUICacheType(type))
 				.OrderBy(type => type.FullName).ToArray();
 			MethodInfo getInstance = typeof(RootScene).GetMethod("GetUIInstance");
-			MethodInfo getTile = typeof(RootScene).GetMethod("GetClonedTile");
 
 			foreach (Type type in cached.Where(type => typeof(BaseTile).IsAssignableFrom(type)))
 			{
@@ -101,13 +119,9 @@ namespace Soulcraft.Tests.UI
 				{
 					// A page takes a clone of the cached tile, fills it, adds it to its cards and
 					// refreshes it.
-					var tile = (BaseTile)getTile.MakeGenericMethod(type).Invoke(root, null);
-					GiveData(root, tile);
-					ScrollablePanel cards = ActiveSubPage.GetChild<ScrollablePanel>("CardPanel");
-					cards.AddContent(tile);
-					tile.Refresh();
+					BaseTile tile = ShowTile(type);
 					Tick();
-					cards.RemoveContent(tile);
+					ActiveSubPage.GetChild<ScrollablePanel>("CardPanel").RemoveContent(tile);
 				});
 			}
 
@@ -142,11 +156,33 @@ namespace Soulcraft.Tests.UI
 			root.SwitchTab(typeof(MainPage));
 			Tick(3);
 
-			foreach (Type type in cached.Where(type => typeof(BasePopupScene).IsAssignableFrom(type)))
+			// A popup that shows what a tile gives it opens by that tile's details button, each
+			// through one of the tiles that open it.
+			FieldInfo detailsPopup = typeof(BaseTile).GetField("detailsPopup", BindingFlags.NonPublic | BindingFlags.Instance);
+			var opened = new HashSet<Type>();
+			foreach (Type type in cached.Where(type => typeof(BaseTile).IsAssignableFrom(type)).Reverse())
+			{
+				BaseTile tile = ShowTile(type);
+				var popup = (BasePopupScene)detailsPopup.GetValue(tile);
+				if (popup != null && opened.Add(popup.GetType()))
+				{
+					Open(popup.GetType(), delegate
+					{
+						tile.OpenDetails(tile.GetChild<Button>("Details", true) ?? tile.GetChild<Button>("StoryDetails", true));
+						Tick(3);
+						Assert.Same(popup, root.GetActivePopup());
+						root.ClosePopupScene();
+						Tick(3);
+					});
+				}
+				ActiveSubPage.GetChild<ScrollablePanel>("CardPanel").RemoveContent(tile);
+			}
+			foreach (Type type in cached.Where(type => typeof(BasePopupScene).IsAssignableFrom(type) && !opened.Contains(type)))
 			{
 				Open(type, delegate
 				{
 					var popup = (BasePopupScene)getInstance.MakeGenericMethod(type).Invoke(root, null);
+					GivePopupData(root, popup);
 					root.OpenPopupScene(popup);
 					Tick(3);
 					Assert.Same(popup, root.GetActivePopup());
@@ -154,6 +190,15 @@ namespace Soulcraft.Tests.UI
 					Tick(3);
 				});
 			}
+		}
+
+		private BaseTile ShowTile(Type type)
+		{
+			var tile = (BaseTile)root.GetType().GetMethod("GetClonedTile").MakeGenericMethod(type).Invoke(root, null);
+			GiveData(root, tile);
+			ActiveSubPage.GetChild<ScrollablePanel>("CardPanel").AddContent(tile);
+			tile.Refresh();
+			return tile;
 		}
 
 		private BaseSubPage ActiveSubPage
@@ -170,6 +215,61 @@ namespace Soulcraft.Tests.UI
 			catch (Exception e)
 			{
 				throw new Xunit.Sdk.XunitException(type.Name + " fails to open: " + (e is TargetInvocationException ? e.InnerException : e));
+			}
+		}
+
+		/// <summary>
+		/// Gives a popup that no tile's details button opens what its opener gives it.
+		/// </summary>
+		public static void GivePopupData(RootScene root, BasePopupScene popup)
+		{
+			var player = root.Player;
+			Item weapon = ItemHelper.CreateItem(player.Level + 1, player.Level, player.Race, EquipmentType.Weapon);
+			switch (popup)
+			{
+				case CleanInventoryPopup _:
+					// It opens when the inventory holds more than it can keep.
+					while (player.Inventory.Count < 33)
+					{
+						player.Inventory.AddItem(ItemHelper.CreateItem(player.Level, player.Level, player.Race, true));
+					}
+					break;
+				case CraftPopup craft:
+					craft.Type = EssenceType.Fire;
+					craft.Item = weapon;
+					craft.InitializeCrafting();
+					break;
+				case DefenseCraftingPopup defenseCrafting:
+					// The defense page upgrades a unit of the player's defense.
+					if (player.DefenseUnits.Count == 0)
+					{
+						player.DefenseUnits.Add(new DefenseEnemy(typeof(BaseEnemy).Assembly.GetTypes().First(type => !type.IsAbstract && type.IsSubclassOf(typeof(BaseEnemy)))));
+					}
+					defenseCrafting.WaveId = 0;
+					break;
+				case EssencePopup essence:
+					essence.CraftingItem = weapon;
+					break;
+				case EtherealItemPreviewPopup ethereal:
+					ethereal.HeaderText = weapon.Name;
+					ethereal.PreviewSkin = new WeaponItemSkin(WeaponItemSkin.WeaponSkinType.MythicalWeapon, (weapon as WeaponItem).MeshName, weapon.MaterialName);
+					break;
+				case HealthRecoveryPopup health:
+					// A level started with less than full menu health.
+					var healthTile = root.GetClonedTile<HealthTile>();
+					healthTile.State = HealthState.HeavilyWounded;
+					health.LeftCard = healthTile;
+					break;
+				case ItemDetailPopup itemDetail:
+					var itemTile = root.GetClonedTile<ItemTile>();
+					itemTile.Item = weapon;
+					itemDetail.LeftCard = itemTile;
+					itemDetail.LeftItem = weapon;
+					itemDetail.FocusedItem = weapon;
+					break;
+				case PlayerSkinPopup playerSkin:
+					playerSkin.PreviewSkin = new GoldPlayerSkin();
+					break;
 			}
 		}
 
@@ -265,6 +365,14 @@ namespace Soulcraft.Tests.UI
 					break;
 				case UnlockTile unlock:
 					unlock.ProgressData = ProgressManager.Instance.GetProgressData(0);
+					break;
+				case BaseTile craftingHint when craftingHint.GetType().Name == "CraftingHintTile":
+					// The essence popup fills its crafting hint (a type internal to the game).
+					craftingHint.ParentPopup = root.GetUIInstance<EssencePopup>();
+					foreach (var text in new[] { ("SarielsHintText", "tilecontent_sariel_crafting"), ("SarielsPopupHeaderText", "popuphead_sariel_crafting"), ("SarielsPopupLongText", "popuptext_sariel_crafting") })
+					{
+						craftingHint.GetType().GetProperty(text.Item1).SetValue(craftingHint, Localization.Get(text.Item2));
+					}
 					break;
 			}
 		}
