@@ -130,10 +130,11 @@ namespace Soulcraft.Tests.UI
 				Open(type, delegate
 				{
 					// A main page opens by its tab, a sub page by its main page's sub tab; the menu
-					// opens no other page.
+					// opens no other page, and the result page opens after a level with the level
+					// played.
 					BaseMainPage main = root.menuPages.OfType<BaseMainPage>().FirstOrDefault(page =>
 						page.GetType() == type || page.GetSubPages().Any(sub => sub.GetType() == type));
-					if (main == null)
+					if (main == null || main is ResultPage)
 					{
 						return;
 					}
