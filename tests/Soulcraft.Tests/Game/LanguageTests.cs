@@ -40,7 +40,7 @@ namespace Soulcraft.Tests.Game
 			Assert.Equal("EXIT", Language.Get("#menu_exit", false));
 
 			// A language without a table of its own reads the English one.
-			Language.SetLanguage("German");
+			Language.SetLanguage("Latin");
 			Assert.Equal("EXIT", Localization.Get(LI.menu_exit));
 			Language.SetLanguage("English");
 		}

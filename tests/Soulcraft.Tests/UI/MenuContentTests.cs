@@ -1,0 +1,131 @@
+using System.Collections.Generic;
+using System.Linq;
+using Delta.UserInterface.Controls;
+using Delta.UserInterface.I18n;
+using Soulcraft.I18n;
+using Soulcraft.Progress;
+using Soulcraft.Skills.Shapes;
+using Soulcraft.Tests.Engine;
+using Soulcraft.UI;
+using Soulcraft.UI.Scenes;
+using Soulcraft.UI.Scenes.Pages;
+using Soulcraft.UI.Scenes.Pages.MainPages;
+using Soulcraft.UI.Scenes.Pages.SubPages;
+using Soulcraft.UI.Tiles;
+using Xunit;
+
+namespace Soulcraft.Tests.UI
+{
+	/// <summary>
+	/// The pages that show the content catalogues and the language tables, reached as the menu
+	/// reaches them on a new account: the start runs in the host's frames until the home page
+	/// shows, then each test switches the tab and ticks the root scene itself.
+	/// </summary>
+	[Collection("Engine")]
+	public class MenuContentTests
+	{
+		private readonly RootScene root;
+
+		public MenuContentTests()
+		{
+			var host = new HostSteps();
+			host.CreateSurface(delegate
+			{
+				if (Program.RootScene == null)
+				{
+					Language.LoadFallbackLanguage();
+					Language.SetLanguage(Setup.Language);
+					Program.RootScene = new RootScene(true);
+					Program.RootScene.Open();
+					var startScene = new Soulcraft.Scenes.StartScene(true);
+					startScene.Load();
+					startScene.AssignReferences();
+					startScene.Open();
+				}
+				Tick();
+			});
+			HostSteps.WaitFor(() => Program.OverrideScene == null && Program.RootScene != null &&
+				Program.RootScene.GetActivePage() is BaseMainPage, 60);
+			host.Stop();
+			// The stopped app has let go of its assets, which still hold the content the pages
+			// load while the test ticks them, such as the table of another language.
+			Delta.Utilities.Helpers.FileHelper.AssetManager = host.Activity.Assets;
+			root = Program.RootScene;
+		}
+
+		private static void Tick(int count = 1)
+		{
+			for (int i = 0; i < count; i++)
+			{
+				if (Program.OverrideScene == null)
+				{
+					Program.RootScene.Update();
+				}
+				else
+				{
+					Program.OverrideScene.Update();
+				}
+				PageHistory.Update();
+			}
+		}
+
+		private T OpenSubPage<T>(System.Type mainPage) where T : BasePage
+		{
+			root.SwitchTab(mainPage, typeof(T));
+			Tick(3);
+			return Assert.IsType<T>(((BaseMainPage)root.GetActivePage()).GetActiveSubPage());
+		}
+
+		[Fact]
+		public void TheSkinsTabOffersANewAccountTheStartingShapesOfTheCatalogue()
+		{
+			ShapesPage page = OpenSubPage<ShapesPage>(typeof(ShapesMainPage));
+			List<ShapeTile> tiles = page.GetChild<ScrollablePanel>("CardPanel", true).GetContent<ShapeTile>();
+
+			SkinId[] selectable = tiles.Where(tile => tile.Selectable).Select(tile => tile.Data.Type).ToArray();
+			Assert.Equal(new[] { SkinId.Viking, SkinId.Gladiator, SkinId.Gold }, selectable);
+			Assert.Equal(Localization.Get("shape_name_viking"), tiles[0].Title);
+			Assert.NotEqual("shape_name_viking", tiles[0].Title);
+		}
+
+		[Fact]
+		public void TheUnlocksPageShowsWhatTheNextLevelBringsWithItsHeadline()
+		{
+			PlayUnlocksPage page = OpenSubPage<PlayUnlocksPage>(typeof(SarielsShopPage));
+			List<UnlockTile> tiles = page.GetChild<ScrollablePanel>("CardPanel", true).GetContent<UnlockTile>();
+			List<string> shown = tiles.Select(tile => tile.ProgressData.Identifier).ToList();
+
+			// A new angel is level 1: the run mode of level 2 is next, the hellgates of level 4 wait.
+			Assert.Contains("Arena", shown);
+			Assert.Contains("Run", shown);
+			Assert.DoesNotContain("Hellgate", shown);
+			Assert.False(ProgressManager.Instance.Unlocked("Hellgate", root.Player.Level));
+			Assert.All(tiles, tile => Assert.True(tile.ProgressData.RequiredLevel <= root.Player.Level + 1));
+			Assert.All(tiles, tile => Assert.Equal(Localization.Get(tile.ProgressData.TitleI18nIdentifier), tile.Title));
+			Assert.All(tiles, tile => Assert.NotEqual(tile.ProgressData.TitleI18nIdentifier, tile.Title));
+		}
+
+		[Fact]
+		public void ChoosingTheNextLanguageOnTheSettingsPageShowsItsTable()
+		{
+			MainSettingsPage page = OpenSubPage<MainSettingsPage>(typeof(MainPage));
+			Label subLabel = root.GetActivePage().GetChild<Label>("SubLabel", true);
+			Assert.Equal("SETTINGS", subLabel.Text);
+
+			// The language row is the first one; the previous card steps to the next language.
+			page.SelectPrevCard();
+			try
+			{
+				Assert.Equal("German", Setup.Language);
+				Assert.Equal("OPTIONEN", subLabel.Text);
+				Assert.Equal("DEUTSCH", page.GetChild<Label>("LanguagechooseLabel", true).Text);
+			}
+			finally
+			{
+				page.SelectNextCard();
+			}
+			Assert.Equal("English", Setup.Language);
+			Assert.Equal("SETTINGS", subLabel.Text);
+		}
+	}
+}
