@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
-using BralaVan;
 using Delta.Platforms.MonoDroid;
 using Delta.UserInterface.Base;
 using Delta.UserInterface.Controls;
@@ -11,7 +10,6 @@ using Delta.UserInterface.I18n;
 using Delta.Utilities.Friends;
 using Delta.Utilities.Helpers;
 using Delta.Utilities.Helpers.Preloading;
-using Delta.Utilities.Tracker;
 using Soulcraft.Billing;
 using Soulcraft.Campaign;
 using Soulcraft.Booster;
@@ -25,13 +23,11 @@ using Soulcraft.Equipment;
 using Soulcraft.Guardian;
 using Soulcraft.Helpers.Recommendations;
 using Soulcraft.Progress;
-using Soulcraft.Scenes;
 using Soulcraft.Skills;
 using Soulcraft.Social;
 using Soulcraft.Social.ClanSystem;
 using Soulcraft.Social.LadderSystem;
 using Soulcraft.SurvivalMode;
-using Soulcraft.Tests.Engine;
 using Soulcraft.UI;
 using Soulcraft.UI.Scenes;
 using Soulcraft.UI.Scenes.Pages;
@@ -42,6 +38,7 @@ using Soulcraft.UI.Scenes.Popups.Menu;
 using Soulcraft.UI.Scenes.Tiles;
 using Soulcraft.UI.Tiles;
 using Xunit;
+using static Soulcraft.Tests.UI.MenuSteps;
 
 namespace Soulcraft.Tests.UI
 {
@@ -55,48 +52,7 @@ namespace Soulcraft.Tests.UI
 
 		public CachedScreensTests()
 		{
-			// The program makes the tracker before its frames start; the popups report their
-			// openings to it.
-			Tracker.Create(new Config
-			{
-				Platform = (int)SoulcraftVersionInfo.PlatformHelper.GetPlatform().Platform,
-				UserId = SystemInformation.DeviceIdentifier.Value,
-				Version = VersionHelper.ToShortInt(SoulcraftVersionInfo.SoulcraftVersion.CurrentVersion),
-			});
-			var host = new HostSteps();
-			host.CreateSurface(delegate
-			{
-				if (Program.RootScene == null)
-				{
-					Program.RootScene = new RootScene(true);
-					Program.RootScene.Open();
-					var startScene = new StartScene(true);
-					startScene.Load();
-					startScene.AssignReferences();
-					startScene.Open();
-				}
-				Tick();
-			});
-			HostSteps.WaitFor(() => Program.OverrideScene == null && Program.RootScene != null &&
-				Program.RootScene.GetActivePage() is MainPage && Time.Milliseconds > 2500, 60);
-			host.Stop();
-			root = Program.RootScene;
-		}
-
-		private static void Tick(int count = 1)
-		{
-			for (int i = 0; i < count; i++)
-			{
-				if (Program.OverrideScene == null)
-				{
-					Program.RootScene.Update();
-				}
-				else
-				{
-					Program.OverrideScene.Update();
-				}
-				PageHistory.Update();
-			}
+			root = Reach();
 		}
 
 		[Fact]

@@ -2,10 +2,8 @@ using System.Collections.Generic;
 using System.Linq;
 using Delta.UserInterface.Controls;
 using Delta.UserInterface.I18n;
-using Soulcraft.I18n;
 using Soulcraft.Progress;
 using Soulcraft.Skills.Shapes;
-using Soulcraft.Tests.Engine;
 using Soulcraft.UI;
 using Soulcraft.UI.Scenes;
 using Soulcraft.UI.Scenes.Pages;
@@ -13,6 +11,7 @@ using Soulcraft.UI.Scenes.Pages.MainPages;
 using Soulcraft.UI.Scenes.Pages.SubPages;
 using Soulcraft.UI.Tiles;
 using Xunit;
+using static Soulcraft.Tests.UI.MenuSteps;
 
 namespace Soulcraft.Tests.UI
 {
@@ -28,45 +27,7 @@ namespace Soulcraft.Tests.UI
 
 		public MenuContentTests()
 		{
-			var host = new HostSteps();
-			host.CreateSurface(delegate
-			{
-				if (Program.RootScene == null)
-				{
-					Language.LoadFallbackLanguage();
-					Language.SetLanguage(Setup.Language);
-					Program.RootScene = new RootScene(true);
-					Program.RootScene.Open();
-					var startScene = new Soulcraft.Scenes.StartScene(true);
-					startScene.Load();
-					startScene.AssignReferences();
-					startScene.Open();
-				}
-				Tick();
-			});
-			HostSteps.WaitFor(() => Program.OverrideScene == null && Program.RootScene != null &&
-				Program.RootScene.GetActivePage() is BaseMainPage, 60);
-			host.Stop();
-			// The stopped app has let go of its assets, which still hold the content the pages
-			// load while the test ticks them, such as the table of another language.
-			Delta.Utilities.Helpers.FileHelper.AssetManager = host.Activity.Assets;
-			root = Program.RootScene;
-		}
-
-		private static void Tick(int count = 1)
-		{
-			for (int i = 0; i < count; i++)
-			{
-				if (Program.OverrideScene == null)
-				{
-					Program.RootScene.Update();
-				}
-				else
-				{
-					Program.OverrideScene.Update();
-				}
-				PageHistory.Update();
-			}
+			root = Reach();
 		}
 
 		private T OpenSubPage<T>(System.Type mainPage) where T : BasePage

@@ -5,7 +5,6 @@ using Android.Views;
 using BralaVan;
 using Delta.UserInterface.Base;
 using Delta.UserInterface.Controls;
-using Soulcraft.Scenes;
 using Soulcraft.Tests.Engine;
 using Soulcraft.UI;
 using Soulcraft.UI.Buttons;
@@ -24,39 +23,19 @@ namespace Soulcraft.Tests.UI
 	[Collection("Engine")]
 	public class MenuTapTests
 	{
-		private readonly HostSteps host = new HostSteps();
+		private readonly HostSteps host;
 		private readonly ConcurrentQueue<Action> onFrame = new ConcurrentQueue<Action>();
 
 		public MenuTapTests()
 		{
-			host.CreateSurface(delegate
+			host = MenuSteps.Start(delegate
 			{
-				if (Program.RootScene == null)
-				{
-					Program.RootScene = new RootScene(true);
-					Program.RootScene.Open();
-					var startScene = new StartScene(true);
-					startScene.Load();
-					startScene.AssignReferences();
-					startScene.Open();
-				}
 				Action action;
 				while (onFrame.TryDequeue(out action))
 				{
 					action();
 				}
-				if (Program.OverrideScene == null)
-				{
-					Program.RootScene.Update();
-				}
-				else
-				{
-					Program.OverrideScene.Update();
-				}
-				PageHistory.Update();
 			});
-			HostSteps.WaitFor(() => Program.OverrideScene == null && Program.RootScene != null &&
-				Program.RootScene.GetActivePage() is MainPage && Time.Milliseconds > 2500, 60);
 		}
 
 		private RootScene Root

@@ -1,13 +1,10 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using BralaVan;
 using Delta.Platforms.MonoDroid;
 using Delta.UserInterface.I18n;
 using Delta.Utilities.Helpers;
 using Soulcraft.Player;
-using Soulcraft.Scenes;
-using Soulcraft.Tests.Engine;
 using Soulcraft.UI;
 using Soulcraft.UI.Buttons;
 using Soulcraft.UI.Controls;
@@ -16,6 +13,7 @@ using Soulcraft.UI.Scenes.Pages.MainPages;
 using Soulcraft.UI.Scenes.Pages.SubPages;
 using Soulcraft.UI.Scenes.Popups.Menu;
 using Xunit;
+using static Soulcraft.Tests.UI.MenuSteps;
 using MessageResult = Soulcraft.UI.Scenes.Popups.Menu.MessageBoxPopup.MessageResult;
 
 namespace Soulcraft.Tests.UI
@@ -32,42 +30,7 @@ namespace Soulcraft.Tests.UI
 
 		public MenuTests()
 		{
-			var host = new HostSteps();
-			host.CreateSurface(delegate
-			{
-				if (Program.RootScene == null)
-				{
-					Program.RootScene = new RootScene(true);
-					Program.RootScene.Open();
-					var startScene = new StartScene(true);
-					startScene.Load();
-					startScene.AssignReferences();
-					startScene.Open();
-				}
-				Tick();
-			});
-			// The exit hint leaves the game when back comes twice within two seconds of the
-			// start, so the tests begin after that.
-			HostSteps.WaitFor(() => Program.OverrideScene == null && Program.RootScene != null &&
-				Program.RootScene.GetActivePage() is MainPage && Time.Milliseconds > 2500, 60);
-			host.Stop();
-			root = Program.RootScene;
-		}
-
-		private static void Tick(int count = 1)
-		{
-			for (int i = 0; i < count; i++)
-			{
-				if (Program.OverrideScene == null)
-				{
-					Program.RootScene.Update();
-				}
-				else
-				{
-					Program.OverrideScene.Update();
-				}
-				PageHistory.Update();
-			}
+			root = MenuSteps.Reach();
 		}
 
 		private BaseMainPage ActivePage

@@ -1,0 +1,92 @@
+using System;
+using BralaVan;
+using Delta.Platforms.MonoDroid;
+using Delta.UserInterface.I18n;
+using Delta.Utilities.Datatypes.AntiHack;
+using Delta.Utilities.Helpers;
+using Delta.Utilities.Tracker;
+using Soulcraft.I18n;
+using Soulcraft.Scenes;
+using Soulcraft.Tests.Engine;
+using Soulcraft.UI;
+using Soulcraft.UI.Scenes;
+using Soulcraft.UI.Scenes.Pages.MainPages;
+
+namespace Soulcraft.Tests.UI
+{
+	/// <summary>
+	/// The menu is reached as the program reaches it: the tracker and the language first, then the
+	/// root scene and the start scene run in the frames of the host until the home page shows.
+	/// </summary>
+	public static class MenuSteps
+	{
+		/// <summary>
+		/// Starts the host and waits for the home page. The frames go on, each running
+		/// <paramref name="beforeTick"/> first, until the caller stops the host.
+		/// </summary>
+		public static HostSteps Start(Action beforeTick = null)
+		{
+			Tracker.Create(new Config
+			{
+				Platform = (int)SoulcraftVersionInfo.PlatformHelper.GetPlatform().Platform,
+				UserId = SystemInformation.DeviceIdentifier.Value,
+				Version = VersionHelper.ToShortInt(SoulcraftVersionInfo.SoulcraftVersion.CurrentVersion),
+			});
+			var host = new HostSteps();
+			host.CreateSurface(delegate
+			{
+				if (Program.RootScene == null)
+				{
+					Language.LoadFallbackLanguage();
+					Language.SetLanguage(Setup.Language);
+					Program.RootScene = new RootScene(true);
+					Program.RootScene.Open();
+					var startScene = new StartScene(true);
+					startScene.Load();
+					startScene.AssignReferences();
+					startScene.Open();
+				}
+				beforeTick?.Invoke();
+				Tick();
+			});
+			// The exit hint leaves the game when back comes twice within two seconds of the
+			// start, so the tests begin after that.
+			HostSteps.WaitFor(() => Program.OverrideScene == null && Program.RootScene != null &&
+				Program.RootScene.GetActivePage() is MainPage && Time.Milliseconds > 2500, 60);
+			return host;
+		}
+
+		/// <summary>
+		/// Reaches the menu and stops the host, so the test drives the ticks itself. The stopped
+		/// app has let go of its assets, which still hold the content the pages load while the
+		/// test ticks them, such as the table of another language.
+		/// </summary>
+		public static RootScene Reach()
+		{
+			HostSteps host = Start();
+			host.Stop();
+			FileHelper.AssetManager = host.Activity.Assets;
+			return Program.RootScene;
+		}
+
+		/// <summary>
+		/// One tick of the program's frame: the root scene's update, or the scene that overrides
+		/// it, then the page history.
+		/// </summary>
+		public static void Tick(int count = 1)
+		{
+			for (int i = 0; i < count; i++)
+			{
+				if (Program.OverrideScene == null)
+				{
+					Program.RootScene.Update();
+				}
+				else
+				{
+					Program.OverrideScene.Update();
+				}
+				PageHistory.Update();
+			}
+		}
+	}
+}
