@@ -1,4 +1,5 @@
 // Stands in for the Android host: android.net, answering from this machine's network.
+using System.Linq;
 using System.Net.NetworkInformation;
 
 namespace Android.Net
@@ -22,11 +23,15 @@ namespace Android.Net
 
 	/// <summary>
 	/// Tells whether the device is online. This machine's own network counts as the Wi-Fi
-	/// connection; there is no mobile or WiMAX network.
+	/// connection, its loopback too, where the host points the game's servers; there is no mobile
+	/// or WiMAX network.
 	/// </summary>
 	public class ConnectivityManager : Java.Lang.Object
 	{
-		private static bool Online { get { return NetworkInterface.GetIsNetworkAvailable(); } }
+		private static bool Online
+		{
+			get { return NetworkInterface.GetAllNetworkInterfaces().Any(n => n.OperationalStatus == OperationalStatus.Up); }
+		}
 
 		public NetworkInfo ActiveNetworkInfo { get { return Online ? new NetworkInfo(true) : null; } }
 
