@@ -1,4 +1,4 @@
-// Stands in for the game server: accounts, savegames (also other players' ones), an empty league and purchase verification, kept in memory and served on this machine only.
+// Stands in for the game server: accounts, savegames (also other players' ones), an empty league, purchase verification and paid gold (gift codes), kept in memory and served on this machine only.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -18,7 +18,8 @@ namespace GameServer
 	/// Speaks the game server's messages to any number of clients on 127.0.0.1: it sends each
 	/// client a salt, logs it in or makes a guest account for it, keeps one savegame per account,
 	/// and verifies Play Store purchases once per purchase token, granting the package's gold
-	/// with the next stored savegame.
+	/// with the next stored savegame. Gold paid elsewhere (a gift code or a licence receipt) is
+	/// held for its receipt and granted the same way to the first account that claims it.
 	/// </summary>
 	public sealed class SoulcraftServer : IDisposable
 	{
@@ -39,6 +40,7 @@ namespace GameServer
 		private readonly TcpListener listener;
 		private readonly Dictionary<string, Account> accounts = new Dictionary<string, Account>();
 		private readonly HashSet<string> verifiedPurchaseTokens = new HashSet<string>();
+		private readonly Dictionary<string, string> paidGold = new Dictionary<string, string>();
 		private int guestCount;
 
 		public int Port { get; }
@@ -54,6 +56,15 @@ namespace GameServer
 		public void Dispose()
 		{
 			listener.Stop();
+		}
+
+		/// <summary>
+		/// Holds the gold package of the given name for the receipt until an account claims it.
+		/// </summary>
+		public void HoldPaidGold(string receipt, string packageName)
+		{
+			lock (accounts)
+				paidGold[receipt] = packageName;
 		}
 
 		private void Accept()
@@ -197,9 +208,14 @@ namespace GameServer
 				case Messages.ClientPurchasesIOS:
 				case Messages.ClientPurchasesMetro:
 				case Messages.ClientPurchasesAmazon:
-				case Messages.ClientCheckPaidGold:
-				case Messages.ClientClaimPaidGold:
 					Answer(writer, ReplyTo(message), false, StatusCode.Ok, null);
+					break;
+				case Messages.ClientCheckPaidGold:
+					bool held = paidGold.TryGetValue(data.ReadString(), out string heldPackage);
+					Answer(writer, Messages.ServerCheckPaidGoldResponse, held, StatusCode.Ok, w => w.Write(heldPackage));
+					break;
+				case Messages.ClientClaimPaidGold:
+					Answer(writer, Messages.ServerClaimPaidGoldResult, ClaimPaidGold(data.ReadString(), account), StatusCode.Ok, null);
 					break;
 			}
 		}
@@ -217,6 +233,21 @@ namespace GameServer
 			SoulcraftGoldPackage package = productId.Success ? SoulcraftGoldPackageManager.ProductByPackageName(productId.Groups[1].Value) : null;
 			if (package == null || !token.Success || !verifiedPurchaseTokens.Add(token.Groups[1].Value))
 				return false;
+			account.ExtraGold += package.Amount;
+			account.Premium |= package.GivesGoldmembership;
+			return true;
+		}
+
+		/// <summary>
+		/// Paid gold is granted once: the receipt is no longer held after that.
+		/// </summary>
+		private bool ClaimPaidGold(string receipt, Account account)
+		{
+			SoulcraftGoldPackage package = paidGold.TryGetValue(receipt, out string packageName) ?
+				SoulcraftGoldPackageManager.ProductByPackageName(packageName) : null;
+			if (package == null)
+				return false;
+			paidGold.Remove(receipt);
 			account.ExtraGold += package.Amount;
 			account.Premium |= package.GivesGoldmembership;
 			return true;
@@ -273,9 +304,16 @@ namespace GameServer
 	{
 		private static void Main(string[] args)
 		{
-			int port = args.Length > 0 ? int.Parse(args[0]) : SoulcraftServer.DefaultPort;
-			using (new SoulcraftServer(port))
+			int port = args.Length > 0 && !args[0].Contains('=') ? int.Parse(args[0]) : SoulcraftServer.DefaultPort;
+			using (SoulcraftServer server = new SoulcraftServer(port))
 			{
+				// Each CODE=PACKAGE argument holds a gift code worth that gold package, e.g. AB12CD34EF56GH78=gold3.
+				foreach (string arg in args)
+				{
+					string[] code = arg.Split('=');
+					if (code.Length == 2)
+						server.HoldPaidGold(code[0], code[1]);
+				}
 				Console.WriteLine("Game server stand-in on 127.0.0.1:" + port + ", Enter ends it.");
 				Console.ReadLine();
 			}

@@ -292,7 +292,7 @@ namespace Soulcraft.UI.Scenes.Popups.Menu
                     }
                     else
                     {
-                        rootScene.ShowMessageBox(Localization.Get("messageheader_error"), Localization.Get(rootScene.Authenticator.ErrorText) + "\\n" + Localization.Get("tilecontent_sariel_login_tryagain"), MessageBoxPopup.MessageButton.OK);
+                        rootScene.ShowMessageBox(Localization.Get("messageheader_error"), Localization.Get(client.StatusText) + "\\n" + Localization.Get("tilecontent_sariel_login_tryagain"), MessageBoxPopup.MessageButton.OK);
                         // After a failed login the password field is cleared, and the email is
                         // kept.
                         passwordTextBox.Text = "";
