@@ -1,5 +1,6 @@
 using System.Net;
 using System.Net.Sockets;
+using System.Text.RegularExpressions;
 using System.Threading.Tasks;
 using Delta.Utilities.Tracker;
 using Soulcraft.Tracking;
@@ -19,7 +20,7 @@ namespace Soulcraft.Tests.Services
 		}
 
 		[Fact]
-		public void TrackedEventReachesTheTrackerAsItsQueryString()
+		public void TrackedEventReachesTheTrackerTheHostNamesAsItsQueryString()
 		{
 			int port = FreePort();
 			using (HttpListener listener = new HttpListener())
@@ -28,18 +29,30 @@ namespace Soulcraft.Tests.Services
 				listener.Start();
 				// The tracker is made once per process, so an earlier caller's settings may stay.
 				Tracker tracker = Tracker.Create(new Config { UserId = 77, Version = 3, Platform = 2 });
-				tracker.Config.TrackerUrl = "http://127.0.0.1:" + port + "/game/newlogevent.ashx?";
+				SimpleTracker.TrackerAddressOverride = "http://127.0.0.1:" + port;
+				try
+				{
+					tracker.TrackEvent((int)TrackingEventType.SyncAccount, 4, 0, 1, 0);
 
-				tracker.TrackEvent((int)TrackingEventType.SyncAccount, 4, 0, 1, 0);
-
-				Task<HttpListenerContext> request = listener.GetContextAsync();
-				Assert.True(request.Wait(10000), "The tracker sent nothing");
-				HttpListenerContext context = request.Result;
-				context.Response.Close();
-				Assert.Equal("/game/newlogevent.ashx", context.Request.Url.AbsolutePath);
-				Config config = tracker.Config;
-				Assert.Matches(@"^\?uid=" + config.UserId + @"&td=\d+&ver=" + config.Version + "&pla=" + config.Platform +
-					"&et=23&pl=4&amt=0&p1=1&p2=0&p3=$", context.Request.Url.Query);
+					// Events that others queued before may come first.
+					Config config = tracker.Config;
+					string expected = "^\\?uid=" + config.UserId + @"&td=\d+&ver=" + config.Version + "&pla=" + config.Platform +
+						"&et=23&pl=4&amt=0&p1=1&p2=0&p3=$";
+					HttpListenerContext context;
+					do
+					{
+						Task<HttpListenerContext> request = listener.GetContextAsync();
+						Assert.True(request.Wait(10000), "The tracker sent nothing");
+						context = request.Result;
+						context.Response.Close();
+					}
+					while (!Regex.IsMatch(context.Request.Url.Query, expected));
+					Assert.Equal("/game/newlogevent.ashx", context.Request.Url.AbsolutePath);
+				}
+				finally
+				{
+					SimpleTracker.TrackerAddressOverride = null;
+				}
 			}
 		}
 	}

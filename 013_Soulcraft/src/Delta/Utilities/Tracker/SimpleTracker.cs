@@ -15,7 +15,7 @@ namespace Delta.Utilities.Tracker
 
 		/// <summary>
 		/// When set, for example to http://127.0.0.1:5080, events go to this scheme, host and port
-		/// instead of the ones the url names; the path and query stay.
+		/// instead of the ones the url names; the path and query stay. The Tracker's events too.
 		/// </summary>
 		public static string TrackerAddressOverride { get; set; }
 

@@ -6,7 +6,7 @@ namespace Delta.Utilities.Tracker
 {
 	/// <summary>
 	/// Queues tracker events and sends them one at a time as GET requests to the configured tracker
-	/// URL.
+	/// URL, or to the address SimpleTracker.TrackerAddressOverride names.
 	/// </summary>
 	internal class Transport
 	{
@@ -70,9 +70,12 @@ namespace Delta.Utilities.Tracker
 			bool success = true;
 			if (eventData != null) {
 
-				string postdata = eventData.ToPostString();
+				string requestUrl = config.TrackerUrl + eventData.ToPostString();
+				if (!string.IsNullOrEmpty(SimpleTracker.TrackerAddressOverride)) {
+					requestUrl = SimpleTracker.TrackerAddressOverride.TrimEnd('/') + new System.Uri(requestUrl).PathAndQuery;
+				}
 				try {
-					HttpWebRequest request = (HttpWebRequest)HttpWebRequest.Create(config.TrackerUrl + postdata);
+					HttpWebRequest request = (HttpWebRequest)HttpWebRequest.Create(requestUrl);
 					HttpWebResponse response = (HttpWebResponse)request.GetResponse();
 					// Any response that does not throw counts as success, whatever its status or
 					// body length.
