@@ -1,4 +1,4 @@
-// Stands in for the Android host: the Google Play services that the game calls; none is reachable here.
+// Stands in for the Android host: the Google Play services that the game calls; none is reachable here but Play Games, which keeps the player's achievements on this device.
 using System.Collections.Generic;
 using Android.App;
 using Android.Content;
@@ -109,6 +109,98 @@ namespace Android.Gms.Auth.Api.SignIn
 		public static Task GetSignedInAccountFromIntent(Intent data)
 		{
 			return NotSignedIn();
+		}
+	}
+}
+
+namespace Android.Gms.Games
+{
+	using Android.Gms.Tasks;
+
+	/// <summary>
+	/// Play Games: the game services of the player signed in to Play Games on this device.
+	/// </summary>
+	public static class PlayGames
+	{
+		private static readonly AchievementsClient achievements = new AchievementsClient();
+		private static readonly LeaderboardsClient leaderboards = new LeaderboardsClient();
+
+		public static IAchievementsClient GetAchievementsClient(Activity activity)
+		{
+			return achievements;
+		}
+
+		public static ILeaderboardsClient GetLeaderboardsClient(Activity activity)
+		{
+			return leaderboards;
+		}
+	}
+
+	public interface IAchievementsClient : Android.Runtime.IJavaObject
+	{
+		Task AchievementsIntent { get; }
+
+		void Unlock(string id);
+	}
+
+	public interface ILeaderboardsClient : Android.Runtime.IJavaObject
+	{
+		Task GetLeaderboardIntent(string leaderboardId);
+
+		void SubmitScore(string leaderboardId, long score);
+	}
+
+	/// <summary>
+	/// The player's achievements. Play services keep them for the player; here they are kept
+	/// while the app runs, and each unlock is shown in the log.
+	/// </summary>
+	public class AchievementsClient : Java.Lang.Object, IAchievementsClient
+	{
+		private readonly HashSet<string> unlocked = new HashSet<string>();
+
+		internal AchievementsClient()
+		{
+		}
+
+		public IReadOnlyCollection<string> Unlocked
+		{
+			get
+			{
+				lock (unlocked)
+					return new List<string>(unlocked);
+			}
+		}
+
+		public Task AchievementsIntent
+		{
+			get { return new Task(new Intent("com.google.android.gms.games.SHOW_ACHIEVEMENTS"), null); }
+		}
+
+		public void Unlock(string id)
+		{
+			lock (unlocked)
+				if (unlocked.Add(id))
+					Android.Util.Log.Info("Games", "Achievement unlocked: " + id);
+		}
+	}
+
+	/// <summary>
+	/// The leaderboards of the game; each submitted score is shown in the log.
+	/// </summary>
+	public class LeaderboardsClient : Java.Lang.Object, ILeaderboardsClient
+	{
+		internal LeaderboardsClient()
+		{
+		}
+
+		public Task GetLeaderboardIntent(string leaderboardId)
+		{
+			return new Task(new Intent("com.google.android.gms.games.VIEW_LEADERBOARD"), null);
+		}
+
+		public void SubmitScore(string leaderboardId, long score)
+		{
+			Android.Util.Log.Info("Games", "Score submitted to " + leaderboardId + ": " + score);
 		}
 	}
 }

@@ -68,8 +68,8 @@ namespace Soulcraft.Engine.Achievements
 
         #region ----- APIs -----
         /// <summary>
-        /// Adds the API of the given type if this platform has it. Only the game's own API exists
-        /// here; the store APIs (Google, Amazon, Apple) belong to their devices.
+        /// Adds the API of the given type if this platform has it: the game's own API and Google
+        /// Play Games; the other store APIs (Amazon, Apple) belong to their devices.
         /// </summary>
         public static void AddAPI(AchievementAPIType type)
         {
@@ -81,6 +81,10 @@ namespace Soulcraft.Engine.Achievements
             if (type == AchievementAPIType.SoulCraft)
             {
                 apis.Add(type, new SoulcraftAchievement());
+            }
+            else if (type == AchievementAPIType.Google)
+            {
+                apis.Add(type, new GoogleAchievement());
             }
         }
 
