@@ -16,12 +16,12 @@ namespace Soulcraft.Tests.UI
 {
 	/// <summary>
 	/// The menu is reached as the program reaches it: the tracker and the language first, then the
-	/// root scene and the start scene run in the frames of the host until the home page shows.
+	/// root scene and the start scene run in the frames of the host until the menu shows.
 	/// </summary>
 	public static class MenuSteps
 	{
 		/// <summary>
-		/// Starts the host and waits for the home page. The frames go on, each running
+		/// Starts the host and waits for the menu. The frames go on, each running
 		/// <paramref name="beforeTick"/> first, until the caller stops the host.
 		/// </summary>
 		public static HostSteps Start(Action beforeTick = null)
@@ -50,9 +50,18 @@ namespace Soulcraft.Tests.UI
 				Tick();
 			});
 			// The exit hint leaves the game when back comes twice within two seconds of the
-			// start, so the tests begin after that.
-			HostSteps.WaitFor(() => Program.OverrideScene == null && Program.RootScene != null &&
-				Program.RootScene.GetActivePage() is MainPage && Time.Milliseconds > 2500, 60);
+			// start, so the tests begin after that. A start that fails stops its frames, so the
+			// tests after it find the engine at rest.
+			try
+			{
+				HostSteps.WaitFor(() => Program.OverrideScene == null && Program.RootScene != null &&
+					Program.RootScene.GetActivePage() is BaseMainPage && Time.Milliseconds > 2500, 60);
+			}
+			catch
+			{
+				host.Stop();
+				throw;
+			}
 			return host;
 		}
 
