@@ -1,3 +1,4 @@
+using Delta.UserInterface.Base;
 using Delta.UserInterface.Controls;
 using Delta.UserInterface.I18n;
 using Delta.Utilities.Helpers.Preloading;
@@ -104,6 +105,18 @@ namespace Soulcraft.UI.Scenes.Popups.Menu
 				{
 					EnableButton(flags[i]);
 				}
+			}
+		}
+
+		public override void AssignReferences()
+		{
+			base.AssignReferences();
+
+			// The layout's confirm button belongs to the warning popups that share it.
+			BaseElement confirmButton = GetChild("ButtonRight0", true);
+			if (confirmButton != null)
+			{
+				confirmButton.Visible = false;
 			}
 		}
 

@@ -30,6 +30,8 @@ namespace Soulcraft.UI.Scenes.Popups.Menu
         public override void Open()
         {
             base.Open();
+            // Close takes every handler off the buttons, so each opening attaches it again.
+            buttonBar[0].Released += OpenURL;
 
             if (URL != "")
             {
@@ -47,9 +49,6 @@ namespace Soulcraft.UI.Scenes.Popups.Menu
             base.AssignReferences();
             buttonBar[0].ActionState = ActionButtonState.Read;
             buttonBar[0].ButtonLabel.Text = "#button_details";
-            // Attached in AssignReferences and not in Open, so reopening the popup does not add
-            // the handler a second time.
-            buttonBar[0].Released += OpenURL;
         }
 
         private void OpenURL(BaseElement sender)

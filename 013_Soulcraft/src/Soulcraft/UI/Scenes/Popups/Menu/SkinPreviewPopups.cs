@@ -297,7 +297,8 @@ namespace Soulcraft.UI.Scenes.Popups.Menu
         {
             base.OnBack(sender);
 
-            sender.ControlState = ControlState.None;
+            if (sender != null)
+                sender.ControlState = ControlState.None;
 
             if (buttonBar[0] != null)
             {
