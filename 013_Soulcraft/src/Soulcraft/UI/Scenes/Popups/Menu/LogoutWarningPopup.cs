@@ -15,7 +15,7 @@ namespace Soulcraft.UI.Scenes.Popups.Menu
         {
         }
 
-        public LogoutWarningPopup(bool constructFromContent) : base(constructFromContent, ButtonFlags.RightLeft)
+        public LogoutWarningPopup(bool constructFromContent) : base(constructFromContent)
         {
         }
 

@@ -16,7 +16,7 @@ namespace Soulcraft.UI.Scenes.Popups.Menu
 
         public ResetWarningPopup() : this(false) { }
 
-        public ResetWarningPopup(bool constructFromContent) : base(constructFromContent, ButtonFlags.RightLeft) { }
+        public ResetWarningPopup(bool constructFromContent) : base(constructFromContent) { }
 
         public override void AssignReferences()
         {
