@@ -18,6 +18,7 @@ namespace Android.Views
 		DpadDown = 20,
 		DpadLeft = 21,
 		DpadRight = 22,
+		DpadCenter = 23,
 		Power = 26,
 		A = 29, B = 30, C = 31, D = 32, E = 33, F = 34, G = 35, H = 36, I = 37, J = 38, K = 39, L = 40, M = 41,
 		N = 42, O = 43, P = 44, Q = 45, R = 46, S = 47, T = 48, U = 49, V = 50, W = 51, X = 52, Y = 53, Z = 54,
@@ -121,6 +122,13 @@ namespace Android.Views
 	}
 
 	[Flags]
+	public enum MetaKeyStates
+	{
+		None = 0,
+		ShiftOn = 1,
+	}
+
+	[Flags]
 	public enum GravityFlags
 	{
 		CenterHorizontal = 1,
@@ -193,6 +201,7 @@ namespace Android.Views
 	{
 		internal static readonly InputDevice Keyboard = new InputDevice(InputSourceType.Keyboard);
 		internal static readonly InputDevice Touchscreen = new InputDevice(InputSourceType.Touchscreen);
+		internal static readonly InputDevice Gamepad = new InputDevice(InputSourceType.Keyboard | InputSourceType.Gamepad | InputSourceType.Joystick);
 
 		private InputDevice(InputSourceType sources)
 		{
@@ -216,20 +225,53 @@ namespace Android.Views
 
 	/// <summary>
 	/// A key press or release. Made with a key code alone, it comes from the keyboard, as a key
-	/// event that Android makes for a virtual keyboard does.
+	/// event that Android makes for a virtual keyboard does. Its character is the one the key
+	/// types on that keyboard (a US layout) with the meta keys held.
 	/// </summary>
 	public class KeyEvent : InputEvent
 	{
+		private const string ShiftedDigits = ")!@#$%^&*(";
+		private static readonly Dictionary<Keycode, string> characters = new Dictionary<Keycode, string>
+		{
+			{ Keycode.Space, "  " }, { Keycode.Comma, ",<" }, { Keycode.Period, ".>" }, { Keycode.Minus, "-_" }, { Keycode.Plus, "++" },
+			{ Keycode.Slash, "/?" }, { Keycode.Backslash, "\\|" }, { Keycode.Semicolon, ";:" }, { Keycode.LeftBracket, "[{" },
+			{ Keycode.RightBracket, "]}" }, { Keycode.Tab, "\t\t" }, { Keycode.Enter, "\n\n" },
+		};
+
 		public KeyEvent(KeyEventActions action, Keycode code)
-			: base(InputDevice.Keyboard)
+			: this(InputDevice.Keyboard, action, code, MetaKeyStates.None)
+		{
+		}
+
+		internal KeyEvent(InputDevice device, KeyEventActions action, Keycode code, MetaKeyStates metaState)
+			: base(device)
 		{
 			Action = action;
 			KeyCode = code;
+			MetaState = metaState;
 		}
 
 		public KeyEventActions Action { get; }
 
 		public Keycode KeyCode { get; }
+
+		public MetaKeyStates MetaState { get; }
+
+		/// <summary>
+		/// The character the key types, 0 for a key that types none.
+		/// </summary>
+		public int UnicodeChar
+		{
+			get
+			{
+				bool shift = (MetaState & MetaKeyStates.ShiftOn) != 0;
+				if (KeyCode >= Keycode.A && KeyCode <= Keycode.Z)
+					return (shift ? 'A' : 'a') + (KeyCode - Keycode.A);
+				if (KeyCode >= Keycode.Num0 && KeyCode <= Keycode.Num9)
+					return shift ? ShiftedDigits[KeyCode - Keycode.Num0] : '0' + (KeyCode - Keycode.Num0);
+				return characters.TryGetValue(KeyCode, out string pair) ? pair[shift ? 1 : 0] : 0;
+			}
+		}
 
 		public class DispatcherState : Java.Lang.Object
 		{

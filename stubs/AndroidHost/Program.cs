@@ -1,6 +1,5 @@
 // Stands in for the Android host: the part of Android that starts the app's launcher activity, runs its lifecycle, gives it a screen and input, and shows its log.
 using System;
-using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using System.Threading;
@@ -18,8 +17,14 @@ namespace AndroidHost
 	/// a surface, turns typed lines into touch and key events, and ends with OnPause, the surface
 	/// going away and OnDestroy. The whole command line reaches the program, as on any system.
 	/// Lines it reads:
-	///   tap X Y      a finger down and up at pixel X, Y
-	///   key NAME     a key down and up, NAME being an Android key code such as Back or Enter
+	///   tap X Y      a finger down and up at pixel X, Y (beside a held finger, a second finger)
+	///   down X Y     a finger down at pixel X, Y and held
+	///   move X Y     the held finger moves to pixel X, Y
+	///   up           the held finger lifts
+	///   key NAME     a key down and up, NAME being an Android key code such as Back, Enter or
+	///                DpadCenter; gamepad buttons (ButtonA, ButtonR1...) come from a gamepad
+	///   keydown NAME a key down and held
+	///   keyup NAME   the held key up
 	///   text STRING  the keys that type STRING into the open text field
 	///   quit         ends the app
 	/// Option: --size WIDTHxHEIGHT, the screen in pixels (1280x720 if not given).
@@ -27,8 +32,13 @@ namespace AndroidHost
 	internal static class Program
 	{
 		private const string Tag = "AndroidHost";
-		private static readonly TimeSpan PressTime = TimeSpan.FromMilliseconds(100);
+		// As long as a person's press: the menu takes a gamepad button's release only when it
+		// comes more than 100 ms after the press.
+		private static readonly TimeSpan PressTime = TimeSpan.FromMilliseconds(150);
 		private static volatile bool quitRequested;
+		private static bool fingerHeld;
+		private static float heldX, heldY;
+		private static MetaKeyStates metaState;
 
 		private static int Main(string[] args)
 		{
@@ -168,17 +178,36 @@ namespace AndroidHost
 				switch (words[0])
 				{
 					case "tap":
+					case "down":
+					case "move":
 						string[] position = rest.Split(' ', StringSplitOptions.RemoveEmptyEntries);
-						if (position.Length == 2 && float.TryParse(position[0], out float x) && float.TryParse(position[1], out float y))
+						if (position.Length != 2 || !float.TryParse(position[0], out float x) || !float.TryParse(position[1], out float y))
+							Log.Warn(Tag, words[0] + " takes X and Y in pixels");
+						else if (words[0] == "tap")
 							Tap(activity, x, y);
+						else if ((words[0] == "down") == fingerHeld)
+							Log.Warn(Tag, fingerHeld ? "a finger is held already" : "no finger is held");
 						else
-							Log.Warn(Tag, "tap takes X and Y in pixels");
+							Hold(activity, words[0] == "down" ? MotionEventActions.Down : MotionEventActions.Move, x, y);
+						break;
+					case "up":
+						if (fingerHeld)
+							Hold(activity, MotionEventActions.Up, heldX, heldY);
+						else
+							Log.Warn(Tag, "no finger is held");
 						break;
 					case "key":
-						if (Enum.TryParse(rest, true, out Keycode code) && (Enum.IsDefined(code) || int.TryParse(rest, out _)))
+					case "keydown":
+					case "keyup":
+						if (!Enum.TryParse(rest, true, out Keycode code) || !(Enum.IsDefined(code) || int.TryParse(rest, out _)))
+							Log.Warn(Tag, "no key code named " + rest);
+						else if (words[0] == "key")
 							Press(activity, code);
 						else
-							Log.Warn(Tag, "no key code named " + rest);
+						{
+							Log.Info("InputDispatcher", "Key " + (words[0] == "keydown" ? "down: " : "up: ") + code);
+							Send(activity, code, words[0] == "keydown" ? KeyEventActions.Down : KeyEventActions.Up);
+						}
 						break;
 					case "text":
 						foreach (char c in rest)
@@ -188,7 +217,7 @@ namespace AndroidHost
 						quitRequested = true;
 						break;
 					default:
-						Log.Warn(Tag, "commands: tap X Y, key NAME, text STRING, quit");
+						Log.Warn(Tag, "commands: tap X Y, down X Y, move X Y, up, key NAME, keydown NAME, keyup NAME, text STRING, quit");
 						break;
 				}
 			}
@@ -197,55 +226,77 @@ namespace AndroidHost
 		private static void Tap(Activity activity, float x, float y)
 		{
 			Log.Info("InputDispatcher", "Touch down and up at " + x + ", " + y);
+			if (fingerHeld)
+			{
+				// Beside the held finger (pointer 0) the tap is a second finger, pointer 1.
+				int[] ids = { 0, 1 };
+				float[] xs = { heldX, x };
+				float[] ys = { heldY, y };
+				Post(() => activity.DispatchTouchEvent(new MotionEvent(InputDevice.Touchscreen, MotionEventActions.PointerDown, 1, ids, xs, ys)));
+				Thread.Sleep(PressTime);
+				Post(() => activity.DispatchTouchEvent(new MotionEvent(InputDevice.Touchscreen, MotionEventActions.PointerUp, 1, ids, xs, ys)));
+				Thread.Sleep(PressTime);
+				return;
+			}
 			Post(() => activity.DispatchTouchEvent(new MotionEvent(InputDevice.Touchscreen, MotionEventActions.Down, 0, new[] { 0 }, new[] { x }, new[] { y })));
 			Thread.Sleep(PressTime);
 			Post(() => activity.DispatchTouchEvent(new MotionEvent(InputDevice.Touchscreen, MotionEventActions.Up, 0, new[] { 0 }, new[] { x }, new[] { y })));
 			Thread.Sleep(PressTime);
 		}
 
-		private static void Press(Activity activity, Keycode code)
+		/// <summary>
+		/// The held finger, pointer 0, goes down, moves or lifts at pixel X, Y.
+		/// </summary>
+		private static void Hold(Activity activity, MotionEventActions action, float x, float y)
 		{
-			Log.Info("InputDispatcher", "Key down and up: " + code);
-			Post(() => activity.DispatchKeyEvent(new KeyEvent(KeyEventActions.Down, code)));
-			Thread.Sleep(PressTime);
-			Post(() => activity.DispatchKeyEvent(new KeyEvent(KeyEventActions.Up, code)));
+			Log.Info("InputDispatcher", "Touch " + action + " at " + x + ", " + y);
+			fingerHeld = action != MotionEventActions.Up;
+			heldX = x;
+			heldY = y;
+			Post(() => activity.DispatchTouchEvent(new MotionEvent(InputDevice.Touchscreen, action, 0, new[] { 0 }, new[] { x }, new[] { y })));
 			Thread.Sleep(PressTime);
 		}
 
-		private static readonly Dictionary<char, Keycode> symbolKeys = new Dictionary<char, Keycode>
+		private static void Press(Activity activity, Keycode code)
 		{
-			{ ' ', Keycode.Space }, { '.', Keycode.Period }, { ',', Keycode.Comma }, { '-', Keycode.Minus }, { '+', Keycode.Plus },
-			{ '/', Keycode.Slash }, { '\\', Keycode.Backslash }, { ';', Keycode.Semicolon }, { '[', Keycode.LeftBracket },
-			{ ']', Keycode.RightBracket }, { '\t', Keycode.Tab },
-		};
+			Log.Info("InputDispatcher", "Key down and up: " + code);
+			Send(activity, code, KeyEventActions.Down);
+			Thread.Sleep(PressTime);
+			Send(activity, code, KeyEventActions.Up);
+			Thread.Sleep(PressTime);
+		}
 
 		/// <summary>
-		/// Types one character with the keys of a hardware keyboard: a capital letter is its key
-		/// pressed while shift is held.
+		/// Sends a key event as Android does: from the gamepad for its buttons, else from the
+		/// keyboard, with the shift state of the shift keys held.
+		/// </summary>
+		private static void Send(Activity activity, Keycode code, KeyEventActions action)
+		{
+			if (code == Keycode.ShiftLeft || code == Keycode.ShiftRight)
+				metaState = action == KeyEventActions.Down ? MetaKeyStates.ShiftOn : MetaKeyStates.None;
+			InputDevice device = code >= Keycode.ButtonA && code <= Keycode.ButtonStart ? InputDevice.Gamepad : InputDevice.Keyboard;
+			var e = new KeyEvent(device, action, code, metaState);
+			Post(() => activity.DispatchKeyEvent(e));
+		}
+
+		/// <summary>
+		/// Types one character with the keys of the keyboard, as Android's key character map
+		/// gives them: the key that types it, pressed while shift is held if it needs shift.
 		/// </summary>
 		private static void Type(Activity activity, char c)
 		{
-			Keycode code;
-			bool shift = false;
-			if (c >= 'a' && c <= 'z')
-				code = Keycode.A + (c - 'a');
-			else if (c >= 'A' && c <= 'Z')
-			{
-				code = Keycode.A + (c - 'A');
-				shift = true;
-			}
-			else if (c >= '0' && c <= '9')
-				code = Keycode.Num0 + (c - '0');
-			else if (!symbolKeys.TryGetValue(c, out code))
-			{
-				Log.Warn(Tag, "no key types '" + c + "'");
-				return;
-			}
-			if (shift)
-				Post(() => activity.DispatchKeyEvent(new KeyEvent(KeyEventActions.Down, Keycode.ShiftLeft)));
-			Press(activity, code);
-			if (shift)
-				Post(() => activity.DispatchKeyEvent(new KeyEvent(KeyEventActions.Up, Keycode.ShiftLeft)));
+			foreach (MetaKeyStates meta in new[] { MetaKeyStates.None, MetaKeyStates.ShiftOn })
+				foreach (Keycode code in Enum.GetValues<Keycode>())
+					if (new KeyEvent(InputDevice.Keyboard, KeyEventActions.Down, code, meta).UnicodeChar == c)
+					{
+						if (meta != MetaKeyStates.None)
+							Send(activity, Keycode.ShiftLeft, KeyEventActions.Down);
+						Press(activity, code);
+						if (meta != MetaKeyStates.None)
+							Send(activity, Keycode.ShiftLeft, KeyEventActions.Up);
+						return;
+					}
+			Log.Warn(Tag, "no key types '" + c + "'");
 		}
 	}
 }

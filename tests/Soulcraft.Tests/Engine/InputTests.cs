@@ -1,6 +1,7 @@
 using Android.Views;
 using Delta.InputSystem;
 using Delta.InputSystem.Buttons;
+using Delta.InputSystem.Data;
 using Delta.InputSystem.Devices;
 using Delta.Utilities.Datatypes;
 using Xunit;
@@ -26,6 +27,46 @@ namespace Soulcraft.Tests.Engine
 
 			Assert.Equal(new Point(0.5f, 0.5f), touch.GetActiveTouch(3).Position);
 			Assert.Equal(InputState.NotPressed, keyboard.GetState(KeyboardButton.B));
+		}
+
+		[Fact]
+		public void KeysOfAGamepadReachTheGamepadAndTheDpadCentreIsTheKeyboardsSecondaryEnter()
+		{
+			var host = new HostSteps();
+			BaseKeyboard keyboard = Input.Keyboard;
+			BaseGamePad gamePad = Input.GamePad;
+			host.CreateSurface(delegate { });
+
+			host.Activity.DispatchKeyEvent(new KeyEvent(InputDevice.Gamepad, KeyEventActions.Down, Keycode.ButtonR1, MetaKeyStates.None));
+			host.Activity.DispatchKeyEvent(new KeyEvent(KeyEventActions.Down, Keycode.DpadCenter));
+			HostSteps.WaitFor(() => gamePad.GetState(GamePadButton.GamePadRightShoulder) != InputState.NotPressed &&
+				keyboard.GetState(KeyboardButton.SecondaryEnter) != InputState.NotPressed);
+			host.Stop();
+
+			Assert.Equal(InputState.NotPressed, keyboard.GetState((int)Keycode.ButtonR1));
+		}
+
+		[Fact]
+		public void AFingerHeldAndMovedStaysOneTouchThatFollowsItUntilItLifts()
+		{
+			var host = new HostSteps();
+			BaseTouch touch = Input.Touch;
+			host.CreateSurface(delegate { });
+
+			host.Activity.DispatchTouchEvent(new MotionEvent(InputDevice.Touchscreen, MotionEventActions.Down, 0,
+				new[] { 0 }, new[] { 640f }, new[] { 360f }));
+			HostSteps.WaitFor(() => touch.GetActiveTouch(0) != null);
+			host.Activity.DispatchTouchEvent(new MotionEvent(InputDevice.Touchscreen, MotionEventActions.Move, 0,
+				new[] { 0 }, new[] { 768f }, new[] { 520f }));
+			HostSteps.WaitFor(() => touch.GetActiveTouch(0).Position != new Point(0.5f, 0.5f));
+			TouchData held = touch.GetActiveTouch(0);
+			Assert.Equal(new Point(0.6f, 0.625f), held.Position);
+			Assert.Equal(InputState.IsPressed, held.InputState);
+
+			host.Activity.DispatchTouchEvent(new MotionEvent(InputDevice.Touchscreen, MotionEventActions.Up, 0,
+				new[] { 0 }, new[] { 768f }, new[] { 520f }));
+			HostSteps.WaitFor(() => touch.GetState(0) != InputState.IsPressed);
+			host.Stop();
 		}
 	}
 }

@@ -147,8 +147,9 @@ namespace Delta.UserInterface.Controls
 		/// </summary>
 		protected override void DrawInputNotification()
 		{
+			// A focus target without a button hint (a tab) is listed with no material.
 			Material material;
-			if (BaseElement.InputNotificationElements.TryGetValue(this, out material))
+			if (BaseElement.InputNotificationElements.TryGetValue(this, out material) && material != null)
 			{
 				Rectangle inputArea = new Rectangle();
 				inputArea.Size = this.DrawArea.Size;

@@ -56,6 +56,10 @@ namespace Soulcraft.UI.Scenes
 		{
 			Background = null;
 			nextLevel = "";
+			// The buttons are placed around Point.Half, the screen's centre, so the scene spans
+			// the whole square the screen sits in the middle of.
+			Size = Size.One;
+			VerticalAlignment = VerticalAlignmentType.Center;
 
 			// start game button
 			startGameButton = new ActionButton();

@@ -27,6 +27,11 @@ namespace Delta.InputSystem.MonoDroid.Devices
         private bool hasData;
 
         /// <summary>
+        /// The characters the pressed keys typed since the last update.
+        /// </summary>
+        private string typedText = "";
+
+        /// <summary>
         /// Default constructor. It will create all relevant events and details..
         /// </summary>
         public MonoDroidKeyboard()
@@ -65,6 +70,11 @@ namespace Delta.InputSystem.MonoDroid.Devices
             {
                 hasData = true;
                 nativeEvents.Add(new KeyboardData(keyboardButton, InputState.Pressed));
+            }
+            if (e.UnicodeChar != 0)
+            {
+                hasData = true;
+                typedText += (char)e.UnicodeChar;
             }
 
             return true;
@@ -116,6 +126,9 @@ namespace Delta.InputSystem.MonoDroid.Devices
                 ChangeState(nativeEvents[i]);
             }
             nativeEvents.Clear();
+            // Typed characters go on the text that text input reads.
+            InputText += typedText;
+            typedText = "";
             hasData = false;
         }
 	

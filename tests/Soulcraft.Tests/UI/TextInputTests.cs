@@ -1,0 +1,112 @@
+using System;
+using System.Collections.Concurrent;
+using Android.Views;
+using BralaVan;
+using Delta.UserInterface.Base;
+using Delta.UserInterface.Controls;
+using Delta.Utilities.Datatypes;
+using Soulcraft.Scenes;
+using Soulcraft.Tests.Engine;
+using Soulcraft.UI;
+using Soulcraft.UI.Scenes;
+using Soulcraft.UI.Scenes.Pages.MainPages;
+using Soulcraft.UI.Scenes.Popups.Menu;
+using Xunit;
+
+namespace Soulcraft.Tests.UI
+{
+	/// <summary>
+	/// Text is typed as on a phone: the tap on a text field opens the game's keyboard, and the
+	/// keys of the device's keyboard go through the activity to it. The events are handed to the
+	/// game on its own frames, as Android hands them to the main thread.
+	/// </summary>
+	[Collection("Engine")]
+	public class TextInputTests
+	{
+		private readonly ConcurrentQueue<Action> events = new ConcurrentQueue<Action>();
+		private int frames;
+
+		[Fact]
+		public void KeysTypedAfterATapOnTheLoginFieldGoIntoItWhenEnterIsPressed()
+		{
+			var host = new HostSteps();
+			host.CreateSurface(delegate
+			{
+				if (Program.RootScene == null)
+				{
+					Program.RootScene = new RootScene(true);
+					Program.RootScene.Open();
+					var startScene = new StartScene(true);
+					startScene.Load();
+					startScene.AssignReferences();
+					startScene.Open();
+				}
+				while (events.TryDequeue(out Action step))
+				{
+					step();
+				}
+				(Program.OverrideScene ?? Program.RootScene).Update();
+				PageHistory.Update();
+				frames++;
+			});
+			HostSteps.WaitFor(() => Program.OverrideScene == null && Program.RootScene?.GetActivePage() is MainPage, 60);
+			RootScene root = Program.RootScene;
+			var login = root.GetUIInstance<LoginPopup>();
+			Send(() => root.OpenPopupScene(login));
+			var email = login.GetChild<TextBox>("EmailTextbox", true);
+			var keyboard = root.GetUIInstance<KeyboardPopup>();
+			var keys = keyboard.GetChild<Panel>("KeyboardBlock", true);
+
+			Send(() => Touch(MotionEventActions.Down, email), () => Touch(MotionEventActions.Up, email));
+			HostSteps.WaitFor(() => keyboard.Visible && keys.Margin.Top <= 0f);
+			foreach (Keycode code in new[] { Keycode.M, Keycode.E, Keycode.Num2, Keycode.X, Keycode.Period, Keycode.D, Keycode.E })
+			{
+				bool shift = code == Keycode.M || code == Keycode.Num2;
+				if (shift)
+				{
+					Send(() => Key(KeyEventActions.Down, Keycode.ShiftLeft, MetaKeyStates.ShiftOn));
+				}
+				MetaKeyStates meta = shift ? MetaKeyStates.ShiftOn : MetaKeyStates.None;
+				Send(() => Key(KeyEventActions.Down, code, meta), () => Key(KeyEventActions.Up, code, meta));
+				if (shift)
+				{
+					Send(() => Key(KeyEventActions.Up, Keycode.ShiftLeft, MetaKeyStates.None));
+				}
+			}
+			Assert.Equal("", email.Text);
+			Send(() => Key(KeyEventActions.Down, Keycode.Enter, MetaKeyStates.None), () => Key(KeyEventActions.Up, Keycode.Enter, MetaKeyStates.None));
+			HostSteps.WaitFor(() => !keyboard.Visible);
+			Send(() => root.ClosePopupScene());
+			host.Stop();
+
+			Assert.Equal("Me@x.de", email.Text);
+		}
+
+		/// <summary>
+		/// Hands each event to the game on a frame of its own and lets two more frames pass.
+		/// </summary>
+		private void Send(params Action[] steps)
+		{
+			foreach (Action step in steps)
+			{
+				events.Enqueue(step);
+				int frame = frames;
+				HostSteps.WaitFor(() => frames > frame + 2);
+			}
+		}
+
+		private static void Key(KeyEventActions action, Keycode code, MetaKeyStates meta)
+		{
+			Delta.Platforms.MonoDroid.MonoDroidActivity.Current.DispatchKeyEvent(new KeyEvent(InputDevice.Keyboard, action, code, meta));
+		}
+
+		private static void Touch(MotionEventActions action, BaseElement element)
+		{
+			Point centre = element.DrawArea.Center;
+			float x = (centre.X - Screen.Area.Left) * Screen.ActualWidth;
+			float y = (centre.Y - Screen.Area.Top) * Screen.ActualWidth;
+			Delta.Platforms.MonoDroid.MonoDroidActivity.Current.DispatchTouchEvent(
+				new MotionEvent(InputDevice.Touchscreen, action, 0, new[] { 0 }, new[] { x }, new[] { y }));
+		}
+	}
+}
