@@ -8,6 +8,7 @@ using Delta.Utilities.Datatypes;
 using Soulcraft.Scenes;
 using Soulcraft.Tests.Engine;
 using Soulcraft.UI;
+using Soulcraft.UI.Buttons;
 using Soulcraft.UI.Scenes;
 using Soulcraft.UI.Scenes.Pages.MainPages;
 using Soulcraft.UI.Scenes.Popups.Menu;
@@ -27,7 +28,7 @@ namespace Soulcraft.Tests.UI
 		private int frames;
 
 		[Fact]
-		public void KeysTypedAfterATapOnTheLoginFieldGoIntoItWhenEnterIsPressed()
+		public void KeysAndKeyboardTapsAfterATapOnTheLoginFieldGoIntoItWhenEnterIsPressed()
 		{
 			var host = new HostSteps();
 			host.CreateSurface(delegate
@@ -59,19 +60,14 @@ namespace Soulcraft.Tests.UI
 
 			Send(() => Touch(MotionEventActions.Down, email), () => Touch(MotionEventActions.Up, email));
 			HostSteps.WaitFor(() => keyboard.Visible && keys.Margin.Top <= 0f);
-			foreach (Keycode code in new[] { Keycode.M, Keycode.E, Keycode.Num2, Keycode.X, Keycode.Period, Keycode.D, Keycode.E })
+			// The '@' comes from a tap on the game's own key, the rest from the device's keys.
+			Type(Keycode.M, true);
+			Type(Keycode.E, false);
+			var at = keyboard.GetChild<KeyboardButton>("KeyboardButtonAt", true);
+			Send(() => Touch(MotionEventActions.Down, at), () => Touch(MotionEventActions.Up, at));
+			foreach (Keycode code in new[] { Keycode.X, Keycode.Period, Keycode.D, Keycode.E })
 			{
-				bool shift = code == Keycode.M || code == Keycode.Num2;
-				if (shift)
-				{
-					Send(() => Key(KeyEventActions.Down, Keycode.ShiftLeft, MetaKeyStates.ShiftOn));
-				}
-				MetaKeyStates meta = shift ? MetaKeyStates.ShiftOn : MetaKeyStates.None;
-				Send(() => Key(KeyEventActions.Down, code, meta), () => Key(KeyEventActions.Up, code, meta));
-				if (shift)
-				{
-					Send(() => Key(KeyEventActions.Up, Keycode.ShiftLeft, MetaKeyStates.None));
-				}
+				Type(code, false);
 			}
 			Assert.Equal("", email.Text);
 			Send(() => Key(KeyEventActions.Down, Keycode.Enter, MetaKeyStates.None), () => Key(KeyEventActions.Up, Keycode.Enter, MetaKeyStates.None));
@@ -80,6 +76,20 @@ namespace Soulcraft.Tests.UI
 			host.Stop();
 
 			Assert.Equal("Me@x.de", email.Text);
+		}
+
+		private void Type(Keycode code, bool shift)
+		{
+			MetaKeyStates meta = shift ? MetaKeyStates.ShiftOn : MetaKeyStates.None;
+			if (shift)
+			{
+				Send(() => Key(KeyEventActions.Down, Keycode.ShiftLeft, meta));
+			}
+			Send(() => Key(KeyEventActions.Down, code, meta), () => Key(KeyEventActions.Up, code, meta));
+			if (shift)
+			{
+				Send(() => Key(KeyEventActions.Up, Keycode.ShiftLeft, MetaKeyStates.None));
+			}
 		}
 
 		/// <summary>
