@@ -7,13 +7,11 @@ using Delta.UserInterface.I18n;
 using Delta.Utilities.Datatypes;
 using Delta.Utilities.Helpers.Networking;
 using Delta.Utilities.Helpers.Threading;
-using Delta.Utilities.Tracker;
 using GameServer;
 using Soulcraft.Billing;
 using Soulcraft.Helpers;
-using Soulcraft.Scenes;
 using Soulcraft.Tests.Engine;
-using Soulcraft.UI;
+using Soulcraft.Tests.UI;
 using Soulcraft.UI.Buttons;
 using Soulcraft.UI.Scenes;
 using Soulcraft.UI.Scenes.Pages.MainPages;
@@ -40,30 +38,11 @@ namespace Soulcraft.Tests.Services
 		public OnlineMenuTests()
 		{
 			Client.ServerAddressOverride = "127.0.0.1";
-			// As the program makes it before the menu; made once per process.
-			Tracker.Create(new Config { UserId = 5, Version = 1, Platform = 1 });
-			host = new HostSteps();
-			host.CreateSurface(delegate
+			host = MenuSteps.Start(delegate
 			{
-				if (Program.RootScene == null)
-				{
-					Program.RootScene = new RootScene(true);
-					Program.RootScene.Open();
-					var startScene = new StartScene(true);
-					startScene.Load();
-					startScene.AssignReferences();
-					startScene.Open();
-				}
 				while (steps.TryDequeue(out Action step))
 					step();
-				if (Program.OverrideScene == null)
-					Program.RootScene.Update();
-				else
-					Program.OverrideScene.Update();
-				PageHistory.Update();
 			});
-			HostSteps.WaitFor(() => Program.OverrideScene == null && Program.RootScene != null &&
-				Program.RootScene.GetActivePage() != null, 60);
 			root = Program.RootScene;
 			box = root.GetUIInstance<MessageBoxPopup>();
 

@@ -4,12 +4,9 @@ using Android.Views;
 using BralaVan;
 using Delta.UserInterface.Base;
 using Delta.UserInterface.Controls;
-using Delta.Utilities.Tracker;
 using Soulcraft.Entities.Units.Player;
 using Soulcraft.Helpers;
-using Soulcraft.Scenes;
 using Soulcraft.Tests.Engine;
-using Soulcraft.UI;
 using Soulcraft.UI.Buttons;
 using Soulcraft.UI.Scenes;
 using Soulcraft.UI.Scenes.Pages.MainPages;
@@ -29,43 +26,21 @@ namespace Soulcraft.Tests.UI
 	[Collection("Engine")]
 	public class PopupTapTests
 	{
-		private readonly HostSteps host = new HostSteps();
+		private readonly HostSteps host;
 		private readonly ConcurrentQueue<Action> onFrame = new ConcurrentQueue<Action>();
 		private int frames;
 
 		public PopupTapTests()
 		{
-			// Program.StartSoulcraft makes the tracker, which a purchase for gold reports to.
-			Tracker.Create(new Config { Platform = 1, UserId = 1, Version = 1 });
-			host.CreateSurface(delegate
+			host = MenuSteps.Start(delegate
 			{
-				if (Program.RootScene == null)
-				{
-					Program.RootScene = new RootScene(true);
-					Program.RootScene.Open();
-					var startScene = new StartScene(true);
-					startScene.Load();
-					startScene.AssignReferences();
-					startScene.Open();
-				}
 				Action action;
 				while (onFrame.TryDequeue(out action))
 				{
 					action();
 				}
-				if (Program.OverrideScene == null)
-				{
-					Program.RootScene.Update();
-				}
-				else
-				{
-					Program.OverrideScene.Update();
-				}
-				PageHistory.Update();
 				frames++;
 			});
-			HostSteps.WaitFor(() => Program.OverrideScene == null && Program.RootScene != null &&
-				Program.RootScene.GetActivePage() is MainPage && Time.Milliseconds > 2500, 60);
 		}
 
 		private RootScene Root

@@ -5,12 +5,9 @@ using BralaVan;
 using Delta.UserInterface.Base;
 using Delta.UserInterface.Controls;
 using Delta.Utilities.Datatypes;
-using Soulcraft.Scenes;
 using Soulcraft.Tests.Engine;
-using Soulcraft.UI;
 using Soulcraft.UI.Buttons;
 using Soulcraft.UI.Scenes;
-using Soulcraft.UI.Scenes.Pages.MainPages;
 using Soulcraft.UI.Scenes.Popups.Menu;
 using Xunit;
 
@@ -30,27 +27,14 @@ namespace Soulcraft.Tests.UI
 		[Fact]
 		public void KeysAndKeyboardTapsAfterATapOnTheLoginFieldGoIntoItWhenEnterIsPressed()
 		{
-			var host = new HostSteps();
-			host.CreateSurface(delegate
+			HostSteps host = MenuSteps.Start(delegate
 			{
-				if (Program.RootScene == null)
-				{
-					Program.RootScene = new RootScene(true);
-					Program.RootScene.Open();
-					var startScene = new StartScene(true);
-					startScene.Load();
-					startScene.AssignReferences();
-					startScene.Open();
-				}
 				while (events.TryDequeue(out Action step))
 				{
 					step();
 				}
-				(Program.OverrideScene ?? Program.RootScene).Update();
-				PageHistory.Update();
 				frames++;
 			});
-			HostSteps.WaitFor(() => Program.OverrideScene == null && Program.RootScene?.GetActivePage() is MainPage, 60);
 			RootScene root = Program.RootScene;
 			var login = root.GetUIInstance<LoginPopup>();
 			Send(() => root.OpenPopupScene(login));
