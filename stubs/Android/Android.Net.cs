@@ -1,4 +1,5 @@
 // Stands in for the Android host: android.net, answering from this machine's network.
+using System.Linq;
 using System.Net.NetworkInformation;
 
 namespace Android.Net
@@ -22,11 +23,19 @@ namespace Android.Net
 
 	/// <summary>
 	/// Tells whether the device is online. This machine's own network counts as the Wi-Fi
-	/// connection; there is no mobile or WiMAX network.
+	/// connection; there is no mobile or WiMAX network. The host points the game's servers at
+	/// this machine, so its loopback alone is network enough.
 	/// </summary>
 	public class ConnectivityManager : Java.Lang.Object
 	{
-		private static bool Online { get { return NetworkInterface.GetIsNetworkAvailable(); } }
+		private static bool Online
+		{
+			get
+			{
+				return NetworkInterface.GetIsNetworkAvailable() ||
+					NetworkInterface.GetAllNetworkInterfaces().Any(network => network.NetworkInterfaceType == NetworkInterfaceType.Loopback);
+			}
+		}
 
 		public NetworkInfo ActiveNetworkInfo { get { return Online ? new NetworkInfo(true) : null; } }
 

@@ -1,4 +1,4 @@
-// Stands in for the game server: accounts, savegames (also other players' ones), an empty league and purchase verification, kept in memory and served on this machine only.
+// Stands in for the game server: accounts, savegames (also other players' ones), the league and clans of its accounts and purchase verification, kept in memory and served on this machine only.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -8,9 +8,11 @@ using System.Text;
 using System.Text.RegularExpressions;
 using System.Threading;
 using Delta.Utilities.Authentication;
+using Delta.Utilities.Friends;
+using LoginClient = Obledex.Utilities.Authentication.LoginClient;
 using Soulcraft.Billing;
 using Soulcraft.Network;
-using Soulcraft.Social.LadderSystem;
+using Soulcraft.Social.ClanSystem;
 
 namespace GameServer
 {
@@ -20,11 +22,11 @@ namespace GameServer
 	/// and verifies Play Store purchases once per purchase token, granting the package's gold
 	/// with the next stored savegame.
 	/// </summary>
-	public sealed class SoulcraftServer : IDisposable
+	public sealed partial class SoulcraftServer : IDisposable
 	{
 		public const int DefaultPort = 5041;
 
-		private class Account
+		internal class Account
 		{
 			public long UserId;
 			public string Username;
@@ -37,7 +39,7 @@ namespace GameServer
 		}
 
 		private readonly TcpListener listener;
-		private readonly Dictionary<string, Account> accounts = new Dictionary<string, Account>();
+		internal readonly Dictionary<string, Account> accounts = new Dictionary<string, Account>();
 		private readonly HashSet<string> verifiedPurchaseTokens = new HashSet<string>();
 		private int guestCount;
 
@@ -115,7 +117,7 @@ namespace GameServer
 			Account account;
 			if (username == "" && (mode & AuthenticationLoginMode.CreateAndLogin) != 0)
 			{
-				account = new Account { UserId = ++guestCount, Username = "guest" + guestCount, HashedPassword = Guid.NewGuid().ToString("N") + Guid.NewGuid().ToString("N") };
+				account = new Account { UserId = ++guestCount, Username = "guest" + guestCount, HashedPassword = Encryption.Sha512Hash(Guid.NewGuid().ToString("N")) };
 				accounts[account.Username] = account;
 			}
 			else if ((mode & AuthenticationLoginMode.LoginTypeFilter) != AuthenticationLoginMode.Soulcraft)
@@ -157,13 +159,12 @@ namespace GameServer
 						w => w.Write(player.SavegameXml));
 					break;
 				case Messages.ClientLoadLeague:
-					LadderContainer league = new LadderContainer();
-					league.OwnPlayer.UserId = account.UserId;
-					league.OwnPlayer.LadderY = (int)Ladder.Wood;
-					Answer(writer, Messages.ServerSendLeague, true, StatusCode.Ok, league.WriteToStream);
+					Answer(writer, Messages.ServerSendLeague, true, StatusCode.Ok, League(account).WriteToStream);
 					break;
 				case Messages.ClientStoreSavegame:
 					account.SavegameXml = data.ReadString();
+					data.ReadInt64();
+					ClanContainer clans = Clans(account, data);
 					bool isNewDay = account.LastSync.Date < DateTime.UtcNow.Date;
 					if (isNewDay)
 						account.DaysInRowPlayed = account.LastSync.Date == DateTime.UtcNow.Date.AddDays(-1) ? account.DaysInRowPlayed + 1 : 1;
@@ -175,6 +176,7 @@ namespace GameServer
 						WriteAccountState(w, account);
 						w.Write(extraGold);
 						w.Write(isNewDay);
+						clans.WriteToStream(w);
 					});
 					break;
 				case Messages.ClientRegisterAccount:
@@ -274,9 +276,14 @@ namespace GameServer
 		private static void Main(string[] args)
 		{
 			int port = args.Length > 0 ? int.Parse(args[0]) : SoulcraftServer.DefaultPort;
-			using (new SoulcraftServer(port))
+			// The login data reaches the login and friend servers encrypted for the key that lies
+			// beside the program, private.key.
+			Environment.CurrentDirectory = AppContext.BaseDirectory;
+			using (SoulcraftServer server = new SoulcraftServer(port))
+			using (new LoginServer(server, LoginClient.LoginServerPort))
+			using (new FriendServer(server, FriendClient.FriendServerPort))
 			{
-				Console.WriteLine("Game server stand-in on 127.0.0.1:" + port + ", Enter ends it.");
+				Console.WriteLine("Game server stand-in on 127.0.0.1:" + port + ", its login and friend servers on " + LoginClient.LoginServerPort + " and " + FriendClient.FriendServerPort + ", Enter ends it.");
 				Console.ReadLine();
 			}
 		}

@@ -183,6 +183,9 @@ namespace Soulcraft.Authentication
                 return;
             }
 
+            // The login answers with the user id that the league, the friends and the clans know
+            // the player by.
+            Program.RootScene.AccountData.UserId = loginClient.CurrentTokenData.UserId;
             FriendClient friendClient = new FriendClient(
                 new EncryptedUserIdTokenData(loginClient.CurrentTokenData.UserId, loginClient.CurrentTokenData.Token),
                 timeoutMs);

@@ -9,6 +9,7 @@ using Delta.Utilities.Xml;
 using Soulcraft.Authentication;
 using Soulcraft.Billing;
 using Soulcraft.Player;
+using Soulcraft.Social.ClanSystem;
 using Soulcraft.Social.LadderSystem;
 using SoulcraftVersionInfo;
 
@@ -89,6 +90,12 @@ namespace Soulcraft.Network
         public bool IsNewDay { get; private set; }
 
         /// <summary>
+        /// The clans as the server sent them back with the last stored savegame, after it carried
+        /// out the clan commands that went with it.
+        /// </summary>
+        public ClanContainer Clans { get; private set; }
+
+        /// <summary>
         /// Package of the paid gold the server holds for this account, see SendCheckPaidGold.
         /// </summary>
         public string PaidGoldPackageId { get; private set; }
@@ -156,16 +163,23 @@ namespace Soulcraft.Network
             this.SendStoreSavegame(accountXmlText, 0);
         }
 
-        /// <summary>
-        /// Stores the savegame; trackerUserId is the device's tracker id, 0 if unknown.
-        /// </summary>
         public void SendStoreSavegame(string accountXmlText, long trackerUserId)
+        {
+            this.SendStoreSavegame(accountXmlText, trackerUserId, new ClanContainer());
+        }
+
+        /// <summary>
+        /// Stores the savegame; trackerUserId is the device's tracker id, 0 if unknown. The clans go
+        /// along with their commands for the server, see Clans for the answer.
+        /// </summary>
+        public void SendStoreSavegame(string accountXmlText, long trackerUserId, ClanContainer clans)
         {
             this.storeResultAvailable = false;
             this.SendRequest(Messages.ClientStoreSavegame, writer =>
             {
                 writer.Write(accountXmlText);
                 writer.Write(trackerUserId);
+                clans.WriteToStream(writer);
             });
         }
 
@@ -456,6 +470,8 @@ namespace Soulcraft.Network
                         this.ReadAccountState(data);
                         this.ExtraGold = data.ReadInt64();
                         this.IsNewDay = data.ReadBoolean();
+                        this.Clans = new ClanContainer();
+                        this.Clans.ReadFromStream(data);
                     }
                     this.storeSuccess = success;
                     this.storeResultAvailable = true;

@@ -11,7 +11,7 @@ namespace Obledex.Utilities.Authentication
 		/// <summary>
 		/// Public int bits size: 2048
 		/// </summary>
-		private static string[] publicKeys = { "<RSAKeyValue><Modulus>rW+f/vKdvcO3mKScRHwlG6pVsSVLQXtfT7nZ2kQe1Bw1QP+5kgxH7swvs5hI8n2WiyjUEAV5wbmSkx0F2f/cptRLblLyqfjS75W2cbmTK1xhfb2T5i42vIOAo9gpcLz2Cff1TYjp9mwxq5yt6lS24wYw/CUyn21o3dzKlB8nbIOrQ23kYutje2f/xTUISksYFagQsT5Di4qs5laqk+LZgtscqN5d+2Sp9sbF+e3FNqHHUBcOKNv3gq+AIhait6/t7ESPpJ91371oL48dYMNsNv6qwBimySd4GK1Uiww1BsuBY6U7r5wLHQXrxRt3cHOVE2QZ1H2Ni4JiOPsNzPRLxw==</Modulus><Exponent>AQAB</Exponent></RSAKeyValue>" };
+		private static string[] publicKeys = { "<RSAKeyValue><Modulus>vS5NlK92W4cqSgT24g8+kCohMkcZI2tTt3WDVK1h2wKKKnlMijMr8/lOfM41bWNepazYP6YAX9JklZfWsoujm9OyHbNu6NM9nFKrWjhfe/Jv1nf3zH60Sjz0u7CrwyJE4ESsA6X/yJfUwC2MAd7yjpS7s7YctwdWkjXBNC+zEspP37Ytyi9OJA9FWtsP2l6GKEfp80eKOUIhkuf0o0vhDVlaQuE+tbjuQpqxDTKbmPRkoQugmSpKNr9AWf3F3zw3DlS/pqUmKbMWEoqLzDUxtS4uW73A7TQN1KanfDtWvq4/Wbu9ihzWkm8v0sVs4n8TPxg0ToaBSxIt9e43oA22aQ==</Modulus><Exponent>AQAB</Exponent></RSAKeyValue>" };
 		private static string[] privateKeyNames = { "private.key" };
 		public const int CurrentKeyIndex = 0;
 

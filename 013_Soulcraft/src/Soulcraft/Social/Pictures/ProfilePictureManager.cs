@@ -154,6 +154,7 @@ namespace Soulcraft.Social.Pictures
 
         /// <summary>
         /// True only once the key is in the in-memory set, from a disk hit or a finished download.
+        /// Asking for a picture not there yet fetches it for a later call.
         /// </summary>
         public bool ProfilePictureAvailable(ProfilePictureData data)
         {
@@ -161,6 +162,8 @@ namespace Soulcraft.Social.Pictures
             {
                 return false;
             }
+
+            TryGetProfilePictureData(data);
 
             if (pictureDataMap[(int)data.Type].Contains(data.Data))
             {

@@ -1097,6 +1097,42 @@ namespace Soulcraft.UI.Scenes
             this.Add(tempPopup);
             tempPopup = this.GetUIInstance<RegisterConfirmedPopup>();
             this.Add(tempPopup);            
+            tempPopup = this.GetUIInstance<FriendSyncPopup>();
+            this.Add(tempPopup);
+            tempPopup = this.GetUIInstance<AccountNamePopup>();
+            this.Add(tempPopup);
+            tempPopup = this.GetUIInstance<AddFriendPopup>();
+            this.Add(tempPopup);
+            tempPopup = this.GetUIInstance<FriendDetailsPopup>();
+            this.Add(tempPopup);
+            tempPopup = this.GetUIInstance<FriendCharacterOverviewPopup>();
+            this.Add(tempPopup);
+            tempPopup = this.GetUIInstance<DefenseReplacePopup>();
+            this.Add(tempPopup);
+            tempPopup = this.GetUIInstance<DefenseCraftingPopup>();
+            this.Add(tempPopup);
+            tempPopup = this.GetUIInstance<SocialLeagueInfoPopup>();
+            this.Add(tempPopup);
+            tempPopup = this.GetUIInstance<SocialPlayerSkinPreviewPopup>();
+            this.Add(tempPopup);
+            tempPopup = this.GetUIInstance<ClanDetailsPopup>();
+            this.Add(tempPopup);
+            tempPopup = this.GetUIInstance<ClanManagementPopup>();
+            this.Add(tempPopup);
+            tempPopup = this.GetUIInstance<ClanInvitationPopup>();
+            this.Add(tempPopup);
+            tempPopup = this.GetUIInstance<ClanMemberKickPopup>();
+            this.Add(tempPopup);
+            tempPopup = this.GetUIInstance<LeaveClanPopup>();
+            this.Add(tempPopup);
+            tempPopup = this.GetUIInstance<ClanPlayerPopup>();
+            this.Add(tempPopup);
+            tempPopup = this.GetUIInstance<ClanLeagueInfoPopup>();
+            this.Add(tempPopup);
+            tempPopup = this.GetUIInstance<ClanChatBoardPopup>();
+            this.Add(tempPopup);
+            tempPopup = this.GetUIInstance<MessageBoardPopup>();
+            this.Add(tempPopup);
             
             // Important for keyboard focus, keyboard needs to be added last, otherwise the gamepad input code will fail
             KeyboardPopup keyboardP = this.GetUIInstance<KeyboardPopup>();
@@ -1464,7 +1500,7 @@ namespace Soulcraft.UI.Scenes
                         string accountXmlText = this.GetAccountXmlText();
                         if (!accountXmlText.Equals(""))
                         {
-                            authResult.Client.SendStoreSavegame(accountXmlText, Tracker.Instance.Config.UserId);
+                            authResult.Client.SendStoreSavegame(accountXmlText, Tracker.Instance.Config.UserId, this.ClanContainer);
                             if (authResult.Client.BlockUntilSavegameSent(NetworkHelper.DefaultLongTimeout))
                             {
                                 this.LastSyncSuccessful = true;
@@ -1476,6 +1512,7 @@ namespace Soulcraft.UI.Scenes
                                 // locally (SaveAccountData below) and reaches the server on the
                                 // next sync.
                                 this.AccountData.Gold = this.AccountData.Gold + authResult.Client.ExtraGold;
+                                this.ClanContainer = authResult.Client.Clans;
                                 // Was there a daily reset? - update timer accordingly
                                 if (authResult.Client.IsNewDay)
                                 {

@@ -109,13 +109,12 @@ namespace Soulcraft.UI.Notifications.GoldRewards
         }
 
         /// <summary>
-        /// Categories whose locked rewards are shown on their own pages (league, daily challenge,
-        /// hero lottery) rather than with the gold rewards.
+        /// Categories whose locked rewards are shown on their own pages (daily challenge, hero
+        /// lottery) rather than with the gold rewards.
         /// </summary>
         public bool IsHidden(RewardCategory category)
         {
-            return category == RewardCategory.Social ||
-                category == RewardCategory.DailySurvival ||
+            return category == RewardCategory.DailySurvival ||
                 category == RewardCategory.HeroLottery;
         }
 

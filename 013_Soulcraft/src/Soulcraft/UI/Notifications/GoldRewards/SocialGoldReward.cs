@@ -1,3 +1,5 @@
+using Soulcraft.Social.LadderSystem;
+
 namespace Soulcraft.UI.Notifications.GoldRewards
 {
     /// <summary>
@@ -8,6 +10,16 @@ namespace Soulcraft.UI.Notifications.GoldRewards
         public SocialGoldReward(int level, long amount)
             : base(RewardCategory.Social, level, amount, level)
         {
+        }
+
+        /// <summary>
+        /// Reached once the player climbed as many leagues above the first one, Bronze, as the
+        /// level says; the league has to be loaded from the server for that.
+        /// </summary>
+        public override bool IsFulfilled()
+        {
+            LadderContainer league = Program.RootScene != null ? Program.RootScene.LadderContainer : null;
+            return league != null && !league.NeedSync && (int)Ladder.Bronze - league.OwnPlayer.LadderY >= Goal;
         }
     }
 }

@@ -53,6 +53,7 @@ namespace Soulcraft.UI.Scenes.Pages.SubPages {
 
         public override void Open() {
             base.Open();
+            TutorialMode = rootScene.AccountData.EnableTutorials && rootScene.AccountData.GetTutorialState( DynamicTutorialId.Social ) < (int)SocialTutorialState.PurchaseDefenseCard;
             // A league needing sync first sends the player to the home page; only a successful
             // sync brings them back here, and the tutorial is either ended when its state reached
             // 3 or restarted at 0.
@@ -81,6 +82,7 @@ namespace Soulcraft.UI.Scenes.Pages.SubPages {
             loadedEnemyUserId = -1L;
 
             rootScene.LadderContainer.UpdateAndSortPlayers();
+            GoldRewardManager.Instance.CheckRewards( RewardCategory.Social );
 
             UpdatePageContent();
         }
