@@ -1,0 +1,165 @@
+using System;
+using System.Collections.Generic;
+using System.Reflection;
+using BralaVan;
+using Delta.UserInterface.Base;
+using Delta.UserInterface.Controls;
+using Delta.Utilities.Datatypes;
+using Delta.Utilities.Friends;
+using Delta.Utilities.Helpers.Networking;
+using Delta.Utilities.Tracker;
+using GameServer;
+using Soulcraft.Helpers;
+using Soulcraft.Scenes;
+using Soulcraft.Tests.Engine;
+using Soulcraft.UI;
+using Soulcraft.UI.Buttons;
+using Soulcraft.UI.Notifications.GoldRewards;
+using Soulcraft.UI.Scenes;
+using Soulcraft.UI.Scenes.Pages;
+using Soulcraft.UI.Scenes.Pages.MainPages;
+using Soulcraft.UI.Scenes.Pages.SubPages;
+using Soulcraft.UI.Tiles;
+using Xunit;
+using LoginClient = Obledex.Utilities.Authentication.LoginClient;
+
+namespace Soulcraft.Tests.UI
+{
+	/// <summary>
+	/// The menu reached with the social servers running, as in SocialTests; each test then drives
+	/// the ticks itself, as MenuTests do.
+	/// </summary>
+	[Collection("Social servers")]
+	public class SocialPageTests : IDisposable
+	{
+		private readonly HostSteps host = new HostSteps();
+		private readonly SoulcraftServer server;
+		private readonly LoginServer loginServer;
+		private readonly FriendServer friendServer;
+		private readonly RootScene root;
+
+		public SocialPageTests()
+		{
+			Client.ServerAddressOverride = "127.0.0.1";
+			server = new SoulcraftServer(NetworkHelper.SoulcraftServerPort);
+			loginServer = new LoginServer(server, LoginClient.LoginServerPort);
+			friendServer = new FriendServer(server, FriendClient.FriendServerPort);
+			if (Tracker.Instance == null)
+			{
+				Tracker.Create(new Config { UserId = 77, Version = 3, Platform = 2 });
+			}
+			Program.RootScene = null;
+			host.CreateSurface(delegate
+			{
+				if (Program.RootScene == null)
+				{
+					Program.RootScene = new RootScene(true);
+					Program.RootScene.Open();
+					var startScene = new StartScene(true);
+					startScene.Load();
+					startScene.AssignReferences();
+					startScene.Open();
+				}
+				Tick();
+			});
+			HostSteps.WaitFor(() => Program.OverrideScene == null && Program.RootScene != null &&
+				Program.RootScene.GetActivePage() is MainPage && Time.Milliseconds > 2500, 60);
+			host.Stop();
+			root = Program.RootScene;
+		}
+
+		public void Dispose()
+		{
+			friendServer.Dispose();
+			loginServer.Dispose();
+			server.Dispose();
+		}
+
+		private static void Tick(int count = 1)
+		{
+			for (int i = 0; i < count; i++)
+			{
+				if (Program.OverrideScene == null)
+				{
+					Program.RootScene.Update();
+				}
+				else
+				{
+					Program.OverrideScene.Update();
+				}
+				PageHistory.Update();
+			}
+		}
+
+		/// <summary>
+		/// Ticks until the condition holds, giving the network time in between.
+		/// </summary>
+		private static void TickUntil(Func<bool> condition)
+		{
+			HostSteps.WaitFor(() =>
+			{
+				Tick();
+				return condition();
+			}, 20);
+		}
+
+		/// <summary>
+		/// What a tap on the button does once it reached it.
+		/// </summary>
+		private static void Release(BaseControl button)
+		{
+			typeof(BaseControl).GetMethod("OnReleased", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(button, new object[] { Point.Zero });
+		}
+
+		private static List<ActionButton> Buttons(BasePage page)
+		{
+			return (List<ActionButton>)typeof(BasePage).GetField("buttonBar", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(page);
+		}
+
+		private BaseSubPage ActiveSubPage
+		{
+			get
+			{
+				BaseMainPage page = root.GetActivePage() as BaseMainPage;
+				return page != null ? page.GetActiveSubPage() : null;
+			}
+		}
+
+		[Fact]
+		public void TheGoldRewardsSocialRewardTakesANewPlayerToTheLeagueWhereTheSocialTutorialStarts()
+		{
+			root.SwitchTab(typeof(GoldPage), typeof(GoldRewardsPage));
+			TickUntil(() => ActiveSubPage is GoldRewardsPage);
+			GoldRewardsPage rewards = (GoldRewardsPage)ActiveSubPage;
+			GoldRewardTile socialReward = null;
+			rewards.GetChild<ScrollablePanel>("CardPanel", true).ForEachContentElement(element =>
+			{
+				GoldRewardTile tile = element as GoldRewardTile;
+				if (tile != null && tile.Reward.Category == RewardCategory.Social)
+				{
+					socialReward = tile;
+				}
+				return true;
+			});
+			Assert.Equal(GoldRewardTile.ClaimState.Locked, socialReward.LockState);
+
+			rewards.GetChild<ScrollablePanel>("CardPanel", true).SetSelectedElement(socialReward);
+			Tick();
+			Assert.Equal(ActionButtonState.Continue, Buttons(rewards)[0].ActionState);
+			Release(Buttons(rewards)[0]);
+
+			// The league is loaded from the game server first, then the page shows it.
+			TickUntil(() => ActiveSubPage is SocialLeaguePage && !root.LadderContainer.NeedSync && !root.IsAnyPopupOpen());
+			SocialLeaguePage league = (SocialLeaguePage)ActiveSubPage;
+			Assert.True(root.LadderContainer.IsOwnPlayer(Assert.Single(root.LadderContainer.LadderPlayers)));
+			Assert.True(league.TutorialMode);
+
+			// Once the league is there, the page shows the tutorial's first hint.
+			root.SwitchTab(typeof(SocialPage), typeof(SocialDefensePage));
+			TickUntil(() => ActiveSubPage is SocialDefensePage);
+			root.SwitchTab(typeof(SocialPage), typeof(SocialLeaguePage));
+			TickUntil(() => ActiveSubPage is SocialLeaguePage);
+			Assert.True(root.TutorialHint.Visible);
+		}
+	}
+}
