@@ -1,15 +1,18 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Reflection;
 using BralaVan;
 using Delta.UserInterface.Base;
 using Delta.UserInterface.Controls;
 using Delta.Utilities.Datatypes;
 using Delta.Utilities.Friends;
+using Delta.Utilities.Helpers;
 using Delta.Utilities.Helpers.Networking;
 using Delta.Utilities.Tracker;
 using GameServer;
 using Soulcraft.Helpers;
+using Soulcraft.Player;
 using Soulcraft.Scenes;
 using Soulcraft.Tests.Engine;
 using Soulcraft.UI;
@@ -48,6 +51,8 @@ namespace Soulcraft.Tests.UI
 			{
 				Tracker.Create(new Config { UserId = 77, Version = 3, Platform = 2 });
 			}
+			// A new player: no login kept from other tests.
+			File.Delete(Path.Combine(DirectoryHelper.GetBaseDataDirectory(), LoginData.DefaultFilePath));
 			Program.RootScene = null;
 			host.CreateSurface(delegate
 			{
