@@ -153,7 +153,7 @@ namespace Soulcraft.UI.Scenes.Pages.SubPages
             // Every button is hidden first, so only the buttons set up below stay visible.
             HideAllButtons();
 
-            if (playPageState == PlayPageState.Default)
+            if (playPageState == PlayPageState.PrePlayState)
             {
                 base.SetupButtons();
             }
