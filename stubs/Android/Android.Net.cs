@@ -23,18 +23,14 @@ namespace Android.Net
 
 	/// <summary>
 	/// Tells whether the device is online. This machine's own network counts as the Wi-Fi
-	/// connection; there is no mobile or WiMAX network. The host points the game's servers at
-	/// this machine, so its loopback alone is network enough.
+	/// connection, its loopback too, where the host points the game's servers; there is no mobile
+	/// or WiMAX network.
 	/// </summary>
 	public class ConnectivityManager : Java.Lang.Object
 	{
 		private static bool Online
 		{
-			get
-			{
-				return NetworkInterface.GetIsNetworkAvailable() ||
-					NetworkInterface.GetAllNetworkInterfaces().Any(network => network.NetworkInterfaceType == NetworkInterfaceType.Loopback);
-			}
+			get { return NetworkInterface.GetAllNetworkInterfaces().Any(n => n.OperationalStatus == OperationalStatus.Up); }
 		}
 
 		public NetworkInfo ActiveNetworkInfo { get { return Online ? new NetworkInfo(true) : null; } }
