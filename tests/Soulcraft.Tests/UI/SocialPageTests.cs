@@ -22,6 +22,7 @@ using Soulcraft.UI.Scenes;
 using Soulcraft.UI.Scenes.Pages;
 using Soulcraft.UI.Scenes.Pages.MainPages;
 using Soulcraft.UI.Scenes.Pages.SubPages;
+using Soulcraft.UI.Scenes.Popups.Menu;
 using Soulcraft.UI.Tiles;
 using Xunit;
 using LoginClient = Obledex.Utilities.Authentication.LoginClient;
@@ -165,6 +166,25 @@ namespace Soulcraft.Tests.UI
 			root.SwitchTab(typeof(SocialPage), typeof(SocialLeaguePage));
 			TickUntil(() => ActiveSubPage is SocialLeaguePage);
 			Assert.True(root.TutorialHint.Visible);
+		}
+
+		[Fact]
+		public void WithoutTheFriendServerTheFriendSyncEndsOnAPageThePlayerCanLeave()
+		{
+			friendServer.Dispose();
+			loginServer.Dispose();
+			root.SwitchTab(typeof(SocialPage), typeof(SocialFriendsPage));
+			TickUntil(() => root.GetActivePopup() is FriendSyncPopup);
+			FriendSyncPopup popup = (FriendSyncPopup)root.GetActivePopup();
+			popup.OnBack(null);
+			Tick(2);
+			Assert.Same(popup, root.GetActivePopup());
+
+			// The login gives up after its timeout, and the popup tells of the failure.
+			TickUntil(() => popup.GetChild<ActionButton>("ButtonRight", true).Visible);
+			popup.OnBack(null);
+			Tick(2);
+			Assert.False(root.IsAnyPopupOpen());
 		}
 	}
 }

@@ -431,8 +431,10 @@ namespace Soulcraft.UI.Scenes.Popups.Menu
                 }
               }
             }
-            // Error data is tracked even when no client was returned. In that case no command is
-            // queued and the popup stays on the progress page.
+            else
+            {
+              this.AddCommand(new Command<FriendCommandType>(FriendCommandType.AddFriendFailed));
+            }
             TrackingHelper.TrackErrorData(auth.ErrorData);
           });
       }){ IsBackground = true }.Start();
@@ -475,6 +477,10 @@ namespace Soulcraft.UI.Scenes.Popups.Menu
                 }
               }
             }
+            else
+            {
+              this.AddCommand(new Command<FriendCommandType>(FriendCommandType.AddFriendByNameFailed));
+            }
             TrackingHelper.TrackErrorData(auth.ErrorData);
           });
       }){IsBackground = true}.Start();
@@ -516,6 +522,10 @@ namespace Soulcraft.UI.Scenes.Popups.Menu
                   this.AddCommand(new Command<FriendCommandType>(FriendCommandType.RemoveFriendFailed));
                 }
               }
+            }
+            else
+            {
+              this.AddCommand(new Command<FriendCommandType>(FriendCommandType.RemoveFriendFailed));
             }
             TrackingHelper.TrackErrorData(auth.ErrorData);
           });
@@ -599,6 +609,10 @@ namespace Soulcraft.UI.Scenes.Popups.Menu
                   }
                 }
               }
+              else
+              {
+                this.AddCommand(new Command<FriendCommandType>(FriendCommandType.GetFriendsAndMessagesFailed));
+              }
               TrackingHelper.TrackErrorData(auth.ErrorData);
             });
         }){IsBackground = true}.Start();
@@ -640,6 +654,10 @@ namespace Soulcraft.UI.Scenes.Popups.Menu
                   this.AddCommand(new Command<FriendCommandType>(FriendCommandType.WriteMessageFailed));
                 }
               }
+            }
+            else
+            {
+              this.AddCommand(new Command<FriendCommandType>(FriendCommandType.WriteMessageFailed));
             }
             TrackingHelper.TrackErrorData(auth.ErrorData);
           });
@@ -684,6 +702,10 @@ namespace Soulcraft.UI.Scenes.Popups.Menu
                   this.AddCommand(new Command<FriendCommandType>(FriendCommandType.UserInfoRequired));
                 }
               }
+            }
+            else
+            {
+              this.AddCommand(new Command<FriendCommandType>(FriendCommandType.SendUserInfoFailed));
             }
             TrackingHelper.TrackErrorData(auth.ErrorData);
           });
