@@ -1,4 +1,4 @@
-// Stands in for the game server: accounts, savegames (also other players' ones), an empty league, purchase verification and paid gold (gift codes), kept in memory and served on this machine only.
+// Stands in for the game server: accounts, savegames (also other players' ones), the league and clans of its accounts, purchase verification and paid gold (gift codes), kept in memory and served on this machine only.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -8,9 +8,11 @@ using System.Text;
 using System.Text.RegularExpressions;
 using System.Threading;
 using Delta.Utilities.Authentication;
+using Delta.Utilities.Friends;
+using LoginClient = Obledex.Utilities.Authentication.LoginClient;
 using Soulcraft.Billing;
 using Soulcraft.Network;
-using Soulcraft.Social.LadderSystem;
+using Soulcraft.Social.ClanSystem;
 
 namespace GameServer
 {
@@ -21,11 +23,11 @@ namespace GameServer
 	/// with the next stored savegame. Gold paid elsewhere (a gift code or a licence receipt) is
 	/// held for its receipt and granted the same way to the first account that claims it.
 	/// </summary>
-	public sealed class SoulcraftServer : IDisposable
+	public sealed partial class SoulcraftServer : IDisposable
 	{
 		public const int DefaultPort = 5041;
 
-		private class Account
+		internal class Account
 		{
 			public long UserId;
 			public string Username;
@@ -38,7 +40,7 @@ namespace GameServer
 		}
 
 		private readonly TcpListener listener;
-		private readonly Dictionary<string, Account> accounts = new Dictionary<string, Account>();
+		internal readonly Dictionary<string, Account> accounts = new Dictionary<string, Account>();
 		private readonly HashSet<string> verifiedPurchaseTokens = new HashSet<string>();
 		private readonly Dictionary<string, string> paidGold = new Dictionary<string, string>();
 		private int guestCount;
@@ -126,7 +128,7 @@ namespace GameServer
 			Account account;
 			if (username == "" && (mode & AuthenticationLoginMode.CreateAndLogin) != 0)
 			{
-				account = new Account { UserId = ++guestCount, Username = "guest" + guestCount, HashedPassword = Guid.NewGuid().ToString("N") + Guid.NewGuid().ToString("N") };
+				account = new Account { UserId = ++guestCount, Username = "guest" + guestCount, HashedPassword = Encryption.Sha512Hash(Guid.NewGuid().ToString("N")) };
 				accounts[account.Username] = account;
 			}
 			else if ((mode & AuthenticationLoginMode.LoginTypeFilter) != AuthenticationLoginMode.Soulcraft)
@@ -168,13 +170,12 @@ namespace GameServer
 						w => w.Write(player.SavegameXml));
 					break;
 				case Messages.ClientLoadLeague:
-					LadderContainer league = new LadderContainer();
-					league.OwnPlayer.UserId = account.UserId;
-					league.OwnPlayer.LadderY = (int)Ladder.Wood;
-					Answer(writer, Messages.ServerSendLeague, true, StatusCode.Ok, league.WriteToStream);
+					Answer(writer, Messages.ServerSendLeague, true, StatusCode.Ok, League(account).WriteToStream);
 					break;
 				case Messages.ClientStoreSavegame:
 					account.SavegameXml = data.ReadString();
+					data.ReadInt64();
+					ClanContainer clans = Clans(account, data);
 					bool isNewDay = account.LastSync.Date < DateTime.UtcNow.Date;
 					if (isNewDay)
 						account.DaysInRowPlayed = account.LastSync.Date == DateTime.UtcNow.Date.AddDays(-1) ? account.DaysInRowPlayed + 1 : 1;
@@ -186,6 +187,7 @@ namespace GameServer
 						WriteAccountState(w, account);
 						w.Write(extraGold);
 						w.Write(isNewDay);
+						clans.WriteToStream(w);
 					});
 					break;
 				case Messages.ClientRegisterAccount:
@@ -305,7 +307,12 @@ namespace GameServer
 		private static void Main(string[] args)
 		{
 			int port = args.Length > 0 && !args[0].Contains('=') ? int.Parse(args[0]) : SoulcraftServer.DefaultPort;
+			// The login data reaches the login and friend servers encrypted for the key that lies
+			// beside the program, private.key.
+			Environment.CurrentDirectory = AppContext.BaseDirectory;
 			using (SoulcraftServer server = new SoulcraftServer(port))
+			using (new LoginServer(server, LoginClient.LoginServerPort))
+			using (new FriendServer(server, FriendClient.FriendServerPort))
 			{
 				// Each CODE=PACKAGE argument holds a gift code worth that gold package, e.g. AB12CD34EF56GH78=gold3.
 				foreach (string arg in args)
@@ -314,7 +321,7 @@ namespace GameServer
 					if (code.Length == 2)
 						server.HoldPaidGold(code[0], code[1]);
 				}
-				Console.WriteLine("Game server stand-in on 127.0.0.1:" + port + ", Enter ends it.");
+				Console.WriteLine("Game server stand-in on 127.0.0.1:" + port + ", its login and friend servers on " + LoginClient.LoginServerPort + " and " + FriendClient.FriendServerPort + ", Enter ends it.");
 				Console.ReadLine();
 			}
 		}
