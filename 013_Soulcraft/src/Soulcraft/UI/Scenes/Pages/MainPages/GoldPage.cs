@@ -20,7 +20,7 @@ namespace Soulcraft.UI.Scenes.Pages.MainPages
     public class GoldPage : BaseMainPage
     {
         /// <summary>
-        /// Gold shop page with three sub pages, in tab order: packs, free gold, then the gold rewards.
+        /// Gold shop page with two sub pages, in tab order: packs, then free gold.
         /// </summary>
         public GoldPage() : this(false)
         { }
@@ -49,9 +49,7 @@ namespace Soulcraft.UI.Scenes.Pages.MainPages
             panel.Add(subPage);
             subPage.InitializeCustomElements();
 
-            subPage = Program.RootScene.GetUIInstance<GoldRewardsPage>();
-            panel.Add(subPage);
-            subPage.InitializeCustomElements();
+            AddHiddenSubPage(panel, Program.RootScene.GetUIInstance<GoldRewardsPage>(), "Subtab3");
         }
 
         // click 4 button ... activate next category or page
