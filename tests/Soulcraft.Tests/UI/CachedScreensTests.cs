@@ -15,7 +15,9 @@ using Soulcraft.Campaign;
 using Soulcraft.Booster;
 using Soulcraft.Entities.Environment.LifeTimeEntities;
 using Soulcraft.Entities.Units;
+using Soulcraft.Entities.Units.Player;
 using Soulcraft.Entities.Units.Enemies;
+using Soulcraft.Entities.Units.Enemies.CannonFodderEnemies;
 using Soulcraft.Entities.Units.Skins;
 using Soulcraft.Entities.Units.Skins.PlayerSkins;
 using Soulcraft.Entities.Units.Skins.PetSkins;
@@ -108,26 +110,39 @@ namespace Soulcraft.Tests.UI
 					{
 						Assert.IsType(type, ActiveSubPage);
 					}
+					// The clan and friends pages open their sync at once; the player closes it
+					// before the next tab.
+					while (root.IsAnyPopupOpen())
+					{
+						root.ClosePopupScene();
+						Tick(3);
+					}
 				});
 			}
 			root.SwitchTab(typeof(MainPage));
 			Tick(3);
 
 			// A popup that shows what a tile gives it opens by that tile's details button, each
-			// through one of the tiles that open it.
+			// through one of the tiles that open it. The menu opens only the popups it holds.
 			FieldInfo detailsPopup = typeof(BaseTile).GetField("detailsPopup", BindingFlags.NonPublic | BindingFlags.Instance);
 			var opened = new HashSet<Type>();
 			foreach (Type type in cached.Where(type => typeof(BaseTile).IsAssignableFrom(type)).Reverse())
 			{
 				BaseTile tile = ShowTile(type);
 				var popup = (BasePopupScene)detailsPopup.GetValue(tile);
-				if (popup != null && opened.Add(popup.GetType()))
+				if (popup != null && popup.Parent == root && opened.Add(popup.GetType()))
 				{
 					Open(popup.GetType(), delegate
 					{
 						tile.OpenDetails(tile.GetChild<Button>("Details", true) ?? tile.GetChild<Button>("StoryDetails", true));
 						Tick(3);
-						Assert.Same(popup, root.GetActivePopup());
+						// A tile whose data waits for a sync opens the sync first; its own popup
+						// then opens below with what its opener gives it.
+						if (root.GetActivePopup() != popup)
+						{
+							opened.Remove(popup.GetType());
+							Assert.NotNull(root.GetActivePopup());
+						}
 						root.ClosePopupScene();
 						Tick(3);
 					});
@@ -136,9 +151,13 @@ namespace Soulcraft.Tests.UI
 			}
 			foreach (Type type in cached.Where(type => typeof(BasePopupScene).IsAssignableFrom(type) && !opened.Contains(type)))
 			{
+				var popup = (BasePopupScene)getInstance.MakeGenericMethod(type).Invoke(root, null);
+				if (popup.Parent != root)
+				{
+					continue;
+				}
 				Open(type, delegate
 				{
-					var popup = (BasePopupScene)getInstance.MakeGenericMethod(type).Invoke(root, null);
 					GivePopupData(root, popup);
 					root.OpenPopupScene(popup);
 					Tick(3);
@@ -176,6 +195,17 @@ namespace Soulcraft.Tests.UI
 		}
 
 		/// <summary>
+		/// A clan as the server's clan list brings it: with its members, the first its leader.
+		/// </summary>
+		private static Clan ServerClan(BasePlayer player)
+		{
+			var clan = new Clan { ClanId = 7, Name = "Clan" };
+			clan.ClanMembers.Add(new ClanMember { PlayerName = player.Name, PlayerLevel = player.Level });
+			clan.UpdateCalculatedProperties();
+			return clan;
+		}
+
+		/// <summary>
 		/// Gives a popup that no tile's details button opens what its opener gives it.
 		/// </summary>
 		public static void GivePopupData(RootScene root, BasePopupScene popup)
@@ -184,6 +214,12 @@ namespace Soulcraft.Tests.UI
 			Item weapon = ItemHelper.CreateItem(player.Level + 1, player.Level, player.Race, EquipmentType.Weapon);
 			switch (popup)
 			{
+				case ClanManagementPopup clanManagement:
+					// The clan's details open it on the leader's clan card.
+					var clanTile = root.GetClonedTile<ClanInfoTile>();
+					clanTile.DisplayClan = ServerClan(player);
+					clanManagement.LeftCard = clanTile;
+					break;
 				case CleanInventoryPopup _:
 					// It opens when the inventory holds more than it can keep.
 					while (player.Inventory.Count < 33)
@@ -197,10 +233,11 @@ namespace Soulcraft.Tests.UI
 					craft.InitializeCrafting();
 					break;
 				case DefenseCraftingPopup defenseCrafting:
-					// The defense page upgrades a unit of the player's defense.
+					// The defense page upgrades a unit of the player's defense, one the defence
+					// replace popup sold.
 					if (player.DefenseUnits.Count == 0)
 					{
-						player.DefenseUnits.Add(new DefenseEnemy(typeof(BaseEnemy).Assembly.GetTypes().First(type => !type.IsAbstract && type.IsSubclassOf(typeof(BaseEnemy)))));
+						player.DefenseUnits.Add(new DefenseEnemy(typeof(Grunt)));
 					}
 					defenseCrafting.WaveId = 0;
 					break;
@@ -210,6 +247,14 @@ namespace Soulcraft.Tests.UI
 				case EtherealItemPreviewPopup ethereal:
 					ethereal.HeaderText = weapon.Name;
 					ethereal.PreviewSkin = new WeaponItemSkin(WeaponItemSkin.WeaponSkinType.MythicalWeapon, (weapon as WeaponItem).MeshName, weapon.MaterialName);
+					break;
+				case FriendDetailsPopup friendDetails:
+					// A friend's tile opens it on the friend's card.
+					var friend = new Friend { UserId = 2, Name = "Friend", State = FriendState.Befriended };
+					var friendTile = root.GetClonedTile<FriendTile>();
+					friendTile.DisplayFriend = friend;
+					friendDetails.LeftCard = friendTile;
+					friendDetails.DisplayFriend = friend;
 					break;
 				case HealthRecoveryPopup health:
 					// A level started with less than full menu health.
@@ -224,6 +269,15 @@ namespace Soulcraft.Tests.UI
 					itemDetail.LeftItem = weapon;
 					itemDetail.FocusedItem = weapon;
 					break;
+				case ShapeDetailPopup shapeDetail:
+					// A hero's tile on the skins page opens it on the hero's shape.
+					shapeDetail.Shape = root.GetUIInstance<ShapesPage>().GetChild<ScrollablePanel>("CardPanel", true).GetContent<ShapeTile>()[0].Data;
+					break;
+				case SocialPlayerSkinPreviewPopup socialSkin:
+					// A league player's tile opens it on that player's hero.
+					socialSkin.PreviewSkin = new GoldPlayerSkin();
+					socialSkin.SocialPlayer = new LadderPlayer { UserId = 2, PlayerName = "Opponent", PlayerLevel = player.Level };
+					break;
 				case PlayerSkinPopup playerSkin:
 					playerSkin.PreviewSkin = new GoldPlayerSkin();
 					break;
@@ -236,7 +290,8 @@ namespace Soulcraft.Tests.UI
 		public static void GiveData(RootScene root, BaseTile tile)
 		{
 			var player = root.Player;
-			Item item = ItemHelper.CreateItem(player.Level + 1, player.Level, player.Race, true);
+			// A weapon, the slot every hero fills, so the item tiles compare it with the one equipped.
+			Item item = ItemHelper.CreateItem(player.Level + 1, player.Level, player.Race, EquipmentType.Weapon);
 			switch (tile)
 			{
 				case BonusRewardItemTile bonusItem:
@@ -260,10 +315,10 @@ namespace Soulcraft.Tests.UI
 					characterOverview.DisplayCharacter = new LadderPlayer { PlayerName = player.Name, PlayerLevel = player.Level };
 					break;
 				case ClanInvitationTile clanInvitation:
-					clanInvitation.DisplayClan = root.ClanContainer.PlayerClan;
+					clanInvitation.DisplayClan = ServerClan(player);
 					break;
 				case ClanLeagueTile clanLeague:
-					clanLeague.DisplayClan = root.ClanContainer.PlayerClan;
+					clanLeague.DisplayClan = ServerClan(player);
 					clanLeague.ClanLeagueRank = 1;
 					clanLeague.ShowRank = true;
 					break;
