@@ -289,11 +289,19 @@ namespace AndroidHost
 				foreach (Keycode code in Enum.GetValues<Keycode>())
 					if (new KeyEvent(InputDevice.Keyboard, KeyEventActions.Down, code, meta).UnicodeChar == c)
 					{
+						// Shift is held and let go as a finger does, so that the game sees it
+						// let go and pressed again between two capitals.
 						if (meta != MetaKeyStates.None)
+						{
 							Send(activity, Keycode.ShiftLeft, KeyEventActions.Down);
+							Thread.Sleep(PressTime);
+						}
 						Press(activity, code);
 						if (meta != MetaKeyStates.None)
+						{
 							Send(activity, Keycode.ShiftLeft, KeyEventActions.Up);
+							Thread.Sleep(PressTime);
+						}
 						return;
 					}
 			Log.Warn(Tag, "no key types '" + c + "'");
