@@ -1,5 +1,6 @@
 using System.IO;
 using Delta.Utilities.Datatypes;
+using Soulcraft.Helpers;
 using Xunit;
 
 namespace Soulcraft.Tests.Utilities
@@ -19,6 +20,19 @@ namespace Soulcraft.Tests.Utilities
 			Assert.Equal(-Vector.UnitZ, Vector.Cross(Vector.UnitY, Vector.UnitX));
 			Assert.Equal(32f, new Vector(1, 2, 3) * new Vector(4, 5, 6));
 			Assert.Equal(90f, Vector.AngleBetweenVectors(Vector.UnitX, Vector.UnitY), 3);
+		}
+
+		[Fact]
+		public void AnAngleTakenFromADirectionPointsBackAlongItOnEverySide()
+		{
+			// Units walk and strike along the angle of the direction to their target, so the angle
+			// must tell the two sides of the zero direction apart.
+			Assert.Equal(270f, Vector.AngleBetweenVectors(Vector.UnitY, Vector.UnitX), 3);
+			foreach (Vector direction in new[] { new Vector(1, 1, 0), new Vector(-1, 1, 0), new Vector(-1, -1, 0), new Vector(1, -1, 0) })
+			{
+				Vector back = AngleHelper.DirectionFromAngle(AngleHelper.AngleFromDirection(direction));
+				Assert.True((back - Vector.Normalize(direction)).Length < 0.001f, direction + " came back as " + back);
+			}
 		}
 
 		[Fact]

@@ -127,7 +127,10 @@ namespace Delta.Utilities.Datatypes
 		}
 
 		/// <summary>
-		/// Angle between the two directions in degrees, 0 to 180. A zero vector gives 0.
+		/// Angle from the first direction to the second in degrees, turning counterclockwise about
+		/// Z, 0 to 360: from X to Y is 90, from Y to X 270. Directions whose cross product has no
+		/// Z part, such as a normal and the Z axis, give the angle between them, 0 to 180. A zero
+		/// vector gives 0.
 		/// </summary>
 		public static float AngleBetweenVectors(Vector vector1, Vector vector2)
 		{
@@ -137,7 +140,8 @@ namespace Delta.Utilities.Datatypes
 				return 0;
 			}
 			float cosine = MathHelper.Clamp(Dot(vector1, vector2) / lengths, -1.0f, 1.0f);
-			return MathHelper.RadiansToDegrees((float)Math.Acos(cosine));
+			float angle = MathHelper.RadiansToDegrees((float)Math.Acos(cosine));
+			return Cross(vector1, vector2).Z < 0 ? 360 - angle : angle;
 		}
 
 		/// <summary>
