@@ -104,6 +104,17 @@ namespace Soulcraft.Engine
 
             Input.AddButton((int)GameInputAction.Heal, KeyboardButton.H, InputState.Pressed);
 
+            // The HUD's buttons are attached to the generic buttons of their actions' numbers: the
+            // attack holds on while pressed, the skills, the potion and the status view act once.
+            Input.AddButton((int)GameInputAction.Attack, (int)GameInputAction.Attack, InputState.IsPressed);
+            Input.AddButton((int)GameInputAction.Magic, (int)GameInputAction.Magic, InputState.Pressed);
+            Input.AddButton((int)GameInputAction.ArmorSpell, (int)GameInputAction.ArmorSpell, InputState.Pressed);
+            Input.AddButton((int)GameInputAction.MovementSpell, (int)GameInputAction.MovementSpell, InputState.Pressed);
+            Input.AddButton((int)GameInputAction.Potion, (int)GameInputAction.Potion, InputState.Pressed);
+            Input.AddButton((int)GameInputAction.TogglePlayerStats, (int)GameInputAction.TogglePlayerStats, InputState.Released);
+            Input.AddButton((int)GameInputAction.Help, KeyboardButton.F1, InputState.Pressed);
+            Input.AddStick((int)GameStickAction.AttackMouse, (int)GameStickAction.AttackTouch);
+
             Input.AddButton((int)GameInputAction.Menu, KeyboardButton.Escape, InputState.Pressed);
             Input.AddButton((int)GameInputAction.Menu, GamePadButton.GamePadStart, InputState.Pressed);
             Input.AddButton((int)GameInputAction.Menu, GamePadButton.GamePadBack, InputState.Pressed);
@@ -133,28 +144,28 @@ namespace Soulcraft.Engine
 
             Input.AddButton((int)GameInputAction.MenuAction, KeyboardButton.SecondaryEnter, InputState.Released);
 
-            Input.AddStick((int)GameStickAction.Move, GamePadStick.LeftStick);
-            Input.AddStick((int)GameStickAction.Move, (int)GameStickAction.Move);
-            Input.AddStick((int)GameStickAction.Move, (int)GameStickAction.MovementTouch);
-            Input.AddStick((int)GameStickAction.Move, (int)GameStickAction.MoveSecondary);
+            Input.AddStick((int)GameStickAction.MovementMouse, GamePadStick.LeftStick);
+            Input.AddStick((int)GameStickAction.MovementMouse, (int)GameStickAction.MovementMouse);
+            Input.AddStick((int)GameStickAction.MovementMouse, (int)GameStickAction.MovementTouch);
+            Input.AddStick((int)GameStickAction.MovementMouse, (int)GameStickAction.MoveSecondary);
 
             // AddButton both registers the MoveUp action and returns the binding the stick uses.
-            // Holding Forward adds Point.UnitY to Move, and MoveUp can still be checked on its
-            // own.
-            Input.AddStick((int)GameStickAction.Move, Input.AddButton((int)GameInputAction.MoveUp, Setup.Forward, InputState.IsPressed), Point.UnitY);
-            Input.AddStick((int)GameStickAction.Move, Input.AddButton((int)GameInputAction.MoveUp, KeyboardButton.NumPad8, InputState.IsPressed), Point.UnitY);
+            // Holding Forward adds Point.UnitY to the HUD's movement stick, and MoveUp can still be
+            // checked on its own.
+            Input.AddStick((int)GameStickAction.MovementMouse, Input.AddButton((int)GameInputAction.MoveUp, Setup.Forward, InputState.IsPressed), Point.UnitY);
+            Input.AddStick((int)GameStickAction.MovementMouse, Input.AddButton((int)GameInputAction.MoveUp, KeyboardButton.NumPad8, InputState.IsPressed), Point.UnitY);
 
-            Input.AddStick((int)GameStickAction.Move, Input.AddButton((int)GameInputAction.MoveDown, Setup.Backward, InputState.IsPressed), -Point.UnitY);
+            Input.AddStick((int)GameStickAction.MovementMouse, Input.AddButton((int)GameInputAction.MoveDown, Setup.Backward, InputState.IsPressed), -Point.UnitY);
             // Down has three key sources (Setup.Backward, NumPad5 and NumPad2), while the other
             // directions have two.
-            Input.AddStick((int)GameStickAction.Move, Input.AddButton((int)GameInputAction.MoveDown, KeyboardButton.NumPad5, InputState.IsPressed), -Point.UnitY);
-            Input.AddStick((int)GameStickAction.Move, Input.AddButton((int)GameInputAction.MoveDown, KeyboardButton.NumPad2, InputState.IsPressed), -Point.UnitY);
+            Input.AddStick((int)GameStickAction.MovementMouse, Input.AddButton((int)GameInputAction.MoveDown, KeyboardButton.NumPad5, InputState.IsPressed), -Point.UnitY);
+            Input.AddStick((int)GameStickAction.MovementMouse, Input.AddButton((int)GameInputAction.MoveDown, KeyboardButton.NumPad2, InputState.IsPressed), -Point.UnitY);
 
-            Input.AddStick((int)GameStickAction.Move, Input.AddButton((int)GameInputAction.MoveLeft, Setup.Leftward, InputState.IsPressed), -Point.UnitX);
-            Input.AddStick((int)GameStickAction.Move, Input.AddButton((int)GameInputAction.MoveLeft, KeyboardButton.NumPad4, InputState.IsPressed), -Point.UnitX);
+            Input.AddStick((int)GameStickAction.MovementMouse, Input.AddButton((int)GameInputAction.MoveLeft, Setup.Leftward, InputState.IsPressed), -Point.UnitX);
+            Input.AddStick((int)GameStickAction.MovementMouse, Input.AddButton((int)GameInputAction.MoveLeft, KeyboardButton.NumPad4, InputState.IsPressed), -Point.UnitX);
 
-            Input.AddStick((int)GameStickAction.Move, Input.AddButton((int)GameInputAction.MoveRight, Setup.Rightward, InputState.IsPressed), Point.UnitX);
-            Input.AddStick((int)GameStickAction.Move, Input.AddButton((int)GameInputAction.MoveRight, KeyboardButton.NumPad6, InputState.IsPressed), Point.UnitX);
+            Input.AddStick((int)GameStickAction.MovementMouse, Input.AddButton((int)GameInputAction.MoveRight, Setup.Rightward, InputState.IsPressed), Point.UnitX);
+            Input.AddStick((int)GameStickAction.MovementMouse, Input.AddButton((int)GameInputAction.MoveRight, KeyboardButton.NumPad6, InputState.IsPressed), Point.UnitX);
 
             Input.AddStick((int)GameStickAction.Camera, GamePadStick.RightStick);
             Input.AddStick((int)GameStickAction.Camera, (int)GameStickAction.Camera);

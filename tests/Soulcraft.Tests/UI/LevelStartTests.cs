@@ -1,0 +1,119 @@
+using System;
+using System.Collections.Concurrent;
+using System.Threading;
+using Android.Views;
+using BralaVan;
+using Delta.Utilities.Tracker;
+using Soulcraft.Engine;
+using Soulcraft.Scenes;
+using Soulcraft.Tests.Engine;
+using Soulcraft.UI;
+using Soulcraft.UI.Scenes;
+using Soulcraft.UI.Scenes.Pages.MainPages;
+using Soulcraft.UI.Scenes.Pages.SubPages;
+using Soulcraft.UI.Tiles;
+using Xunit;
+
+namespace Soulcraft.Tests.UI
+{
+	/// <summary>
+	/// A level is started as the menu starts it and played in the frames of the host, which run
+	/// the program's own frame: the scene that overrides the menu, or the menu, then the page
+	/// history. The test hands its menu steps to the frame, so they run on the game's thread, and
+	/// plays with the host's touches.
+	/// </summary>
+	[Collection("Engine")]
+	public class LevelStartTests
+	{
+		private readonly ConcurrentQueue<Action> steps = new ConcurrentQueue<Action>();
+
+		private void Frame()
+		{
+			if (Program.RootScene == null)
+			{
+				InputHelper.SetupGameButtons();
+				Program.RootScene = new RootScene(true);
+				Program.RootScene.Open();
+				var startScene = new StartScene(true);
+				startScene.Load();
+				startScene.AssignReferences();
+				startScene.Open();
+			}
+			while (steps.TryDequeue(out Action step))
+			{
+				step();
+			}
+			if (Program.OverrideScene == null)
+			{
+				Program.RootScene.Update();
+				Program.RootScene.Draw();
+			}
+			else
+			{
+				Program.OverrideScene.Update();
+				Program.OverrideScene?.Draw();
+			}
+			PageHistory.Update();
+		}
+
+		private void Run(Action step)
+		{
+			var done = new ManualResetEventSlim();
+			steps.Enqueue(() => { step(); done.Set(); });
+			Assert.True(done.Wait(10000));
+		}
+
+		private static void Touch(HostSteps host, MotionEventActions action, float x, float y)
+		{
+			host.Activity.DispatchTouchEvent(new MotionEvent(InputDevice.Touchscreen, action, 0, new[] { 1 },
+				new[] { x }, new[] { y }));
+		}
+
+		[Fact]
+		public void TheCampaignLevelPlayedFromThePlayPageIsWonAndTheResultPageBooksItsExperience()
+		{
+			// The program makes its tracker before its frames; the level tracks its start and end.
+			Tracker.Create(new Config { UserId = 1, Version = 1, Platform = 1 });
+			var host = new HostSteps();
+			host.CreateSurface(Frame);
+			try
+			{
+				HostSteps.WaitFor(() => Program.OverrideScene == null && Program.RootScene != null &&
+					Program.RootScene.GetActivePage() is MainPage, 60);
+				RootScene root = Program.RootScene;
+				long experience = root.Player.Experience;
+
+				Run(() => root.SwitchTab(typeof(PlayPage), typeof(PlayCampaignPage)));
+				HostSteps.WaitFor(() => (root.GetActivePage() as BaseMainPage)?.GetActiveSubPage() is PlayCampaignPage);
+				CampaignTile tile = null;
+				Run(() => tile = ((BaseMainPage)root.GetActivePage()).GetActiveSubPage().GetActiveTile() as CampaignTile);
+				Run(() => tile.Play());
+				HostSteps.WaitFor(() => Program.OverrideScene is GameScene, 60);
+
+				// The attack button is held once the first wave comes; the player's sweep meets it.
+				HostSteps.WaitFor(() => root.Level.EnemyCount > 0, 30);
+				var attack = Program.OverrideScene.GetChild("AttackButton", true);
+				float x = attack.DrawArea.Center.X * HostSteps.Width;
+				float y = (attack.DrawArea.Center.Y - Screen.Area.Top) * HostSteps.Width;
+				Touch(host, MotionEventActions.Down, x, y);
+				HostSteps.WaitFor(() => root.Level.LevelWon || root.Level.LevelFailed, 180);
+				Touch(host, MotionEventActions.Up, x, y);
+				Assert.True(root.Level.LevelWon);
+				long earned = root.Player.LevelExperience;
+				Assert.True(earned > 0);
+
+				HostSteps.WaitFor(() => Program.OverrideScene == null &&
+					(root.GetActivePage() as BaseMainPage)?.GetActiveSubPage() is RewardPage page && page.IsOpen, 60);
+				// The kills' experience came during the level; the result page, once open, has added
+				// half of it twice, as the victory's and the difficulty's bonus.
+				long booked = 0;
+				Run(() => booked = root.Player.Experience);
+				Assert.Equal(experience + earned + 2 * (earned / 2), booked);
+			}
+			finally
+			{
+				host.Stop();
+			}
+		}
+	}
+}
