@@ -17,6 +17,7 @@ using Delta.Utilities.Helpers.Preloading;
 using Soulcraft.Engine;
 using Soulcraft.Engine.Achievements;
 using Soulcraft.I18n;
+using Soulcraft.Player;
 using Soulcraft.UI;
 using Soulcraft.UI.Scenes;
 using System;
@@ -78,6 +79,19 @@ namespace Soulcraft
                         }
                     }
                 }
+            }
+        }
+
+        /// <summary>
+        /// The screen-filling scene the scene viewer shows an element in when the file's element
+        /// is not a scene itself.
+        /// </summary>
+        private class ViewerScene : BaseScene
+        {
+            public ViewerScene()
+            {
+                this.HorizontalAlignment = Delta.UserInterface.LayoutProperties.HorizontalAlignmentType.Strech;
+                this.VerticalAlignment = Delta.UserInterface.LayoutProperties.VerticalAlignmentType.Strech;
             }
         }
 
@@ -172,7 +186,8 @@ namespace Soulcraft
                 launchType = args[0];
             }
             // Scene mode expects args[1] to be an XML file that holds an "Element" child; a
-            // missing second argument throws on the first frame.
+            // missing second argument throws on the first frame, a file that cannot be read or
+            // holds no element is reported as an error.
             if (launchType.Equals("Scene"))
             {
                 var camera = new Delta.Rendering.Cameras.LookAtCamera(new Delta.Utilities.Datatypes.Vector(1f, -6.5f, 0.35f));
@@ -185,24 +200,53 @@ namespace Soulcraft
                         if (firstStart)
                         {
                             firstStart = false;
-                            RootScene = new RootScene();
+                            // Elements read the player, the tutorial finger and the cached
+                            // pages, popups and tiles from the root, so the viewer builds the root
+                            // as the start scene leaves it, with the default account, but never
+                            // shows it.
+                            RootScene = new RootScene(true);
+                            Progress.ProgressManager.Instance.Load(true);
+                            Campaign.CampaignManager.Instance.Load(true);
+                            Skills.Shapes.ShapeManager.Instance.Load(true);
+                            RootScene.AccountData = AccountData.DefaultAngleAccount;
+                            RootScene.Player = RootScene.AccountData.CharacterList[0];
                             RootScene.Open();
+                            foreach (Type type in typeof(Program).Assembly.GetTypes())
+                            {
+                                if (!type.IsAbstract && typeof(BaseElement).IsAssignableFrom(type) && UICacheAttribute.IsUICacheType(type))
+                                {
+                                    Preloader.PreloadScene(type);
+                                }
+                            }
+                            RootScene.Load();
+                            RootScene.InitializeCustomElements();
+                            RootScene.AssignReferences();
+                            RootScene.Visible = false;
 
                             XmlNode root = XmlNode.LoadFile(args[1]);
-                            var xmlInfo = new XmlInfo(root);
-                            XmlNode elementNode = root.GetChild("Element");
-                            BaseElement element = xmlInfo.LoadFromXml<BaseElement>(elementNode);
-                            // References are assigned before the scene is opened and added, so the
-                            // scene can find its linked elements.
-                            element.AssignReferences();
-                            if (element is BaseScene s)
+                            XmlNode elementNode = root?.GetChild("Element");
+                            if (elementNode == null)
                             {
-                                s.Open();
+                                Application.Error("The scene file '" + args[1] + "' could not be loaded or holds no element.");
+                                return;
                             }
-                            RootScene.Add(element);
+                            var xmlInfo = new XmlInfo(root);
+                            BaseElement element = xmlInfo.LoadFromXml<BaseElement>(elementNode);
+                            // References are assigned before the scene is opened, so the scene can
+                            // find its linked elements. The scene is the one in front, as a loading
+                            // or game scene is; any other element is shown in a blank scene.
+                            element.AssignReferences();
+                            if (!(element is BaseScene shown))
+                            {
+                                shown = new ViewerScene();
+                                shown.Add(element);
+                            }
+                            shown.Open();
+                            OverrideScene = shown;
                         }
-                        RootScene.Update();
-                        RootScene.Draw();
+                        // The scene is updated and drawn on its own, as the root of the screen.
+                        OverrideScene?.Update();
+                        OverrideScene?.Draw();
                     });
             }
             else

@@ -70,7 +70,9 @@ namespace Soulcraft.UI.Scenes.Popups.Game
             if (cardPanel != null)
                 cardPanel.AutoSelectNewElement = false;
 
-            if (rootScene != null && rootScene.Player != null)
+            // Outside a level (the scene viewer shows the popup on its own) there is nothing
+            // earned to show.
+            if (rootScene != null && rootScene.Player != null && rootScene.Player.ParentLevel != null)
             {
                 level = rootScene.Player.ParentLevel;
                 // True when the local player is not the level's own player. In a campaign level
