@@ -5,6 +5,7 @@ using Soulcraft.Entities.Units.Player;
 using Soulcraft.Equipment;
 using Soulcraft.Level;
 using Soulcraft.Skills;
+using Soulcraft.Skills.ActiveSkills.PlayerSkills.Angel.MagicSkills;
 using Soulcraft.Skills.Shapes.Basic;
 using Soulcraft.Tests.Engine;
 using Xunit;
@@ -14,6 +15,18 @@ namespace Soulcraft.Tests.World
 	[Collection("Engine")]
 	public class SkillTests
 	{
+		/// <summary>
+		/// A player drawn with the angel's animation info, which names the blank animation and no
+		/// animation in it.
+		/// </summary>
+		private class BlankArtPlayer : Human
+		{
+			public BlankArtPlayer()
+			{
+				animationMetaNames = new[] { "AngelAnimationInfo" };
+			}
+		}
+
 		[Fact]
 		public void ASkillCostsItsEnergyAndWaitsForItsCooldown()
 		{
@@ -48,6 +61,44 @@ namespace Soulcraft.Tests.World
 			Assert.False(magic.CanActivate);
 			player.Energy = magic.EnergyCost;
 			Assert.True(magic.CanActivate);
+		}
+
+		[Fact]
+		public void ASkillIsCastByAModelThatLacksItsAnimation()
+		{
+			// Blank art: the player's model has no animations, the lance names a throw to play.
+			new HostSteps();
+			Soulcraft.Progress.ProgressManager.Instance.Load(true);
+			Soulcraft.Campaign.CampaignManager.Instance.Load(true);
+			SoulcraftLevel level = new SoulcraftLevel("<empty>");
+			BasePlayer player = new BlankArtPlayer();
+			level.Player = player;
+			player.ParentLevel = level;
+			player.LoadResources();
+			Assert.NotNull(player.Model);
+			Assert.Null(player.Model.GetAnimationGroup("LeftHandThrow"));
+			ActiveSkill lance = new LanceOfSanctuarySkill(player);
+			player.SkillSystem.AddSkill(lance);
+			player.Energy = lance.EnergyCost;
+			lance.AnimationDuration = 0.1f;
+
+			Assert.True(player.SkillSystem.ActivateSkill(EquipmentType.Amulet, player.Position));
+			Assert.True(lance.IsActive);
+			Assert.True(player.SkillSystem.SkillRunning);
+
+			// The throw's time runs out, and the player is free to act again.
+			Time time = Factory.Create<Time>();
+			time.Run();
+			float seconds = 0;
+			while (lance.RemainingAnimationDuration > 0 && seconds < 1)
+			{
+				Thread.Sleep(16);
+				time.Run();
+				seconds += Time.Delta;
+				lance.Tick();
+			}
+			Assert.Equal(0, lance.RemainingAnimationDuration);
+			Assert.False(player.SkillSystem.SkillRunning);
 		}
 	}
 }

@@ -940,9 +940,14 @@ namespace Soulcraft.Skills
                     {
                         Caster.Model.BlendAnimation(AnimationName, false);
 
-                        // Also use animation speed from this skill
-                        Caster.Model.SetAnimationSpeed(AnimationSpeed, 
-                            Caster.Model.GetAnimationGroup(AnimationName).AnimationGroupBodyPart);
+                        // Also use animation speed from this skill. A model without this
+                        // animation (as blank art is) plays nothing, as BlendAnimation does, and
+                        // the skill is cast all the same.
+                        var animationGroup = Caster.Model.GetAnimationGroup(AnimationName);
+                        if (animationGroup != null)
+                        {
+                            Caster.Model.SetAnimationSpeed(AnimationSpeed, animationGroup.AnimationGroupBodyPart);
+                        }
                     }
                     // Movement override and the SkillRunning flag are only applied when the skill
                     // has an animation name.

@@ -147,6 +147,11 @@ namespace Soulcraft.UI
           // The loading scene gets the flag and decides itself what back means while loading.
           loadingScene.BackWasPressed = true;
         }
+        else if (Program.OverrideScene is GameScene gameScene)
+        {
+          // In the level back pauses, resumes, or gives up from the death popup, as the menu key.
+          gameScene.OnBackButtonPressed();
+        }
       }
       // Cleared every frame, so a press that arrives while nothing can act on it is dropped rather
       // than kept.

@@ -2453,7 +2453,9 @@ namespace Soulcraft.Entities.Units
                     if (this is BasePlayer)
                         (this as BasePlayer).HideSlash();
 
-                    animationGroup.isActive = false;
+                    // A model without the skill's animation (as blank art is) has none to stop.
+                    if (animationGroup != null)
+                        animationGroup.isActive = false;
                 }
             }
         }

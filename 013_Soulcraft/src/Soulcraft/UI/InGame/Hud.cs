@@ -658,16 +658,24 @@ namespace Soulcraft.UI.InGame
                 Point attackMouse = InputHelper.GetStick(GameStickAction.AttackMouse);
                 Point attackCastMouse = InputHelper.GetStick(GameStickAction.AttackCastMouse);
 
-                // The mouse stick's Y is negated to turn screen coordinates, where Y grows
-                // downward, into world direction. The direction is normalized and the stick length
-                // is passed separately as the strength. Any mouse movement input takes over from
-                // the player's AI for this frame; none gives control back.
+                // The sticks' Y points up; it is negated to give the direction on the screen, where
+                // Y grows downward, which the controllers turn by the camera's view into the world.
+                // The direction is normalized and the stick length is passed separately as the
+                // strength. Any mouse movement input takes over from the player's AI for this
+                // frame; none gives control back.
+                Vector cameraForward = Vector.UnitY;
+                SoulcraftCamera camera = this.player.ParentLevel != null ? this.player.ParentLevel.PlayerCamera : null;
+                if (camera != null && (camera.Target.X != camera.Position.X || camera.Target.Y != camera.Position.Y))
+                {
+                    cameraForward = camera.Target - camera.Position;
+                }
+
                 if (movementMouse.X != 0.0f || movementMouse.Y != 0.0f)
                 {
                     Vector movementDirection = new Vector(movementMouse.X, -movementMouse.Y, 0.0f);
                     movementDirection.Normalize();
 
-                    this.movementControllerData = this.movementController.ProcessControlls(movementMouse.Length, movementDirection);
+                    this.movementControllerData = this.movementController.ProcessControlls(movementMouse.Length, movementDirection, cameraForward);
 
                     this.player.OverrideAI = true;
                 }
@@ -685,7 +693,7 @@ namespace Soulcraft.UI.InGame
                         Vector attackDirection = new Vector(attackMouse.X, -attackMouse.Y, 0.0f);
                         attackDirection.Normalize();
 
-                        this.attackControllerData = this.attackController.ProcessControlls(attackMouse.Length, attackDirection);
+                        this.attackControllerData = this.attackController.ProcessControlls(attackMouse.Length, attackDirection, cameraForward);
                     }
                 }
 
@@ -698,7 +706,7 @@ namespace Soulcraft.UI.InGame
                         Vector attackDirection = new Vector(attackCastMouse.X, -attackCastMouse.Y, 0.0f);
                         attackDirection.Normalize();
 
-                        this.attackControllerData = this.attackController.ProcessControlls(attackCastMouse.Length, attackDirection);
+                        this.attackControllerData = this.attackController.ProcessControlls(attackCastMouse.Length, attackDirection, cameraForward);
                     }
                 }
             }

@@ -190,10 +190,13 @@ namespace Soulcraft.UI.InGame
 		}
 
 		/// <summary>
-		/// Turns a stick reading (its length and the direction in the world) into what the player
-		/// is told to do, and shows the reading on the knob.
+		/// Turns a stick reading (its length and its direction on the screen, Y down) into what
+		/// the player is told to do, and shows the reading on the knob. The wanted angle is the
+		/// screen direction's turn from the camera's view along the ground, so that up the screen
+		/// is away from the camera and right the screen is to the camera's right, however the
+		/// camera is turned.
 		/// </summary>
-		public ControllerData ProcessControlls(float length, Vector stickDirection)
+		public ControllerData ProcessControlls(float length, Vector screenDirection, Vector cameraForward)
 		{
 			if (!EnableMove || length <= 0f)
 			{
@@ -203,10 +206,11 @@ namespace Soulcraft.UI.InGame
 			length = MathHelper.Min(length, 1f);
 			if (!isHolding)
 			{
-				direction = new Point(stickDirection.X, -stickDirection.Y) * (length * Radius);
+				direction = new Point(screenDirection.X, screenDirection.Y) * (length * Radius);
 			}
 
-			return new ControllerData(AngleHelper.AngleFromDirection(stickDirection), length);
+			cameraForward.Z = 0f;
+			return new ControllerData(Vector.AngleBetweenVectors(cameraForward, screenDirection), length);
 		}
 
 		protected override void OnPressed(Point screenPosition)

@@ -806,7 +806,11 @@ public class GameScene : BaseScene
         this.homeWasPressed = true;
     }
 
-    private void OnBackButtonPressed()
+    /// <summary>
+    /// The device's back button, handed on by the page history while the level is in front; the
+    /// next frame takes it as the menu key.
+    /// </summary>
+    public void OnBackButtonPressed()
     {
         this.backWasPressed = true;
     }
