@@ -1,4 +1,4 @@
-// Stands in for the game server: accounts, savegames (also other players' ones), an empty league and purchase verification, kept in memory and served on this machine only.
+// Stands in for the game server: accounts, savegames (also other players' ones), the league and clans of its accounts, purchase verification and paid gold (gift codes), kept in memory and served on this machine only.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -8,9 +8,11 @@ using System.Text;
 using System.Text.RegularExpressions;
 using System.Threading;
 using Delta.Utilities.Authentication;
+using Delta.Utilities.Friends;
+using LoginClient = Obledex.Utilities.Authentication.LoginClient;
 using Soulcraft.Billing;
 using Soulcraft.Network;
-using Soulcraft.Social.LadderSystem;
+using Soulcraft.Social.ClanSystem;
 
 namespace GameServer
 {
@@ -18,13 +20,14 @@ namespace GameServer
 	/// Speaks the game server's messages to any number of clients on 127.0.0.1: it sends each
 	/// client a salt, logs it in or makes a guest account for it, keeps one savegame per account,
 	/// and verifies Play Store purchases once per purchase token, granting the package's gold
-	/// with the next stored savegame.
+	/// with the next stored savegame. Gold paid elsewhere (a gift code or a licence receipt) is
+	/// held for its receipt and granted the same way to the first account that claims it.
 	/// </summary>
-	public sealed class SoulcraftServer : IDisposable
+	public sealed partial class SoulcraftServer : IDisposable
 	{
 		public const int DefaultPort = 5041;
 
-		private class Account
+		internal class Account
 		{
 			public long UserId;
 			public string Username;
@@ -37,8 +40,9 @@ namespace GameServer
 		}
 
 		private readonly TcpListener listener;
-		private readonly Dictionary<string, Account> accounts = new Dictionary<string, Account>();
+		internal readonly Dictionary<string, Account> accounts = new Dictionary<string, Account>();
 		private readonly HashSet<string> verifiedPurchaseTokens = new HashSet<string>();
+		private readonly Dictionary<string, string> paidGold = new Dictionary<string, string>();
 		private int guestCount;
 
 		public int Port { get; }
@@ -54,6 +58,15 @@ namespace GameServer
 		public void Dispose()
 		{
 			listener.Stop();
+		}
+
+		/// <summary>
+		/// Holds the gold package of the given name for the receipt until an account claims it.
+		/// </summary>
+		public void HoldPaidGold(string receipt, string packageName)
+		{
+			lock (accounts)
+				paidGold[receipt] = packageName;
 		}
 
 		private void Accept()
@@ -115,7 +128,7 @@ namespace GameServer
 			Account account;
 			if (username == "" && (mode & AuthenticationLoginMode.CreateAndLogin) != 0)
 			{
-				account = new Account { UserId = ++guestCount, Username = "guest" + guestCount, HashedPassword = Guid.NewGuid().ToString("N") + Guid.NewGuid().ToString("N") };
+				account = new Account { UserId = ++guestCount, Username = "guest" + guestCount, HashedPassword = Encryption.Sha512Hash(Guid.NewGuid().ToString("N")) };
 				accounts[account.Username] = account;
 			}
 			else if ((mode & AuthenticationLoginMode.LoginTypeFilter) != AuthenticationLoginMode.Soulcraft)
@@ -157,13 +170,12 @@ namespace GameServer
 						w => w.Write(player.SavegameXml));
 					break;
 				case Messages.ClientLoadLeague:
-					LadderContainer league = new LadderContainer();
-					league.OwnPlayer.UserId = account.UserId;
-					league.OwnPlayer.LadderY = (int)Ladder.Wood;
-					Answer(writer, Messages.ServerSendLeague, true, StatusCode.Ok, league.WriteToStream);
+					Answer(writer, Messages.ServerSendLeague, true, StatusCode.Ok, League(account).WriteToStream);
 					break;
 				case Messages.ClientStoreSavegame:
 					account.SavegameXml = data.ReadString();
+					data.ReadInt64();
+					ClanContainer clans = Clans(account, data);
 					bool isNewDay = account.LastSync.Date < DateTime.UtcNow.Date;
 					if (isNewDay)
 						account.DaysInRowPlayed = account.LastSync.Date == DateTime.UtcNow.Date.AddDays(-1) ? account.DaysInRowPlayed + 1 : 1;
@@ -175,6 +187,7 @@ namespace GameServer
 						WriteAccountState(w, account);
 						w.Write(extraGold);
 						w.Write(isNewDay);
+						clans.WriteToStream(w);
 					});
 					break;
 				case Messages.ClientRegisterAccount:
@@ -197,9 +210,14 @@ namespace GameServer
 				case Messages.ClientPurchasesIOS:
 				case Messages.ClientPurchasesMetro:
 				case Messages.ClientPurchasesAmazon:
-				case Messages.ClientCheckPaidGold:
-				case Messages.ClientClaimPaidGold:
 					Answer(writer, ReplyTo(message), false, StatusCode.Ok, null);
+					break;
+				case Messages.ClientCheckPaidGold:
+					bool held = paidGold.TryGetValue(data.ReadString(), out string heldPackage);
+					Answer(writer, Messages.ServerCheckPaidGoldResponse, held, StatusCode.Ok, w => w.Write(heldPackage));
+					break;
+				case Messages.ClientClaimPaidGold:
+					Answer(writer, Messages.ServerClaimPaidGoldResult, ClaimPaidGold(data.ReadString(), account), StatusCode.Ok, null);
 					break;
 			}
 		}
@@ -217,6 +235,21 @@ namespace GameServer
 			SoulcraftGoldPackage package = productId.Success ? SoulcraftGoldPackageManager.ProductByPackageName(productId.Groups[1].Value) : null;
 			if (package == null || !token.Success || !verifiedPurchaseTokens.Add(token.Groups[1].Value))
 				return false;
+			account.ExtraGold += package.Amount;
+			account.Premium |= package.GivesGoldmembership;
+			return true;
+		}
+
+		/// <summary>
+		/// Paid gold is granted once: the receipt is no longer held after that.
+		/// </summary>
+		private bool ClaimPaidGold(string receipt, Account account)
+		{
+			SoulcraftGoldPackage package = paidGold.TryGetValue(receipt, out string packageName) ?
+				SoulcraftGoldPackageManager.ProductByPackageName(packageName) : null;
+			if (package == null)
+				return false;
+			paidGold.Remove(receipt);
 			account.ExtraGold += package.Amount;
 			account.Premium |= package.GivesGoldmembership;
 			return true;
@@ -273,10 +306,22 @@ namespace GameServer
 	{
 		private static void Main(string[] args)
 		{
-			int port = args.Length > 0 ? int.Parse(args[0]) : SoulcraftServer.DefaultPort;
-			using (new SoulcraftServer(port))
+			int port = args.Length > 0 && !args[0].Contains('=') ? int.Parse(args[0]) : SoulcraftServer.DefaultPort;
+			// The login data reaches the login and friend servers encrypted for the key that lies
+			// beside the program, private.key.
+			Environment.CurrentDirectory = AppContext.BaseDirectory;
+			using (SoulcraftServer server = new SoulcraftServer(port))
+			using (new LoginServer(server, LoginClient.LoginServerPort))
+			using (new FriendServer(server, FriendClient.FriendServerPort))
 			{
-				Console.WriteLine("Game server stand-in on 127.0.0.1:" + port + ", Enter ends it.");
+				// Each CODE=PACKAGE argument holds a gift code worth that gold package, e.g. AB12CD34EF56GH78=gold3.
+				foreach (string arg in args)
+				{
+					string[] code = arg.Split('=');
+					if (code.Length == 2)
+						server.HoldPaidGold(code[0], code[1]);
+				}
+				Console.WriteLine("Game server stand-in on 127.0.0.1:" + port + ", its login and friend servers on " + LoginClient.LoginServerPort + " and " + FriendClient.FriendServerPort + ", Enter ends it.");
 				Console.ReadLine();
 			}
 		}
