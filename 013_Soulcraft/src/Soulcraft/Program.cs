@@ -95,6 +95,31 @@ namespace Soulcraft
             }
         }
 
+        /// <summary>
+        /// Builds the root as the start scene leaves it: the progress, campaign and shape data,
+        /// the default account and the cached pages, popups and tiles.
+        /// </summary>
+        private static void OpenRoot()
+        {
+            RootScene = new RootScene(true);
+            Progress.ProgressManager.Instance.Load(true);
+            Campaign.CampaignManager.Instance.Load(true);
+            Skills.Shapes.ShapeManager.Instance.Load(true);
+            RootScene.AccountData = AccountData.DefaultAngleAccount;
+            RootScene.Player = RootScene.AccountData.CharacterList[0];
+            RootScene.Open();
+            foreach (Type type in typeof(Program).Assembly.GetTypes())
+            {
+                if (!type.IsAbstract && typeof(BaseElement).IsAssignableFrom(type) && UICacheAttribute.IsUICacheType(type))
+                {
+                    Preloader.PreloadScene(type);
+                }
+            }
+            RootScene.Load();
+            RootScene.InitializeCustomElements();
+            RootScene.AssignReferences();
+        }
+
         #region Main (static void Main(string[] args))
 
         /// <summary>
@@ -202,25 +227,8 @@ namespace Soulcraft
                             firstStart = false;
                             // Elements read the player, the tutorial finger and the cached
                             // pages, popups and tiles from the root, so the viewer builds the root
-                            // as the start scene leaves it, with the default account, but never
-                            // shows it.
-                            RootScene = new RootScene(true);
-                            Progress.ProgressManager.Instance.Load(true);
-                            Campaign.CampaignManager.Instance.Load(true);
-                            Skills.Shapes.ShapeManager.Instance.Load(true);
-                            RootScene.AccountData = AccountData.DefaultAngleAccount;
-                            RootScene.Player = RootScene.AccountData.CharacterList[0];
-                            RootScene.Open();
-                            foreach (Type type in typeof(Program).Assembly.GetTypes())
-                            {
-                                if (!type.IsAbstract && typeof(BaseElement).IsAssignableFrom(type) && UICacheAttribute.IsUICacheType(type))
-                                {
-                                    Preloader.PreloadScene(type);
-                                }
-                            }
-                            RootScene.Load();
-                            RootScene.InitializeCustomElements();
-                            RootScene.AssignReferences();
+                            // but never shows it.
+                            OpenRoot();
                             RootScene.Visible = false;
 
                             XmlNode root = XmlNode.LoadFile(args[1]);
@@ -292,10 +300,11 @@ namespace Soulcraft
                             betaDrawArea = new Rectangle(0, Screen.Area.Bottom - noticeFont.LineHeight, 1, noticeFont.LineHeight);
                             // Level mode opens the level editor on the level named in args[1]
                             // instead of the start scene.
+                            // The level ends on the result page of the menu, so the root is
+                            // built as the start scene leaves it.
                             if (launchType.Equals("Level"))
                             {
-                                RootScene = new RootScene(true);
-                                RootScene.Open();
+                                OpenRoot();
                                 LevelEditorScene levelEditor = new LevelEditorScene();
                                 levelEditor.LevelName = args[1];
                                 levelEditor.Load();
