@@ -3,6 +3,7 @@ using System.Collections.Concurrent;
 using System.Threading;
 using Android.Views;
 using BralaVan;
+using Delta.Utilities.Datatypes.AntiHack;
 using Delta.Utilities.Tracker;
 using Soulcraft.Engine;
 using Soulcraft.Scenes;
@@ -70,7 +71,7 @@ namespace Soulcraft.Tests.UI
 		}
 
 		[Fact]
-		public void TheCampaignLevelPlayedFromThePlayPageIsWonAndTheResultPageBooksItsExperience()
+		public void TheCampaignLevelPlayedFromThePlayPageIsWonAndTheResultPageBooksItsGoldAndExperience()
 		{
 			// The program makes its tracker before its frames; the level tracks its start and end.
 			Tracker.Create(new Config { UserId = 1, Version = 1, Platform = 1 });
@@ -82,6 +83,7 @@ namespace Soulcraft.Tests.UI
 					Program.RootScene.GetActivePage() is MainPage, 60);
 				RootScene root = Program.RootScene;
 				long experience = root.Player.Experience;
+				long gold = root.AccountData.Gold;
 
 				Run(() => root.SwitchTab(typeof(PlayPage), typeof(PlayCampaignPage)));
 				HostSteps.WaitFor(() => (root.GetActivePage() as BaseMainPage)?.GetActiveSubPage() is PlayCampaignPage);
@@ -106,9 +108,11 @@ namespace Soulcraft.Tests.UI
 					(root.GetActivePage() as BaseMainPage)?.GetActiveSubPage() is RewardPage page && page.IsOpen, 60);
 				// The kills' experience came during the level; the result page, once open, has added
 				// half of it twice, as the victory's and the difficulty's bonus.
-				long booked = 0;
-				Run(() => booked = root.Player.Experience);
+				// The campaign level's first victory brings its gold reward too.
+				long booked = 0, bookedGold = 0;
+				Run(() => { booked = root.Player.Experience; bookedGold = root.AccountData.Gold; });
 				Assert.Equal(experience + earned + 2 * (earned / 2), booked);
+				Assert.Equal(gold + (long)tile.CampaignLevel.LevelReward[0].GetReward<SecureLong>(), bookedGold);
 			}
 			finally
 			{
