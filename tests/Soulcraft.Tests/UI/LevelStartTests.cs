@@ -1,11 +1,14 @@
 using System;
 using System.Collections.Concurrent;
+using System.IO;
 using System.Threading;
 using Android.Views;
 using BralaVan;
 using Delta.Utilities.Datatypes.AntiHack;
+using Delta.Utilities.Helpers;
 using Delta.Utilities.Tracker;
 using Soulcraft.Engine;
+using Soulcraft.Player;
 using Soulcraft.Scenes;
 using Soulcraft.Tests.Engine;
 using Soulcraft.UI;
@@ -64,6 +67,13 @@ namespace Soulcraft.Tests.UI
 			Assert.True(done.Wait(10000));
 		}
 
+		private static void NewPlayer()
+		{
+			File.Delete(Path.Combine(DirectoryHelper.GetBaseDataDirectory(), AccountData.DefaultFilePath));
+			Program.RootScene = null;
+			Program.OverrideScene = null;
+		}
+
 		private static void Touch(HostSteps host, MotionEventActions action, float x, float y)
 		{
 			host.Activity.DispatchTouchEvent(new MotionEvent(InputDevice.Touchscreen, action, 0, new[] { 1 },
@@ -75,6 +85,8 @@ namespace Soulcraft.Tests.UI
 		{
 			// The program makes its tracker before its frames; the level tracks its start and end.
 			Tracker.Create(new Config { UserId = 1, Version = 1, Platform = 1 });
+			// A new player starts the program, with no account or menu kept from other tests.
+			NewPlayer();
 			var host = new HostSteps();
 			host.CreateSurface(Frame);
 			try
@@ -117,6 +129,7 @@ namespace Soulcraft.Tests.UI
 			finally
 			{
 				host.Stop();
+				NewPlayer();
 			}
 		}
 	}
