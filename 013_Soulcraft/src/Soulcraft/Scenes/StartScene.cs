@@ -6,6 +6,7 @@ namespace Soulcraft.Scenes
     using BralaVan;
     using Delta.UserInterface.Base;
     using Delta.UserInterface.Controls;
+    using Delta.UserInterface.I18n;
     using Delta.Utilities.Helpers;
     using Delta.Utilities.Helpers.Preloading;
     using Soulcraft.AttributeModifiers;
@@ -305,7 +306,7 @@ namespace Soulcraft.Scenes
                     }
                     else
                     {
-                        Program.RootScene.ShowMessageBox("ERROR", client.StatusText, MessageBoxPopup.MessageButton.OK, null);
+                        Program.RootScene.ShowMessageBox(Localization.Get("messageheader_error"), Localization.Get(client.StatusText), MessageBoxPopup.MessageButton.OK, null);
                     }
 
                     if (client != null)

@@ -5,6 +5,7 @@ using System.Linq;
 using Delta.UserInterface.Base;
 using Delta.UserInterface.Controls;
 using Delta.UserInterface.Hooks;
+using Delta.UserInterface.I18n;
 using Delta.UserInterface.Scenes;
 using Delta.Utilities.Datatypes;
 using Soulcraft.Engine;
@@ -93,9 +94,9 @@ namespace Soulcraft.UI.Scenes.Pages.SubPages
 			}
 
 			HintTile hintTile = tileCache.Get<HintTile>();
-			hintTile.SarielsHintText = sarielsHintTextLoca;
-			hintTile.SarielsPopupHeaderText = sarielsPopupHeaderTextLoca;
-			hintTile.SarielsPopupLongText = sarielsPopupLongTextLoca;
+			hintTile.SarielsHintText = Localization.Get(sarielsHintTextLoca);
+			hintTile.SarielsPopupHeaderText = Localization.Get(sarielsPopupHeaderTextLoca);
+			hintTile.SarielsPopupLongText = Localization.Get(sarielsPopupLongTextLoca);
 
 			cardPanel.AddContent(hintTile);
 
