@@ -151,6 +151,7 @@ namespace Soulcraft.UI.Scenes.Pages.SubPages
 						          child.UpdateLanguage();
 						          return true;
 					          }, true, true);
+					SetupButtons();
 				}
 			}
 		}
