@@ -79,6 +79,17 @@ namespace Soulcraft.Tests.Engine
 			Activity.PerformDestroy();
 		}
 
+		/// <summary>
+		/// Stops the host but keeps its activity the current one, as on a device, where the app is
+		/// still there while a test drives the menu's ticks itself: once the game has run 90
+		/// seconds, a page change hides the ad on it.
+		/// </summary>
+		public void StopAndKeepActivity()
+		{
+			Stop();
+			typeof(MonoDroidActivity).GetProperty(nameof(MonoDroidActivity.Current)).SetValue(null, Activity);
+		}
+
 		public static void WaitFor(Func<bool> condition, int seconds = 10)
 		{
 			DateTime end = DateTime.UtcNow.AddSeconds(seconds);

@@ -23,10 +23,15 @@ namespace Soulcraft.Tests.Engine
 			host.Activity.DispatchTouchEvent(new MotionEvent(InputDevice.Touchscreen, MotionEventActions.Down, 0,
 				new[] { 3 }, new[] { 640f }, new[] { 360f }));
 			HostSteps.WaitFor(() => keyboard.GetState(KeyboardButton.A) != InputState.NotPressed && touch.GetActiveTouch(3) != null);
-			host.Stop();
-
 			Assert.Equal(new Point(0.5f, 0.5f), touch.GetActiveTouch(3).Position);
 			Assert.Equal(InputState.NotPressed, keyboard.GetState(KeyboardButton.B));
+
+			// Let go, so that no key or finger stays held in the tests after this one.
+			host.Activity.DispatchKeyEvent(new KeyEvent(KeyEventActions.Up, Keycode.A));
+			host.Activity.DispatchTouchEvent(new MotionEvent(InputDevice.Touchscreen, MotionEventActions.Up, 0,
+				new[] { 3 }, new[] { 640f }, new[] { 360f }));
+			HostSteps.WaitFor(() => keyboard.GetState(KeyboardButton.A) == InputState.NotPressed && touch.GetState(3) == InputState.NotPressed);
+			host.Stop();
 		}
 
 		[Fact]
@@ -41,9 +46,13 @@ namespace Soulcraft.Tests.Engine
 			host.Activity.DispatchKeyEvent(new KeyEvent(KeyEventActions.Down, Keycode.DpadCenter));
 			HostSteps.WaitFor(() => gamePad.GetState(GamePadButton.GamePadRightShoulder) != InputState.NotPressed &&
 				keyboard.GetState(KeyboardButton.SecondaryEnter) != InputState.NotPressed);
-			host.Stop();
-
 			Assert.Equal(InputState.NotPressed, keyboard.GetState((int)Keycode.ButtonR1));
+
+			host.Activity.DispatchKeyEvent(new KeyEvent(InputDevice.Gamepad, KeyEventActions.Up, Keycode.ButtonR1, MetaKeyStates.None));
+			host.Activity.DispatchKeyEvent(new KeyEvent(KeyEventActions.Up, Keycode.DpadCenter));
+			HostSteps.WaitFor(() => gamePad.GetState(GamePadButton.GamePadRightShoulder) == InputState.NotPressed &&
+				keyboard.GetState(KeyboardButton.SecondaryEnter) == InputState.NotPressed);
+			host.Stop();
 		}
 
 		[Fact]

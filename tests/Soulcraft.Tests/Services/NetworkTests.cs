@@ -137,6 +137,9 @@ namespace Soulcraft.Tests.Services
 				Assert.False(client.GetProcessPurchaseResult());
 				Assert.Equal(0, StoreAndGetExtraGold(client));
 				client.Dispose();
+				// Used up, as the game does once its gold is granted, so the store holds no purchase
+				// for the starts of the tests after this one.
+				store.ConsumeAsync(ConsumeParams.NewBuilder().SetPurchaseToken(purchase.PurchaseToken).Build()).Wait();
 			}
 		}
 	}

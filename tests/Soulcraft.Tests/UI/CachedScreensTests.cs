@@ -54,6 +54,9 @@ namespace Soulcraft.Tests.UI
 
 		public CachedScreensTests()
 		{
+			// No login kept from other tests: with one, the league would send the player home to
+			// sync first.
+			System.IO.File.Delete(System.IO.Path.Combine(DirectoryHelper.GetBaseDataDirectory(), Soulcraft.Player.LoginData.DefaultFilePath));
 			root = Reach();
 		}
 

@@ -73,7 +73,7 @@ namespace Soulcraft.Tests.UI
 		public static RootScene Reach()
 		{
 			HostSteps host = Start();
-			host.Stop();
+			host.StopAndKeepActivity();
 			FileHelper.AssetManager = host.Activity.Assets;
 			return Program.RootScene;
 		}

@@ -70,7 +70,7 @@ namespace Soulcraft.Tests.UI
 			});
 			HostSteps.WaitFor(() => Program.OverrideScene == null && Program.RootScene != null &&
 				Program.RootScene.GetActivePage() is MainPage && Time.Milliseconds > 2500, 60);
-			host.Stop();
+			host.StopAndKeepActivity();
 			root = Program.RootScene;
 		}
 
