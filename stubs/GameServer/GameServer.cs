@@ -322,7 +322,9 @@ namespace GameServer
 						server.HoldPaidGold(code[0], code[1]);
 				}
 				Console.WriteLine("Game server stand-in on 127.0.0.1:" + port + ", its login and friend servers on " + LoginClient.LoginServerPort + " and " + FriendClient.FriendServerPort + ", Enter ends it.");
-				Console.ReadLine();
+				// Without standard input, as when started in the background, it serves until killed.
+				if (Console.ReadLine() == null)
+					Thread.Sleep(Timeout.Infinite);
 			}
 		}
 	}
