@@ -383,6 +383,12 @@ namespace Soulcraft.Skills.Shapes
                 Program.RootScene.Player.UpdateShape();
             }
 
+            // The try-out is the player's first game: the heroes page no longer asks for the first hero.
+            if (accountData.GetTutorialState(DynamicTutorialId.Initial) < 1)
+            {
+                accountData.SetTutorialState(DynamicTutorialId.Initial, 1);
+            }
+
             Soulcraft.Level.MetaLevel metaLevel = GetTutorialMetaLevel(shapeData.Type);
             // The popup is closed before the level starts, and the flag records whether one was
             // open.
