@@ -2,18 +2,15 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
-using BralaVan;
 using Delta.UserInterface.Base;
 using Delta.UserInterface.Controls;
 using Delta.Utilities.Datatypes;
 using Delta.Utilities.Friends;
 using Delta.Utilities.Helpers;
 using Delta.Utilities.Helpers.Networking;
-using Delta.Utilities.Tracker;
 using GameServer;
 using Soulcraft.Helpers;
 using Soulcraft.Player;
-using Soulcraft.Scenes;
 using Soulcraft.Tests.Engine;
 using Soulcraft.UI;
 using Soulcraft.UI.Buttons;
@@ -25,6 +22,7 @@ using Soulcraft.UI.Scenes.Pages.SubPages;
 using Soulcraft.UI.Scenes.Popups.Menu;
 using Soulcraft.UI.Tiles;
 using Xunit;
+using static Soulcraft.Tests.UI.MenuSteps;
 using LoginClient = Obledex.Utilities.Authentication.LoginClient;
 
 namespace Soulcraft.Tests.UI
@@ -36,7 +34,6 @@ namespace Soulcraft.Tests.UI
 	[Collection("Social servers")]
 	public class SocialPageTests : IDisposable
 	{
-		private readonly HostSteps host = new HostSteps();
 		private readonly SoulcraftServer server;
 		private readonly LoginServer loginServer;
 		private readonly FriendServer friendServer;
@@ -48,29 +45,10 @@ namespace Soulcraft.Tests.UI
 			server = new SoulcraftServer(NetworkHelper.SoulcraftServerPort);
 			loginServer = new LoginServer(server, LoginClient.LoginServerPort);
 			friendServer = new FriendServer(server, FriendClient.FriendServerPort);
-			if (Tracker.Instance == null)
-			{
-				Tracker.Create(new Config { UserId = 77, Version = 3, Platform = 2 });
-			}
 			// A new player: no login kept from other tests.
 			File.Delete(Path.Combine(DirectoryHelper.GetBaseDataDirectory(), LoginData.DefaultFilePath));
 			Program.RootScene = null;
-			host.CreateSurface(delegate
-			{
-				if (Program.RootScene == null)
-				{
-					Program.RootScene = new RootScene(true);
-					Program.RootScene.Open();
-					var startScene = new StartScene(true);
-					startScene.Load();
-					startScene.AssignReferences();
-					startScene.Open();
-				}
-				Tick();
-			});
-			HostSteps.WaitFor(() => Program.OverrideScene == null && Program.RootScene != null &&
-				Program.RootScene.GetActivePage() is MainPage && Time.Milliseconds > 2500, 60);
-			host.StopAndKeepActivity();
+			MenuSteps.Start().StopAndKeepActivity();
 			root = Program.RootScene;
 		}
 
@@ -79,22 +57,6 @@ namespace Soulcraft.Tests.UI
 			friendServer.Dispose();
 			loginServer.Dispose();
 			server.Dispose();
-		}
-
-		private static void Tick(int count = 1)
-		{
-			for (int i = 0; i < count; i++)
-			{
-				if (Program.OverrideScene == null)
-				{
-					Program.RootScene.Update();
-				}
-				else
-				{
-					Program.OverrideScene.Update();
-				}
-				PageHistory.Update();
-			}
 		}
 
 		/// <summary>
