@@ -48,12 +48,13 @@ namespace Soulcraft.Tests.UI
 			// A new player: no login kept from other tests.
 			File.Delete(Path.Combine(DirectoryHelper.GetBaseDataDirectory(), LoginData.DefaultFilePath));
 			Program.RootScene = null;
-			MenuSteps.Start().StopAndKeepActivity();
-			root = Program.RootScene;
+			root = MenuSteps.Reach();
 		}
 
 		public void Dispose()
 		{
+			// No level a test started stays over the next test's menu.
+			Program.OverrideScene = null;
 			friendServer.Dispose();
 			loginServer.Dispose();
 			server.Dispose();
@@ -128,6 +129,40 @@ namespace Soulcraft.Tests.UI
 			root.SwitchTab(typeof(SocialPage), typeof(SocialLeaguePage));
 			TickUntil(() => ActiveSubPage is SocialLeaguePage);
 			Assert.True(root.TutorialHint.Visible);
+		}
+
+		[Fact]
+		public void ADefenceSlotBoughtForGoldIsFilledAndTestingTheDefenceStartsALeagueLevelAgainstIt()
+		{
+			root.AccountData.Gold = 10;
+			root.SwitchTab(typeof(SocialPage), typeof(SocialDefensePage));
+			TickUntil(() => ActiveSubPage is SocialDefensePage && !root.IsAnyPopupOpen());
+			SocialDefensePage page = (SocialDefensePage)ActiveSubPage;
+			DefenseEnemyTile slot = null;
+			page.GetChild<ScrollablePanel>("CardPanel", true).ForEachContentElement(element =>
+			{
+				slot = slot ?? element as DefenseEnemyTile;
+				return true;
+			});
+			page.GetChild<ScrollablePanel>("CardPanel", true).SetSelectedElement(slot);
+			Tick();
+			Assert.Equal(ActionButtonState.Replace, Buttons(page)[0].ActionState);
+			Release(Buttons(page)[0]);
+			TickUntil(() => root.GetActivePopup() is DefenseReplacePopup);
+
+			DefenseReplacePopup popup = (DefenseReplacePopup)root.GetActivePopup();
+			DefenseEnemyTile offer = (DefenseEnemyTile)typeof(BaseCardPanelPopup).GetField("activeTile", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(popup);
+			Assert.Equal(ActionButtonState.Gold, popup.buttonBar[0].ActionState);
+			Release(popup.buttonBar[0]);
+			Tick();
+			Assert.False(root.IsAnyPopupOpen());
+			Assert.Same(offer.DefenseEnemy, Assert.Single(root.Player.DefenseUnits));
+			Assert.Equal(10 - (long)offer.GoldPrice, (long)root.AccountData.Gold);
+
+			Release(Buttons(page)[3]);
+			TickUntil(() => Program.OverrideScene != null);
+			Assert.Same(root.Player, root.SocialEnemyPlayer);
+			Assert.True(root.LastGameWasSocialMode);
 		}
 
 		[Fact]
