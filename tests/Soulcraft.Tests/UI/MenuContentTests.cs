@@ -8,7 +8,9 @@ using Soulcraft.UI;
 using Soulcraft.UI.Scenes;
 using Soulcraft.UI.Scenes.Pages;
 using Soulcraft.UI.Scenes.Pages.MainPages;
+using Soulcraft.UI.Buttons;
 using Soulcraft.UI.Scenes.Pages.SubPages;
+using Soulcraft.UI.Scenes.Popups.Menu;
 using Soulcraft.UI.Tiles;
 using Xunit;
 using static Soulcraft.Tests.UI.MenuSteps;
@@ -47,6 +49,30 @@ namespace Soulcraft.Tests.UI
 			Assert.Equal(new[] { SkinId.Viking, SkinId.Gladiator, SkinId.Gold }, selectable);
 			Assert.Equal(Localization.Get("shape_name_viking"), tiles[0].Title);
 			Assert.NotEqual("shape_name_viking", tiles[0].Title);
+		}
+
+		[Fact]
+		public void OnceTheFirstTryOutStartsEveryHeroOfTheSkinsTabIsShownInColourAndCanBeChosen()
+		{
+			ShapesPage page = OpenSubPage<ShapesPage>(typeof(ShapesMainPage));
+			// The first choice's button opens the hero's details, whose PLAY starts its try-out.
+			Release(Buttons(page)[3]);
+			Tick();
+			ShapeDetailPopup details = Assert.IsType<ShapeDetailPopup>(root.GetActivePopup());
+			try
+			{
+				Release(details.buttonBar.First(button => button.Visible && button.ActionState == ActionButtonState.Play));
+				Assert.NotNull(Program.OverrideScene);
+			}
+			finally
+			{
+				Program.OverrideScene = null;
+			}
+			page = OpenSubPage<ShapesPage>(typeof(ShapesMainPage));
+			List<ShapeTile> tiles = page.GetChild<ScrollablePanel>("CardPanel", true).GetContent<ShapeTile>();
+
+			Assert.Equal(7, tiles.Count);
+			Assert.All(tiles, tile => Assert.True(tile.Selectable && !tile.GreyscaleOnly));
 		}
 
 		[Fact]

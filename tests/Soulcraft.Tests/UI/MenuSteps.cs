@@ -1,7 +1,11 @@
 using System;
+using System.Collections.Generic;
+using System.Reflection;
 using BralaVan;
 using Delta.Platforms.MonoDroid;
+using Delta.UserInterface.Controls;
 using Delta.UserInterface.I18n;
+using Delta.Utilities.Datatypes;
 using Delta.Utilities.Datatypes.AntiHack;
 using Delta.Utilities.Helpers;
 using Delta.Utilities.Tracker;
@@ -9,7 +13,9 @@ using Soulcraft.I18n;
 using Soulcraft.Scenes;
 using Soulcraft.Tests.Engine;
 using Soulcraft.UI;
+using Soulcraft.UI.Buttons;
 using Soulcraft.UI.Scenes;
+using Soulcraft.UI.Scenes.Pages;
 using Soulcraft.UI.Scenes.Pages.MainPages;
 
 namespace Soulcraft.Tests.UI
@@ -96,6 +102,19 @@ namespace Soulcraft.Tests.UI
 				}
 				PageHistory.Update();
 			}
+		}
+
+		/// <summary>
+		/// What a tap on the button does once it reached it.
+		/// </summary>
+		public static void Release(BaseControl button)
+		{
+			typeof(BaseControl).GetMethod("OnReleased", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(button, new object[] { Point.Zero });
+		}
+
+		public static List<ActionButton> Buttons(BasePage page)
+		{
+			return (List<ActionButton>)typeof(BasePage).GetField("buttonBar", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(page);
 		}
 	}
 }

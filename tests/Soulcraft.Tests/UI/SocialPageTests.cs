@@ -1,10 +1,8 @@
 using System;
-using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
 using Delta.UserInterface.Base;
 using Delta.UserInterface.Controls;
-using Delta.Utilities.Datatypes;
 using Delta.Utilities.Friends;
 using Delta.Utilities.Helpers;
 using Delta.Utilities.Helpers.Networking;
@@ -70,19 +68,6 @@ namespace Soulcraft.Tests.UI
 				Tick();
 				return condition();
 			}, 20);
-		}
-
-		/// <summary>
-		/// What a tap on the button does once it reached it.
-		/// </summary>
-		private static void Release(BaseControl button)
-		{
-			typeof(BaseControl).GetMethod("OnReleased", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(button, new object[] { Point.Zero });
-		}
-
-		private static List<ActionButton> Buttons(BasePage page)
-		{
-			return (List<ActionButton>)typeof(BasePage).GetField("buttonBar", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(page);
 		}
 
 		private BaseSubPage ActiveSubPage

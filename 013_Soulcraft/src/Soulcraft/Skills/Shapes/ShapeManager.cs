@@ -387,6 +387,7 @@ namespace Soulcraft.Skills.Shapes
             if (accountData.GetTutorialState(DynamicTutorialId.Initial) < 1)
             {
                 accountData.SetTutorialState(DynamicTutorialId.Initial, 1);
+                Program.RootScene.GetUIInstance<Soulcraft.UI.Scenes.Pages.SubPages.ShapesPage>().EnableShapesAfterTutorial();
             }
 
             Soulcraft.Level.MetaLevel metaLevel = GetTutorialMetaLevel(shapeData.Type);
