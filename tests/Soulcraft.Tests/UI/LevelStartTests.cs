@@ -9,7 +9,6 @@ using Delta.Utilities.Helpers;
 using Delta.Utilities.Tracker;
 using Soulcraft.Engine;
 using Soulcraft.Player;
-using Soulcraft.Scenes;
 using Soulcraft.Tests.Engine;
 using Soulcraft.UI;
 using Soulcraft.UI.Scenes;
@@ -36,12 +35,7 @@ namespace Soulcraft.Tests.UI
 			if (Program.RootScene == null)
 			{
 				InputHelper.SetupGameButtons();
-				Program.RootScene = new RootScene(true);
-				Program.RootScene.Open();
-				var startScene = new StartScene(true);
-				startScene.Load();
-				startScene.AssignReferences();
-				startScene.Open();
+				MenuSteps.OpenStart();
 			}
 			while (steps.TryDequeue(out Action step))
 			{

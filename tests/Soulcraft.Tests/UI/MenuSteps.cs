@@ -43,14 +43,7 @@ namespace Soulcraft.Tests.UI
 			{
 				if (Program.RootScene == null)
 				{
-					Language.LoadFallbackLanguage();
-					Language.SetLanguage(Setup.Language);
-					Program.RootScene = new RootScene(true);
-					Program.RootScene.Open();
-					var startScene = new StartScene(true);
-					startScene.Load();
-					startScene.AssignReferences();
-					startScene.Open();
+					OpenStart();
 				}
 				beforeTick?.Invoke();
 				Tick();
@@ -69,6 +62,22 @@ namespace Soulcraft.Tests.UI
 				throw;
 			}
 			return host;
+		}
+
+		/// <summary>
+		/// The program's first frame: the language, then the root scene and the start scene, which
+		/// goes on to the menu in the frames after it.
+		/// </summary>
+		public static void OpenStart()
+		{
+			Language.LoadFallbackLanguage();
+			Language.SetLanguage(Setup.Language);
+			Program.RootScene = new RootScene(true);
+			Program.RootScene.Open();
+			var startScene = new StartScene(true);
+			startScene.Load();
+			startScene.AssignReferences();
+			startScene.Open();
 		}
 
 		/// <summary>

@@ -27,6 +27,26 @@ namespace Soulcraft.Tests.World
 			}
 		}
 
+		/// <summary>
+		/// Runs the game's time in frames and ticks the skill in each, while the condition holds,
+		/// for a second at most. Gives the seconds that passed.
+		/// </summary>
+		private static float TickWhile(ActiveSkill skill, System.Func<bool> condition)
+		{
+			Time time = Factory.Create<Time>();
+			time.Run();
+			time.Run();
+			float seconds = 0;
+			while (condition() && seconds < 1)
+			{
+				Thread.Sleep(16);
+				time.Run();
+				seconds += Time.Delta;
+				skill.Tick();
+			}
+			return seconds;
+		}
+
 		[Fact]
 		public void ASkillCostsItsEnergyAndWaitsForItsCooldown()
 		{
@@ -46,17 +66,7 @@ namespace Soulcraft.Tests.World
 			Assert.False(player.SkillSystem.ActivateSkill(EquipmentType.Amulet, player.Position));
 
 			// Once the cooldown is over the skill is ready again, but the energy left is too little.
-			Time time = Factory.Create<Time>();
-			time.Run();
-			time.Run();
-			float seconds = 0;
-			while (magic.RemainingCooldown > 0 && seconds < 1)
-			{
-				Thread.Sleep(16);
-				time.Run();
-				seconds += Time.Delta;
-				magic.Tick();
-			}
+			float seconds = TickWhile(magic, () => magic.RemainingCooldown > 0);
 			Assert.InRange(seconds, 0.2f, 0.4f);
 			Assert.False(magic.CanActivate);
 			player.Energy = magic.EnergyCost;
@@ -87,16 +97,7 @@ namespace Soulcraft.Tests.World
 			Assert.True(player.SkillSystem.SkillRunning);
 
 			// The throw's time runs out, and the player is free to act again.
-			Time time = Factory.Create<Time>();
-			time.Run();
-			float seconds = 0;
-			while (lance.RemainingAnimationDuration > 0 && seconds < 1)
-			{
-				Thread.Sleep(16);
-				time.Run();
-				seconds += Time.Delta;
-				lance.Tick();
-			}
+			TickWhile(lance, () => lance.RemainingAnimationDuration > 0);
 			Assert.Equal(0, lance.RemainingAnimationDuration);
 			Assert.False(player.SkillSystem.SkillRunning);
 		}
