@@ -30,6 +30,14 @@ namespace Android.App
 		public LaunchMode LaunchMode { get; set; }
 	}
 
+	/// <summary>
+	/// Declares a service in the app's manifest; Context.StartService starts only declared services.
+	/// </summary>
+	[AttributeUsage(AttributeTargets.Class, AllowMultiple = false, Inherited = false)]
+	public sealed class ServiceAttribute : Attribute
+	{
+	}
+
 	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true, Inherited = false)]
 	public sealed class IntentFilterAttribute : Attribute
 	{

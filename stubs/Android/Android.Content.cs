@@ -72,14 +72,19 @@ namespace Android.Content
 		}
 
 		/// <summary>
-		/// Starts the service the intent names in this process, as Android does: the first start
-		/// creates it and runs OnCreate, every start runs OnStart.
+		/// Starts the service the intent names in this process, as Android does: only a declared
+		/// service starts, the first start creates it and runs OnCreate, every start runs OnStart.
 		/// </summary>
 		public virtual ComponentName StartService(Intent service)
 		{
 			Type type = service.ComponentType;
 			if (type == null || !typeof(Service).IsAssignableFrom(type))
 				return null;
+			if (!type.IsDefined(typeof(ServiceAttribute), false))
+			{
+				Android.Util.Log.Warn("ActivityManager", "Unable to start service " + type.FullName + ": not found");
+				return null;
+			}
 			Service running;
 			bool created = false;
 			lock (runningServices)

@@ -11,6 +11,7 @@ namespace Soulcraft.PushNotifications.Android
   /// <summary>
   /// Android service that hosts the shared notification thread and posts its reminders.
   /// </summary>
+  [Service]
   public class NotificationServiceAndroid : Service, INotificationService
   {
     /// <summary>
