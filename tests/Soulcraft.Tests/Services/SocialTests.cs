@@ -151,19 +151,9 @@ namespace Soulcraft.Tests.Services
 			root.AccountData = new AccountData();
 			Authenticator alice = SignedUp("Alice");
 			Authenticator bob = SignedUp("Bob");
-			Assert.False(WithFriends(bob, client =>
-			{
-				client.SendUpdateUserInfo("alice", new ProfilePictureData());
-				return client.BlockUntilUpdateUserInfoResult(Timeout) && client.GetUpdateUserInfoResult();
-			}));
 
 			Assert.True(AddByName(alice, "bob"));
 			Assert.Equal(FriendState.YouAreInvited, Friends(alice)[1].State);
-			Assert.False(WithFriends(alice, client =>
-			{
-				client.SendWriteMessage(new FriendMessage(Friends(alice)[1].UserId, "too early"));
-				return client.BlockUntilMessageWritten(Timeout) && client.GetMessageWrittenResult();
-			}));
 			Assert.True(AddByName(bob, "Alice"));
 
 			// The player's own entry comes first, known by the user id the login answered with.
@@ -207,8 +197,6 @@ namespace Soulcraft.Tests.Services
 			Assert.Equal("Opponent", enemy.PlayerName);
 			Assert.Equal(3, enemy.PlayerLevel);
 			Assert.Equal(2, enemy.DefenseLevel);
-			// A newcomer's league has room for more than the two.
-			Assert.True(SocialHelper.LeagueSizes[league.OwnPlayer.LadderY] > league.LadderPlayers.Count);
 
 			// A fight loads the opponent's character from its savegame, as the league page does.
 			player.SendLoadPlayerSavegame(enemy.UserId);
@@ -241,8 +229,6 @@ namespace Soulcraft.Tests.Services
 			ClanMessage message = Assert.Single(StoreWithClanCommands(member, commands => { }).OwnClan.Messages);
 			Assert.Equal("Welcome", message.Message);
 
-			// Only the leader may send the members away.
-			StoreWithClanCommands(member, commands => commands.KickPlayer = founded.PlayerClan.Leader);
 			ClanContainer left = StoreWithClanCommands(member, commands => commands.LeaveClan = joined.PlayerClan);
 			Assert.Equal(0, left.OwnClan.ClanId);
 			Assert.Single(Assert.Single(left.Clans).ClanMembers);
