@@ -10,6 +10,7 @@ using Soulcraft.UI.Scenes.Pages;
 using Soulcraft.UI.Scenes.Pages.MainPages;
 using Soulcraft.UI.Buttons;
 using Soulcraft.UI.Scenes.Pages.SubPages;
+using Soulcraft.UI.Scenes.Popups.Game;
 using Soulcraft.UI.Scenes.Popups.Menu;
 using Soulcraft.UI.Tiles;
 using Xunit;
@@ -52,27 +53,45 @@ namespace Soulcraft.Tests.UI
 		}
 
 		[Fact]
-		public void OnceTheFirstTryOutStartsEveryHeroOfTheSkinsTabIsShownInColourAndCanBeChosen()
+		public void TheFirstTryOutGivenUpReturnsToTheFirstHeroConfirmationWhoseKeepAndNameShowEveryHeroInColour()
 		{
 			ShapesPage page = OpenSubPage<ShapesPage>(typeof(ShapesMainPage));
 			// The first choice's button opens the hero's details, whose PLAY starts its try-out.
 			Release(Buttons(page)[3]);
 			Tick();
 			ShapeDetailPopup details = Assert.IsType<ShapeDetailPopup>(root.GetActivePopup());
-			try
+			Release(details.buttonBar.First(button => button.Visible && button.ActionState == ActionButtonState.Play));
+			TickUntil(() => Program.OverrideScene is GameScene);
+			// Back pauses the try-out; the pause's and the confirmation's GIVE UP end it.
+			((GameScene)Program.OverrideScene).OnBackButtonPressed();
+			Tick();
+			Release(Program.OverrideScene.GetChild<InGamePausePopup>("InGamePausePopup0").buttonBar[0]);
+			Release(Program.OverrideScene.GetChild<InGameGiveUpPopup>("InGameGiveUpPopup0").buttonBar[0]);
+			TickUntil(() => Program.OverrideScene == null && root.GetActivePage() is ResultPage);
+			// The results show at most two pages, then the sync of the save game, after which the heroes page shows.
+			RewardPage results = (RewardPage)((ResultPage)root.GetActivePage()).GetActiveSubPage();
+			for (int shown = 0; shown < 2 && !root.IsAnyPopupOpen(); shown++)
 			{
-				Release(details.buttonBar.First(button => button.Visible && button.ActionState == ActionButtonState.Play));
-				Assert.NotNull(Program.OverrideScene);
+				Release(Buttons(results)[3]);
+				Tick(2);
 			}
-			finally
-			{
-				Program.OverrideScene = null;
-			}
-			page = OpenSubPage<ShapesPage>(typeof(ShapesMainPage));
+			root.ClosePopupScene();
+			Tick(3);
+
+			TutorialHeroConfirmationPopup confirmation = Assert.IsType<TutorialHeroConfirmationPopup>(root.GetActivePopup());
+			Assert.Same(details.Shape, confirmation.Shape);
+			Release(confirmation.buttonBar[3]);
+			Tick();
+			CreateCharacterPopup naming = Assert.IsType<CreateCharacterPopup>(root.GetActivePopup());
+			naming.GetChild<TextBox>("AccountNameTextbox", true).Text = "Hero";
+			Release(naming.buttonBar[2]);
+			Tick();
 			List<ShapeTile> tiles = page.GetChild<ScrollablePanel>("CardPanel", true).GetContent<ShapeTile>();
 
+			Assert.False(root.IsAnyPopupOpen());
 			Assert.Equal(7, tiles.Count);
 			Assert.All(tiles, tile => Assert.True(tile.Selectable && !tile.GreyscaleOnly));
+			Assert.Single(page.GetChild<ScrollablePanel>("CardPanel", true).GetContent<LotteryTile>());
 		}
 
 		[Fact]

@@ -114,6 +114,18 @@ namespace Soulcraft.Tests.UI
 		}
 
 		/// <summary>
+		/// Ticks until the condition holds, giving the program's threads time in between.
+		/// </summary>
+		public static void TickUntil(Func<bool> condition)
+		{
+			HostSteps.WaitFor(() =>
+			{
+				Tick();
+				return condition();
+			}, 20);
+		}
+
+		/// <summary>
 		/// What a tap on the button does once it reached it.
 		/// </summary>
 		public static void Release(BaseControl button)

@@ -11,6 +11,9 @@ using Delta.Utilities.Datatypes.AntiHack;
 using Soulcraft.Skills.Shapes.Basic;
 using Soulcraft.Skills.Shapes.Viking;
 using Soulcraft.Skills.Shapes.Thief;
+using Soulcraft.UI.Scenes;
+using Soulcraft.UI.Scenes.Popups.Base;
+using Soulcraft.UI.Scenes.Popups.Menu;
 
 namespace Soulcraft.Skills.Shapes
 {
@@ -47,6 +50,11 @@ namespace Soulcraft.Skills.Shapes
         /// instead.
         /// </summary>
         private static ShapeManager instance;
+
+        /// <summary>
+        /// The popup StartShapeTutorial closed, opened again after the try-out.
+        /// </summary>
+        private BasePopupScene popupBeforeTutorial;
 
         private bool isLoaded = false;
         private IList<ShapeData> shapeDataList;
@@ -383,19 +391,13 @@ namespace Soulcraft.Skills.Shapes
                 Program.RootScene.Player.UpdateShape();
             }
 
-            // The try-out is the player's first game: the heroes page no longer asks for the first hero.
-            if (accountData.GetTutorialState(DynamicTutorialId.Initial) < 1)
-            {
-                accountData.SetTutorialState(DynamicTutorialId.Initial, 1);
-                Program.RootScene.GetUIInstance<Soulcraft.UI.Scenes.Pages.SubPages.ShapesPage>().EnableShapesAfterTutorial();
-            }
-
             Soulcraft.Level.MetaLevel metaLevel = GetTutorialMetaLevel(shapeData.Type);
             // The popup is closed before the level starts, and the flag records whether one was
             // open.
             if (Program.RootScene.IsAnyPopupOpen())
             {
                 ReturnToPopupAfterTutorial = true;
+                popupBeforeTutorial = Program.RootScene.GetActivePopup();
                 Program.RootScene.ClosePopupScene();
             }
             else
@@ -403,6 +405,29 @@ namespace Soulcraft.Skills.Shapes
                 ReturnToPopupAfterTutorial = false;
             }
             Program.RootScene.StartTutorialLevel(metaLevel, shapeData.Type);
+        }
+
+        /// <summary>
+        /// Once the heroes page is back after a try-out that closed a popup, opens that popup again;
+        /// while the first hero is chosen, the first hero's confirmation.
+        /// </summary>
+        public void OpenPopupAfterTutorial()
+        {
+            if (ReturnToPopupAfterTutorial)
+            {
+                ReturnToPopupAfterTutorial = false;
+                RootScene rootScene = Program.RootScene;
+                if (rootScene.AccountData.GetTutorialState(DynamicTutorialId.Initial) < 1)
+                {
+                    TutorialHeroConfirmationPopup confirmation = rootScene.GetUIInstance<TutorialHeroConfirmationPopup>();
+                    confirmation.ConfirmNewlyAcquiredHero = false;
+                    confirmation.Shape = GetShapeData(rootScene.Player.ShapeId);
+                    popupBeforeTutorial = confirmation;
+                    rootScene.TutorialHint.Close();
+                }
+
+                rootScene.OpenPopupScene(popupBeforeTutorial);
+            }
         }
 
         /// <summary>

@@ -23,6 +23,7 @@ using Soulcraft.Level;
 using Soulcraft.Player;
 using Soulcraft.Progress;
 using Soulcraft.Skills;
+using Soulcraft.Skills.Shapes;
 using Soulcraft.Tutorial;
 using Soulcraft.UI.Buttons;
 using Soulcraft.UI.Hooks;
@@ -1107,7 +1108,7 @@ namespace Soulcraft.UI.Scenes.Pages.SubPages
         }
         else
         {
-          rootScene.SwitchTab(typeof(SarielsShopPage), typeof(SarielsOfferPage));
+          SwitchTab(typeof(SarielsShopPage), typeof(SarielsOfferPage));
         }
       }
       else
@@ -1264,12 +1265,28 @@ namespace Soulcraft.UI.Scenes.Pages.SubPages
           popup.CloseDelegate = null;
           if (ignoreInterstitials || !rootScene.InterstitialManager.ShowDefinedInterstitial())
           {
-            rootScene.SwitchTab(mainPageType, subPageType);
+            SwitchTab(mainPageType, subPageType);
           }
         };
         rootScene.OpenPopupScene(popup);
       }
       else if (ignoreInterstitials || !rootScene.InterstitialManager.ShowDefinedInterstitial())
+      {
+        SwitchTab(mainPageType, subPageType);
+      }
+    }
+
+    /// <summary>
+    /// Goes on to the page, or after a hero's try-out that closed a popup back to the heroes page,
+    /// which opens the popup again.
+    /// </summary>
+    private void SwitchTab(Type mainPageType, Type subPageType)
+    {
+      if (ShapeManager.Instance.ReturnToPopupAfterTutorial)
+      {
+        rootScene.SwitchTab(typeof(ShapesMainPage), typeof(ShapesPage));
+      }
+      else
       {
         rootScene.SwitchTab(mainPageType, subPageType);
       }

@@ -91,6 +91,7 @@ namespace Soulcraft.UI.Scenes.Pages.SubPages
             base.Open();
             
             UpdatePageContent();
+            ShapeManager.Instance.OpenPopupAfterTutorial();
         }
         
         /// <summary>

@@ -6,6 +6,7 @@ namespace Soulcraft.UI.Scenes.Popups.Menu
     using Delta.Utilities.Helpers.Preloading;
     using Soulcraft.UI.Buttons;
     using Soulcraft.UI.Hooks;
+    using Soulcraft.UI.Notifications.Tutorial;
     using Soulcraft.UI.Scenes.Pages.MainPages;
     using Soulcraft.UI.Scenes.Pages.SubPages;
     using Soulcraft.UI.Scenes.Popups.Base;
@@ -111,6 +112,13 @@ namespace Soulcraft.UI.Scenes.Popups.Menu
 
             this.Player.Name = this.nameTextBox.Text.Trim();
             this.rootScene.SaveAccountData = true;
+            if (this.IsTutorialNaming)
+            {
+                this.rootScene.AccountData.SetTutorialState(DynamicTutorialId.Initial, 1);
+                ShapesPage shapesPage = this.rootScene.GetUIInstance<ShapesPage>();
+                shapesPage.EnableShapesAfterTutorial();
+                shapesPage.UpdatePageContent();
+            }
             this.rootScene.ClosePopupScene();
         }
     }
