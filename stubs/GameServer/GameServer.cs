@@ -180,6 +180,7 @@ namespace GameServer
 					if (isNewDay)
 						account.DaysInRowPlayed = account.LastSync.Date == DateTime.UtcNow.Date.AddDays(-1) ? account.DaysInRowPlayed + 1 : 1;
 					account.LastSync = DateTime.UtcNow;
+					account.SavegameXml = Regex.Replace(account.SavegameXml, "\\bSyncTimeStamp=\"\\d*\"", "SyncTimeStamp=\"" + account.LastSync.Ticks + "\"");
 					long extraGold = account.ExtraGold;
 					account.ExtraGold = 0;
 					Answer(writer, Messages.ServerStoredSavegame, true, StatusCode.Ok, w =>

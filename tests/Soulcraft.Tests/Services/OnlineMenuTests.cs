@@ -10,6 +10,7 @@ using Delta.Utilities.Helpers.Threading;
 using GameServer;
 using Soulcraft.Billing;
 using Soulcraft.Helpers;
+using Soulcraft.Network;
 using Soulcraft.Tests.Engine;
 using Soulcraft.Tests.UI;
 using Soulcraft.UI.Buttons;
@@ -93,6 +94,22 @@ namespace Soulcraft.Tests.Services
 			Assert.Equal(Localization.Get("status_code_username_password_wrong") + "\\n" +
 				Localization.Get("tilecontent_sariel_login_tryagain"), box.DetailLabel.Text);
 			OnFrame(() => box.OnBack(null));
+		}
+
+		[Fact]
+		public void TheSavegameOfASyncIsReadBackWithTheStampOfThatSync()
+		{
+			OnFrame(() => root.SyncAccountData(false));
+			HostSteps.WaitFor(() => !root.AccountDataSyncInProgress, 60);
+			Assert.True(root.LastSyncSuccessful);
+
+			// As the next start reads it, which compares the stamps.
+			var client = new SCClient("game-server.example", server.Port, root.Authenticator.LoginData.Username, root.Authenticator.LoginData.HashedPassword, false);
+			Assert.True(client.BlockUntilAuthenticated(10));
+			client.SendLoadSavegame();
+			Assert.True(client.BlockUntilSavegameAvailable(10));
+			Assert.Equal(root.AccountData.SyncTimeStamp, client.GetSaveGame().SyncTimeStamp);
+			client.Dispose();
 		}
 
 		[Fact]
