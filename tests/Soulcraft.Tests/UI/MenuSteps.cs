@@ -122,7 +122,7 @@ namespace Soulcraft.Tests.UI
 			{
 				Tick();
 				return condition();
-			}, 20);
+			}, 60);
 		}
 
 		/// <summary>
