@@ -49,10 +49,11 @@ namespace AndroidHost
 			}
 			Display.ScreenWidth = width;
 			Display.ScreenHeight = height;
-			// The game's servers and trackers are looked for on this machine (stubs/GameServer,
+			// The game's servers, trackers and news are looked for on this machine (stubs/GameServer,
 			// stubs/TrackerServer), on the ports the game names.
 			Delta.Utilities.Helpers.Networking.Client.ServerAddressOverride = "127.0.0.1";
 			Delta.Utilities.Tracker.SimpleTracker.TrackerAddressOverride = "http://127.0.0.1:5080";
+			Soulcraft.Helpers.NetworkHelper.SoulcraftNewsHttpUrl = "http://127.0.0.1:5080/news/NewsAndroid.xml";
 
 			Type launcher = FindLauncherActivity(Assembly.Load("Soulcraft"));
 			if (launcher == null)

@@ -1,5 +1,6 @@
-// Stands in for the tracker servers (events, devices, analytics): takes every request on this machine, answers OK and prints it.
+// Stands in for the tracker servers (events, devices, analytics) and the news server: takes every request on this machine, answers OK and prints it; the news request gets the news file NewsAndroid.xml beside it.
 using System;
+using System.IO;
 using System.Net;
 
 namespace TrackerServer
@@ -7,6 +8,7 @@ namespace TrackerServer
 	internal static class Program
 	{
 		private const string DefaultAddress = "http://127.0.0.1:5080/";
+		private const string NewsPath = "/news/NewsAndroid.xml";
 
 		private static void Main(string[] args)
 		{
@@ -21,7 +23,7 @@ namespace TrackerServer
 					HttpListenerContext context = listener.GetContext();
 					Console.WriteLine(DateTime.UtcNow.ToString("u") + " " + context.Request.Url.PathAndQuery);
 					context.Response.StatusCode = 200;
-					context.Response.Close();
+					context.Response.Close(context.Request.Url.AbsolutePath == NewsPath ? File.ReadAllBytes(Path.Combine(AppContext.BaseDirectory, "NewsAndroid.xml")) : new byte[0], true);
 				}
 			}
 		}

@@ -10,7 +10,7 @@ namespace Soulcraft.Tests.Services
 {
 	public class TrackingTests
 	{
-		private static int FreePort()
+		internal static int FreePort()
 		{
 			TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
 			probe.Start();

@@ -23,7 +23,7 @@ namespace Soulcraft.Helpers
 		/// <summary>
 		/// Url of the Soulcraft news.
 		/// </summary>
-		public static readonly string SoulcraftNewsHttpUrl = "http://news-storage.example/news/NewsAndroid.xml";
+		public static string SoulcraftNewsHttpUrl = "http://news-storage.example/news/NewsAndroid.xml";
 
 		#region Timeouts Padding
 		public static int DefaultTimeout = 12;

@@ -30,6 +30,7 @@ namespace Soulcraft.UI.Scenes
     using Delta.Utilities.Xml;
 
     using Soulcraft.Campaign;
+    using Soulcraft.ContentDownloader;
     using Soulcraft.Engine;
     using Delta.Utilities.Datatypes.AntiHack;
     using Soulcraft.Entities.Environment.LifeTimeEntities;
@@ -606,6 +607,16 @@ namespace Soulcraft.UI.Scenes
                     true);
                 this.AddEffect(this.cloudEffect);
             }            
+
+            // download news if the old temporary file could be deleted
+            string tempNewsFile = DirectoryHelper.GetBaseDirectory() + "/NewsTemp.xml";
+            FileHelper.SafeDelete(tempNewsFile);
+            if (!FileHelper.Exists(tempNewsFile))
+            {
+                Downloader newsDownloader = new Downloader(NetworkHelper.SoulcraftNewsHttpUrl, tempNewsFile);
+                newsDownloader.OnDownloadFinished = this.FinishedNewsDownloading;
+                newsDownloader.Download();
+            }
         }
 
         /// <summary>
