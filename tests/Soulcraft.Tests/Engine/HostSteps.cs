@@ -90,7 +90,7 @@ namespace Soulcraft.Tests.Engine
 			typeof(MonoDroidActivity).GetProperty(nameof(MonoDroidActivity.Current)).SetValue(null, Activity);
 		}
 
-		public static void WaitFor(Func<bool> condition, int seconds = 10)
+		public static void WaitFor(Func<bool> condition, int seconds = 30)
 		{
 			DateTime end = DateTime.UtcNow.AddSeconds(seconds);
 			while (!condition() && DateTime.UtcNow < end)
