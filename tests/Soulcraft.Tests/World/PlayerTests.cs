@@ -1,6 +1,14 @@
+using System;
+using System.IO;
+using System.Threading;
+using BralaVan;
+using BralaVan.Dynamic;
+using Delta.Utilities.Datatypes;
 using Delta.Utilities.Xml;
+using Soulcraft.Controller;
 using Soulcraft.Entities.Units.Enemies.CannonFodderEnemies;
 using Soulcraft.Entities.Units.Player;
+using Soulcraft.Level;
 using Soulcraft.Player;
 using Soulcraft.Skills.Shapes;
 using Soulcraft.Social;
@@ -34,6 +42,32 @@ namespace Soulcraft.Tests.World
 			Assert.Equal(typeof(Grunt), loaded.DefenseUnits[0].EnemyType);
 			Assert.Equal(4, loaded.DefenseUnits[0].Level);
 			Assert.Equal(120L, (long)loaded.DefensePoints);
+		}
+
+		[Fact]
+		public void APlayerMovesInTheSecondLevelOfASession()
+		{
+			new HostSteps();
+			Soulcraft.Progress.ProgressManager.Instance.Load(true);
+			Soulcraft.Campaign.CampaignManager.Instance.Load(true);
+			Time time = Factory.Create<Time>();
+			BasePlayer player = new Angel();
+			player.UpdateShape();
+			for (int round = 0; round < 2; round++)
+			{
+				SoulcraftLevel level = new SoulcraftLevel(Path.Combine(AppContext.BaseDirectory, "World", "SmallLevel.xml"));
+				level.Player = player;
+				level.ProcessAddRemoveEntities();
+				for (int frame = 0; frame < 10; frame++)
+				{
+					Thread.Sleep(16);
+					time.Run();
+					player.MovementData = new ControllerData(0, 1);
+					level.Tick();
+				}
+				Assert.True((player.Position - new Vector(2, 2, 0)).Length > 0.1f);
+				level.Unload();
+			}
 		}
 	}
 }

@@ -2512,7 +2512,7 @@ namespace Soulcraft.Entities.Units.Player
 			}
 
 			// Physical Body
-			if (Setup.HdPhysics && physicalBody == null)
+			if (Setup.HdPhysics && !Physics.Bodies.Contains(physicalBody))
 			{
 				physicalBody = Physics.CreateSphere(Position, 1.5f);
 				physicalBody.IsStatic = true;
