@@ -176,6 +176,7 @@ namespace GameServer
 					account.SavegameXml = data.ReadString();
 					data.ReadInt64();
 					ClanContainer clans = Clans(account, data);
+					KeepLadderEvent(account, data);
 					bool isNewDay = account.LastSync.Date < DateTime.UtcNow.Date;
 					if (isNewDay)
 						account.DaysInRowPlayed = account.LastSync.Date == DateTime.UtcNow.Date.AddDays(-1) ? account.DaysInRowPlayed + 1 : 1;

@@ -1,4 +1,4 @@
-// Stands in for the game server's social part: the league ranks the accounts it holds, and the clans of their characters travel with the stored savegame.
+// Stands in for the game server's social part: the league ranks the accounts it holds by the league fights that travel with their stored savegames, as the clans of their characters do.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -23,6 +23,7 @@ namespace GameServer
 		private readonly Dictionary<int, List<ClanMessage>> clanMessages = new Dictionary<int, List<ClanMessage>>();
 		private readonly Dictionary<long, List<int>> clanInvites = new Dictionary<long, List<int>>();
 		private readonly List<ClanEvent> clanEvents = new List<ClanEvent>();
+		private readonly List<LadderEvent> ladderEvents = new List<LadderEvent>();
 		private readonly Dictionary<long, DailyChallengeFriend> dailyChallengeResults = new Dictionary<long, DailyChallengeFriend>();
 		private int clanCount;
 
@@ -39,19 +40,25 @@ namespace GameServer
 
 		/// <summary>
 		/// Every account that stored a savegame takes part with its last played character, so an
-		/// opponent's defence can be loaded with its savegame. All play in the first league, Bronze.
+		/// opponent's defence can be loaded with its savegame. All play in the first league, Bronze,
+		/// ranked by the fame their won fights brought; the account gets the fights it took part in,
+		/// from which its game counts its wins and losses.
 		/// </summary>
 		private LadderContainer League(Account account)
 		{
 			LadderContainer league = new LadderContainer();
+			List<LadderPlayer> entries = new List<LadderPlayer>();
 			foreach (Account player in accounts.Values)
 			{
 				LadderPlayer entry = LadderEntry(player);
 				if (entry != null)
 				{
-					league.LadderPlayers.Add(entry);
+					entry.MpPoints = ladderEvents.Where(fight => fight.UserId1 == entry.UserId && fight.CharacterId1 == entry.CharacterId && fight.User1MpPoints > 0).Sum(fight => (int)fight.User1MpPoints);
+					entries.Add(entry);
 				}
 			}
+			league.LadderPlayers.AddRange(entries.OrderByDescending(entry => entry.Points).ThenBy(entry => entry.PlayerLevel));
+			league.LadderEvents.AddRange(ladderEvents.Where(fight => fight.UserId1 == account.UserId || fight.UserId2 == account.UserId));
 
 			LadderPlayer own = LadderEntry(account);
 			league.OwnPlayer.UserId = account.UserId;
@@ -92,6 +99,22 @@ namespace GameServer
 				PlayerName = (string)character.Attribute("Name") ?? account.Username,
 				CurrentLadder = Ladder.Bronze
 			};
+		}
+
+		/// <summary>
+		/// Keeps the league fight the client sent with its savegame, if the account fought it.
+		/// </summary>
+		private void KeepLadderEvent(Account account, BinaryReader data)
+		{
+			if (data.ReadBoolean())
+			{
+				LadderEvent fight = new LadderEvent();
+				fight.ReadFromStream(data);
+				if (fight.UserId1 == account.UserId)
+				{
+					ladderEvents.Add(fight);
+				}
+			}
 		}
 
 		/// <summary>

@@ -170,9 +170,10 @@ namespace Soulcraft.Network
 
         /// <summary>
         /// Stores the savegame; trackerUserId is the device's tracker id, 0 if unknown. The clans go
-        /// along with their commands for the server, see Clans for the answer.
+        /// along with their commands for the server, see Clans for the answer, and so does the
+        /// league fight the server does not know yet, if any.
         /// </summary>
-        public void SendStoreSavegame(string accountXmlText, long trackerUserId, ClanContainer clans)
+        public void SendStoreSavegame(string accountXmlText, long trackerUserId, ClanContainer clans, LadderEvent ladderEvent = null)
         {
             this.storeResultAvailable = false;
             this.SendRequest(Messages.ClientStoreSavegame, writer =>
@@ -180,6 +181,11 @@ namespace Soulcraft.Network
                 writer.Write(accountXmlText);
                 writer.Write(trackerUserId);
                 clans.WriteToStream(writer);
+                writer.Write(ladderEvent != null);
+                if (ladderEvent != null)
+                {
+                    ladderEvent.WriteToStream(writer);
+                }
             });
         }
 

@@ -66,6 +66,7 @@ namespace Soulcraft.Social
 
                 case ChallengeResult.Defeat:
                 case ChallengeResult.DefenseLost:
+                case ChallengeResult.AttackLost:
                     return ChallengeResult.Defeat;
             }
 

@@ -22,7 +22,7 @@ namespace Soulcraft.Social.LadderSystem
         public LadderEvent LocalLadderEvent;
 
         /// <summary>
-        /// Never reset here; once true, later calls to SortPlayersInLadder do nothing.
+        /// Reset when a league is read; once true, later calls to SortPlayersInLadder do nothing.
         /// </summary>
         public bool IsSorted;
         public bool NeedSync { get; set; }
@@ -118,6 +118,7 @@ namespace Soulcraft.Social.LadderSystem
             OwnPlayer.ReadFromStream(reader);
 
             // Sorting runs first so OwnLadderPlayer is picked from the newly read players.
+            IsSorted = false;
             SortPlayersInLadder();
             RefreshChallengeResults();
         }
@@ -155,10 +156,11 @@ namespace Soulcraft.Social.LadderSystem
 
         public void RefreshChallengeResults()
         {
-            // Results are combined into LastKnownResult without resetting it, so calling this
-            // twice on the same data combines each event again.
+            // Results are combined into LastKnownResult from NotChallenged, so calling this
+            // twice on the same data gives the same results.
             foreach (LadderPlayer p in this.LadderPlayers)
             {
+                p.LastKnownResult = ChallengeResult.NotChallenged;
                 // Skips all of the own user's characters, not just the own character.
                 if (p.UserId != OwnPlayer.UserId)
                 {

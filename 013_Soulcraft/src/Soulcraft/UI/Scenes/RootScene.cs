@@ -1518,10 +1518,11 @@ namespace Soulcraft.UI.Scenes
                         string accountXmlText = this.GetAccountXmlText();
                         if (!accountXmlText.Equals(""))
                         {
-                            authResult.Client.SendStoreSavegame(accountXmlText, Tracker.Instance.Config.UserId, this.ClanContainer);
+                            authResult.Client.SendStoreSavegame(accountXmlText, Tracker.Instance.Config.UserId, this.ClanContainer, this.LadderContainer.LocalLadderEvent);
                             if (authResult.Client.BlockUntilSavegameSent(NetworkHelper.DefaultLongTimeout))
                             {
                                 this.LastSyncSuccessful = true;
+                                this.LadderContainer.LocalLadderEvent = null;
                                 this.AccountData.Premium = authResult.Client.PremiumAccount;
                                 this.AccountData.SyncTimeStamp = authResult.Client.LastSyncTimeStamp;
                                 this.AccountData.DaysInRowPlayed = authResult.Client.DaysInRowPlayed;

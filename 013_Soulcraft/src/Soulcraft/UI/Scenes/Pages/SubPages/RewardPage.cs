@@ -32,6 +32,8 @@ using Soulcraft.UI.Scenes.Popups.Menu;
 using Soulcraft.UI.Scenes.Tiles;
 using Soulcraft.UI.Tiles;
 using RandomHelper = Soulcraft.Helpers.RandomHelper;
+using DynamicTutorialId = Soulcraft.UI.Notifications.Tutorial.DynamicTutorialId;
+using SocialTutorialState = Soulcraft.UI.Notifications.Tutorial.SocialTutorialState;
 using Soulcraft.UI.Scenes.Popups.Game;
 
 // ReSharper disable RedundantAssignment
@@ -310,6 +312,16 @@ namespace Soulcraft.UI.Scenes.Pages.SubPages
       else
       {
         mainLabel.Text = Localization.Get("head_defeat");
+      }
+
+      // A league fight goes to the league with the experience it won; a lost one scores nothing.
+      if (lastLevel.MetaLevel.LevelType == LevelType.Social && rootScene.LadderContainer.CreateAttackEvent(lastLevel.LevelWon ? (int)(earnedXP + bonusXP) : 0))
+      {
+        rootScene.LadderContainer.NeedSync = true;
+        if (rootScene.AccountData.GetTutorialState(DynamicTutorialId.Social) == 2)
+        {
+          rootScene.AccountData.SetTutorialState(DynamicTutorialId.Social, (int)SocialTutorialState.PurchaseDefenseCard);
+        }
       }
 
       leveledUp = false;

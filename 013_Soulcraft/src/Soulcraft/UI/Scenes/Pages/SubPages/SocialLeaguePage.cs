@@ -85,6 +85,7 @@ namespace Soulcraft.UI.Scenes.Pages.SubPages {
             GoldRewardManager.Instance.CheckRewards( RewardCategory.Social );
 
             UpdatePageContent();
+            DynamicTutorialManager.Instance.ResumeTutorial( DynamicTutorialId.Social );
         }
 
         public override void RefreshPageContent() {
