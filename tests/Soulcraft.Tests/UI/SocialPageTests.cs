@@ -8,15 +8,19 @@ using Delta.Utilities.Helpers;
 using Delta.Utilities.Helpers.Networking;
 using GameServer;
 using Soulcraft.Helpers;
+using Soulcraft.Network;
 using Soulcraft.Player;
+using Soulcraft.Social.LadderSystem;
 using Soulcraft.Tests.Engine;
 using Soulcraft.UI;
 using Soulcraft.UI.Buttons;
+using Soulcraft.UI.Notifications.Tutorial;
 using Soulcraft.UI.Notifications.GoldRewards;
 using Soulcraft.UI.Scenes;
 using Soulcraft.UI.Scenes.Pages;
 using Soulcraft.UI.Scenes.Pages.MainPages;
 using Soulcraft.UI.Scenes.Pages.SubPages;
+using Soulcraft.UI.Scenes.Popups.Game;
 using Soulcraft.UI.Scenes.Popups.Menu;
 using Soulcraft.UI.Tiles;
 using Xunit;
@@ -43,8 +47,9 @@ namespace Soulcraft.Tests.UI
 			server = new SoulcraftServer(NetworkHelper.SoulcraftServerPort);
 			loginServer = new LoginServer(server, LoginClient.LoginServerPort);
 			friendServer = new FriendServer(server, FriendClient.FriendServerPort);
-			// A new player: no login kept from other tests.
+			// A new player: no login or account kept from other tests.
 			File.Delete(Path.Combine(DirectoryHelper.GetBaseDataDirectory(), LoginData.DefaultFilePath));
+			File.Delete(Path.Combine(DirectoryHelper.GetBaseDataDirectory(), AccountData.DefaultFilePath));
 			Program.RootScene = null;
 			root = MenuSteps.Reach();
 		}
@@ -148,6 +153,61 @@ namespace Soulcraft.Tests.UI
 			TickUntil(() => Program.OverrideScene != null);
 			Assert.Same(root.Player, root.SocialEnemyPlayer);
 			Assert.True(root.LastGameWasSocialMode);
+		}
+
+		[Fact]
+		public void AGivenUpLeagueFightCountsAsALossOnceTheSavegameIsStoredAndTheSocialTutorialGoesOnToTheDefence()
+		{
+			// Another player stored its savegame, so it is in the league.
+			SCClient other = new SCClient("127.0.0.1", NetworkHelper.SoulcraftServerPort, "", "", true);
+			Assert.True(other.BlockUntilAuthenticated(10));
+			other.SendStoreSavegame(root.GetAccountXmlText(), 0);
+			Assert.True(other.BlockUntilSavegameSent(10));
+			other.Dispose();
+			root.SwitchTab(typeof(SocialPage), typeof(SocialLeaguePage));
+			TickUntil(() => ActiveSubPage is SocialLeaguePage && !root.LadderContainer.NeedSync && !root.IsAnyPopupOpen());
+			root.SwitchTab(typeof(SocialPage), typeof(SocialDefensePage));
+			TickUntil(() => ActiveSubPage is SocialDefensePage);
+			root.SwitchTab(typeof(SocialPage), typeof(SocialLeaguePage));
+			TickUntil(() => ActiveSubPage is SocialLeaguePage);
+			SocialLeaguePage league = (SocialLeaguePage)ActiveSubPage;
+			// The tutorial's two CONTINUE lead to its hint that asks for a fight.
+			Release(Buttons(league)[3]);
+			Release(Buttons(league)[3]);
+			Assert.Equal(2, root.AccountData.GetTutorialState(DynamicTutorialId.Social));
+			SocialLeagueEnemyTile opponent = null;
+			league.GetChild<ScrollablePanel>("CardPanel", true).ForEachContentElement(element =>
+			{
+				SocialLeagueEnemyTile tile = element as SocialLeagueEnemyTile;
+				opponent = opponent ?? (tile != null && tile.SocialPlayer != null ? tile : null);
+				return true;
+			});
+			league.GetChild<ScrollablePanel>("CardPanel", true).SetSelectedElement(opponent);
+			Tick();
+			Release(Buttons(league)[3]);
+			TickUntil(() => !root.IsAnyPopupOpen() && Buttons(league)[3].ActionState == ActionButtonState.Play);
+			Release(Buttons(league)[3]);
+			TickUntil(() => Program.OverrideScene is GameScene);
+
+			// Given up from the pause menu, the fight ends on the result page, whose sync stores it.
+			GameScene fight = (GameScene)Program.OverrideScene;
+			fight.OnBackButtonPressed();
+			Tick();
+			Release(fight.GetChild<InGamePausePopup>("InGamePausePopup0").buttonBar[0]);
+			Release(fight.GetChild<InGameGiveUpPopup>("InGameGiveUpPopup0").buttonBar[0]);
+			TickUntil(() => Program.OverrideScene == null && ActiveSubPage is RewardPage);
+			Release(Buttons(ActiveSubPage)[3]);
+			Tick();
+			Release(Buttons(ActiveSubPage)[3]);
+			TickUntil(() => !(ActiveSubPage is RewardPage) && !root.IsAnyPopupOpen());
+
+			// Back in the league, the loss is counted and the tutorial goes on on the defence page.
+			root.SwitchTab(typeof(SocialPage), typeof(SocialLeaguePage));
+			TickUntil(() => ActiveSubPage is SocialDefensePage && !root.IsAnyPopupOpen());
+			Assert.True(((SocialDefensePage)ActiveSubPage).TutorialMode);
+			Assert.Equal((int)SocialTutorialState.PurchaseDefenseCard, root.AccountData.GetTutorialState(DynamicTutorialId.Social));
+			Assert.Equal(1, root.LadderContainer.OwnPlayer.LeagueLosses);
+			Assert.Equal(ChallengeResult.AttackLost, root.LadderContainer.GetPlayer(opponent.SocialPlayer.UserId, opponent.SocialPlayer.CharacterId).LastKnownResult);
 		}
 
 		[Fact]
