@@ -164,6 +164,11 @@ namespace GameServer
 
 		private void RunClanCommands(Account account, ClanMember self, ClanCommands commands)
 		{
+			if (commands.ReportDailyChallengeEvent != null)
+			{
+				commands.ReportDailyChallengeEvent.UserId = account.UserId;
+				dailyChallengeResults[account.UserId] = commands.ReportDailyChallengeEvent;
+			}
 			Clan own = OwnClan(account.UserId);
 			if (own != null)
 			{
@@ -247,11 +252,6 @@ namespace GameServer
 				clanEvents.Add(commands.ReportEvent);
 				self.Score += (int)commands.ReportEvent.Score;
 				Update(own);
-			}
-			if (commands.ReportDailyChallengeEvent != null)
-			{
-				commands.ReportDailyChallengeEvent.UserId = account.UserId;
-				dailyChallengeResults[account.UserId] = commands.ReportDailyChallengeEvent;
 			}
 		}
 

@@ -8,12 +8,17 @@ using Delta.Utilities.Datatypes.AntiHack;
 using Delta.Utilities.Helpers;
 using Delta.Utilities.Tracker;
 using Soulcraft.Engine;
+using Soulcraft.Level;
 using Soulcraft.Player;
+using Soulcraft.Social.LadderSystem;
+using Soulcraft.SurvivalMode;
 using Soulcraft.Tests.Engine;
 using Soulcraft.UI;
+using Soulcraft.UI.Notifications.GoldRewards;
 using Soulcraft.UI.Scenes;
 using Soulcraft.UI.Scenes.Pages.MainPages;
 using Soulcraft.UI.Scenes.Pages.SubPages;
+using Soulcraft.UI.Scenes.Popups.Game;
 using Soulcraft.UI.Tiles;
 using Xunit;
 
@@ -119,6 +124,54 @@ namespace Soulcraft.Tests.UI
 				Run(() => { booked = root.Player.Experience; bookedGold = root.AccountData.Gold; });
 				Assert.Equal(experience + earned + 2 * (earned / 2), booked);
 				Assert.Equal(gold + (long)tile.CampaignLevel.LevelReward[0].GetReward<SecureLong>(), bookedGold);
+			}
+			finally
+			{
+				host.Stop();
+				NewPlayer();
+			}
+		}
+
+		[Fact]
+		public void TheDailyChallengePlaysTheWavesOfItsMatchUntilThePlayerDiesAndTheResultPageRecordsTheWavesSurvived()
+		{
+			Tracker.Create(new Config { UserId = 1, Version = 1, Platform = 1 });
+			NewPlayer();
+			var host = new HostSteps();
+			host.CreateSurface(Frame);
+			try
+			{
+				HostSteps.WaitFor(() => Program.OverrideScene == null && Program.RootScene != null &&
+					Program.RootScene.GetActivePage() is MainPage, 60);
+				RootScene root = Program.RootScene;
+				SurvivalMatchData match = SurvivalMatchData.CreateFromLatestSeed();
+				Run(() => root.TryStartSurvivalChallenge(match, LevelType.SocialSurvival));
+				HostSteps.WaitFor(() => Program.OverrideScene is GameScene, 60);
+				SurvivalWaveContainer waves = null;
+				Run(() => root.Level.ForEachEntity(entity => { waves = waves ?? entity as SurvivalWaveContainer; return true; }));
+
+				// The waves come at the match's unit level and its steps; each killed wave brings the next.
+				int level = match.InitialUnitLevel;
+				for (int wave = 1; wave <= 3; wave++)
+				{
+					HostSteps.WaitFor(() => { Run(() => root.Level.KillAllEnemies()); return waves.UpcomingWave > wave; }, 60);
+					level += match.GetLevelAdvance(wave);
+					Assert.Equal(level, waves.CurrentWaveLevel);
+				}
+
+				// The player dies in the third wave and gives up on the death popup.
+				Run(() => root.Level.Player.Health = 0);
+				HostSteps.WaitFor(() => ((GameScene)Program.OverrideScene).GetActivePopup() is InGameDeathPopup, 30);
+				Run(() => ((GameScene)Program.OverrideScene).OnBackButtonPressed());
+				HostSteps.WaitFor(() => Program.OverrideScene == null &&
+					(root.GetActivePage() as BaseMainPage)?.GetActiveSubPage() is RewardPage page && page.IsOpen, 60);
+				// The two waves survived are the player's result, reported as the daily challenge's
+				// and unlocking its first two gold rewards.
+				DailyChallengeFriend result = null;
+				Run(() => result = root.Player.SurvivalResult);
+				Assert.Equal(2, result.Score);
+				Assert.Same(result, root.ClanContainer.Commands.ReportDailyChallengeEvent);
+				Assert.Equal(2, root.AccountData.GetUnlockedRewardLevel(RewardCategory.DailySurvival));
 			}
 			finally
 			{

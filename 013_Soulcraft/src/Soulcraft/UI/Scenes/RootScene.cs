@@ -2613,7 +2613,7 @@ namespace Soulcraft.UI.Scenes
         public void TryStartSurvivalChallenge(SurvivalMatchData match, LevelType levelType)
         {
             SurvivalMatchData.LatestInstance = match;
-            MetaLevel level = CopyMetaLevel(MetaLevelData.Get(match.LocationId, MetaLevelData.GetRandomLevelId(match.LocationId)), levelType);
+            MetaLevel level = new MetaLevel { Name = "gamemode_survival", FileName = "Survival", LocationId = match.LocationId, LevelType = levelType };
             level.DifficultyLevel = match.InitialUnitLevel;
 
             this.TryStartLevel(level, null, true);

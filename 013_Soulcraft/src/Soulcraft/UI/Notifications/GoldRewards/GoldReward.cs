@@ -87,9 +87,12 @@ namespace Soulcraft.UI.Notifications.GoldRewards
                     return account.DaysInRowPlayed >= Goal;
                 case RewardCategory.HeroLottery:
                     return account.IsShapeBackupAvailable;
+                case RewardCategory.DailySurvival:
+                    return Program.RootScene.Player != null && Program.RootScene.Player.SurvivalResult != null &&
+                        Program.RootScene.Player.SurvivalResult.Score >= Goal;
                 default:
-                    // League, daily challenge and soul quest levels are unlocked by the server
-                    // with the savegame sync.
+                    // League and soul quest levels are unlocked by the server with the savegame
+                    // sync.
                     return account.GetUnlockedRewardLevel(Category) >= Level;
             }
         }

@@ -23,9 +23,12 @@ using Soulcraft.Level;
 using Soulcraft.Player;
 using Soulcraft.Progress;
 using Soulcraft.Skills;
+using Soulcraft.Social.LadderSystem;
+using Soulcraft.SurvivalMode;
 using Soulcraft.Tutorial;
 using Soulcraft.UI.Buttons;
 using Soulcraft.UI.Hooks;
+using Soulcraft.UI.Notifications.GoldRewards;
 using Soulcraft.UI.Scenes.Pages.MainPages;
 using Soulcraft.UI.Scenes.Popups.Base;
 using Soulcraft.UI.Scenes.Popups.Menu;
@@ -107,6 +110,7 @@ namespace Soulcraft.UI.Scenes.Pages.SubPages
     private CampaignLevel playedCampaignLevel;
     private SecureLong[] levelEssences;
     private DailyQuestRewardType dailyQuestRewardType;
+    private DailyChallengeFriend survivalResult;
     private List<ProgressData> unlockEnemiesList;
     private List<ActiveSkill> unlockedSkillsList;
 
@@ -312,6 +316,23 @@ namespace Soulcraft.UI.Scenes.Pages.SubPages
         mainLabel.Text = Localization.Get("head_defeat");
       }
 
+      survivalResult = null;
+      lastLevel.ForEachEntity(entity =>
+      {
+        SurvivalWaveTrigger survivalTrigger = entity as SurvivalWaveTrigger;
+        if (survivalTrigger != null)
+        {
+          survivalResult = rootScene.Player.SurvivalResult = new DailyChallengeFriend { Score = survivalTrigger.LastDefeatedWave, Seconds = (int)survivalTrigger.PlayTime };
+        }
+        return true;
+      });
+
+      if (survivalResult != null && lastLevel.MetaLevel.LevelType == LevelType.SocialSurvival)
+      {
+        rootScene.ClanContainer.Commands.ReportDailyChallengeEvent = survivalResult;
+        GoldRewardManager.Instance.CheckRewards(RewardCategory.DailySurvival);
+      }
+
       leveledUp = false;
       rootScene.Player.GenerateChestOffer = true;
 
@@ -470,6 +491,18 @@ namespace Soulcraft.UI.Scenes.Pages.SubPages
             challengeQuestResultTile.ShowDetailsButton = false;
             challengeQuestResultTile.Refresh();
             cardPanel.AddContent(challengeQuestResultTile);
+          }
+
+          if (survivalResult != null)
+          {
+            SocialChallengeHeroTile survivalResultTile = tileCache.Get<SocialChallengeHeroTile>();
+            survivalResultTile.HeroName = Localization.Get("gamemode_survival");
+            survivalResultTile.ShowResult = true;
+            survivalResultTile.IsRewardPageResult = true;
+            survivalResultTile.Score = survivalResult.Score;
+            survivalResultTile.Seconds = survivalResult.Seconds;
+            survivalResultTile.Refresh();
+            cardPanel.AddContent(survivalResultTile);
           }
           
           this.earnedStatPackageManager.ClearStatPackages();
