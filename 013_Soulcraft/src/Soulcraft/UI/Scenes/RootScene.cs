@@ -2719,6 +2719,12 @@ namespace Soulcraft.UI.Scenes
                     activePlayer = Angel.FlashBackAngel2;
                 }
 
+                // The daily challenge is played with the hero of its match.
+                if (this.pendingLevel.LevelType == LevelType.SocialSurvival)
+                {
+                    activePlayer = Angel.Create(SurvivalMatchData.GetLatest());
+                }
+
                 if (MultiplayerSystem.Instance.Mode == MultiplayerMode.Client)
                 {
                     activePlayer = MultiplayerSystem.Instance.MultiplayerCharacter;

@@ -1,5 +1,7 @@
 using Delta.Utilities.Datatypes;
 using Soulcraft.Equipment;
+using Soulcraft.Skills.Shapes;
+using Soulcraft.SurvivalMode;
 
 namespace Soulcraft.Entities.Units.Player
 {
@@ -37,6 +39,23 @@ namespace Soulcraft.Entities.Units.Player
         public static BasePlayer FlashBackAngel4
         {
             get { return Create(23); }
+        }
+
+        /// <summary>
+        /// The hero a survival match is played with: its level, shape and items.
+        /// </summary>
+        public static BasePlayer Create(SurvivalMatchData match)
+        {
+            Angel angel = new Angel { ShapeId = (SkinId)match.PlayerCharacterShapeId };
+            angel.BaseLevel = match.PlayerCharacterLevel;
+            angel.UpdateValuesByLevel(match.PlayerCharacterLevel);
+            angel.UpdateShape();
+            foreach (Item item in match.PlayerCharacterItems)
+            {
+                item.LoadResources();
+                angel.AddItem(item);
+            }
+            return angel;
         }
         #endregion
 
