@@ -2625,7 +2625,7 @@ namespace Soulcraft.UI.Scenes
         public void TryStartSurvivalChallenge(SurvivalMatchData match, LevelType levelType)
         {
             SurvivalMatchData.LatestInstance = match;
-            MetaLevel level = CopyMetaLevel(MetaLevelData.Get(match.LocationId, MetaLevelData.GetRandomLevelId(match.LocationId)), levelType);
+            MetaLevel level = new MetaLevel { Name = "gamemode_survival", FileName = "Survival", LocationId = match.LocationId, LevelType = levelType };
             level.DifficultyLevel = match.InitialUnitLevel;
 
             this.TryStartLevel(level, null, true);
@@ -2729,6 +2729,12 @@ namespace Soulcraft.UI.Scenes
                 if (MultiplayerSystem.Instance.Mode == MultiplayerMode.GuardianSingle)
                 {
                     activePlayer = Angel.FlashBackAngel2;
+                }
+
+                // The daily challenge is played with the hero of its match.
+                if (this.pendingLevel.LevelType == LevelType.SocialSurvival)
+                {
+                    activePlayer = Angel.Create(SurvivalMatchData.GetLatest());
                 }
 
                 if (MultiplayerSystem.Instance.Mode == MultiplayerMode.Client)
