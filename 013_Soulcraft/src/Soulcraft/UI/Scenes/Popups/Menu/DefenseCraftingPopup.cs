@@ -277,8 +277,8 @@ namespace Soulcraft.UI.Scenes.Popups.Menu
             }
 
             // Buttons stay disabled during the animation, so a second purchase cannot start before
-            // the counting ends.
-            buttonBar[0].Enable = isBusy ? false : canAffordWithGold;
+            // the counting ends; the tutorial's free upgrade needs no gold.
+            buttonBar[0].Enable = isBusy ? false : canAffordWithGold || buttonBar[0].ActionState == ActionButtonState.Free;
             buttonBar[1].Enable = isBusy ? false : canAffordWithDefensePoints;
             buttonBar[3].Enable = !isBusy;
         }
