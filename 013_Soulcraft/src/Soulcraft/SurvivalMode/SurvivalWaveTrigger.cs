@@ -228,18 +228,17 @@ namespace Soulcraft.SurvivalMode
 
 		private void SpawnSurvivalWave()
 		{
+			// Load future wave
+			enemyList = SurvivalWaveContainer.GetUpcomingWaveEnemies();
+
 			DifficultyType difficultyMode = UnitHelper.DetermineDifficultyType( ParentLevel.Player.Level, SurvivalWaveContainer.CurrentWaveLevel );
 
 			string difficultyMessage =
-				Localization.Get( "tilestate_social_survival_wave", new string[] { SurvivalWaveContainer.UpcomingWave.ToString() } ) +
+				Localization.Get( "tilestate_social_survival_wave", new string[] { ( SurvivalWaveContainer.UpcomingWave - 1 ).ToString() } ) +
 				"\\n" +
 				Localization.Get( "tilestate_social_survival_Level", new string[] { SurvivalWaveContainer.CurrentWaveLevel.ToString() } ) +
 				" (" + difficultyMode.ToString() + ")";
 
-			// Load future wave
-			enemyList = SurvivalWaveContainer.GetUpcomingWaveEnemies();
-			// The wave and level text is built before GetUpcomingWaveEnemies, so it shows the
-			// numbers for the wave being started.
 			ParentLevel.MessageQueue.Enqueue( StandardEffects.QuestGivenEffect( difficultyMessage ) );
 
 			SurvivalWaveContainer.UpdateChests();
