@@ -79,20 +79,39 @@ namespace Soulcraft.Tests.UI
 				new[] { x }, new[] { y }));
 		}
 
-		[Fact]
-		public void TheCampaignLevelPlayedFromThePlayPageIsWonAndTheResultPageBooksItsGoldAndExperience()
+		/// <summary>
+		/// A new player starts the program, with no account or menu kept from other tests. The
+		/// program makes its tracker before its frames; the level tracks its start and end.
+		/// </summary>
+		private HostSteps StartNewPlayer()
 		{
-			// The program makes its tracker before its frames; the level tracks its start and end.
 			Tracker.Create(new Config { UserId = 1, Version = 1, Platform = 1 });
-			// A new player starts the program, with no account or menu kept from other tests.
 			NewPlayer();
 			var host = new HostSteps();
 			host.CreateSurface(Frame);
+			return host;
+		}
+
+		private static RootScene WaitForMenu()
+		{
+			HostSteps.WaitFor(() => Program.OverrideScene == null && Program.RootScene != null &&
+				Program.RootScene.GetActivePage() is MainPage, 60);
+			return Program.RootScene;
+		}
+
+		private static void WaitForResultPage(RootScene root)
+		{
+			HostSteps.WaitFor(() => Program.OverrideScene == null &&
+				(root.GetActivePage() as BaseMainPage)?.GetActiveSubPage() is RewardPage page && page.IsOpen, 60);
+		}
+
+		[Fact]
+		public void TheCampaignLevelPlayedFromThePlayPageIsWonAndTheResultPageBooksItsGoldAndExperience()
+		{
+			HostSteps host = StartNewPlayer();
 			try
 			{
-				HostSteps.WaitFor(() => Program.OverrideScene == null && Program.RootScene != null &&
-					Program.RootScene.GetActivePage() is MainPage, 60);
-				RootScene root = Program.RootScene;
+				RootScene root = WaitForMenu();
 				long experience = root.Player.Experience;
 				long gold = root.AccountData.Gold;
 
@@ -115,8 +134,7 @@ namespace Soulcraft.Tests.UI
 				long earned = root.Player.LevelExperience;
 				Assert.True(earned > 0);
 
-				HostSteps.WaitFor(() => Program.OverrideScene == null &&
-					(root.GetActivePage() as BaseMainPage)?.GetActiveSubPage() is RewardPage page && page.IsOpen, 60);
+				WaitForResultPage(root);
 				// The kills' experience came during the level; the result page, once open, has added
 				// half of it twice, as the victory's and the difficulty's bonus.
 				// The campaign level's first victory brings its gold reward too.
@@ -135,15 +153,10 @@ namespace Soulcraft.Tests.UI
 		[Fact]
 		public void TheDailyChallengePlaysTheWavesOfItsMatchUntilThePlayerDiesAndTheResultPageRecordsTheWavesSurvived()
 		{
-			Tracker.Create(new Config { UserId = 1, Version = 1, Platform = 1 });
-			NewPlayer();
-			var host = new HostSteps();
-			host.CreateSurface(Frame);
+			HostSteps host = StartNewPlayer();
 			try
 			{
-				HostSteps.WaitFor(() => Program.OverrideScene == null && Program.RootScene != null &&
-					Program.RootScene.GetActivePage() is MainPage, 60);
-				RootScene root = Program.RootScene;
+				RootScene root = WaitForMenu();
 				SurvivalMatchData match = SurvivalMatchData.CreateFromLatestSeed();
 				Run(() => root.TryStartSurvivalChallenge(match, LevelType.SocialSurvival));
 				HostSteps.WaitFor(() => Program.OverrideScene is GameScene, 60);
@@ -163,8 +176,7 @@ namespace Soulcraft.Tests.UI
 				Run(() => root.Level.Player.Health = 0);
 				HostSteps.WaitFor(() => ((GameScene)Program.OverrideScene).GetActivePopup() is InGameDeathPopup, 30);
 				Run(() => ((GameScene)Program.OverrideScene).OnBackButtonPressed());
-				HostSteps.WaitFor(() => Program.OverrideScene == null &&
-					(root.GetActivePage() as BaseMainPage)?.GetActiveSubPage() is RewardPage page && page.IsOpen, 60);
+				WaitForResultPage(root);
 				// The two waves survived are the player's result, reported as the daily challenge's
 				// and unlocking its first two gold rewards.
 				DailyChallengeFriend result = null;
