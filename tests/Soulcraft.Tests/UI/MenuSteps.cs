@@ -114,15 +114,15 @@ namespace Soulcraft.Tests.UI
 		}
 
 		/// <summary>
-		/// Ticks until the condition holds, giving the program's threads time in between.
+		/// Ticks until the condition holds or the seconds are over, giving the program's threads time in between.
 		/// </summary>
-		public static void TickUntil(Func<bool> condition)
+		public static void TickUntil(Func<bool> condition, int seconds = 60)
 		{
 			HostSteps.WaitFor(() =>
 			{
 				Tick();
 				return condition();
-			}, 60);
+			}, seconds);
 		}
 
 		/// <summary>

@@ -64,15 +64,11 @@ namespace Soulcraft.Tests.UI
 		}
 
 		/// <summary>
-		/// Ticks until the condition holds, giving the network time in between.
+		/// Ticks until the condition holds, within 20 s, giving the network time in between.
 		/// </summary>
 		private static void TickUntil(Func<bool> condition)
 		{
-			HostSteps.WaitFor(() =>
-			{
-				Tick();
-				return condition();
-			}, 20);
+			MenuSteps.TickUntil(condition, 20);
 		}
 
 		private BaseSubPage ActiveSubPage
