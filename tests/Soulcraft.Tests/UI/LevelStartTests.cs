@@ -7,6 +7,7 @@ using BralaVan;
 using Delta.Utilities.Datatypes.AntiHack;
 using Delta.Utilities.Helpers;
 using Delta.Utilities.Tracker;
+using Soulcraft.Campaign;
 using Soulcraft.Engine;
 using Soulcraft.Level;
 using Soulcraft.Player;
@@ -87,6 +88,16 @@ namespace Soulcraft.Tests.UI
 		{
 			Tracker.Create(new Config { UserId = 1, Version = 1, Platform = 1 });
 			NewPlayer();
+			return StartAgain();
+		}
+
+		/// <summary>
+		/// The program starts again, on the account its last start kept.
+		/// </summary>
+		private HostSteps StartAgain()
+		{
+			Program.RootScene = null;
+			Program.OverrideScene = null;
 			var host = new HostSteps();
 			host.CreateSurface(Frame);
 			return host;
@@ -142,6 +153,41 @@ namespace Soulcraft.Tests.UI
 				Run(() => { booked = root.Player.Experience; bookedGold = root.AccountData.Gold; });
 				Assert.Equal(experience + earned + 2 * (earned / 2), booked);
 				Assert.Equal(gold + (long)tile.CampaignLevel.LevelReward[0].GetReward<SecureLong>(), bookedGold);
+			}
+			finally
+			{
+				host.Stop();
+				NewPlayer();
+			}
+		}
+
+		[Fact]
+		public void AReturningPlayersCampaignGoesOnAtTheLevelAfterTheFourthWhoseVictoryPaysItsReward()
+		{
+			HostSteps host = StartNewPlayer();
+			try
+			{
+				WaitForMenu();
+				host.Stop();
+				host = StartAgain();
+				RootScene root = WaitForMenu();
+				long gold = root.AccountData.Gold;
+
+				// The finished menu tutorial has raised the campaign to its fourth level on loading.
+				Run(() => root.SwitchTab(typeof(PlayPage), typeof(PlayCampaignPage)));
+				HostSteps.WaitFor(() => (root.GetActivePage() as BaseMainPage)?.GetActiveSubPage() is PlayCampaignPage);
+				CampaignTile tile = null;
+				Run(() => tile = ((BaseMainPage)root.GetActivePage()).GetActiveSubPage().GetActiveTile() as CampaignTile);
+				Assert.Equal(5, tile.CampaignLevel.LevelId);
+				Run(() => tile.Play());
+				HostSteps.WaitFor(() => Program.OverrideScene is GameScene, 60);
+				HostSteps.WaitFor(() => { Run(() => root.Level.KillAllEnemies()); return root.Level.LevelWon; }, 120);
+
+				WaitForResultPage(root);
+				long bookedGold = 0;
+				Run(() => bookedGold = root.AccountData.Gold);
+				Assert.Equal(gold + (long)tile.CampaignLevel.LevelReward[0].GetReward<SecureLong>(), bookedGold);
+				Assert.Equal(CampaignLevelState.Solved, tile.CampaignLevel.State);
 			}
 			finally
 			{
