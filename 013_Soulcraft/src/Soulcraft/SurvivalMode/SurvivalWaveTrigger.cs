@@ -345,6 +345,12 @@ namespace Soulcraft.SurvivalMode
 		public override void GetPreloadData(PreloadData data)
 		{
 			base.GetPreloadData( data );
+
+			if( ParentLevel.MetaLevel.IsClanFight )
+			{
+				Program.RootScene.CurrentEnemyClan.PrepareStartLevel( ParentLevel.UnitBaseLevel, data );
+				Program.RootScene.CurrentEnemyClan.PreloadPortraits( data );
+			}
 		}
 
 		#endregion

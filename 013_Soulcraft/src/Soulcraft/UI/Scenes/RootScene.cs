@@ -2604,8 +2604,8 @@ namespace Soulcraft.UI.Scenes
         }
 
         /// <summary>
-        /// Starts a league or clan war game on a random level the player can play, against the
-        /// defense of the social enemy player or of the enemy clan.
+        /// Starts a league game on a random level the player can play, against the defense of the
+        /// social enemy player.
         /// </summary>
         public void TryStartRandomSocialLevel(bool neverShowInterstitial, LevelType levelType)
         {

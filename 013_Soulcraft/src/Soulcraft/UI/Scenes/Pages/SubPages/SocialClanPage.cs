@@ -12,6 +12,7 @@ using Soulcraft.UI.Buttons;
 using Soulcraft.UI.Tiles;
 using Soulcraft.Helpers;
 using Soulcraft.Social.ClanSystem;
+using Soulcraft.SurvivalMode;
 using Soulcraft.UI.Scenes.Popups.Menu;
 using Delta.UserInterface.Base;
 using Delta.UserInterface.I18n;
@@ -475,7 +476,7 @@ namespace Soulcraft.UI.Scenes.Pages.SubPages
             // a repeated call does not start a second level.
             if (playPageState == default(PlayPageState))
             {
-                rootScene.TryStartRandomSocialLevel(true, Soulcraft.Level.LevelType.ClanWar);
+                rootScene.TryStartSurvivalChallenge(SurvivalMatchData.CreateRandomForLevel(rootScene.Player.Level), Soulcraft.Level.LevelType.ClanWar);
                 playPageState = PlayPageState.Default;
             }
         }
