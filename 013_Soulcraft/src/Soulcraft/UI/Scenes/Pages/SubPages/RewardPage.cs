@@ -24,6 +24,7 @@ using Soulcraft.Player;
 using Soulcraft.Progress;
 using Soulcraft.Skills;
 using Soulcraft.Skills.Shapes;
+using Soulcraft.Social.ClanSystem;
 using Soulcraft.Social.LadderSystem;
 using Soulcraft.SurvivalMode;
 using Soulcraft.Tutorial;
@@ -346,6 +347,11 @@ namespace Soulcraft.UI.Scenes.Pages.SubPages
         GoldRewardManager.Instance.CheckRewards(RewardCategory.DailySurvival);
       }
 
+      if (survivalResult != null && lastLevel.MetaLevel.IsClanFight)
+      {
+        rootScene.ClanContainer.Commands.ReportEvent = new ClanEvent { CharacterId = rootScene.Player.PlayerId, AttackedClanId = rootScene.CurrentEnemyClan.FightingClan.ClanId, Score = survivalResult.Score };
+      }
+
       leveledUp = false;
       rootScene.Player.GenerateChestOffer = true;
 
@@ -512,6 +518,7 @@ namespace Soulcraft.UI.Scenes.Pages.SubPages
             survivalResultTile.HeroName = Localization.Get("gamemode_survival");
             survivalResultTile.ShowResult = true;
             survivalResultTile.IsRewardPageResult = true;
+            survivalResultTile.IsClanWarsResult = lastLevel.MetaLevel.IsClanFight;
             survivalResultTile.Score = survivalResult.Score;
             survivalResultTile.Seconds = survivalResult.Seconds;
             survivalResultTile.Refresh();
