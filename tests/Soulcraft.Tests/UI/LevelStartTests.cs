@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Concurrent;
+using System.Collections.Generic;
 using System.IO;
+using System.Reflection;
 using System.Threading;
 using Android.Views;
 using BralaVan;
@@ -8,12 +10,16 @@ using Delta.Utilities.Datatypes.AntiHack;
 using Delta.Utilities.Helpers;
 using Delta.Utilities.Tracker;
 using Soulcraft.Engine;
+using Soulcraft.Entities.Units.Player;
 using Soulcraft.Level;
 using Soulcraft.Player;
+using Soulcraft.Social.ClanSystem;
 using Soulcraft.Social.LadderSystem;
 using Soulcraft.SurvivalMode;
 using Soulcraft.Tests.Engine;
 using Soulcraft.UI;
+using Soulcraft.UI.Buttons;
+using Soulcraft.UI.InGame;
 using Soulcraft.UI.Notifications.GoldRewards;
 using Soulcraft.UI.Scenes;
 using Soulcraft.UI.Scenes.Pages.MainPages;
@@ -184,6 +190,46 @@ namespace Soulcraft.Tests.UI
 				Assert.Equal(2, result.Score);
 				Assert.Same(result, root.ClanContainer.Commands.ReportDailyChallengeEvent);
 				Assert.Equal(2, root.AccountData.GetUnlockedRewardLevel(RewardCategory.DailySurvival));
+			}
+			finally
+			{
+				host.Stop();
+				NewPlayer();
+			}
+		}
+
+		[Fact]
+		public void TheClanWarFromTheClanPagePlaysAWaveForTheEnemyMemberAndTheResultPageReportsTheFightToTheClan()
+		{
+			HostSteps host = StartNewPlayer();
+			try
+			{
+				RootScene root = WaitForMenu();
+				// The enemy clan as the challenge's sync leaves it, with its member's character.
+				var clan = new Clan { ClanId = 7 };
+				clan.ClanMembers.Add(new ClanMember { PlayerName = "Bruna", PlayerLevel = 1, DefenseLevel = 1 });
+				Run(() =>
+				{
+					root.SetEnemyClan(clan);
+					root.CurrentEnemyClan.SetPlayerData(new List<BasePlayer> { Angel.Create(SurvivalMatchData.CreateRandomWithPredefinedHero()) });
+					root.SwitchTab(typeof(SocialPage), typeof(SocialClanPage));
+				});
+				HostSteps.WaitFor(() => (root.GetActivePage() as BaseMainPage)?.GetActiveSubPage() is SocialClanPage);
+				var page = (SocialClanPage)((BaseMainPage)root.GetActivePage()).GetActiveSubPage();
+				Run(() => typeof(BasePlayPage).GetMethod("DecideOnPrePlayState", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(page, null));
+				HostSteps.WaitFor(() => MenuSteps.Buttons(page)[3].ActionState == ActionButtonState.Play);
+				Run(() => MenuSteps.Release(MenuSteps.Buttons(page)[3]));
+				HostSteps.WaitFor(() => Program.OverrideScene is GameScene, 60);
+
+				// The member comes as the wave, named in the HUD; beaten, no member is left.
+				HostSteps.WaitFor(() => Program.OverrideScene.GetChild<ViewStatPanel>("LevelDifficultyViewPanel", true).StatText == "Bruna (1/1)", 30);
+				HostSteps.WaitFor(() => { Run(() => root.Level.KillAllEnemies()); return root.Level.LevelWon; }, 60);
+				WaitForResultPage(root);
+				ClanEvent fight = null;
+				Run(() => fight = root.ClanContainer.Commands.ReportEvent);
+				Assert.Equal(7, fight.AttackedClanId);
+				Assert.Equal(1, (int)fight.Score);
+				Assert.Equal(root.Player.PlayerId, fight.CharacterId);
 			}
 			finally
 			{
