@@ -80,6 +80,18 @@ namespace Soulcraft.UI.Scenes.Pages.SubPages
             // explanation, never clan content.
             if (rootScene.LadderContainer.OwnPlayer.LadderY != 8) // the public cheater ladder is not for clans
             {
+                // Invitations are listed first, above the player's own clan or the ways to join one.
+                if (rootScene.ClanContainer.Invites.Count > 0) // show invitations, if any
+                {
+                    foreach (Clan invite in rootScene.ClanContainer.Invites)
+                    {
+                        ClanInvitationTile inviteTile = tileCache.Get<ClanInvitationTile>();
+                        inviteTile.DisplayClan = invite;
+                        inviteTile.Refresh();
+                        cardPanel.AddContent(inviteTile);
+                    }
+                }
+
                 // A ClanId of zero or below means the player has no clan.
                 bool playerHasClan = (rootScene.ClanContainer.OwnClan.ClanId > 0);
                 if (playerHasClan)
@@ -139,18 +151,6 @@ namespace Soulcraft.UI.Scenes.Pages.SubPages
 
         private void SetupClanContent(TileCache<BaseTile> tileCache, ref BaseTile tileToSelect)
         {
-            // Invitations are listed first, above the player's own clan.
-            if (rootScene.ClanContainer.Invites.Count > 0) // show invitations, if any
-            {
-                foreach (Clan invite in rootScene.ClanContainer.Invites)
-                {
-                    ClanInvitationTile inviteTile = tileCache.Get<ClanInvitationTile>();
-                    inviteTile.DisplayClan = invite;
-                    inviteTile.Refresh();
-                    cardPanel.AddContent(inviteTile);
-                }
-            }
-
             ClanInfoTile ownClanTile = tileCache.Get<ClanInfoTile>();
             ownClanTile.LayoutType = ClanTextTile.TileTextType.Undefined;
             ownClanTile.DisplayClan = rootScene.ClanContainer.PlayerClan;
