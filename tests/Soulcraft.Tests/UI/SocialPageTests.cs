@@ -10,6 +10,7 @@ using GameServer;
 using Soulcraft.Helpers;
 using Soulcraft.Network;
 using Soulcraft.Player;
+using Soulcraft.Social.ClanSystem;
 using Soulcraft.Social.LadderSystem;
 using Soulcraft.Tests.Engine;
 using Soulcraft.UI;
@@ -204,6 +205,61 @@ namespace Soulcraft.Tests.UI
 			Assert.Equal((int)SocialTutorialState.PurchaseDefenseCard, root.AccountData.GetTutorialState(DynamicTutorialId.Social));
 			Assert.Equal(1, root.LadderContainer.OwnPlayer.LeagueLosses);
 			Assert.Equal(ChallengeResult.AttackLost, root.LadderContainer.GetPlayer(opponent.SocialPlayer.UserId, opponent.SocialPlayer.CharacterId).LastKnownResult);
+		}
+
+		[Fact]
+		public void TheClanLeaderKicksAnotherAccountsMemberWhoseCharacterHasTheLeadersIndex()
+		{
+			// The friend server's login gives the player the user id the clans know it by, as the
+			// clan page's friend sync does; the player founds a clan with a sync, then another
+			// account's first character joins it.
+			root.Authenticator.ConnectToFriends(client => { });
+			root.ClanContainer.Commands.JoinClan = new Clan { ClanId = -1, Name = "Knights" };
+			root.OpenPopupScene(root.GetUIInstance<SyncPopup>());
+			Tick();
+			TickUntil(() => !root.IsAnyPopupOpen());
+			SCClient other = new SCClient("127.0.0.1", NetworkHelper.SoulcraftServerPort, "", "", true);
+			Assert.True(other.BlockUntilAuthenticated(10));
+			ClanContainer joining = new ClanContainer();
+			joining.Commands.AutoJoinClan = true;
+			other.SendStoreSavegame(root.GetAccountXmlText(), 0, joining);
+			Assert.True(other.BlockUntilSavegameSent(10));
+			root.OpenPopupScene(root.GetUIInstance<SyncPopup>());
+			Tick();
+			TickUntil(() => !root.IsAnyPopupOpen());
+
+			ClanDetailsPopup details = root.GetUIInstance<ClanDetailsPopup>();
+			details.DisplayClan = root.ClanContainer.PlayerClan;
+			root.OpenPopupScene(details);
+			Tick();
+			ScrollablePanel tiles = details.GetChild<ScrollablePanel>("ScrollablePanel");
+			var members = tiles.GetContent<ClanMemberTile>();
+			ClanMemberTile own = members.Find(tile => tile.Member.UserId == root.AccountData.UserId);
+			ClanMemberTile member = members.Find(tile => tile != own);
+			Assert.Equal(own.Member.CharacterId, member.Member.CharacterId);
+
+			// The other account's member can be kicked, the player's own character cannot.
+			tiles.SetSelectedElement(member);
+			Tick();
+			Assert.True(details.buttonBar[2].Visible);
+			Assert.Equal(ActionButtonState.Delete, details.buttonBar[2].ActionState);
+			tiles.SetSelectedElement(own);
+			Tick();
+			Assert.False(details.buttonBar[2].Visible);
+			tiles.SetSelectedElement(member);
+			Tick();
+			Release(details.buttonBar[2]);
+			Tick();
+			Release(((ClanMemberKickPopup)root.GetActivePopup()).GetChild<ActionButton>("ButtonRight0"));
+			Tick();
+			TickUntil(() => !root.IsAnyPopupOpen());
+			Assert.Same(root.ClanContainer.PlayerClan.Leader, Assert.Single(root.ClanContainer.PlayerClan.ClanMembers));
+
+			// The kicked account's next sync finds it without a clan.
+			other.SendStoreSavegame(root.GetAccountXmlText(), 0, new ClanContainer());
+			Assert.True(other.BlockUntilSavegameSent(10));
+			Assert.Equal(0, other.Clans.OwnClan.ClanId);
+			other.Dispose();
 		}
 
 		[Fact]

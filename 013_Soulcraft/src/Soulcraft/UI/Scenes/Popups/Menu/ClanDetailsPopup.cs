@@ -104,6 +104,7 @@ namespace Soulcraft.UI.Scenes.Popups.Menu
             // Buttons start hidden and each branch turns on only what the selected tile allows.
             this.buttonBar[0].Visible = false;
             this.buttonBar[1].Visible = false;
+            this.buttonBar[2].Visible = false;
 
             var chat = this.activeTile as ClanTextTile;
             var member = this.activeTile as ClanMemberTile;
@@ -146,7 +147,7 @@ namespace Soulcraft.UI.Scenes.Popups.Menu
                 }
 
                 // kick
-                if (this.DisplayClan.Leader.UserId == this.rootScene.AccountData.UserId && this.DisplayClan.Leader.CharacterId == this.rootScene.Player.PlayerId && member.Member.UserId != this.rootScene.AccountData.UserId && member.Member.CharacterId != this.rootScene.Player.PlayerId)
+                if (this.DisplayClan.Leader.UserId == this.rootScene.AccountData.UserId && this.DisplayClan.Leader.CharacterId == this.rootScene.Player.PlayerId && !(member.Member.UserId == this.rootScene.AccountData.UserId && member.Member.CharacterId == this.rootScene.Player.PlayerId))
                 {
                     this.buttonBar[2].RemoveAllEventHandlers();
                     this.rootScene.SetupButton(this.buttonBar[2], ActionButtonState.Delete);
@@ -235,7 +236,7 @@ namespace Soulcraft.UI.Scenes.Popups.Menu
 
             // The leader check runs again at press time because the selection may have changed
             // since the buttons were set up.
-            if (member != null && this.DisplayClan.Leader.UserId == this.rootScene.AccountData.UserId && this.DisplayClan.Leader.CharacterId == this.rootScene.Player.PlayerId && member.Member.UserId != this.rootScene.AccountData.UserId && member.Member.CharacterId != this.rootScene.Player.PlayerId)
+            if (member != null && this.DisplayClan.Leader.UserId == this.rootScene.AccountData.UserId && this.DisplayClan.Leader.CharacterId == this.rootScene.Player.PlayerId && !(member.Member.UserId == this.rootScene.AccountData.UserId && member.Member.CharacterId == this.rootScene.Player.PlayerId))
             {
                 var popup = this.rootScene.GetUIInstance<ClanMemberKickPopup>();
                 popup.ParentPopup = this;
