@@ -122,6 +122,16 @@ namespace Soulcraft.Tests.UI
 				(root.GetActivePage() as BaseMainPage)?.GetActiveSubPage() is RewardPage page && page.IsOpen, 60);
 		}
 
+		/// <summary>
+		/// Switches to the sub page of the main page and waits until it is the active one.
+		/// </summary>
+		private T OpenSubPage<T>(RootScene root, Type mainPage) where T : BaseSubPage
+		{
+			Run(() => root.SwitchTab(mainPage, typeof(T)));
+			HostSteps.WaitFor(() => (root.GetActivePage() as BaseMainPage)?.GetActiveSubPage() is T);
+			return (T)((BaseMainPage)root.GetActivePage()).GetActiveSubPage();
+		}
+
 		[Fact]
 		public void TheCampaignLevelPlayedFromThePlayPageIsWonAndTheResultPageBooksItsGoldAndExperience()
 		{
@@ -132,10 +142,9 @@ namespace Soulcraft.Tests.UI
 				long experience = root.Player.Experience;
 				long gold = root.AccountData.Gold;
 
-				Run(() => root.SwitchTab(typeof(PlayPage), typeof(PlayCampaignPage)));
-				HostSteps.WaitFor(() => (root.GetActivePage() as BaseMainPage)?.GetActiveSubPage() is PlayCampaignPage);
+				PlayCampaignPage campaign = OpenSubPage<PlayCampaignPage>(root, typeof(PlayPage));
 				CampaignTile tile = null;
-				Run(() => tile = ((BaseMainPage)root.GetActivePage()).GetActiveSubPage().GetActiveTile() as CampaignTile);
+				Run(() => tile = campaign.GetActiveTile() as CampaignTile);
 				Run(() => tile.Play());
 				HostSteps.WaitFor(() => Program.OverrideScene is GameScene, 60);
 
@@ -180,10 +189,9 @@ namespace Soulcraft.Tests.UI
 				long gold = root.AccountData.Gold;
 
 				// The finished menu tutorial has raised the campaign to its fourth level on loading.
-				Run(() => root.SwitchTab(typeof(PlayPage), typeof(PlayCampaignPage)));
-				HostSteps.WaitFor(() => (root.GetActivePage() as BaseMainPage)?.GetActiveSubPage() is PlayCampaignPage);
+				PlayCampaignPage campaign = OpenSubPage<PlayCampaignPage>(root, typeof(PlayPage));
 				CampaignTile tile = null;
-				Run(() => tile = ((BaseMainPage)root.GetActivePage()).GetActiveSubPage().GetActiveTile() as CampaignTile);
+				Run(() => tile = campaign.GetActiveTile() as CampaignTile);
 				Assert.Equal(5, tile.CampaignLevel.LevelId);
 				Run(() => tile.Play());
 				HostSteps.WaitFor(() => Program.OverrideScene is GameScene, 60);
@@ -258,10 +266,8 @@ namespace Soulcraft.Tests.UI
 				{
 					root.SetEnemyClan(clan);
 					root.CurrentEnemyClan.SetPlayerData(new List<BasePlayer> { Angel.Create(SurvivalMatchData.CreateRandomWithPredefinedHero()) });
-					root.SwitchTab(typeof(SocialPage), typeof(SocialClanPage));
 				});
-				HostSteps.WaitFor(() => (root.GetActivePage() as BaseMainPage)?.GetActiveSubPage() is SocialClanPage);
-				var page = (SocialClanPage)((BaseMainPage)root.GetActivePage()).GetActiveSubPage();
+				SocialClanPage page = OpenSubPage<SocialClanPage>(root, typeof(SocialPage));
 				Run(() => typeof(BasePlayPage).GetMethod("DecideOnPrePlayState", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(page, null));
 				HostSteps.WaitFor(() => MenuSteps.Buttons(page)[3].ActionState == ActionButtonState.Play);
 				Run(() => MenuSteps.Release(MenuSteps.Buttons(page)[3]));
