@@ -53,11 +53,18 @@ namespace Soulcraft.Tests.Engine
 		public const int Width = 1280;
 		public const int Height = 720;
 
+		/// <summary>
+		/// The host whose frames run. A test that failed before it stopped its host leaves them
+		/// running, and they would go on beside the next host's: the next host stops it first.
+		/// </summary>
+		private static HostSteps running;
+
 		public readonly MonoDroidActivity Activity = new MonoDroidActivity();
 		private SurfaceHolder holder;
 
 		public HostSteps()
 		{
+			running?.Stop();
 			Activity.PerformCreate(null);
 			Activity.PerformStart();
 			Activity.PerformResume();
@@ -67,12 +74,14 @@ namespace Soulcraft.Tests.Engine
 		{
 			TestMainStarter.Frame = frame;
 			holder = (SurfaceHolder)MonoDroidActivity.OurGameView.Holder;
+			running = this;
 			holder.Create(Width, Height);
 			holder.Change(Format.Rgba8888, Width, Height);
 		}
 
 		public void Stop()
 		{
+			running = null;
 			Activity.PerformPause();
 			holder.Destroy();
 			Activity.PerformStop();

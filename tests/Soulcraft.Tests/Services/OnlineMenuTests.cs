@@ -39,23 +39,33 @@ namespace Soulcraft.Tests.Services
 		public OnlineMenuTests()
 		{
 			Client.ServerAddressOverride = "127.0.0.1";
-			host = MenuSteps.Start(delegate
+			// A constructor that fails is not disposed: the server it made is, so that its port is
+			// free for the tests after it.
+			try
 			{
-				while (steps.TryDequeue(out Action step))
-					step();
-			});
-			root = Program.RootScene;
-			box = root.GetUIInstance<MessageBoxPopup>();
-
-			// A login made on another server is not known to this one and tells it once the menu
-			// is there: the device goes on with none, so the next sync makes a new account.
-			OnFrame(() => root.Authenticator.SignOut());
-			for (int frame = 0; frame < 5; frame++)
-				OnFrame(delegate
+				host = MenuSteps.Start(delegate
 				{
-					if (root.IsAnyMessageBoxOpen())
-						box.OnBack(null);
+					while (steps.TryDequeue(out Action step))
+						step();
 				});
+				root = Program.RootScene;
+				box = root.GetUIInstance<MessageBoxPopup>();
+
+				// A login made on another server is not known to this one and tells it once the menu
+				// is there: the device goes on with none, so the next sync makes a new account.
+				OnFrame(() => root.Authenticator.SignOut());
+				for (int frame = 0; frame < 5; frame++)
+					OnFrame(delegate
+					{
+						if (root.IsAnyMessageBoxOpen())
+							box.OnBack(null);
+					});
+			}
+			catch
+			{
+				server.Dispose();
+				throw;
+			}
 		}
 
 		public void Dispose()
