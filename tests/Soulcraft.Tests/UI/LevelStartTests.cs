@@ -259,13 +259,13 @@ namespace Soulcraft.Tests.UI
 			try
 			{
 				RootScene root = WaitForMenu();
-				// The enemy clan as the challenge's sync leaves it, with its member's character.
+				// The enemy clan as the challenge's sync leaves it, with its member's level 1 character.
 				var clan = new Clan { ClanId = 7 };
 				clan.ClanMembers.Add(new ClanMember { PlayerName = "Bruna", PlayerLevel = 1, DefenseLevel = 1 });
 				Run(() =>
 				{
 					root.SetEnemyClan(clan);
-					root.CurrentEnemyClan.SetPlayerData(new List<BasePlayer> { Angel.Create(SurvivalMatchData.CreateRandomWithPredefinedHero()) });
+					root.CurrentEnemyClan.SetPlayerData(new List<BasePlayer> { Angel.Create(new SurvivalMatchData { PlayerCharacterLevel = 1 }) });
 				});
 				SocialClanPage page = OpenSubPage<SocialClanPage>(root, typeof(SocialPage));
 				Run(() => typeof(BasePlayPage).GetMethod("DecideOnPrePlayState", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(page, null));
