@@ -68,13 +68,13 @@ namespace Delta.InputSystem.MonoDroid.Devices
             var keyboardButton = GetKeyboardButton(keyCode);
             if (ContainsKeyboardButton((int)keyboardButton))
             {
-                hasData = true;
                 nativeEvents.Add(new KeyboardData(keyboardButton, InputState.Pressed));
+                hasData = true;
             }
             if (e.UnicodeChar != 0)
             {
-                hasData = true;
                 typedText += (char)e.UnicodeChar;
+                hasData = true;
             }
 
             return true;
@@ -101,8 +101,8 @@ namespace Delta.InputSystem.MonoDroid.Devices
             var keyboardButton = GetKeyboardButton(keyCode);
             if (ContainsKeyboardButton((int)keyboardButton))
             {
-                hasData = true;
                 nativeEvents.Add(new KeyboardData(keyboardButton, InputState.Released));
+                hasData = true;
             }
 
             return true;
