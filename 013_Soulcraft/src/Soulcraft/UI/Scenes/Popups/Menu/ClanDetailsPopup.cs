@@ -147,7 +147,7 @@ namespace Soulcraft.UI.Scenes.Popups.Menu
                 }
 
                 // kick
-                if (this.DisplayClan.Leader.UserId == this.rootScene.AccountData.UserId && this.DisplayClan.Leader.CharacterId == this.rootScene.Player.PlayerId && !(member.Member.UserId == this.rootScene.AccountData.UserId && member.Member.CharacterId == this.rootScene.Player.PlayerId))
+                if (this.MayKick(member.Member))
                 {
                     this.buttonBar[2].RemoveAllEventHandlers();
                     this.rootScene.SetupButton(this.buttonBar[2], ActionButtonState.Delete);
@@ -230,13 +230,21 @@ namespace Soulcraft.UI.Scenes.Popups.Menu
             this.rootScene.OpenPopupScene(leavePopup);
         }
 
+        /// <summary>
+        /// The player's character leads the clan and the member is not that character itself.
+        /// </summary>
+        private bool MayKick(ClanMember member)
+        {
+            return this.DisplayClan.Leader.UserId == this.rootScene.AccountData.UserId && this.DisplayClan.Leader.CharacterId == this.rootScene.Player.PlayerId && !(member.UserId == this.rootScene.AccountData.UserId && member.CharacterId == this.rootScene.Player.PlayerId);
+        }
+
         private void OnKickMember(BaseControl sender)
         {
             var member = this.activeTile as ClanMemberTile;
 
             // The leader check runs again at press time because the selection may have changed
             // since the buttons were set up.
-            if (member != null && this.DisplayClan.Leader.UserId == this.rootScene.AccountData.UserId && this.DisplayClan.Leader.CharacterId == this.rootScene.Player.PlayerId && !(member.Member.UserId == this.rootScene.AccountData.UserId && member.Member.CharacterId == this.rootScene.Player.PlayerId))
+            if (member != null && this.MayKick(member.Member))
             {
                 var popup = this.rootScene.GetUIInstance<ClanMemberKickPopup>();
                 popup.ParentPopup = this;
