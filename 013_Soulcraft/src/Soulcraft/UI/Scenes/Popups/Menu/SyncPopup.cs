@@ -452,7 +452,7 @@ namespace Soulcraft.UI.Scenes.Popups.Menu
 					ladderPlayer.Shape = (int)character.ShapeId;
 					ladderPlayer.PlayerLevel = character.Level;
 					ladderPlayer.DefenseLevel = character.DefenseLevel;
-					ladderPlayer.PlayerName = friendAccount.Username;
+					ladderPlayer.PlayerName = character.Name;
 					characters.Add(ladderPlayer);
 				}
 				rootScene.FriendsContainer.CurrentFriendCharacters = characters;
