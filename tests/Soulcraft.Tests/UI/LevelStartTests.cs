@@ -9,6 +9,7 @@ using BralaVan;
 using Delta.Utilities.Datatypes.AntiHack;
 using Delta.Utilities.Helpers;
 using Delta.Utilities.Tracker;
+using Soulcraft.AttributeModifiers.SpellBuffs;
 using Soulcraft.Campaign;
 using Soulcraft.Engine;
 using Soulcraft.Entities.Units.Player;
@@ -148,8 +149,10 @@ namespace Soulcraft.Tests.UI
 				Run(() => tile.Play());
 				HostSteps.WaitFor(() => Program.OverrideScene is GameScene, 60);
 
-				// The attack button is held once the first wave comes; the player's sweep meets it.
+				// The attack button is held once the first wave comes; the player's sweep meets it. The
+				// hero takes no damage under the game's lasting invincibility, so the sweep always wins.
 				HostSteps.WaitFor(() => root.Level.EnemyCount > 0, 30);
+				Run(() => new InvincibleBuff(root.Level.Player, -1).Activate(root.Level.Player));
 				var attack = Program.OverrideScene.GetChild("AttackButton", true);
 				float x = attack.DrawArea.Center.X * HostSteps.Width;
 				float y = (attack.DrawArea.Center.Y - Screen.Area.Top) * HostSteps.Width;
