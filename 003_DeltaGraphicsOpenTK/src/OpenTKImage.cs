@@ -278,11 +278,12 @@ namespace Delta.Graphics.OpenTK
                         GL.TexImage2D(TextureTarget.Texture2D, 0, format, (int)totalImageSize.Width, (int)totalImageSize.Height, 0 /* border */,
                             pixelFormat, IsRgba4Texture ? PixelType.UnsignedShort4444 : PixelType.UnsignedByte, pointer);
 
-                        int dataLength = info.DataLength;
+                        int dataLength = info.DataLength > 0 ? info.DataLength :
+                            (int)totalImageSize.Width * (int)totalImageSize.Height * (IsRgba4Texture ? 2 : (hasAlpha ? 4 : 3));
                         int sliceWidth = (int)totalImageSize.Width;
                         int sliceHeight = (int)totalImageSize.Height;
 
-                        // Raw mip levels are uploaded only when a top level length is known; each
+                        // Raw mip levels are uploaded when a top level length is known or computed; each
                         // level has a quarter of the previous bytes and half of each side, clamped
                         // to 1.
                         if (dataLength > 0 && numberOfMips > 1)
