@@ -128,11 +128,12 @@ namespace Delta.InputSystem.Windows.Devices
             try
             {
                 Marshal.StructureToPtr(currentState, ptrStruct, false);
-                // The return code is not checked, so isConnected becomes true after the first poll
-                // whether or not a controller answered.
-                XInputGetState(Id, ptrStruct);
-                currentState = (XINPUT_STATE)Marshal.PtrToStructure(ptrStruct, typeof(XINPUT_STATE));
-                isConnected = true;
+                // isConnected follows the return code, and a failed poll clears the state so no
+                // input stays held.
+                isConnected = XInputGetState(Id, ptrStruct) == 0;
+                currentState = isConnected
+                    ? (XINPUT_STATE)Marshal.PtrToStructure(ptrStruct, typeof(XINPUT_STATE))
+                    : new XINPUT_STATE();
             }
             finally
             {
@@ -168,9 +169,10 @@ namespace Delta.InputSystem.Windows.Devices
         {
             base.Update();
             
+            var wasConnected = isConnected;
             GetCurrentState();
 
-            if (isConnected)
+            if (isConnected || wasConnected)
             {
                 for (var i = 0; i < XINPUT_GAMEPAD_BUTTONS.Length; i++)
                 {
