@@ -110,16 +110,16 @@ namespace Delta.Scenes.UserInterfaces.Controls
 		{
 			// Splits on the two-character sequence backslash plus 'n', not on a newline character,
 			// so it matches what the setter joins with.
-			get { return Text.Split(new[] { "\\n" }, System.StringSplitOptions.None); }
+			get { return (Text ?? "").Split(new[] { "\\n" }, System.StringSplitOptions.None); }
 			set
 			{
-				// Each line gets the separator appended, including the last one, so reading
-				// TextLines back yields one extra empty entry. Every += runs the Text setter and
+				// The separator is only placed between lines, so reading TextLines back yields
+				// the same lines. Every += runs the Text setter and
 				// raises TextChanged once per line plus once for the reset.
 				Text = "";
 				for (int i = 0; i < value.Length; i++)
 				{
-					Text += value[i] + "\\n";
+					Text += (i > 0 ? "\\n" : "") + value[i];
 				}
 			}
 		}
