@@ -87,7 +87,7 @@ namespace Delta.Utilities.Datatypes.Extra
                 j = (uint)permutationRange.Next(noiseSize);
                 uint temp = permutationTable[j];
                 permutationTable[j] = permutationTable[i];
-                permutationTable[i] = j;
+                permutationTable[i] = temp;
             }
 
             // The upper half must be copied only after the shuffle has finished, so both halves
@@ -130,15 +130,15 @@ namespace Delta.Utilities.Datatypes.Extra
             float wf1 = wf0 - 1.0f;
 
             //Clamp our cel representation to the size of our noise (Third time is a wasteful charm)
-            int x0i = x0 % noiseSize;
+            int x0i = ((x0 % noiseSize) + noiseSize) % noiseSize;
             // The upper neighbour wraps, so cell noiseSize - 1 sits next to cell 0 and the noise
             // repeats every noiseSize units along each axis.
             int x1i = (x0i + 1) % noiseSize;
-            int y0i = y0 % noiseSize;
+            int y0i = ((y0 % noiseSize) + noiseSize) % noiseSize;
             int y1i = (y0i + 1) % noiseSize;
-            int z0i = z0 % noiseSize;
+            int z0i = ((z0 % noiseSize) + noiseSize) % noiseSize;
             int z1i = (z0i + 1) % noiseSize;
-            int w0i = w0 % noiseSize;
+            int w0i = ((w0 % noiseSize) + noiseSize) % noiseSize;
             int w1i = (w0i + 1) % noiseSize;
 
             //Scurves are used to round off our noise perterbations, smoothing out unnatural spikes and ensuring
@@ -292,13 +292,13 @@ namespace Delta.Utilities.Datatypes.Extra
 
         public static bool operator ==(Noise value1, Noise value2)
         {
-            if ((object)value1 == null || (object)value2 == null) return false;
+            if ((object)value1 == null || (object)value2 == null) return (object)value1 == (object)value2;
             return (value1.noiseSize == value2.noiseSize && value1.gradientSeed == value2.gradientSeed && value1.permutationSeed == value2.permutationSeed);
         }
 
         public static bool operator !=(Noise value1, Noise value2)
         {
-            if ((object)value1 == null || (object)value2 == null) return true;
+            if ((object)value1 == null || (object)value2 == null) return (object)value1 != (object)value2;
             return !(value1.noiseSize == value2.noiseSize && value1.gradientSeed == value2.gradientSeed && value1.permutationSeed == value2.permutationSeed);
         }
 
