@@ -128,8 +128,9 @@ namespace Obledex.Utilities.Authentication
 				ICryptoTransform decryptor = algorithm.CreateDecryptor(key, iv);
 				CryptoStream csDecrypt = new CryptoStream(ms, decryptor, CryptoStreamMode.Read);
 
-				decrypted = new byte[dataToDecrypt.Length];
-				csDecrypt.Read(decrypted, 0, decrypted.Length);
+				MemoryStream output = new MemoryStream();
+				csDecrypt.CopyTo(output);
+				decrypted = output.ToArray();
 			}
 
 			return decrypted;
