@@ -31,8 +31,9 @@ namespace Delta.Utilities.Testing
 		private static bool IsEqual<T>(T A, T B)
 		{
 			Type valueType = typeof(T);
-			// The null checks only run for reference types, since value types can never be null.
-			if (!valueType.IsValueType) // Reference types
+			// The null checks only run for reference types and nullable value types, since other
+			// value types can never be null.
+			if (!valueType.IsValueType || Nullable.GetUnderlyingType(valueType) != null) // Reference or nullable types
 			{
 				object defaultInstance = default(T);
 				if (object.Equals(A, defaultInstance))

@@ -22,6 +22,14 @@ namespace Soulcraft.Tests.Utilities
 		}
 
 		[Fact]
+		public void TwoNullNullableValuesAreEqual()
+		{
+			int? none = null;
+			DeltaAssert.Equal(none, null);
+			Xunit.Assert.Throws<AssertException>(() => DeltaAssert.Equal(none, 5));
+		}
+
+		[Fact]
 		public void PerformanceTesterRunsTheDelegateAndMeasuresIt()
 		{
 			int calls = 0;
