@@ -73,7 +73,9 @@ namespace Android.Gms.Games {
 		{
 			// Releases the global class reference taken in the constructor, before the base class
 			// lets go of the peer handle.
-			JNIEnv.DeleteGlobalRef (class_ref);
+			if (class_ref != IntPtr.Zero)
+				JNIEnv.DeleteGlobalRef (class_ref);
+			class_ref = IntPtr.Zero;
 			base.Dispose (disposing);
 		}
 
