@@ -57,6 +57,14 @@ namespace Android.Gms.Games {
 			class_ref = JNIEnv.NewGlobalRef (local_ref);
 			JNIEnv.DeleteLocalRef (local_ref);
 		}
+
+		protected override void Dispose (bool disposing)
+		{
+			if (this.class_ref != IntPtr.Zero)
+				JNIEnv.DeleteGlobalRef (this.class_ref);
+			this.class_ref = IntPtr.Zero;
+			base.Dispose (disposing);
+		}
 		static Delegate? cb_increment_Ljava_lang_String_I;
 		static Delegate GetIncrement_Ljava_lang_String_IHandler ()
 		{

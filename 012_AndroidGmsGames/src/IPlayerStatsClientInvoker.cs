@@ -57,6 +57,14 @@ internal class IPlayerStatsClientInvoker : global::Java.Lang.Object, global::And
 		JNIEnv.DeleteLocalRef (__c);
 	}
 
+	protected override void Dispose (bool disposing)
+	{
+		if (this.class_ref != IntPtr.Zero)
+			JNIEnv.DeleteGlobalRef (this.class_ref);
+		this.class_ref = IntPtr.Zero;
+		base.Dispose (disposing);
+	}
+
 	static Delegate? cb_loadPlayerStats_Z;
 #pragma warning disable 0169
 	static Delegate GetLoadPlayerStats_ZHandler ()

@@ -71,6 +71,14 @@ internal class IPlayersClientInvoker : global::Java.Lang.Object, global::Android
 		JNIEnv.DeleteLocalRef (__c);
 	}
 
+	protected override void Dispose (bool disposing)
+	{
+		if (this.class_ref != IntPtr.Zero)
+			JNIEnv.DeleteGlobalRef (this.class_ref);
+		this.class_ref = IntPtr.Zero;
+		base.Dispose (disposing);
+	}
+
 	static Delegate? cb_getCompareProfileIntent_Lcom_google_android_gms_games_Player_;
 #pragma warning disable 0169
 	static Delegate GetGetCompareProfileIntent_Lcom_google_android_gms_games_Player_Handler ()

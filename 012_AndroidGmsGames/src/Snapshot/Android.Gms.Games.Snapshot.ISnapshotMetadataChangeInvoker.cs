@@ -64,6 +64,14 @@ namespace Android.Gms.Games.Snapshot
 			JNIEnv.DeleteLocalRef(c);
 		}
 
+		protected override void Dispose (bool disposing)
+		{
+			if (this.class_ref != IntPtr.Zero)
+				JNIEnv.DeleteGlobalRef (this.class_ref);
+			this.class_ref = IntPtr.Zero;
+			base.Dispose (disposing);
+		}
+
 		static Delegate GetGetCoverImageHandler ()
 		{
 			// The delegate is built once and held in a static field, which keeps it from being
