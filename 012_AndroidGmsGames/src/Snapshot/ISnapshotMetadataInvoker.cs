@@ -69,6 +69,9 @@ namespace Android.Gms.Games.Snapshot
 
 		protected override void Dispose (bool disposing)
 		{
+			if (this.class_ref != IntPtr.Zero)
+				JNIEnv.DeleteGlobalRef (this.class_ref);
+			this.class_ref = IntPtr.Zero;
 			base.Dispose (disposing);
 		}
 		/// <summary>
