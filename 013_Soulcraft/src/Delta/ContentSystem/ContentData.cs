@@ -204,10 +204,8 @@ namespace Delta.ContentSystem
 							NumberOfAnimatedImages = numberOfAnimatedImages;
 						break;
 					case "AnimationSpeed":
-						// Parsed with the current culture while Save writes it with the invariant
-						// culture, so on a device that uses a comma decimal separator the value
-						// can come back different.
-						if (float.TryParse(value, out var animationSpeed))
+						// Parsed with the invariant culture to match how Save writes AnimationSpeed.
+						if (float.TryParse(value, NumberStyles.Float, CultureInfo.InvariantCulture.NumberFormat, out var animationSpeed))
 							AnimationSpeed = animationSpeed;
 						break;
 					case "AnimationIndicesAndMs":
