@@ -375,7 +375,7 @@ namespace Delta.Graphics.OpenGLES20
                             // Compressed size is blocks times bytes per block. For example 256 x
                             // 256 DXT1 at level 1 is 128 x 128, which gives 32 x 32 blocks x 8 =
                             // 8192 bytes; minBlock keeps the smallest levels at least one block.
-                            mipmapSize = currentMipmapWidth * currentMipmapHeight * blockSizeInByte;
+                            mipmapSize = loadedCompressed ? currentMipmapWidth * currentMipmapHeight * blockSizeInByte : mipmapWidth * mipmapHeight * (hasAlpha ? 4 : 3);
 
                             if (loadedCompressed)
                             {

@@ -168,7 +168,9 @@ namespace Delta.ContentSystem.Graphics.Images
                     // Uses MinimumMipmapByteSize as the per-block byte count, which equals the
                     // block size for every compressed format; 128x128 DXT1 level 1 gives 16*16*8 =
                     // 2048 bytes.
-                    mipmapSize = MathHelper.Max(1, width / 4) * MathHelper.Max(1, height / 4) * imageInfo.MinimumMipmapByteSize;
+                    mipmapSize = imageInfo.CompressionType == DxtCompressionType.Uncompressed
+                        ? width * height * (imageInfo.BitCount / 8)
+                        : MathHelper.Max(1, width / 4) * MathHelper.Max(1, height / 4) * imageInfo.MinimumMipmapByteSize;
                     // Levels smaller than one block still occupy a whole block.
                     if (imageInfo.CompressionType != DxtCompressionType.Uncompressed && mipmapSize < imageInfo.MinimumMipmapByteSize)
                     {
@@ -202,9 +204,15 @@ namespace Delta.ContentSystem.Graphics.Images
                 }
 
                 data = new byte[size + startOffset];
-                // A single Read call may return fewer bytes than requested; the warning below
-                // reports a mismatch but keeps going.
-                var readBytes = stream.Read(data, 0, data.Length);
+                // A single Read call may return fewer bytes than requested, so read until the
+                // buffer is full or the stream ends; the warning below reports a mismatch.
+                var readBytes = 0;
+                int chunkBytes;
+                while (readBytes < data.Length &&
+                       (chunkBytes = stream.Read(data, readBytes, data.Length - readBytes)) > 0)
+                {
+                    readBytes += chunkBytes;
+                }
 
                 if (readBytes != (size + startOffset))
                 {

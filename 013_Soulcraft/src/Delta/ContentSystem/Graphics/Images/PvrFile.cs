@@ -285,7 +285,7 @@ namespace Delta.ContentSystem.Graphics.Images
 						// Reading into a scratch buffer advances the stream without needing Seek.
 						stream.Read(new byte[offset], 0, offset);
 					}
-					stream.Read(data, 0, dataLength);
+					stream.ReadAtLeast(data, dataLength, false);
 				}
 				else
 				{
@@ -369,7 +369,7 @@ namespace Delta.ContentSystem.Graphics.Images
 					{
 						stream.Read(new byte[offset], 0, offset);
 					}
-					var read = stream.Read(data, 0, totalDataLength);
+					var read = stream.ReadAtLeast(data, totalDataLength, false);
 
 					// A short read is only logged. The unread tail of data stays zero.
 					if (read < totalDataLength)
