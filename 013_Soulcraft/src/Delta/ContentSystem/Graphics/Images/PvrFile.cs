@@ -120,7 +120,10 @@ namespace Delta.ContentSystem.Graphics.Images
 
 				// Version 3 counts every level, but callers add 1 as version 2 does, so 1 is taken
 				// off here. A count of 0 wraps to uint.MaxValue, and adding 1 wraps back to 0.
-				return new PvrHeader(52, height, width, mipmapCount - 1, version, 52, 8, 0, 0, 0, 0, 0, 0);
+				// Pixel formats 0 to 3 are PVRTC 2bpp RGB, 2bpp RGBA, 4bpp RGB and 4bpp RGBA.
+				uint alphaFlag = (pixelType == 1 || pixelType == 3) ? 0x00008000u : 0u;
+				uint bppV3     = (pixelType == 2 || pixelType == 3) ? 4u : 8u;
+				return new PvrHeader(52, height, width, mipmapCount - 1, alphaFlag, 52, bppV3, 0, 0, 0, 0, 0, 0);
 			}
 
 			//Pass over to PVR v2
