@@ -22,6 +22,8 @@ namespace Delta.ContentSystem.Graphics
 
         private const int VersionNumber = 4;
 
+        private const string LevelMeshName = "<LevelMesh>";
+
         public Vector PositionOffset;
         public AnimationData Animation;
 
@@ -61,7 +63,7 @@ namespace Delta.ContentSystem.Graphics
             Animation = setAnimation;
         }
 
-        internal MeshData( Stream stream ) : base( "<LevelMesh>", ContentType.Mesh, true )
+        internal MeshData( Stream stream ) : base( LevelMeshName, ContentType.Mesh, true )
         {
             Load( stream );
         }
@@ -79,7 +81,7 @@ namespace Delta.ContentSystem.Graphics
         public override void Load( Stream stream )
         {
             // Check if we got this mesh already and can skip loading! [Cached]
-            if ( CachedMeshes.TryGetValue( Name, out MeshData data ) ) {
+            if ( Name != LevelMeshName && CachedMeshes.TryGetValue( Name, out MeshData data ) ) {
                 Geometry = data.Geometry;
                 PositionOffset = data.PositionOffset;
                 Material = data.Material;
@@ -89,7 +91,9 @@ namespace Delta.ContentSystem.Graphics
 
             // The mesh is cached before loading, so a failed or unknown-version load still leaves
             // this partly filled instance in the cache for that name.
-            CachedMeshes.Add( Name, this );
+            if ( Name != LevelMeshName ) {
+                CachedMeshes.Add( Name, this );
+            }
 
             BinaryReader reader = new( stream );
 
