@@ -220,6 +220,7 @@ namespace Delta.ContentSystem.Graphics
                         DataStreamSize = reader.ReadInt32();
 
                         count = reader.ReadInt32();
+                        ShaderVariables.Clear();
                         for ( int i = 0; i < count; i++ ) {
                             ShaderVariable variable = new ShaderVariable {
                                 Name = reader.ReadString(),
@@ -243,8 +244,7 @@ namespace Delta.ContentSystem.Graphics
                 int featureCount = reader.ReadInt32();
 
                 // Features are cleared so that reloading does not append to an earlier list.
-                // ShaderVariables is not cleared, so a second precompiled load throws on repeated
-                // names.
+                // ShaderVariables is cleared the same way before its entries are read.
                 features.Clear();
 
                 for ( int i = 0; i < featureCount; i++ ) {
