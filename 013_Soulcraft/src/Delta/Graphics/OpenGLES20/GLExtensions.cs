@@ -1,6 +1,7 @@
 using System;
 using System.Runtime.InteropServices;
 using System.Security;
+using System.Text;
 using OpenTK.Graphics.ES20;
 using Delta.Graphics.OpenGLES20;
 
@@ -99,7 +100,7 @@ namespace Delta.Graphics.OpenGLES20
 			
 			[SuppressUnmanagedCodeSecurity]
 			[UnmanagedFunctionPointer(CallConv)]
-			public unsafe delegate void GlGetPerfMonitorCounterStringAMD(uint group, uint counter, int bufSize, [Out] int* length, [Out] string counterString);
+			public unsafe delegate void GlGetPerfMonitorCounterStringAMD(uint group, uint counter, int bufSize, [Out] int* length, [Out] StringBuilder counterString);
 			public static GlGetPerfMonitorCounterStringAMD GetPerfMonitorCounterStringAMD;
 			
 			[SuppressUnmanagedCodeSecurity]
@@ -109,7 +110,7 @@ namespace Delta.Graphics.OpenGLES20
 			
 			[SuppressUnmanagedCodeSecurity]
 			[UnmanagedFunctionPointer(CallConv)]
-			public unsafe delegate void GlGetPerfMonitorGroupStringAMD(uint group, int bufSize, [Out] int* length, [Out] string groupString);
+			public unsafe delegate void GlGetPerfMonitorGroupStringAMD(uint group, int bufSize, [Out] int* length, [Out] StringBuilder groupString);
 			public static GlGetPerfMonitorGroupStringAMD GetPerfMonitorGroupStringAMD;
 			
 			/// <summary>
@@ -476,7 +477,7 @@ namespace Delta.Graphics.OpenGLES20
 			
 			[SuppressUnmanagedCodeSecurity]
 			[UnmanagedFunctionPointer(CallConv)]
-			public unsafe delegate void GlGetDriverControlStringQCOM(uint driverControl, Int32 bufSize, [Out] int* length, [Out] string driverControlString);
+			public unsafe delegate void GlGetDriverControlStringQCOM(uint driverControl, Int32 bufSize, [Out] int* length, [Out] StringBuilder driverControlString);
 			public static GlGetDriverControlStringQCOM GetDriverControlStringQCOM;
 			
 			[SuppressUnmanagedCodeSecurity]
@@ -525,7 +526,7 @@ namespace Delta.Graphics.OpenGLES20
 			
 			[SuppressUnmanagedCodeSecurity]
 			[UnmanagedFunctionPointer(CallConv)]
-			public unsafe delegate void GlExtGetProgramBinarySourceQCOM(uint program, All shadertype, [Out] string source, [Out] int* length);
+			public unsafe delegate void GlExtGetProgramBinarySourceQCOM(uint program, All shadertype, [Out] StringBuilder source, [Out] int* length);
 			public static GlExtGetProgramBinarySourceQCOM ExtGetProgramBinarySourceQCOM;
 			
 			[SuppressUnmanagedCodeSecurity]
