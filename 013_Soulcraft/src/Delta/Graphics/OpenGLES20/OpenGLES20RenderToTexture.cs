@@ -82,7 +82,7 @@ namespace Delta.Graphics.OpenGLES20
                 GL.TexParameter(All.Texture2D, All.TextureWrapS, (int)All.ClampToEdge);
                 GL.TexParameter(All.Texture2D, All.TextureWrapT, (int)All.ClampToEdge);
 
-                try { GL.TexImage2D<IntPtr>(All.Texture2D, 0, (int)All.Rgb, (int)size.Width, (int)size.Height, 0, All.Rgb, All.UnsignedByte, ref empty); }
+                try { GL.TexImage2D(All.Texture2D, 0, (int)All.Rgb, (int)size.Width, (int)size.Height, 0, All.Rgb, All.UnsignedByte, empty); }
                 catch (Exception e)
                 {
                     Log.Warning("Failed to GL.TexImage2D: " + e, false);
