@@ -1,3 +1,4 @@
+using System.Reflection;
 using Android.Views;
 using Delta.InputSystem;
 using Delta.InputSystem.Buttons;
@@ -76,6 +77,28 @@ namespace Soulcraft.Tests.Engine
 				new[] { 0 }, new[] { 768f }, new[] { 520f }));
 			HostSteps.WaitFor(() => touch.GetState(0) != InputState.IsPressed);
 			host.Stop();
+		}
+
+		[Fact]
+		public void OneStepOfTheScrollWheelIsReportedInOneFrameOnly()
+		{
+			var host = new HostSteps();
+			BaseMouse mouse = Input.Mouse;
+			PropertyInfo total = typeof(BaseMouse).GetProperty(nameof(BaseMouse.TotalScrollWheelData));
+			int frames = 0;
+			float scrolled = 0;
+			host.CreateSurface(delegate
+			{
+				frames++;
+				// One step of the wheel, added to the total as the mouse's motion handler does.
+				if (frames == 3)
+					total.SetValue(mouse, mouse.TotalScrollWheelData + 1f);
+				else if (frames > 3)
+					scrolled += mouse.ScrollWheelDelta;
+			});
+			HostSteps.WaitFor(() => frames > 8);
+			host.Stop();
+			Assert.Equal(1f, scrolled);
 		}
 	}
 }

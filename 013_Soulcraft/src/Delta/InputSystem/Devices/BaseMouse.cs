@@ -52,8 +52,8 @@ namespace Delta.InputSystem.Devices
 
 		#region Internal Methods
 		/// <summary>
-		/// The scroll delta is taken against the total that was seen two Update calls earlier,
-		/// because lastFrameScrollWheelData is only copied from thisFrameScrollWheelValue after the
+		/// The scroll delta is taken against the total that was seen on the previous Update call,
+		/// which thisFrameScrollWheelValue still holds until it is overwritten after the
 		/// subtraction.
 		/// </summary>
 		protected internal override void Update()
@@ -65,7 +65,7 @@ namespace Delta.InputSystem.Devices
 			LastFramePosition = Position;
 
 			// Now we calculate the delta and the last frame scroll wheel data.
-			ScrollWheelDelta = TotalScrollWheelData - lastFrameScrollWheelData;
+			ScrollWheelDelta = TotalScrollWheelData - thisFrameScrollWheelValue;
 			lastFrameScrollWheelData = thisFrameScrollWheelValue;
 			thisFrameScrollWheelValue = TotalScrollWheelData;
 		}
