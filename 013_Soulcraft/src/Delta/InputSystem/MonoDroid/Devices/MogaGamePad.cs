@@ -129,6 +129,10 @@ namespace Delta.InputSystem.MonoDroid.Devices
         public void GetNativeEvents(ref List<GamePadData> nativeEvents, ref bool hasData)
         {
             var tempKeyStates = GetNativeKeyStates();
+            if (tempKeyStates == null)
+            {
+                return;
+            }
             for (var i = 0; i < NumGamepadButtons; ++i)
             {
                 if (lastGamePadButtonStates[i] != tempKeyStates[i])
@@ -153,6 +157,10 @@ namespace Delta.InputSystem.MonoDroid.Devices
         public void GetNaiveAxisData(ref GamePadStickData leftStickData, ref GamePadStickData rightStickData, ref GamePadTriggerData leftTriggerData, ref GamePadTriggerData rightTriggerData)
         {
             var tempAxisValues = GetNativeAxisValues();
+            if (tempAxisValues == null)
+            {
+                return;
+            }
 
             // The values need to be flipped to be in the correct place..
             var leftStickScreenX = tempAxisValues[0];
@@ -243,7 +251,7 @@ namespace Delta.InputSystem.MonoDroid.Devices
                 JNIEnv.DeleteLocalRef(mogaArray);
                 return convertedArray;
             }
-            // Null when the helper returns no array; callers index the result directly.
+            // Null when the helper returns no array; callers check for this before indexing.
             return null;
         }
 
