@@ -10,6 +10,7 @@ namespace Delta.Multimedia
     {
         static Media instance;
         Thread thread;
+        readonly object updateLock = new object();
 
         /// <summary>
         /// The first access constructs the module, and that also starts the update thread.
@@ -57,13 +58,25 @@ namespace Delta.Multimedia
 
         void Update()
         {
-            if (Video.Current != null)
-                Video.Current.Update();
+            lock (updateLock)
+            {
+                try
+                {
+                    var video = Video.Current;
+                    if (video != null)
+                        video.Update();
 
-            if (Music.Current != null)
-                Music.Current.Update();
+                    var music = Music.Current;
+                    if (music != null)
+                        music.Update();
+                }
+                catch (ObjectDisposedException)
+                {
+                    // replaced and released on another thread; the next pass picks up the new one
+                }
 
-            SoundChannel.UpdateChannelStates();
+                SoundChannel.UpdateChannelStates();
+            }
         }
 
         /// <summary>
@@ -72,6 +85,8 @@ namespace Delta.Multimedia
         /// </summary>
         public void Dispose()
         {
+            lock (updateLock)
+            {
             // dispose all sound channels
             for (int i = 0; i < SoundChannel.Channels.Count; i++)
             {
@@ -101,6 +116,7 @@ namespace Delta.Multimedia
             {
                 Music.Current.Dispose();
                 Music.Current = null;
+            }
             }
         }
     }
