@@ -137,6 +137,8 @@ namespace Delta.Multimedia
             }
 
             int nextIndex = SoundChannel.NextFreeIndex;
+            if (SoundChannel.ActiveChannels >= SoundChannel.MaxChannels)
+                return;
             SoundChannel channel = CreateChannel();
 
             // Each new channel takes the sound's volume at the moment Play is called.
