@@ -72,6 +72,23 @@ namespace Jitter.Dynamics
 		}
 
 		/// <summary>
+		/// Zero for a static body, which does not turn.
+		/// </summary>
+		public JMatrix InverseInertiaWorld
+		{
+			get
+			{
+				var m = Body.Data.InverseInertiaWorld;
+				return new JMatrix
+				{
+					M11 = m.M11, M12 = m.M21, M13 = m.M31,
+					M21 = m.M12, M22 = m.M22, M23 = m.M32,
+					M31 = m.M13, M32 = m.M23, M33 = m.M33
+				};
+			}
+		}
+
+		/// <summary>
 		/// World space box around all of the body's shapes, as of the last step or move.
 		/// </summary>
 		public JBBox BoundingBox

@@ -210,7 +210,8 @@ namespace Delta.PhysicsEngine.Jitter
 
         public override void ApplyAngularImpulse(Vector impulse)
         {
-            jitterBody.ApplyImpulse(JitterDatatypesMapping.Convert(impulse));
+            jitterBody.AngularVelocity += JVector.Transform(
+                JitterDatatypesMapping.Convert(impulse), jitterBody.InverseInertiaWorld);
         }
 
         protected override void SetIsStatic(bool value)
