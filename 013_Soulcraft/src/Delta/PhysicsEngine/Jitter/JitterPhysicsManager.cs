@@ -148,11 +148,20 @@ namespace Delta.PhysicsEngine.Jitter
             bool found = collisionSystem.Raycast(
                 JitterDatatypesMapping.Convert(ray.Position),
                 JitterDatatypesMapping.Convert(ray.Direction),
-                (RaycastCallback)null, out RigidBody _, out var jitterSurfaceNormal, out var jitterFraction);
+                (RaycastCallback)null, out RigidBody hitBody, out var jitterSurfaceNormal, out var jitterFraction);
             if (found)
             {
                 fraction = jitterFraction;
                 surfaceNormal = JitterDatatypesMapping.Convert(jitterSurfaceNormal);
+                foreach (PhysicsBody body in bodies)
+                {
+                    JitterBody jitterBody = body as JitterBody;
+                    if (jitterBody != null && jitterBody.Body == hitBody)
+                    {
+                        foundBody = body;
+                        break;
+                    }
+                }
             }
             return found;
         }
