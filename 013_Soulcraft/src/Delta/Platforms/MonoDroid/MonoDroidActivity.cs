@@ -563,6 +563,7 @@ namespace Delta.Platforms.MonoDroid
 		{
 			SystemInformation.StoreKeepScreenOnAndDisable();
 			numberOfHomes = 0;
+			homePressTime = DateTime.UtcNow;
 			if (OnAppPause != null)
 				OnAppPause();
 			base.OnPause();
