@@ -135,8 +135,8 @@ namespace Delta.Platforms.MonoDroid
 
                 string renderer = OpenTK.Graphics.ES20.GL.GetString(OpenTK.Graphics.ES20.All.Renderer).ToLower();
                 // A trial mode is probed only when settings are still uncreated. Its result,
-                // including the Tegra4 fallback, is not written to any setting here; Settings.Save
-                // runs either way.
+                // including the Tegra4 fallback, is written to UseAdvancedShaderFeatures before
+                // Settings.Save runs.
                 if(Settings.IsUncreated && Settings.SupportsAdvancedShaderFeatures){
                     bool depthBuffer = Settings.DepthBuffer.IsFlagSet(PlatformDepthBuffer.NonLinearZ);
                     int csaaSamples = 0;
@@ -166,6 +166,7 @@ namespace Delta.Platforms.MonoDroid
                         supports = Tegra4Helper.IsTegra4();
                     }
 
+                    Settings.UseAdvancedShaderFeatures = supports;
                     Settings.Save();
                     Log.Info("Advanced shaders activated ?" + Settings.UseAdvancedShaderFeatures);
                 }
