@@ -15,6 +15,8 @@ namespace Delta.Rendering.Effects.Modifiers
     private Vector lastFramePosition;
     private bool rotationCalculatedThisFrame;
     private Matrix effectRotationMatrix;
+    private bool movementAngleCalculatedThisFrame;
+    private float movementAngle;
 
     /// <summary>
     /// Gets or sets the gravity.
@@ -83,6 +85,7 @@ namespace Delta.Rendering.Effects.Modifiers
     internal override void InitFrame()
     {
       rotationCalculatedThisFrame = false;
+      movementAngleCalculatedThisFrame = false;
     }
 
     /// <summary>
@@ -163,15 +166,19 @@ namespace Delta.Rendering.Effects.Modifiers
         else if (movementRotation)
         {
           // use the emitter/effect movement to calculate the angle (and not particle movement)
-          // project the positions
-          Vector v1 = Screen.Project(ParentEmitter.ParentEffect.Position);
-          Vector v2 = Screen.Project(lastFramePosition);
-          // calculate the delta between the positions and the angle between
-          Vector v3 = v1 - v2;
-          v3.Normalize();
-          float angle = (float)(Math.Atan2(v3.X, v3.Y) - Math.Atan2(0, 1)) * 57.295776f;
-          particle.Rotation = angle;
-          lastFramePosition = ParentEmitter.ParentEffect.Position;
+          if (!movementAngleCalculatedThisFrame)
+          {
+            movementAngleCalculatedThisFrame = true;
+            // project the positions
+            Vector v1 = Screen.Project(ParentEmitter.ParentEffect.Position);
+            Vector v2 = Screen.Project(lastFramePosition);
+            // calculate the delta between the positions and the angle between
+            Vector v3 = v1 - v2;
+            v3.Normalize();
+            movementAngle = (float)(Math.Atan2(v3.X, v3.Y) - Math.Atan2(0, 1)) * 57.295776f;
+            lastFramePosition = ParentEmitter.ParentEffect.Position;
+          }
+          particle.Rotation = movementAngle;
         }
       }
       else
