@@ -381,7 +381,7 @@ namespace Delta.UserInterface.Controls
             Scrollbar.SetValue(0);
             velocity = 0;
             negativeVelocity = 0;
-            panel.ScrollValue = 0;
+            ScrollPosition = 0;
             panel.RemoveAll();
         }
 
