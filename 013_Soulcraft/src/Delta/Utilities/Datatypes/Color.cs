@@ -206,9 +206,10 @@ namespace Delta.Utilities.Datatypes
 
         public static Color operator *(Color c1, float brightScale)
         {
-            // Alpha is scaled as well as the colours. Results above 1 are cast to byte without
-            // clamping.
-            return new Color(c1.R * brightScale, c1.G * brightScale, c1.B * brightScale, c1.A * brightScale);
+            // Alpha is scaled as well as the colours. Results above 1 are clamped to 1 before the
+            // byte cast.
+            return new Color(Math.Min(1f, c1.R * brightScale), Math.Min(1f, c1.G * brightScale),
+                             Math.Min(1f, c1.B * brightScale), Math.Min(1f, c1.A * brightScale));
         }
 
         public static Color operator *(Color c1, Color c2)
