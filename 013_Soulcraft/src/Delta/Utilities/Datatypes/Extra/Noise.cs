@@ -112,13 +112,13 @@ namespace Delta.Utilities.Datatypes.Extra
             dw = pos_w - iw0;      // Fractional part of w
             dwm1 = dw - 1;     // Fractional part of w - 1.0f
 
-            ix0 = ix0 % noiseSize;        //  Wrap to 0..noiseSize-1
+            ix0 = ((ix0 % noiseSize) + noiseSize) % noiseSize;  //  Wrap to 0..noiseSize-1
             ix1 = (ix0 + 1) % noiseSize;  //  Wrap to 0..noiseSize-1
-            iy0 = iy0 % noiseSize;        //  Wrap to 0..noiseSize-1
+            iy0 = ((iy0 % noiseSize) + noiseSize) % noiseSize;  //  Wrap to 0..noiseSize-1
             iy1 = (iy0 + 1) % noiseSize;  //  Wrap to 0..noiseSize-1
-            iz0 = iz0 % noiseSize;        //  Wrap to 0..noiseSize-1
+            iz0 = ((iz0 % noiseSize) + noiseSize) % noiseSize;  //  Wrap to 0..noiseSize-1
             iz1 = (iz0 + 1) % noiseSize;  //  Wrap to 0..noiseSize-1
-            iw0 = iw0 % noiseSize;        //  Wrap to 0..noiseSize-1
+            iw0 = ((iw0 % noiseSize) + noiseSize) % noiseSize;  //  Wrap to 0..noiseSize-1
             iw1 = (iw0 + 1) % noiseSize;  //  Wrap to 0..noiseSize-1
 
             // Fade weights for each axis. For example, 0.5 maps to 0.5 and 0.25 maps to 0.15625.
@@ -207,10 +207,13 @@ namespace Delta.Utilities.Datatypes.Extra
 
         /// <summary>
         /// Only the three defining ints are compared, never the tables. Two null references compare
-        /// as not equal here.
+        /// as equal here.
         /// </summary>
         public static bool operator ==(Noise value1, Noise value2)
         {
+            if (((object)value1 == null) && ((object)value2 == null))
+                return true;
+
             if (((object)value1 != null) && ((object)value2 != null) && (value1.noiseSize == value2.noiseSize) &&
                 (value1.gradientSeed == value2.gradientSeed) && (value1.permutationSeed == value2.permutationSeed))
                 return true;
@@ -220,6 +223,9 @@ namespace Delta.Utilities.Datatypes.Extra
 
         public static bool operator !=(Noise value1, Noise value2)
         {
+            if (((object)value1 == null) && ((object)value2 == null))
+                return false;
+
             if (((object)value1 == null) || ((object)value2 == null) || (value1.noiseSize != value2.noiseSize) ||
                 (value1.gradientSeed != value2.gradientSeed) || (value1.permutationSeed != value2.permutationSeed))
                 return true;
