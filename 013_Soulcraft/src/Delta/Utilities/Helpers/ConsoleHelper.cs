@@ -54,7 +54,8 @@ namespace Delta.Utilities.Helpers
 			{
 				exeProcess.StartInfo.UseShellExecute = false;
 			}
-			exeProcess.StartInfo.UserName = Environment.UserName;
+			// No separate user is given, so the program runs under the current account.
+			exeProcess.StartInfo.UserName = String.Empty;
 			if (!String.IsNullOrEmpty(workingDirectory))
 			{
 				exeProcess.StartInfo.WorkingDirectory = workingDirectory;
