@@ -42,10 +42,18 @@ public class StreamWrapper : Stream
 				SubPosition += offset;
 				baseStream.Seek(SubStart + SubPosition, SeekOrigin.Begin);
 				break;
+			case SeekOrigin.End:
+				SubPosition = SubLength + offset;
+				baseStream.Seek(SubStart + SubPosition, SeekOrigin.Begin);
+				break;
 		}
 		return SubPosition;
 	}
-	public int ReadAll(byte[] buffer) => baseStream.Read(buffer, (int)SubStart, (int)SubLength);
+	public int ReadAll(byte[] buffer)
+	{
+		baseStream.Seek(SubStart, SeekOrigin.Begin);
+		return baseStream.Read(buffer, 0, (int)SubLength);
+	}
 	public override int Read(byte[] buffer, int offset, int count)
 	{
 		Seek(SubPosition, SeekOrigin.Begin);
