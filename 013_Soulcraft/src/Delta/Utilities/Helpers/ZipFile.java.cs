@@ -394,9 +394,15 @@ namespace Delta.Utilities.Helpers
                 // Position in entries; contentFileOffsets maps the name back to this index.
                 zipEntry.ZipFileIndex = i;
                 zipEntry.Offset = offset;
-                // Example: local header offset 1000 with a 12-byte name gives DataOffset 1042
-                // (1000 + 30 + 12).
-                zipEntry.DataOffset = zipEntry.Offset + ZipFile.LocalHeader + nameLength;
+                // The local header's own name and extra lengths decide where the data starts.
+                long nextRecord = baseStream.Position;
+                baseStream.Seek(zipEntry.Offset + ZipFile.LocalName, SeekOrigin.Begin);
+                int localNameLength = ReadLeShort();
+                int localExtraLength = ReadLeShort();
+                baseStream.Seek(nextRecord, SeekOrigin.Begin);
+                // Example: local header offset 1000 with a 12-byte name and no extra field gives
+                // DataOffset 1042 (1000 + 30 + 12).
+                zipEntry.DataOffset = zipEntry.Offset + ZipFile.LocalHeader + localNameLength + localExtraLength;
                 entries[i] = zipEntry;
                 // Add throws on a duplicate name, which aborts the load.
                 contentFileOffsets.Add(zipEntry.Name, i);
