@@ -1,3 +1,4 @@
+using System;
 using System.Net;
 using System.Net.Sockets;
 using System.Text.RegularExpressions;
@@ -48,6 +49,56 @@ namespace Soulcraft.Tests.Services
 					}
 					while (!Regex.IsMatch(context.Request.Url.Query, expected));
 					Assert.Equal("/game/newlogevent.ashx", context.Request.Url.AbsolutePath);
+				}
+				finally
+				{
+					SimpleTracker.TrackerAddressOverride = null;
+				}
+			}
+		}
+
+		[Fact]
+		public void CommitReturnsWhenAnEventTheTrackerTurnedAwayIsTakenOnTheRetry()
+		{
+			int port = FreePort();
+			using (HttpListener listener = new HttpListener())
+			{
+				listener.Prefixes.Add("http://127.0.0.1:" + port + "/");
+				listener.Start();
+				SimpleTracker.TrackerAddressOverride = "http://127.0.0.1:" + port;
+				try
+				{
+					// The first try of this event gets an error and the retry is taken, as are the
+					// events the process-wide tracker sends meanwhile.
+					bool turnedAway = false;
+					Task.Run(() =>
+					{
+						while (true)
+						{
+							HttpListenerContext context;
+							try
+							{
+								context = listener.GetContext();
+							}
+							catch (Exception)
+							{
+								return;
+							}
+							if (!turnedAway && context.Request.Url.Query.EndsWith("&p3=retry"))
+							{
+								turnedAway = true;
+								context.Response.StatusCode = 500;
+							}
+							context.Response.Close();
+						}
+					});
+					Type transportType = typeof(Tracker).Assembly.GetType("Delta.Utilities.Tracker.Transport");
+					object transport = Activator.CreateInstance(transportType, new Config());
+					transportType.GetMethod("AddEvent").Invoke(transport, new object[] { new Event(5, 0, 1, 1, 23, 1, 0, 0, 0, "retry", "") });
+					Task commit = Task.Run(() => transportType.GetMethod("Commit").Invoke(transport, null));
+
+					Assert.True(commit.Wait(20000), "Commit did not return");
+					Assert.True(turnedAway);
 				}
 				finally
 				{

@@ -55,6 +55,7 @@ namespace Delta.Utilities.Tracker
 				}
 				if (Send(currentEvent)) {
 					currentEvent = null;
+					commitFailed = false;
 				} else {
 					commitFailed = true;
 				}
@@ -76,7 +77,7 @@ namespace Delta.Utilities.Tracker
 				}
 				try {
 					HttpWebRequest request = (HttpWebRequest)HttpWebRequest.Create(requestUrl);
-					HttpWebResponse response = (HttpWebResponse)request.GetResponse();
+					using (HttpWebResponse response = (HttpWebResponse)request.GetResponse()) {
 					// Any response that does not throw counts as success, whatever its status or
 					// body length.
 					if (response.StatusCode == HttpStatusCode.OK) {
@@ -87,6 +88,7 @@ namespace Delta.Utilities.Tracker
 							returnMessage = reader.ReadToEnd();
 							success = true;
 						}
+					}
 					}
 				} catch {
 					success = false;
