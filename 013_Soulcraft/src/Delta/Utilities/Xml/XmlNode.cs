@@ -105,7 +105,7 @@ namespace Delta.Utilities.Xml
 			if( string.IsNullOrEmpty( setRootName ) )
 			{
 				Log.Warning( "The DeltaXmlNode which should be created has no name.", false );
-				setRootName = "<Empty>";
+				setRootName = "Empty";
 			}
 
 			setRootName = setRootName.Replace( " ", "" );
@@ -288,7 +288,7 @@ namespace Delta.Utilities.Xml
 			if( string.IsNullOrEmpty( xmlAsText ) )
 			{
 				Log.Warning( "XmlHelper.LoadSnippet() - The given XML snippet is empty.", false );
-				return new XmlNode( "<InvalidXml>" );
+				return new XmlNode( "InvalidXml" );
 			}
 
 			int tagStartIndex = xmlAsText.IndexOf( '<' );
@@ -301,7 +301,7 @@ namespace Delta.Utilities.Xml
 			if( ( xDocument == null ) || ( xDocument.Root == null ) )
 			{
 				Log.Warning( "XmlHelper.LoadSnippet() - The given text snippet '" + xmlAsText + "' is no valid XML.", false );
-				return new XmlNode( "<InvalidXml>" );
+				return new XmlNode( "InvalidXml" );
 			}
 
 			XmlNode root = new XmlNode( xDocument.Root );
@@ -329,7 +329,7 @@ namespace Delta.Utilities.Xml
 			name             = constructName( name );
 			XElement xElement = new XElement( name );
 
-			XmlNode newChild = new XmlNode( xElement, this.WillChildInheritNamespace );
+			XmlNode newChild = new XmlNode( xElement, this, this.WillChildInheritNamespace );
 			var tmp     = new List<XmlNode>( this.Children );
 			tmp.Add( newChild );
 
@@ -350,10 +350,10 @@ namespace Delta.Utilities.Xml
 			name              = constructName( name );
 			XElement xElement = new XElement( name );
 
-			XmlNode newChild = new XmlNode( xElement, this.WillChildInheritNamespace );
+			XmlNode newChild = new XmlNode( xElement, this, this.WillChildInheritNamespace );
 			newChild.Value    = value;
 
-			xElement.Value    = value;
+			xElement.Value    = value ?? "";
 			this.xNodeRoot.Add( xElement );
 
 			var tmp     = new List<XmlNode>( this.Children );
@@ -369,6 +369,10 @@ namespace Delta.Utilities.Xml
 		/// <param name="childNode">The child to add.</param>
 		public void AddChild( XmlNode childNode )
 		{
+			if( childNode.xNodeRoot.Parent == null && childNode.xNodeRoot.Document != null )
+			{
+				childNode.xNodeRoot.Remove();
+			}
 			xNodeRoot.Add( childNode.xNodeRoot );
 			childNode.Parent = this;
 
@@ -629,7 +633,7 @@ namespace Delta.Utilities.Xml
 				XmlNode child = this.Children[ i ];
 				if( anyChildName || ( child.Name == childName ) )
 				{
-					if( child.GetAttribute( attributeName ) == attributeValue )
+					if( child.GetAttribute( attributeName, false ) == attributeValue )
 					{
 						return child;
 					}
