@@ -235,13 +235,16 @@ namespace Soulcraft.AttributeModifiers.AttributeBuffs
         /// Copies the tuning values and the current shield health; the effect names and the live
         /// effect stay those set by the copy's constructor.
         /// </summary>
-        public virtual BaseBuff Clone()
+        public override BaseBuff Clone()
         {
             ShieldBuff buff = base.Clone() as ShieldBuff;
 
             if (buff != null)
             {
                 buff.ReactivationTime = ReactivationTime;
+                buff.IsReactivating = IsReactivating;
+                buff.StunningTimeOnDeactivate = StunningTimeOnDeactivate;
+                buff.StunningRangeOnDeactivate = StunningRangeOnDeactivate;
                 buff.ResetTimeOnHit = ResetTimeOnHit;
                 buff.MaxShieldHealth = MaxShieldHealth;
                 buff.ShieldHealth = ShieldHealth;
