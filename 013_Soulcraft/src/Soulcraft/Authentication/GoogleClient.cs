@@ -35,7 +35,7 @@ namespace Soulcraft.Authentication {
 		internal GoogleClient() : base() { }
 		/// <summary>
 		/// Blocks the calling thread, polling every 100 ms, until OnConnectionResult clears
-		/// isConnecting. A session that is already open and unexpired skips the wait.
+		/// isConnecting. A session that is already open and unexpired, or a missing activity, skips the wait.
 		/// </summary>
 		internal override void Connect() {
 			isConnecting = true;
@@ -48,6 +48,8 @@ namespace Soulcraft.Authentication {
 					activity.GoogleSession.ConnectionResult = OnConnectionResult;
 					activity.OpenGoogleSession();
 				}
+			} else {
+				isConnecting = false;
 			}
 			while(isConnecting) {
 				Thread.Sleep(100);
