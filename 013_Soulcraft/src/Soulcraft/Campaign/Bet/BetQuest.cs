@@ -205,9 +205,8 @@ namespace Soulcraft.Campaign.Bet
 
         public MetaLevel GetMetaLevel()
         {
-            // Index 0 gives null here even though it is a valid fight, because the check is
-            // strictly greater than zero.
-            if (this.CurrentQuestIndex > 0 && this.CurrentQuestIndex < this.BetQuestList.Count)
+            // Index 0 is a valid fight, so the check starts at zero.
+            if (this.CurrentQuestIndex >= 0 && this.CurrentQuestIndex < this.BetQuestList.Count)
             {
                 return MetaLevelData.Get(this.BetQuestList[this.CurrentQuestIndex].LocationId, this.BetQuestList[this.CurrentQuestIndex].GameModeId);
             }
