@@ -507,10 +507,9 @@ namespace Soulcraft.Campaign
             node.AddAttribute(ChapterProperty, ChapterId.ToString(CultureInfo.InvariantCulture.NumberFormat));
             node.AddAttribute(LevelProperty, LevelId.ToString(CultureInfo.InvariantCulture.NumberFormat));
             node.AddAttribute(NameProperty, Name);
-            // This writes the property, so a name that came from MetaLevel is saved into the XML.
-            // After reloading, that name sits in the field, and IsCustomLevel then returns true
-            // for the level.
-            node.AddAttribute(LevelFileNameProperty, LevelFileName);
+            // This writes the backing field, so a name that only comes from MetaLevel is not saved
+            // into the XML, and IsCustomLevel keeps its value after reloading.
+            node.AddAttribute(LevelFileNameProperty, levelFileName);
             node.AddAttribute(StoryTitleIdProperty, StoryTitleId);
             node.AddAttribute(HideTitleProperty, HideTitleInJournal.ToString());
             node.AddAttribute(StoryTextIdProperty, StoryTextId);
