@@ -5,6 +5,7 @@ using BralaVan;
 using BralaVan.Dynamic;
 using Delta.Utilities.Datatypes;
 using Delta.Utilities.Xml;
+using Soulcraft.Campaign;
 using Soulcraft.Controller;
 using Soulcraft.Entities.Units.Enemies.CannonFodderEnemies;
 using Soulcraft.Entities.Units.Player;
@@ -42,6 +43,18 @@ namespace Soulcraft.Tests.World
 			Assert.Equal(typeof(Grunt), loaded.DefenseUnits[0].EnemyType);
 			Assert.Equal(4, loaded.DefenseUnits[0].Level);
 			Assert.Equal(120L, (long)loaded.DefensePoints);
+		}
+
+		[Fact]
+		public void TheCampaignLevelBeforeTheSecondIsTheFirst()
+		{
+			new HostSteps();
+			Soulcraft.Progress.ProgressManager.Instance.Load(true);
+			CampaignManager.Instance.Load(true);
+			CampaignLevel first = CampaignManager.Instance.GetFollowUp(new CampaignLevelMetaInfo());
+			CampaignLevel second = CampaignManager.Instance.GetFollowUp(first.MetaInfo);
+
+			Assert.Same(first, CampaignManager.Instance.GetPrevious(second.MetaInfo));
 		}
 
 		[Fact]

@@ -206,7 +206,7 @@ namespace Soulcraft.Campaign
 					if (CampaignLevelList[i].MetaInfo.Compare(metaInfo) == 0)
 					{
 						prevIndex = i - 1;
-						if (prevIndex > 0)
+						if (prevIndex >= 0)
 						{
 							return CampaignLevelList[prevIndex];
 						}
