@@ -138,6 +138,7 @@ public class Downloader
 		 		// OpenOrCreate keeps bytes from an earlier run so the download can resume instead
 		 		// of starting over.
 		 		this.outStream = FileHelper.Open(this.tempFilePath, FileMode.OpenOrCreate);
+		 		this.outStream.Seek(0, SeekOrigin.End);
 		
 				this.fullDownloadSize = response.ContentLength;
 			}
@@ -205,6 +206,10 @@ public class Downloader
 			{
 				this.DownloadFailed("Message: " + ex.Message + " Status: " + ex.Status);
 			}
+		}
+		catch (Exception ex)
+		{
+			this.DownloadFailed("Message: " + ex.Message);
 		}
 	}
 	
