@@ -294,7 +294,7 @@ namespace Soulcraft.Engine.Animation
 
       // A play type without a case here (Stopping) returns the current animation without changing
       // the index.
-      return animations[id];
+      return id > -1 ? animations[id] : null;
     }
 
     /// <summary>
