@@ -2,8 +2,10 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Net;
+using System.Net.Sockets;
 using System.Threading;
 using Delta.Utilities.Helpers;
+using Delta.Utilities.Helpers.Networking;
 using Soulcraft.Multiplayer;
 using Soulcraft.Multiplayer.Events;
 using Soulcraft.Multiplayer.Session;
@@ -89,6 +91,31 @@ namespace Soulcraft.Tests.Services
 				stranger?.Dispose();
 				client?.Dispose();
 				host.Dispose();
+			}
+		}
+
+		private class QuietServer : BaseServer
+		{
+			public QuietServer() : base(MultiplayerSystem.SessionPort, 1) { }
+
+			protected override void OnMessageReceived(ClientData client, byte messageType, BinaryReader data) { }
+		}
+
+		[Fact]
+		public void AServerWhosePortIsTakenKeepsTheGameRunning()
+		{
+			TcpListener taken = new TcpListener(IPAddress.Any, MultiplayerSystem.SessionPort);
+			taken.Start();
+			try
+			{
+				using (new QuietServer())
+				{
+					Thread.Sleep(200);
+				}
+			}
+			finally
+			{
+				taken.Stop();
 			}
 		}
 	}

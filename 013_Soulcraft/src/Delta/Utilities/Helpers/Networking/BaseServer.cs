@@ -42,6 +42,7 @@ public abstract class BaseServer
         try
         {
             listener = new TcpListener(System.Net.IPAddress.Any, port);
+            listener.Start();
             // Listening starts inside this constructor, so CreateClientData, OnClientConnected and
             // OnMessageReceived overrides can run before a derived constructor has finished.
             tcpServerThread = ThreadHelper.Start("BaseServer", ListenForClients);
@@ -99,8 +100,6 @@ public abstract class BaseServer
     /// </summary>
     private void ListenForClients()
     {
-        this.listener.Start();
-
         do
         {
             try
@@ -232,8 +231,10 @@ public abstract class BaseServer
     /// </summary>
     /// <param name="textMessage">Text to send.</param>
     public void SendTextToAllClients(string textMessage) {
-        foreach (var client in this.clients) {
-            SocketHelper.SendMessageBytes(client.Socket, 1, StringHelper.StringToBytes(textMessage));
+        lock (this.listAccessLock) {
+            foreach (var client in this.clients) {
+                SocketHelper.SendMessageBytes(client.Socket, 1, StringHelper.StringToBytes(textMessage));
+            }
         }
     }
     #endregion Sending methods
