@@ -327,7 +327,7 @@ public class Pathfinder : IXmlSavable
 
         if (Setup.UsePathCaching)
         {
-            PathNode[] existingCashedPath = this.GetExistingCashedPath(end.Position, start.Position);
+            PathNode[] existingCashedPath = this.GetExistingCashedPath(start.Position, end.Position);
             if (existingCashedPath != null)
             {
                 return existingCashedPath;
@@ -363,7 +363,7 @@ public class Pathfinder : IXmlSavable
 
                 if (Setup.UsePathCaching)
                 {
-                    KeyValuePair<Vector, Vector> kvp = new KeyValuePair<Vector, Vector>(finalPath[0].Position, finalPath[finalPath.Length - 1].Position);
+                    KeyValuePair<Vector, Vector> kvp = new KeyValuePair<Vector, Vector>(start.Position, end.Position);
 
                     // Only the first path stored under a key is kept.
                     if (!this.cashedPaths.ContainsKey(kvp))
