@@ -128,8 +128,8 @@ namespace Soulcraft.Engine
                         case 'L':
                             break;
                         default:
-                            // The color is set on the shared material, so a later Write with
-                            // another color changes it before this draw call runs in gather mode.
+                            // The color is set on the shared material; a queued draw call keeps
+                            // its own copy of the color for gather mode.
                             glyph.BlendColor = textColor;
                             break;
                     }
@@ -163,6 +163,7 @@ namespace Soulcraft.Engine
         {
             foreach (ScaleFontDrawCall drawCall in ScaleFont.cachedFontDrawCalls)
             {
+                drawCall.material.BlendColor = drawCall.color;
                 drawCall.material.Draw(drawCall.drawArea, 0f);
             }
             ScaleFont.cachedFontDrawCalls.Clear();
@@ -173,11 +174,13 @@ namespace Soulcraft.Engine
     {
         public Delta.Rendering.Basics.Materials.Material2DColored material;
         public Delta.Utilities.Datatypes.Rectangle drawArea;
+        public Delta.Utilities.Datatypes.Color color;
 
         public ScaleFontDrawCall(Delta.Rendering.Basics.Materials.Material2DColored setMaterial, Delta.Utilities.Datatypes.Rectangle setDrawArea)
         {
             this.material = setMaterial;
             this.drawArea = setDrawArea;
+            this.color = setMaterial.BlendColor;
         }
     }
 }
