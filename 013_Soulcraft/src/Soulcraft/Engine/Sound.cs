@@ -241,13 +241,12 @@ namespace Soulcraft.Engine
                     {
                         item.Stop();
                         removeSound = item;
-                        break;
                     }
                 }
 
                 if (removeSound != null)
                 {
-                    LoopingSoundList.Remove(removeSound);
+                    LoopingSoundList.RemoveAll(s => s.Name == soundName);
                 }
             }
             else
