@@ -100,7 +100,8 @@ namespace Soulcraft.Entities.Projectiles
                 }
                 // Points are walked from the oldest (furthest back) to the current one, so a unit
                 // earlier along the path is met first.
-                for (int i = checkPositions.Count - 1; i >= 0; i--)
+                bool hitAccepted = false;
+                for (int i = checkPositions.Count - 1; i >= 0 && !hitAccepted; i--)
                 {
                     ParentLevel.ForEachEntity2D(delegate (BaseEntity entity)
                     {
@@ -114,7 +115,8 @@ namespace Soulcraft.Entities.Projectiles
 
                         // Stop enumerating once OnHit accepts the unit; a refused friendly unit
                         // lets the search continue.
-                        return !OnHit(unitEntity);
+                        hitAccepted = OnHit(unitEntity);
+                        return !hitAccepted;
                     }, checkPositions[i], Radius);
                 }
             }
