@@ -135,9 +135,9 @@ public class PlayerModelProjectile : ModelProjectile
 		else
 		{
 			this.ParentLevel.Remove(this);
-			// Without Return a second, wider splash of six times the radius follows, so units near
-			// the target can be hit twice.
-			if (this.explosionEffectName != string.Empty && this.spawnExplosionEffect)
+			// Without Return, a projectile that hit no unit splashes at six times the radius
+			// instead.
+			if (hitUnit == null && this.explosionEffectName != string.Empty && this.spawnExplosionEffect)
 			{
 				EditorEffect.Activate(this.explosionEffectName, Position);
 				this.ParentLevel.ForEachEntity2D(
@@ -147,8 +147,8 @@ public class PlayerModelProjectile : ModelProjectile
 
 						if (unitCollided != null && unitCollided != this.Caster && !unitCollided.IsDead && unitCollided != hitUnit)
 						{
-							// Unlike the first splash, this one does not skip neutral units.
-							if (unitCollided.Team != this.Caster.Team || unitCollided.RecieveFriendlyFire)
+							// Like the first splash, this one skips neutral units.
+							if (unitCollided.Team != this.Caster.Team && unitCollided.Team != UnitTeam.Neutral || unitCollided.RecieveFriendlyFire)
 							{
 								if (!this.IsSingleTarget)
 								{
