@@ -11,9 +11,12 @@ namespace Soulcraft.Entities.Projectiles
     [Preserve(AllMembers = true)]
     public class StunProjectile : BaseProjectile
     {
+        private readonly float duration;
+
         public StunProjectile(ICaster setCaster, Vector direction, float setSpeed, float setDistance, float setDuration, Damage setDamage, string effectName, string explosionEffectName)
             : base(setCaster, setCaster.Position, direction, setSpeed, setDistance, setDamage, 0.5f, effectName, explosionEffectName)
         {
+            duration = setDuration;
         }
 
         /// <summary>
@@ -28,9 +31,8 @@ namespace Soulcraft.Entities.Projectiles
                 if (hitUnit.Team != Caster.Team)
                     if (hitUnit.Stunable)
                     {
-                        // The stun always lasts 3 seconds; the setDuration constructor argument is
-                        // not used here.
-                        var buff = new StunningBuff(Caster, 3.0f, "Stun");
+                        // The stun lasts for the duration passed to the constructor.
+                        var buff = new StunningBuff(Caster, duration, "Stun");
                         buff.Activate(hitUnit);
                         return true;
                     }
