@@ -459,6 +459,7 @@ namespace Soulcraft.Entities.Trigger
                                 enemy.IsVisible = true;
                                 enemyList.Add(enemy);
                             }
+                            timeSinceLastWave = 0;
                         }
                         else
                         {
