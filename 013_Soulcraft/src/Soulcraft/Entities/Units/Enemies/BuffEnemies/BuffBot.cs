@@ -96,12 +96,17 @@ namespace Soulcraft.Entities.Units.Enemies.BuffEnemies
         }
 
         /// <summary>
-        /// Only the base fields are read back; the two attributes written on save are not read
-        /// here.
+        /// Reads the base fields, then the buff type name and the range flag written on save.
         /// </summary>
         public override void LoadFromXml(Delta.Utilities.Xml.XmlNode node, Delta.Utilities.Xml.XmlInfo info)
         {
             base.LoadFromXml(node, info);
+            string buffName = node.GetAttribute(BuffNameProperty);
+            if (!String.IsNullOrEmpty(buffName))
+                BuffTypeName = buffName;
+            bool unlimitedRange;
+            if (bool.TryParse(node.GetAttribute(RangeProperty), out unlimitedRange))
+                HasUnlimitedRange = unlimitedRange;
         }
 
 
