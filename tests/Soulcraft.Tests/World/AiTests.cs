@@ -4,6 +4,7 @@ using BralaVan.Dynamic;
 using Delta.Utilities.Datatypes;
 using Soulcraft.Entities.Units;
 using Soulcraft.Entities.Units.Enemies.CannonFodderEnemies;
+using Soulcraft.Entities.Units.Enemies.ManiacEnemies;
 using Soulcraft.Entities.Units.Player;
 using Soulcraft.Level;
 using Soulcraft.Tests.Engine;
@@ -70,6 +71,32 @@ namespace Soulcraft.Tests.World
 			// Once the player is within the reach of its weapon, the enemy attacks.
 			player.Teleport(grunt.Position + new Vector(1, 0, 0));
 			RunUntil(grunt, UnitAIStates.Attack);
+		}
+
+		[Fact]
+		public void AStingerWaspRevivedAfterItsBurstIsSeenAgain()
+		{
+			new HostSteps();
+			SoulcraftLevel level = new SoulcraftLevel("<empty>");
+			StingerWasp wasp = new StingerWasp(Vector.Zero);
+			level.Add(wasp);
+			level.ProcessAddRemoveEntities();
+			level.Player = new Human(new Vector(20, 0, 0));
+			time.Run();
+
+			// Two seconds after its death the wasp bursts and is hidden.
+			wasp.Health = 0;
+			wasp.Tick();
+			Thread.Sleep(2100);
+			time.Run();
+			wasp.Tick();
+			Assert.False(wasp.IsVisible);
+
+			wasp.AutoResurrect = true;
+			wasp.Revive();
+			time.Run();
+			wasp.Tick();
+			Assert.True(wasp.IsVisible);
 		}
 	}
 }

@@ -72,6 +72,12 @@ namespace Soulcraft.Entities.Units.Enemies.ManiacEnemies
 				}
 				deathTime += Time.Delta;
 			}
+			else if (deathTime > 0.0f)
+			{
+				deathTime = 0.0f;
+				exploded = false;
+				IsVisible = true;
+			}
 			
 			if(deathTime >= MaxDeathTime && !exploded)
 			{
