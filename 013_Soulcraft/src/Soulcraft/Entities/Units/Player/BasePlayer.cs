@@ -3525,7 +3525,8 @@ namespace Soulcraft.Entities.Units.Player
 				if (secondsFullRecover > timeDelta.TotalSeconds)
 				{
 					MenuHealth = setMenuHealth;
-					MenuHealthTimer = (float)timeDelta.TotalSeconds;
+					MenuHealthTimer = MathHelper.Max(0.0f, (float)timeDelta.TotalSeconds -
+						((setMenuHealth / SelectionMaterialRotationSpeed) * secondsFullRecover));
 					UpdateMenuHealth(MenuHealthTimer);
 					
 					// Prevent overhealing
