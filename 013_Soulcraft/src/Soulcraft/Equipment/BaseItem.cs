@@ -332,8 +332,8 @@ namespace Soulcraft.Equipment
 		{
 			if (obj is Item item)
 			{
-				int result = 1;
-				// Result is 1 plus the reversed name comparison, so equal names give 1.
+				int result = 0;
+				// Result is the reversed name comparison, so equal names give 0.
 				result += item.Name.CompareTo(Name);
 				return result;
 			}
