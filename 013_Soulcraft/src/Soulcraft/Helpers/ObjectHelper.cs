@@ -67,7 +67,7 @@ namespace Soulcraft.Helpers
 			writer.Write(GetTypeName(networkData));
 
 			// Pass control to the object to write itself
-			networkData.WriteToStream(writer, ReadWriteMode.Full);
+			networkData.WriteToStream(writer, mode);
 		}
 
 		/// <summary>
