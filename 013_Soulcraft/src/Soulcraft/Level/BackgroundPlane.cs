@@ -843,6 +843,7 @@ namespace Soulcraft.Level
 				tessellationIterations = 0;
 				WaveHeight = 0;
 				unLit = true;
+				material = null;
 			}
 
 			ReInitialize();
