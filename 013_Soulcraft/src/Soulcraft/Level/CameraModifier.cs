@@ -282,6 +282,9 @@ namespace Soulcraft.Level
     {
       //Reset
       TranslateCamera(new Vector(-lastShakeDistance, 0, 0));
+      lastShakeDistance = 0;
+      BaseCamera.Current.Position -= BaseCamera.Current.LookDirection * MathHelper.Lerp(0, lastZoomDistance, .7f);
+      lastZoomDistance = 0;
 
       if (ZoomDistance != 0)
       {
