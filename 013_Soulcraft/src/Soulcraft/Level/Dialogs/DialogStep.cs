@@ -154,7 +154,7 @@ namespace Soulcraft.Level.Dialogs
 			// The lower and upper marks sit half the text box height plus 2.5% of the screen
 			// height away from the centre, so the box is fully inside that band when it reaches a
 			// mark.
-			float borderOffset = backgroundPanel.Size.HeightHalf + height * 0.025f;
+			float borderOffset = (backgroundPanel != null ? backgroundPanel.Size.HeightHalf : 0) + height * 0.025f;
 
 			// YPos moves from 1 (bottom) down to 0 (top). yLowerMark > yCenterMark > yUpperMark,
 			// and Tick relies on that order.
@@ -242,7 +242,7 @@ namespace Soulcraft.Level.Dialogs
 				// time.
 				if (characterEyesClosed) characterEyeClosedTime += Time.Delta;
 				else characterEyeOpenTime += Time.Delta;
-				if (characterEyeOpenTime >= timeUntilBlink && !characterEyesClosed)
+				if (characterMaterial != null && characterEyeOpenTime >= timeUntilBlink && !characterEyesClosed)
 				{
 					characterPanel.DefaultMaterial = characterBlinkMaterial;
 					characterEyeClosedTime = 0;
@@ -261,7 +261,7 @@ namespace Soulcraft.Level.Dialogs
 				// Colour is applied after the blink swap, so a newly swapped material also gets
 				// the current alpha.
 				Color colorChange = new Color(1, 1, 1, Alpha);
-				characterPanel.DefaultMaterial.BlendColor = colorChange;
+				if (characterPanel.DefaultMaterial != null) characterPanel.DefaultMaterial.BlendColor = colorChange;
 				backgroundPanel.DefaultMaterial.BlendColor = colorChange;
 				messageLabel.FontColor = colorChange;
 				mainPanel.Update();
