@@ -1,3 +1,4 @@
+using System;
 using BralaVan;
 using Delta.InputSystem;
 using Delta.InputSystem.Buttons;
@@ -209,7 +210,7 @@ namespace Soulcraft.Level
                     // The step is frame-time scaled: speed times elapsed seconds times distance.
                     // For example, at a distance of 2, speed 5 and 16 ms, the step is 0.16. The
                     // 0.15 dead zone stops jitter around the aim point.
-                    Target += moveVector * currentMoveSpeed * (((float)(Time.Milliseconds - lastMoveTime)) / 1000);
+                    Target += moveVector * Math.Min(1f, currentMoveSpeed * (((float)(Time.Milliseconds - lastMoveTime)) / 1000));
                 }
 
                 //For next Run
