@@ -2299,7 +2299,7 @@ namespace Soulcraft.Level
 
             if (xmlInfo.CheckVersion(132))
             {
-                colorCorrectionLutTexture = node.GetAttribute(ColorCorrectionLutTextureKeyword, false);
+                ColorCorrectionLutTexture = node.GetAttribute(ColorCorrectionLutTextureKeyword, false);
             }
 
             if (xmlInfo.CheckVersion(135))
