@@ -24,7 +24,7 @@ namespace Soulcraft.Scenes
 {
     /// <summary>
     /// Registers an e-mail account on top of the currently logged-in session, then clears the
-    /// stored guest credentials.
+    /// stored guest credentials when that session was the guest account.
     /// </summary>
     internal class AccountCreationScene : SoulcraftScene
     {
@@ -169,6 +169,8 @@ namespace Soulcraft.Scenes
                                 serverClient.SendRegisterAccount(email, hashedPassword);
                                 if (serverClient.BlockUntilRegisteringAccount(NetworkHelper.DefaultTimeout))
                                 {
+                                    bool wasGuestSession = MasterScene.GuestLoginData != null &&
+                                                           MasterScene.GuestLoginData.Username == userData.Username;
                                     userData.Username = email;
                                     userData.HashedPassword = hashedPassword;
                                     userData.AutoCreated = false;
@@ -185,6 +187,8 @@ namespace Soulcraft.Scenes
                                     MasterScene.SyncAccountData();
 
                                    
+                                    if (wasGuestSession)
+                                    {
                                         // The guest slot is blanked because the guest session now
                                         // belongs to the registered e-mail account.
                                         MasterScene.GuestLoginData = new LoginData()
@@ -193,6 +197,7 @@ namespace Soulcraft.Scenes
                                                                          HashedPassword = ""
                                                                      };
                                         MasterScene.GuestLoginData.Save(true); // clear guest account 
+                                    }
                                    
 
                                     Tracking.GetInstance().TrackSignup();
