@@ -105,6 +105,11 @@ namespace Soulcraft.Scenes
                 // The first element with a given identifier keeps its name unchanged; only the
                 // later ones get a number appended.
                 identifier = element.Identifier + (number != 0 ? number.ToString() : "");
+                while (HasChildWithIdentifier(identifier))
+                {
+                    number++;
+                    identifier = element.Identifier + number.ToString();
+                }
                 element.Identifier = identifier;
 
                 Children.Add(element);
@@ -117,6 +122,23 @@ namespace Soulcraft.Scenes
             }
             else
                 return false;
+        }
+
+        /// <summary>
+        /// Checks whether a child already uses the given identifier.
+        /// </summary>
+        /// <param name="identifier">The identifier to look for.</param>
+        /// <returns>Whether a child has this identifier.</returns>
+        private bool HasChildWithIdentifier(string identifier)
+        {
+            foreach (IUIElement child in Children)
+            {
+                if (child.Identifier == identifier)
+                {
+                    return true;
+                }
+            }
+            return false;
         }
 
         /// <summary>
