@@ -194,6 +194,14 @@ namespace Soulcraft.Scenes
 
                     serverAccountData = synClient.GetSaveGame();
 
+                    if (this.MasterScene.AccountData == null)
+                    {
+                        synClient.Dispose();
+                        onSync = false;
+                        BlockInput = false;
+                        return;
+                    }
+
                     // If the server has no savegame, or its sync stamp matches the local one, the
                     // local data wins and is uploaded. Any other stamp means the copies diverged,
                     // and SyncScene resolves the conflict.
