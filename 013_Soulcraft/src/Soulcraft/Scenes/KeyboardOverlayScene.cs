@@ -275,7 +275,7 @@ namespace Soulcraft.Scenes {
 				currentKeyboardState = KeyboardState.Opened;
 				BlockInput = false;
 			} else {
-				backgroundLabel.Position -= new Point(backgroundLabel.Position.X, BralaVan.Time.Delta * MovementSpeed);
+				backgroundLabel.Position -= new Point(0f, BralaVan.Time.Delta * MovementSpeed);
 
 				foreach (UI.IUIElement element in Children) {
 					if (element != backgroundLabel) {
@@ -330,7 +330,7 @@ namespace Soulcraft.Scenes {
 				BlockInput = false;
 				Close();
 			} else {
-				backgroundLabel.Position += new Point(backgroundLabel.Position.X, BralaVan.Time.Delta * MovementSpeed);
+				backgroundLabel.Position += new Point(0f, BralaVan.Time.Delta * MovementSpeed);
 
 				foreach (UI.IUIElement element in Children) {
 					if (element != backgroundLabel) {
