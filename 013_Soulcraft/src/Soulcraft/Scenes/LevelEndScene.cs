@@ -52,6 +52,8 @@ namespace Soulcraft.Scenes
 		private LookAtCamera playerCamera;
 
 		private Label levelNameLabel;
+		private string defaultBackgroundName;
+		private string defaultTitleI18nIdentifier;
 
 		// XPLabel, BonusXPLabel, BoostedXPLabel, SoulsLabel, BoostedSouldsLabel, KilledEnemiesLabel, PlaytimeLabel
 		private Label[] statValueLables;
@@ -95,6 +97,8 @@ namespace Soulcraft.Scenes
 			Add(screenControl);
 
 			Load("ResultScene");
+			defaultBackgroundName = BackgroundName;
+			defaultTitleI18nIdentifier = TitleI18nIdentifier;
 
 			levelNameLabel = GetChild("LocationNameLabel") as Label;
 			// There are 8 slots, but slot 3 is left null because the layout has no value label for
@@ -214,6 +218,8 @@ namespace Soulcraft.Scenes
 
 					if (level.LevelWon && player.IsDead == false)
 					{
+						BackgroundName = defaultBackgroundName;
+						TitleI18nIdentifier = defaultTitleI18nIdentifier;
 						// A win by a living hero adds 50% bonus XP. It becomes 100% below when
 						// this level and tier are not yet recorded as done.
 						bonusXP = earnedXP / 2;
