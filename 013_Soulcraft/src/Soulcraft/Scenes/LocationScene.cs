@@ -295,6 +295,7 @@ namespace Soulcraft.Scenes
                 // Location 0 opens the middle button as an arena and starts it at once, without
                 // the player choosing.
                 this.tierButtons[2].GameType = GameType.Arena;
+                this.tierButtons[2].Done = false;
                 this.tierButtons[2].Locked = false;
                 this.tierButtons[2].State = Delta.Scenes.Enums.ControlState.Enabled;
 
