@@ -403,8 +403,7 @@ namespace Soulcraft.Scenes
 			if (result == null) {
 				result = (r) => {
 					if (r == MessageResult.Yes) {
-						string cause = null;
-						cause.ToString();
+						Environment.Exit(0);
 					}
 				};
 			}
