@@ -348,14 +348,15 @@ namespace Soulcraft.Scenes
 		{
 			base.Open();
 
-			// Opens the start scene only when its slot is filled. When the slot is empty but
-			// IsValidScene is false, the condition still passes and the Open call below hits a
-			// null slot.
+			// Opens the start scene when its slot is filled. When the slot is empty but
+			// IsValidScene is false, the scene is created through Get, and Open is skipped if it
+			// is still missing.
 			if ((int)this.StartScene > -1 && this.StartScene != Scenes.Invalid &&
 			    (this.scenes[(int)this.StartScene] != null || !Preloader.IsValidScene(this.StartScene.ToString())))
 			{
 				this.currentSceneId = (int)this.StartScene;
-				this.scenes[(int)this.StartScene].Open();
+				SoulcraftScene startScene = this.Get(this.StartScene);
+				if (startScene != null) startScene.Open();
 			}
 			else
 			{
@@ -487,8 +488,8 @@ namespace Soulcraft.Scenes
 		/// </summary>
 		public void UpdatePlayerStats()
 		{
-			// currentSceneId can be -1 after DisposeAll, and then this index is out of range.
-			if (this.scenes[currentSceneId] != null)
+			// currentSceneId can be -1 after DisposeAll, so it is checked before indexing.
+			if (this.currentSceneId != -1 && this.scenes[currentSceneId] != null)
 			{
 				this.scenes[currentSceneId].UpdatePlayerStats();
 			}
