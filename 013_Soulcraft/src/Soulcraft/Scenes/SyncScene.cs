@@ -258,6 +258,9 @@ namespace Soulcraft.Scenes
             // any upload starts.
             inputData.IsHandled = true;
 
+            if (MasterScene.AccountData == null)
+                return;
+
             //update timestamp
             MasterScene.AccountData.UpdateSyncTimeToNow();
 
@@ -327,6 +330,12 @@ namespace Soulcraft.Scenes
         {
             // Afterwards AccountData and ServerAccountData are the same object. The server copy is
             // saved locally and nothing is uploaded.
+            if (MasterScene.ServerAccountData == null)
+            {
+                inputData.IsHandled = true;
+                return;
+            }
+
             MasterScene.AccountData = MasterScene.ServerAccountData;
             MasterScene.AccountData.Save();
 
