@@ -126,7 +126,7 @@ namespace Soulcraft.Skills.ActiveSkills.EnemySkills
                 {
                     if (targetUnit != null)
                     {
-                        targetUnit.TakeDamage(Caster, new Damage(Caster.Level, Damage, this, ArmorModifiers, DamageType.Magical), true);
+                        targetUnit.TakeDamage(Caster, new Damage(Caster.Level, Damage, this, ArmorModifiers, DamageType.Physical), true);
                         
                         if (SoundHitName != "")
                         {
