@@ -52,7 +52,7 @@ namespace Soulcraft.Skills.ActiveSkills.EnemySkills.Demon
                 }
                 // The screen shake happens even when HD physics is off.
                 SoulcraftLevel.AddShake(1.0f, MediumShake, 2.0f);
-                // The area query is centred on targetPosition, not on the caster.
+                // The area query is centred on the caster.
                 Caster.ParentLevel.ForEachEntity2D((entity) =>
                 {
                     BaseUnit unit = entity as BaseUnit;
@@ -70,7 +70,7 @@ namespace Soulcraft.Skills.ActiveSkills.EnemySkills.Demon
                         }
                     }
                     return true;
-                }, targetPosition, AoERange);
+                }, Caster.Position, AoERange);
 
                 BaseUnit casterUnit = Caster.Unit;
                 if (casterUnit != null)
