@@ -1,10 +1,13 @@
 using System.Threading;
 using BralaVan;
 using BralaVan.Dynamic;
+using Soulcraft.Entities.Environment.LifeTimeEntities;
+using Soulcraft.Entities.Units.Enemies.CannonFodderEnemies;
 using Soulcraft.Entities.Units.Player;
 using Soulcraft.Equipment;
 using Soulcraft.Level;
 using Soulcraft.Skills;
+using Soulcraft.Skills.ActiveSkills.EnemySkills.Demon;
 using Soulcraft.Skills.ActiveSkills.PlayerSkills.Angel.MagicSkills;
 using Soulcraft.Skills.Shapes.Basic;
 using Soulcraft.Tests.Engine;
@@ -100,6 +103,37 @@ namespace Soulcraft.Tests.World
 			TickWhile(lance, () => lance.RemainingAnimationDuration > 0);
 			Assert.Equal(0, lance.RemainingAnimationDuration);
 			Assert.False(player.SkillSystem.SkillRunning);
+		}
+
+		[Fact]
+		public void TheLineOfFireGoesOnLayingFireAfterALongFrame()
+		{
+			new HostSteps();
+			SoulcraftLevel level = new SoulcraftLevel("<empty>");
+			Grunt caster = new Grunt();
+			level.Add(caster);
+			level.ProcessAddRemoveEntities();
+			ActiveSkill line = new MephistoLineOfFireSkill(caster) { ProjectileSpeed = 10, Duration = 1 };
+			Time time = Factory.Create<Time>();
+			time.Run();
+			time.Run();
+			Assert.True(line.Activate(caster.Position, true));
+
+			// One frame of a third of a second carries the line three units on at once.
+			Thread.Sleep(300);
+			time.Run();
+			line.Tick();
+			TickWhile(line, () => true);
+			level.ProcessAddRemoveEntities();
+			int fires = 0;
+			level.ForEachEntity(entity =>
+			{
+				if (entity is DamageEntity)
+					fires++;
+				return true;
+			});
+			// The line runs about ten units and lays fire along the way.
+			Assert.True(fires >= 3);
 		}
 	}
 }

@@ -79,10 +79,10 @@ namespace Soulcraft.Skills.ActiveSkills.EnemySkills.Demon
                     effect.Effect.Position = position;
                 }
 
-                // True when the whole-unit part of distance is one above lastID, e.g. distance 1.3
-                // with lastID 0 spawns a zone and sets lastID to 1; a frame covering more than one
-                // unit skips zones.
-                if ((int) distance - lastID - 1 == 0)
+                // True when the whole-unit part of distance is at least one above lastID, e.g.
+                // distance 1.3 with lastID 0 spawns a zone and sets lastID to 1; a frame covering
+                // more than one unit skips zones.
+                if ((int) distance - lastID - 1 >= 0)
                 {
                     var newEntity = new DamageEntity(Caster, position, 2, new Damage(Caster.Level, Damage, this,
                         ArmorModifiers, DamageType.Magical), 0.7f, 0.25f);
