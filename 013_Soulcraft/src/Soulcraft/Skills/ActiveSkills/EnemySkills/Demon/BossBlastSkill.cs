@@ -53,10 +53,10 @@ namespace Soulcraft.Skills.ActiveSkills.EnemySkills.Demon
         {
             if (base.Activate(position, direct))
             {
-                blastPosition = position;
+                blastPosition = Caster.Position;
 
-                // Damage is gathered around the caster, though blastPosition is used only for the
-                // push direction later.
+                // Damage is gathered around the caster, and Tick pushes units away from the same
+                // point.
                 Caster.ParentLevel.ForEachEntity2D(delegate(BaseEntity entity)
                 {
                     BaseUnit unit = entity as BaseUnit;

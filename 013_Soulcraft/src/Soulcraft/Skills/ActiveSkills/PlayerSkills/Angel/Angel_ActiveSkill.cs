@@ -150,9 +150,9 @@ namespace Soulcraft.Skills.ActiveSkills.PlayerSkills.Angel
         {
             if (base.Activate(position))
             {
-                // Knockback radiates from this point, while damage and the range query are centred
-                // on the caster.
-                blastPosition = position;
+                // Knockback radiates from the caster's position at cast time, where damage and the
+                // range query are centred too.
+                blastPosition = Caster.Position;
                 EditorEffect.Activate(this.EffectName, Caster.Position+SoulcraftLevel.EffectOffsetFromGround);
 
                 // The zoom lasts twice the skill's Duration.

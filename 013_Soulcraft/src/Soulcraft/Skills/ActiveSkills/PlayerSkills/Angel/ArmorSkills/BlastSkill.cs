@@ -38,9 +38,9 @@ namespace Soulcraft.Skills.ActiveSkills.PlayerSkills.Angel.ArmorSkills
         {
             if (base.Activate(position, direct))
             {
-                // Stored so Tick pushes units away from the cast point, even if the caster moves
-                // afterwards.
-                blastPosition = position;
+                // Stored so Tick pushes units away from the caster's position at cast time, even
+                // if the caster moves afterwards.
+                blastPosition = Caster.Position;
                 if (Setup.HdPhysics)
                 {
                     Delta.PhysicsEngine.Physics.ApplyExplosion(Caster.Position, 100);
