@@ -72,7 +72,7 @@ namespace Soulcraft.Skills.ActiveSkills.PlayerSkills.Angel.MagicSkills
             if (getNewTarget)
                 player.AutoEnemySelection(AoERange);
 
-            if (player.TargetUnit == null)
+            if (getNewTarget && player.TargetUnit == null)
                 return false;
 
             // The cast is anchored at the caster, not at the requested position, because the blade
