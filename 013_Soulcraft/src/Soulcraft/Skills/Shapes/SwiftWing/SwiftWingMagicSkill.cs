@@ -47,7 +47,7 @@ namespace Soulcraft.Skills.Shapes.SwiftWing
 		{ }
 
 		public SwiftWingMagicSkill(BaseUnit setCaster)
-			: base( BaseSkill.TrackingType.Movement, "SwiftWingMovementSkill", setCaster, UnitRace.Angel )
+			: base( BaseSkill.TrackingType.Magic, "SwiftWingMagicSkill", setCaster, UnitRace.Angel )
 		{
 			AnimationName = "AttackE3";
 			effect = null;

@@ -38,7 +38,7 @@ namespace Soulcraft.Skills.Shapes.SwiftWing
 		{ }
 
 		public SwiftWingMovementSkill(BaseUnit setCaster)
-			: base( BaseSkill.TrackingType.Magic, "SwiftWingMagicSkill", setCaster, UnitRace.Angel )
+			: base( BaseSkill.TrackingType.Movement, "SwiftWingMovementSkill", setCaster, UnitRace.Angel )
 		{
 			AnimationName = "DevineCharge";
 			effect = null;
