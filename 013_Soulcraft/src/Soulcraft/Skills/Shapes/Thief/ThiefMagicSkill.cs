@@ -100,8 +100,16 @@ namespace Soulcraft.Skills.Shapes.Thief
             base.Tick();
 
             // The marked unit is looked up again each frame, so a mark that expires or leaves
-            // range cancels the homing but leaves isDashing set.
+            // range ends the dash.
             this.currentMarkedUnit = this.GetMarkedUnit();
+
+            if (this.isDashing && this.currentMarkedUnit == null)
+            {
+                this.Caster.Unit.IsSolid = true;
+                this.dashForwardBuff.Deactivate();
+                this.damageReductionBuff.Deactivate();
+                this.isDashing = false;
+            }
 
             if (this.isDashing && this.currentMarkedUnit != null)
             {
