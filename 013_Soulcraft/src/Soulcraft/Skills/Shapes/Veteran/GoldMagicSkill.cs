@@ -96,9 +96,8 @@ namespace Soulcraft.Skills.Shapes.Veteran
 
 		public override bool Activate(Vector position, bool direct)
 		{
-			// Each cast starts the line two units ahead and fires five blasts.
-			currentLength = 2;
-			remainingHoleCounter = 5;
+            Vector previousPosition = this.position;
+            Vector previousDirection = direction;
 
             BaseUnit unit = Caster as BaseUnit;
             if (unit == null)
@@ -143,12 +142,23 @@ namespace Soulcraft.Skills.Shapes.Veteran
 
 			this.position = position + SoulcraftLevel.EffectOffsetFromGround;
 
+			if (!base.Activate(this.position, direct))
+			{
+				this.position = previousPosition;
+				direction = previousDirection;
+				return false;
+			}
+
+			// Each cast starts the line two units ahead and fires five blasts.
+			currentLength = 2;
+			remainingHoleCounter = 5;
+
             ApplyBuffsToEnemies(this.position);
 
 			// Marks the time of the cast. Tick waits 150 ms after this before the first blast.
 			firstHoleDelay = Time.Milliseconds;
 
-			return base.Activate(this.position, direct);
+			return true;
         }
 
         /// <summary>
