@@ -268,8 +268,7 @@ namespace Soulcraft.Skills.Shapes.Veteran
 
                 if (target != null)
                 {
-                    // UpdateUnitTarget requires AutoAimTarget to be non-null here, or reading its
-                    // position fails.
+                    // UpdateUnitTarget keeps the saved target when the caster has no aim target.
                     UpdateUnitTarget(casterPlayer);
                     CastingTurnSpeedFactor = MediumShake;
                 }
@@ -288,7 +287,7 @@ namespace Soulcraft.Skills.Shapes.Veteran
         /// </summary>
         private void UpdateUnitTarget(BaseUnit casterPlayer)
         {
-            target = casterPlayer.AutoAimTarget;
+            target = casterPlayer.AutoAimTarget ?? target;
             casterPlayer.AutoAimTarget = null; //IMPORTANT: Otherwise we are using both (player slot and skill) which mixes up.
             Vector direction = target.Position - casterPlayer.Position;
             direction.Normalize();
