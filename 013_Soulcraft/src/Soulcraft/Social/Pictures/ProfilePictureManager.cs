@@ -80,7 +80,10 @@ namespace Soulcraft.Social.Pictures
                             }
                             else
                             {
-                                pictureDataMap[(int)data.Type].Add(data.Data);
+                                lock (pictureDataMap)
+                                {
+                                    pictureDataMap[(int)data.Type].Add(data.Data);
+                                }
                             }
                         }
                     }
@@ -133,16 +136,22 @@ namespace Soulcraft.Social.Pictures
             }
 
             // A key already in the set is neither checked on disk nor queued again.
-            if (pictureDataMap[(int)data.Type].Contains(data.Data))
+            lock (pictureDataMap)
             {
-                return;
+                if (pictureDataMap[(int)data.Type].Contains(data.Data))
+                {
+                    return;
+                }
             }
 
             string localFile = Path.Combine(pictureDirectory, GetLocalFilePath(data));
             // A file left from an earlier run counts as cached without downloading.
             if (File.Exists(localFile))
             {
-                pictureDataMap[(int)data.Type].Add(data.Data);
+                lock (pictureDataMap)
+                {
+                    pictureDataMap[(int)data.Type].Add(data.Data);
+                }
                 return;
             }
             else
@@ -165,9 +174,12 @@ namespace Soulcraft.Social.Pictures
 
             TryGetProfilePictureData(data);
 
-            if (pictureDataMap[(int)data.Type].Contains(data.Data))
+            lock (pictureDataMap)
             {
-                return true;
+                if (pictureDataMap[(int)data.Type].Contains(data.Data))
+                {
+                    return true;
+                }
             }
 
             return false;
