@@ -206,6 +206,7 @@ namespace Soulcraft.SurvivalMode
 			// UpcomingWave starts at 1, so wave N uses the N-th enemy clan member's defense level,
 			// defenders and boss.
 			this.waveLevel = Program.RootScene.CurrentEnemyClan.FightingClan.ClanMembers[this.UpcomingWave- 1].DefenseLevel;
+			this.ReviveLastWaveUnits();
 
 			foreach (var def in Program.RootScene.CurrentEnemyClan.Defenders[this.UpcomingWave- 1])
 			{
@@ -473,7 +474,7 @@ namespace Soulcraft.SurvivalMode
 			this.LastDefeatedWaveLevel = this.waveLevel;
 			this.LastDefeatedWave = this.UpcomingWave - 1;
 			this.DefeatedTotalEnemies += this.lastWaveUnits.Count;
-			if (this.LastDefeatedWave == this.lastBossWave)
+			if (this.LastDefeatedWave == this.lastBossWave && this.lastWaveUnits.Any(this.availableBosses.Contains))
 			{
 				++this.DefeatedBosses;
 			}
