@@ -78,6 +78,8 @@ namespace Soulcraft.UI.Buttons
                         // The index is offset by one because slot 0 holds the locked background;
                         // GameType values are expected to fall within 0 to 4.
                         design.Background = materials[(int)GameType + 1];
+                        design.Background.BlendColor = done ? Color.Orange :
+                            (challenged ? Color.FromIntRGB(34, 248, 187) : Color.White);
                     }
                 }
             }
@@ -95,7 +97,7 @@ namespace Soulcraft.UI.Buttons
                     TextControlDesign design = Design as TextControlDesign;
                     if (design != null && design.Background != null)
                     {
-                        // Tints the current background only; it is not re-tinted when State later
+                        // Tints the current background; State re-applies the tint when it later
                         // swaps the background.
                         if (done == true)
                             design.Background.BlendColor = Color.Orange;
