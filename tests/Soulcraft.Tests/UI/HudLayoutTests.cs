@@ -4,6 +4,8 @@ using Delta.UserInterface.Controls;
 using Delta.UserInterface.LayoutProperties;
 using Delta.Utilities.Datatypes;
 using Soulcraft.Entities.Units.Player;
+using Soulcraft.Guardian;
+using Soulcraft.Multiplayer;
 using Soulcraft.UI.InGame;
 using Soulcraft.UI.InGame.SoulcraftLayout;
 using Xunit;
@@ -94,6 +96,26 @@ namespace Soulcraft.Tests.UI
 			finally
 			{
 				Setup.TabletControls = tabletControls;
+			}
+		}
+
+		[Fact]
+		public void TheGuardianHudIsBuiltForAPlayerWithAGuardianSpirit()
+		{
+			bool tabletControls = Setup.TabletControls;
+			MultiplayerSystem.StartMultiplayerSession(MultiplayerMode.GuardianSingle);
+			try
+			{
+				Setup.TabletControls = false;
+				var human = new Human();
+				human.GuardianSpirit = new FireGuardian(human);
+				var guardianHud = new Hud(human, Color.White, "");
+				Assert.IsType<GuardianPhoneLayout>(guardianHud.touchLayout);
+			}
+			finally
+			{
+				Setup.TabletControls = tabletControls;
+				MultiplayerSystem.StartMultiplayerSession(MultiplayerMode.Single);
 			}
 		}
 	}

@@ -279,7 +279,11 @@ namespace Soulcraft.UI.InGame
 
                         if (this.player.GuardianSpirit != null)
                         {
-                            this.guardianBorderPanel.BorderBlendColor = this.player.GuardianSpirit.BorderEffectColor;
+                            if (this.guardianBorderPanel != null)
+                            {
+                                this.guardianBorderPanel.BorderBlendColor = this.player.GuardianSpirit.BorderEffectColor;
+                            }
+
                             this.playerStatusView.DefaultMaterial.Name = this.player.GuardianSpirit.HudMaterialName;
                             this.playerStatusView.SwitchEnergyBarColor(Delta.Utilities.Datatypes.Color.FromIntRGB(255, 120, 0));
                         }
