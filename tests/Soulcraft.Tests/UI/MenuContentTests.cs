@@ -133,5 +133,21 @@ namespace Soulcraft.Tests.UI
 			Assert.Equal("English", Setup.Language);
 			Assert.Equal("SETTINGS", subLabel.Text);
 		}
+
+		[Fact]
+		public void TheFreeGoldPageKeepsTheRegisterTileOfAnUnregisteredAccountAfterAPopupCloses()
+		{
+			GoldForFreePage page = OpenSubPage<GoldForFreePage>(typeof(GoldPage));
+			ScrollablePanel cards = page.GetChild<ScrollablePanel>("CardPanel", true);
+			Assert.False(root.Authenticator.IsRegistered);
+			Assert.NotNull(cards.GetContent<FreeGoldTile>("RegisterTile"));
+
+			root.OpenPopupScene(root.GetUIInstance<NewsPopup>());
+			Tick();
+			root.ClosePopupScene();
+			Tick(2);
+			Assert.False(root.IsAnyPopupOpen());
+			Assert.NotNull(cards.GetContent<FreeGoldTile>("RegisterTile"));
+		}
 	}
 }

@@ -58,7 +58,7 @@ namespace Soulcraft.UI.Scenes.Pages.SubPages
         {
             base.RefreshPageContent();
 
-            if (!rootScene.Authenticator.IsRegistered)
+            if (rootScene.Authenticator.IsRegistered)
             {
                 // The register tile is removed in place after registration, and the first
                 // remaining free gold tile is selected instead.
@@ -141,7 +141,7 @@ namespace Soulcraft.UI.Scenes.Pages.SubPages
                 }
             }
 
-            if (!rootScene.AccountData.LikeOnFacebook)
+            if (rootScene.AccountData != null && !rootScene.AccountData.LikeOnFacebook)
             {
                 FreeGoldTile freeGoldFacebookTile = tileCache.Get<FreeGoldTile>();
                 freeGoldFacebookTile.IsLocked = false;
@@ -231,7 +231,7 @@ namespace Soulcraft.UI.Scenes.Pages.SubPages
                 freeGoldDaily.Refresh();
                 cardPanel.AddContent(freeGoldDaily);
 
-                if (firstTile == null)
+                if (firstTile == null && i == currentDayCount)
                 {
                     firstTile = freeGoldDaily;
                 }
