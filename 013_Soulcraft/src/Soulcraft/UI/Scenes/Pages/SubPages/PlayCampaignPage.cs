@@ -539,10 +539,10 @@ namespace Soulcraft.UI.Scenes.Pages.SubPages
 							}
 							else
 							{
-								// The first -1 ends the scan. At index 0 or 1 nothing more
-								// changes, so case 1 below is never reached; at 2 or 3 the
-								// distance above the previous threshold picks a harder type.
-								if (i <= 1)
+								// The first -1 ends the scan. At index 0 nothing more changes; at
+								// 1, 2 or 3 the distance above the previous threshold picks a harder
+								// type.
+								if (i == 0)
 								{
 									break;
 								}
