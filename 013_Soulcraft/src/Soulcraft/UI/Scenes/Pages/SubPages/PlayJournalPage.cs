@@ -88,6 +88,7 @@ namespace Soulcraft.UI.Scenes.Pages.SubPages
             BasePlayer player = Program.RootScene.Player;
 
             List<SoulcraftLabel> contentList = journalPanel.GetContent<SoulcraftLabel>();
+            bool rebuildContent = contentList.Count == 0;
 
             if (player != null)
             {
@@ -95,15 +96,17 @@ namespace Soulcraft.UI.Scenes.Pages.SubPages
                 // empty, so reopening the page does not duplicate them.
                 if (player.UpdateJournal || contentList.Count == 0)
                 {
+                    journalPanel.RemoveAllContent();
+                    rebuildContent = true;
                     foreach (JournalEntry id in player.StorySnippetIds)
                     {
                         AddStorySnippet(id);
                     }
                 }
 
-                // The continue text and the 14 blank lines below are appended on every open, even
-                // when the story snippets were not re-added.
-                if(player.IsCampaignFinished)
+                // The continue text and the 14 blank lines below are appended only when the panel
+                // content is rebuilt.
+                if(rebuildContent && player.IsCampaignFinished)
                 {
                     AddStorySnippet(new JournalEntry("campaign_journal_continue", JournalEntryType.Text));
                 }
@@ -116,7 +119,7 @@ namespace Soulcraft.UI.Scenes.Pages.SubPages
             
             // 14 blank lines are added after the text, so the last entries can be scrolled up away
             // from the bottom edge.
-            for(int i = 0; i < 14; i++)
+            for(int i = 0; rebuildContent && i < 14; i++)
             {
                 AddStorySnippet(new JournalEntry("campaign_journal_newline", JournalEntryType.Text));
             }
