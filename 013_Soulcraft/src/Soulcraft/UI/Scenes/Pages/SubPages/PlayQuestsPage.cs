@@ -637,7 +637,10 @@ namespace Soulcraft.UI.Scenes.Pages.SubPages
                                         rootScene.SetupButton(buttonBar[3], ActionButtonState.Play, 0, true);
                                         // After a successful bet the existing tiles are ungreyed
                                         // in place instead of rebuilding the whole page.
-                                        nextRewardTile.GreyscaleOnly = false;
+                                        if (nextRewardTile != null)
+                                        {
+                                            nextRewardTile.GreyscaleOnly = false;
+                                        }
                                         questTile.GreyscaleOnly = false;
                                         questTile.ShowDetailsButton = true;
                                         RefreshAllTiles();
