@@ -251,10 +251,12 @@ namespace Soulcraft.UI.Scenes.Pages.SubPages
       {
         rootScene.Player.InsertValueIntoWinStatistic(lastLevel.LevelWon);
 
+        bool raisedHighestDifficulty = false;
         if (LastLevel.DifficultyLevel > rootScene.Player.HighestCampaignDifficulty && !isFlashBackCharacter
             && lastLevel.LevelWon)
         {
           rootScene.Player.HighestCampaignDifficulty = lastLevel.DifficultyLevel;
+          raisedHighestDifficulty = true;
         }
 
         if (!isFlashBackCharacter)
@@ -266,7 +268,10 @@ namespace Soulcraft.UI.Scenes.Pages.SubPages
 
         if (campLevel.GameMode == 5 && !isFlashBackCharacter && lastLevel.LevelWon)
         {
-          rootScene.Player.HighestCampaignDifficulty--;
+          if (raisedHighestDifficulty)
+          {
+            rootScene.Player.HighestCampaignDifficulty--;
+          }
           rootScene.Player.CurrentCampaignDifficulty--;
         }
       }
