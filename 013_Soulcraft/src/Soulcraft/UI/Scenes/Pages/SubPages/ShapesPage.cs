@@ -352,7 +352,7 @@ namespace Soulcraft.UI.Scenes.Pages.SubPages
                         }
                     }
                     
-                    if (!rootScene.AccountData.IsShapeBackupAvailable && !rootScene.Player.BackupShape.Equals(""))
+                    if (!rootScene.AccountData.IsShapeBackupAvailable && !rootScene.Player.BackupShape.Equals("") && !cardPanel.GetContent<BackupShapeTile>().Contains(backupTile))
                     {
                         cardPanel.AddContent(backupTile);
                     }
