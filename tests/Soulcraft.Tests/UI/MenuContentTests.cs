@@ -149,5 +149,23 @@ namespace Soulcraft.Tests.UI
 			Assert.False(root.IsAnyPopupOpen());
 			Assert.NotNull(cards.GetContent<FreeGoldTile>("RegisterTile"));
 		}
+
+		[Fact]
+		public void TheGuardianPageReachedFromTheNoGuardianPopupOffersGuardiansThatTakeTaps()
+		{
+			var popup = root.GetUIInstance<NoGuardianEquippedPopup>();
+			popup.SetupNoGuardianPopup();
+			root.OpenPopupScene(popup);
+			Tick();
+			Assert.Same(popup, root.GetActivePopup());
+
+			// Back leaves the popup for the guardian page, whose tiles are copies of the shown card.
+			popup.OnBack(null);
+			Tick(3);
+			SkillsGuardianPage page = Assert.IsType<SkillsGuardianPage>(((BaseMainPage)root.GetActivePage()).GetActiveSubPage());
+			List<GuardianTile> guardians = page.GetChild<ScrollablePanel>("CardPanel", true).GetContent<GuardianTile>();
+			Assert.Equal(3, guardians.Count);
+			Assert.All(guardians, tile => Assert.True(tile.HandleInput));
+		}
 	}
 }

@@ -40,7 +40,12 @@ namespace Soulcraft.UI.Scenes.Popups.Base
         {           
             // Only the left card's details button is restored; the right card's stays hidden.
             if(LeftCard != null)
+            {
                 LeftCard.ShowDetailsButton = true;
+                LeftCard.HandleInput = true;
+            }
+            if(RightCard != null)
+                RightCard.HandleInput = true;
 
             // Removes the borrowed cards so they can be added to other panels again.
             if(leftCardPanel != null)
