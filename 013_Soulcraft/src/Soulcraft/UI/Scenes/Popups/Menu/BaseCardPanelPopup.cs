@@ -98,7 +98,8 @@ namespace Soulcraft.UI.Scenes.Popups.Menu
 
             if (this.cardPanel != null)
             {
-                // Subscribed on every Open without a matching removal in this class.
+                // Removed before subscribing, so repeated opens keep a single handler.
+                this.cardPanel.OnCardAnimationFinished -= CardAnimationFinished;
                 this.cardPanel.OnCardAnimationFinished += CardAnimationFinished;
             }
             this.cardAnimationInProgress = false;
