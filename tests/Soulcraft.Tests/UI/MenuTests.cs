@@ -129,6 +129,46 @@ namespace Soulcraft.Tests.UI
 		}
 
 		[Fact]
+		public void TodaysGoldIsStillClaimedAfterThePaidGoldOfferIsDeclined()
+		{
+			CloseMessageBoxes(root.GetUIInstance<MessageBoxPopup>());
+			long gold = root.AccountData.Gold;
+			bool claimed = root.AccountData.IsFreeDailyGoldClaimed;
+			var daily = root.GetUIInstance<DailyClaimPopup>();
+			try
+			{
+				root.Authenticator.LoginData.PaidGoldAvailable = true;
+				root.Authenticator.LoginData.PaidGoldPackageId = "gold3";
+				root.AccountData.IsFreeDailyGoldClaimed = false;
+				root.OpenPopupScene(daily);
+				Tick();
+				Assert.Same(daily, root.GetActivePopup());
+
+				// The paid offer comes first; "no thanks" goes on to today's gold, which the same
+				// button then claims.
+				Release(daily.buttonBar[3]);
+				Tick();
+				Release(daily.buttonBar[3]);
+				Tick();
+				Assert.True(root.AccountData.IsFreeDailyGoldClaimed);
+				Assert.True(root.AccountData.Gold > gold);
+			}
+			finally
+			{
+				if (root.GetActivePopup() == daily)
+				{
+					root.ClosePopupScene();
+				}
+				root.Authenticator.LoginData.PaidGoldAvailable = false;
+				root.Authenticator.LoginData.PaidGoldPackageId = "";
+				root.AccountData.Gold = gold;
+				root.AccountData.IsFreeDailyGoldClaimed = claimed;
+				root.SaveAccountData = true;
+				Tick(2);
+			}
+		}
+
+		[Fact]
 		public void QueuedMessageBoxesOpenOneAfterTheOtherEachOnATickOfItsOwn()
 		{
 			CloseMessageBoxes(root.GetUIInstance<MessageBoxPopup>());

@@ -253,6 +253,7 @@ namespace Soulcraft.UI.Scenes.Popups.Menu
 
                 if (freeGoldTile.Type == FreeGoldTile.FreeGoldType.PaidPlatformGold)
                 {
+                    rootScene.SetupButton(buttonBar[0], ActionButtonState.Free, 0L);
                     rootScene.SetupButton(buttonBar[3], ActionButtonState.Skip, 0L);
                     buttonBar[3].ButtonLabel.Text = Localization.Get("button_no_thanks");
                 }
@@ -260,7 +261,8 @@ namespace Soulcraft.UI.Scenes.Popups.Menu
                 {
                     // Only the first chest should have an explicit claim button.
                     // The others just get 'continue' buttons.
-                    if (currentTileToClaim < 1)
+                    FreeGoldTile previousTile = currentTileToClaim > 0 ? tilesToClaim[currentTileToClaim - 1] as FreeGoldTile : null;
+                    if (currentTileToClaim < 1 || (previousTile != null && previousTile.Type == FreeGoldTile.FreeGoldType.PaidPlatformGold))
                     {
                         // On the first daily tile only the right Free button stays, and it claims
                         // the gold.
