@@ -414,6 +414,7 @@ namespace Soulcraft.UI.Scenes.Popups.Menu
 					case ActionButtonState.Equip:
 						itemTile.Equip();
 						this.RefreshAllTiles();
+						this.SetActiveTile(itemTile);
 						break;
 					case ActionButtonState.Gold:
 						// The gold purchase only refreshes and rebuilds the buttons when it
