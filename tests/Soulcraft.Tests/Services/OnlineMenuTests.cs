@@ -107,6 +107,35 @@ namespace Soulcraft.Tests.Services
 		}
 
 		[Fact]
+		public void ALoginWhoseSavegameDoesNotComeStaysOnTheAccountItWasOn()
+		{
+			// An account of the server with no savegame stored yet: it signs in, its savegame does
+			// not come.
+			const string email = "nosavegame@example.com";
+			var guest = new SCClient("game-server.example", server.Port, "", "", true);
+			Assert.True(guest.BlockUntilAuthenticated(10));
+			guest.SendRegisterAccount(email, Encryption.Sha512Hash(email, "secret", SCClient.Realm));
+			Assert.True(guest.BlockUntilRegisteringAccount(10));
+			guest.Dispose();
+
+			var login = root.GetUIInstance<LoginPopup>();
+			OnFrame(() => root.OpenPopupScene(login));
+			HostSteps.WaitFor(() => root.GetActivePopup() == login);
+			OnFrame(delegate
+			{
+				login.GetChild<TextBox>("EmailTextbox", true).Text = email;
+				login.GetChild<TextBox>("PasswordTextbox", true).Text = "secret";
+				login.GetChild<ActionButton>("ButtonRight", true).InjectCommand(
+					new InputCommand(InputState.Released, InputDevice.Touch, 0, Point.Zero, Point.Zero), ControlState.Released);
+			});
+
+			HostSteps.WaitFor(() => root.IsAnyMessageBoxOpen() || root.Authenticator.LoginData.Username == email, 60);
+			Assert.NotEqual(email, root.Authenticator.LoginData.Username);
+			Assert.Equal(Localization.Get("tilecontent_sariel_login_tryagain"), box.DetailLabel.Text);
+			OnFrame(() => box.OnBack(null));
+		}
+
+		[Fact]
 		public void TheSavegameOfASyncIsReadBackWithTheStampOfThatSync()
 		{
 			OnFrame(() => root.SyncAccountData(false));

@@ -216,15 +216,15 @@ namespace Soulcraft.UI.Scenes.Popups.Menu
                     SCClient client = new SCClient(Helpers.NetworkHelper.SoulcraftServerAdress, Helpers.NetworkHelper.SoulcraftServerPort, username, hashedPassword, AuthenticationLoginMode.Soulcraft);
                     if (client.BlockUntilAuthenticated(Helpers.NetworkHelper.DefaultTimeout))
                     {
-                        rootScene.Authenticator.LoginData.Username = client.Username;
-                        rootScene.Authenticator.LoginData.HashedPassword = client.Password;
-                        rootScene.Authenticator.IsValidated = true;
-                        rootScene.Authenticator.LoginData.AutoCreated = false;
-                        rootScene.SaveAuthenticator = true;
-
                         client.SendLoadSavegame();
                         if (client.BlockUntilSavegameAvailable(Helpers.NetworkHelper.DefaultLongTimeout))
                         {
+                            rootScene.Authenticator.LoginData.Username = client.Username;
+                            rootScene.Authenticator.LoginData.HashedPassword = client.Password;
+                            rootScene.Authenticator.IsValidated = true;
+                            rootScene.Authenticator.LoginData.AutoCreated = false;
+                            rootScene.SaveAuthenticator = true;
+
                             // Clearing ServerAccountData means the downloaded savegame becomes the
                             // only account state.
                             rootScene.ServerAccountData = null;
@@ -288,6 +288,11 @@ namespace Soulcraft.UI.Scenes.Popups.Menu
                             {
                                 rootScene.Player = rootScene.AccountData.CharacterList[rootScene.AccountData.LastPlayedCharakterId];
                             }
+                        }
+                        else
+                        {
+                            rootScene.ShowMessageBox(Localization.Get("messageheader_error"), Localization.Get("tilecontent_sariel_login_tryagain"), MessageBoxPopup.MessageButton.OK);
+                            loginSuccessful = false;
                         }
                     }
                     else
