@@ -169,6 +169,38 @@ namespace Soulcraft.Tests.UI
 		}
 
 		[Fact]
+		public void TheHeroLotteryCanStartWhenItIsAllowedAfterAnOpeningWhileItWasNot()
+		{
+			CloseMessageBoxes(root.GetUIInstance<MessageBoxPopup>());
+			var lottery = root.GetUIInstance<ShapeRotationPopup>();
+			try
+			{
+				root.AccountData.AllowHeroRandomization = false;
+				root.OpenPopupScene(lottery);
+				Tick();
+				Assert.False(lottery.buttonBar[0].Visible);
+				root.ClosePopupScene();
+				Tick();
+
+				root.AccountData.AllowHeroRandomization = true;
+				root.OpenPopupScene(lottery);
+				Tick();
+				Assert.Same(lottery, root.GetActivePopup());
+				Assert.True(lottery.buttonBar[0].Visible);
+				Assert.Equal(ActionButtonState.Refresh, lottery.buttonBar[0].ActionState);
+			}
+			finally
+			{
+				if (root.GetActivePopup() == lottery)
+				{
+					root.ClosePopupScene();
+				}
+				root.AccountData.AllowHeroRandomization = true;
+				Tick(2);
+			}
+		}
+
+		[Fact]
 		public void QueuedMessageBoxesOpenOneAfterTheOtherEachOnATickOfItsOwn()
 		{
 			CloseMessageBoxes(root.GetUIInstance<MessageBoxPopup>());

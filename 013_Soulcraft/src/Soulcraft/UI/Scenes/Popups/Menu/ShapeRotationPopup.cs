@@ -116,6 +116,8 @@ namespace Soulcraft.UI.Scenes.Popups.Menu {
 			//Permission
 			if (!rootScene.AccountData.AllowHeroRandomization)
 				popupState = PopupState.Waiting;
+			else if (popupState == PopupState.Waiting)
+				popupState = PopupState.Start;
 
 			//Hint
 			hintTile = cache.Get<HintTile>();
