@@ -206,13 +206,7 @@ namespace Delta.ContentSystem.Graphics.Images
                 data = new byte[size + startOffset];
                 // A single Read call may return fewer bytes than requested, so read until the
                 // buffer is full or the stream ends; the warning below reports a mismatch.
-                var readBytes = 0;
-                int chunkBytes;
-                while (readBytes < data.Length &&
-                       (chunkBytes = stream.Read(data, readBytes, data.Length - readBytes)) > 0)
-                {
-                    readBytes += chunkBytes;
-                }
+                var readBytes = stream.ReadAtLeast(data, data.Length, false);
 
                 if (readBytes != (size + startOffset))
                 {
