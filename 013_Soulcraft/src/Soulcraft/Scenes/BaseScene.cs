@@ -105,7 +105,7 @@ namespace Soulcraft.Scenes
                 // The first element with a given identifier keeps its name unchanged; only the
                 // later ones get a number appended.
                 identifier = element.Identifier + (number != 0 ? number.ToString() : "");
-                while (HasChildWithIdentifier(identifier))
+                while (FindChild(identifier) != null)
                 {
                     number++;
                     identifier = element.Identifier + number.ToString();
@@ -125,20 +125,20 @@ namespace Soulcraft.Scenes
         }
 
         /// <summary>
-        /// Checks whether a child already uses the given identifier.
+        /// Returns the child with the given identifier, or null without a warning.
         /// </summary>
         /// <param name="identifier">The identifier to look for.</param>
-        /// <returns>Whether a child has this identifier.</returns>
-        private bool HasChildWithIdentifier(string identifier)
+        /// <returns>The child with this identifier, or null.</returns>
+        private IUIElement FindChild(string identifier)
         {
             foreach (IUIElement child in Children)
             {
                 if (child.Identifier == identifier)
                 {
-                    return true;
+                    return child;
                 }
             }
-            return false;
+            return null;
         }
 
         /// <summary>
@@ -268,16 +268,13 @@ namespace Soulcraft.Scenes
         /// found matching the identifier.</returns>
         protected IUIElement GetChild(string identifier)
         {
-            foreach (IUIElement child in Children)
-            {
-                if (child.Identifier == identifier)
-                {
-                    return child;
-                }
-            }
+            IUIElement child = FindChild(identifier);
             // A missing identifier does not throw; the caller gets null and has to check for it.
-            Log.Warning("Can not find child with the identifier '" + identifier + "'. Please check this in our scene file.");
-            return null;
+            if (child == null)
+            {
+                Log.Warning("Can not find child with the identifier '" + identifier + "'. Please check this in our scene file.");
+            }
+            return child;
         }
 
         /// <summary>
