@@ -150,8 +150,8 @@ namespace Soulcraft.UI.Textboxes
 
             set
             {
-                // Rebuilds the font only on a real change; Layer keeps text one layer higher, but
-                // this path uses drawLayer itself.
+                // Rebuilds the font only on a real change, one layer above the background like
+                // Layer does.
                 if ( fontSize != value )
                 {
                     fontSize = value;
@@ -163,7 +163,7 @@ namespace Soulcraft.UI.Textboxes
                         design.TextFont = Font.GetFont(
                             Font.GameFontName,
                             Font.GetScaledFontSize( fontSize ),
-                            drawLayer );
+                            drawLayer + 1 );
                     }
                 }
             }
