@@ -221,6 +221,7 @@ public class CharacterTile : BaseTile
             if (levelLabel != null)
             {
                 levelLabel.Text = Localization.Get("popuptext_sync_level", Character.Level.ToString());
+                levelLabel.Visible = true;
             }
         }
     }
