@@ -132,6 +132,10 @@ namespace Soulcraft.UI.Tiles
                 // Gold covers only the shortfall: price 100 with 30 owned gives 70 to buy, leaving
                 // an essence price of 30 and a gold price of 70 times EssenceCost.
                 SecureLong essencesToBuy = EssencePrice - essencesAvailable;
+                if (essencesToBuy < 0)
+                {
+                    essencesToBuy = new SecureLong(0L);
+                }
 
                 EssencePrice -= essencesToBuy;
                 GoldPrice = essencesToBuy * ItemHelper.EssenceCost;
