@@ -2,16 +2,19 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using Delta.Platforms.MonoDroid;
+using Delta.UserInterface.Controls;
 using Delta.UserInterface.I18n;
 using Delta.Utilities.Helpers;
 using Soulcraft.Player;
 using Soulcraft.UI;
 using Soulcraft.UI.Buttons;
 using Soulcraft.UI.Controls;
+using Soulcraft.UI.Notifications.GoldRewards;
 using Soulcraft.UI.Scenes;
 using Soulcraft.UI.Scenes.Pages.MainPages;
 using Soulcraft.UI.Scenes.Pages.SubPages;
 using Soulcraft.UI.Scenes.Popups.Menu;
+using Soulcraft.UI.Tiles;
 using Xunit;
 using static Soulcraft.Tests.UI.MenuSteps;
 using MessageResult = Soulcraft.UI.Scenes.Popups.Menu.MessageBoxPopup.MessageResult;
@@ -227,6 +230,25 @@ namespace Soulcraft.Tests.UI
 			Assert.True(root.IsAnyMessageBoxOpen());
 			box.OnBack(null);
 			Assert.Equal(new[] { "First " + MessageResult.OK, "Second " + MessageResult.OK }, answers);
+		}
+
+		[Fact]
+		public void TheClaimedMarkOfARewardTileThatShowedTheHeroLotteryBeforeSitsOnTheTileWhereAFreshTilesDoes()
+		{
+			GoldRewardTile fresh = root.GetClonedTile<GoldRewardTile>();
+			fresh.Reward = GoldRewardManager.Instance.GetReward(RewardCategory.Social, 1);
+			fresh.LockState = GoldRewardTile.ClaimState.Claimed;
+			// A page reuses its reward tiles when it fills its cards again.
+			GoldRewardTile reused = root.GetClonedTile<GoldRewardTile>();
+			reused.Reward = GoldRewardManager.Instance.GetReward(RewardCategory.HeroLottery, 1);
+			reused.Reward = GoldRewardManager.Instance.GetReward(RewardCategory.Social, 1);
+			reused.LockState = GoldRewardTile.ClaimState.Claimed;
+			fresh.Update();
+			reused.Update();
+
+			Panel mark = reused.GetChild<Panel>("ClaimedPicture", true);
+			Assert.Equal(fresh.GetChild<Panel>("ClaimedPicture", true).DrawArea, mark.DrawArea);
+			Assert.True(reused.DrawArea.Intersects(mark.DrawArea.Center));
 		}
 	}
 }

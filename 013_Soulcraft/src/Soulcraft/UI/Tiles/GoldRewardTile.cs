@@ -167,13 +167,15 @@ namespace Soulcraft.UI.Tiles
                     extraIcon.DefaultMaterial.Name = "LotteryCircleFace";
                     extraIcon.Visible = true;
                     // This moves the claimed overlay onto the lottery face so it is drawn above
-                    // it. A later refresh with a non-lottery reward does not move it back.
-                    picturePanel.Remove(claimedPicturePanel);
+                    // it. A later refresh with a non-lottery reward moves it back.
+                    claimedPicturePanel.Parent.Remove(claimedPicturePanel);
                     extraIcon.Add(claimedPicturePanel);
                 }
                 else
                 {
                     extraIcon.Visible = false;
+                    if (extraIcon.Remove(claimedPicturePanel))
+                        Add(claimedPicturePanel);
                 }
               
 
