@@ -219,6 +219,11 @@ namespace Soulcraft.UI.Tiles
                 secondStatName.Text = Localization.Get("daily_challenge_start_level");
                 secondStatName.FontColor = Color.White;
 				secondStatIcon.DefaultMaterial.Name = "MiniChallenge";
+				secondStatName.Visible = true;
+				secondStatIcon.Visible = true;
+				firstStatName.Visible = true;
+				infoPlayerLevelLabel.Visible = true;
+				infoDefLevelLabel.Visible = true;
             }
 		}
 	}
