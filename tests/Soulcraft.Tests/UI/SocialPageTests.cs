@@ -208,6 +208,26 @@ namespace Soulcraft.Tests.UI
 		}
 
 		[Fact]
+		public void AnAttackTheServerReportedWhileItsLocalEventIsStillHeldCountsOnceOnTheOpponentsTile()
+		{
+			// The opponent beat the player's defence and the player won its attack, which the server
+			// already reports while the savegame that carries it has not been confirmed.
+			LadderContainer league = root.LadderContainer;
+			league.OwnPlayer.UserId = 1;
+			league.OwnLadderPlayer = new LadderPlayer { UserId = 1, PlayerName = "Own" };
+			LadderPlayer opponent = new LadderPlayer { UserId = 2, PlayerName = "Opponent" };
+			league.LadderPlayers.Add(opponent);
+			league.LadderEvents.Add(new LadderEvent { UserId1 = 2, UserId2 = 1, User1MpPoints = 5 });
+			league.LadderEvents.Add(new LadderEvent { UserId1 = 1, UserId2 = 2, User1MpPoints = 10 });
+			league.CurrentOpponent = opponent;
+			Assert.True(league.CreateAttackEvent(10));
+
+			SocialLeagueEnemyTile tile = root.GetClonedTile<SocialLeagueEnemyTile>();
+			tile.SocialPlayer = opponent;
+			Assert.Equal(ChallengeResult.Draw, tile.ResultSoFar);
+		}
+
+		[Fact]
 		public void TheClanLeaderKicksAnotherAccountsMemberWhoseCharacterHasTheLeadersIndex()
 		{
 			// The friend server's login gives the player the user id the clans know it by, as the

@@ -499,8 +499,8 @@ namespace Soulcraft.UI.Tiles
                     }
                 }
                 // The locally held event for an attack on this opponent is applied like a server
-                // attack event; if both exist, the server result is combined a second time.
-                if (rootScene.LadderContainer.LocalLadderEvent != null && rootScene.LadderContainer.LocalLadderEvent.CharacterId2 == ladderPlayer.CharacterId && rootScene.LadderContainer.LocalLadderEvent.UserId2 == ladderPlayer.UserId)
+                // attack event; it is used only while the server has not reported that attack.
+                if (!foundDefenseEvent && rootScene.LadderContainer.LocalLadderEvent != null && rootScene.LadderContainer.LocalLadderEvent.CharacterId2 == ladderPlayer.CharacterId && rootScene.LadderContainer.LocalLadderEvent.UserId2 == ladderPlayer.UserId)
                 {
                     if (rootScene.LadderContainer.LocalLadderEvent.User1MpPoints > 0)
                     {
