@@ -587,14 +587,15 @@ namespace Soulcraft.UI.Tiles
             if (this.detailsPopup is FreeItemPopup popup)
             {
                 // The clone gets the state copied over, then its elements are initialized and it
-                // is refreshed before it is shown. GoldPackage is not copied, so for
-                // PaidPlatformGold the clone's Refresh reads its own GoldPackage.
+                // is refreshed before it is shown. GoldPackage is copied too, so for
+                // PaidPlatformGold the clone's Refresh reads the same package.
                 FreeGoldTile tile = Program.RootScene.GetClonedTile<FreeGoldTile>();
                 tile.FreeGoldAmount = this.FreeGoldAmount;
                 tile.GoldValueModifier = this.GoldValueModifier;
                 tile.Type = this.Type;
                 tile.IsLocked = this.IsLocked;
                 tile.IsClaimed = this.IsClaimed;
+                tile.GoldPackage = this.GoldPackage;
                 tile.InitializeCustomElements();
                 tile.ShowDetailsButton = false;
                 tile.Refresh();
