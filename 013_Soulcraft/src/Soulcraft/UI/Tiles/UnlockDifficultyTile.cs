@@ -139,7 +139,7 @@ namespace Soulcraft.UI.Tiles
             {
                 unlockPicturePanel.DefaultMaterial = new Material("Difficulty");
             }
-            UnlockPictureMaterialName = "Diffculty";
+            UnlockPictureMaterialName = "Difficulty";
         }
 
         public override void InitializeCustomElements()
