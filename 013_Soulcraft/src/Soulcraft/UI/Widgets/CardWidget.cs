@@ -184,14 +184,13 @@ namespace Soulcraft.UI.Widgets
             // x 0.25 card becomes 0.20625 x 0.275 while selected.
             float selectScale = IsSelected ? 1.1f : 1f;
 
-            var center = base.LocalArea.Center;
+            var center = this.internalArea.Center;
             var size = this.internalArea.Size * selectScale;
 
             base.LocalArea = new Rectangle(center - (Point)(size * 0.5f), size);
 
             if (itemWidget != null)
-                this.itemWidget.Position = this.LocalArea.Center -
-                (Point)(this.itemWidget.Size * 0.5f);
+                this.itemWidget.Position = (Point)((size - this.itemWidget.Size) * 0.5f);
         }
 
         public void FlipCard()
