@@ -780,6 +780,8 @@ namespace Soulcraft.UI.Widgets.GameWidgets
                 // Needs an amulet and an active attack skill; the widgets are rebuilt rather than
                 // moved so each keeps showing its current ability after it was used.
                 if (this.player.Abilities[(int)EquipmentType.Amulet] != null &&
+                    this.weaponSkillWidget != null &&
+                    this.amuletSkillWidget != null &&
                     this.activeAttackSkillType != EquipmentType.Invalid)
                 {
                     if (this.activeAttackSkillType == this.weaponSkillWidget.SkillType)
