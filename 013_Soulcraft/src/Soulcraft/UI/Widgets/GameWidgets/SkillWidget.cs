@@ -278,21 +278,27 @@ namespace Soulcraft.UI.Widgets.GameWidgets
         private void OnSizeChanged(BaseUIElement sender, Size newSize, Size oldSize)
         {
             // Scale is the ratio of new to old size, e.g. 0.12 to 0.24 gives 2. A zero old size
-            // divides by zero, and the labels are null when there is no skill.
+            // divides by zero, and the labels, null when there is no skill, are left out.
             Size scale = new Size(newSize.Width / oldSize.Width, newSize.Height / oldSize.Height);
 
-            this.skillLabel.Position *= (Point)scale;
-            this.skillLabel.Size *= scale;
-            // Truncating to int makes repeated small scalings shrink the font a little each time.
-            this.skillLabel.FontSize = (int)(this.skillLabel.FontSize * scale.Height);
+            if (this.skillLabel != null)
+            {
+                this.skillLabel.Position *= (Point)scale;
+                this.skillLabel.Size *= scale;
+                // Truncating to int makes repeated small scalings shrink the font a little each time.
+                this.skillLabel.FontSize = (int)(this.skillLabel.FontSize * scale.Height);
+            }
 
             this.borderLabel.Position *= (Point)scale;
             this.borderLabel.Size *= scale;
             this.borderLabel.FontSize = (int)(this.borderLabel.FontSize * scale.Height);
 
-            this.skillLevelLabel.Position *= (Point)scale;
-            this.skillLevelLabel.Size *= scale;
-            this.skillLevelLabel.FontSize = (int)(this.skillLevelLabel.FontSize * scale.Height);
+            if (this.skillLevelLabel != null)
+            {
+                this.skillLevelLabel.Position *= (Point)scale;
+                this.skillLevelLabel.Size *= scale;
+                this.skillLevelLabel.FontSize = (int)(this.skillLevelLabel.FontSize * scale.Height);
+            }
         }
     }
 }
