@@ -441,22 +441,11 @@ namespace Soulcraft.UI.Widgets
         /// <param name="e">Command</param>
         private void OnLeftButtonClicked(BaseUIElement sender, Delta.InputSystem.Command e)
         {
-            for (int i = 0; i < ItemCollectionWidget.DefaultItemCountPerPage; i++)
-            {
-                // Fills the slots from the previous page before the page number is decremented.
-                int realPos = (this.page - 1 - 1) * ItemCollectionWidget.DefaultItemCountPerPage + i;
-                if (realPos < this.items.Count)
-                {
-                    this.itemWidgets[i].Item = this.items[realPos];
-                }
-                else
-                {
-                    this.itemWidgets[i].Item = null;
-                }
-            }
             // The page is only lowered here; the inactive left arrow on page 1 keeps it from going
             // below 1.
             --this.page;
+            // Fills the slots from the new page, swapping widget types as needed.
+            this.UpdateItems();
             this.UpdateButtonNavigationsStates();
 
             if (this.ClickedLeft != null)
@@ -476,20 +465,9 @@ namespace Soulcraft.UI.Widgets
         /// <param name="e">Command</param>
         private void OnRightButtonClicked(BaseUIElement sender, Delta.InputSystem.Command e)
         {
-            for (int i = 0; i < ItemCollectionWidget.DefaultItemCountPerPage; i++)
-            {
-                // Fills the slots from the next page before the page number is incremented.
-                int realPos = (this.page - 1 + 1) * ItemCollectionWidget.DefaultItemCountPerPage + i;
-                if (realPos < this.items.Count)
-                {
-                    this.itemWidgets[i].Item = this.items[realPos];
-                }
-                else
-                {
-                    this.itemWidgets[i].Item = null;
-                }
-            }
             ++this.page;
+            // Fills the slots from the new page, swapping widget types as needed.
+            this.UpdateItems();
             this.UpdateButtonNavigationsStates();
 
             if (this.ClickedRight != null)
