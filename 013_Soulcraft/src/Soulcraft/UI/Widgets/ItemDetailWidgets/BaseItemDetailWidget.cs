@@ -794,9 +794,9 @@ namespace Soulcraft.UI.Widgets.ItemDetailWidgets
         }
 
         /// <summary>
-        /// Only hides elements, and only while page 2 is shown. The header that does not apply is
+        /// Only acts while page 2 is shown. The header that does not apply is
         /// hidden: the single-item copy when there is a compare item, otherwise the comparison
-        /// copy. Nothing here shows them again.
+        /// copy. The header that applies is shown.
         /// </summary>
         private void UpdateThirdPageItemVisibility(){
             if(currentPage == 2)
@@ -806,6 +806,11 @@ namespace Soulcraft.UI.Widgets.ItemDetailWidgets
                     singleItemBackgroundThirdPage.Visible = false;
                     singleItemLabelThirdPage.Visible = false;
                     singleItemWidgetThirdPage.Visible = false;
+                    multiItemBackgroundThirdPage.Visible = true;
+                    leftItemWidgetThirdPage.Visible = true;
+                    rightItemWidgetThirdPage.Visible = true;
+                    leftItemLabelThirdPage.Visible = true;
+                    rightItemLabelThirdPage.Visible = true;
                 }
                 else
                 {
@@ -814,6 +819,9 @@ namespace Soulcraft.UI.Widgets.ItemDetailWidgets
                     rightItemWidgetThirdPage.Visible = false;
                     leftItemLabelThirdPage.Visible = false;
                     rightItemLabelThirdPage.Visible = false;
+                    singleItemBackgroundThirdPage.Visible = true;
+                    singleItemLabelThirdPage.Visible = true;
+                    singleItemWidgetThirdPage.Visible = true;
                 }
             }
         }
