@@ -8,6 +8,7 @@ using Soulcraft.Guardian;
 using Soulcraft.Multiplayer;
 using Soulcraft.UI.InGame;
 using Soulcraft.UI.InGame.SoulcraftLayout;
+using Soulcraft.UI.Widgets;
 using Xunit;
 
 namespace Soulcraft.Tests.UI
@@ -97,6 +98,25 @@ namespace Soulcraft.Tests.UI
 			{
 				Setup.TabletControls = tabletControls;
 			}
+		}
+
+		[Fact]
+		public void TheHintFingerCirclesTheGivenPositionAfterPointingAtAButton()
+		{
+			var button = new Panel { Size = new Size(0.1f, 0.1f) };
+			button.Update();
+			var stick = new Point(0.2f, 0.6f);
+			var finger = new TutorialFinger();
+			finger.Point(button);
+			finger.Circle(stick, 0);
+			finger.Update();
+
+			// It lands where a finger that only circled that position lands.
+			var circling = new TutorialFinger { Visible = true };
+			circling.Circle(stick, 0);
+			circling.Update();
+			Assert.Equal(circling.Margin.Left, finger.Margin.Left, 4);
+			Assert.Equal(circling.Margin.Top, finger.Margin.Top, 4);
 		}
 
 		[Fact]

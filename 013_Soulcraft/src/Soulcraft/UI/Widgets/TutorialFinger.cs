@@ -80,6 +80,7 @@ namespace Soulcraft.UI.Widgets
       this.dynamicRadius = false;
       this.radius = radius;
       this.onCircle = true;
+      this.pointElement = (BaseElement) null;
       this.Point(originPosition);
       this.onPoint = false;
     }
