@@ -321,7 +321,7 @@ namespace WelveVio.Collision
             }
 
             //check if there was an edge collision
-            if (collisionEdge)
+            if (collisionEdge && t0 <= 1.0f)
             {
                 // For an edge hit the normal points from the contact point back to the sphere's
                 // last center, not to its center at the time of impact.
@@ -355,7 +355,7 @@ namespace WelveVio.Collision
                 float distance;
                 Triangle triangle = octree.GetTriangle(trianglesToCheck[i]);
 
-                if(Intersect(ray, triangle, out distance) && distance < minimumDistance)
+                if(Intersect(ray, triangle, out distance) && distance >= 0 && distance < minimumDistance)
                 {
                     minimumDistance = distance;
                     position = ray.Position + ray.Direction * minimumDistance;
@@ -492,8 +492,8 @@ namespace WelveVio.Collision
             //out default
             float distance = float.MaxValue;
 
-            //if the squared direction length is smaller than the squared radius, there is no hit
-            if (sqrDistance < sqrRadius)
+            //if the direction has no length, there is no hit
+            if (sqrDistance < NoMovementEpsilon)
             {
                 distance = 0.0f;
                 return false;
