@@ -270,7 +270,7 @@ namespace WelveVio.Collision
 
             float newT;
             bool collision = false;
-            // Starting at 2 lets any root up to 2 count, so a vertex or edge time may exceed 1.
+            // Starting at 2 lets any root up to 2 through here; a time past 1 is not reported below.
             t0 = 2f;
 
             //Check p0
@@ -387,7 +387,7 @@ namespace WelveVio.Collision
             
             #endregion
 
-            if (collision)
+            if (collision && t0 <= 1f)
             {
                 // For a vertex or edge hit, the sliding normal points from the contact point to
                 // the sphere's start position, not to its centre at the moment of contact.
@@ -423,7 +423,7 @@ namespace WelveVio.Collision
 
                 if (Intersect(ray, currentTriangle, out currentDistance))
                 {
-                    if (currentDistance < nearestDistance)
+                    if (currentDistance >= 0 && currentDistance < nearestDistance)
                     {
                         nearestDistance = currentDistance;
                         position = ray.Position + ray.Direction * nearestDistance;
@@ -538,7 +538,7 @@ namespace WelveVio.Collision
 
             float raySphereLineDistance = d.LengthSquared;
             float t = float.MaxValue;
-            if (raySphereLineDistance < sphereRadiusSquared)
+            if (raySphereLineDistance <= 0)
             {
                 t = 0;
                 return false;

@@ -1,6 +1,7 @@
 using Delta.Utilities.Datatypes;
 using Delta.Utilities.Datatypes.Collisions;
 using WelveVio;
+using WelveVio.Collision;
 using WelveVio.Geometry;
 using WelveVio.Geometry.Primitives;
 using WelveVio.Physics;
@@ -36,6 +37,34 @@ namespace Soulcraft.Tests.Libraries
 			ball.Position = new Vector(ball.Position.X, 5, 0);
 			system.Tick(0.1f);
 			Assert.Equal(5, ball.Position.Y);
+		}
+
+		[Fact]
+		public void MovingSphereIsNotPulledToAnEdgeItWouldReachOnlyPastItsMove()
+		{
+			PhysicSystem<string> system = new PhysicSystem<string>();
+			// An upright edge at x = 2.4, 0.9 beside the ball's path: the ball first touches it with
+			// its centre near x = 1.96, past the move to x = 1.5.
+			TriangleMesh wall = new TriangleMesh(Vector.Zero);
+			wall.CreateMesh(new[] { new Vector(2.4f, 0.9f, -1), new Vector(2.4f, 0.9f, 1), new Vector(5, 0.9f, 0) }, new ushort[] { 0, 1, 2 });
+			Body<string> ball = new Body<string>(new Sphere(Vector.Zero, 1));
+			system.AddBody(new Body<string>(wall));
+			system.AddBody(ball);
+			ball.Position = new Vector(1.5f, 0, 0);
+			system.Tick(0.1f);
+			Assert.Equal(1.5f, ball.Position.X, 3);
+		}
+
+		[Fact]
+		public void GroundRayHitsTheFloorBelowItsStartNotASlopeAboveIt()
+		{
+			// The slope rises over the ray's start: straight above it at z = 3.
+			TriangleMesh ground = new TriangleMesh(Vector.Zero);
+			ground.CreateMesh(new[] { new Vector(-10, -10, 0), new Vector(30, -10, 0), new Vector(-10, 30, 0),
+				new Vector(0, -1, 4), new Vector(0, 1, 4), new Vector(2, 0, 0) }, new ushort[] { 0, 1, 2, 3, 4, 5 });
+			Vector position, normal;
+			Assert.True(CollisionCheck.Intersect(new Ray(new Vector(0.5f, 0, 2), -Vector.UnitZ), ground, out position, out normal));
+			Assert.Equal(new Vector(0.5f, 0, 0), position);
 		}
 	}
 }
