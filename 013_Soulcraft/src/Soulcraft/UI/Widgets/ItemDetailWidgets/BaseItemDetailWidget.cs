@@ -801,28 +801,15 @@ namespace Soulcraft.UI.Widgets.ItemDetailWidgets
         private void UpdateThirdPageItemVisibility(){
             if(currentPage == 2)
             {
-                if(leftItemWidget.Item != null)
-                {
-                    singleItemBackgroundThirdPage.Visible = false;
-                    singleItemLabelThirdPage.Visible = false;
-                    singleItemWidgetThirdPage.Visible = false;
-                    multiItemBackgroundThirdPage.Visible = true;
-                    leftItemWidgetThirdPage.Visible = true;
-                    rightItemWidgetThirdPage.Visible = true;
-                    leftItemLabelThirdPage.Visible = true;
-                    rightItemLabelThirdPage.Visible = true;
-                }
-                else
-                {
-                    multiItemBackgroundThirdPage.Visible = false;
-                    leftItemWidgetThirdPage.Visible = false;
-                    rightItemWidgetThirdPage.Visible = false;
-                    leftItemLabelThirdPage.Visible = false;
-                    rightItemLabelThirdPage.Visible = false;
-                    singleItemBackgroundThirdPage.Visible = true;
-                    singleItemLabelThirdPage.Visible = true;
-                    singleItemWidgetThirdPage.Visible = true;
-                }
+                bool hasCompareItem = leftItemWidget.Item != null;
+                singleItemBackgroundThirdPage.Visible = !hasCompareItem;
+                singleItemLabelThirdPage.Visible = !hasCompareItem;
+                singleItemWidgetThirdPage.Visible = !hasCompareItem;
+                multiItemBackgroundThirdPage.Visible = hasCompareItem;
+                leftItemWidgetThirdPage.Visible = hasCompareItem;
+                rightItemWidgetThirdPage.Visible = hasCompareItem;
+                leftItemLabelThirdPage.Visible = hasCompareItem;
+                rightItemLabelThirdPage.Visible = hasCompareItem;
             }
         }
 
