@@ -1,5 +1,0 @@
-using Android.Runtime;
-
-namespace Org.OpenUDID
-{
-}
