@@ -345,8 +345,8 @@ namespace Soulcraft.UI.Scenes.Tiles
                 // Bar lengths and thicknesses scale with the current DrawArea, so the frame
                 // follows any resizing. horizontalSize makes a bar about 1.06 times the tile width
                 // and 0.047 times its height.
-                Single num = base.DrawArea.Width * this.horizontalSize.Width;
-                Single num2 = base.DrawArea.Height * this.horizontalSize.Height;
+                Single barWidth = base.DrawArea.Width * this.horizontalSize.Width;
+                Single barHeight = base.DrawArea.Height * this.horizontalSize.Height;
                 Color color = Color.White;
                 color.A = MathHelper.Abs(MathHelper.Sin(this.currentGlowBlendColor));
                 this.tileRedBottom.BlendColor = color;
@@ -357,12 +357,12 @@ namespace Soulcraft.UI.Scenes.Tiles
                 // height, so the border sits just beyond the tile edges. On a tile 0.5 wide this
                 // is about 0.016.
                 this.frameOffset = new Size(0.03231f * base.DrawArea.Width, 0.02821f * base.DrawArea.Height);
-                this.redBottomDrawArea = new Rectangle(base.DrawArea.Center.X - num * 0.5f, base.DrawArea.Bottom - num2 + this.frameOffset.Height, num, num2);
-                this.redTopDrawArea = new Rectangle(base.DrawArea.Center.X - num * 0.5f, base.DrawArea.Top - this.frameOffset.Height, num, num2);
-                num = base.DrawArea.Width * this.verticalSize.Width;
-                num2 = base.DrawArea.Height * this.verticalSize.Height;
-                this.redLeftDrawArea = new Rectangle(base.DrawArea.Left - this.frameOffset.Width, base.DrawArea.Center.Y - num2 * 0.5f, num, num2);
-                this.redRightDrawArea = new Rectangle(base.DrawArea.Right - num + this.frameOffset.Width, base.DrawArea.Center.Y - num2 * 0.5f, num, num2);
+                this.redBottomDrawArea = new Rectangle(base.DrawArea.Center.X - barWidth * 0.5f, base.DrawArea.Bottom - barHeight + this.frameOffset.Height, barWidth, barHeight);
+                this.redTopDrawArea = new Rectangle(base.DrawArea.Center.X - barWidth * 0.5f, base.DrawArea.Top - this.frameOffset.Height, barWidth, barHeight);
+                barWidth = base.DrawArea.Width * this.verticalSize.Width;
+                barHeight = base.DrawArea.Height * this.verticalSize.Height;
+                this.redLeftDrawArea = new Rectangle(base.DrawArea.Left - this.frameOffset.Width, base.DrawArea.Center.Y - barHeight * 0.5f, barWidth, barHeight);
+                this.redRightDrawArea = new Rectangle(base.DrawArea.Right - barWidth + this.frameOffset.Width, base.DrawArea.Center.Y - barHeight * 0.5f, barWidth, barHeight);
             }
             else if (this.Active && !SuppressActiveBorder)
             {
@@ -371,21 +371,21 @@ namespace Soulcraft.UI.Scenes.Tiles
                 {
                     this.currentGlowBlendColor = 0f;
                 }
-                Single num = base.DrawArea.Width * this.horizontalSize.Width;
-                Single num2 = base.DrawArea.Height * this.horizontalSize.Height;
-                Color color2 = Color.White;
-                color2.A = MathHelper.Abs(MathHelper.Sin(this.currentGlowBlendColor));
-                this.tileGlowBottom.BlendColor = color2;
-                this.tileGlowTop.BlendColor = color2;
-                this.tileGlowLeft.BlendColor = color2;
-                this.tileGlowRight.BlendColor = color2;
+                Single barWidth = base.DrawArea.Width * this.horizontalSize.Width;
+                Single barHeight = base.DrawArea.Height * this.horizontalSize.Height;
+                Color color = Color.White;
+                color.A = MathHelper.Abs(MathHelper.Sin(this.currentGlowBlendColor));
+                this.tileGlowBottom.BlendColor = color;
+                this.tileGlowTop.BlendColor = color;
+                this.tileGlowLeft.BlendColor = color;
+                this.tileGlowRight.BlendColor = color;
                 this.frameOffset = new Size(0.03231f * base.DrawArea.Width, 0.02821f * base.DrawArea.Height);
-                this.glowBottomDrawArea = new Rectangle(base.DrawArea.Center.X - num * 0.5f, base.DrawArea.Bottom - num2 + this.frameOffset.Height, num, num2);
-                this.glowTopDrawArea = new Rectangle(base.DrawArea.Center.X - num * 0.5f, base.DrawArea.Top - this.frameOffset.Height, num, num2);
-                num = base.DrawArea.Width * this.verticalSize.Width;
-                num2 = base.DrawArea.Height * this.verticalSize.Height;
-                this.glowLeftDrawArea = new Rectangle(base.DrawArea.Left - this.frameOffset.Width, base.DrawArea.Center.Y - num2 * 0.5f, num, num2);
-                this.glowRightDrawArea = new Rectangle(base.DrawArea.Right - num + this.frameOffset.Width, base.DrawArea.Center.Y - num2 * 0.5f, num, num2);
+                this.glowBottomDrawArea = new Rectangle(base.DrawArea.Center.X - barWidth * 0.5f, base.DrawArea.Bottom - barHeight + this.frameOffset.Height, barWidth, barHeight);
+                this.glowTopDrawArea = new Rectangle(base.DrawArea.Center.X - barWidth * 0.5f, base.DrawArea.Top - this.frameOffset.Height, barWidth, barHeight);
+                barWidth = base.DrawArea.Width * this.verticalSize.Width;
+                barHeight = base.DrawArea.Height * this.verticalSize.Height;
+                this.glowLeftDrawArea = new Rectangle(base.DrawArea.Left - this.frameOffset.Width, base.DrawArea.Center.Y - barHeight * 0.5f, barWidth, barHeight);
+                this.glowRightDrawArea = new Rectangle(base.DrawArea.Right - barWidth + this.frameOffset.Width, base.DrawArea.Center.Y - barHeight * 0.5f, barWidth, barHeight);
             }
             if (Delta.UserInterface.Base.BaseElement.NotifiedElements.Contains(this))
             {
