@@ -145,11 +145,11 @@ namespace Soulcraft.UI.Scenes.Popups.Menu
 			}
 			// The step per frame is capped at 0.02 so a long frame cannot jump far past the open
 			// position. For example, at Time.Delta 0.005 the step is 0.01; at 0.05 it is 0.02.
-			float num = Math.Min(2f * Time.Delta, 0.02f);
-			this.keyboardPanel.Margin = new Margin(this.keyboardPanel.Margin.Left, this.keyboardPanel.Margin.Top - num, this.keyboardPanel.Margin.Right, this.keyboardPanel.Margin.Bottom);
-			this.topBorderPanel.Margin = new Margin(this.topBorderPanel.Margin.Left, this.topBorderPanel.Margin.Top - num, this.topBorderPanel.Margin.Right, this.topBorderPanel.Margin.Bottom);
-			this.leftBorderPanel.Margin = new Margin(this.leftBorderPanel.Margin.Left, this.leftBorderPanel.Margin.Top - num, this.leftBorderPanel.Margin.Right, this.leftBorderPanel.Margin.Bottom);
-			this.rightBorderPanel.Margin = new Margin(this.rightBorderPanel.Margin.Left, this.rightBorderPanel.Margin.Top - num, this.rightBorderPanel.Margin.Right, this.rightBorderPanel.Margin.Bottom);
+			float step = Math.Min(2f * Time.Delta, 0.02f);
+			this.keyboardPanel.Margin = new Margin(this.keyboardPanel.Margin.Left, this.keyboardPanel.Margin.Top - step, this.keyboardPanel.Margin.Right, this.keyboardPanel.Margin.Bottom);
+			this.topBorderPanel.Margin = new Margin(this.topBorderPanel.Margin.Left, this.topBorderPanel.Margin.Top - step, this.topBorderPanel.Margin.Right, this.topBorderPanel.Margin.Bottom);
+			this.leftBorderPanel.Margin = new Margin(this.leftBorderPanel.Margin.Left, this.leftBorderPanel.Margin.Top - step, this.leftBorderPanel.Margin.Right, this.leftBorderPanel.Margin.Bottom);
+			this.rightBorderPanel.Margin = new Margin(this.rightBorderPanel.Margin.Left, this.rightBorderPanel.Margin.Top - step, this.rightBorderPanel.Margin.Right, this.rightBorderPanel.Margin.Bottom);
 			// Seed the hardware text buffer with the label so the next Opened tick only treats
 			// newly typed characters as input.
 			Input.Keyboard.InputText = this.label.Text;
@@ -180,38 +180,38 @@ namespace Soulcraft.UI.Scenes.Popups.Menu
 						}
 						else if (keyboardData.InputState == InputState.Released)
 						{
-							Delta.InputSystem.Buttons.KeyboardButton keyboardButton2 = keyboardData.KeyboardButton;
-							if (keyboardButton2 == Delta.InputSystem.Buttons.KeyboardButton.Enter)
+							Delta.InputSystem.Buttons.KeyboardButton keyboardButton = keyboardData.KeyboardButton;
+							if (keyboardButton == Delta.InputSystem.Buttons.KeyboardButton.Enter)
 							{
 								this.ButtonReleased(this.enterButton);
 							}
-							else if (keyboardButton2 == Delta.InputSystem.Buttons.KeyboardButton.BackSpace)
+							else if (keyboardButton == Delta.InputSystem.Buttons.KeyboardButton.BackSpace)
 							{
 								this.ButtonReleased(this.deleteButton);
 							}
-							else if (keyboardButton2 == Delta.InputSystem.Buttons.KeyboardButton.LeftShift || keyboardButton2 == Delta.InputSystem.Buttons.KeyboardButton.RightShift || keyboardButton2 == Delta.InputSystem.Buttons.KeyboardButton.Shift)
+							else if (keyboardButton == Delta.InputSystem.Buttons.KeyboardButton.LeftShift || keyboardButton == Delta.InputSystem.Buttons.KeyboardButton.RightShift || keyboardButton == Delta.InputSystem.Buttons.KeyboardButton.Shift)
 							{
 								this.ButtonReleased(this.shiftButton);
 							}
-							else if (keyboardButton2 == Delta.InputSystem.Buttons.KeyboardButton.Space)
+							else if (keyboardButton == Delta.InputSystem.Buttons.KeyboardButton.Space)
 							{
 								this.ButtonReleased(this.spaceButton);
 							}
 						}
 					}
 					string inputText = Input.Keyboard.InputText;
-					string text = this.currentInputText;
+					string previousText = this.currentInputText;
 					// Only growth of the hardware text buffer is handled. With previous "ab" and
 					// now "abcd", the new part "cd" is routed through the matching on-screen
 					// buttons; deletions in the buffer are ignored here, since Backspace comes
 					// through the key events above.
-					if (inputText.Length > text.Length)
+					if (inputText.Length > previousText.Length)
 					{
-						string text2 = ((text.Length > 0) ? inputText.Remove(0, text.Length) : inputText);
-						for (int i = 0; i < text2.Length; i++)
+						string typedText = ((previousText.Length > 0) ? inputText.Remove(0, previousText.Length) : inputText);
+						for (int i = 0; i < typedText.Length; i++)
 						{
-							string text3 = text2[i].ToString();
-							Button validButton = this.GetValidButton(text3);
+							string character = typedText[i].ToString();
+							Button validButton = this.GetValidButton(character);
 							// Space is skipped here because the Space key release above already
 							// sends it, which would otherwise add it twice.
 							if (validButton != null && validButton != this.spaceButton)
@@ -247,11 +247,11 @@ namespace Soulcraft.UI.Scenes.Popups.Menu
 				this.Close();
 				return;
 			}
-			float num = Math.Min(2f * Time.Delta, 0.02f);
-			this.keyboardPanel.Margin = new Margin(this.keyboardPanel.Margin.Left, this.keyboardPanel.Margin.Top + num, this.keyboardPanel.Margin.Right, this.keyboardPanel.Margin.Bottom);
-			this.topBorderPanel.Margin = new Margin(this.topBorderPanel.Margin.Left, this.topBorderPanel.Margin.Top + num, this.topBorderPanel.Margin.Right, this.topBorderPanel.Margin.Bottom);
-			this.rightBorderPanel.Margin = new Margin(this.rightBorderPanel.Margin.Left, this.rightBorderPanel.Margin.Top + num, this.rightBorderPanel.Margin.Right, this.rightBorderPanel.Margin.Bottom);
-			this.leftBorderPanel.Margin = new Margin(this.leftBorderPanel.Margin.Left, this.leftBorderPanel.Margin.Top + num, this.leftBorderPanel.Margin.Right, this.leftBorderPanel.Margin.Bottom);
+			float step = Math.Min(2f * Time.Delta, 0.02f);
+			this.keyboardPanel.Margin = new Margin(this.keyboardPanel.Margin.Left, this.keyboardPanel.Margin.Top + step, this.keyboardPanel.Margin.Right, this.keyboardPanel.Margin.Bottom);
+			this.topBorderPanel.Margin = new Margin(this.topBorderPanel.Margin.Left, this.topBorderPanel.Margin.Top + step, this.topBorderPanel.Margin.Right, this.topBorderPanel.Margin.Bottom);
+			this.rightBorderPanel.Margin = new Margin(this.rightBorderPanel.Margin.Left, this.rightBorderPanel.Margin.Top + step, this.rightBorderPanel.Margin.Right, this.rightBorderPanel.Margin.Bottom);
+			this.leftBorderPanel.Margin = new Margin(this.leftBorderPanel.Margin.Left, this.leftBorderPanel.Margin.Top + step, this.leftBorderPanel.Margin.Right, this.leftBorderPanel.Margin.Bottom);
 		}
 
 		public override void Close()
@@ -349,9 +349,9 @@ namespace Soulcraft.UI.Scenes.Popups.Menu
 			this.enterButton = this.keyboardPanel.GetChild<KeyboardButton>("KeyboardButtonEnter", true);
 			// The grid used for gamepad navigation expects exactly five rows named PannelRow1 to
 			// PannelRow5. Children that are not KeyboardButton end up as null entries.
-			int num = 5;
-			this.keyboardButtons = new KeyboardButton[num][];
-			for (int i = 0; i < num; i++)
+			int rowCount = 5;
+			this.keyboardButtons = new KeyboardButton[rowCount][];
+			for (int i = 0; i < rowCount; i++)
 			{
 				Panel child = this.keyboardPanel.GetChild<Panel>("PannelRow" + (i + 1), false);
 				List<BaseElement> children = child.GetChildren(0);
