@@ -86,8 +86,7 @@ namespace Soulcraft.UI.Scenes.Popups.Menu
 					this.label.Text = "";
 					for (int i = 0; i < this.passwordText.Length; i++)
 					{
-						Label label = this.label;
-						label.Text += "*";
+						this.label.Text += "*";
 					}
 				}
 				else
@@ -445,12 +444,10 @@ namespace Soulcraft.UI.Scenes.Popups.Menu
 				if (this.textbox.UsePassword)
 				{
 					this.passwordText += " ";
-					Label label = this.label;
-					label.Text += "*";
+					this.label.Text += "*";
 					return;
 				}
-				Label label2 = this.label;
-				label2.Text += " ";
+				this.label.Text += " ";
 				return;
 			}
 			else
@@ -503,8 +500,7 @@ namespace Soulcraft.UI.Scenes.Popups.Menu
 							this.passwordText += text;
 							for (int i = 0; i < text.Length; i++)
 							{
-								Label label3 = this.label;
-								label3.Text += "*";
+								this.label.Text += "*";
 							}
 							return;
 						}
@@ -512,8 +508,7 @@ namespace Soulcraft.UI.Scenes.Popups.Menu
 					}
 					else if (this.textbox.LimitedCharacterCount == -1 || this.label.Text.Length < this.textbox.LimitedCharacterCount)
 					{
-						Label label4 = this.label;
-						label4.Text += text;
+						this.label.Text += text;
 						return;
 					}
 				}
