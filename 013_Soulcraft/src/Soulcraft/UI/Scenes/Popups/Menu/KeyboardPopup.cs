@@ -144,7 +144,7 @@ namespace Soulcraft.UI.Scenes.Popups.Menu
 			}
 			// The step per frame is capped at 0.02 so a long frame cannot jump far past the open
 			// position. For example, at Time.Delta 0.005 the step is 0.01; at 0.05 it is 0.02.
-			float step = Math.Min(2f * Time.Delta, 0.02f);
+			float step = Math.Min(MovementSpeed * Time.Delta, 0.02f);
 			this.keyboardPanel.Margin = new Margin(this.keyboardPanel.Margin.Left, this.keyboardPanel.Margin.Top - step, this.keyboardPanel.Margin.Right, this.keyboardPanel.Margin.Bottom);
 			this.topBorderPanel.Margin = new Margin(this.topBorderPanel.Margin.Left, this.topBorderPanel.Margin.Top - step, this.topBorderPanel.Margin.Right, this.topBorderPanel.Margin.Bottom);
 			this.leftBorderPanel.Margin = new Margin(this.leftBorderPanel.Margin.Left, this.leftBorderPanel.Margin.Top - step, this.leftBorderPanel.Margin.Right, this.leftBorderPanel.Margin.Bottom);
@@ -246,7 +246,7 @@ namespace Soulcraft.UI.Scenes.Popups.Menu
 				this.Close();
 				return;
 			}
-			float step = Math.Min(2f * Time.Delta, 0.02f);
+			float step = Math.Min(MovementSpeed * Time.Delta, 0.02f);
 			this.keyboardPanel.Margin = new Margin(this.keyboardPanel.Margin.Left, this.keyboardPanel.Margin.Top + step, this.keyboardPanel.Margin.Right, this.keyboardPanel.Margin.Bottom);
 			this.topBorderPanel.Margin = new Margin(this.topBorderPanel.Margin.Left, this.topBorderPanel.Margin.Top + step, this.topBorderPanel.Margin.Right, this.topBorderPanel.Margin.Bottom);
 			this.rightBorderPanel.Margin = new Margin(this.rightBorderPanel.Margin.Left, this.rightBorderPanel.Margin.Top + step, this.rightBorderPanel.Margin.Right, this.rightBorderPanel.Margin.Bottom);
