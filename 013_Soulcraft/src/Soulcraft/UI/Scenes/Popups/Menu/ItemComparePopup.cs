@@ -105,8 +105,8 @@ namespace Soulcraft.UI.Scenes.Popups.Menu {
 			}
 
 			if (LeftCard is ItemTile itemTile) {
-				bool flag = itemTile.Item is EtherealItem || itemTile.Item is EtherealWeapon;
-				if (flag || IsMythical) {
+				bool isEthereal = itemTile.Item is EtherealItem || itemTile.Item is EtherealWeapon;
+				if (isEthereal || IsMythical) {
 					buttonBar[1].Visible = false;
 				}
 
@@ -139,11 +139,11 @@ namespace Soulcraft.UI.Scenes.Popups.Menu {
 		private void FillAndCompareRightItem() {
 			// Both lists are compacted before matching, so a buff is compared by name at most once
 			// per side.
-			List<BuffData> buffList = CompactBuffs(LeftItem.BuffList);
-			List<BuffData> buffList2 = CompactBuffs(RightItem.BuffList);
-			int num = buffList.Count;
+			List<BuffData> leftBuffs = CompactBuffs(LeftItem.BuffList);
+			List<BuffData> rightBuffs = CompactBuffs(RightItem.BuffList);
+			int nextFreeRow = leftBuffs.Count;
 			Color color = Color.White;
-			int num2 = 0;
+			int row = 0;
 			// Every right label is hidden first, so rows left over from a previous item do not
 			// linger.
 			for (int i = 0; i < 8; i++) {
@@ -152,13 +152,13 @@ namespace Soulcraft.UI.Scenes.Popups.Menu {
 				}
 			}
 
-			for (int i = 0; i < buffList2.Count; i++) {
-				BuffData buffData = buffList2[i];
-				BuffData buffData2 = null;
-				for (int j = 0; j < buffList.Count; j++) {
-					if (buffData.RealBuff.Name.Equals(buffList[j].RealBuff.Name)) {
-						buffData2 = buffList[j];
-						num2 = j;
+			for (int i = 0; i < rightBuffs.Count; i++) {
+				BuffData rightBuffData = rightBuffs[i];
+				BuffData leftBuffData = null;
+				for (int j = 0; j < leftBuffs.Count; j++) {
+					if (rightBuffData.RealBuff.Name.Equals(leftBuffs[j].RealBuff.Name)) {
+						leftBuffData = leftBuffs[j];
+						row = j;
 						break;
 					}
 				}
@@ -166,30 +166,30 @@ namespace Soulcraft.UI.Scenes.Popups.Menu {
 				// A buff only on the current item takes the next free row after the selected
 				// item's buffs. With 3 left buffs and 2 unmatched right buffs, these fill rows 3
 				// and 4. More than 8 buffs in total would overflow the label arrays.
-				if (buffData2 == null) {
-					num2 = num;
-					num++;
+				if (leftBuffData == null) {
+					row = nextFreeRow;
+					nextFreeRow++;
 					color = Color.Green;
-					buffNameLabels[num2].Text = Localization.Get(buffData.RealBuff.Name + "_short");
-					buffNameLabels[num2].Visible = true;
-					rightBuffValueLabels[num2].Visible = true;
+					buffNameLabels[row].Text = Localization.Get(rightBuffData.RealBuff.Name + "_short");
+					buffNameLabels[row].Visible = true;
+					rightBuffValueLabels[row].Visible = true;
 				}
-				else if (buffData.Modifier > buffData2.Modifier) {
+				else if (rightBuffData.Modifier > leftBuffData.Modifier) {
 					color = Color.Green;
-					buffValueLabels[num2].FontColor = Color.Red;
+					buffValueLabels[row].FontColor = Color.Red;
 				}
-				else if (buffData.Modifier < buffData2.Modifier) {
+				else if (rightBuffData.Modifier < leftBuffData.Modifier) {
 					color = Color.Red;
-					buffValueLabels[num2].FontColor = Color.Green;
+					buffValueLabels[row].FontColor = Color.Green;
 				}
 				else {
 					color = Color.White;
-					buffValueLabels[num2].FontColor = Color.White;
+					buffValueLabels[row].FontColor = Color.White;
 				}
 
-				rightBuffValueLabels[num2].Text = buffData.GetDisplayValue();
-				rightBuffValueLabels[num2].FontColor = color;
-				rightBuffValueLabels[num2].Visible = true;
+				rightBuffValueLabels[row].Text = rightBuffData.GetDisplayValue();
+				rightBuffValueLabels[row].FontColor = color;
+				rightBuffValueLabels[row].Visible = true;
 			}
 		}
 
