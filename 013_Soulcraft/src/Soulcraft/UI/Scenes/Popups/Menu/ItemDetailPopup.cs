@@ -214,19 +214,19 @@ namespace Soulcraft.UI.Scenes.Popups.Menu
 			foreach (BaseBuff buff in buffList)
 			{
 				BuffData buffData = new BuffData(buff, buff.Modifier);
-				bool flag = false;
+				bool merged = false;
 				for (int i = 0; i < list.Count; i++)
 				{
-					BuffData buffData2 = list[i];
-					if (buffData2.RealBuff.GetType().Equals(buffData.RealBuff.GetType()))
+					BuffData existing = list[i];
+					if (existing.RealBuff.GetType().Equals(buffData.RealBuff.GetType()))
 					{
 						// BuffData is a class here, so this change updates the entry already in
 						// the list.
-						buffData2.Modifier += buffData.Modifier;
-						flag = true;
+						existing.Modifier += buffData.Modifier;
+						merged = true;
 					}
 				}
-				if (!flag)
+				if (!merged)
 				{
 					list.Add(buffData);
 				}
@@ -283,11 +283,11 @@ namespace Soulcraft.UI.Scenes.Popups.Menu
 			ReleaseButtonHandlers();
 			if (base.Player != null && FocusedItem != null)
 			{
-				EtherealItem left = FocusedItem as EtherealItem;
-				EtherealWeapon left2 = FocusedItem as EtherealWeapon;
+				EtherealItem etherealItem = FocusedItem as EtherealItem;
+				EtherealWeapon etherealWeapon = FocusedItem as EtherealWeapon;
 				// Ethereal items and weapons get no upgrade button and cannot be bought with
 				// souls.
-				bool flag = left != null || left2 != null;
+				bool isEthereal = etherealItem != null || etherealWeapon != null;
 				if (base.Player.Inventory.ItemList.Contains(FocusedItem))
 				{
 					if (HasButton(ButtonFlags.Left))
@@ -315,7 +315,7 @@ namespace Soulcraft.UI.Scenes.Popups.Menu
 							buttonBar[1].Visible = false;
 						}
 					}
-					if (HasButton(ButtonFlags.RightCenter) && !flag)
+					if (HasButton(ButtonFlags.RightCenter) && !isEthereal)
 					{
 						rootScene.SetupButton(buttonBar[2], ActionButtonState.Upgrade, (SecureLong)0L, false);
 						buttonBar[2].Released += OnCallUpgrade;
@@ -341,7 +341,7 @@ namespace Soulcraft.UI.Scenes.Popups.Menu
 					}
 					// The buttons are hidden first, so the left button shows only for items that
 					// can be upgraded.
-					if (HasButton(ButtonFlags.Left) && !flag)
+					if (HasButton(ButtonFlags.Left) && !isEthereal)
 					{
 						rootScene.SetupButton(buttonBar[0], ActionButtonState.Upgrade, (SecureLong)0L, false);
 						buttonBar[0].Released += OnCallUpgrade;
@@ -393,7 +393,7 @@ namespace Soulcraft.UI.Scenes.Popups.Menu
 							buttonBar[1].Enable = base.Player.Souls >= FocusedItem.SoulPrice;
 							buttonBar[1].Released += OnBuyForSoul;
 							// Ethereal and mythical offers can only be bought with gold.
-							if (flag || IsMythical)
+							if (isEthereal || IsMythical)
 							{
 								buttonBar[1].Visible = false;
 							}
