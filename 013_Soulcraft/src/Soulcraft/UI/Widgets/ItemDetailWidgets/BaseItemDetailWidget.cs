@@ -490,23 +490,23 @@ namespace Soulcraft.UI.Widgets.ItemDetailWidgets
                 rightItemLabelThirdPage.Text = rightItemLabel.Text;
                 // Compacting merges buffs of the same type, so each buff type is compared once
                 // using its summed modifier.
-                List<BuffData> list1 = CompactBuffs(item.BuffList);
-                List<BuffData> list2 = CompactBuffs (compareItem.BuffList);
+                List<BuffData> itemBuffs = CompactBuffs(item.BuffList);
+                List<BuffData> compareBuffs = CompactBuffs (compareItem.BuffList);
 
-                foreach (BuffData buff in list1)
+                foreach (BuffData buff in itemBuffs)
                 {
                     bool found = false;
-                    for (int i = 0; i < list2.Count; i++) {
+                    for (int i = 0; i < compareBuffs.Count; i++) {
                         // Buff types are matched by runtime type, not by name. A matched entry is
-                        // removed from list2, so whatever is left afterwards exists only on the
+                        // removed from compareBuffs, so whatever is left afterwards exists only on the
                         // compare item.
-                        if(list2[i].RealBuff.GetType().Equals(buff.RealBuff.GetType()))
+                        if(compareBuffs[i].RealBuff.GetType().Equals(buff.RealBuff.GetType()))
                         {
-                            BuffData other = list2[i];
+                            BuffData other = compareBuffs[i];
                             // Values that differ are colour coded: the higher modifier is green
                             // and the lower one red. Equal modifiers stay black in both columns.
                             AddBuffDescription(1, Language.Get(buff.RealBuff.ShortName), other.RealBuff.GetDisplayValue(other.Modifier), (buff.Modifier == other.Modifier) ? Color.Black : (buff.Modifier > other.Modifier) ? Color.FromIntRGB(196, 0, 0) : Color.FromIntRGB(0, 128, 0), buff.RealBuff.GetDisplayValue(buff.Modifier), (buff.Modifier == other.Modifier) ? Color.Black : (buff.Modifier < other.Modifier) ? Color.FromIntRGB(196, 0, 0) : Color.FromIntRGB(0, 128, 0));
-                            list2.RemoveAt(i);
+                            compareBuffs.RemoveAt(i);
                             found = true;
                         }
                     }
@@ -517,7 +517,7 @@ namespace Soulcraft.UI.Widgets.ItemDetailWidgets
 						AddBuffDescription(1, Language.Get(buff.RealBuff.ShortName), "", Color.Black, buff.RealBuff.GetDisplayValue(buff.Modifier), Color.FromIntRGB(0, 128, 0));
                     }
                 }
-                foreach (BuffData other in list2)
+                foreach (BuffData other in compareBuffs)
                 {
 					// A buff only the compare item has: the left value is green and the right side
 					// shows "-".
