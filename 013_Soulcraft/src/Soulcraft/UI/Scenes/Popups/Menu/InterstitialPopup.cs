@@ -53,50 +53,50 @@ internal class InterstitialPopup : BaseDetailPopup {
 	private void SetupLayout() {
 		switch (Type) {
 			case InterstitialTypes.CreateAccount: {
-					FreeGoldTile clonedTile = rootScene.GetClonedTile<FreeGoldTile>();
-					clonedTile.FreeGoldAmount = 16L;
-					clonedTile.Type = FreeGoldTile.FreeGoldType.CreateAccount;
-					clonedTile.Refresh();
-					LeftCard = clonedTile;
+					FreeGoldTile freeGoldTile = rootScene.GetClonedTile<FreeGoldTile>();
+					freeGoldTile.FreeGoldAmount = 16L;
+					freeGoldTile.Type = FreeGoldTile.FreeGoldType.CreateAccount;
+					freeGoldTile.Refresh();
+					LeftCard = freeGoldTile;
 					HeaderText = Localization.Get("popuphead_register_account");
 					DetailText = Localization.Get("popuptext_register");
 					break;
 				}
 			case InterstitialTypes.BecomeGoldMember: {
-					GoldMemberTile clonedTile2 = rootScene.GetClonedTile<GoldMemberTile>();
-					clonedTile2.Refresh();
-					LeftCard = clonedTile2;
+					GoldMemberTile goldMemberTile = rootScene.GetClonedTile<GoldMemberTile>();
+					goldMemberTile.Refresh();
+					LeftCard = goldMemberTile;
 					HeaderText = Localization.Get("popuphead_gold_member");
 					DetailText = Localization.Get("popuptext_gold_member");
 					break;
 				}
 			case InterstitialTypes.ClaimFreeBooster: {
-					FreeWinTile clonedTile3 = rootScene.GetClonedTile<FreeWinTile>();
-					clonedTile3.Refresh();
-					LeftCard = clonedTile3;
+					FreeWinTile freeWinTile = rootScene.GetClonedTile<FreeWinTile>();
+					freeWinTile.Refresh();
+					LeftCard = freeWinTile;
 					HeaderText = Localization.Get("popuphead_booster_daily");
 					DetailText = Localization.Get("popuptext_booster_daily");
 					break;
 				}
 			case InterstitialTypes.ClaimFreeGold: {
-					FreeGoldTile clonedTile4 = rootScene.GetClonedTile<FreeGoldTile>();
-					clonedTile4.Type = FreeGoldTile.FreeGoldType.DailyGold;
+					FreeGoldTile freeGoldTile = rootScene.GetClonedTile<FreeGoldTile>();
+					freeGoldTile.Type = FreeGoldTile.FreeGoldType.DailyGold;
 					// DaysInRowPlayed % 7 + 1 gives 1..7 for non-negative day counts, so the
 					// reward cycles weekly: day 0 gives 1, day 6 gives 7, day 7 wraps back to 1.
 					// The Min only caps the value and does not lift a negative remainder.
-					int num = MathHelper.Min(rootScene.AccountData.DaysInRowPlayed % 7 + 1, 7);
-					clonedTile4.GoldValueModifier = num;
-					clonedTile4.Refresh();
-					LeftCard = clonedTile4;
+					int rewardDay = MathHelper.Min(rootScene.AccountData.DaysInRowPlayed % 7 + 1, 7);
+					freeGoldTile.GoldValueModifier = rewardDay;
+					freeGoldTile.Refresh();
+					LeftCard = freeGoldTile;
 					HeaderText = Localization.Get("popuphead_gold_daily");
 					DetailText = Localization.Get("popuptext_gold_daily");
 					break;
 				}
 			case InterstitialTypes.TapJoyHint: {
-					FreeGoldTile clonedTile5 = rootScene.GetClonedTile<FreeGoldTile>();
-					clonedTile5.Type = FreeGoldTile.FreeGoldType.TapjoyOfferwall;
-					clonedTile5.Refresh();
-					LeftCard = clonedTile5;
+					FreeGoldTile freeGoldTile = rootScene.GetClonedTile<FreeGoldTile>();
+					freeGoldTile.Type = FreeGoldTile.FreeGoldType.TapjoyOfferwall;
+					freeGoldTile.Refresh();
+					LeftCard = freeGoldTile;
 					HeaderText = Localization.Get("popuphead_gold_tapjoy");
 					DetailText = Localization.Get("popuptext_gold_tapjoy");
 					break;
@@ -105,9 +105,9 @@ internal class InterstitialPopup : BaseDetailPopup {
 					// RandomInt(5) is expected to yield 0..4, one per pet case. Any other value
 					// leaves the skin null, and the popup then keeps whatever card and texts it
 					// had before.
-					int num2 = RandomHelper.RandomInt(5);
+					int petIndex = RandomHelper.RandomInt(5);
 					BasePetSkin basePetSkin = null;
-					switch (num2) {
+					switch (petIndex) {
 						case 0:
 							basePetSkin = new BabyRaptorPetSkin();
 							break;
@@ -137,16 +137,16 @@ internal class InterstitialPopup : BaseDetailPopup {
 			case InterstitialTypes.CraftingHint: {
 					// The +1 shifts the range to 1..5, which skips the first EssenceType value.
 					// The essence types used here must keep those numeric positions.
-					int num3 = RandomHelper.RandomInt(5) + 1;
-					EssenceType type = (EssenceType)num3;
-					EssenceTile clonedTile7 = rootScene.GetClonedTile<EssenceTile>();
-					clonedTile7.Type = type;
+					int essenceIndex = RandomHelper.RandomInt(5) + 1;
+					EssenceType type = (EssenceType)essenceIndex;
+					EssenceTile essenceTile = rootScene.GetClonedTile<EssenceTile>();
+					essenceTile.Type = type;
 					// A zero cost and a hidden amount make the tile a plain showcase of the
 					// essence, not a purchase.
-					clonedTile7.CraftingCost = 0L;
-					clonedTile7.HideEssenceAmount = true;
-					clonedTile7.Refresh();
-					LeftCard = clonedTile7;
+					essenceTile.CraftingCost = 0L;
+					essenceTile.HideEssenceAmount = true;
+					essenceTile.Refresh();
+					LeftCard = essenceTile;
 					HeaderText = Localization.Get("popuphead_essence_info");
 					DetailText = Localization.Get("popuptext_essence_info_detail");
 					break;
@@ -154,9 +154,9 @@ internal class InterstitialPopup : BaseDetailPopup {
 			case InterstitialTypes.GuardianSpiritHint: {
 					// Three guardians map to 0..2. Any other value leaves the card and texts as
 					// they were.
-					int num4 = RandomHelper.RandomInt(3);
+					int guardianIndex = RandomHelper.RandomInt(3);
 					GuardianSpirit guardianSpirit = null;
-					switch (num4) {
+					switch (guardianIndex) {
 						case 0:
 							guardianSpirit = new LightGuardian(Player);
 							break;
@@ -169,17 +169,17 @@ internal class InterstitialPopup : BaseDetailPopup {
 					}
 
 					if (guardianSpirit != null) {
-						GuardianTile clonedTile6 = rootScene.GetClonedTile<GuardianTile>();
-						clonedTile6.Spirit = guardianSpirit;
-						LeftCard = clonedTile6;
+						GuardianTile guardianTile = rootScene.GetClonedTile<GuardianTile>();
+						guardianTile.Spirit = guardianSpirit;
+						LeftCard = guardianTile;
 						HeaderText = Localization.Get("popuphead_guardian_get");
 						DetailText = Localization.Get("popuptext_guardian_get");
 					}
 					break;
 				}
 			case InterstitialTypes.ComboSystemInfoPopup:
-				ComboSystemTile clonedTile8 = rootScene.GetClonedTile<ComboSystemTile>();
-				LeftCard = clonedTile8;
+				ComboSystemTile comboSystemTile = rootScene.GetClonedTile<ComboSystemTile>();
+				LeftCard = comboSystemTile;
 				HeaderText = Localization.Get("tilehead_combo_system_info");
 				DetailText = Localization.Get("popuptext_combo_system_info");
 				break;
