@@ -122,9 +122,9 @@ namespace Soulcraft.UI.Tiles {
 		/// <returns>True if the potions have been purchased.</returns>
 		public bool BuyPotionForGold() {
 			// 2 plus 1 bonus gives 3 potions per purchase.
-			int num = NumberOfBonusPotions + PotionCount;
-			if ( rootScene.BuyForGold( PotionGoldPrice, 8, num ) ) {
-				player.Potions += num;
+			int boughtPotions = NumberOfBonusPotions + PotionCount;
+			if ( rootScene.BuyForGold( PotionGoldPrice, 8, boughtPotions ) ) {
+				player.Potions += boughtPotions;
 				dirtyFlag = true;
 				rootScene.SaveAccountData = true;
 				GenerateNewPotion();

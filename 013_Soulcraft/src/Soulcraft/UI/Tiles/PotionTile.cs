@@ -100,9 +100,9 @@ namespace Soulcraft.UI.Tiles {
 		/// Called when the player tries to buy potion via gold.
 		/// </summary>
 		public virtual void BuyPotionForGold() {
-			int num = 1;
-			if ( rootScene.BuyForGold( PotionGoldPrice, 8, num ) ) {
-				player.Potions += num;
+			int boughtPotions = 1;
+			if ( rootScene.BuyForGold( PotionGoldPrice, 8, boughtPotions ) ) {
+				player.Potions += boughtPotions;
 				rootScene.SaveAccountData = true;
 				GenerateNewPotion();
 				// GenerateNewPotion already ran, so this Refresh only updates labels and
@@ -114,9 +114,9 @@ namespace Soulcraft.UI.Tiles {
 		/// Called when the player tries to buy potion via soul.
 		/// </summary>
 		public void BuyPotionForSoul() {
-			int num = 1;
-			if ( rootScene.BuyForSoul( potionItem.SoulPrice, 8, num ) ) {
-				player.Potions += num;
+			int boughtPotions = 1;
+			if ( rootScene.BuyForSoul( potionItem.SoulPrice, 8, boughtPotions ) ) {
+				player.Potions += boughtPotions;
 				rootScene.SaveAccountData = true;
 				GenerateNewPotion();
 				Refresh();
