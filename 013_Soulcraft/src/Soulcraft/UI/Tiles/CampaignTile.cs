@@ -303,8 +303,8 @@ namespace Soulcraft.UI.Tiles
               }
             case CampaignLevelRewardType.Potion:
               {
-                int num = (int)reward.RewardValue;
-                this.rewardLabel.Text = Localization.Get("campaign_reward_potion", num.ToString());
+                int potionCount = (int)reward.RewardValue;
+                this.rewardLabel.Text = Localization.Get("campaign_reward_potion", potionCount.ToString());
                 if ((int)reward.RewardValue > 1)
                   this.rewardIconPanel.DefaultMaterial.Name = "PotionPack";
                 else
