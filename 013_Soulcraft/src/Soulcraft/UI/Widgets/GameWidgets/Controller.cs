@@ -91,26 +91,26 @@ namespace Soulcraft.UI.Widgets.GameWidgets
             add
             {
                 ControllerCallback handler = this.controllerReleasedCallback;
-                ControllerCallback handler2;
+                ControllerCallback snapshot;
                 do
                 {
-                    handler2 = handler;
+                    snapshot = handler;
                     // Lock-free subscription: retries until no other thread has swapped the
                     // delegate between the read and the write.
                     handler = System.Threading.Interlocked.CompareExchange<ControllerCallback>(
-                        ref this.controllerReleasedCallback, handler2 + value, handler2);
-                } while (handler != handler2);
+                        ref this.controllerReleasedCallback, snapshot + value, snapshot);
+                } while (handler != snapshot);
             }
             remove
             {
                 ControllerCallback handler = this.controllerReleasedCallback;
-                ControllerCallback handler2;
+                ControllerCallback snapshot;
                 do
                 {
-                    handler2 = handler;
+                    snapshot = handler;
                     handler = System.Threading.Interlocked.CompareExchange<ControllerCallback>(
-                        ref this.controllerReleasedCallback, handler2 - value, handler2);
-                } while (handler != handler2);
+                        ref this.controllerReleasedCallback, snapshot - value, snapshot);
+                } while (handler != snapshot);
             }
         }
 
@@ -122,24 +122,24 @@ namespace Soulcraft.UI.Widgets.GameWidgets
             add
             {
                 ControllerMovedCallback handler = this.controllerMovedCallback;
-                ControllerMovedCallback handler2;
+                ControllerMovedCallback snapshot;
                 do
                 {
-                    handler2 = handler;
+                    snapshot = handler;
                     handler = System.Threading.Interlocked.CompareExchange<ControllerMovedCallback>(
-                        ref this.controllerMovedCallback, handler2 + value, handler2);
-                } while (handler != handler2);
+                        ref this.controllerMovedCallback, snapshot + value, snapshot);
+                } while (handler != snapshot);
             }
             remove
             {
                 ControllerMovedCallback handler = this.controllerMovedCallback;
-                ControllerMovedCallback handler2;
+                ControllerMovedCallback snapshot;
                 do
                 {
-                    handler2 = handler;
+                    snapshot = handler;
                     handler = System.Threading.Interlocked.CompareExchange<ControllerMovedCallback>(
-                        ref this.controllerMovedCallback, handler2 - value, handler2);
-                } while (handler != handler2);
+                        ref this.controllerMovedCallback, snapshot - value, snapshot);
+                } while (handler != snapshot);
             }
         }
 
