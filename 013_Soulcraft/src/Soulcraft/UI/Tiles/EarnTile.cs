@@ -205,10 +205,10 @@ namespace Soulcraft.UI.Tiles
                     // the centre label as it was.
                     if (PlayedLevel != null)
 					{
-						var diff2 = PlayedLevel.MetaLevel.Difficulty;
+						var difficulty = PlayedLevel.MetaLevel.Difficulty;
 						bottomLabelCenter.Visible = true;
-						bottomLabelCenter.Text = Localization.Get("difficulty" + (diff2 == DifficultyType.Tutorial ? "0" : ((int)diff2 + 1).ToString()));
-						bottomLabelCenter.FontColor = DifficultyHelper.GetDifficultyColor(diff2);
+						bottomLabelCenter.Text = Localization.Get("difficulty" + (difficulty == DifficultyType.Tutorial ? "0" : ((int)difficulty + 1).ToString()));
+						bottomLabelCenter.FontColor = DifficultyHelper.GetDifficultyColor(difficulty);
 					}
 					bottomLabelRight.Visible = false;
 
