@@ -170,7 +170,7 @@ namespace Soulcraft.UI.Widgets
 			string line = "";
 			float width = 0.0f;
 
-			List<string> lines2 = new List<string>();
+			List<string> rows = new List<string>();
 
 			for (int i = 0; i < split.Length; i++)
 			{
@@ -183,7 +183,7 @@ namespace Soulcraft.UI.Widgets
 				// word wider than the page still gets a row of its own.
 				if (width > page.LocalArea.Width)
 				{
-					lines2.Add(line);
+					rows.Add(line);
                     if (s.StartsWith(" "))
                     {
                         s = split[i];
@@ -202,7 +202,7 @@ namespace Soulcraft.UI.Widgets
             {
                 line = line.Remove(0, 1);
             }
-			lines2.Add(line);
+			rows.Add(line);
 
 			// Row height of 9.5/512 must match lineHeight in AddSeparator so separators and rows
 			// stay on the same grid.
@@ -210,7 +210,7 @@ namespace Soulcraft.UI.Widgets
 
 			bool valueAdded = true;
 
-			for (int i = 0; i < lines2.Count; i++)
+			for (int i = 0; i < rows.Count; i++)
 			{
 				var label = new Label()
 				{
@@ -219,7 +219,7 @@ namespace Soulcraft.UI.Widgets
 					FontSize = TextFontSize,
 					FontColor = Delta.Utilities.Datatypes.Color.Black,
 					Layer = this.Layer + 1,
-					Text = lines2[i],
+					Text = rows[i],
 					TextAlignment = TextAlignmentType.Left
 				};
 
