@@ -558,7 +558,7 @@ namespace Soulcraft.UI.Hooks
 			new List<string>() { UIElementIdentifier.PopupButton4 }, UIElementIdentifier.PopupButton4));
 
 			RegisterTutorialHook(MenuTutorialState.Menu2_PressAcceptCraft,
-			new TutorialProgressHook(MenuTutorialState.InGame3, "tutorial_menu4c", delegate (BaseElement sender2)
+			new TutorialProgressHook(MenuTutorialState.InGame3, "tutorial_menu4c", delegate (BaseElement sender)
 			{
 				// Same fallback as the craft step: with no craft popup open, the upgrade is
 				// skipped and the walkthrough returns to the weapon page.
@@ -773,19 +773,19 @@ namespace Soulcraft.UI.Hooks
 		/// </summary>
 		public void RegisterNotificationHooks()
 		{
-			NotificationHook hook = new NotificationHook(HookEventTypes.SceneOpened, UIElementIdentifier.MainPage, delegate
+			NotificationHook mainPageOpenedHook = new NotificationHook(HookEventTypes.SceneOpened, UIElementIdentifier.MainPage, delegate
 			{
 				CheckForNotifications();
 				return false;
 			});
-			AddPermanentHook(HookEventTypes.SceneOpened, hook);
+			AddPermanentHook(HookEventTypes.SceneOpened, mainPageOpenedHook);
 
-			NotificationHook hook2 = new NotificationHook(HookEventTypes.SceneClosed, UIElementIdentifier.RewardPage, delegate
+			NotificationHook rewardPageClosedHook = new NotificationHook(HookEventTypes.SceneClosed, UIElementIdentifier.RewardPage, delegate
 			{
 				CheckForNotifications();
 				return false;
 			});
-			AddPermanentHook(HookEventTypes.SceneClosed, hook2);
+			AddPermanentHook(HookEventTypes.SceneClosed, rewardPageClosedHook);
 		}
 
 		/// <summary>
