@@ -496,9 +496,9 @@ namespace Soulcraft.UI.Scenes.Popups.Menu
 				{
 					// Clears the mythical flag on the page's active tile before the refresh, so
 					// the refreshed item does not show as mythical.
-					if (baseItemsPage.GetActiveTile() is ItemTile itemTile2)
+					if (baseItemsPage.GetActiveTile() is ItemTile activeItemTile)
 					{
-						itemTile2.IsMythical = false;
+						activeItemTile.IsMythical = false;
 					}
 					baseItemsPage.RefreshItem(itemTile.Item, isMythical);
 				}
