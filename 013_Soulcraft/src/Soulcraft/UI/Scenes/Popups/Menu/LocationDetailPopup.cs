@@ -75,16 +75,16 @@ namespace Soulcraft.UI.Scenes.Popups.Menu
 						// The price is the gold price times the levels still missing, but never
 						// less than one gold price. For example, price 100, unlock level 12 and
 						// player level 9 gives 300; at level 12 or higher it gives 100.
-						SecureLong secureLong = metaLocation.GetGoldPrice() * (metaLocation.CustomUnlockLevel - this.rootScene.Player.Level);
-						if (secureLong < metaLocation.GetGoldPrice())
+						SecureLong scaledPrice = metaLocation.GetGoldPrice() * (metaLocation.CustomUnlockLevel - this.rootScene.Player.Level);
+						if (scaledPrice < metaLocation.GetGoldPrice())
 						{
-							secureLong = metaLocation.GetGoldPrice();
+							scaledPrice = metaLocation.GetGoldPrice();
 						}
 						// Only locked locations use the level-scaled price. Promotional ones show
 						// the base price, but the button is then hidden.
-						SecureLong secureLong2 = (this.IsLocationLocked ? secureLong : metaLocation.GetGoldPrice());
-						this.rootScene.SetupButton(this.buttonBar[0], ActionButtonState.Gold, secureLong2, true);
-						this.buttonBar[0].ButtonLabel.Text = Localization.Get("button_unlock_amount", new string[] { secureLong2.GetValue().ToString() });
+						SecureLong shownPrice = (this.IsLocationLocked ? scaledPrice : metaLocation.GetGoldPrice());
+						this.rootScene.SetupButton(this.buttonBar[0], ActionButtonState.Gold, shownPrice, true);
+						this.buttonBar[0].ButtonLabel.Text = Localization.Get("button_unlock_amount", new string[] { shownPrice.GetValue().ToString() });
 					}
 					else
 					{
