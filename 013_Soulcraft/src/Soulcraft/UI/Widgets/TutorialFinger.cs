@@ -46,7 +46,7 @@ namespace Soulcraft.UI.Widgets
       this.Dynamic = true;
       this.DefaultMaterial = new Material("TutorialHand");
       this.PixelSize = new Size(119f, 207f);
-      this.pointElement = (BaseElement) null;
+      this.pointElement = null;
       this.horizontalAlignment = HorizontalAlignmentType.Center;
       this.verticalAlignment = VerticalAlignmentType.Center;
       this.onCircle = false;
@@ -80,7 +80,7 @@ namespace Soulcraft.UI.Widgets
       this.dynamicRadius = false;
       this.radius = radius;
       this.onCircle = true;
-      this.pointElement = (BaseElement) null;
+      this.pointElement = null;
       this.Point(originPosition);
       this.onPoint = false;
     }
@@ -186,7 +186,7 @@ namespace Soulcraft.UI.Widgets
       // at normal size.
       if (this.pointElement != null)
         this.pointElement.Scale = 1f;
-      this.pointElement = (BaseElement) null;
+      this.pointElement = null;
       this.Visible = false;
     }
   }
