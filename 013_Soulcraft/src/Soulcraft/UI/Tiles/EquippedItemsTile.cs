@@ -313,13 +313,13 @@ public class EquippedItemsTile : BaseTile
 	{
 		var mainPage = rootScene.GetUIInstance<ItemsPage>();
 
-		var subPages = (mainPage as ItemsPage).GetSubPages();
+		var subPages = mainPage.GetSubPages();
 
 		for (var i = 0; i < subPages.Count; i++)
 		{
 			if (destinationPage as BaseSubPage == subPages[i])
 			{
-				(mainPage as ItemsPage).SwitchTab(i);
+				mainPage.SwitchTab(i);
 				return;
 			}
 		}

@@ -291,13 +291,13 @@ public class EquippedSkillsTile : BaseTile
 	{
 		var mainPage = rootScene.GetUIInstance<SkillsPage>();
 
-		var subPages = (mainPage as SkillsPage).GetSubPages();
+		var subPages = mainPage.GetSubPages();
 
 		for (var i = 0; i < subPages.Count; i++)
 		{
 			if (destinationPage as BaseSubPage == subPages[i])
 			{
-				(mainPage as SkillsPage).SwitchTab(i);
+				mainPage.SwitchTab(i);
 				return;
 			}
 		}

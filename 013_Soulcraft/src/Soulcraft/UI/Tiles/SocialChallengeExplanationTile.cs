@@ -90,7 +90,7 @@ namespace Soulcraft.UI.Tiles
 			popup.DetailText = Localization.Get("popuptext_social_survival"); 
 			// A separate clone is shown in the popup, so hiding its details button leaves this
 			// tile's button intact.
-			popup.LeftCard = rootScene.GetClonedTile<SocialChallengeExplanationTile>() as SocialChallengeExplanationTile;
+			popup.LeftCard = rootScene.GetClonedTile<SocialChallengeExplanationTile>();
 			popup.LeftCard.ShowDetailsButton = false;
 
 			base.OnOpenDetailsPopup(sender);

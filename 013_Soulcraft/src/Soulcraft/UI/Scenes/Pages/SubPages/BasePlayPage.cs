@@ -187,7 +187,7 @@ namespace Soulcraft.UI.Scenes.Pages.SubPages
 			// Set first so that CheckForSync blocks repeat starts while the popup is open.
 			lastSyncTime = DateTime.UtcNow;
 
-			SyncPopup syncPopup = rootScene.GetUIInstance<SyncPopup>() as SyncPopup;
+			SyncPopup syncPopup = rootScene.GetUIInstance<SyncPopup>();
 
 			// The popup is a shared instance, so callbacks left by earlier users are cleared.
 			syncPopup.FailedSyncDelegate = null;

@@ -100,7 +100,7 @@ namespace Soulcraft.UI.Scenes.Pages.SubPages
 
 			cardPanel.AddContent(hintTile);
 
-			BasePlayer player = Program.RootScene.Player as BasePlayer;
+			BasePlayer player = Program.RootScene.Player;
 
 			if (SkillType != EquipmentType.Invalid)
 			{

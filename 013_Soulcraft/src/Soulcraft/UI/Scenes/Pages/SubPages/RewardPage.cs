@@ -856,7 +856,7 @@ namespace Soulcraft.UI.Scenes.Pages.SubPages
               staticRewardTile.Refresh();
               cardPanel.AddContent(staticRewardTile);
 
-              EssenceEarnTile essenceRewardTile = (EssenceEarnTile) tileCache.Get<EssenceEarnTile>();
+              EssenceEarnTile essenceRewardTile = tileCache.Get<EssenceEarnTile>();
               essenceRewardTile.EarnedEssences = this.levelEssences;
               essenceRewardTile.Refresh();
               lastLevel.Player.TakeEssence();
