@@ -409,7 +409,7 @@ namespace Soulcraft.UI
 
             // Only assigned when it changes, so an unchanged focus is not reset every frame.
             if (BaseElement.HighlightedElement != element)
-              BaseElement.HighlightedElement = (BaseElement)element;
+              BaseElement.HighlightedElement = element;
           }
         }
         else if (popup != null || messageBox != null)
@@ -434,7 +434,7 @@ namespace Soulcraft.UI
 
 
             if (BaseElement.HighlightedElement != element)
-              BaseElement.HighlightedElement = (BaseElement)element;
+              BaseElement.HighlightedElement = element;
           }
         }
         else if (gameScene == null)
@@ -456,7 +456,7 @@ namespace Soulcraft.UI
 
               if (BaseElement.HighlightedElement != element)
               {
-                BaseElement.HighlightedElement = (BaseElement)element;
+                BaseElement.HighlightedElement = element;
               }
             }
           }
@@ -468,7 +468,7 @@ namespace Soulcraft.UI
             {
               if (BaseElement.HighlightedElement != element)
               {
-                BaseElement.HighlightedElement = (BaseElement)element;
+                BaseElement.HighlightedElement = element;
               }
               ((Label)element).FontColor = new Color(BaseTile.TileColor_Gold, c.A);
             }
