@@ -47,7 +47,7 @@ namespace Soulcraft.UI.Buttons
 				this.premiumLockeMaterial.DrawLayer = value + 1;
 				this.lockedMarterial.DrawLayer = value + 1;
 				this.premiumMaterial.DrawLayer = value + 1;
-				for (int i = 0; i < (int)this.challengedMaterial.Length; i++)
+				for (int i = 0; i < this.challengedMaterial.Length; i++)
 				{
 					this.challengedMaterial[i].DrawLayer = value + 1;
 				}
@@ -165,7 +165,7 @@ namespace Soulcraft.UI.Buttons
 			{
 				Preloader.PreloadMaterial(this.premiumMaterial.Name);
 			}
-			for (int i = 0; i < (int)this.challengedMaterial.Length; i++)
+			for (int i = 0; i < this.challengedMaterial.Length; i++)
 			{
 				if (this.challengedMaterial[i] != null)
 				{

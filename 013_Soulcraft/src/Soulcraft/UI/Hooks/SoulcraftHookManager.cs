@@ -1129,8 +1129,8 @@ namespace Soulcraft.UI.Hooks
 		/// </summary>
 		public bool NotifyUnlockedSkillsInPage(BaseElement sender)
 		{
-			int currentLevel = (int)Program.RootScene.Player.Level;
-			int oldLevel = (int)Program.RootScene.Player.LevelStartLevel;
+			int currentLevel = Program.RootScene.Player.Level;
+			int oldLevel = Program.RootScene.Player.LevelStartLevel;
 			if (oldLevel == 0)
 			{
 				oldLevel = (currentLevel - 1);

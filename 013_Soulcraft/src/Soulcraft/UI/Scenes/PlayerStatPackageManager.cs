@@ -98,16 +98,16 @@ namespace Soulcraft.UI.Scenes
                 switch (current.Type)
                 {
                     case PlayerStatPackageType.Experience:
-                        this.CurrentXP += (long)current.Current;
-                        this.TotalXP += (long)current.Total;
+                        this.CurrentXP += current.Current;
+                        this.TotalXP += current.Total;
                         break;
                     case PlayerStatPackageType.Soul:
-                        this.CurrentSoul += (long)current.Current;
-                        this.TotalSoul += (long)current.Total;
+                        this.CurrentSoul += current.Current;
+                        this.TotalSoul += current.Total;
                         break;
                     case PlayerStatPackageType.Gold:
-                        this.CurrentGold += (long)current.Current;
-                        this.TotalGold += (long)current.Total;
+                        this.CurrentGold += current.Current;
+                        this.TotalGold += current.Total;
                         break;
                 }
             }

@@ -27,7 +27,7 @@ namespace Soulcraft.UI.Tiles
 		{
 			get
 			{
-				return this.rootScene.ClanContainer.AlreadyPlayedAgainstClan(this.DisplayClan.ClanId, (long)this.rootScene.AccountData.UserId, this.rootScene.Player.PlayerId);
+				return this.rootScene.ClanContainer.AlreadyPlayedAgainstClan(this.DisplayClan.ClanId, this.rootScene.AccountData.UserId, this.rootScene.Player.PlayerId);
 			}
 		}
 

@@ -128,7 +128,7 @@ namespace Soulcraft.UI.Tiles
             if (UseGold)
             {
                 // calculate gold
-                var essencesAvailable = (SecureLong)rootScene.Player.Essences[(int)CraftingEssence - 1];
+                var essencesAvailable = rootScene.Player.Essences[(int)CraftingEssence - 1];
                 // Gold covers only the shortfall: price 100 with 30 owned gives 70 to buy, leaving
                 // an essence price of 30 and a gold price of 70 times EssenceCost.
                 SecureLong essencesToBuy = EssencePrice - essencesAvailable;

@@ -88,7 +88,7 @@ namespace Soulcraft.UI.Tiles
 
             // The player's own entry comes first, so it gets the "yourself" text whatever its
             // friend state is.
-            if (DisplayFriend.UserId == (long)rootScene.AccountData.UserId)
+            if (DisplayFriend.UserId == rootScene.AccountData.UserId)
             {
                 DefaultMaterial.BlendColor = TileColor_DarkBlue;
                 additionalLabel.Text = Delta.UserInterface.I18n.Localization.Get("tilecontent_friend_yourself");

@@ -168,7 +168,7 @@ namespace Soulcraft.UI.Tiles
 
                 // The local player's own entry is only tinted dark blue; SetBlendColorByResult is
                 // skipped, so AlreadyPlayed keeps its earlier value.
-                if (SocialPlayer.UserId == (long)rootScene.AccountData.UserId && SocialPlayer.CharacterId == rootScene.Player.PlayerId)
+                if (SocialPlayer.UserId == rootScene.AccountData.UserId && SocialPlayer.CharacterId == rootScene.Player.PlayerId)
                 {
                     this.DefaultMaterial.BlendColor = TileColor_DarkBlue;
                 }

@@ -238,8 +238,8 @@ namespace Soulcraft.UI.Tiles
             {
                 // The title turns gold only when the player cannot afford the craft and the amount
                 // is not hidden; the cost label ignores HideEssenceAmount and still turns gold.
-                this.titleLabel.FontColor = (SecureLong)this.rootScene.Player.Essences[(int)this.Type - 1] < this.CraftingCost && !this.HideEssenceAmount ? Color.Gold : Color.White;
-                this.essenceCostLabel.FontColor = (SecureLong)this.rootScene.Player.Essences[(int)this.Type - 1] < this.CraftingCost ? Color.Gold : Color.White;
+                this.titleLabel.FontColor = this.rootScene.Player.Essences[(int)this.Type - 1] < this.CraftingCost && !this.HideEssenceAmount ? Color.Gold : Color.White;
+                this.essenceCostLabel.FontColor = this.rootScene.Player.Essences[(int)this.Type - 1] < this.CraftingCost ? Color.Gold : Color.White;
             }
 
             this.amountLabel.FontColor = Color.White;

@@ -58,7 +58,7 @@ namespace Soulcraft.UI.Widgets
 
                     // Slots can be null, so each one is checked before the draw layer is copied
                     // onto it.
-                    for (int i = 0; i < (int)(characterMaterial.Length); i++)
+                    for (int i = 0; i < characterMaterial.Length; i++)
                     {
                         if (characterMaterial[i] != null)
                         {
@@ -177,7 +177,7 @@ namespace Soulcraft.UI.Widgets
         {
             base.Preload();
 
-            for (int i = 0; i < (int)(characterMaterial.Length); i++)
+            for (int i = 0; i < characterMaterial.Length; i++)
             {
                 if (characterMaterial[i] != null)
                 {
@@ -193,7 +193,7 @@ namespace Soulcraft.UI.Widgets
         {
             // Characters holds races, and the race value picks the material, so the list position
             // and the array slot are different numbers.
-            characterMaterial[(int)Characters[(int)CharacterId]].Draw(this.DrawingArea);
+            characterMaterial[(int)Characters[CharacterId]].Draw(this.DrawingArea);
             base.DrawControl();
         }
         protected virtual void OnSizeChanged(BaseUIElement sender, Size newSize, Size oldSize)

@@ -65,7 +65,7 @@ namespace Soulcraft.UI.Scenes.Pages.SubPages {
                     popup.SuccessSyncDelegate = () => {
                                                     rootScene.SwitchTab( typeof( SocialPage ), typeof( SocialLeaguePage ) );
                                                     popup.SuccessSyncDelegate = null;
-                                                    if ( (bool)TutorialMode ) {
+                                                    if ( TutorialMode ) {
                                                         if (rootScene.AccountData.GetTutorialState( DynamicTutorialId.Social ) >= 3) {
                                                             TutorialMode = false;
                                                         } else {
@@ -98,7 +98,7 @@ namespace Soulcraft.UI.Scenes.Pages.SubPages {
             tileCache.MoveFromScrollablePanel( cardPanel );
             // Last-day results replace the whole league view until claimed, except during the
             // tutorial, which always needs the current league tiles.
-            if (hasLastDayResults && !(bool)TutorialMode) {
+            if (hasLastDayResults && !TutorialMode) {
                 SetUpLastLeagueDisplay( tileCache );
             } else {
                 SetUpCurrentLeagueDisplay( tileCache );
@@ -108,7 +108,7 @@ namespace Soulcraft.UI.Scenes.Pages.SubPages {
         public override void UpdatePageContent() {
             base.UpdatePageContent();
             DoPageUpdate();
-            if ((bool)TutorialMode) {
+            if (TutorialMode) {
                 SetupPageTutorial();
             }
         }
@@ -165,7 +165,7 @@ namespace Soulcraft.UI.Scenes.Pages.SubPages {
             }
 
             // Master has no further league to reach, so no locked reward is shown there.
-            if ( (int)rootScene.LadderContainer.OwnPlayer.LadderY != (int)Ladder.Diamond ) {
+            if ( rootScene.LadderContainer.OwnPlayer.LadderY != (int)Ladder.Diamond ) {
                 SocialGoldReward reward = GoldRewardManager.Instance.GetSocialReward( claimableRewardLevel );
                 if ( reward != null ) {
                     GoldRewardTile rewardTile = tileCache.Get<GoldRewardTile>();
@@ -381,7 +381,7 @@ namespace Soulcraft.UI.Scenes.Pages.SubPages {
             if ( button != null ) {
                 // In the tutorial the continue button advances the tutorial state by one and
                 // rebuilds the page without reaching the base handling.
-                if ( (bool)TutorialMode ) {
+                if ( TutorialMode ) {
                     HighlightElements = null;
                     ActiveInputElements = null;
                     if ( button.ActionState == ActionButtonState.Continue ) {
@@ -412,7 +412,7 @@ namespace Soulcraft.UI.Scenes.Pages.SubPages {
                                                     // Newcomer leagues keep the opponent's own defense
                                                     // level; in every other league it is replaced by the
                                                     // rank-adjusted value before the fight is prepared.
-                                                    if ( rootScene.SocialEnemyPlayer != null && (int)rootScene.LadderContainer.OwnPlayer.LadderY != (int)Ladder.Wood ) {
+                                                    if ( rootScene.SocialEnemyPlayer != null && rootScene.LadderContainer.OwnPlayer.LadderY != (int)Ladder.Wood ) {
                                                         rootScene.SocialEnemyPlayer.DefenseLevel = rootScene.LadderContainer.CurrentOpponent.ModifiedDefenseLevelByRank;
                                                     }
                                                     currentEnemyTile = enemyTile;
@@ -517,7 +517,7 @@ namespace Soulcraft.UI.Scenes.Pages.SubPages {
 
         public override void Close() {
             base.Close();
-            if ( (bool)TutorialMode ) {
+            if ( TutorialMode ) {
                 HighlightElements = null;
                 ActiveInputElements = null;
                 rootScene.TutorialFinger.Stop();

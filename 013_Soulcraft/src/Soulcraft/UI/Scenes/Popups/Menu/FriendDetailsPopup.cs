@@ -53,7 +53,7 @@ namespace Soulcraft.UI.Scenes.Popups.Menu
 
             // Send and remove are set up only when the friend is not the player's own account and
             // is in VerifiedPending state.
-            if (DisplayFriend.UserId != (long)rootScene.AccountData.UserId && DisplayFriend.State == FriendState.Befriended)
+            if (DisplayFriend.UserId != rootScene.AccountData.UserId && DisplayFriend.State == FriendState.Befriended)
             {
                 // Handlers are removed before adding so repeated SetupButtons calls do not stack
                 // OnSendMessage or OnRemoveFriend.

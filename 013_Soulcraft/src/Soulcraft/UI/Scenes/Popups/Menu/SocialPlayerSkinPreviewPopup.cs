@@ -160,7 +160,7 @@ namespace Soulcraft.UI.Scenes.Popups.Menu
 				if (rootScene.LadderContainer.OwnPlayer.UserId == SocialPlayer.UserId)
 				{
                     SocialPlayerTile ownPlayerTile = tileCache.Get<SocialPlayerTile>();
-                    ownPlayerTile.Rank = (int)Rank;
+                    ownPlayerTile.Rank = Rank;
                     ownPlayerTile.ShowPlayerLevel = true;
 					ownPlayerTile.Refresh();
 					cardPanel.AddContent(ownPlayerTile);
@@ -169,7 +169,7 @@ namespace Soulcraft.UI.Scenes.Popups.Menu
 
 				SocialLeagueEnemyTile enemyTile = tileCache.Get<SocialLeagueEnemyTile>();
                 enemyTile.SocialPlayer = SocialPlayer;
-                enemyTile.Rank = (int)Rank;
+                enemyTile.Rank = Rank;
                 enemyTile.ShowPlayerLevel = true;
 				enemyTile.Refresh();
 				cardPanel.AddContent(enemyTile);
