@@ -181,8 +181,7 @@ namespace Soulcraft.UI.Scenes.Popups.Menu
                         if (loginData.AutoCreated)
                         {
 
-                            AccountData accountData = rootScene.AccountData;
-                            accountData.Gold += 16;
+                            rootScene.AccountData.Gold += 16;
 
                             Delta.Utilities.Tracker.Tracker.Instance.TrackEvent(10, rootScene.Player.Level, 0, Helpers.TrackingHelper.RegisterTypeToParam1(AuthenticationLoginMode.Soulcraft));
                             
