@@ -235,8 +235,7 @@ namespace Soulcraft.UI.Scenes.Popups.Menu
 
                 currentCountingTime += Time.Delta;
                 
-                var m = craftingWheelPanel.DefaultMaterial;
-                m.Rotation += Time.Delta * 100;
+                craftingWheelPanel.DefaultMaterial.Rotation += Time.Delta * 100;
                 
                 for (var i = 0; i < buffCountingMaxValue.Length; i++)
                 {
