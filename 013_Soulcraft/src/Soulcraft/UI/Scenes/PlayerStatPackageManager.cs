@@ -85,9 +85,8 @@ namespace Soulcraft.UI.Scenes
             // overshoot of the last frame so the final tick lands exactly on 1.
             if (this.currentCountingValue < 1f)
             {
-                // The literal 0.5 matches CurrencyCountingSpeed; the constant itself is not read
-                // here.
-                this.currentCountingValue += Time.Delta * 0.5f;
+                // CurrencyCountingSpeed is the share of every package counted per second.
+                this.currentCountingValue += Time.Delta * CurrencyCountingSpeed;
                 this.currentCountingValue = MathHelper.Min(1f, this.currentCountingValue);
             }
             foreach (PlayerStatPackage current in this.playerStatPackages)
