@@ -316,9 +316,8 @@ internal class InterstitialPopup : BaseDetailPopup {
 		base.UpdateControl();
 		if (buttonBar[3] != null) {
 			// The scale is nudged every frame by a sine term, so the action button pulses around
-			// its base size. The literals repeat RefreshWobbleSpeed and RefreshWobbleRange, and
-			// changing one place does not change the other.
-			buttonBar[3].Scale += MathHelper.Sin(Time.Milliseconds * 0.5f) * 0.0005f;
+			// its base size.
+			buttonBar[3].Scale += MathHelper.Sin(Time.Milliseconds * RefreshWobbleSpeed) * RefreshWobbleRange;
 		}
 	}
 
