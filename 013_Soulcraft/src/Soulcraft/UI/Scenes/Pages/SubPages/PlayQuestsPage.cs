@@ -327,32 +327,32 @@ namespace Soulcraft.UI.Scenes.Pages.SubPages
                             type = EssenceType.Water;
                         }
 
-                        EssenceTile reward1 = tileCache.Get<EssenceTile>();
-                        reward1.Type = type;
-                        reward1.CraftingCost = 0;
+                        EssenceTile essenceTile = tileCache.Get<EssenceTile>();
+                        essenceTile.Type = type;
+                        essenceTile.CraftingCost = 0;
                         // The secure reward value is cast to int, so amounts above int.MaxValue do
                         // not fit the tile.
-                        reward1.RewardAmount = (int)reward.GetReward<Delta.Utilities.Datatypes.AntiHack.SecureLong>();
-                        reward1.ShowDetailsButton = false;
-                        reward1.Refresh();
-                        return reward1;
+                        essenceTile.RewardAmount = (int)reward.GetReward<Delta.Utilities.Datatypes.AntiHack.SecureLong>();
+                        essenceTile.ShowDetailsButton = false;
+                        essenceTile.Refresh();
+                        return essenceTile;
                     }
                 case ChallengeRewardType.Item:
                     {
-                        ItemTile reward2 = tileCache.Get<ItemTile>();
-                        reward2.IsChallengeQuestReward = true;
+                        ItemTile itemTile = tileCache.Get<ItemTile>();
+                        itemTile.IsChallengeQuestReward = true;
                         // RewardValue is assumed to hold an Item for both item reward types. Any
                         // other value throws an InvalidCastException.
-                        reward2.Item = (Item)reward.RewardValue;
-                        return reward2;
+                        itemTile.Item = (Item)reward.RewardValue;
+                        return itemTile;
                     }
                 case ChallengeRewardType.EpicItem:
                     {
-                        ItemTile reward3 = tileCache.Get<ItemTile>();
-                        reward3.IsChallengeQuestReward = true;
-                        reward3.Item = (Item)reward.RewardValue;
-                        reward3.IsMythical = true;
-                        return reward3;
+                        ItemTile itemTile = tileCache.Get<ItemTile>();
+                        itemTile.IsChallengeQuestReward = true;
+                        itemTile.Item = (Item)reward.RewardValue;
+                        itemTile.IsMythical = true;
+                        return itemTile;
                     }
                 default:
                     break;
