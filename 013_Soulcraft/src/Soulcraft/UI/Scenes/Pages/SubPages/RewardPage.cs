@@ -609,9 +609,9 @@ namespace Soulcraft.UI.Scenes.Pages.SubPages
                   {
                     SecureLong soulReward = item.GetReward<SecureLong>();
 
-                    PlayerStatPackage pack3 = new PlayerStatPackage(PlayerStatPackageType.Soul, soulReward);
+                    PlayerStatPackage soulPack = new PlayerStatPackage(PlayerStatPackageType.Soul, soulReward);
 
-                    rootScene.AddPlayerStatPackage(pack3);
+                    rootScene.AddPlayerStatPackage(soulPack);
                     lastLevel.Player.TakeSouls(soulReward);
 
                     BonusRewardTile brt = tileCache.Get<BonusRewardTile>();
@@ -628,9 +628,9 @@ namespace Soulcraft.UI.Scenes.Pages.SubPages
                   {
                     xpReward = item.GetReward<SecureLong>();
 
-                    PlayerStatPackage pack2 = new PlayerStatPackage(PlayerStatPackageType.Experience, xpReward);
+                    PlayerStatPackage xpPack = new PlayerStatPackage(PlayerStatPackageType.Experience, xpReward);
 
-                    rootScene.AddPlayerStatPackage(pack2);
+                    rootScene.AddPlayerStatPackage(xpPack);
                     lastLevel.Player.TakeExperience(xpReward);
 
                     BonusRewardTile brt = tileCache.Get<BonusRewardTile>();
