@@ -74,26 +74,26 @@ namespace Soulcraft.UI.Widgets
             add
             {
                 ItemChanged current;
-                ItemChanged background;
+                ItemChanged snapshot;
                 do
                 {
                     current = this.itemChanged;
-                    background = current;
-                    ItemChanged newValue = (ItemChanged)System.Delegate.Combine(background, value);
-                    current = System.Threading.Interlocked.CompareExchange<ItemChanged>(ref itemChanged, newValue, background);
-                } while (current != background);
+                    snapshot = current;
+                    ItemChanged newValue = (ItemChanged)System.Delegate.Combine(snapshot, value);
+                    current = System.Threading.Interlocked.CompareExchange<ItemChanged>(ref itemChanged, newValue, snapshot);
+                } while (current != snapshot);
             }
             remove
             {
                 ItemChanged current;
-                ItemChanged background;
+                ItemChanged snapshot;
                 do
                 {
                     current = this.itemChanged;
-                    background = current;
-                    ItemChanged newValue = (ItemChanged)System.Delegate.Remove(background, value);
-                    current = System.Threading.Interlocked.CompareExchange<ItemChanged>(ref itemChanged, newValue, background);
-                } while (current != background);
+                    snapshot = current;
+                    ItemChanged newValue = (ItemChanged)System.Delegate.Remove(snapshot, value);
+                    current = System.Threading.Interlocked.CompareExchange<ItemChanged>(ref itemChanged, newValue, snapshot);
+                } while (current != snapshot);
             }
         }
 

@@ -44,30 +44,30 @@ namespace Soulcraft.UI.Widgets.ItemDetailWidgets
             add
             {
                 SellCallback current;
-                SellCallback background;
+                SellCallback snapshot;
                 do
                 {
                     current = this.sellCallback;
-                    background = current;
-                    SellCallback newValue = (SellCallback)System.Delegate.Combine(background, value);
+                    snapshot = current;
+                    SellCallback newValue = (SellCallback)System.Delegate.Combine(snapshot, value);
                     // CompareExchange returns the value it found; a mismatch means another
                     // subscriber changed the field, so the loop rebuilds from that value.
-                    current = System.Threading.Interlocked.CompareExchange<SellCallback>(ref sellCallback, newValue, background);
-                } while (current != background);
+                    current = System.Threading.Interlocked.CompareExchange<SellCallback>(ref sellCallback, newValue, snapshot);
+                } while (current != snapshot);
             }
             remove
             {
                 SellCallback current;
-                SellCallback background;
+                SellCallback snapshot;
                 do
                 {
                     current = this.sellCallback;
-                    background = current;
+                    snapshot = current;
                     // Removing a handler that is not subscribed leaves the list unchanged, and
                     // removing the last one leaves the field null.
-                    SellCallback newValue = (SellCallback)System.Delegate.Remove(background, value);
-                    current = System.Threading.Interlocked.CompareExchange<SellCallback>(ref sellCallback, newValue, background);
-                } while (current != background);
+                    SellCallback newValue = (SellCallback)System.Delegate.Remove(snapshot, value);
+                    current = System.Threading.Interlocked.CompareExchange<SellCallback>(ref sellCallback, newValue, snapshot);
+                } while (current != snapshot);
             }
         }
 
