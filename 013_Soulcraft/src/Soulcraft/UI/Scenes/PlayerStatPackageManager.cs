@@ -89,24 +89,24 @@ namespace Soulcraft.UI.Scenes
                 this.currentCountingValue += Time.Delta * CurrencyCountingSpeed;
                 this.currentCountingValue = MathHelper.Min(1f, this.currentCountingValue);
             }
-            foreach (PlayerStatPackage current in this.playerStatPackages)
+            foreach (PlayerStatPackage statPackage in this.playerStatPackages)
             {
                 // Example: Total 250 at fraction 0.4 gives Current 100. The int cast truncates, so
                 // Current only reaches Total once the fraction is exactly 1.
-                current.Current = (int)((float)current.Total * this.currentCountingValue);
-                switch (current.Type)
+                statPackage.Current = (int)((float)statPackage.Total * this.currentCountingValue);
+                switch (statPackage.Type)
                 {
                     case PlayerStatPackageType.Experience:
-                        this.CurrentXP += current.Current;
-                        this.TotalXP += current.Total;
+                        this.CurrentXP += statPackage.Current;
+                        this.TotalXP += statPackage.Total;
                         break;
                     case PlayerStatPackageType.Soul:
-                        this.CurrentSoul += current.Current;
-                        this.TotalSoul += current.Total;
+                        this.CurrentSoul += statPackage.Current;
+                        this.TotalSoul += statPackage.Total;
                         break;
                     case PlayerStatPackageType.Gold:
-                        this.CurrentGold += current.Current;
-                        this.TotalGold += current.Total;
+                        this.CurrentGold += statPackage.Current;
+                        this.TotalGold += statPackage.Total;
                         break;
                 }
             }
