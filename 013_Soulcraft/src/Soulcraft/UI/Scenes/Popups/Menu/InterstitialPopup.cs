@@ -325,8 +325,8 @@ internal class InterstitialPopup : BaseDetailPopup {
 		// The popup is closed before the next one opens, so the register popup replaces it rather
 		// than stacking on top.
 		rootScene.ClosePopupScene();
-		RegisterAccountPopup uIInstance = rootScene.GetUIInstance<RegisterAccountPopup>();
-		rootScene.OpenPopupScene(uIInstance);
+		RegisterAccountPopup registerAccountPopup = rootScene.GetUIInstance<RegisterAccountPopup>();
+		rootScene.OpenPopupScene(registerAccountPopup);
 	}
 
 	private void OnBecomeGoldMember(BaseControl sender) {
