@@ -303,7 +303,7 @@ namespace Soulcraft.UI.Scenes.Popups.Menu
 				syncPopup.SuccessSyncDelegate = null;
 				// After the sync popup closes, this popup is reopened; the delegate clears itself
 				// so it does not run again on later uses of the shared SyncPopup.
-				syncPopup.CloseDelegate = (param0) =>
+				syncPopup.CloseDelegate = (popupScene) =>
 				{
 					syncPopup.CloseDelegate = null;
 					if (rootScene.IsAnyPopupOpen())

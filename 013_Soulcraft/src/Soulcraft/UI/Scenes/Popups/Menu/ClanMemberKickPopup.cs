@@ -105,7 +105,7 @@ namespace Soulcraft.UI.Scenes.Popups.Menu
 				syncPopup.SuccessSyncDelegate = null;
 				// When the sync ends, whatever its result, the delegate clears itself and the
 				// popup closes through OnBack instead of reopening.
-				syncPopup.CloseDelegate = (param0) =>
+				syncPopup.CloseDelegate = (popupScene) =>
 				{
 					syncPopup.CloseDelegate = null;
 					// exit this dialog

@@ -197,7 +197,7 @@ namespace Soulcraft.UI.Scenes.Popups.Menu
 			syncPopup.SuccessSyncDelegate = null;
 			// Brings this popup back after the invite sync; the delegate clears itself so the
 			// shared SyncPopup does not reopen it later.
-			syncPopup.CloseDelegate = (param0) =>
+			syncPopup.CloseDelegate = (popupScene) =>
 			{
 				syncPopup.CloseDelegate = null;
 				if (rootScene.IsAnyPopupOpen())

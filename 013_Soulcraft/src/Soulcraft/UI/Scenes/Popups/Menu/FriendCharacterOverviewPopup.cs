@@ -125,7 +125,7 @@ namespace Soulcraft.UI.Scenes.Popups.Menu
                 // this close handler runs.
                 syncPopup.FailedSyncDelegate = null;
                 syncPopup.SuccessSyncDelegate = null;
-                syncPopup.CloseDelegate = (BasePopupScene param0) =>
+                syncPopup.CloseDelegate = (BasePopupScene popupScene) =>
                 {
                     // The handler clears itself so a later unrelated use of the SyncPopup does not
                     // reopen this popup.
