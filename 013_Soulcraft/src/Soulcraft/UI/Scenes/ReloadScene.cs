@@ -107,9 +107,8 @@ namespace Soulcraft.UI.Scenes
         protected override void Tick()
         {
             base.Tick();
-            // Skips the first five ticks, matching FramesToSkip, so the popup renders before
-            // preloading begins.
-            if (this.skippedFrames < 5)
+            // Skips the first FramesToSkip ticks, so the popup renders before preloading begins.
+            if (this.skippedFrames < FramesToSkip)
             {
                 this.skippedFrames++;
                 return;
