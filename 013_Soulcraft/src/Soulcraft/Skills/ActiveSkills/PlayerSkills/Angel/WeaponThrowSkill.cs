@@ -105,8 +105,8 @@ namespace Soulcraft.Skills.ActiveSkills.PlayerSkills.Angel
         /// <returns>A prefix.</returns>
         public override string GetNamePrefix() {
             // Random quote for the skill WeaponThrow.
-            int num = RandomHelper.RandomInt(1, 5);
-            return Language.Get("skill_weaponthrow_prefix" + num);
+            int quoteNumber = RandomHelper.RandomInt(1, 5);
+            return Language.Get("skill_weaponthrow_prefix" + quoteNumber);
         }
 
         /// <summary>
@@ -115,8 +115,8 @@ namespace Soulcraft.Skills.ActiveSkills.PlayerSkills.Angel
         /// <returns>Suffix.</returns>
         public override string GetNameSuffix() {
             // Random quote for the skill WeaponThrow.
-            int num = RandomHelper.RandomInt(1, 5);
-            return Language.Get("skill_weaponthrow_suffix" + num);
+            int quoteNumber = RandomHelper.RandomInt(1, 5);
+            return Language.Get("skill_weaponthrow_suffix" + quoteNumber);
         }
     }
 }
