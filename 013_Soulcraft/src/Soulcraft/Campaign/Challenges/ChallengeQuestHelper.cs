@@ -554,11 +554,11 @@ namespace Soulcraft.Campaign.Challenges
 
         case SpecificItemType.ArmorMagicResist:
           item = ItemHelper.CreateItem(level + itemLevelModifier, level, unitRace, EquipmentType.Armor, true, true);
-          BaseBuff buff1 = new ArmorIncreaseBuff();
-          BaseBuff buff2 = new MagicResistanceIncreaseBuff();
+          BaseBuff armorBuff = new ArmorIncreaseBuff();
+          BaseBuff magicResistanceBuff = new MagicResistanceIncreaseBuff();
           item.BuffList.Clear();
-          item.BuffList.Add(buff1);
-          item.BuffList.Add(buff2);
+          item.BuffList.Add(armorBuff);
+          item.BuffList.Add(magicResistanceBuff);
           item = ItemHelper.SetNewBuffValueWithinRange(item,
                                                        ChallengeQuestHelper.MinItemRandom,
                                                        ChallengeQuestHelper.MaxItemRandom);
@@ -566,9 +566,9 @@ namespace Soulcraft.Campaign.Challenges
 
         case SpecificItemType.HelmetDamage:
           item = ItemHelper.CreateItem(level + itemLevelModifier, level, unitRace, EquipmentType.Helmet, true, true);
-          BaseBuff buff3 = new ExtraDamageBuff();
+          BaseBuff damageBuff = new ExtraDamageBuff();
           item.BuffList.Clear();
-          item.BuffList.Add(buff3);
+          item.BuffList.Add(damageBuff);
           item = ItemHelper.SetNewBuffValueWithinRange(item,
                                                        ChallengeQuestHelper.MinItemRandom,
                                                        ChallengeQuestHelper.MaxItemRandom);
