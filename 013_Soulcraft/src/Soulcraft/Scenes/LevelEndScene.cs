@@ -72,7 +72,7 @@ namespace Soulcraft.Scenes
 		private long playerCurrentXp = 0;
 
 		private float timer;
-		private float valuePerSecond;
+		private float secondsPerValue;
 		private State state;
 
 		private string levelUpSoundName;
@@ -354,7 +354,7 @@ namespace Soulcraft.Scenes
 
 			levelBonusXP = bonusXP;
 			timer = 0;
-			valuePerSecond = 0;
+			secondsPerValue = 0;
 
 			BaseBooster booster = MasterScene.AccountData.ActiveBooster;
 
@@ -482,24 +482,24 @@ namespace Soulcraft.Scenes
 				{
 					PlayCountingSound();
 
-					if (valuePerSecond <= 0)
+					if (secondsPerValue <= 0)
 					{
-						// Despite its name, this holds seconds per unit, so the whole amount
+						// This holds seconds per unit, so the whole amount
 						// counts up in about IncreasingValue seconds. Example: 400 XP gives 2/400
 						// = 0.005 s per point. It is computed once per phase and reset to 0 when
 						// the phase ends, so the next phase computes its own rate.
-						valuePerSecond = (float)(IncreasingValue / (double)earnedXP);
+						secondsPerValue = (float)(IncreasingValue / (double)earnedXP);
 					}
 
 					timer += Time.Delta;
 
-					if (timer >= valuePerSecond)
+					if (timer >= secondsPerValue)
 					{
 						// Catch-up for frame hitches: several ticks may be owed at once. Example:
-						// valuePerSecond 0.01 and timer 0.035 give val 3, leaving timer at 0.005.
+						// secondsPerValue 0.01 and timer 0.035 give val 3, leaving timer at 0.005.
 						// The Min keeps the count from going below zero.
-						long val = Math.Min((long)(timer / valuePerSecond), earnedXP);
-						timer -= valuePerSecond * val;
+						long val = Math.Min((long)(timer / secondsPerValue), earnedXP);
+						timer -= secondsPerValue * val;
 						earnedXP -= val;
 
 						// The label shows the total counted so far, worked out from the original
@@ -511,7 +511,7 @@ namespace Soulcraft.Scenes
 						if (earnedXP <= 0)
 						{
 							timer = 0;
-							valuePerSecond = 0;
+							secondsPerValue = 0;
 						}
 					}
 				}
@@ -528,17 +528,17 @@ namespace Soulcraft.Scenes
 				{
 					PlayCountingSound();
 
-					if (valuePerSecond <= 0)
+					if (secondsPerValue <= 0)
 					{
-						valuePerSecond = (float)(IncreasingValue / (double)bonusXP);
+						secondsPerValue = (float)(IncreasingValue / (double)bonusXP);
 					}
 
 					timer += Time.Delta;
 
-					if (timer >= valuePerSecond)
+					if (timer >= secondsPerValue)
 					{
-						long val = Math.Min((long)(timer / valuePerSecond), bonusXP);
-						timer -= valuePerSecond * val;
+						long val = Math.Min((long)(timer / secondsPerValue), bonusXP);
+						timer -= secondsPerValue * val;
 						bonusXP -= val;
 						statValueLables[1].Text = "+" + (levelBonusXP - bonusXP);
 						playerCurrentXp += val;
@@ -551,7 +551,7 @@ namespace Soulcraft.Scenes
 						if (bonusXP <= 0)
 						{
 							timer = 0;
-							valuePerSecond = 0;
+							secondsPerValue = 0;
 						}
 					}
 
@@ -572,17 +572,17 @@ namespace Soulcraft.Scenes
 				{
 					PlayCountingSound();
 
-					if (valuePerSecond <= 0)
+					if (secondsPerValue <= 0)
 					{
-						valuePerSecond = (float)(IncreasingValue / (double)currentBoosterXP);
+						secondsPerValue = (float)(IncreasingValue / (double)currentBoosterXP);
 					}
 
 					timer += Time.Delta;
 
-					if (timer >= valuePerSecond)
+					if (timer >= secondsPerValue)
 					{
-						long val = Math.Min((long)(timer / valuePerSecond), currentBoosterXP);
-						timer -= valuePerSecond * val;
+						long val = Math.Min((long)(timer / secondsPerValue), currentBoosterXP);
+						timer -= secondsPerValue * val;
 						currentBoosterXP -= val;
 						statValueLables[2].Text = "+" + (boosterXP - currentBoosterXP);
 						playerCurrentXp += val;
@@ -593,7 +593,7 @@ namespace Soulcraft.Scenes
 						if (currentBoosterXP <= 0)
 						{
 							timer = 0;
-							valuePerSecond = 0;
+							secondsPerValue = 0;
 						}
 					}
 
@@ -614,17 +614,17 @@ namespace Soulcraft.Scenes
 				{
 					PlayCountingSound();
 
-					if (valuePerSecond <= 0)
+					if (secondsPerValue <= 0)
 					{
-						valuePerSecond = (float)(IncreasingValue / (double)earnedSouls);
+						secondsPerValue = (float)(IncreasingValue / (double)earnedSouls);
 					}
 
 					timer += Time.Delta;
 
-					if (timer >= valuePerSecond)
+					if (timer >= secondsPerValue)
 					{
-						long val = Math.Min((long)(timer / valuePerSecond), earnedSouls);
-						timer -= valuePerSecond * val;
+						long val = Math.Min((long)(timer / secondsPerValue), earnedSouls);
+						timer -= secondsPerValue * val;
 						earnedSouls -= val;
 						statValueLables[4].Text = ((long)player.LevelSouls + RewardSouls - earnedSouls).ToString();
 						player.TakeSouls(val);
@@ -633,7 +633,7 @@ namespace Soulcraft.Scenes
 						if (earnedSouls <= 0)
 						{
 							timer = 0;
-							valuePerSecond = 0;
+							secondsPerValue = 0;
 						}
 					}
 				}
@@ -652,17 +652,17 @@ namespace Soulcraft.Scenes
 				{
 					PlayCountingSound();
 
-					if (valuePerSecond <= 0)
+					if (secondsPerValue <= 0)
 					{
-						valuePerSecond = (float)(IncreasingValue / (double)currentBonusSouls);
+						secondsPerValue = (float)(IncreasingValue / (double)currentBonusSouls);
 					}
 
 					timer += Time.Delta;
 
-					if (timer >= valuePerSecond)
+					if (timer >= secondsPerValue)
 					{
-						long val = Math.Min((long)(timer / valuePerSecond), currentBonusSouls);
-						timer -= valuePerSecond * val;
+						long val = Math.Min((long)(timer / secondsPerValue), currentBonusSouls);
+						timer -= secondsPerValue * val;
 						currentBonusSouls -= val;
 						statValueLables[5].Text = "+" + (bonusSouls - currentBonusSouls);
 						player.TakeSouls(val);
@@ -671,7 +671,7 @@ namespace Soulcraft.Scenes
 						if (currentBonusSouls <= 0)
 						{
 							timer = 0;
-							valuePerSecond = 0;
+							secondsPerValue = 0;
 						}
 					}
 				}
@@ -690,17 +690,17 @@ namespace Soulcraft.Scenes
 				{
 					PlayCountingSound();
 
-					if (valuePerSecond <= 0)
+					if (secondsPerValue <= 0)
 					{
-						valuePerSecond = (float) (IncreasingValue / (double) currentBoosterSouls);
+						secondsPerValue = (float) (IncreasingValue / (double) currentBoosterSouls);
 					}
 
 					timer += Time.Delta;
 
-					if (timer >= valuePerSecond)
+					if (timer >= secondsPerValue)
 					{
-						long val = Math.Min((long)(timer / valuePerSecond), currentBoosterSouls);
-						timer -= valuePerSecond * val;
+						long val = Math.Min((long)(timer / secondsPerValue), currentBoosterSouls);
+						timer -= secondsPerValue * val;
 						currentBoosterSouls -= val;
 						statValueLables[6].Text = "+" + (boosterSouls - currentBoosterSouls);
 						player.TakeSouls(val);
@@ -709,7 +709,7 @@ namespace Soulcraft.Scenes
 						if (currentBoosterSouls <= 0)
 						{
 							timer = 0;
-							valuePerSecond = 0;
+							secondsPerValue = 0;
 						}
 					}
 				}
