@@ -80,8 +80,7 @@ namespace Soulcraft.Helpers
 		{
 			Point relative = source - axis;
 			relative.Rotate(angle);
-			Point result = axis + relative;
-			return result;
+			return axis + relative;
 		}
 	}
 }

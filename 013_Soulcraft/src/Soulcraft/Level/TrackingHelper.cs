@@ -8,8 +8,7 @@ namespace Soulcraft.Level
     {
       // Only the low five bits of locationId survive, so ids 0..31 map one-to-one; e.g. level type
       // 2 with location 3 gives 2 << 5 | 3 = 67.
-      int param1 = ((int)levelType) << 5 | (locationId & 0x01F);
-      return param1;
+      return ((int)levelType) << 5 | (locationId & 0x01F);
     }
   }
 }

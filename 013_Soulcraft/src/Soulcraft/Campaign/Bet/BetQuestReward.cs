@@ -67,8 +67,7 @@ public class BetQuestReward : IXmlSavable
     {
         // The cast is unchecked, so asking for a type that does not match the stored value throws
         // InvalidCastException; essence rewards hold a SecureLong and item rewards an Item.
-        RewardValueType rewardValueType = (RewardValueType)this.RewardValue;
-        return rewardValueType;
+        return (RewardValueType)this.RewardValue;
     }
 
     #region  Xml Handling

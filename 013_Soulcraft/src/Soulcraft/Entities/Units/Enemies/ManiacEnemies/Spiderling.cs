@@ -74,8 +74,7 @@ namespace Soulcraft.Entities.Units.Enemies.ManiacEnemies
 		
 		public override XmlNode SaveToXml(XmlNode parentNode, XmlInfo info)
 		{
-			XmlNode node = base.SaveToXml(parentNode, info);
-			return node;
+			return base.SaveToXml(parentNode, info);
 		}
 
         public override void LoadFromXml(XmlNode node, XmlInfo info)
