@@ -253,7 +253,7 @@ namespace Soulcraft.Skills.Shapes.Veteran
 					Caster.Unit.Tenacity -= 0.5f;
 
 					Caster.Scale = new Vector(defaultScale, defaultScale, defaultScale);
-					((Caster as BaseUnit) as BaseUnit).ShowWeapon = true;
+					(Caster as BaseUnit).ShowWeapon = true;
 				}
 
 				return true;
