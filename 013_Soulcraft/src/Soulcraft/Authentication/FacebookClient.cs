@@ -13,7 +13,7 @@ namespace Soulcraft.Authentication
         {
             get
             {
-                MonoDroidActivity activity = MonoDroidActivity.Current as MonoDroidActivity;
+                MonoDroidActivity activity = MonoDroidActivity.Current;
                 // Minus one means no error; the session code is only reported when it is zero or
                 // more.
                 if (activity != null && activity.FacebookSession != null && activity.FacebookSession.ErrorCode > -1)
@@ -37,7 +37,7 @@ namespace Soulcraft.Authentication
             // The flag is cleared by OnConnectionResult, or right away if the session is already
             // open or no activity exists.
             isConnecting = true;
-            MonoDroidActivity activity = MonoDroidActivity.Current as MonoDroidActivity;
+            MonoDroidActivity activity = MonoDroidActivity.Current;
 
             if (activity != null)
             {
@@ -101,7 +101,7 @@ namespace Soulcraft.Authentication
         {
             base.Disconnect();
 
-            MonoDroidActivity activity = MonoDroidActivity.Current as MonoDroidActivity;
+            MonoDroidActivity activity = MonoDroidActivity.Current;
 
             // Close session immediately
             if (activity != null)
@@ -116,7 +116,7 @@ namespace Soulcraft.Authentication
         /// <param name="session">The Facebook session.</param>
         private void OnConnectionResult(Xamarin.Facebook.Session session)
         {
-            MonoDroidActivity activity = MonoDroidActivity.Current as MonoDroidActivity;
+            MonoDroidActivity activity = MonoDroidActivity.Current;
 
             if (activity != null)
             {

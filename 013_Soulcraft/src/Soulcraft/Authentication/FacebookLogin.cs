@@ -7,9 +7,9 @@ namespace Soulcraft.Authentication
     {
         public bool IsSignedIn
         {
-            // Reports false when the current activity is not a MonoDroidActivity, so callers never
+            // Reports false when there is no current MonoDroidActivity, so callers never
             // see an exception before the activity exists.
-            get { return MonoDroidActivity.Current as MonoDroidActivity != null && (MonoDroidActivity.Current as MonoDroidActivity).IsSignedIn; }
+            get { return MonoDroidActivity.Current != null && MonoDroidActivity.Current.IsSignedIn; }
         }
 
         public FacebookLogin()

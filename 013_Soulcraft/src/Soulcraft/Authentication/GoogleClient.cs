@@ -21,7 +21,7 @@ namespace Soulcraft.Authentication {
 		/// </summary>
 		public override int ErrorCode {
 			get {
-				MonoDroidActivity activity = MonoDroidActivity.Current as MonoDroidActivity;
+				MonoDroidActivity activity = MonoDroidActivity.Current;
 				if(activity != null && activity.GoogleSession != null) {
 					if(activity.GoogleSession.ConnectionResultCode > -1) {
 						return activity.GoogleSession.ConnectionResultCode;
@@ -39,7 +39,7 @@ namespace Soulcraft.Authentication {
 		/// </summary>
 		internal override void Connect() {
 			isConnecting = true;
-			MonoDroidActivity activity = MonoDroidActivity.Current as MonoDroidActivity;
+			MonoDroidActivity activity = MonoDroidActivity.Current;
 			if(activity != null) {
 				if(activity.GoogleSession.IsOpened && !activity.GoogleSession.IsTokenExpired) {
 					isConnecting = false;
@@ -81,13 +81,13 @@ namespace Soulcraft.Authentication {
 		}
 		internal override void Disconnect() {
 			base.Disconnect();
-			MonoDroidActivity activity = MonoDroidActivity.Current as MonoDroidActivity;
+			MonoDroidActivity activity = MonoDroidActivity.Current;
 			if(activity != null) {
 				activity.CloseGoogleSession();
 			}
 		}
 		private void OnConnectionResult(GoogleSignInAccount account) {
-			MonoDroidActivity activity = MonoDroidActivity.Current as MonoDroidActivity;
+			MonoDroidActivity activity = MonoDroidActivity.Current;
 			if(activity != null) {
 				// The callback is detached so it fires once per Connect.
 				activity.GoogleSession.ConnectionResult = null;
