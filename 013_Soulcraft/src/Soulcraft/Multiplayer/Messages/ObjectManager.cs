@@ -246,8 +246,7 @@ public class ObjectManager : BaseManager
         {
             foreach (T networkObject in networkObjectList)
             {
-                INetworkObject networkObj = (INetworkObject)networkObject;
-                sendCreateList.Add(networkObj);
+                sendCreateList.Add(networkObject);
             }
         }
     }
