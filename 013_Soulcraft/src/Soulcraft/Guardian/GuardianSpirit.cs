@@ -432,7 +432,7 @@ namespace Soulcraft.Guardian
                     // wrap backwards.
                     targetListIndex %= targetList.Count;
                     if (targetListIndex < 0)
-                        targetListIndex = (int)targetList.Count + targetListIndex;
+                        targetListIndex = targetList.Count + targetListIndex;
                 }
                 if (targetList[targetListIndex].BuffProperties.Invisible)
                 {

@@ -205,7 +205,7 @@ namespace Soulcraft.Helpers
         public static void CreateBonusCard(ref BaseTile tile)
         {
             // A result of -1 means no index was chosen and no tile is created.
-            var rewardType = (int)RandomHelper.GetProbabilityIndex(RandomValues);
+            var rewardType = RandomHelper.GetProbabilityIndex(RandomValues);
 
             // No bonus
             if (rewardType == 3)

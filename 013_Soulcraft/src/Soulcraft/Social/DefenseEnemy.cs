@@ -154,7 +154,7 @@ namespace Soulcraft.Social
 
             // e.g. with BaseExpFactor 4 and an item gold price of 250 at this level, the reward is
             // 1000; the product is truncated to a whole number.
-            return new SecureLong((long)(this.BaseExpFactor * (long)ItemHelper.GetItemGoldPrice(0.5f, this.Level)));
+            return new SecureLong((long)(this.BaseExpFactor * ItemHelper.GetItemGoldPrice(0.5f, this.Level)));
         }
 
         /// <summary>
@@ -169,7 +169,7 @@ namespace Soulcraft.Social
             if (this.BaseExpFactor == 0)
                 GetDefaultValues();
 
-            return new SecureLong((long)(BaseExpFactor * (long)ItemHelper.GetItemGoldPrice(0.5f, level)));
+            return new SecureLong((long)(BaseExpFactor * ItemHelper.GetItemGoldPrice(0.5f, level)));
         }
 
         #region Implementation of IXmlSavable

@@ -411,7 +411,7 @@ namespace Soulcraft.Social.LadderSystem
             writer.Write((byte)this.Shape);
             writer.Write((byte)this.PlayerLevel);
             writer.Write((byte)this.DefenseLevel);
-            writer.Write((bool)this.Cheater);
+            writer.Write(this.Cheater);
             writer.Write((byte)this.CurrentLadder);
             // Length-prefixed string; a null PlayerName makes the write throw.
             writer.Write(this.PlayerName);

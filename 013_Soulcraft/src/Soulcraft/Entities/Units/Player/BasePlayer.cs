@@ -2178,7 +2178,7 @@ namespace Soulcraft.Entities.Units.Player
 			if (SoulNumbers != null)
 			{
 				SoulNumbers.AddStatus(new Point(0.8f, Screen.Area.Top + 0.08f),
-					"+" + ((SecureLong)gold).ToString(),
+					"+" + gold.ToString(),
 					Color.Gold, 1f);
 			}
 

@@ -18,7 +18,7 @@ namespace Soulcraft.Entities.Units.Skins.PlayerSkins
 
 			// The shield has no owner unit yet. When it breaks it stuns within 6 units for 2
 			// seconds, and it does not come back.
-			BuffList.Add(new ShieldBuff((BaseUnit)null, "BuffCrystal", "BuffCrystalExplode")
+			BuffList.Add(new ShieldBuff(null, "BuffCrystal", "BuffCrystalExplode")
 			{
 				Modifier = 0.50f,
 				ShieldColor = Color.FromIntRGB(166, 255, 255), ShieldReductionColor = Color.FromIntRGB(100, 200, 200),
