@@ -49,7 +49,7 @@ namespace Soulcraft
         private static bool hdPhysicsLoaded;
         private static bool dynamicController;
         private static bool dynamicControllerLoaded;
-        private static bool tabletControlsController;
+        private static bool tabletControls;
         private static bool tabletControlsLoaded;
         private static bool allowPushNotifications;
         private static bool pushNotificationLoaded;
@@ -453,12 +453,12 @@ namespace Soulcraft
                     tabletControlsLoaded = true;
                     // With no stored value, tablet controls default to on unless the device counts
                     // as small.
-                    bool.TryParse(Settings.Optional.Get("TabletControls", (!SmallDevice).ToString()), out tabletControlsController);
-                    Delta.Utilities.Helpers.Log.Info("TabletControls=" + tabletControlsController.ToString());
+                    bool.TryParse(Settings.Optional.Get("TabletControls", (!SmallDevice).ToString()), out tabletControls);
+                    Delta.Utilities.Helpers.Log.Info("TabletControls=" + tabletControls.ToString());
                 }
-                return tabletControlsController;
+                return tabletControls;
             }
-            set { Settings.Optional.Set("TabletControls", (tabletControlsController = value).ToString()); }
+            set { Settings.Optional.Set("TabletControls", (tabletControls = value).ToString()); }
         }
 
         #endregion
