@@ -160,7 +160,7 @@ namespace Soulcraft.Helpers.Recommendations
                     }
                 }
                 float highestModifier = -1;
-                int highestLevelDifference = -1;
+                int highestLevel = -1;
                 Item bestItem = null;
                 int neededLevel = 0;
                 foreach (Item shopItem in compatibleItems)
@@ -189,9 +189,9 @@ namespace Soulcraft.Helpers.Recommendations
                                 neededLevel = shopItem.Level;
                             }
                         }
-                        else if (shopItem.Level >= equippedItem.Level + 5 && shopItem.Level > highestLevelDifference)
+                        else if (shopItem.Level >= equippedItem.Level + 5 && shopItem.Level > highestLevel)
                         {
-                            highestLevelDifference = shopItem.Level;
+                            highestLevel = shopItem.Level;
                             bestItem = shopItem;
                             neededLevel = shopItem.Level;
                         }
