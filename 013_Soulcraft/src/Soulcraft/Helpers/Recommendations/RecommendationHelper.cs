@@ -564,8 +564,8 @@ namespace Soulcraft.Helpers.Recommendations
         /// </summary>
         private static Recommendation CreateBoosterRecommendation(BasePlayer player, bool buyForEssences, float probability)
         {
-            List<EssenceType> essencesForPlayer = new List<EssenceType>();
-            List<EssenceType> essencesForMe = new List<EssenceType>();
+            List<EssenceType> affordableEssences = new List<EssenceType>();
+            List<EssenceType> unaffordableEssences = new List<EssenceType>();
 
             var craftingCost = BoosterHelper.GetEssenceBoosterPrice(player);
             for (int essenceIndex = 0; essenceIndex < player.Essences.Length; essenceIndex++)
@@ -574,29 +574,29 @@ namespace Soulcraft.Helpers.Recommendations
                 // loop.
                 if (player.Essences[essenceIndex] >= craftingCost)
                 {
-                    essencesForPlayer.Add((EssenceType)(essenceIndex + 1));
+                    affordableEssences.Add((EssenceType)(essenceIndex + 1));
                 }
                 else
                 {
-                    essencesForMe.Add((EssenceType)(essenceIndex + 1));
+                    unaffordableEssences.Add((EssenceType)(essenceIndex + 1));
                 }
             }
 
             if (buyForEssences)
             {
-                if (essencesForPlayer.Count > 0)
+                if (affordableEssences.Count > 0)
                 {
-                    int essenceTypeIndex = RandomHelper.RandomInt(essencesForPlayer.Count);
-                    EssenceType essence = essencesForPlayer[essenceTypeIndex];
+                    int essenceTypeIndex = RandomHelper.RandomInt(affordableEssences.Count);
+                    EssenceType essence = affordableEssences[essenceTypeIndex];
                     return new Recommendation(RecommendationType.BoosterEssences, probability, essence);
                 }
             }
             else
             {
-                if (essencesForMe.Count > 0)
+                if (unaffordableEssences.Count > 0)
                 {
-                    int essenceTypeIndex = RandomHelper.RandomInt(essencesForMe.Count);
-                    EssenceType type = essencesForMe[essenceTypeIndex];
+                    int essenceTypeIndex = RandomHelper.RandomInt(unaffordableEssences.Count);
+                    EssenceType type = unaffordableEssences[essenceTypeIndex];
                     return new Recommendation(RecommendationType.BoosterGold, probability, type);
                 }
             }
