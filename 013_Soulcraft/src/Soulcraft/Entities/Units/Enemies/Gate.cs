@@ -307,8 +307,8 @@ namespace Soulcraft.Entities.Units.Enemies
                 {
                     // Compares squared lengths so no square root is needed. The default distance
                     // of 30 gives 900.
-                    float distance = TriggerDistance * TriggerDistance;
-                    if ((ParentLevel.Player.Position - Position).LengthSquared <= distance)
+                    float squaredTriggerDistance = TriggerDistance * TriggerDistance;
+                    if ((ParentLevel.Player.Position - Position).LengthSquared <= squaredTriggerDistance)
                     {
                         // Once set, tickTriggers is never cleared, so walking away does not stop
                         // the waves.
