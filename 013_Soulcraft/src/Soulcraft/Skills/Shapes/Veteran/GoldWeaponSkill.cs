@@ -146,7 +146,7 @@ namespace Soulcraft.Skills.Shapes.Veteran
                     direction.Normalize();
 
                     // Get information of the item.
-                    string effectName2 = AttackList[CurrentAttackIndex].DamageList[0].EffectHitName;
+                    string hitEffectName = AttackList[CurrentAttackIndex].DamageList[0].EffectHitName;
                     string soundName = AttackList[CurrentAttackIndex].DamageList[0].SoundHitName;
                     float damageFactor = AttackList[CurrentAttackIndex].DamageList[0].DamageFactor;
 
@@ -166,7 +166,7 @@ namespace Soulcraft.Skills.Shapes.Veteran
                             new Damage(this.Caster.Level, Damage * damageFactor, this, ArmorModifiers, DamageType.Physical), // Damage setDamage.
                             1.5f, // float setMaxLifetime in seconds.
                             EffectName, // string effectName.
-                            effectName2,
+                            hitEffectName,
                             casterPlayer.WeaponItem.Model,
                             true)
                         {
