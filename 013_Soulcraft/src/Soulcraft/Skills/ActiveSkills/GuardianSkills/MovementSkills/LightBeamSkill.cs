@@ -122,11 +122,11 @@ namespace Soulcraft.Skills.ActiveSkills.GuardianSkills.MovementSkills
 					{
 						// Rectangle is 0.5 wide and 20 long, offset by half its width so it is
 						// centred on the beam line.
-						var halfSize = new Size(0.5f, 20);
+						var rectangleSize = new Size(0.5f, 20);
 						damageRectangle = new DamageRectangle() {
 							Origin = Caster.Position,
-							RectangleOffset = new Point(-halfSize.WidthHalf, 0),
-							RectangleSize = halfSize
+							RectangleOffset = new Point(-rectangleSize.WidthHalf, 0),
+							RectangleSize = rectangleSize
 						};
 					}
 					damageRectangle.Origin = Caster.Position;
