@@ -93,7 +93,7 @@ namespace Soulcraft.Entities.Projectiles
 			if(targetList.Count >= numberOfBounces)
 				return;
 			
-			BaseUnit tempUnit2 = null;			
+			BaseUnit lastHitTarget = null;			
 			BaseUnit repeatedTarget = null;
 			
 			// Shrinks as closer candidates are found, so currentTarget ends as the nearest unhit
@@ -121,7 +121,7 @@ namespace Soulcraft.Entities.Projectiles
 									// The unit just hit is only a last fallback, used when no
 									// other candidate exists; with one enemy the blade hits it
 									// again.
-									tempUnit2 = unit;
+									lastHitTarget = unit;
 								}
 								//The nearest unit in this case will be the current target unit
 								else if(targetList.Contains(unit) == false)
@@ -156,10 +156,10 @@ namespace Soulcraft.Entities.Projectiles
 			}
 			else
 			{
-				// tempUnit2 may still be null here; null is added to targetList and still counts
+				// lastHitTarget may still be null here; null is added to targetList and still counts
 				// toward the cap, and the next Tick stops the blade.
-				targetList.Add(tempUnit2);
-				currentTarget = tempUnit2;
+				targetList.Add(lastHitTarget);
+				currentTarget = lastHitTarget;
 			}
 		}
 		
