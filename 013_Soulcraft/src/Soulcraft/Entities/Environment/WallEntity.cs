@@ -203,40 +203,40 @@ namespace Soulcraft.Entities.Environment
             // Half the wall thickness: the two faces sit 0.1 in front of and behind the centre
             // plane, 0.2 apart.
             float dx = 0.1f;
-            float w2 = Width / 2;
+            float halfWidth = Width / 2;
             //front
-            vertices[0].Y = -w2;
+            vertices[0].Y = -halfWidth;
             vertices[0].Z = Height;
             vertices[0].X = +dx;
 
-            vertices[1].Y = w2;
+            vertices[1].Y = halfWidth;
             vertices[1].Z = Height;
             vertices[1].X = +dx;
 
-            vertices[2].Y = -w2;
+            vertices[2].Y = -halfWidth;
             vertices[2].Z = 0;
             vertices[2].X = +dx;
 
-            vertices[3].Y = w2;
+            vertices[3].Y = halfWidth;
             vertices[3].Z = 0;
             vertices[3].X = +dx;
 
             //back
-            vertices[4].Y = -w2;
+            vertices[4].Y = -halfWidth;
             // The back face reads the field while the front reads the property; both return the
             // same value.
             vertices[4].Z = height;
             vertices[4].X = -dx;
 
-            vertices[5].Y = w2;
+            vertices[5].Y = halfWidth;
             vertices[5].Z = height;
             vertices[5].X = -dx;
 
-            vertices[6].Y = -w2;
+            vertices[6].Y = -halfWidth;
             vertices[6].Z = 0;
             vertices[6].X = -dx;
 
-            vertices[7].Y = w2;
+            vertices[7].Y = halfWidth;
             vertices[7].Z = 0;
             vertices[7].X = -dx;
 
