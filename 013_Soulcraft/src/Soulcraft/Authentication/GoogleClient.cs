@@ -59,15 +59,15 @@ namespace Soulcraft.Authentication {
 				if(activity.GoogleSession.IsOpened) {
 					accessToken = activity.GoogleSession.Token;
 					tokenExpirationTime = activity.GoogleSession.ExpirationDate;
-					string name1 = activity.GoogleSession.FirstName;
-					string name2 = activity.GoogleSession.DisplayName;
+					string firstName = activity.GoogleSession.FirstName;
+					string displayName = activity.GoogleSession.DisplayName;
 					string userId = activity.GoogleSession.UserId;
 					// The first name is preferred over the display name. If neither is valid,
 					// RealName keeps whatever value it had before.
-					if(IsUserNameValid(name1)) {
-						RealName = name1;
-					} else if(IsUserNameValid(name2)) {
-						RealName = name2;
+					if(IsUserNameValid(firstName)) {
+						RealName = firstName;
+					} else if(IsUserNameValid(displayName)) {
+						RealName = displayName;
 					}
 					// UserId is never left null; a missing id becomes an empty string.
 					if(userId == null) { userId = ""; }
