@@ -3772,15 +3772,15 @@ namespace Soulcraft.Entities.Units.Player
 		/// </summary>
 		public void InsertValueIntoWinStatistic(bool hasWon)
 		{
-			bool temp = hasWon;
+			bool carry = hasWon;
 
 			// Shifts the history one place right and drops the oldest. For example, [a, b, c] with
 			// a new win w becomes [w, a, b].
 			for (int i = 0; i < WinStatistic.Length; ++i)
 			{
-				bool temp1 = WinStatistic[i];
-				WinStatistic[i] = temp;
-				temp = temp1;
+				bool previous = WinStatistic[i];
+				WinStatistic[i] = carry;
+				carry = previous;
 			}
 		}
 		#endregion
