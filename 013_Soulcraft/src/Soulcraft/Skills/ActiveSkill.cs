@@ -111,7 +111,7 @@ namespace Soulcraft.Skills
         /// </summary>
         protected float keepActiveTimer;
 
-        protected float lk;
+        protected float elapsedActiveTime;
 
 	    #endregion Fields
 
@@ -889,7 +889,7 @@ namespace Soulcraft.Skills
                 RemainingAnimationDuration = AnimationDuration;
                 // Resetting the elapsed-active counter restarts the quarter-second upkeep schedule
                 // for this activation.
-                lk = 0;
+                elapsedActiveTime = 0;
 
                 // With no effect delay the effect fires immediately. Otherwise Tick fires it once
                 // the remaining delay reaches zero.
@@ -1083,8 +1083,8 @@ namespace Soulcraft.Skills
 
 
                 RemainingDuration -= Time.Delta;
-                float old = lk;
-                lk += Time.Delta;
+                float old = elapsedActiveTime;
+                elapsedActiveTime += Time.Delta;
 
                 // While keepActiveTimer is positive the decrement above is undone, so a holdable
                 // skill never runs out of duration as long as KeepActive keeps refreshing the
@@ -1104,11 +1104,11 @@ namespace Soulcraft.Skills
                 {
                     // Upkeep is charged once per quarter-second boundary crossed by the
                     // elapsed-active counter: multiplying by 4 turns each 0.25 s step into a whole
-                    // number change. Example: lk going from 0.24 to 0.26 moves time from 0.96 to
+                    // number change. Example: elapsedActiveTime going from 0.24 to 0.26 moves time from 0.96 to
                     // 1.04, so (int) changes from 0 to 1 and one charge of upkeep * 0.25 is taken.
-                    float time = old * 4, now = lk * 4;
+                    float time = old * 4, now = elapsedActiveTime * 4;
 
-                    // The time > 0 check skips the very first tick after activation, when lk was
+                    // The time > 0 check skips the very first tick after activation, when elapsedActiveTime was
                     // just reset to 0, so no upkeep is charged on the activation frame itself. The
                     // activation cost is paid separately through EnergyCost.
                     if (time > 0 && (int)time != (int)now)
@@ -1186,7 +1186,7 @@ namespace Soulcraft.Skills
                 Caster.SkillFinished(this);
 
                 RemainingDuration = 0;
-                lk = 0;
+                elapsedActiveTime = 0;
 				IsActive = false;
 
                 // Holdable skills start their cooldown here, when they are released; the others

@@ -98,8 +98,8 @@ namespace Soulcraft.Skills.ActiveSkills.GuardianSkills.ArmorSkills
 			base.Tick();
 
 			if (IsActive) {
-				// No pulses are dealt while lk is below 1.
-				if (lk < 1) {
+				// No pulses are dealt while elapsedActiveTime is below 1.
+				if (elapsedActiveTime < 1) {
 					return;
 				}
 

@@ -57,9 +57,9 @@ namespace Soulcraft.Skills.ActiveSkills.GuardianSkills.ArmorSkills
 
 				if (Time.CheckEvery(0.25f)) {
 
-					// Scale grows with lk from 0.8 and is capped at 1.4; lk at or below 1 gives
+					// Scale grows with elapsedActiveTime from 0.8 and is capped at 1.4; elapsedActiveTime at or below 1 gives
 					// 0.8.
-					float modifier = 0.8f + (MathHelper.Max(1, lk) - 1) * MediumShake;
+					float modifier = 0.8f + (MathHelper.Max(1, elapsedActiveTime) - 1) * MediumShake;
 					modifier = MathHelper.Min(1.4f, modifier);
 
 					// Apply damage
