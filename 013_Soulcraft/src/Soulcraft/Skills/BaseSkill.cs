@@ -1157,7 +1157,7 @@ namespace Soulcraft.Skills
             {
                 BralaVan.Screen.BackgroundColor = Color.Black;
                 float maxY = 5;
-                Delta.Rendering.Cameras.LookAtCamera lk = new Delta.Rendering.Cameras.LookAtCamera(new Vector(-5, -5, 5), Vector.Zero);
+                Delta.Rendering.Cameras.LookAtCamera camera = new Delta.Rendering.Cameras.LookAtCamera(new Vector(-5, -5, 5), Vector.Zero);
                 ChargeMaterial chargeMat = new ChargeMaterial(UnitRace.Angel, 360f, 2f);
                 float step = 0.5f;
                 float x = 0, xFactor = 1;
