@@ -67,8 +67,8 @@ namespace Soulcraft.Skills.ActiveSkills.GuardianSkills.ArmorSkills
 										ArmorModifiers, DamageType.Magical), true);
 
 					// Slow matches the pulse interval, so it lapses soon after the beam stops.
-					MoveSpeedReductionBuff modifier2 = new MoveSpeedReductionBuff(Caster, 0.25f, 50, "");
-					modifier2.Activate(target);
+					MoveSpeedReductionBuff slowBuff = new MoveSpeedReductionBuff(Caster, 0.25f, 50, "");
+					slowBuff.Activate(target);
 				}
 			}
 		}

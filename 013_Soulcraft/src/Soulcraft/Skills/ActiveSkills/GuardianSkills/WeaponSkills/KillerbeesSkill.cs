@@ -95,8 +95,8 @@ namespace Soulcraft.Skills.ActiveSkills.GuardianSkills.WeaponSkills
 
                         // 50 means a 50% move speed reduction, matching the 100-based scale of the
                         // holy light slow.
-                        MoveSpeedReductionBuff buff2 = new MoveSpeedReductionBuff(Caster, DEBUFF_DURATION, 50, "");
-                        buff2.Activate(target);
+                        MoveSpeedReductionBuff slowBuff = new MoveSpeedReductionBuff(Caster, DEBUFF_DURATION, 50, "");
+                        slowBuff.Activate(target);
 
                         if (SoundActiveName != "")
                         {
