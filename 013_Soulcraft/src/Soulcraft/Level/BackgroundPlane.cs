@@ -433,9 +433,9 @@ namespace Soulcraft.Level
 		{
 			int arrayIndex = 0;
 
-			var vertexStride1 = vertexStride - 1;
-			for (int y = 0; y < vertexStride1; y++)
-				for (int x = 0; x < vertexStride1; x++)
+			var segmentsPerSide = vertexStride - 1;
+			for (int y = 0; y < segmentsPerSide; y++)
+				for (int x = 0; x < segmentsPerSide; x++)
 				{
 					// Indices are ushort, so vertexCount must stay at or below 65536; the clamp to
 					// 7 keeps it at 129 x 129 = 16641.
@@ -460,13 +460,13 @@ namespace Soulcraft.Level
 			var scaledWidth = Width * compressionScaleFactor;
 			var scaledHeight = Height * compressionScaleFactor;
 
-			var vertexStride1 = vertexStride - 1;
+			var segmentsPerSide = vertexStride - 1;
 			float halfWidth = scaledWidth / 2f;
 			float halfHeight = scaledHeight / 2f;
 
-			float stepX = scaledWidth / vertexStride1;
-			float stepY = scaledHeight / vertexStride1;
-			float stepU = TextureRepeat / vertexStride1;
+			float stepX = scaledWidth / segmentsPerSide;
+			float stepY = scaledHeight / segmentsPerSide;
+			float stepU = TextureRepeat / segmentsPerSide;
 
 			float sinA = MathHelper.Sin(ZRotation);
 			float cosA = MathHelper.Cos(ZRotation);
@@ -551,15 +551,15 @@ namespace Soulcraft.Level
 			// Milliseconds wrap every 36 s so the sine argument stays small and precise; at
 			// WaveSpeed 100 the wave phase advances 1 unit per millisecond before the wrap.
 			float time = Time.Milliseconds % 36000 * WaveSpeed / 100f;
-			var vertexStride1 = vertexStride - 1;
-			float stepU = TextureRepeat / vertexStride1;
+			var segmentsPerSide = vertexStride - 1;
+			float stepU = TextureRepeat / segmentsPerSide;
 			float sinA = MathHelper.Sin(ZRotation);
 			float cosA = MathHelper.Cos(ZRotation);
 
 			float stepX;
 			float stepY;
-			float widthX = Width / vertexStride1;
-			float heightY = Height / vertexStride1;
+			float widthX = Width / segmentsPerSide;
+			float heightY = Height / segmentsPerSide;
 
 			Vector n = Vector.Zero;
 			float h = 0;
