@@ -1023,17 +1023,17 @@ namespace Soulcraft.Scenes
                 return;
             }
 
-            Equipment.Item e1 = null;
-            Equipment.Item e2 = ((Soulcraft.UI.Widgets.ShopItemWidgets.ItemWidget)sender).Item as Equipment.Item;
+            Equipment.Item equippedItem = null;
+            Equipment.Item clickedItem = ((Soulcraft.UI.Widgets.ShopItemWidgets.ItemWidget)sender).Item as Equipment.Item;
 
             // The equipped item of the same slot is passed in for comparison. Potions and Invalid
             // have no slot, so they pass null.
-            if (this.MasterScene.Player != null && e2 != null && e2.Type != Equipment.EquipmentType.Potion && e2.Type != Equipment.EquipmentType.Invalid)
-                e1 = this.MasterScene.Player.Items[(int)e2.Type];
+            if (this.MasterScene.Player != null && clickedItem != null && clickedItem.Type != Equipment.EquipmentType.Potion && clickedItem.Type != Equipment.EquipmentType.Invalid)
+                equippedItem = this.MasterScene.Player.Items[(int)clickedItem.Type];
 
-            if (this.sellItemWidget.State == Delta.Scenes.Enums.ControlState.Invisible || (this.sellItemWidget.State == Delta.Scenes.Enums.ControlState.Enabled && e2 != this.sellItemWidget.Equipment))
+            if (this.sellItemWidget.State == Delta.Scenes.Enums.ControlState.Invisible || (this.sellItemWidget.State == Delta.Scenes.Enums.ControlState.Enabled && clickedItem != this.sellItemWidget.Equipment))
             {
-                this.sellItemWidget.SetItem(e2, e1, this.MasterScene.Player);
+                this.sellItemWidget.SetItem(clickedItem, equippedItem, this.MasterScene.Player);
                 this.sellItemWidget.State = Delta.Scenes.Enums.ControlState.Enabled;
 
                 if (!this.boosterShopTab.IsActive)
@@ -1102,15 +1102,15 @@ namespace Soulcraft.Scenes
             if (sender == this.potionItemWidget)
                 this.itemShopEquipmentState = Equipment.EquipmentType.Invalid;
 
-            Equipment.Item e1 = null;
-            Equipment.Item e2 = ((Soulcraft.UI.Widgets.ShopItemWidgets.ItemWidget)sender).Item as Equipment.Item;
+            Equipment.Item equippedItem = null;
+            Equipment.Item clickedItem = ((Soulcraft.UI.Widgets.ShopItemWidgets.ItemWidget)sender).Item as Equipment.Item;
 
-            if (this.MasterScene.Player != null && e2 != null && e2.Type != Equipment.EquipmentType.Potion && e2.Type != Equipment.EquipmentType.Invalid)
-                e1 = this.MasterScene.Player.Items[(int)e2.Type];
+            if (this.MasterScene.Player != null && clickedItem != null && clickedItem.Type != Equipment.EquipmentType.Potion && clickedItem.Type != Equipment.EquipmentType.Invalid)
+                equippedItem = this.MasterScene.Player.Items[(int)clickedItem.Type];
 
-            if (this.buyItemWidget.State == Delta.Scenes.Enums.ControlState.Invisible || (this.buyItemWidget.State == Delta.Scenes.Enums.ControlState.Enabled && e2 != this.buyItemWidget.Equipment))
+            if (this.buyItemWidget.State == Delta.Scenes.Enums.ControlState.Invisible || (this.buyItemWidget.State == Delta.Scenes.Enums.ControlState.Enabled && clickedItem != this.buyItemWidget.Equipment))
             {
-                this.buyItemWidget.SetItem(e2, e1, this.MasterScene.Player);
+                this.buyItemWidget.SetItem(clickedItem, equippedItem, this.MasterScene.Player);
 
                 this.buyItemWidget.State = Delta.Scenes.Enums.ControlState.Enabled;
 
