@@ -734,10 +734,10 @@ namespace Soulcraft.Scenes
             // start tutorial, if not done
             if (this.MasterScene.Player.Level > 1 && !this.MasterScene.Player.LevelProgressManager.Done(0, 2, 1))
             {
-                string message1 = Soulcraft.I18n.Language.Get("menu_tut_title");
-                string message2 = Soulcraft.I18n.Language.Get("menu_tut_text");
-                Soulcraft.UI.Widgets.MessageButton save = Soulcraft.UI.Widgets.MessageButton.YesNo;
-                Soulcraft.UI.Widgets.MessageBox.Show(message1, message2, save, delegate(Soulcraft.UI.Widgets.MessageResult result)
+                string title = Soulcraft.I18n.Language.Get("menu_tut_title");
+                string text = Soulcraft.I18n.Language.Get("menu_tut_text");
+                Soulcraft.UI.Widgets.MessageButton messageButton = Soulcraft.UI.Widgets.MessageButton.YesNo;
+                Soulcraft.UI.Widgets.MessageBox.Show(title, text, messageButton, delegate(Soulcraft.UI.Widgets.MessageResult result)
                 {
                     if (result == Soulcraft.UI.Widgets.MessageResult.Yes)
                     {
