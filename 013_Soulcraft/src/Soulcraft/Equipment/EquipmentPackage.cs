@@ -64,24 +64,24 @@ namespace Soulcraft.Equipment
 						overrideitemtype = player.SarielsItemOffer.Type;
 					}
 
-					int type1 = 7;
+					int randomType = 7;
 					// Starts at 7 to force at least one draw; only types 0 to 5 that differ from
 					// the offered item's type are kept.
-					while (type1 > 5 || type1 == (int)overrideitemtype)
+					while (randomType > 5 || randomType == (int)overrideitemtype)
 					{
 						// Randomize until it finds a valid item for package
 
-						type1 = RandomHelper.RandomInt(6);
+						randomType = RandomHelper.RandomInt(6);
 					}
 
-					var item1 = ItemHelper.CreateItem(
+					var randomItem = ItemHelper.CreateItem(
 						RandomHelper.RandomInt(player.Level, player.Level + 2),
 						player.Level,
 						player.Race,
-						(EquipmentType)type1
+						(EquipmentType)randomType
 					);
 
-					ItemList.Add(item1);
+					ItemList.Add(randomItem);
 					break;
 
 				case SuggestionType.Advanced:
@@ -99,17 +99,17 @@ namespace Soulcraft.Equipment
 						{
 							if (player.Items[i] == null || player.Items[i].Level < player.Level)
 							{
-								int type2 = i;
+								int slotType = i;
 								int maxLevel = 0;
 								int selectedItem = -1;
 								foreach (Item item in player.ShopItems)
 								{
-									if ((int)item.Type == type2)
+									if ((int)item.Type == slotType)
 									{
 										// An empty slot takes the last matching shop item;
 										// otherwise only items above the player's level, keeping
 										// the highest.
-										if (player.Items[type2] == null || item.Level > player.Level && item.Level > maxLevel)
+										if (player.Items[slotType] == null || item.Level > player.Level && item.Level > maxLevel)
 										{
 											selectedItem = player.ShopItems.IndexOf(item);
 											maxLevel = item.Level;
