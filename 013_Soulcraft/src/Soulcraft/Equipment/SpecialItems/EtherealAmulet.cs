@@ -14,21 +14,21 @@ namespace Soulcraft.Equipment.SpecialItems
             Type = EquipmentType.Amulet;
 
             // Create all buffs of this artifact
-            MagicDamageBuff b5 = new MagicDamageBuff();
-            b5.BaseRandom = 1.027f;
-            AddBuff(b5);
+            MagicDamageBuff magicDamageBuff = new MagicDamageBuff();
+            magicDamageBuff.BaseRandom = 1.027f;
+            AddBuff(magicDamageBuff);
 
-            ExtraDamageBuff b6 = new ExtraDamageBuff();
-            b6.BaseRandom = 1.280f;
-            AddBuff(b6);
+            ExtraDamageBuff extraDamageBuff = new ExtraDamageBuff();
+            extraDamageBuff.BaseRandom = 1.280f;
+            AddBuff(extraDamageBuff);
 
-            CooldownReductionBuff b8 = new CooldownReductionBuff();
-            b8.BaseRandom = 2.115f;
-            AddBuff(b8);
+            CooldownReductionBuff cooldownReductionBuff = new CooldownReductionBuff();
+            cooldownReductionBuff.BaseRandom = 2.115f;
+            AddBuff(cooldownReductionBuff);
 
-            EnergyRegenerationBuff b10 = new EnergyRegenerationBuff();
-            b10.BaseRandom = 0.970f;
-            AddBuff(b10);
+            EnergyRegenerationBuff energyRegenerationBuff = new EnergyRegenerationBuff();
+            energyRegenerationBuff.BaseRandom = 0.970f;
+            AddBuff(energyRegenerationBuff);
 
             // Setup artifact data
             Name = Localization.Get("item_ethereal_amulet");

@@ -13,21 +13,21 @@ namespace Soulcraft.Equipment.SpecialItems
         {
             Type = EquipmentType.Armor;
             // Create all buffs of this artifact
-            HealthIncreaseBuff b1 = new HealthIncreaseBuff();
-            b1.BaseRandom = 1.5375f;
-            AddBuff(b1);
+            HealthIncreaseBuff healthIncreaseBuff = new HealthIncreaseBuff();
+            healthIncreaseBuff.BaseRandom = 1.5375f;
+            AddBuff(healthIncreaseBuff);
 
-            MagicResistanceIncreaseBuff b4 = new MagicResistanceIncreaseBuff();
-            b4.BaseRandom = 1.495f;
-            AddBuff(b4);
+            MagicResistanceIncreaseBuff magicResistanceIncreaseBuff = new MagicResistanceIncreaseBuff();
+            magicResistanceIncreaseBuff.BaseRandom = 1.495f;
+            AddBuff(magicResistanceIncreaseBuff);
 
-            ArmorIncreaseBuff b7 = new ArmorIncreaseBuff();
-            b7.BaseRandom = 1.495f;
-            AddBuff(b7);
+            ArmorIncreaseBuff armorIncreaseBuff = new ArmorIncreaseBuff();
+            armorIncreaseBuff.BaseRandom = 1.495f;
+            AddBuff(armorIncreaseBuff);
 
-            BlockChanceIncreaseBuff b9 = new BlockChanceIncreaseBuff();
-            b9.BaseRandom = 1f;
-            AddBuff(b9);
+            BlockChanceIncreaseBuff blockChanceIncreaseBuff = new BlockChanceIncreaseBuff();
+            blockChanceIncreaseBuff.BaseRandom = 1f;
+            AddBuff(blockChanceIncreaseBuff);
 
             // Setup artifact data
             Name = Localization.Get("item_ethereal_armor");

@@ -13,21 +13,21 @@ namespace Soulcraft.Equipment.SpecialItems
             Type = EquipmentType.Boots;
 
             // Create all buffs of this artifact
-            MoveSpeedIncreaseBuff b2 = new MoveSpeedIncreaseBuff();
-            b2.BaseRandom = 1.333f;
-            AddBuff(b2);
+            MoveSpeedIncreaseBuff moveSpeedIncreaseBuff = new MoveSpeedIncreaseBuff();
+            moveSpeedIncreaseBuff.BaseRandom = 1.333f;
+            AddBuff(moveSpeedIncreaseBuff);
 
-            CriticalChanceIncreaseBuff b12 = new CriticalChanceIncreaseBuff();
-            b12.BaseRandom = 1.870f;
-            AddBuff(b12);
+            CriticalChanceIncreaseBuff criticalChanceIncreaseBuff = new CriticalChanceIncreaseBuff();
+            criticalChanceIncreaseBuff.BaseRandom = 1.870f;
+            AddBuff(criticalChanceIncreaseBuff);
 
-            StunChanceIncreaseBuff b14 = new StunChanceIncreaseBuff();
-            b14.BaseRandom = 1.000f;
-            AddBuff(b14);
+            StunChanceIncreaseBuff stunChanceIncreaseBuff = new StunChanceIncreaseBuff();
+            stunChanceIncreaseBuff.BaseRandom = 1.000f;
+            AddBuff(stunChanceIncreaseBuff);
 
-            SlowChanceIncreaseBuff b15 = new SlowChanceIncreaseBuff();
-            b15.BaseRandom = 3.175f;
-            AddBuff(b15);
+            SlowChanceIncreaseBuff slowChanceIncreaseBuff = new SlowChanceIncreaseBuff();
+            slowChanceIncreaseBuff.BaseRandom = 3.175f;
+            AddBuff(slowChanceIncreaseBuff);
 
             // Setup artifact data
             Name = Localization.Get("item_ethereal_boots");

@@ -11,21 +11,21 @@ namespace Soulcraft.Equipment.SpecialItems
         public EtherealBriveriaGem() : base()
         {
             // Create all buffs of this artifact
-            HealthIncreaseBuff b1 = new HealthIncreaseBuff();
-            b1.BaseRandom = 0.11205f;
-            AddBuff(b1);
+            HealthIncreaseBuff healthIncreaseBuff = new HealthIncreaseBuff();
+            healthIncreaseBuff.BaseRandom = 0.11205f;
+            AddBuff(healthIncreaseBuff);
 
-            EnergyIncreaseBuff b3 = new EnergyIncreaseBuff();
-            b3.BaseRandom = 0.15641f;
-            AddBuff(b3);
+            EnergyIncreaseBuff energyIncreaseBuff = new EnergyIncreaseBuff();
+            energyIncreaseBuff.BaseRandom = 0.15641f;
+            AddBuff(energyIncreaseBuff);
 
-            SlowChanceIncreaseBuff b11 = new SlowChanceIncreaseBuff();
-            b11.BaseRandom = 0.66658f;
-            AddBuff(b11);
+            SlowChanceIncreaseBuff slowChanceIncreaseBuff = new SlowChanceIncreaseBuff();
+            slowChanceIncreaseBuff.BaseRandom = 0.66658f;
+            AddBuff(slowChanceIncreaseBuff);
 
-            CriticalDamageIncreaseBuff b13 = new CriticalDamageIncreaseBuff();
-            b13.BaseRandom = 0.66658f;
-            AddBuff(b13);
+            CriticalDamageIncreaseBuff criticalDamageIncreaseBuff = new CriticalDamageIncreaseBuff();
+            criticalDamageIncreaseBuff.BaseRandom = 0.66658f;
+            AddBuff(criticalDamageIncreaseBuff);
 
             // Setup artifact data
             Name = "FREE BRIVERIA GEM";

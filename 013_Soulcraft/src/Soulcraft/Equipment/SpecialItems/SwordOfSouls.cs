@@ -10,21 +10,21 @@ namespace Soulcraft.Equipment.SpecialItems
             Type = EquipmentType.Weapon;
 
             // Create all buffs of this artifact
-            WeaponDamageBuff b5 = new WeaponDamageBuff();
-            b5.BaseRandom = 1.027f;
-            AddBuff(b5);
+            WeaponDamageBuff weaponDamageBuff = new WeaponDamageBuff();
+            weaponDamageBuff.BaseRandom = 1.027f;
+            AddBuff(weaponDamageBuff);
 
-            ExtraDamageBuff b6 = new ExtraDamageBuff();
-            b6.BaseRandom = 1.280f;
-            AddBuff(b6);
+            ExtraDamageBuff extraDamageBuff = new ExtraDamageBuff();
+            extraDamageBuff.BaseRandom = 1.280f;
+            AddBuff(extraDamageBuff);
 
-            CriticalDamageIncreaseBuff b13 = new CriticalDamageIncreaseBuff();
-            b13.BaseRandom = 1f;
-            AddBuff(b13);
+            CriticalDamageIncreaseBuff criticalDamageIncreaseBuff = new CriticalDamageIncreaseBuff();
+            criticalDamageIncreaseBuff.BaseRandom = 1f;
+            AddBuff(criticalDamageIncreaseBuff);
 
-            CriticalChanceIncreaseBuff b12 = new CriticalChanceIncreaseBuff();
-            b12.BaseRandom = 1.87f;
-            AddBuff(b12);
+            CriticalChanceIncreaseBuff criticalChanceIncreaseBuff = new CriticalChanceIncreaseBuff();
+            criticalChanceIncreaseBuff.BaseRandom = 1.87f;
+            AddBuff(criticalChanceIncreaseBuff);
 
             // Setup artifact data
             Name = Localization.Get("item_ethereal_sword");
