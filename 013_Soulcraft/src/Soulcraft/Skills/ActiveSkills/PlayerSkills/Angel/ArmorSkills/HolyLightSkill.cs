@@ -63,10 +63,10 @@ namespace Soulcraft.Skills.ActiveSkills.PlayerSkills.Angel.ArmorSkills
             // Fallback used only when GameplayValues has no default object for this type.
             MoveSpeedReductionPercentage = 80;
 
-            HolyLightSkill obj = GameplayValues.GetDefaultValueObject(GetType().Name) as HolyLightSkill;
-            if (obj != null)
+            HolyLightSkill defaultSkill = GameplayValues.GetDefaultValueObject(GetType().Name) as HolyLightSkill;
+            if (defaultSkill != null)
             {
-                MoveSpeedReductionPercentage = obj.MoveSpeedReductionPercentage;
+                MoveSpeedReductionPercentage = defaultSkill.MoveSpeedReductionPercentage;
             }
         }
 

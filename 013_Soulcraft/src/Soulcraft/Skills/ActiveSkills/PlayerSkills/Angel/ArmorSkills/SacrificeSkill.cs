@@ -62,10 +62,10 @@ namespace Soulcraft.Skills.ActiveSkills.PlayerSkills.Angel.ArmorSkills
         {            
             AnimationName = "Sacrifice";
 
-            SacrificeSkill obj = GameplayValues.GetDefaultValueObject(GetType().Name) as SacrificeSkill;
-            if (obj != null)
+            SacrificeSkill defaultSkill = GameplayValues.GetDefaultValueObject(GetType().Name) as SacrificeSkill;
+            if (defaultSkill != null)
             {
-                ReducingPercentage = obj.ReducingPercentage;                
+                ReducingPercentage = defaultSkill.ReducingPercentage;                
             }
         }
 

@@ -51,11 +51,11 @@ namespace Soulcraft.Skills.ActiveSkills.PlayerSkills.Angel.ArmorSkills
         {            
             AnimationName = "HitGroundMotion";
 
-            StompSkill obj = GameplayValues.GetDefaultValueObject(GetType().Name) as StompSkill;
-            if (obj != null)
+            StompSkill defaultSkill = GameplayValues.GetDefaultValueObject(GetType().Name) as StompSkill;
+            if (defaultSkill != null)
             {
-                ReducingPercentage = obj.ReducingPercentage;
-                StunDuration = obj.StunDuration;
+                ReducingPercentage = defaultSkill.ReducingPercentage;
+                StunDuration = defaultSkill.StunDuration;
             }
         }
         #endregion

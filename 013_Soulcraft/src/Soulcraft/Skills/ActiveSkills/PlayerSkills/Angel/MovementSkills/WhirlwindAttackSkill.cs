@@ -49,10 +49,10 @@ namespace Soulcraft.Skills.ActiveSkills.PlayerSkills.Angel.MovementSkills
 
             // Takes its start value from the gameplay defaults for this type; if none are found
             // IncreasePercentage keeps the float default of zero.
-            WhirlwindAttackSkill edit = GameplayValues.GetDefaultValueObject(GetType().Name) as WhirlwindAttackSkill;
-            if (edit != null)
+            WhirlwindAttackSkill defaultSkill = GameplayValues.GetDefaultValueObject(GetType().Name) as WhirlwindAttackSkill;
+            if (defaultSkill != null)
             {
-                IncreasePercentage = edit.IncreasePercentage;
+                IncreasePercentage = defaultSkill.IncreasePercentage;
             }
         }
 
