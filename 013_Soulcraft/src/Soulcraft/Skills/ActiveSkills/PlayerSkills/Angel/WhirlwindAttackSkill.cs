@@ -77,7 +77,7 @@ namespace Soulcraft.Skills.ActiveSkills.PlayerSkills.Angel
                 WhirlwindAttackSkill setSkill = setObject as WhirlwindAttackSkill;
                 if (setSkill != null)
                 {
-                    this.IncreasePercentage = (float)setSkill.IncreasePercentage;
+                    this.IncreasePercentage = setSkill.IncreasePercentage;
                 }
             }
         }
