@@ -21,23 +21,23 @@ namespace Soulcraft.Skills.Shapes.Viking
 		/// <summary>
 		/// Seconds since the jump started, below zero while no landing is pending.
 		/// </summary>
-		private float ps;
+		private float jumpTime;
 
 		public VikingMovementSkill() : this(null) { }
 
 		public VikingMovementSkill(BaseUnit setCaster) : base(TrackingType.Movement, "VikingMovementSkill", setCaster, EquipmentType.Boots, UnitRace.Angel)
 		{
 			AnimationName = "AttackF1";
-			// ps below zero means no landing is pending.
-			this.ps       = -1.0f;
+			// jumpTime below zero means no landing is pending.
+			this.jumpTime       = -1.0f;
 		}
 
 		public override bool Activate(Vector position, bool direct)
 		{	
 			if (base.Activate(position, direct))
 			{
-				// Starts the landing timer; Tick adds time only while ps is zero or above.
-				this.ps = 0.0f;
+				// Starts the landing timer; Tick adds time only while jumpTime is zero or above.
+				this.jumpTime = 0.0f;
 				Caster.Unit.IsSolid = false;
 
 				SkillHelper.ApplySmallDashForward(Caster);
@@ -74,14 +74,14 @@ namespace Soulcraft.Skills.Shapes.Viking
 
 			if (IsActive)
 			{
-				if (this.ps >= 0.0f)
-					this.ps += Time.Delta;
+				if (this.jumpTime >= 0.0f)
+					this.jumpTime += Time.Delta;
 
 				// At 0.5 seconds the landing fires once, and resetting to -1 stops it from firing
 				// again.
-				if (ps > 0.5f)
+				if (jumpTime > 0.5f)
 				{
-					ps = -1.0f;
+					jumpTime = -1.0f;
 					// The landing spot is 2 ahead of the caster along its facing, raised by 1.5.
 					Vector landingPosition = Caster.Position + new Vector(0.0f, 0.0f, 1.5f) + Caster.Direction * 2.0f;
 
