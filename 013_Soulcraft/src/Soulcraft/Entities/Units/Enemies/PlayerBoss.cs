@@ -275,30 +275,30 @@ namespace Soulcraft.Entities.Units.Enemies
 
                 // Sum up probabilities for each skill.
                 float skillProbabilitySum = 0;
-                int si = 0;
+                int skillIndex = 0;
                 foreach (var skill in skillList)
                 {
-                    skillProbability[si] = skill.SkillAIInfo.GetProbability(distanceSquared);
-                    skillProbabilitySum += skillProbability[si];
-                    si++;
+                    skillProbability[skillIndex] = skill.SkillAIInfo.GetProbability(distanceSquared);
+                    skillProbabilitySum += skillProbability[skillIndex];
+                    skillIndex++;
                 }
 
                 // Decide between skills.
-                si = 0;
-                float p = 0;
+                skillIndex = 0;
+                float cumulativeProbability = 0;
                 // Roulette pick over the candidates. For example, with probabilities 1 and 3, a
                 // draw of 0.8 times a sum of 4 gives 3.2, which is past 1 and within 4, so the
                 // second skill is picked.
                 float randomPosition = RandomHelper.RandomFloat() * skillProbabilitySum;
                 foreach (var skill in skillList)
                 {
-                    if (randomPosition <= p + skillProbability[si])
+                    if (randomPosition <= cumulativeProbability + skillProbability[skillIndex])
                     {
                         NextSkill = skill;
                         return true;
                     }
-                    p += skillProbability[si];
-                    si++;
+                    cumulativeProbability += skillProbability[skillIndex];
+                    skillIndex++;
                 }
             }
 
