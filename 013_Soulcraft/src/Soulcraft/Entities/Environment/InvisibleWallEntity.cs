@@ -192,11 +192,11 @@ namespace Soulcraft.Entities.Environment
 
             // Z is negated to match the rotation direction the renderer uses for this entity.
             Matrix mat = Matrix.CreateRotationZYX(Orientation.X, Orientation.Y, -Orientation.Z);
-            Vector d = Vector.Zero;
+            Vector rotatedVertex = Vector.Zero;
             for (int i = 0; i < vertices.Length; i++)
             {
-                Vector.Transform(ref vertices[i], ref mat, ref d);
-                vertices[i] = d;
+                Vector.Transform(ref vertices[i], ref mat, ref rotatedVertex);
+                vertices[i] = rotatedVertex;
             }
 
             mesh.CreateMesh(vertices, indices);
