@@ -103,7 +103,7 @@ namespace Soulcraft.Engine
 
         public void Add(T item)
         {
-            Vector vector = item.Position;
+            Vector position = item.Position;
 
             /*
              * read this:
@@ -118,18 +118,18 @@ namespace Soulcraft.Engine
                 // vector.
                 if (unprocessedList.Count <= 0)
                 {
-                    minPosition = vector;
-                    maxPosition = vector;
+                    minPosition = position;
+                    maxPosition = position;
                 }
-                minPosition = Vector.Min(vector, minPosition);
-                maxPosition = Vector.Max(vector, maxPosition);
+                minPosition = Vector.Min(position, minPosition);
+                maxPosition = Vector.Max(position, maxPosition);
 
                 unprocessedList.Add(item);
                 return;
             }
 
-            int segmentX = GetSegmentX(vector.X);
-            int segmentY = GetSegmentY(vector.Y);
+            int segmentX = GetSegmentX(position.X);
+            int segmentY = GetSegmentY(position.Y);
 
             segments[segmentX + (segmentY * width)].Add(item);
             // Count covers only placed items, so it stays 0 until processing.
