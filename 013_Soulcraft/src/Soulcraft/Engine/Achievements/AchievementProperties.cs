@@ -35,10 +35,10 @@ namespace Soulcraft.Engine.Achievements
         {
             // Find returns a default pair with a null Value when the id is missing, so a null here
             // means "not known". With duplicate ids, the first match in list order wins.
-            var str = knownAchievements.Find((pair) => pair.Key == id).Value;
+            var definition = knownAchievements.Find((pair) => pair.Key == id).Value;
             // The fallback definition is not added to the list, so it is neither saved nor
             // returned again on later calls.
-            return str != null ? str : new AchievementDefinition(id);
+            return definition != null ? definition : new AchievementDefinition(id);
         }
         #endregion
 
