@@ -571,9 +571,9 @@ namespace Delta.ContentSystem.Graphics
 				return;
 			}
 			// A large offset is only warned about. The merge still goes ahead.
-			if (positionOffset.Length > 200f)
+			if (positionOffset.Length > VertexElement.MaxCompressedVertexDistance)
 			{
-				Log.Warning("The position offset=" + positionOffset + " is too big for adding this mesh=" + otherMeshGeometrySharingMaterial + ", the maximum vertex distance for compressed vertices is=" + 200f);
+				Log.Warning("The position offset=" + positionOffset + " is too big for adding this mesh=" + otherMeshGeometrySharingMaterial + ", the maximum vertex distance for compressed vertices is=" + VertexElement.MaxCompressedVertexDistance);
 			}
 
 			//Add this mesh geometry (but we need the count for the old and offset to write the data properly)
