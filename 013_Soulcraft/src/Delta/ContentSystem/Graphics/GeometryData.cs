@@ -963,16 +963,16 @@ namespace Delta.ContentSystem.Graphics
 			{
 				for (int i = 0; i < horizontalSegments; i++)
 				{
-					int nextI = j + 1;
-					int nextJ = (i + 1) % horizontalSegments;
+					int nextJ = j + 1;
+					int nextI = (i + 1) % horizontalSegments;
 
 					data.Indices[currentIndex++] = (ushort)(1 + (j * horizontalSegments) + i);
-					data.Indices[currentIndex++] = (ushort)(1 + (j * horizontalSegments) + nextJ);
-					data.Indices[currentIndex++] = (ushort)(1 + (nextI * horizontalSegments) + i);
+					data.Indices[currentIndex++] = (ushort)(1 + (j * horizontalSegments) + nextI);
+					data.Indices[currentIndex++] = (ushort)(1 + (nextJ * horizontalSegments) + i);
 
-					data.Indices[currentIndex++] = (ushort)(1 + (j * horizontalSegments) + nextJ);
-					data.Indices[currentIndex++] = (ushort)(1 + (nextI * horizontalSegments) + nextJ);
-					data.Indices[currentIndex++] = (ushort)(1 + (nextI * horizontalSegments) + i);
+					data.Indices[currentIndex++] = (ushort)(1 + (j * horizontalSegments) + nextI);
+					data.Indices[currentIndex++] = (ushort)(1 + (nextJ * horizontalSegments) + nextI);
+					data.Indices[currentIndex++] = (ushort)(1 + (nextJ * horizontalSegments) + i);
 				}
 			}
 
