@@ -1064,9 +1064,9 @@ namespace Delta.ContentSystem.Graphics
 			float angle = i * MathHelper.TwoPi / tessellation;
 
 			float dx = (float)Math.Cos(angle);
-			float dz = (float)Math.Sin(angle);
+			float dy = (float)Math.Sin(angle);
 
-			return new Vector(dx, dz, 0);
+			return new Vector(dx, dy, 0);
 		}
 		#endregion
 	}
