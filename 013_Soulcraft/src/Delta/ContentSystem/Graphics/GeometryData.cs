@@ -237,13 +237,12 @@ namespace Delta.ContentSystem.Graphics
 			byte[] bytes = stream.GetBuffer();
 			if (bytes == null || bytes.Length == 0) { return 0; }
 			int length = NumberOfUsedVertices * VertexDataLengthInBytes;
-			int start = 0;
 
 			int hash = length;
 
 			unchecked
 			{
-				for (int i = start; i < length; i++)
+				for (int i = 0; i < length; i++)
 				{
 					hash *= 257;//made up prime, (hash) * 257 + ...
 					hash ^= bytes[i];
