@@ -44,8 +44,7 @@ namespace WelveVio.Geometry.Primitives
             var vertices = new List<Vector>();
             for (int j = 0; j < deltaMesh.Geometry.Data.NumberOfUsedVertices; j++)
             {
-                Vector tempPosition = deltaMesh.Geometry.Data.GetPosition(j) + deltaMesh.PositionOffset + Position;
-                vertices.Add(tempPosition);
+                vertices.Add(deltaMesh.Geometry.Data.GetPosition(j) + deltaMesh.PositionOffset + Position);
             }
             
             // The index buffer is passed unchanged, so every index must stay below
