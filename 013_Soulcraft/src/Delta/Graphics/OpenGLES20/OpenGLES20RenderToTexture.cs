@@ -64,8 +64,8 @@ namespace Delta.Graphics.OpenGLES20
                 }
                 GL.TexParameter(All.Texture2D, All.TextureMinFilter, filter);
                 GL.TexParameter(All.Texture2D, All.TextureMagFilter, filter);
-                GL.TexParameter(All.Texture2D, All.TextureWrapS, (int)wrap);
-                GL.TexParameter(All.Texture2D, All.TextureWrapT, (int)wrap);
+                GL.TexParameter(All.Texture2D, All.TextureWrapS, wrap);
+                GL.TexParameter(All.Texture2D, All.TextureWrapT, wrap);
 
                 GL.FramebufferTexture2D(All.Framebuffer, All.DepthAttachment, All.Texture2D, depthTextureId, 0);
                 GL.BindTexture(All.Texture2D, 0);
@@ -221,7 +221,7 @@ namespace Delta.Graphics.OpenGLES20
         protected override object LoadData(string filename)
         {
             // The render target has no file data; its GL handles are made later in CreateFbo.
-            return (int)0;
+            return 0;
         }
 
         /// <summary>
@@ -230,7 +230,7 @@ namespace Delta.Graphics.OpenGLES20
         /// <returns>Fallback native data of the loaded RTT texture.</returns>
         protected override object LoadFallbackData()
         {
-            return (int)0;
+            return 0;
         }
 
         /// <summary>
