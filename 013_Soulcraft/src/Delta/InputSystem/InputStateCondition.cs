@@ -77,7 +77,7 @@ namespace Delta.InputSystem
         public void Add(int genericButtonId, InputState inputState)
         {
             KeyValuePair<int, InputState> pair = new KeyValuePair<int, InputState>(genericButtonId, inputState);
-            Input.Generic.ActivationButtons.Add((int)genericButtonId);
+            Input.Generic.ActivationButtons.Add(genericButtonId);
             genericButtons.Add(pair);
         }
 
