@@ -138,7 +138,7 @@ namespace Delta.InputSystem.MonoDroid.Devices
                 if (lastGamePadButtonStates[i] != tempKeyStates[i])
                 {
                     hasData = true;
-                    nativeEvents.Add(new GamePadData((GamePadButton)GamePadIndexMapping[i],
+                    nativeEvents.Add(new GamePadData(GamePadIndexMapping[i],
                         (tempKeyStates[i] == GamePadButtonDown) ? InputState.Pressed : InputState.Released));
                 }
             }
