@@ -148,7 +148,7 @@ namespace Delta.PhysicsEngine.Jitter
             bool found = collisionSystem.Raycast(
                 JitterDatatypesMapping.Convert(ray.Position),
                 JitterDatatypesMapping.Convert(ray.Direction),
-                (RaycastCallback)null, out RigidBody hitBody, out var jitterSurfaceNormal, out var jitterFraction);
+                null, out RigidBody hitBody, out var jitterSurfaceNormal, out var jitterFraction);
             if (found)
             {
                 fraction = jitterFraction;
