@@ -152,7 +152,7 @@ namespace Delta.Platforms.MonoDroid
 				        GraphicsContextFlags.Embedded,
 				        3,
 				        new ColorFormat(8, 8, 8, 0),
-				        (int)Settings.DepthBufferSize,
+				        Settings.DepthBufferSize,
 				        0,
 				        aaSamples,
 				        csaaSamples,
