@@ -170,7 +170,7 @@ namespace Delta.Platforms.MonoDroid
         public void OpenWebsite(string url) {
             using (Intent intent = new Android.Content.Intent(Intent.ActionView)) {
                 intent.SetData(Android.Net.Uri.Parse(url));
-                ((Activity)MonoDroidActivity.Current).StartActivity(intent);
+                MonoDroidActivity.Current.StartActivity(intent);
             }
         }
 #endregion
