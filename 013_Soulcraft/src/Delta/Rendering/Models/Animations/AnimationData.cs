@@ -100,7 +100,7 @@ namespace Delta.Rendering.Models.Animations
         /// </summary>
         public AnimationData(int startFrame, int endFrame) : this(startFrame, endFrame, false) { }
         public AnimationData(int startFrame, int endFrame, bool looped) : this(startFrame, endFrame, looped, 0.0f) { }
-        public AnimationData(int startFrame, int endFrame, bool looped, float blendFactor) : this(startFrame, endFrame, looped, blendFactor, (AnimationBodyParts)(AnimationBodyParts.All)) { }
+        public AnimationData(int startFrame, int endFrame, bool looped, float blendFactor) : this(startFrame, endFrame, looped, blendFactor, AnimationBodyParts.All) { }
         public AnimationData(int startFrame, int endFrame, bool looped, float blendFactor, AnimationBodyParts animationBodyPart) : this(startFrame, endFrame, looped, blendFactor, animationBodyPart, 100.0f, 30.0f) { } 
         public AnimationData(int startFrame, int endFrame, bool looped, float blendFactor, AnimationBodyParts animationBodyPart, float randomFactor) : this(startFrame, endFrame, looped, blendFactor, animationBodyPart, randomFactor, 30.0f) { } 
         public AnimationData(int startFrame, int endFrame, bool looped, float blendFactor, AnimationBodyParts animationBodyPart, float randomFactor,  float defaultFrameRate)
