@@ -80,7 +80,7 @@ namespace Delta.Utilities.Helpers
         /// <summary>
         /// Temporary spanning signature
         /// </summary>
-        public const int SpanningTempSig = (int)('P' | ('K' << 8) | ('0' << 16) | ('0' << 24));
+        public const int SpanningTempSig = ('P' | ('K' << 8) | ('0' << 16) | ('0' << 24));
 
         /// <summary>
         /// Signature for extern entry
