@@ -382,17 +382,16 @@ namespace Delta.Utilities.Helpers
 			{
 				throw new ArgumentNullException("collection");
 			}
-			ICollection<T> result1 = (collection as ICollection<T>);
-			if (result1 != null)
+			ICollection<T> asCollection = (collection as ICollection<T>);
+			if (asCollection != null)
 			{
-				T[] result2 = new T[result1.Count];
-				result1.CopyTo(result2, 0);
-				return result2;
+				T[] array = new T[asCollection.Count];
+				asCollection.CopyTo(array, 0);
+				return array;
 			}
 			else
 			{
-				List<T> result3 = new List<T>(collection);
-				return result3.ToArray();
+				return new List<T>(collection).ToArray();
 			}
 		}
 
