@@ -261,16 +261,16 @@ namespace Delta.Utilities.Helpers
 			{
 				return originalArray;
 			}
-			T[] tArray = new T[originalArray.Length - 1];
+			T[] shortenedArray = new T[originalArray.Length - 1];
 			for (int i = 0; i < index; i++)
 			{
-				tArray[i] = originalArray[i];
+				shortenedArray[i] = originalArray[i];
 			}
-			for (int i = index; i < tArray.Length; i++)
+			for (int i = index; i < shortenedArray.Length; i++)
 			{
-				tArray[i] = originalArray[i + 1];
+				shortenedArray[i] = originalArray[i + 1];
 			}
-			return tArray;
+			return shortenedArray;
 		}
 
 		/// <summary>
