@@ -81,16 +81,16 @@ namespace Delta.Utilities.Datatypes.Collisions
 		/// </summary>
 		public void Normalize()
 		{
-			float length = Normal.LengthSquared;
+			float lengthSquared = Normal.LengthSquared;
 			// A zero normal is left untouched to avoid dividing by zero.
-			if (length != 0)
+			if (lengthSquared != 0)
 			{
-				float f1 = 1f / MathHelper.Sqrt(length);
-				Normal.X *= f1;
-				Normal.Y *= f1;
-				Normal.Z *= f1;
+				float inverseLength = 1f / MathHelper.Sqrt(lengthSquared);
+				Normal.X *= inverseLength;
+				Normal.Y *= inverseLength;
+				Normal.Z *= inverseLength;
 				// Distance is scaled by the same factor so the plane itself does not move.
-				Distance *= f1;
+				Distance *= inverseLength;
 			}
 		}
 
