@@ -153,14 +153,14 @@ namespace Delta.Rendering.Effects.Modifiers
           // this is the frame before the current one (can be negative (in the first frame)
           Vector positionBefore = particleStartPosition + particle.VelocityStarted * (particle.LifeTime - Time.Delta);
           // project the positions
-          Vector v1 = Screen.Project(particle.Position);
-          Vector v2 = Screen.Project(positionBefore);
+          Vector screenPosition = Screen.Project(particle.Position);
+          Vector screenPositionBefore = Screen.Project(positionBefore);
           // calculate the delta between the positions and the angle between
-          Vector v3 = v1 - v2;
-          v3.Normalize();
+          Vector screenMovement = screenPosition - screenPositionBefore;
+          screenMovement.Normalize();
           // The angle is measured from the screen Y axis and converted to degrees; atan2(0, 1) is
           // zero.
-          float angle = (float)(Math.Atan2(v3.X, v3.Y) - Math.Atan2(0, 1)) * 57.295776f;
+          float angle = (float)(Math.Atan2(screenMovement.X, screenMovement.Y) - Math.Atan2(0, 1)) * 57.295776f;
           particle.Rotation = angle;
         }
         else if (movementRotation)
@@ -170,12 +170,12 @@ namespace Delta.Rendering.Effects.Modifiers
           {
             movementAngleCalculatedThisFrame = true;
             // project the positions
-            Vector v1 = Screen.Project(ParentEmitter.ParentEffect.Position);
-            Vector v2 = Screen.Project(lastFramePosition);
+            Vector screenPosition = Screen.Project(ParentEmitter.ParentEffect.Position);
+            Vector screenPositionBefore = Screen.Project(lastFramePosition);
             // calculate the delta between the positions and the angle between
-            Vector v3 = v1 - v2;
-            v3.Normalize();
-            movementAngle = (float)(Math.Atan2(v3.X, v3.Y) - Math.Atan2(0, 1)) * 57.295776f;
+            Vector screenMovement = screenPosition - screenPositionBefore;
+            screenMovement.Normalize();
+            movementAngle = (float)(Math.Atan2(screenMovement.X, screenMovement.Y) - Math.Atan2(0, 1)) * 57.295776f;
             lastFramePosition = ParentEmitter.ParentEffect.Position;
           }
           particle.Rotation = movementAngle;
@@ -216,12 +216,12 @@ namespace Delta.Rendering.Effects.Modifiers
           // this is the frame before the current one (can be negative (in the first frame)
           Vector positionBefore = particleStartPosition + particle.VelocityStarted * (particle.LifeTime - Time.Delta);
           // project the positions
-          Vector v1 = Screen.Project(particle.Position);
-          Vector v2 = Screen.Project(positionBefore);
+          Vector screenPosition = Screen.Project(particle.Position);
+          Vector screenPositionBefore = Screen.Project(positionBefore);
           // calculate the delta between the positions and the angle between
-          Vector v3 = v1 - v2;
-          v3.Normalize();
-          float angle = (float)(Math.Atan2(v3.X, v3.Y) - Math.Atan2(0, 1)) * 57.295776f;
+          Vector screenMovement = screenPosition - screenPositionBefore;
+          screenMovement.Normalize();
+          float angle = (float)(Math.Atan2(screenMovement.X, screenMovement.Y) - Math.Atan2(0, 1)) * 57.295776f;
           particle.Rotation = angle;
         }
       }
