@@ -145,8 +145,7 @@ namespace Delta.Graphics.OpenTK
         {
             int infoLogLength;
             GL.GetProgram(shaderHandle, ProgramParameter.InfoLogLength, out infoLogLength);
-            string message = GL.GetProgramInfoLog(shaderHandle);
-            return message;
+            return GL.GetProgramInfoLog(shaderHandle);
         }
 
         /// <summary>
