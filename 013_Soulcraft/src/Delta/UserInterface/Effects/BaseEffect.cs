@@ -42,8 +42,7 @@ namespace Delta.UserInterface.Effects
 		/// </summary>
 		public virtual XmlNode SaveToXml(XmlNode parentNode, XmlInfo info)
 		{
-			var xmlNode = info.SaveToXml(parentNode, BaseEffect.Keyword, this);
-			return xmlNode;
+			return info.SaveToXml(parentNode, BaseEffect.Keyword, this);
 		}
 
 		public virtual void LoadFromXml(XmlNode node, XmlInfo info)
