@@ -11,28 +11,28 @@ namespace Delta.Utilities.Helpers
 		/// </summary>
 		public static string CutVersion(string File)
 		{
-			int I = File.LastIndexOf(RevisionSeparator);
-			if (I < 0)
+			int separatorIndex = File.LastIndexOf(RevisionSeparator);
+			if (separatorIndex < 0)
 			{
 				return File;
 			}
-			return File.Remove(I);
+			return File.Remove(separatorIndex);
 		}
 
 		public static string CutVersion(string File, bool CutExtension)
 		{
-			string r = CutVersion(File);
+			string result = CutVersion(File);
 			// Puts the extension back when a version was cut, e.g. "Tree#3.png" becomes
 			// "Tree.png".
-			if (!CutExtension && r.Length != File.Length)
+			if (!CutExtension && result.Length != File.Length)
 			{
-				r = r + "." + FileHelper.GetExtension(File);
+				result = result + "." + FileHelper.GetExtension(File);
 			}
-			else if (CutExtension && r.Length == File.Length)
+			else if (CutExtension && result.Length == File.Length)
 			{
-				r = FileHelper.CutExtension(r);
+				result = FileHelper.CutExtension(result);
 			}
-			return r;
+			return result;
 		}
 
 		/// <summary>
@@ -43,12 +43,12 @@ namespace Delta.Utilities.Helpers
 		{
 			File = FileHelper.CutExtension(File);
 
-			int I = File.LastIndexOf(RevisionSeparator);
-			if (I < 0)
+			int separatorIndex = File.LastIndexOf(RevisionSeparator);
+			if (separatorIndex < 0)
 			{
-				return I;
+				return separatorIndex;
 			}
-			File = File.Substring(I + 1);
+			File = File.Substring(separatorIndex + 1);
 			return Int32.Parse(File);
 		}
 
@@ -84,12 +84,12 @@ namespace Delta.Utilities.Helpers
 				// Everything before the first dot, so "A.B.rgba" gives "A".
 				return filename.Split('.')[0];
 			}
-			int I = filename.IndexOf(RevisionSeparator);
-			if (I == -1)
+			int separatorIndex = filename.IndexOf(RevisionSeparator);
+			if (separatorIndex == -1)
 			{
 				return FileHelper.CutExtension(filename);
 			}
-			return filename.Substring(0, I);
+			return filename.Substring(0, separatorIndex);
 		}
 	}
 }
