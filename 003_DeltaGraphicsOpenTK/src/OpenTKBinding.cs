@@ -63,11 +63,11 @@ namespace Delta.Graphics.OpenTK
         {
             // Any mode other than Linear falls back to Nearest; the same value is used for
             // minification and magnification, so no mipmap filter is ever chosen here.
-            int m = mode == TextureFilterMode.Linear ? (int)All.Linear : (int)All.Nearest;
+            int filter = mode == TextureFilterMode.Linear ? (int)All.Linear : (int)All.Nearest;
             // This acts on whichever 2D texture is currently bound, so the caller must bind the
             // target texture first.
-            GL.TexParameter(TextureTarget.Texture2D, TextureParameterName.TextureMinFilter, m);
-            GL.TexParameter(TextureTarget.Texture2D, TextureParameterName.TextureMagFilter, m);
+            GL.TexParameter(TextureTarget.Texture2D, TextureParameterName.TextureMinFilter, filter);
+            GL.TexParameter(TextureTarget.Texture2D, TextureParameterName.TextureMagFilter, filter);
         }
 
         /// <summary>
