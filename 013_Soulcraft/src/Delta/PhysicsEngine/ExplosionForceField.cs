@@ -71,20 +71,20 @@ namespace Delta.PhysicsEngine
         {
             // Radius is where intensity / distance² falls to MinimumIntensity, e.g. intensity 10
             // gives sqrt(10 / 0.1) = 10.
-            float d = MathHelper.Sqrt(intensity / MinimumIntensity);
-            return new ForceFieldShape(position, d);
+            float radius = MathHelper.Sqrt(intensity / MinimumIntensity);
+            return new ForceFieldShape(position, radius);
         }
 
         protected override void ApplyForce(PhysicsBody body)
         {
-            Vector v = body.Position - Position;
-            float lengthSquared = v.LengthSquared;
+            Vector offset = body.Position - Position;
+            float lengthSquared = offset.LengthSquared;
             if (lengthSquared > Epsilon)
             {
-                float d = MathHelper.Sqrt(lengthSquared);
-                // v / |v|³ gives a push pointing away from the center with strength Intensity /
-                // distance².
-                body.ApplyLinearImpulse(v * (Intensity / (lengthSquared * d)));
+                float distance = MathHelper.Sqrt(lengthSquared);
+                // offset / |offset|³ gives a push pointing away from the center with strength
+                // Intensity / distance².
+                body.ApplyLinearImpulse(offset * (Intensity / (lengthSquared * distance)));
             }
             else
                 body.ApplyLinearImpulse(new Vector(0, 0, Intensity));
