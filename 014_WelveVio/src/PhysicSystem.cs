@@ -111,11 +111,11 @@ namespace WelveVio
                     if (thisBody.Collision != null)
                     {
                         // Separate the two bodies
-                        var i0 = thisBody.Collision;
+                        var collision = thisBody.Collision;
                         // The move is cut back to just before the contact: with a movement of
                         // length 2 and T0 of 0.5 the body advances 1 - 0.001 = 0.999.
                         Vector movementVector = thisBody.Movement;
-                        Vector crossVector = movementVector * i0.T0;
+                        Vector crossVector = movementVector * collision.T0;
                         float dist = crossVector.Length;
                         dist -= 0.001f;
                         crossVector.Normalize();
@@ -124,17 +124,17 @@ namespace WelveVio
                         thisBody.LastPosition += crossVector;
                         // The contact point is also pulled back by 0.001 along the movement so the
                         // next pass does not start touching the same surface.
-                        i0.Position -= crossNormal * 0.001f;
+                        collision.Position -= crossNormal * 0.001f;
 
                         crossVector = Vector.Zero;
 
                         // Plane of collision
-                        Geometry.Primitives.Plane p = new Geometry.Primitives.Plane((thisBody.LastPosition + crossVector) - i0.Position, i0.Position);
+                        Geometry.Primitives.Plane collisionPlane = new Geometry.Primitives.Plane((thisBody.LastPosition + crossVector) - collision.Position, collision.Position);
                         // The part of the movement that went past the plane is dropped; only the
                         // part lying in the plane is kept, so the body slides along the surface.
-                        float rsqDist = p.DistanceTo(thisBody.Position);
-                        Vector repositionedPosition = thisBody.Position - rsqDist * p.Normal;
-                        Vector remainderVec = repositionedPosition - i0.Position;
+                        float rsqDist = collisionPlane.DistanceTo(thisBody.Position);
+                        Vector repositionedPosition = thisBody.Position - rsqDist * collisionPlane.Normal;
+                        Vector remainderVec = repositionedPosition - collision.Position;
                         thisBody.Position = thisBody.LastPosition + remainderVec;
                         // Clearing the contact is required, or the next pass would separate
                         // against a stale hit.
