@@ -1017,9 +1017,7 @@ namespace Delta.Scenes.BaseUI
         protected virtual string ShortControlInfo()
         {
             // An empty name is shown as "<Name>".
-            string str = "'" + (Name.Length > 0 ? Name : "<Name>") + "', State='" + State + "'";
-
-            return str;
+            return "'" + (Name.Length > 0 ? Name : "<Name>") + "', State='" + State + "'";
         }
 
         public override string ToString()
