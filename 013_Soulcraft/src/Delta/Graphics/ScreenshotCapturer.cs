@@ -54,10 +54,10 @@ abstract class ScreenshotCapturer
 	/// <summary>
 	/// Take string and int numbers and make from them full screenshot filepath.
 	/// </summary>
-	/// <param name="num"> number of screenshot</param>
-	static string ScreenshotNameBuilder(int num)
+	/// <param name="number"> number of screenshot</param>
+	static string ScreenshotNameBuilder(int number)
 	{
-		return Path.Combine(ScreenshotPath, "Screenshot " + num + ".jpg");
+		return Path.Combine(ScreenshotPath, "Screenshot " + number + ".jpg");
 	}
 
 	/// <summary>
@@ -66,10 +66,10 @@ abstract class ScreenshotCapturer
 	static int GetCurrentScreenshotNum()
 	{
 		// Find out how many screenshots there currently are
-		int Nn1 = 0;
-		int Nn2 = 0;
-		int Nn3 = 0;
-		int Nn4 = -1;
+		int thousands = 0;
+		int hundreds = 0;
+		int tens = 0;
+		int ones = -1;
 		// With no screenshot 0 the search ends here, and -1 makes the first file number 0.
 		if (!FileHelper.Exists(ScreenshotNameBuilder(0))) {
 			return -1;
@@ -78,9 +78,9 @@ abstract class ScreenshotCapturer
 		// Probes one decimal digit per loop, so it relies on numbers running without gaps from 0.
 		// With files 0 to 1234, 2000 is missing (digit 1), then 1300 (2), 1240 (3), 1235 (4),
 		// giving 1234.
-		for (Nn1 = 1; Nn1 < 10; Nn1++)
+		for (thousands = 1; thousands < 10; thousands++)
 		{
-			if (!FileHelper.Exists(ScreenshotNameBuilder(Nn1 * 1000)))
+			if (!FileHelper.Exists(ScreenshotNameBuilder(thousands * 1000)))
 			{
 				break;
 			}
@@ -88,35 +88,35 @@ abstract class ScreenshotCapturer
 
 		// Each loop stops at the first missing value, so stepping back keeps the last digit found
 		// present.
-		Nn1--;
-		for (Nn2 = 1; Nn2 < 10; Nn2++)
+		thousands--;
+		for (hundreds = 1; hundreds < 10; hundreds++)
 		{
-			if (!FileHelper.Exists(ScreenshotNameBuilder((Nn1 * 1000) + (Nn2 * 100))))
+			if (!FileHelper.Exists(ScreenshotNameBuilder((thousands * 1000) + (hundreds * 100))))
 			{
 				break;
 			}
 		}
 
-		Nn2--;
-		for (Nn3 = 1; Nn3 < 10; Nn3++)
+		hundreds--;
+		for (tens = 1; tens < 10; tens++)
 		{
-			if (!FileHelper.Exists(ScreenshotNameBuilder((Nn1 * 1000) + (Nn2 * 100) + (Nn3 * 10))))
+			if (!FileHelper.Exists(ScreenshotNameBuilder((thousands * 1000) + (hundreds * 100) + (tens * 10))))
 			{
 				break;
 			}
 		}
 
-		Nn3--;
-		for (Nn4 = 1; Nn4 < 10; Nn4++)
+		tens--;
+		for (ones = 1; ones < 10; ones++)
 		{
-			if (!FileHelper.Exists(ScreenshotNameBuilder((Nn1 * 1000) + (Nn2 * 100) + (Nn3 * 10) + Nn4)))
+			if (!FileHelper.Exists(ScreenshotNameBuilder((thousands * 1000) + (hundreds * 100) + (tens * 10) + ones)))
 			{
 				break;
 			}
 		}
 
-		Nn4--;
-		return (Nn1 * 1000) + (Nn2 * 100) + (Nn3 * 10) + Nn4;
+		ones--;
+		return (thousands * 1000) + (hundreds * 100) + (tens * 10) + ones;
 	}
 
 	/// <summary>
