@@ -188,11 +188,11 @@ namespace Delta.Utilities.Datatypes.Collisions
 		public ContainmentType Contains(BoundingSphere sphere)
 		{
 			float distanceSquared = 0;
-			Vector temp = Vector.Zero;
+			Vector closestPoint = Vector.Zero;
 			// Finds the closest point on the box to the sphere centre. Squared distances are
 			// compared against radius squared, so no square root is needed.
-			Vector.Clamp(ref sphere.Center, ref this.Min, ref this.Max, ref temp);
-			Vector.DistanceSquared(ref sphere.Center, ref temp, ref distanceSquared);
+			Vector.Clamp(ref sphere.Center, ref this.Min, ref this.Max, ref closestPoint);
+			Vector.DistanceSquared(ref sphere.Center, ref closestPoint, ref distanceSquared);
 
 			float radius = sphere.Radius;
 
