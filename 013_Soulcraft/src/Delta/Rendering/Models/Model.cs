@@ -173,20 +173,20 @@ namespace Delta.Rendering.Models
                 // list of its own.
                 for (var i = 1; i < numberOfBodyParts; i++)
                 {
-                    var tmp = new List<int>();
+                    var boneIds = new List<int>();
 
-                    foreach (var s in bodyPartBones[i - 1])
+                    foreach (var boneName in bodyPartBones[i - 1])
                     {
-                        tmp.Add(this.GetBoneId(s, true));
+                        boneIds.Add(this.GetBoneId(boneName, true));
                     }
 
-                    this.BodyPartBoneIndices[i] = new int[tmp.Count];
-                    for (var ii = 0; ii < tmp.Count; ii++)
+                    this.BodyPartBoneIndices[i] = new int[boneIds.Count];
+                    for (var ii = 0; ii < boneIds.Count; ii++)
                     {
                         // Bone names are turned into ids first, then mapped to indices into the
                         // bone arrays.
                         this.BodyPartBoneIndices[i][ii] =
-                            this.Mesh.BoneIdToIndexMapping[tmp[ii]];
+                            this.Mesh.BoneIdToIndexMapping[boneIds[ii]];
                     }
 
                     // Every group of part i is given root bone index 0.
