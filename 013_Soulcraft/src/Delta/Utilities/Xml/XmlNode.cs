@@ -330,11 +330,11 @@ namespace Delta.Utilities.Xml
 			XElement xElement = new XElement( name );
 
 			XmlNode newChild = new XmlNode( xElement, this, this.WillChildInheritNamespace );
-			var tmp     = new List<XmlNode>( this.Children );
-			tmp.Add( newChild );
+			var children = new List<XmlNode>( this.Children );
+			children.Add( newChild );
 
 			this.xNodeRoot.Add( xElement );
-			this.Children = tmp.ToArray();
+			this.Children = children.ToArray();
 
 			return newChild;
 		}
@@ -356,9 +356,9 @@ namespace Delta.Utilities.Xml
 			xElement.Value    = value ?? "";
 			this.xNodeRoot.Add( xElement );
 
-			var tmp     = new List<XmlNode>( this.Children );
-			tmp.Add( newChild );
-			this.Children = tmp.ToArray();
+			var children = new List<XmlNode>( this.Children );
+			children.Add( newChild );
+			this.Children = children.ToArray();
 
 			return newChild;
 		}
@@ -376,9 +376,9 @@ namespace Delta.Utilities.Xml
 			xNodeRoot.Add( childNode.xNodeRoot );
 			childNode.Parent = this;
 
-			var tmp     = new List<XmlNode>( this.Children );
-			tmp.Add( childNode );
-			this.Children = tmp.ToArray();
+			var children = new List<XmlNode>( this.Children );
+			children.Add( childNode );
+			this.Children = children.ToArray();
 		}
 
 		/// <summary>
