@@ -648,9 +648,9 @@ namespace Delta.Scenes.BaseUI
             // element's name is returned instead of it. Names compare case-sensitively.
             foreach (BaseUIElement childControl in Children)
             {
-                var childControl2 = childControl.GetControl(controlName);
-                if (childControl2 != null)
-                    return childControl2;
+                var foundControl = childControl.GetControl(controlName);
+                if (foundControl != null)
+                    return foundControl;
             }
 
             if (Name == controlName)
@@ -1071,8 +1071,8 @@ namespace Delta.Scenes.BaseUI
             BaseUIElement childControl = null;
 
             // Cut the path at the first part ( till we reach the first "." point.
-            int diskpointindex = path.IndexOf('.');
-            if (diskpointindex < 0)
+            int dotIndex = path.IndexOf('.');
+            if (dotIndex < 0)
             {
                 // The loop does not stop at a match, so among siblings with the same name the last
                 // one wins.
@@ -1086,7 +1086,7 @@ namespace Delta.Scenes.BaseUI
             else
             {
                 // We are in the middle of the path to the desired control.
-                string targetElementName = path.Remove(diskpointindex);
+                string targetElementName = path.Remove(dotIndex);
 
                 // Every sibling named like the segment is searched, and each result overwrites the
                 // previous one even when it is null. Only the last such sibling decides the
@@ -1094,7 +1094,7 @@ namespace Delta.Scenes.BaseUI
                 for (int i = 0; i < Children.Count; i++)
                 {
                     if (Children[i].Name == targetElementName)
-                        childControl = Children[i].GetChildByNamePath(path.Substring(diskpointindex + 1));
+                        childControl = Children[i].GetChildByNamePath(path.Substring(dotIndex + 1));
                 }
             }
 
@@ -1236,13 +1236,13 @@ namespace Delta.Scenes.BaseUI
                         ToolTipText = "Just an instance for the unit test"
                     };
 
-                var con = c1.Save();
+                var savedData = c1.Save();
 
                 // New instance.
                 TestControl c2 = new TestControl();
                 // c2 is fresh and Enabled, so the saved Disabled state is accepted by the State
                 // setter.
-                c2.Load(con);
+                c2.Load(savedData);
 
                 Assert.NotEqual(c1, c2);
                 Assert.Equal(c2.Name, c1.Name);
