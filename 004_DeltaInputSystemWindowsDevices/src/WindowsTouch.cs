@@ -107,27 +107,27 @@ namespace Delta.InputSystem.Windows.Devices
 
             for (var i = 0; i < nativeTouches.Count; i++)
             {
-                var t = nativeTouches[i];
+                var nativeTouch = nativeTouches[i];
 
                 // Touch coordinates arrive in hundredths of a desktop pixel, so they are divided
                 // by 100 before being mapped to the viewport.
-                var position = Engine.Screen.ToQuadraticSpace(window.DesktopToViewport(t.x / 100, t.y / 100));
+                var position = Engine.Screen.ToQuadraticSpace(window.DesktopToViewport(nativeTouch.x / 100, nativeTouch.y / 100));
 
                 // Down is checked before Up and Move, so a record with several flags counts only
                 // as its first match.
-                if ((t.flags & TouchInputDown) != 0)
+                if ((nativeTouch.flags & TouchInputDown) != 0)
                 {
-                    ChangeState(new TouchData(t.id, position, position, InputState.Pressed));
+                    ChangeState(new TouchData(nativeTouch.id, position, position, InputState.Pressed));
                 }
-                else if ((t.flags & TouchInputUp) != 0)
+                else if ((nativeTouch.flags & TouchInputUp) != 0)
                 {
-                    ChangeState(new TouchData(t.id, position, position, InputState.Released));
+                    ChangeState(new TouchData(nativeTouch.id, position, position, InputState.Released));
                 }
-                else if ((t.flags & TouchInputMove) != 0)
+                else if ((nativeTouch.flags & TouchInputMove) != 0)
                 {
                     // A move updates only a contact that is already active. Moves for unknown ids
                     // are dropped.
-                    var data = GetActiveTouch(t.id);
+                    var data = GetActiveTouch(nativeTouch.id);
                     if (data != null)
                     {
                         data.LastFramePosition = data.Position;
