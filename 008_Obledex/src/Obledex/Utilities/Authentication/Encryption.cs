@@ -216,16 +216,16 @@ namespace Obledex.Utilities.Authentication
 
 			public static void PublicPrivateKeyEncryptionTest()
 			{
-				RSACryptoServiceProvider rsa1 = new RSACryptoServiceProvider(2048);
-				rsa1.PersistKeyInCsp = false;
+				RSACryptoServiceProvider rsaKeyPair = new RSACryptoServiceProvider(2048);
+				rsaKeyPair.PersistKeyInCsp = false;
 				
-				string privateKey = rsa1.ToXmlString(true);
-				string publicKey = rsa1.ToXmlString(false);
+				string privateKey = rsaKeyPair.ToXmlString(true);
+				string publicKey = rsaKeyPair.ToXmlString(false);
 				
 				Log.Info("PrivateKey: \n" + privateKey);
 				Log.Info("\n\nPublicKey: \n" + publicKey);
 				
-				rsa1.Clear();
+				rsaKeyPair.Clear();
 				RSACryptoServiceProvider rsaPrivate = new RSACryptoServiceProvider(0);
 				rsaPrivate.PersistKeyInCsp = false;
 				rsaPrivate.FromXmlString(privateKey);
@@ -236,26 +236,26 @@ namespace Obledex.Utilities.Authentication
 				
 				// First encrypt some data using the public key
 				string toEncrypt = "This is a secret message!";
-				string enc = "";
-				string out2 = "";
+				string encrypted = "";
+				string decrypted = "";
 				
-				enc = Convert.ToBase64String(rsaPublic.Encrypt(Encoding.UTF8.GetBytes(toEncrypt), false));
+				encrypted = Convert.ToBase64String(rsaPublic.Encrypt(Encoding.UTF8.GetBytes(toEncrypt), false));
 				
 				//now decrypt the data with the private key
-				out2 = Encoding.UTF8.GetString(rsaPrivate.Decrypt(Convert.FromBase64String(enc), false));
+				decrypted = Encoding.UTF8.GetString(rsaPrivate.Decrypt(Convert.FromBase64String(encrypted), false));
 				
-				Log.Info("Decrypted: " + out2);
-				if(out2 == toEncrypt)
+				Log.Info("Decrypted: " + decrypted);
+				if(decrypted == toEncrypt)
 					Log.Info("---TEST PASSED---");
 			}
 
 			public static void GenerateKeyPair()
 			{
-				RSACryptoServiceProvider rsa1 = new RSACryptoServiceProvider(2048);
-				rsa1.PersistKeyInCsp = false;
+				RSACryptoServiceProvider rsaKeyPair = new RSACryptoServiceProvider(2048);
+				rsaKeyPair.PersistKeyInCsp = false;
 				
-				string privateKey = rsa1.ToXmlString(true);
-				string publicKey = rsa1.ToXmlString(false);
+				string privateKey = rsaKeyPair.ToXmlString(true);
+				string publicKey = rsaKeyPair.ToXmlString(false);
 
 				FileHelper.CreateTextFile (@"C:\public.key", publicKey);
 				FileHelper.CreateTextFile (@"C:\private.key", privateKey);
