@@ -225,13 +225,13 @@ namespace Obledex.Utilities.Authentication
 				data [0] = 128;
 				data [911] = 64;
 
-				byte[] enc = null;
+				byte[] encrypted = null;
 
-				enc = Encryption.Encrypt (0, data);
+				encrypted = Encryption.Encrypt (0, data);
 
-				byte[] dec = Encryption.Decrypt (0, enc);
+				byte[] decrypted = Encryption.Decrypt (0, encrypted);
 
-				bool equal = dec [0] == data [0] && dec [911] == data [911];
+				bool equal = decrypted [0] == data [0] && decrypted [911] == data [911];
 
 				Log.Info ("Passed? -> " + equal);
 			}
