@@ -204,18 +204,18 @@ namespace Delta.UserInterface.Controls
 		public override XmlNode SaveToXml(XmlNode parentNode, XmlInfo info)
 		{
 			XmlNode result = base.SaveToXml(parentNode, info);
-			IList<Material> l1 = new List<Material>();
+			IList<Material> hoveredMaterials = new List<Material>();
 			if (HoveredMaterial != null)
 			{
-				l1.Add(HoveredMaterial);
+				hoveredMaterials.Add(HoveredMaterial);
 			}
-			info.ListToXml(result, HoveredMaterialProperty, l1);
-			IList<Material> l2 = new List<Material>();
+			info.ListToXml(result, HoveredMaterialProperty, hoveredMaterials);
+			IList<Material> pressedMaterials = new List<Material>();
 			if (PressedMaterial != null)
 			{
-				l2.Add(PressedMaterial);
+				pressedMaterials.Add(PressedMaterial);
 			}
-			info.ListToXml(result, PressedMaterialProperty, l2);
+			info.ListToXml(result, PressedMaterialProperty, pressedMaterials);
 			return result;
 		}
 
@@ -227,19 +227,19 @@ namespace Delta.UserInterface.Controls
 		public override void LoadFromXml(XmlNode node, XmlInfo info)
 		{
 			base.LoadFromXml(node, info);
-			IList<Material> l1 = info.ListFromXml<Material>(node, HoveredMaterialProperty);
-			if (l1.Count > 0)
+			IList<Material> hoveredMaterials = info.ListFromXml<Material>(node, HoveredMaterialProperty);
+			if (hoveredMaterials.Count > 0)
 			{
-				this.HoveredMaterial = l1[0];
+				this.HoveredMaterial = hoveredMaterials[0];
 			}
 			else
 			{
 				this.HoveredMaterial = null;
 			}
-			IList<Material> l2 = info.ListFromXml<Material>(node, PressedMaterialProperty);
-			if (l2.Count > 0)
+			IList<Material> pressedMaterials = info.ListFromXml<Material>(node, PressedMaterialProperty);
+			if (pressedMaterials.Count > 0)
 			{
-				this.PressedMaterial = l2[0];
+				this.PressedMaterial = pressedMaterials[0];
 			}
 			else
 			{
