@@ -34,16 +34,16 @@ namespace SoulcraftVersionInfo
 			{
 				if (totalRewardGold == null)
 				{
-					long cghv = (long)InitialGold;
+					long totalGold = (long)InitialGold;
 					for (int i = 0; i < RewardValues.Count; i++)
 					{
-						List<SecureLong> li = RewardValues[i];
-						foreach (SecureLong l in li)
+						List<SecureLong> rewardTable = RewardValues[i];
+						foreach (SecureLong reward in rewardTable)
 						{
-							cghv += (long)l;
+							totalGold += (long)reward;
 						}
 					}
-					totalRewardGold = cghv * 2;
+					totalRewardGold = totalGold * 2;
 				}
 				return totalRewardGold.Value;
 			}
