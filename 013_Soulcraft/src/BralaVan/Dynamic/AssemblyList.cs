@@ -534,8 +534,8 @@ namespace BralaVan.Dynamic {
 			foreach (var type in implementingTypeMap.Keys) {
 				// The entries are copied so the stored lists are independent of the scan result.
 				implementingTypesCopy = new System.Collections.Generic.List<ImplementingType>();
-				foreach (var v in implementingTypeMap[type])
-					implementingTypesCopy.Add(new ImplementingType(v.TypeName, v.AssemblyName, v.Priority));
+				foreach (var implementingType in implementingTypeMap[type])
+					implementingTypesCopy.Add(new ImplementingType(implementingType.TypeName, implementingType.AssemblyName, implementingType.Priority));
 				// The key is the short type name, so types with the same name in different
 				// namespaces share one list. Lists that are merged here are not re-sorted after
 				// new entries are added.
