@@ -28,11 +28,11 @@ namespace Delta.ContentSystem.Graphics {
 
       writer.Write(optimizedMeshes.Count);
 
-      foreach (var p in optimizedMeshes)
+      foreach (var mesh in optimizedMeshes)
       {
         // Name must have at least two characters or the range throws; its first and last
         // characters are not written.
-        writer.Write(p.Name[1..^1]);  // remove first and last character
+        writer.Write(mesh.Name[1..^1]);  // remove first and last character
       }
 
       // This flag tells Load whether camera bytes follow, so the write order must match Load.
