@@ -315,9 +315,9 @@ namespace Delta.Platforms.MonoDroid
             egl.EglInitialize(display, new int[2]);
 
             EGLConfig[] configs = new EGLConfig[MaxConfigsChecked];
-            int[] num_configs_temp = new int[1];
+            int[] numConfigs = new int[1];
 
-            if (!egl.EglChooseConfig(display, attribs.ToArray(), configs, MaxConfigsChecked, num_configs_temp) || !(num_configs_temp[0] > 0))
+            if (!egl.EglChooseConfig(display, attribs.ToArray(), configs, MaxConfigsChecked, numConfigs) || !(numConfigs[0] > 0))
             {
                 throw new InvalidOperationException(
                     "Unable to find a framebuffer for OpenGL ES with wished mode, cannot continue: " +
@@ -325,18 +325,18 @@ namespace Delta.Platforms.MonoDroid
             }
 
             EGLConfig config = null;
-            EnhancedGraphicsMode mo = null;
+            EnhancedGraphicsMode chosenMode = null;
 
             // eglChooseConfig only guarantees at least the requested sizes. This loop takes the
             // first config whose color format matches exactly, e.g. an 8888 request skips a 10-bit
             // config.
-            for (Int32 i = 0; i < num_configs_temp[0]; i++)
+            for (Int32 i = 0; i < numConfigs[0]; i++)
             {
-                EnhancedGraphicsMode m = GetGraphicsModeFromConfig(configs[i]);
+                EnhancedGraphicsMode candidateMode = GetGraphicsModeFromConfig(configs[i]);
 
-                if (m.ColorFormat.Equals(wantedMode.ColorFormat)){
+                if (candidateMode.ColorFormat.Equals(wantedMode.ColorFormat)){
                 	config = configs[i];
-                    mo = GetGraphicsModeFromConfig(config);
+                    chosenMode = GetGraphicsModeFromConfig(config);
                     break;
                 }
             }
@@ -348,7 +348,7 @@ namespace Delta.Platforms.MonoDroid
             	throw new InvalidOperationException(String.Format("Unable to find a framebuffer for OpenGL ES with wished mode: {0}", wantedMode));
             }
 
-            GraphicsMode = mo;
+            GraphicsMode = chosenMode;
 
             // Creating the context
             int[] ctxAttribs = new int[] { ContextClientVersion, (version == GLVersion.ES1) ? 1 : 2, EGL10.EglNone };
