@@ -492,7 +492,7 @@ namespace Delta.UserInterface.Base
 					// oldScale keeps the value from before the last real change.
 					value = MathHelper.Max(0, value);
 
-					if (MathHelper.Abs(scale - value) > 0.0001f)
+					if (MathHelper.Abs(scale - value) > MathHelper.Epsilon)
 					{
 						oldScale = scale;
 						scale = value;
@@ -1138,7 +1138,7 @@ namespace Delta.UserInterface.Base
 			}
 
 			// Update screen aspect ratio
-			if (MathHelper.Abs(screenAspectRatio - Screen.AspectRatio) > 0.0001f)
+			if (MathHelper.Abs(screenAspectRatio - Screen.AspectRatio) > MathHelper.Epsilon)
 			{
 				// The handler receives the old ratio before the field is overwritten; by default
 				// it only marks roots dirty, and their layout pass then marks the children dirty.
@@ -1515,7 +1515,7 @@ namespace Delta.UserInterface.Base
 			}
 
 			// Call update on scaler change
-			if (MathHelper.Abs(scale - oldScale) > 0.0001f)
+			if (MathHelper.Abs(scale - oldScale) > MathHelper.Epsilon)
 			{
 				OnScalerChanged(Scale, oldScale);
 			}
@@ -1532,7 +1532,7 @@ namespace Delta.UserInterface.Base
 				// Children are rescaled by the ratio new/old, so a child's own scale is kept
 				// relative to its parent. For example, a parent going from 1 to 2 turns a child at
 				// 0.5 into 1. oldScale is reset only after this, so the ratio is applied once.
-				var scaleChanged = MathHelper.Abs(scale - oldScale) > 0.0001f;
+				var scaleChanged = MathHelper.Abs(scale - oldScale) > MathHelper.Epsilon;
 				// When the scale was set to 0, oldScale is 0 on the next change and this ratio
 				// divides by zero.
 				var scaler = scale/oldScale;
