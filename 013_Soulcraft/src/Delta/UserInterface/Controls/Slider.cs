@@ -84,7 +84,7 @@ namespace Delta.UserInterface.Controls
 
         // Changed fires only for changes above 0.0001 after clamping, so setting an out-of-range
         // value that clamps to the current one raises nothing.
-        if ((MathHelper.Abs(oldSliderValue - sliderValue) > 0.0001f) && Changed != null)
+        if ((MathHelper.Abs(oldSliderValue - sliderValue) > MathHelper.Epsilon) && Changed != null)
           Changed(this, sliderValue, oldSliderValue);
       }
     }
