@@ -103,8 +103,8 @@ namespace Delta.UserInterface.Effects
         /// </summary>
         private void SaveCompressedPosition(Point pos, BinaryWriter writer)
         {
-			writer.Write((short)(pos.X * 16383f));
-			writer.Write((short)(pos.Y * 16383f));
+			writer.Write((short)(pos.X * VertexElement.Position2DCompressionValue));
+			writer.Write((short)(pos.Y * VertexElement.Position2DCompressionValue));
 		}
 
         /// <summary>
@@ -114,8 +114,8 @@ namespace Delta.UserInterface.Effects
         /// </summary>
         private void SaveCompressedUV(Point uv, BinaryWriter writer)
         {
-			writer.Write((short)(uv.X * 4095.875f));
-			writer.Write((short)(uv.Y * 4095.875f));
+			writer.Write((short)(uv.X * VertexElement.UVCompressionValue));
+			writer.Write((short)(uv.Y * VertexElement.UVCompressionValue));
 		}
 
         #endregion
