@@ -201,7 +201,7 @@ namespace Delta.Utilities.Datatypes
             // Takes byte values from 0 to 255 and scales them to floats. The float constructor
             // then truncates, so a value may come back one lower, for example 255 stays 255 but
             // some mid values drop by one.
-            return new Color(setR / 255.0f, setG / 255.0f, setB / 255.0f);
+            return new Color(setR / MaxIntColorValue, setG / MaxIntColorValue, setB / MaxIntColorValue);
         }
 
         public static Color operator *(Color c1, float brightScale)
