@@ -53,9 +53,7 @@ namespace Delta.PhysicsEngine.Jitter
 
             // Each call builds a fresh octree from the converted lists.
             JCollision.Octree octree = new JCollision.Octree(vertices, indices);
-            JCollision.Shapes.TriangleMeshShape triangleMeshShape = new JCollision.Shapes.TriangleMeshShape(octree);
-
-            return triangleMeshShape;
+            return new JCollision.Shapes.TriangleMeshShape(octree);
         }
     }
 }
