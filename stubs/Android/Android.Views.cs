@@ -501,7 +501,7 @@ namespace Android.Views
 	{
 		public WindowManagerLayoutParams Attributes { get; } = new WindowManagerLayoutParams();
 
-		public View DecorView { get; } = new View((Context)null);
+		public View DecorView { get; } = new View(null);
 
 		public void SetFlags(WindowManagerFlags flags, WindowManagerFlags mask)
 		{
