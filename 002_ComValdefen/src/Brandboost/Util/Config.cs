@@ -10,7 +10,7 @@ namespace Com.Valdefen.Brandboost.Util {
 		
 		// Metadata.xml XPath field reference: path="/api/package[@name='com.valdefen.brandboost.util']/class[@name='Config']/field[@name='LOGLEVEL']"
 		[global::Android.Runtime.Register ("LOGLEVEL")]
-		public const int Loglevel = (int) 6;
+		public const int Loglevel = 6;
 
 		internal Config ()
 		{
