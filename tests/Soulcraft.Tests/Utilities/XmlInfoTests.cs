@@ -38,7 +38,7 @@ namespace Soulcraft.Tests.Utilities
 				info.ListToXml(node, "Friends", Friends);
 				if (BestFriend != null)
 				{
-					info.AddFinishedCallback(info2 => info2.ReferenceToXml(node, "BestFriend", BestFriend));
+					info.AddFinishedCallback(finishedInfo => finishedInfo.ReferenceToXml(node, "BestFriend", BestFriend));
 				}
 				return node;
 			}
@@ -52,12 +52,12 @@ namespace Soulcraft.Tests.Utilities
 				}
 				Levels = info.ListFromXml<IntWrapper>(node, "Levels");
 				Friends = info.ListFromXml<SettingsData>(node, "Friends");
-				info.AddFinishedCallback(info2 =>
+				info.AddFinishedCallback(finishedInfo =>
 				{
 					XmlNode bestFriendNode = node.GetChild("BestFriend", false);
 					if (bestFriendNode != null)
 					{
-						BestFriend = info2.ReferenceFromXml<SettingsData>(bestFriendNode);
+						BestFriend = finishedInfo.ReferenceFromXml<SettingsData>(bestFriendNode);
 					}
 				});
 			}
