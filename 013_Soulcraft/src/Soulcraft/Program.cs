@@ -105,7 +105,7 @@ namespace Soulcraft
             Progress.ProgressManager.Instance.Load(true);
             Campaign.CampaignManager.Instance.Load(true);
             Skills.Shapes.ShapeManager.Instance.Load(true);
-            RootScene.AccountData = AccountData.DefaultAngleAccount;
+            RootScene.AccountData = AccountData.DefaultAngelAccount;
             RootScene.Player = RootScene.AccountData.CharacterList[0];
             RootScene.Open();
             foreach (Type type in typeof(Program).Assembly.GetTypes())

@@ -113,7 +113,7 @@ namespace Soulcraft.Tests.UI
 			Assert.Single(root.AccountData.CharacterList);
 			Assert.Same(root.AccountData.CharacterList[0], root.Player);
 			Assert.Equal(1, root.Player.Level);
-			Assert.Equal((long)AccountData.DefaultAngleAccount.Gold, (long)root.AccountData.Gold);
+			Assert.Equal((long)AccountData.DefaultAngelAccount.Gold, (long)root.AccountData.Gold);
 			Assert.True(File.Exists(Path.Combine(DirectoryHelper.GetBaseDataDirectory(), "AccountData.xml")));
 
 			// A start that could not sign in tells it in a message box once the menu is there.

@@ -93,7 +93,7 @@ namespace Soulcraft.Player
         /// <summary>
         /// A fresh account with one default Angel, ready to play.
         /// </summary>
-        public static AccountData DefaultAngleAccount
+        public static AccountData DefaultAngelAccount
         {
             get
             {

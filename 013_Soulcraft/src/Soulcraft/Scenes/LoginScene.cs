@@ -243,7 +243,7 @@ namespace Soulcraft.Scenes
                                     // account and flagged as new, so it gets uploaded below.
                                     if (serverSavegame.CharacterList.Count == 0)
                                     {
-                                        serverSavegame = AccountData.DefaultAngleAccount;
+                                        serverSavegame = AccountData.DefaultAngelAccount;
                                         isNewAccount = true;
                                     }
                                     serverSavegame.Username = lastLoginData.Username;

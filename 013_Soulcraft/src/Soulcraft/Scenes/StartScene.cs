@@ -324,7 +324,7 @@ namespace Soulcraft.Scenes
                 // differs or the data never loaded.
                 if (accountData.CharacterList.Count == 0 || accountData.Username != globalLoginData.Username || !accountData.IsLoaded)
                 {
-                    accountData = AccountData.DefaultAngleAccount;
+                    accountData = AccountData.DefaultAngelAccount;
                     accountData.Username = globalLoginData.Username;
                 }
 

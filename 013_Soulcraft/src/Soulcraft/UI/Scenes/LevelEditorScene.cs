@@ -181,7 +181,7 @@ namespace Soulcraft.UI.Scenes
 			// available.
 			if (!Program.RootScene.AccountData.Load())
 			{
-				Program.RootScene.AccountData = AccountData.DefaultAngleAccount;
+				Program.RootScene.AccountData = AccountData.DefaultAngelAccount;
 			}
 			// Blocks the UI thread in 100 ms steps until the account has left the loading state.
 			while (Program.RootScene.AccountData.IOState == IOState.Loading)

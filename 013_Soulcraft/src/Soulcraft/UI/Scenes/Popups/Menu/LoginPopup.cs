@@ -235,7 +235,7 @@ namespace Soulcraft.UI.Scenes.Popups.Menu
                             // entry.
                             if (rootScene.AccountData == null || rootScene.AccountData.CharacterList.Count == 0)
                             {
-                                rootScene.AccountData = AccountData.DefaultAngleAccount;
+                                rootScene.AccountData = AccountData.DefaultAngelAccount;
                             }
                             else
                             {
