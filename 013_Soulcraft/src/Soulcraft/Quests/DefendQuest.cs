@@ -30,9 +30,9 @@ namespace Soulcraft.Quests
 
 			// The references are written in a finished callback, after every unit has been
 			// serialized.
-			info.AddFinishedCallback(delegate(XmlInfo info2)
+			info.AddFinishedCallback(delegate(XmlInfo finishedInfo)
 			{
-				info2.ReferenceListToXml<BaseUnit>(node, DefendUnitsListKeyword, DefendUnits);
+				finishedInfo.ReferenceListToXml<BaseUnit>(node, DefendUnitsListKeyword, DefendUnits);
 			});
 
 			return node;
@@ -46,22 +46,22 @@ namespace Soulcraft.Quests
 			// reference.
 			if (info.CheckVersion(65))
 			{
-				info.AddFinishedCallback(delegate(XmlInfo info2)
+				info.AddFinishedCallback(delegate(XmlInfo finishedInfo)
 				{
 					// The reference list is resolved after loading, once the referenced units
 					// exist.
-					this.DefendUnits = info2.ReferenceListFromXml<BaseUnit>(node, DefendUnitsListKeyword);
+					this.DefendUnits = finishedInfo.ReferenceListFromXml<BaseUnit>(node, DefendUnitsListKeyword);
 				});
 			}
 			else
 			{
 				// Deprecated:
-				info.AddFinishedCallback(delegate(XmlInfo info2)
+				info.AddFinishedCallback(delegate(XmlInfo finishedInfo)
 				{
 					XmlNode defendUnitReferenceNode = node.GetChild(DefendUnitReferenceKeyword, false);
 					if (defendUnitReferenceNode != null)
 					{
-						this.DefendUnits.Add(info2.ReferenceFromXml<BaseUnit>(defendUnitReferenceNode));
+						this.DefendUnits.Add(finishedInfo.ReferenceFromXml<BaseUnit>(defendUnitReferenceNode));
 					}
 				});
 			}

@@ -32,7 +32,7 @@ namespace Soulcraft.Quests
             if (WaveTrigger != null)
             {
                 // Needs to be finished later, because during this method call the trigger might not be loaded yet.
-                info.AddFinishedCallback(delegate (XmlInfo info2) { info2.ReferenceToXml(node, WaveTriggerReferenceKeyword, WaveTrigger); });
+                info.AddFinishedCallback(delegate (XmlInfo finishedInfo) { finishedInfo.ReferenceToXml(node, WaveTriggerReferenceKeyword, WaveTrigger); });
             }
 
             return node;
@@ -42,12 +42,12 @@ namespace Soulcraft.Quests
         {
             base.LoadFromXml(node, info);
 
-            info.AddFinishedCallback(delegate (XmlInfo info2)
+            info.AddFinishedCallback(delegate (XmlInfo finishedInfo)
             {
                 XmlNode refNode = node.GetChild(WaveTriggerReferenceKeyword);
                 if (refNode != null)
                 {
-                    WaveTrigger = info2.ReferenceFromXml<WaveTrigger>(refNode);
+                    WaveTrigger = finishedInfo.ReferenceFromXml<WaveTrigger>(refNode);
                 }
             });
         }

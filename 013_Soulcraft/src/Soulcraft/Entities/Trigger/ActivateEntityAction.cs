@@ -106,9 +106,9 @@ namespace Soulcraft.Entities.Trigger
             ToggleEntity = bool.Parse(node.GetAttribute(ToggleEntityProperty, false));
             // The references are resolved in a callback after loading finishes, since the linked
             // entities may not be loaded yet.
-            info.AddFinishedCallback(delegate(Delta.Utilities.Xml.XmlInfo info2)
+            info.AddFinishedCallback(delegate(Delta.Utilities.Xml.XmlInfo finishedInfo)
             {
-                EntityList = info2.ReferenceListFromXml<BaseEntity>(node, EntityListProperty);
+                EntityList = finishedInfo.ReferenceListFromXml<BaseEntity>(node, EntityListProperty);
             });
         }
 
@@ -118,9 +118,9 @@ namespace Soulcraft.Entities.Trigger
             node.AddAttribute(ToggleEntityProperty, ToggleEntity.ToString());
             // The reference list is written in a callback after saving finishes, matching the
             // deferred read on load.
-            info.AddFinishedCallback(delegate(Delta.Utilities.Xml.XmlInfo info2)
+            info.AddFinishedCallback(delegate(Delta.Utilities.Xml.XmlInfo finishedInfo)
             {
-                info2.ReferenceListToXml(node, EntityListProperty, EntityList);
+                finishedInfo.ReferenceListToXml(node, EntityListProperty, EntityList);
             });
             return node;
         }

@@ -385,12 +385,12 @@ public class DialogTriggerAction: TriggerAction
             CenterPlayer = bool.Parse(node.GetAttribute(CenterPlayerProperty, false));
             // The enemy reference is resolved in a finished callback, because the referenced enemy
             // may be loaded after this node.
-            info.AddFinishedCallback((info2) =>
+            info.AddFinishedCallback((finishedInfo) =>
             {
                 XmlNode centerEnemyNode = node.GetChild(CenterEnemyReferenceProperty, false);
                 if (centerEnemyNode != null)
                 {
-                    CenterEnemy = info2.ReferenceFromXml<BaseEnemy>(centerEnemyNode);
+                    CenterEnemy = finishedInfo.ReferenceFromXml<BaseEnemy>(centerEnemyNode);
                 }
             });
         }
@@ -438,9 +438,9 @@ public class DialogTriggerAction: TriggerAction
         {
             // Writing the reference is deferred until all objects have been saved, so the enemy's
             // identifier is known.
-            info.AddFinishedCallback((info2) =>
+            info.AddFinishedCallback((finishedInfo) =>
             {
-                info2.ReferenceToXml(node, CenterEnemyReferenceProperty, CenterEnemy);
+                finishedInfo.ReferenceToXml(node, CenterEnemyReferenceProperty, CenterEnemy);
             });
         }
 

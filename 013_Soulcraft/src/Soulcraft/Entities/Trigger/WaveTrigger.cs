@@ -659,12 +659,12 @@ namespace Soulcraft.Entities.Trigger
             {
                 // The container is a reference to another entity, so it is resolved once loading
                 // finishes and all entities exist.
-                info.AddFinishedCallback((XmlInfo info2) =>
+                info.AddFinishedCallback((XmlInfo finishedInfo) =>
                 {
                     XmlNode waveContainerNode = node.GetChild(WaveContainerReferenceProperty);
                     if (waveContainerNode != null)
                     {
-                        WaveContainer = info2.ReferenceFromXml<WaveContainer>(waveContainerNode);
+                        WaveContainer = finishedInfo.ReferenceFromXml<WaveContainer>(waveContainerNode);
                     }
                 });
                 IList<TriggerAction> actionList = info.ListFromXml<TriggerAction>(node, LastBlockActionProperty);
@@ -713,11 +713,11 @@ namespace Soulcraft.Entities.Trigger
             }
             info.ListToXml<TriggerAction>(node, LastBlockActionProperty, actionList);
 
-            info.AddFinishedCallback((XmlInfo info2) =>
+            info.AddFinishedCallback((XmlInfo finishedInfo) =>
             {
                 if (WaveContainer != null)
                 {
-                    info2.ReferenceToXml<WaveContainer>(node, WaveContainerReferenceProperty, WaveContainer);
+                    finishedInfo.ReferenceToXml<WaveContainer>(node, WaveContainerReferenceProperty, WaveContainer);
                 }
             });
             info.ListToXml<SpawnPoint>(node, SpawnPointListProperty, SpawnPointList);
