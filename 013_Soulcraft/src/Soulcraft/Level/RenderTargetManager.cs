@@ -32,7 +32,7 @@ namespace Soulcraft.Level
 
         private float               blurColorThreshold;
 
-        private Size                quarterRes;
+        private Size                eighthRes;
                                         
 
 
@@ -46,12 +46,12 @@ namespace Soulcraft.Level
             blurColorThreshold = 0.66f;
 
             SceneRT = RenderToTexture.Create(Settings.Resolution, true, false, false);
-            // The name says quarter, but the factor is one eighth per axis. For example, 1280x720
+            // The factor is one eighth per axis. For example, 1280x720
             // gives 160x90 blur targets.
-            quarterRes = Settings.Resolution * 0.125f;
-            DownsampledSceneRT = RenderToTexture.Create(quarterRes,     false, false, false);
-            HorizontalBlurRT = RenderToTexture.Create(quarterRes,    false, false, false);
-            VerticalBlurRT = RenderToTexture.Create(quarterRes, false, false, false);
+            eighthRes = Settings.Resolution * 0.125f;
+            DownsampledSceneRT = RenderToTexture.Create(eighthRes,     false, false, false);
+            HorizontalBlurRT = RenderToTexture.Create(eighthRes,    false, false, false);
+            VerticalBlurRT = RenderToTexture.Create(eighthRes, false, false, false);
             
             ShadowImage = new Material2D(ShadowManager.ShadowRenderTarget, "TexturedShader2D");
             // The offset is one texel of the full-resolution target, scaled by kernelOffsetScaler.
@@ -65,11 +65,11 @@ namespace Soulcraft.Level
             // downsampled texel width, and the next one blurs along Y.
             DownsampledSceneImage = new Material2D(DownsampledSceneRT, "TexturedShader2DBlur")
             {
-                BlurKernelOffset = new Vector(kernelOffsetScaler / quarterRes.Width, 0, 0)
+                BlurKernelOffset = new Vector(kernelOffsetScaler / eighthRes.Width, 0, 0)
             };
             HorizontalBlurImage = new Material2D(HorizontalBlurRT, "TexturedShader2DBlur")
             {
-                BlurKernelOffset = new Vector(0, kernelOffsetScaler / quarterRes.Height, 0)
+                BlurKernelOffset = new Vector(0, kernelOffsetScaler / eighthRes.Height, 0)
             };
             VerticalBlurImage = new Material2D(VerticalBlurRT, "TexturedShader2D");
             SetLUTTexture(lutTextureName);
@@ -108,8 +108,8 @@ namespace Soulcraft.Level
             // be recomputed from the resolutions. RawSceneImage also has to keep the current
             // threshold in Z.
             kernelOffsetScaler += valueToAdd;
-            DownsampledSceneImage.BlurKernelOffset = new Vector(kernelOffsetScaler / quarterRes.Width, 0, 0);
-            HorizontalBlurImage.BlurKernelOffset = new Vector(0, kernelOffsetScaler / quarterRes.Height, 0);
+            DownsampledSceneImage.BlurKernelOffset = new Vector(kernelOffsetScaler / eighthRes.Width, 0, 0);
+            HorizontalBlurImage.BlurKernelOffset = new Vector(0, kernelOffsetScaler / eighthRes.Height, 0);
             RawSceneImage.BlurKernelOffset = new Vector(kernelOffsetScaler / Settings.Resolution.Width, kernelOffsetScaler / Settings.Resolution.Height, blurColorThreshold);
         }
 
