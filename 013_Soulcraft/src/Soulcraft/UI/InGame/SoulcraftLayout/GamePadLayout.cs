@@ -34,10 +34,10 @@ namespace Soulcraft.UI.InGame.SoulcraftLayout
                 UserInputControlOffsetMultiplier = 3f
             });
 
-            // Although it is named as a margin, this value is the edge length of the side buttons.
+            // The edge length of the side buttons.
             // It grows with Hud.ButtonSizeMultiplier, while the attack button does not.
-            var sideButtonMargin = 0.10253906f * Setup.HudSize * Hud.ButtonSizeMultiplier;
-            var sideButtonSize = new Size(sideButtonMargin);
+            var sideButtonEdge = 0.10253906f * Setup.HudSize * Hud.ButtonSizeMultiplier;
+            var sideButtonSize = new Size(sideButtonEdge);
             // Right and Bottom margins for the controller's input origin. The origin is placed
             // apart from the magic skill button and is lowered by half the radius.
             var skillButtonMargin = new Margin(0, 0, baseMargin + 0.09f * Setup.HudSize * 1.13f, baseMargin + 0.08f * Setup.HudSize + sideButtonSize.HeightHalf - buttonSpacing * 0.5f);

@@ -16,9 +16,9 @@ namespace Soulcraft.UI.InGame.SoulcraftLayout
             // Margins
             var baseMargin = 0.0125f * Setup.HudSize;
             var mediumMargin = 0.15f * Setup.HudSize;
-            // Despite the name, this is the side button edge length. It is widened by
+            // The side button edge length. It is widened by
             // widthMultiplier before use.
-            var smallMargin = 0.10253906f * Setup.HudSize  * Hud.ButtonSizeMultiplier;
+            var sideButtonEdge = 0.10253906f * Setup.HudSize  * Hud.ButtonSizeMultiplier;
             var bigMargin = 0.2f * Setup.HudSize;
             var widthMultiplier = 1.2f;
 
@@ -63,7 +63,7 @@ namespace Soulcraft.UI.InGame.SoulcraftLayout
             Add("MovementSkillButton", new LayoutData
             {
                 ParentIdentifier = "MagicController",
-                Size = new Size(smallMargin * widthMultiplier),
+                Size = new Size(sideButtonEdge * widthMultiplier),
                 Margin = new Margin(0, 0, baseMargin + mediumMargin, baseMargin),
                 VerticalAlignment = VerticalAlignmentType.Bottom,
                 HorizontalAlignment = HorizontalAlignmentType.Right,
@@ -73,7 +73,7 @@ namespace Soulcraft.UI.InGame.SoulcraftLayout
             Add("MagicSkillButton", new LayoutData
             {
                 ParentIdentifier = "MagicController",
-                Size = new Size(smallMargin * widthMultiplier),
+                Size = new Size(sideButtonEdge * widthMultiplier),
                 Margin = new Margin(0, 0, baseMargin + mediumMargin * 0.5f + bigMargin * 0.25f, baseMargin + mediumMargin * 0.5f + bigMargin * 0.25f),
                 VerticalAlignment = VerticalAlignmentType.Bottom,
                 HorizontalAlignment = HorizontalAlignmentType.Right,
@@ -94,7 +94,7 @@ namespace Soulcraft.UI.InGame.SoulcraftLayout
             Add("ArmorSkillButton", new LayoutData
             {
                 ParentIdentifier = "MagicController",
-                Size = new Size(smallMargin * widthMultiplier),
+                Size = new Size(sideButtonEdge * widthMultiplier),
                 Margin = new Margin(0, 0, baseMargin, baseMargin + mediumMargin),
                 VerticalAlignment = VerticalAlignmentType.Bottom,
                 HorizontalAlignment = HorizontalAlignmentType.Right,
