@@ -359,11 +359,10 @@ namespace Soulcraft.UI.Tiles
             else
             {
                 var currentInfoPopup = rootScene.GetUIInstance<GoldMemberInfoPopup>();
-                // This property is set before the null check that follows it.
-                currentInfoPopup.StartPlayingWhenClosed = false;
 
                 if (currentInfoPopup != null)
                 {
+                    currentInfoPopup.StartPlayingWhenClosed = false;
                     var goldMemberTile = Program.RootScene.GetClonedTile<GoldMemberTile>();
                     tile.Refresh();
                     tile.Active = false;

@@ -791,9 +791,9 @@ namespace Soulcraft.UI.Scenes.Pages.SubPages
                         break;
                     case ActionButtonState.Goldmember:
                         GoldMemberInfoPopup popup = this.rootScene.GetUIInstance<GoldMemberInfoPopup>();
-                        popup.StartPlayingWhenClosed = false;
                         if (popup != null)
                         {
+                            popup.StartPlayingWhenClosed = false;
                             var buyButtonTile = Program.RootScene.GetClonedTile<GoldMemberTile>();
                             buyButtonTile.Refresh();
                             buyButtonTile.Active = false;

@@ -532,9 +532,9 @@ namespace Soulcraft.UI.Scenes.Popups.Menu
 			// the membership popup in place of this one.
 			rootScene.ClosePopupScene();
 			GoldMemberInfoPopup uIInstance = rootScene.GetUIInstance<GoldMemberInfoPopup>();
-			uIInstance.StartPlayingWhenClosed = false;
 			if (uIInstance != null)
 			{
+				uIInstance.StartPlayingWhenClosed = false;
 				GoldMemberTile clonedTile = Program.RootScene.GetClonedTile<GoldMemberTile>();
 				clonedTile.Refresh();
 				clonedTile.Active = false;
