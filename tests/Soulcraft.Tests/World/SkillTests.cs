@@ -1,6 +1,7 @@
 using System.Threading;
 using BralaVan;
 using BralaVan.Dynamic;
+using Delta.Utilities.Datatypes;
 using Soulcraft.Entities.Environment.LifeTimeEntities;
 using Soulcraft.Entities.Units.Enemies.CannonFodderEnemies;
 using Soulcraft.Entities.Units.Player;
@@ -134,6 +135,29 @@ namespace Soulcraft.Tests.World
 			});
 			// The line runs about ten units and lays fire along the way.
 			Assert.True(fires >= 3);
+		}
+
+		[Fact]
+		public void TheSwordOfDamoclesStrikesTheLivingEnemyNotANearerCorpse()
+		{
+			new HostSteps();
+			SoulcraftLevel level = new SoulcraftLevel("<empty>");
+			Grunt corpse = new Grunt(new Vector(5, 0, 0));
+			Grunt living = new Grunt(new Vector(7, 0, 0));
+			level.Add(corpse);
+			level.Add(living);
+			level.ProcessAddRemoveEntities();
+			BasePlayer player = new Human();
+			level.Player = player;
+			player.ParentLevel = level;
+			corpse.Health = 0;
+			living.MaxHealth = living.Health = 1000;
+			player.BuffProperties.MagicDamage = 1;
+			ActiveSkill sword = new SwordOfDamoclesSkill(player) { BaseDamage = 50, AoERange = 5 };
+			player.Energy = sword.EnergyCost;
+
+			Assert.True(sword.Activate(new Vector(5, 0, 0), true));
+			Assert.True(living.Health < 1000);
 		}
 	}
 }

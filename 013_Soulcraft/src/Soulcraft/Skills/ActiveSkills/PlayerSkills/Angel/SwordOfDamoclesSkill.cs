@@ -36,12 +36,12 @@ namespace Soulcraft.Skills.ActiveSkills.PlayerSkills.Angel
             {
                 BaseUnit selectedUnit = null;
                 float currentSquaredDistance = 0;
-                // Searches around the target position, not the caster; the caster is excluded, so
-                // any other unit may be chosen.
+                // Searches around the target position, not the caster; the caster and dead units
+                // are excluded, so any other living unit may be chosen.
                 this.Caster.ParentLevel.ForEachEntity2D( ( BaseEntity entity ) =>
                 {
                     var unit = entity as BaseUnit;
-                    if( unit != null && unit != Caster )
+                    if( unit != null && unit != Caster && !unit.IsDead )
                     {
                         float squaredDistance = ( unit.Position - position ).LengthSquared;
                         // The null check accepts the first candidate whatever its distance;

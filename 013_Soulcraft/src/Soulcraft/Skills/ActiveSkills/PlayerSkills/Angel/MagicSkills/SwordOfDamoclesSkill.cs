@@ -61,8 +61,8 @@ namespace Soulcraft.Skills.ActiveSkills.PlayerSkills.Angel.MagicSkills
                 Caster.ParentLevel.ForEachEntity2D(delegate (BaseEntity entity)
                 {
 
-                    // Unlike Rapture, dead units are not excluded here.
-                    if (entity is BaseUnit unit && unit != Caster && unit.Team != Caster.Team &&
+                    // As in Rapture, dead units are left out, so the strike goes to a living one.
+                    if (entity is BaseUnit unit && unit != Caster && unit.IsDead == false && unit.Team != Caster.Team &&
                     (unit.RecieveFriendlyFire || unit.Team != UnitTeam.Player))
                     {
                         Vector tempVec = unit.Position - position;
