@@ -59,5 +59,19 @@ namespace Soulcraft.Tests.World
 			Assert.True(trigger.IsFinished);
 			Assert.True(level.LevelWon);
 		}
+
+		[Fact]
+		public void AModeLevelUnlocksAtTheLevelItShowsAsRequired()
+		{
+			new HostSteps();
+			Soulcraft.Progress.ProgressManager.Instance.Load(true);
+			foreach (string mode in new[] { "Gamemode02", "Gamemode03", "Gamemode04" })
+			{
+				MetaLevel level = new MetaLevel { ModeIconName = mode };
+				int required = level.GetRequiredLevel();
+				Assert.False(level.Unlocked(required - 1));
+				Assert.True(level.Unlocked(required));
+			}
+		}
 	}
 }

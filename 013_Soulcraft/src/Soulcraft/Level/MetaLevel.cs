@@ -74,13 +74,13 @@ namespace Soulcraft.Level
                 case "Gamemode01":
                     if (ProgressManager.Instance.Unlocked("Arena", playerLevel)) { unlocked = true; }
                     break;
-                case "Gamemode04":
+                case "Gamemode02":
                     if (ProgressManager.Instance.Unlocked("Run", playerLevel)) { unlocked = true; }
                     break;
-                case "Gamemode02":
+                case "Gamemode03":
                     if (ProgressManager.Instance.Unlocked("Hellgate", playerLevel)) { unlocked = true; }
                     break;
-                case "Gamemode03":
+                case "Gamemode04":
                     if (ProgressManager.Instance.Unlocked("Defense", playerLevel)) { unlocked = true; }
                     break;
                 case "Gamemode05":
