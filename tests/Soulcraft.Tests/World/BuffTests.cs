@@ -46,5 +46,30 @@ namespace Soulcraft.Tests.World
 			Assert.DoesNotContain(stun, grunt.ActiveBuffs);
 			Assert.False(grunt.BuffProperties.Stunned);
 		}
+
+		[Fact]
+		public void AnEnergyRefillGivesItsAmountOnceItsIntervalPasses()
+		{
+			new HostSteps();
+			SoulcraftLevel level = new SoulcraftLevel("<empty>");
+			Grunt grunt = new Grunt();
+			level.Add(grunt);
+			level.ProcessAddRemoveEntities();
+			grunt.MaxHealth = 1000;
+			grunt.MaxEnergy = 100;
+			grunt.Energy = 0;
+
+			EnergyRefillBuff refill = new EnergyRefillBuff { Modifier = 10, Interval = 0.05f };
+			refill.Activate(grunt);
+			Time time = Factory.Create<Time>();
+			time.Run();
+			for (int frame = 0; frame < 60 && grunt.Energy == 0; frame++)
+			{
+				Thread.Sleep(16);
+				time.Run();
+				refill.Tick();
+			}
+			Assert.Equal(10, grunt.Energy);
+		}
 	}
 }

@@ -52,9 +52,9 @@ namespace Soulcraft.AttributeModifiers.SpellBuffs
             // Energy is granted once per interval, five seconds by default, not every tick.
             if (Time.CheckEvery(Interval))
             {
-                // The amount is based on the target's maximum health times the modifier: with max
-                // health 200 and modifier 0.05, each refill gives 10 energy.
-                Target.IncreaseEnergy(Target.MaxHealth * Modifier, true);
+                // The modifier is the amount itself, already scaled by the giver: the water booster
+                // sets 5% of maximum energy, so with 200 energy each refill gives 10 energy.
+                Target.IncreaseEnergy(Modifier, true);
             }
         }
     }
