@@ -40,7 +40,7 @@ namespace Delta.ContentSystem
 			try
 			{
 				// Load one content file
-				XmlNode rootNode = XmlNode.LoadFile(filePath, false, true);
+				XmlNode rootNode = XmlNode.LoadFile(System.IO.Path.Combine(localContentPath, filePath), false, true);
 				foreach (XmlNode contentNode in rootNode.Children)
 				{
 					ContentData newContentData = new ContentData(contentNode);
