@@ -57,6 +57,34 @@ namespace Soulcraft.Tests.Engine
 		}
 
 		[Fact]
+		public void AGamepadButtonOutsideThePadsActivationButtonsLeavesTheActiveDevice()
+		{
+			var host = new HostSteps();
+			BaseTouch touch = Input.Touch;
+			BaseGamePad gamePad = Input.GamePad;
+			Input.AddButton(1000, GamePadButton.GamePadA, InputState.Pressed);
+			int frames = 0;
+			host.CreateSurface(delegate { frames++; });
+
+			host.Activity.DispatchTouchEvent(new MotionEvent(InputDevice.Touchscreen, MotionEventActions.Down, 0,
+				new[] { 0 }, new[] { 640f }, new[] { 360f }));
+			HostSteps.WaitFor(() => Input.ActiveDevice == DeviceType.Touch);
+			host.Activity.DispatchTouchEvent(new MotionEvent(InputDevice.Touchscreen, MotionEventActions.Up, 0,
+				new[] { 0 }, new[] { 640f }, new[] { 360f }));
+			HostSteps.WaitFor(() => touch.GetState(0) == InputState.NotPressed);
+			host.Activity.DispatchKeyEvent(new KeyEvent(InputDevice.Gamepad, KeyEventActions.Down, Keycode.ButtonR1, MetaKeyStates.None));
+			HostSteps.WaitFor(() => gamePad.GetState(GamePadButton.GamePadRightShoulder) != InputState.NotPressed);
+			int seen = frames;
+			HostSteps.WaitFor(() => frames > seen + 2);
+			Assert.Equal(DeviceType.Touch, Input.ActiveDevice);
+
+			host.Activity.DispatchKeyEvent(new KeyEvent(InputDevice.Gamepad, KeyEventActions.Up, Keycode.ButtonR1, MetaKeyStates.None));
+			HostSteps.WaitFor(() => gamePad.GetState(GamePadButton.GamePadRightShoulder) == InputState.NotPressed);
+			Input.RemoveButton(1000, GamePadButton.GamePadA, InputState.Pressed, 0);
+			host.Stop();
+		}
+
+		[Fact]
 		public void AFingerHeldAndMovedStaysOneTouchThatFollowsItUntilItLifts()
 		{
 			var host = new HostSteps();

@@ -314,9 +314,6 @@ namespace Delta.InputSystem
                                     if ((gamePads[i].GetTriggerValue(GamePadTrigger.RightTrigger) > 0f) && (gamePads[i].ActivationButtons.Contains((int)GamePadButton.GamePadRightTrigger)))
                                         activeDevice = DeviceType.GamePad;
                                 }
-
-
-                                activeDevice = DeviceType.GamePad;
                             }
                     }
                 }
