@@ -136,6 +136,9 @@ namespace Delta.Multimedia
                 return;
             }
 
+            // The Media thread updates and removes channels, so the list is shared under its lock.
+            lock (SoundChannel.Channels)
+            {
             int nextIndex = SoundChannel.NextFreeIndex;
             if (SoundChannel.ActiveChannels >= SoundChannel.MaxChannels)
                 return;
@@ -151,6 +154,7 @@ namespace Delta.Multimedia
             // The sound counts as playing while at least one of its channels is active.
             State = MediaState.Playing;
             ActiveSoundChannels++;
+            }
         }
 
         /// <summary>

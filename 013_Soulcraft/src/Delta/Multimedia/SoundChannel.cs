@@ -63,6 +63,9 @@ namespace Delta.Multimedia
         /// </summary>
         internal static void UpdateChannelStates()
         {
+            // Sound.Play adds channels from the game thread under the same lock.
+            lock (Channels)
+            {
             // The count is rebuilt from scratch on every pass, so it reflects only channels that
             // were Playing in this pass.
             ActiveChannels = 0;
@@ -95,6 +98,7 @@ namespace Delta.Multimedia
             // remove the non-running channels
             foreach(SoundChannel channel in channelsToRemove)
                 Channels.Remove(channel);
+            }
         }
 
         /// <summary>
