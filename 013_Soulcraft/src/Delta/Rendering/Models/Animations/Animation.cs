@@ -99,9 +99,9 @@ namespace Delta.Rendering.Models.Animations
                 this.CurrentBoneData[i].AsMatrix(ref this.CurrentBoneMatrices[i]);
             }
                 
-            //use the idle animation
+            //use the idle animation over every stored frame, two frame indices each
             this.activeAnimations[0].animation = new AnimationData(
-                startFrame: 0, endFrame: this.frameData[0].Length, looped: true);
+                startFrame: 0, endFrame: this.frameData.Length * 2, looped: true);
             this.activeAnimations[0].blendingAnimation = null;
             this.activeAnimations[0].blendingTime = 0;
             // Time in seconds, for example 60 frames at 30 per second gives 2.
