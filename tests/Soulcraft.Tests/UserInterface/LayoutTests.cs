@@ -55,6 +55,16 @@ namespace Soulcraft.Tests.UserInterface
 			AssertArea(bar.DrawArea, menu.GetChild("Fill", true).DrawArea);
 		}
 
+		[Fact]
+		public void ScrollingAPanelMovesItsContentToTheNewOffset()
+		{
+			var cards = new ScrollablePanel();
+			var card = new Panel();
+			cards.AddContent(card);
+			cards.ScrollPosition = 0.25f;
+			Assert.Equal(0.25f, card.Margin.Right);
+		}
+
 		private static void AssertArea(Rectangle expected, Rectangle actual)
 		{
 			Assert.Equal(expected.Left, actual.Left, 4);

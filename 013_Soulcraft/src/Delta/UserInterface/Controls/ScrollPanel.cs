@@ -48,8 +48,7 @@ namespace Delta.UserInterface.Controls
         if (lastOffset != value || ForcePanelUpdate)
         {
           ForcePanelUpdate = false;
-          // Children get the previous offset, not the new value, because lastOffset is only
-          // assigned after this loop.
+          // Children get the new offset; lastOffset is assigned after this loop.
           ForEachElement((child) =>
           {
             child.dirtyFlag = true;
@@ -57,12 +56,12 @@ namespace Delta.UserInterface.Controls
             {
               // Vertical scrolling writes the offset into each child's bottom margin and keeps the
               // other three sides.
-              child.Margin = new Margin(child.Margin.Left, child.Margin.Top, child.Margin.Right, lastOffset);
+              child.Margin = new Margin(child.Margin.Left, child.Margin.Top, child.Margin.Right, value);
             }
             else
             {
               // Horizontal scrolling writes the offset into each child's right margin.
-              child.Margin = new Margin(child.Margin.Left, child.Margin.Top, lastOffset, child.Margin.Bottom);
+              child.Margin = new Margin(child.Margin.Left, child.Margin.Top, value, child.Margin.Bottom);
             }
             return true;
           }, false, false);
