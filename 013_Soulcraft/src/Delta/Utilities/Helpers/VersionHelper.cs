@@ -8,8 +8,8 @@ namespace Delta.Utilities.Helpers
 		//! This method converts a Version (Major, Minor, Build, Revision) to an integer so it can be compared to other versions
 		public static int ToInt(this Version version)
 		{
-			return Math.Max(0, version.Major) * 10000 +
-				 Math.Max(0, version.Minor) * 1000 +
+			return Math.Max(0, version.Major) * 1000000 +
+				 Math.Max(0, version.Minor) * 10000 +
 				 Math.Max(0, version.Build) * 100 +
 				 Math.Max(0, version.Revision);
 		}
