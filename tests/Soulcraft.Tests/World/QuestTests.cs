@@ -1,8 +1,12 @@
+using System.Collections.Generic;
+using System.IO;
 using BralaVan;
 using BralaVan.Dynamic;
 using Soulcraft.Entities.Units.Enemies.CannonFodderEnemies;
 using Soulcraft.Entities.Units.Player;
+using Soulcraft.Helpers;
 using Soulcraft.Level;
+using Soulcraft.Multiplayer;
 using Soulcraft.Quests;
 using Soulcraft.Quests.Events;
 using Soulcraft.Tests.Engine;
@@ -37,6 +41,19 @@ namespace Soulcraft.Tests.World
 			quests.Tick();
 			Assert.True(quests.HasQuestState("kill", QuestState.Solved));
 			Assert.True(level.LevelWon);
+		}
+
+		[Fact]
+		public void ALevelFinishQuestSentToAnotherPlayerIsSolvedThereByEndingItsLevel()
+		{
+			MemoryStream stream = new MemoryStream();
+			ObjectHelper.WriteToStream(new BinaryWriter(stream), ReadWriteMode.Full, new LevelFinishQuest { QuestId = "finish", LevelNumber = 3, NeedToWin = false });
+			stream.Position = 0;
+			Quest received = ObjectHelper.ReadFromStream<Quest>(new BinaryReader(stream), ReadWriteMode.Full);
+			received.SetState(QuestState.Active);
+
+			received.ProcessEvents(new List<QuestEvent> { new LevelEndEvent(3, false) });
+			Assert.Equal(QuestState.Solved, received.State);
 		}
 	}
 }

@@ -1,8 +1,10 @@
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
+using System.IO;
 using Delta.Utilities.Xml;
 using Delta.Utilities.Helpers;
+using Soulcraft.Multiplayer;
 using Soulcraft.Quests.Events;
 
 namespace Soulcraft.Quests
@@ -64,6 +66,26 @@ namespace Soulcraft.Quests
 
 			// Enum.Parse throws when the saved name no longer matches a member of ActionType.
 			ActionType = (ActionType)Enum.Parse(typeof(ActionType), node.GetAttribute(ActionTypeProperty, false));
+		}
+
+		public override void WriteToStream(BinaryWriter writer, ReadWriteMode mode)
+		{
+			base.WriteToStream(writer, mode);
+
+			if (mode == ReadWriteMode.Full)
+			{
+				writer.Write((int)ActionType);
+			}
+		}
+
+		public override void ReadFromStream(BinaryReader reader, ReadWriteMode mode)
+		{
+			base.ReadFromStream(reader, mode);
+
+			if (mode == ReadWriteMode.Full)
+			{
+				ActionType = (ActionType)reader.ReadInt32();
+			}
 		}
 
 		public override string GetDisplayName()

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
+using System.IO;
 using Soulcraft.Quests.Events;
 using Soulcraft.Equipment;
 using Delta.Utilities.Xml;
@@ -8,6 +9,7 @@ using Delta.Utilities.Helpers;
 using System.Globalization;
 using BralaVan;
 using Soulcraft.Entities.Units;
+using Soulcraft.Multiplayer;
 
 namespace Soulcraft.Quests
 {
@@ -248,6 +250,40 @@ namespace Soulcraft.Quests
 			if (info.CheckVersion(50))
 			{
 				this.ExcludeEnemyName = node.GetAttribute(ExcludeEnemyNameProperty, false);
+			}
+		}
+
+		public override void WriteToStream(BinaryWriter writer, ReadWriteMode mode)
+		{
+			base.WriteToStream(writer, mode);
+
+			if (mode == ReadWriteMode.Full)
+			{
+				writer.Write(EnemyName);
+				writer.Write(ExcludeEnemyName);
+				writer.Write(SpecificSkillName);
+				writer.Write(KillCount);
+				writer.Write((int)KillSkillType);
+				writer.Write((int)SlotType);
+				writer.Write(KillTimespan);
+				writer.Write(ReviveDecrease);
+			}
+		}
+
+		public override void ReadFromStream(BinaryReader reader, ReadWriteMode mode)
+		{
+			base.ReadFromStream(reader, mode);
+
+			if (mode == ReadWriteMode.Full)
+			{
+				EnemyName = reader.ReadString();
+				ExcludeEnemyName = reader.ReadString();
+				SpecificSkillName = reader.ReadString();
+				KillCount = reader.ReadInt32();
+				KillSkillType = (SkillType)reader.ReadInt32();
+				SlotType = (EquipmentType)reader.ReadInt32();
+				KillTimespan = reader.ReadInt64();
+				ReviveDecrease = reader.ReadBoolean();
 			}
 		}
 	}

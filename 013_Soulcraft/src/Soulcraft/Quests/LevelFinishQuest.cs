@@ -2,7 +2,9 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Globalization;
+using System.IO;
 using Delta.Utilities.Xml;
+using Soulcraft.Multiplayer;
 using Soulcraft.Quests.Events;
 
 namespace Soulcraft.Quests
@@ -55,6 +57,28 @@ namespace Soulcraft.Quests
 
             NeedToWin = Boolean.Parse(node.GetAttribute(NeedToWinProperty));
             LevelNumber = Int32.Parse(node.GetAttribute(LevelNumberProperty), CultureInfo.InvariantCulture.NumberFormat);
+        }
+
+        public override void WriteToStream(BinaryWriter writer, ReadWriteMode mode)
+        {
+            base.WriteToStream(writer, mode);
+
+            if (mode == ReadWriteMode.Full)
+            {
+                writer.Write(NeedToWin);
+                writer.Write(LevelNumber);
+            }
+        }
+
+        public override void ReadFromStream(BinaryReader reader, ReadWriteMode mode)
+        {
+            base.ReadFromStream(reader, mode);
+
+            if (mode == ReadWriteMode.Full)
+            {
+                NeedToWin = reader.ReadBoolean();
+                LevelNumber = reader.ReadInt32();
+            }
         }
 
         public override void ProcessEvents(List<QuestEvent> eventList)

@@ -297,7 +297,7 @@ namespace Soulcraft.Quests
             return QuestId + "(" + QuestName + ")";
         }
 
-        public void WriteToStream(BinaryWriter writer, ReadWriteMode mode)
+        public virtual void WriteToStream(BinaryWriter writer, ReadWriteMode mode)
         {
             if (mode == ReadWriteMode.Full)
             {
@@ -316,7 +316,7 @@ namespace Soulcraft.Quests
             }
         }
 
-        public void ReadFromStream(BinaryReader reader, ReadWriteMode mode)
+        public virtual void ReadFromStream(BinaryReader reader, ReadWriteMode mode)
         {
             if (mode == ReadWriteMode.Full)
             {
