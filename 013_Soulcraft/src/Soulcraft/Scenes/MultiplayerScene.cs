@@ -114,10 +114,6 @@ namespace Soulcraft.Scenes
 			
 			// Assumes MasterScene.Player is set and has at least four items.
 			FillPlayerData( MasterScene.Player );
-
-			// The hash is cleared on every open. MasterScene.Tick sets it before calling Next,
-			// which opens this scene.
-			this.MatchmakingHash = "";
 		}
 		
 		/// <summary>
