@@ -197,13 +197,12 @@ namespace Delta.Graphics.OpenTK
                 GL.Enable(EnableCap.CullFace);
                 GL.CullFace(CullFaceMode.Front);
 
-                // glClear respects the depth mask, so depth writing is enabled just for the clear
-                // and turned off again. Only alpha stays writable in color. Returns before the
-                // color-pass setup below.
+                // glClear respects the depth mask, so depth writing is enabled for the clear and
+                // stays on while the render delegate fills the depth map. Only alpha stays
+                // writable in color. Returns before the color-pass setup below.
                 Graphic.DepthWrite = true;
                 GL.ColorMask(false, false, false, true);
                 GL.Clear(ClearBufferMask.DepthBufferBit | ClearBufferMask.ColorBufferBit | ClearBufferMask.StencilBufferBit);
-                Graphic.DepthWrite = false;
 
                 return;
             }
