@@ -1,4 +1,7 @@
+using Delta.ContentSystem.Graphics;
+using Delta.ContentSystem.Graphics.Vertices;
 using Delta.ContentSystem.Xml;
+using Delta.Utilities.Datatypes;
 using Xunit;
 
 namespace Soulcraft.Tests.Engine
@@ -16,6 +19,16 @@ namespace Soulcraft.Tests.Engine
 			var unknown = new XmlContent("NoSuchContent");
 			Assert.Equal("NoSuchContent", unknown.Name);
 			Assert.Null(unknown.XmlData);
+		}
+
+		[Fact]
+		public void ACylinderHasABottomCapAndATopCap()
+		{
+			GeometryData cylinder = GeometryData.CreateCylinder(VertexFormat.Position3DTextured, 2, 1, Color.White);
+			// 64 side vertices, then 32 for the bottom cap and 32 for the top cap.
+			Assert.Equal(-1f, cylinder.GetPosition(64).Z);
+			Assert.Equal(1f, cylinder.GetPosition(96).Z);
+			Assert.Contains((ushort)127, cylinder.Indices);
 		}
 	}
 }

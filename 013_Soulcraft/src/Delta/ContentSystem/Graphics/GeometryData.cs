@@ -1018,7 +1018,7 @@ namespace Delta.ContentSystem.Graphics
 			}
 
 			CreateCap(data, verticesCount, indicesCount, tessellation, height, radius, -Vector.UnitZ, setColor);
-			CreateCap(data, verticesCount, indicesCount, tessellation, height, radius, Vector.UnitZ, setColor);
+			CreateCap(data, verticesCount + tessellation, indicesCount + 3 * (tessellation - 2), tessellation, height, radius, Vector.UnitZ, setColor);
 			return data;
 		}
 
