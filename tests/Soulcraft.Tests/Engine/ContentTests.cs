@@ -30,5 +30,15 @@ namespace Soulcraft.Tests.Engine
 			Assert.Equal(1f, cylinder.GetPosition(96).Z);
 			Assert.Contains((ushort)127, cylinder.Indices);
 		}
+
+		[Fact]
+		public void AVertexKeepsTheUVBehindACompressedTextureUVW()
+		{
+			var format = new VertexFormat(new VertexElement(VertexElementType.TextureUVW, true),
+				new VertexElement(VertexElementType.TextureUV));
+			var data = new GeometryData("UVW", 1, format, 0, true, false);
+			data.SetVertexData(0, Vector.Zero, new Point(0.25f, 0.75f), Color.White, Vector.UnitZ, Vector.Zero);
+			Assert.Equal(new Point(0.25f, 0.75f), data.GetUV(0));
+		}
 	}
 }

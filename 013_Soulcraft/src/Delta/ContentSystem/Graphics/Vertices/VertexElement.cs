@@ -51,7 +51,6 @@ namespace Delta.ContentSystem.Graphics.Vertices
 			switch (Type)
 			{
 				case VertexElementType.Position3D:
-				case VertexElementType.TextureUVW:
 					// Compressed form is three shorts plus one short of padding, so 8 bytes
 					// instead of three floats (12 bytes).
 					Size = IsCompressed ? 8 : 12;
@@ -64,6 +63,7 @@ namespace Delta.ContentSystem.Graphics.Vertices
 				case VertexElementType.Normal:
 				case VertexElementType.Tangent:
 				case VertexElementType.Binormal:
+				case VertexElementType.TextureUVW:
 					// Compressed form is three signed bytes plus one padding byte, 4 bytes in all.
 					Size = IsCompressed ? 4 : 12;
 					ComponentCount = 3;
