@@ -781,7 +781,7 @@ namespace Delta.Graphics.OpenGLES20
 		TextureInternalFormatQcom = 35797,
 		TextureNumLevelsQcom = 35801,
 		TextureObjectValidQcom = 35803,
-		AllQcom = 35802,
+		TextureTargetQcom = 35802,
 		TextureTypeQcom = 35799,
 		TextureWidthQcom = 35794,
 	}
