@@ -1,6 +1,9 @@
 using System.Collections.Generic;
+using BralaVan;
 using Delta.Rendering;
 using Delta.Rendering.Enums;
+using Delta.Rendering.Models;
+using Soulcraft.Engine;
 using Xunit;
 
 namespace Soulcraft.Tests.Rendering
@@ -45,6 +48,21 @@ namespace Soulcraft.Tests.Rendering
 			// Rendered calls are gone; the next frame starts empty.
 			manager.Render();
 			Assert.Equal(4, rendered.Count);
+		}
+
+		[Fact]
+		public void APreloadedWeaponDrawsInTheNormalLayerAndOnlyItsShadowMaterialWritesDepth()
+		{
+			Settings.UseAdvancedShaderFeatures = true;
+			// Gathered, the preload's draw is not left for the next render.
+			Mesh.IsGatherMode = true;
+			Preloader.PreloadMesh("Sword01");
+			Mesh.IsGatherMode = false;
+			Mesh.DrawCallList.Clear();
+
+			Mesh sword = Mesh.Cache.Get("Sword01");
+			Assert.Equal(RenderLayer.Normal, sword.Material.DrawLayer);
+			Assert.Equal(RenderLayer.NormalWithDepth, sword.AddtionalPassMaterials[RenderPasses.ShadowPass].DrawLayer);
 		}
 	}
 }

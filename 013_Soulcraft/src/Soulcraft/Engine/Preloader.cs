@@ -184,7 +184,7 @@ namespace Soulcraft.Engine
             if (Settings.UseAdvancedShaderFeatures && StringHelper.StartsWith(meshName, WeaponMeshNames))
             {
                 preloadModel.Mesh.Material.DrawLayer = RenderLayer.Normal;
-                BaseMaterial weaponMaterial = preloadModel.Mesh.Material;
+                BaseMaterial weaponMaterial = new BaseMaterial(preloadModel.Mesh.Material.Data);
                 weaponMaterial.DrawLayer = RenderLayer.NormalWithDepth;
                 preloadModel.Mesh.AddAdditionalDrawMaterialForPass(weaponMaterial, RenderPasses.ShadowPass);
             }
