@@ -27,6 +27,13 @@ namespace Soulcraft.Tests.Utilities
 		}
 
 		[Fact]
+		public void VersionsCompareByEachPartInTurn()
+		{
+			Assert.True(new System.Version(1, 10, 0).ToInt() > new System.Version(1, 9, 0).ToInt());
+			Assert.True(new System.Version(2, 0, 0).ToInt() > new System.Version(1, 10, 12).ToInt());
+		}
+
+		[Fact]
 		public void EnumsParseCountAndCheckFlags()
 		{
 			Assert.Equal(Quality.Rare, "rare".ToEnum<Quality>());
