@@ -66,5 +66,15 @@ namespace Soulcraft.Tests.Libraries
 			Assert.True(CollisionCheck.Intersect(new Ray(new Vector(0.5f, 0, 2), -Vector.UnitZ), ground, out position, out normal));
 			Assert.Equal(new Vector(0.5f, 0, 0), position);
 		}
+
+		[Fact]
+		public void OctreeRayFindsASmallTriangleBesideALargeOne()
+		{
+			Octree octree = new Octree();
+			octree.AddTriangles(new[] { Vector.Zero, new Vector(8, 0, 0), new Vector(0, 8, 0),
+				new Vector(6.1f, 6.1f, 0), new Vector(6.3f, 6.1f, 0), new Vector(6.1f, 6.3f, 0) }, new ushort[] { 0, 1, 2, 3, 4, 5 });
+			octree.BuildOctree();
+			Assert.Contains(1, octree.GetTrianglesIntersectRay(new Ray(new Vector(6.15f, 6.15f, 1), -Vector.UnitZ)));
+		}
 	}
 }

@@ -141,7 +141,6 @@ namespace WelveVio.Geometry
           if (childIndex == -1)
           {
             // The triangle straddles child boundaries, so it stays at this node.
-            buildNodes[currentNodeID].TriangleIndices.Add(i);
             break;
           }
 
@@ -180,6 +179,7 @@ namespace WelveVio.Geometry
             parentNode.NodeIndices.Add(currentNodeID);
           }
         }
+        buildNodes[currentNodeID].TriangleIndices.Add(i);
       }
 
       nodes = new Node[buildNodes.Count];
