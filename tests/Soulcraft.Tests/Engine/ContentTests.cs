@@ -32,6 +32,14 @@ namespace Soulcraft.Tests.Engine
 		}
 
 		[Fact]
+		public void ATexturedCubeKeepsEachCornerAtItsVertex()
+		{
+			GeometryData cube = GeometryData.CreateCube(VertexFormat.Position3DTextured, 2, 2, 2);
+			Assert.Equal(new Vector(1, -1, 1), cube.GetPosition(1));
+			Assert.Equal(new Vector(-1, 1, -1), cube.GetPosition(7));
+		}
+
+		[Fact]
 		public void AVertexKeepsTheUVBehindACompressedTextureUVW()
 		{
 			var format = new VertexFormat(new VertexElement(VertexElementType.TextureUVW, true),

@@ -795,30 +795,28 @@ namespace Delta.ContentSystem.Graphics
 		}
 
         /// <summary>
-        /// Creates a cube centered at the origin from 8 shared vertices, only the positions are written.
+        /// Creates a cube centered at the origin from 8 shared vertices, only the positions are given.
         /// </summary>
         public static GeometryData CreateCube(VertexFormat vertexFormat, float width, float depth, float height)
         {
             return CreateCube(vertexFormat, width, depth, height, "<GeneratedBox(" + width + ", " + depth + ", " + height + ")>", height / 2.0f, Color.White);
         }
         /// <summary>
-        /// Creates a cube centered at the origin from 8 shared vertices, only the positions are written.
+        /// Creates a cube centered at the origin from 8 shared vertices, only the positions are given.
         /// </summary>
         public static GeometryData CreateCube(VertexFormat vertexFormat, float width, float depth, float height, string meshName, float heightOffset, Color setColor)
         {
             // heightOffset and setColor are not used, and the cube spans -height/2 to +height/2.
             float w = width / 2f, d = depth / 2f, h = height / 2f, hu = height / 2f;
             GeometryData data = new GeometryData(meshName, 8, vertexFormat, 36, true, false);
-            // The positions are written back to back from the start of the stream. They match the
-            // vertex slots only when the format holds nothing but the position in element 0.
-            data.Format.Elements[0].SaveData(data.writer, new Vector(-w, -d, h), false);
-            data.Format.Elements[0].SaveData(data.writer, new Vector(w, -d, h), false);
-            data.Format.Elements[0].SaveData(data.writer, new Vector(-w, -d, -hu), false);
-            data.Format.Elements[0].SaveData(data.writer, new Vector(w, -d, -hu), false);
-            data.Format.Elements[0].SaveData(data.writer, new Vector(w, d, h), false);
-            data.Format.Elements[0].SaveData(data.writer, new Vector(-w, d, h), false);
-            data.Format.Elements[0].SaveData(data.writer, new Vector(w, d, -hu), false);
-            data.Format.Elements[0].SaveData(data.writer, new Vector(-w, d, -hu), false);
+            data.SetVertexData(0, new Vector(-w, -d, h), Point.Zero);
+            data.SetVertexData(1, new Vector(w, -d, h), Point.Zero);
+            data.SetVertexData(2, new Vector(-w, -d, -hu), Point.Zero);
+            data.SetVertexData(3, new Vector(w, -d, -hu), Point.Zero);
+            data.SetVertexData(4, new Vector(w, d, h), Point.Zero);
+            data.SetVertexData(5, new Vector(-w, d, h), Point.Zero);
+            data.SetVertexData(6, new Vector(w, d, -hu), Point.Zero);
+            data.SetVertexData(7, new Vector(-w, d, -hu), Point.Zero);
             data.Indices = new ushort[36] {
                 0, 1, 2, 2, 1, 3,
                 4, 5, 6, 6, 5, 7,
