@@ -40,6 +40,18 @@ namespace Soulcraft.Tests.Engine
 		}
 
 		[Fact]
+		public void AMeshAddedTwiceIsPlacedAtEachOffsetAndKeepsItsOwnPositions()
+		{
+			GeometryData plane = GeometryData.CreatePlane(VertexFormat.Position3DTextured, 2, 2);
+			var merged = new GeometryData("Merged", 8, VertexFormat.Position3DTextured, 12, false, false);
+			merged.AddMeshGeometry(plane, new Vector(10, 0, 0));
+			merged.AddMeshGeometry(plane, new Vector(0, 10, 0));
+			Assert.Equal(new Vector(9, 1, 0), merged.GetPosition(0));
+			Assert.Equal(new Vector(-1, 11, 0), merged.GetPosition(4));
+			Assert.Equal(new Vector(-1, 1, 0), plane.GetPosition(0));
+		}
+
+		[Fact]
 		public void AVertexKeepsTheUVBehindACompressedTextureUVW()
 		{
 			var format = new VertexFormat(new VertexElement(VertexElementType.TextureUVW, true),

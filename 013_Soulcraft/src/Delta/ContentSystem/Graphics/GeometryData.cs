@@ -578,12 +578,6 @@ namespace Delta.ContentSystem.Graphics
 			//Add this mesh geometry (but we need the count for the old and offset to write the data properly)
 			int previousVertexCount = NumberOfUsedVertices;
 			int previousIndicesCount = NumberOfUsedIndices;
-			// The offset is applied to the source mesh in place, so its stored positions stay
-			// shifted after the merge.
-			for (int i = 0; i < otherMeshGeometrySharingMaterial.NumberOfUsedVertices; i++)
-			{
-				otherMeshGeometrySharingMaterial.ModifyVertexPosition(i, positionOffset);
-			}
 
 			//Adding vertices here:
 			int numberOfVertices = otherMeshGeometrySharingMaterial.NumberOfUsedVertices;
@@ -594,6 +588,11 @@ namespace Delta.ContentSystem.Graphics
 			stream.Seek(VertexDataLengthInBytes * previousVertexCount, SeekOrigin.Begin);
 			stream.Write(buffer, 0, length);
 			numberOfUsedVerticesInternal += numberOfVertices; //NumberOfUsedVertices of the other was not changed, we can still use it to loop through the indices.
+			// The offset is applied to the copied vertices, so the source mesh keeps its positions.
+			for (int i = 0; i < numberOfVertices; i++)
+			{
+				ModifyVertexPosition(previousVertexCount + i, positionOffset);
+			}
 
 			//Indices here:
 			AddNumberOfUsedIndices(otherMeshGeometrySharingMaterial.NumberOfUsedIndices);
