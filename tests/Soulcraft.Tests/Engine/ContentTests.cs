@@ -2,6 +2,7 @@ using Delta.ContentSystem.Graphics;
 using Delta.ContentSystem.Graphics.Vertices;
 using Delta.ContentSystem.Xml;
 using Delta.Utilities.Datatypes;
+using System.Threading.Tasks;
 using Xunit;
 
 namespace Soulcraft.Tests.Engine
@@ -49,6 +50,16 @@ namespace Soulcraft.Tests.Engine
 			Assert.Equal(new Vector(9, 1, 0), merged.GetPosition(0));
 			Assert.Equal(new Vector(-1, 11, 0), merged.GetPosition(4));
 			Assert.Equal(new Vector(-1, 1, 0), plane.GetPosition(0));
+		}
+
+		[Fact]
+		public void AnEmptyDynamicGeometryGrowsToTheVerticesAndIndicesAdded()
+		{
+			var data = new GeometryData("Empty", 0, VertexFormat.Position3DTextured, 0, false, false);
+			Assert.True(Task.Run(delegate { data.AddNumberOfUsedVertices(4); data.AddNumberOfUsedIndices(6); }).Wait(5000));
+			data.SetVertexData(3, Vector.UnitX, Point.Zero);
+			Assert.Equal(Vector.UnitX, data.GetPosition(3));
+			Assert.True(data.Indices.Length >= 6);
 		}
 
 		[Fact]

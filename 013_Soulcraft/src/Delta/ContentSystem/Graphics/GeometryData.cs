@@ -164,7 +164,7 @@ namespace Delta.ContentSystem.Graphics
 			// the existing bytes and zero-fills the new space.
 			while (numberOfUsedVerticesInternal > MaxNumberOfVertices)//automatically double the size until all vertices fit
 			{
-				MaxNumberOfVertices += MaxNumberOfVertices;
+				MaxNumberOfVertices += Math.Max(MaxNumberOfVertices, 1);
 				stream.SetLength(MaxNumberOfVertices * VertexDataLengthInBytes);
 			}
 		}
@@ -178,7 +178,7 @@ namespace Delta.ContentSystem.Graphics
 			// the old entries, so indices that are already written stay valid.
 			while (NumberOfUsedIndices > Indices.Length)
 			{
-				ResizeIndices(Indices.Length * 2);
+				ResizeIndices(Math.Max(Indices.Length * 2, 1));
 			}
 		}
 		/// <summary>
