@@ -63,6 +63,15 @@ namespace Soulcraft.Tests.Engine
 		}
 
 		[Fact]
+		public void ACapsuleRingLiesBetweenThePolesInTheTexture()
+		{
+			GeometryData capsule = GeometryData.CreateCapsule(VertexFormat.Position3DTextured, 2, 2, Color.White);
+			// Vertex 0 is the bottom pole at v = 0, vertex 1 starts the lowest of 11 rings.
+			Assert.Equal(0f, capsule.GetUV(0).Y);
+			Assert.Equal(1f / 12f, capsule.GetUV(1).Y, 4);
+		}
+
+		[Fact]
 		public void AVertexKeepsTheUVBehindACompressedTextureUVW()
 		{
 			var format = new VertexFormat(new VertexElement(VertexElementType.TextureUVW, true),

@@ -935,9 +935,9 @@ namespace Delta.ContentSystem.Graphics
 					{
 						vertexPosition += (-Vector.UnitZ) * 0.5f * length;
 					}
-					// The latitude runs from -Pi/2 to Pi/2, so v runs from -0.5 to 0.5 here, while
-					// the poles use 0 and 1.
-					Point uv = new Point(longitude / MathHelper.TwoPi, latitude / MathHelper.Pi);
+					// The latitude runs from -Pi/2 to Pi/2, so v runs from 0 to 1 here, as at the
+					// poles.
+					Point uv = new Point(longitude / MathHelper.TwoPi, latitude / MathHelper.Pi + 0.5f);
 					data.SetVertexData(currentVertex++, vertexPosition, uv, setColor, normal, Vector.Zero);
 				}
 			}
