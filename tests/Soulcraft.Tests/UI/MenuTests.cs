@@ -6,6 +6,7 @@ using Delta.UserInterface.Controls;
 using Delta.UserInterface.I18n;
 using Delta.Utilities.Helpers;
 using Soulcraft.Player;
+using Soulcraft.Social.ClanSystem;
 using Soulcraft.UI;
 using Soulcraft.UI.Buttons;
 using Soulcraft.UI.Controls;
@@ -249,6 +250,19 @@ namespace Soulcraft.Tests.UI
 			Panel mark = reused.GetChild<Panel>("ClaimedPicture", true);
 			Assert.Equal(fresh.GetChild<Panel>("ClaimedPicture", true).DrawArea, mark.DrawArea);
 			Assert.True(reused.DrawArea.Intersects(mark.DrawArea.Center));
+		}
+
+		[Fact]
+		public void AClanLeagueTileShowsTheAveragePlayerLevelUnderItsLabel()
+		{
+			var clan = new Clan { Name = "Clan" };
+			clan.ClanMembers.Add(new ClanMember { PlayerLevel = 20, DefenseLevel = 2 });
+			clan.UpdateCalculatedProperties();
+			ClanLeagueTile tile = root.GetClonedTile<ClanLeagueTile>();
+			tile.DisplayClan = clan;
+			tile.Refresh();
+
+			Assert.Equal("20", tile.GetChild<Label>("PlayerLevel2", true).Text);
 		}
 	}
 }

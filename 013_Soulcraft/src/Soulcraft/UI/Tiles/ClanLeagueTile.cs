@@ -129,7 +129,7 @@ namespace Soulcraft.UI.Tiles
 			this.infoBlockPanel.Visible = true;
 		
 			this.playerLabel.Text =  Localization.Get("tilecontent_average_player_level");;
-			this.playerLevelLabel.Text = this.DisplayClan.AverageDefenseLevel.ToString();
+			this.playerLevelLabel.Text = this.DisplayClan.AveragePlayerLevel.ToString();
 
 			// In this layout the defence value slot shows the member count, labelled by
 			// additionalLabel. The defence label and icon are hidden.
