@@ -1282,8 +1282,7 @@ namespace Soulcraft.UI.Scenes
             this.Player.UpdateChallengeQuestNotifier();
             this.Player.UpdateDailyQuestNotifier();
 
-            // Menu health is not applied while a sync may replace Player or AccountData on the
-            // worker thread.
+            // Menu health is not applied while a sync may still replace Player or AccountData.
             if (!this.AccountDataSyncInProgress)
             {
                 this.Player.UpdateMenuHealth(this.Player.MenuHealthTimer);
@@ -1414,9 +1413,10 @@ namespace Soulcraft.UI.Scenes
             this.LastSyncSuccessful = false;
             this.DifferentAccountsAfterSync = false;
             // The sync runs on a thread-pool thread. Every field it writes (AccountData,
-            // ServerAccountData, Player, LastSyncSuccessful, DifferentAccountsAfterSync) is
-            // written off the UI thread. The in-progress flag is only cleared at the very end, and
-            // UpdateControl skips menu health updates until then.
+            // ServerAccountData, LastSyncSuccessful, DifferentAccountsAfterSync) is written off
+            // the UI thread; a synced Player is handed to the UI thread through the command queue.
+            // The in-progress flag is only cleared at the very end, and UpdateControl skips menu
+            // health updates until then.
             System.Threading.ThreadPool.QueueUserWorkItem(
                 s =>
                 {
@@ -1429,6 +1429,7 @@ namespace Soulcraft.UI.Scenes
                     AccountData newAccountData = null;
                     bool isOnline = NetworkHelper.IsOnline();
                     bool nextsucc = false;
+                    BasePlayer syncedPlayer = null;
 
                     // Try to signin.
                     if (isOnline)
@@ -1582,9 +1583,7 @@ namespace Soulcraft.UI.Scenes
                         {
                             activeChar = this.AccountData.CharacterList.Count - 1;
                         }
-                        // Assigning Player runs the setter side effects from this worker thread:
-                        // the tutorial hooks, the campaign refresh and the auto-equip scan.
-                        this.Player = AccountData.CharacterList[activeChar];
+                        syncedPlayer = AccountData.CharacterList[activeChar];
                     }
 
                     // Dispose the client.
@@ -1599,7 +1598,7 @@ namespace Soulcraft.UI.Scenes
                     if (this.LastSyncSuccessful)
                     {
                         // Track the successful sync.
-                        Tracker.Instance.TrackEvent(23, this.Player.Level, 0, 0, 0);
+                        Tracker.Instance.TrackEvent(23, syncedPlayer.Level, 0, 0, 0);
                     }
                     else
                     {
@@ -1614,9 +1613,19 @@ namespace Soulcraft.UI.Scenes
                     // Saving is only requested here. The actual AccountData.Save happens on the
                     // next UpdateControl tick on the UI thread.
                     this.SaveAccountData = true;
-                    lock (this.AccountDataSyncLock)
+                    if (syncedPlayer != null)
                     {
-                        this.AccountDataSyncInProgress = false;
+                        // Assigning Player runs the setter side effects (the tutorial hooks, the
+                        // campaign refresh and the auto-equip scan), so it is done on the UI
+                        // thread, which then ends the sync.
+                        this.AddCommand(new CommandOne<UIMessage, BasePlayer>(UIMessage.AccountSynced, syncedPlayer));
+                    }
+                    else
+                    {
+                        lock (this.AccountDataSyncLock)
+                        {
+                            this.AccountDataSyncInProgress = false;
+                        }
                     }
                 });
         }
@@ -2909,6 +2918,15 @@ namespace Soulcraft.UI.Scenes
                     // price in Param2.
                     var pkg = SoulcraftGoldPackageManager.ProductByPackageName(args.Param1);
                     pkg.LocalizedPrice = args.Param2;
+                    break;
+                case UIMessage.AccountSynced:
+                    // The synced player is set before the sync counts as finished.
+                    this.Player = (cmd as CommandOne<UIMessage, BasePlayer>).Param1;
+                    lock (this.AccountDataSyncLock)
+                    {
+                        this.AccountDataSyncInProgress = false;
+                    }
+
                     break;
                 default:
                     Log.Info("Unknown UIMessage: " + cmd.Type.ToString());

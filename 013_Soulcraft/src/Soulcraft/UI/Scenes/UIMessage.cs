@@ -10,6 +10,11 @@ namespace Soulcraft.UI.Scenes
         /// <summary>
         /// Message to send gold price.
         /// </summary>
-        GoldPriceResponse
+        GoldPriceResponse,
+
+        /// <summary>
+        /// Message to set the player of a successful account sync and end the sync.
+        /// </summary>
+        AccountSynced
     }
 }
