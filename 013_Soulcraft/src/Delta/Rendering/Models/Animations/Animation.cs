@@ -417,10 +417,10 @@ namespace Delta.Rendering.Models.Animations
             float frametime = 1 / animationData.DefaultFrameRate;
 
             //frames interpolation
-            if (this.activeAnimations[bodyIndex].animation.FrameTimer >= frametime * 2)
+            if (animationData.FrameTimer >= frametime * 2)
             {
                 //for finding an array index ! (for the case if frametimer is bigger than frametime * 2)
-                int jumpIndex = (int) (this.activeAnimations[bodyIndex].animation.FrameTimer / frametime);
+                int jumpIndex = (int) (animationData.FrameTimer / frametime);
 
                 animationData.FrameTimer -= frametime * jumpIndex;
                 animationData.FrameIndex += jumpIndex;
