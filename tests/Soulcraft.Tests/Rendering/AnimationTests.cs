@@ -77,5 +77,19 @@ namespace Soulcraft.Tests.Rendering
 			}
 			Assert.True(furthest <= 3.001f, "furthest x " + furthest);
 		}
+
+		[Fact]
+		public void AnAnimationWithoutKeyframesUpdatesToNoPose()
+		{
+			MemoryStream stream = new MemoryStream();
+			BinaryWriter writer = new BinaryWriter(stream);
+			writer.Write(0);
+			writer.Write(3);
+			stream.Position = 0;
+			Animation animation = new Animation(
+				new Delta.ContentSystem.Graphics.AnimationData(new BinaryReader(stream)));
+
+			Assert.Null(animation.Update());
+		}
 	}
 }

@@ -83,8 +83,9 @@ namespace Delta.Rendering.Models.Animations
                 this.activeAnimations[i] = new ActiveAnimationData();
             }
 
-            this.CurrentBoneMatrices = new Matrix[this.frameData[0].Length];
-            this.CurrentBoneData = (AnimationBoneData[]) this.frameData[0].Clone();
+            this.CurrentBoneMatrices = new Matrix[this.frameData.Length > 0 ? this.frameData[0].Length : 0];
+            this.CurrentBoneData = this.frameData.Length > 0
+                ? (AnimationBoneData[]) this.frameData[0].Clone() : new AnimationBoneData[0];
 
             this.BodyPartBoneIndices = new int[this.NumberOfBodyParts][];
             this.BodyPartBoneIndices[0] = new int[this.CurrentBoneData.Length];
