@@ -4,6 +4,7 @@ using Delta.InputSystem;
 using Delta.InputSystem.Buttons;
 using Delta.InputSystem.Data;
 using Delta.InputSystem.Devices;
+using Delta.InputSystem.Interfaces;
 using Delta.Utilities.Datatypes;
 using Xunit;
 
@@ -127,6 +128,25 @@ namespace Soulcraft.Tests.Engine
 			HostSteps.WaitFor(() => frames > 8);
 			host.Stop();
 			Assert.Equal(1f, scrolled);
+		}
+
+		[Fact]
+		public void ATriggerCommandReadsTheGenericTriggerItIsBoundTo()
+		{
+			var host = new HostSteps();
+			Input.AttachToTrigger(3, new HalfTrigger());
+			Input.AddTrigger(1001, 3);
+			int frames = 0;
+			host.CreateSurface(delegate { frames++; });
+			HostSteps.WaitFor(() => frames > 2);
+			host.Stop();
+			Input.AttachToTrigger(3, null);
+			Assert.Equal(0.5f, Input.GetTrigger(1001));
+		}
+
+		private class HalfTrigger : ITrigger
+		{
+			public float Value { get { return 0.5f; } }
 		}
 	}
 }

@@ -37,9 +37,7 @@ namespace Delta.InputSystem
             }
             foreach (int genericTriggerId in genericTriggerList)
             {
-                // Each generic id is looked up as a trigger command id in Input, and an unknown id
-                // adds 0.
-                trigger += Input.GetTrigger(genericTriggerId);
+                trigger += Input.Generic.GetTriggerValue(genericTriggerId);
             }
             return trigger;
         }
