@@ -76,6 +76,9 @@ namespace Delta.Multimedia
             Paused = false;
         }
 
+        protected abstract void PauseNative();
+        protected abstract void ResumeNative();
+
         protected override object LoadFallbackData()
         {
             Log.Warning("A fallback music (for '" + Name + "') can't be generated.");
@@ -92,12 +95,14 @@ namespace Delta.Multimedia
 
             if (IsDataLoaded)
             {
-                // Calling Play while paused only clears Paused and does not restart playback
-                // natively.
+                // Calling Play while paused resumes playback natively where it was paused.
                 if (!Paused)
                     PlayNative();
                 else
+                {
+                    ResumeNative();
                     Paused = !Paused;
+                }
             }
             else
                 Log.Warning("The music '" + Name + "' could not be loaded, unable to play music!");
@@ -108,6 +113,7 @@ namespace Delta.Multimedia
         /// </summary>
         public void Pause()
         {
+            PauseNative();
             Paused = true;
         }
 

@@ -12,6 +12,7 @@ namespace Delta.Multimedia.MonoDroid
     public class MonoDroidMusic : Music
     {
         private long startMilliseconds;
+        private long pausedMilliseconds;
 
         public MonoDroidMusic(string contentName)
             : base(contentName)
@@ -63,6 +64,25 @@ namespace Delta.Multimedia.MonoDroid
         {
             isPlaying = false;
             State = MediaState.Stopped;
+        }
+
+        protected override void PauseNative()
+        {
+            if (State != MediaState.Playing)
+                return;
+            pausedMilliseconds = Time.Milliseconds;
+            State = MediaState.Paused;
+        }
+
+        /// <summary>
+        /// The time spent paused is not counted as played.
+        /// </summary>
+        protected override void ResumeNative()
+        {
+            if (State != MediaState.Paused)
+                return;
+            startMilliseconds += Time.Milliseconds - pausedMilliseconds;
+            State = MediaState.Playing;
         }
 
         /// <summary>
