@@ -2,6 +2,7 @@ using System.Threading;
 using BralaVan;
 using BralaVan.Dynamic;
 using Delta.Utilities.Datatypes;
+using Soulcraft.Effects;
 using Soulcraft.Entities.Environment.LifeTimeEntities;
 using Soulcraft.Entities.Units.Enemies.CannonFodderEnemies;
 using Soulcraft.Entities.Units.Player;
@@ -10,6 +11,7 @@ using Soulcraft.Level;
 using Soulcraft.Skills;
 using Soulcraft.Skills.ActiveSkills.EnemySkills.Demon;
 using Soulcraft.Skills.ActiveSkills.PlayerSkills.Angel.MagicSkills;
+using Soulcraft.Skills.ActiveSkills.PlayerSkills.Angel.MovementSkills;
 using Soulcraft.Skills.Shapes.Basic;
 using Soulcraft.Tests.Engine;
 using Xunit;
@@ -158,6 +160,23 @@ namespace Soulcraft.Tests.World
 
 			Assert.True(sword.Activate(new Vector(5, 0, 0), true));
 			Assert.True(living.Health < 1000);
+		}
+
+		[Fact]
+		public void TheDivineChargeEndsItsEffectWithTheCharge()
+		{
+			new HostSteps();
+			SoulcraftLevel level = new SoulcraftLevel("<empty>");
+			BasePlayer player = new Human();
+			level.Player = player;
+			player.ParentLevel = level;
+			ActiveSkill charge = new DivineChargeSkill(player) { EffectName = "ChargeTrail", Duration = 0.1f };
+			player.Energy = charge.EnergyCost;
+
+			Assert.True(charge.Activate(player.Position, true));
+			TickWhile(charge, () => charge.IsActive);
+			Assert.False(charge.IsActive);
+			Assert.False(EditorEffect.GetEffect("ChargeTrail").Effect.IsActive);
 		}
 	}
 }

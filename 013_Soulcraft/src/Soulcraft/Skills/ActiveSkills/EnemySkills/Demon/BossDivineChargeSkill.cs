@@ -126,6 +126,11 @@ namespace Soulcraft.Skills.ActiveSkills.EnemySkills.Demon
             {
                 Caster.Unit.IsSolid = true;
 
+                if (effect != null)
+                {
+                    effect.Deactivate();
+                }
+
                 return true;
             }
 

@@ -100,6 +100,10 @@ namespace Soulcraft.Skills.ActiveSkills.PlayerSkills.Angel
                 // succeeds.
                 Caster.Invincible = false;
                 Caster.IsSolid = true;
+                if (this.effect != null)
+                {
+                    this.effect.Deactivate();
+                }
 
                 return true;
             }

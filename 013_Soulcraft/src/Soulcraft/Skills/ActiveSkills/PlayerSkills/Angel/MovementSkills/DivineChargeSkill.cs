@@ -115,6 +115,10 @@ namespace Soulcraft.Skills.ActiveSkills.PlayerSkills.Angel.MovementSkills
                 // Only runs when the base accepted the deactivation, so solidity is never restored
                 // twice.
                 Caster.Unit.IsSolid = true;
+                if (effect != null)
+                {
+                    effect.Deactivate();
+                }
                 return true;
             }
             return false;
