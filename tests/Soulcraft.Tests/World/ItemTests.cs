@@ -1,4 +1,5 @@
 using System;
+using Delta.Utilities.Xml;
 using Soulcraft.AttributeModifiers;
 using Soulcraft.AttributeModifiers.AttributeBuffs;
 using Soulcraft.Entities.Units;
@@ -51,6 +52,24 @@ namespace Soulcraft.Tests.World
 			Assert.Equal(23L, amulet.GetUpgradePrice(30));
 			Assert.Equal(23L / 7, amulet.GetUpgradePrice(47));
 			Assert.Equal(1L, amulet.GetUpgradePrice(70));
+		}
+
+		[Fact]
+		public void AnOldSavesHealthBuffKeepsItsPlaceInTheRange()
+		{
+			new HostSteps();
+			Item armour = ItemHelper.CreateItem(10, 10, UnitRace.Human, EquipmentType.Armor, false, false);
+			armour.BuffList.Clear();
+			armour.AddBuff(new HealthIncreaseBuff { BaseRandom = 0.06f });
+
+			// Before version 76 a health factor lay between 0.02 and 0.1.
+			XmlNode root = new XmlNode("Account", false);
+			XmlInfo info = new XmlInfo(root, 75, LoadSaveMode.InstanceMode);
+			XmlNode node = armour.SaveToXml(root, info);
+			info.LoadSaveFinished();
+			Item loaded = new XmlInfo(root).LoadFromXml<Item>(node);
+
+			Assert.Equal(0.5f, loaded.BuffList[0].BaseRandom, 3);
 		}
 	}
 }

@@ -493,7 +493,7 @@ namespace Soulcraft.Equipment
                 else if (buff is HealthIncreaseBuff)
                 {
                     minBaseRandom = 0.02f;
-                    maxBaseRandom = 0.010f;
+                    maxBaseRandom = 0.10f;
                 }
                 else if (buff is HealthRegenerationBuff)
                 {
