@@ -5,6 +5,7 @@ using System.Threading;
 using BralaVan;
 using BralaVan.Dynamic;
 using Delta.Utilities.Datatypes;
+using Delta.Utilities.Xml;
 using Soulcraft.Entities;
 using Soulcraft.Entities.Trigger;
 using Soulcraft.Entities.Units.Enemies;
@@ -72,6 +73,20 @@ namespace Soulcraft.Tests.World
 				Assert.False(level.Unlocked(required - 1));
 				Assert.True(level.Unlocked(required));
 			}
+		}
+
+		[Fact]
+		public void AWaterPlaneGivesItsMapsAndColourToItsMaterial()
+		{
+			new HostSteps();
+			BackgroundPlane plane = new BackgroundPlane(10, 10, 0, "lava_new_Tileable", true);
+			plane.WaterNormalMap = "WaterNormals";
+			plane.ReflectionCubeMap = "SkyCube";
+			plane.WaterColor = Color.Blue;
+
+			Assert.Equal("WaterNormals", plane.material.Data.NormalMapName);
+			Assert.Equal("SkyCube", plane.material.Data.ReflectionCubeMapName);
+			Assert.Equal(Color.Blue, plane.material.Data.WaterColor);
 		}
 	}
 }

@@ -392,7 +392,10 @@ namespace Soulcraft.Level
 			{
 				var materialData = new MaterialData {
 					ShaderName = AdvancedWaterShader ? "TexturedShader3DWater" : (UnLit ? "TexturedShader3D" : "DirectionalTextured"),
-					DiffuseMapName = MaterialName
+					DiffuseMapName = MaterialName,
+					NormalMapName = WaterNormalMap,
+					ReflectionCubeMapName = ReflectionCubeMap,
+					WaterColor = WaterColor
 				};
 				material = new Material(materialData);
 				material.DrawLayer = RenderLayer.Front;
