@@ -88,5 +88,21 @@ namespace Soulcraft.Tests.World
 			Assert.Equal("SkyCube", plane.material.Data.ReflectionCubeMapName);
 			Assert.Equal(Color.Blue, plane.material.Data.WaterColor);
 		}
+
+		[Fact]
+		public void AWaterPlaneKeepsItsAdvancedShaderThroughSaving()
+		{
+			new HostSteps();
+			BackgroundPlane plane = new BackgroundPlane(10, 10, 0, "lava_new_Tileable", true);
+			plane.AdvancedWaterShader = true;
+
+			XmlNode root = new XmlNode("Level", false);
+			XmlInfo info = new XmlInfo(root, SoulcraftLevel.XmlVersion, LoadSaveMode.InstanceMode);
+			XmlNode node = plane.SaveToXml(root, info);
+			BackgroundPlane loaded = new XmlInfo(root).LoadFromXml<BackgroundPlane>(node);
+
+			Assert.True(loaded.AdvancedWaterShader);
+			Assert.Equal("TexturedShader3DWater", loaded.material.Data.ShaderName);
+		}
 	}
 }

@@ -320,6 +320,7 @@ namespace Soulcraft.Level
 		private const String WaterNormalMapNameProperty = "WaterNormalMap";
 		private const String ReflectionMapNameProperty = "ReflectionMap";
 		private const String WaterColorProperty = "WaterColor";
+		private const String AdvancedWaterShaderProperty = "AdvancedWaterShader";
 
 		#endregion Fields
 
@@ -770,6 +771,7 @@ namespace Soulcraft.Level
 			node.AddAttribute(WaterNormalMapNameProperty, WaterNormalMap);
 			node.AddAttribute(ReflectionMapNameProperty, ReflectionCubeMap);
 			node.AddAttribute(WaterColorProperty, WaterColor.ToString());
+			node.AddAttribute(AdvancedWaterShaderProperty, AdvancedWaterShader.ToString());
 
 			node.AddAttribute(TessellationIterationsProperty, TessellationIterations.ToString(CultureInfo.InvariantCulture.NumberFormat));
 			node.AddAttribute(WidthProperty, Width.ToString(CultureInfo.InvariantCulture.NumberFormat));
@@ -829,6 +831,11 @@ namespace Soulcraft.Level
 				ShadowIntensity = float.Parse(node.GetAttribute(ShadowIntensityProperty, false), NumberStyles.Float, CultureInfo.InvariantCulture.NumberFormat);
 			if (info.CheckVersion(12))
 				WaveAnimation = Point.FromString(node.GetAttribute(WaveAnimationProperty, false));
+
+			// Levels saved before the flag was written lack it and keep the plain shader.
+			string advancedWater = node.GetAttribute(AdvancedWaterShaderProperty, false);
+			if (advancedWater != "")
+				advancedWaterShader = bool.Parse(advancedWater);
 
 			if (info.CheckVersion(142))
 			{
