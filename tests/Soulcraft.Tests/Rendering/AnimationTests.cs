@@ -13,23 +13,7 @@ namespace Soulcraft.Tests.Rendering
 		[Fact]
 		public void TheIdleAnimationReachesTheLastStoredFrame()
 		{
-			// Four stored frames of three bones; in frame f every bone stands at x = f.
-			MemoryStream stream = new MemoryStream();
-			BinaryWriter writer = new BinaryWriter(stream);
-			writer.Write(4);
-			writer.Write(3);
-			for (int frame = 0; frame < 4; frame++)
-			{
-				for (int bone = 0; bone < 3; bone++)
-				{
-					writer.Write((float)frame); writer.Write(0f); writer.Write(0f);
-					writer.Write(0f); writer.Write(0f); writer.Write(0f); writer.Write(1f);
-					writer.Write(1f);
-				}
-			}
-			stream.Position = 0;
-			Animation animation = new Animation(
-				new Delta.ContentSystem.Graphics.AnimationData(new BinaryReader(stream)));
+			Animation animation = FramesAtTheirNumber(4, 3);
 
 			Time time = Factory.Create<Time>();
 			time.Run();
@@ -47,20 +31,7 @@ namespace Soulcraft.Tests.Rendering
 		[Fact]
 		public void ABlendSourceStaysWithinTheStoredFrames()
 		{
-			// Four stored frames of one bone; in frame f the bone stands at x = f.
-			MemoryStream stream = new MemoryStream();
-			BinaryWriter writer = new BinaryWriter(stream);
-			writer.Write(4);
-			writer.Write(1);
-			for (int frame = 0; frame < 4; frame++)
-			{
-				writer.Write((float)frame); writer.Write(0f); writer.Write(0f);
-				writer.Write(0f); writer.Write(0f); writer.Write(0f); writer.Write(1f);
-				writer.Write(1f);
-			}
-			stream.Position = 0;
-			Animation animation = new Animation(
-				new Delta.ContentSystem.Graphics.AnimationData(new BinaryReader(stream)));
+			Animation animation = FramesAtTheirNumber(4, 1);
 			// A walk over all frames blends out over ten seconds into one holding the last frame.
 			animation.PlayAnimation(new AnimationData(0, 8, true, 10f) { Name = "Walk" });
 			animation.BlendAnimation(new AnimationData(6, 8, true, 10f) { Name = "Hold" });
@@ -81,15 +52,29 @@ namespace Soulcraft.Tests.Rendering
 		[Fact]
 		public void AnAnimationWithoutKeyframesUpdatesToNoPose()
 		{
+			Assert.Null(FramesAtTheirNumber(0, 3).Update());
+		}
+
+		/// <summary>
+		/// An animation of the given stored frames and bones; in frame f every bone stands at x = f.
+		/// </summary>
+		private static Animation FramesAtTheirNumber(int frames, int bones)
+		{
 			MemoryStream stream = new MemoryStream();
 			BinaryWriter writer = new BinaryWriter(stream);
-			writer.Write(0);
-			writer.Write(3);
+			writer.Write(frames);
+			writer.Write(bones);
+			for (int frame = 0; frame < frames; frame++)
+			{
+				for (int bone = 0; bone < bones; bone++)
+				{
+					writer.Write((float)frame); writer.Write(0f); writer.Write(0f);
+					writer.Write(0f); writer.Write(0f); writer.Write(0f); writer.Write(1f);
+					writer.Write(1f);
+				}
+			}
 			stream.Position = 0;
-			Animation animation = new Animation(
-				new Delta.ContentSystem.Graphics.AnimationData(new BinaryReader(stream)));
-
-			Assert.Null(animation.Update());
+			return new Animation(new Delta.ContentSystem.Graphics.AnimationData(new BinaryReader(stream)));
 		}
 	}
 }
