@@ -15,16 +15,7 @@ namespace Soulcraft.Tests.Rendering
 		{
 			Animation animation = FramesAtTheirNumber(4, 3);
 
-			Time time = Factory.Create<Time>();
-			time.Run();
-			float furthest = 0;
-			for (int frame = 0; frame < 60; frame++)
-			{
-				Thread.Sleep(16);
-				time.Run();
-				animation.Update();
-				furthest = System.Math.Max(furthest, animation.CurrentBoneData[0].Translation.X);
-			}
+			float furthest = FurthestXInASecond(animation);
 			Assert.True(furthest > 2.5f, "furthest x " + furthest);
 		}
 
@@ -36,6 +27,21 @@ namespace Soulcraft.Tests.Rendering
 			animation.PlayAnimation(new AnimationData(0, 8, true, 10f) { Name = "Walk" });
 			animation.BlendAnimation(new AnimationData(6, 8, true, 10f) { Name = "Hold" });
 
+			float furthest = FurthestXInASecond(animation);
+			Assert.True(furthest <= 3.001f, "furthest x " + furthest);
+		}
+
+		[Fact]
+		public void AnAnimationWithoutKeyframesUpdatesToNoPose()
+		{
+			Assert.Null(FramesAtTheirNumber(0, 3).Update());
+		}
+
+		/// <summary>
+		/// Updates the animation for about a second and gives the furthest x its first bone reached.
+		/// </summary>
+		private static float FurthestXInASecond(Animation animation)
+		{
 			Time time = Factory.Create<Time>();
 			time.Run();
 			float furthest = 0;
@@ -46,13 +52,7 @@ namespace Soulcraft.Tests.Rendering
 				animation.Update();
 				furthest = System.Math.Max(furthest, animation.CurrentBoneData[0].Translation.X);
 			}
-			Assert.True(furthest <= 3.001f, "furthest x " + furthest);
-		}
-
-		[Fact]
-		public void AnAnimationWithoutKeyframesUpdatesToNoPose()
-		{
-			Assert.Null(FramesAtTheirNumber(0, 3).Update());
+			return furthest;
 		}
 
 		/// <summary>
